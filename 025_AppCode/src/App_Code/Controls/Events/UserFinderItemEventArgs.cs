@@ -1,0 +1,18 @@
+using System;
+using CymeVik.Business.Security;
+
+namespace App_Code.Controls.Events
+{
+    /// <summary>
+    /// Carries the user picked in a user finder.
+    /// </summary>
+    public class UserFinderItemEventArgs : EventArgs
+    {
+        public DisplayUser User { get; private set; }
+
+        public UserFinderItemEventArgs(DisplayUser user)
+        {
+            User = user;
+        }
+    }
+}

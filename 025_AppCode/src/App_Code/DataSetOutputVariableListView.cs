@@ -1,0 +1,22 @@
+using System.Web.UI;
+using CymeVik.Business.DataSets;
+using CymeVik.Web.UI.Controls.ListViews;
+
+using TypedListView = CymeVik.Web.UI.Controls.ListViews.TableListView<CymeVik.Business.DataSets.DataSetOutputVariable>;
+using TypedDataItem = CymeVik.Web.UI.Controls.ListViews.ListViewDataItem<CymeVik.Business.DataSets.DataSetOutputVariable>;
+
+namespace App_Code
+{
+    /// <summary>
+    /// Table list view of data set output variables, with the item template typed to that element.
+    /// </summary>
+    public class DataSetOutputVariableListView : TypedListView
+    {
+		[PersistenceMode(PersistenceMode.InnerProperty)]
+		[TemplateContainer(typeof(TypedDataItem))]
+		public override ITemplate ItemTemplate
+        {
+            set { base.ItemTemplate = value; }
+        }
+    }
+}

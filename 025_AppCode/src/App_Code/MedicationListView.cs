@@ -1,0 +1,21 @@
+using System.Web.UI;
+using CymeVik.Data.Xsd;
+using CymeVik.Web.UI.Controls.ListViews;
+using TypedListView = CymeVik.Web.UI.Controls.ListViews.TableListView<CymeVik.Data.Xsd.MedicationDataSet.MedicationRow>;
+using TypedDataItem = CymeVik.Web.UI.Controls.ListViews.ListViewDataItem<CymeVik.Data.Xsd.MedicationDataSet.MedicationRow>;
+
+namespace App_Code
+{
+	/// <summary>
+	/// Table list view of medication rows, with an item template typed to MedicationRow.
+	/// </summary>
+	public class MedicationListView : TypedListView
+	{
+		[TemplateContainer(typeof(TypedDataItem))]
+		[PersistenceMode(PersistenceMode.InnerProperty)]
+		public override ITemplate ItemTemplate
+		{
+			set { base.ItemTemplate = value; }
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using CymeVik.Business.Variables;
+
+public class ChangedValue
+{
+  private readonly string _dataEntryPrompt;
+  private readonly string _originalValue;
+  private readonly string _value;
+  private readonly int _variableId;
+
+  public string ChangeReason { get; set; }
+
+  public string DataEntryPrompt
+  {
+    get { return _dataEntryPrompt; }
+  }
+
+  public string OriginalValue
+  {
+    get { return _originalValue; }
+  }
+
+  public string Value
+  {
+    get { return _value; }
+  }
+
+  public int VariableId
+  {
+    get { return _variableId; }
+  }
+
+  public ChangedValue(int variableId, string dataEntryPrompt, string originalValue, string value)
+  {
+    _variableId = variableId;
+    _dataEntryPrompt = dataEntryPrompt;
+    _originalValue = originalValue;
+    _value = value;
+  }
+
+  public ChangedValue(int variableId, string dataEntryPrompt, string originalValue, string value, string changeReason)
+  {
+    _variableId = variableId;
+    _dataEntryPrompt = dataEntryPrompt;
+    _originalValue = originalValue;
+    _value = value;
+    ChangeReason = changeReason;
+  }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+public partial class Tests_TestFileUpload : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        // Binding runs on every request, postbacks included.
+        DataBind();
+    }
+
+    protected void FileUpload_FileUploaded(object sender, EventArgs e)
+    {
+        // The name of the last uploaded file is shown.
+        FileName.Text = FileUpload.DocumentInfo.FileName;
+    }
+
+    protected void FileUpload_Delete(object sender, EventArgs e)
+    {
+        // Deleting the upload clears the name shown.
+        FileName.Text = "";
+    }
+
+}

@@ -1,0 +1,12 @@
+namespace CymeVik.Business.RawImportExport {
+	/// <summary>
+	/// Unknown is the default value, zero.
+	/// </summary>
+	public enum RawImportActionEnum {
+		Unknown,
+		CreateProject,
+		CreateProjectAndImportData,
+		UpdateProject,
+		ImportData
+	}
+}

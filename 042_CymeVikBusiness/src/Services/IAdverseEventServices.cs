@@ -1,0 +1,16 @@
+using CymeVik.Business.SubjectsNS;
+using CymeVik.Data.Xsd;
+
+namespace CymeVik.Business.Services
+{
+    /// <summary>
+    /// Adverse event operations, all scoped to a project and subject.
+    /// </summary>
+    public interface IAdverseEventServices
+    {
+        void Delete(int projectId, int subjectId, int adverseEventId);
+        AdverseEventDataSet.AdverseEventDataTable Get(int projectId, int subjectId, int adverseEventId);
+        AdverseEventDataSet.AdverseEventDataTable GetList(int projectId, int subjectId);
+        void Update(int projectId, int subjectId, AdverseEvent adverseEvent);
+    }
+}

@@ -1,0 +1,7 @@
+using CymeVik.Common.Core;
+
+namespace CymeVik.Business.Services {
+	public interface IUrlServices {
+		string ToAbsoluteUrl(string relativeUrl, ParameterCollection parameters);
+	}
+}

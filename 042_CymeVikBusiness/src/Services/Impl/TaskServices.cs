@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using CymeVik.Business.Data.Dao.Tasks;
+using CymeVik.Business.Tasks;
+
+namespace CymeVik.Business.Services.Impl
+{
+	/// <summary>
+	/// CymeVik task services
+	/// </summary>
+	public class TaskServices : ITaskServices
+	{
+		/// <see cref="ITaskServices.Delete"/>
+		public void Delete(int taskId)
+		{
+			// A null context lets the DAO manage its own connection.
+			TaskDAO.Delete(taskId, null);
+		}
+
+		/// <see cref="ITaskServices.Get"/>
+		public Task Get(int taskId)
+		{
+			return TaskDAO.GetTaskByKey(taskId);
+		}
+
+		/// <see cref="ITaskServices.GetSubjectTaskList"/>
+		public List<Task> GetSubjectTaskList(int projectId, int subjectId, TaskFilter taskFilter)
+		{
+			return TaskDAO.GetSubjectTaskListNew(projectId, subjectId, taskFilter);
+		}
+
+		/// <seealso cref="ITaskServices.GetUsersTasks"/>		
+		public List<Task> GetUsersTasks(int customerId, int userId, int? projectId, TaskFilter taskFilter)
+		{
+			// The DAO takes the user id before the customer id, which is the reverse of this
+			// method's parameter order.
+			return TaskDAO.GetUsersTaskList(userId, customerId, projectId, taskFilter);
+		}
+
+		/// <see cref="ITaskServices.Save"/>
+		public void Save(Task task)
+		{
+			// A null context lets the DAO choose its own connection for the save.
+			TaskDAO.Save(task, null);
+		}
+	}
+}

@@ -1,0 +1,5 @@
+namespace CymeVik.Business.Services.Locator {
+	public interface IServiceLocator {
+		TInterface Get<TInterface>();
+	}
+}

@@ -1,0 +1,29 @@
+using System.ComponentModel.DataAnnotations;
+using System.Web;
+using CymeVik.Business.Config;
+using CymeVik.Business.Encounters;
+using CymeVik.Business.Subjects;
+using CymeVik.Business.UserActions.Navigation;
+using CymeVik.Common.Core.TypeConverters;
+using CymeVik.Web.App._mvc.Models.Encounters;
+
+namespace CymeVik.Web.App._mvc.Models.Portals
+{
+    public class BaseModel
+    {
+        public string ReturnUrl{ get; set; }
+
+        public BaseModel()
+        {
+        }
+
+        public BaseModel(HttpRequestBase request)
+        {
+            ReturnUrl = "";
+            if (request.UrlReferrer != null)
+            {
+                ReturnUrl = request.UrlReferrer.ToString();
+            }
+        }
+    }
+}

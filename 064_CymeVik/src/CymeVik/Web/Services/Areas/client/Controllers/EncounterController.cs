@@ -1,0 +1,18 @@
+using System.Web.Mvc;
+using CymeVik.Business.Services.Locator;
+using CymeVik.Common.Core.Enums;
+using CymeVik.Web.Services.Core;
+
+namespace CymeVik.Web.Services.Areas.client.Controllers
+{
+	public class EncounterController : Controller
+	{
+		// GET: /Update/
+        [CymeVik.Web.Services.Core.CymeVikAuthorize(new UserRole[] { UserRole.DataEntry, UserRole.DataEntrySite, UserRole.DataEntrySubject })]
+		public ActionResult Update()
+		{
+			// The view gets no model; only the three data entry roles reach it.
+			return View();
+		}
+	}
+}

@@ -1,0 +1,97 @@
+using System;
+using CymeVik.Business.VariableGroups;
+using CymeVik.Common.Core.Enums;
+using CymeVik.Common.Core.Resources;
+using CymeVik.Business.Documents;
+using CymeVik.Common.Core.DataTypes;
+
+namespace CymeVik.Web.Services.Controllers.Stxapi.Models.DataEntry
+{
+    /// <summary>
+    /// Wire model for one field value on a record; carries visibility, attached document and a
+    /// concurrency stamp alongside the value.
+    /// </summary>
+    public class VariableValueModel
+    {
+        public int Id { get; set; }
+        public bool Collected { get; set; } = true;
+        public string ChangeReason { get; set; }
+        public Guid? DocumentId { get; set; }
+        
+        public bool Hidden { get; set; }
+        public bool Enabled { get; set; } = true;
+
+        public dynamic Value { get; set; }
+        public DateTime? LastUpdateDate { get; set; }
+
+        public VariableValueModel() { }
+
+        public VariableValueModel(DataEntryVariableValue variableValue)
+        {
+            Id = variableValue.VariableId;
+            // A value counts as collected only when the field is both enabled and visible.
+            Collected = variableValue.Enabled && !variableValue.Hidden;
+
+            Hidden = variableValue.Hidden;
+            Enabled = variableValue.Enabled;
+            DocumentId = variableValue.Document?.DocumentGlobalId;
+
+            // Date values are wrapped as CymeVikDate so they serialize in the date wire format
+            // rather than as a raw DateTime.
+            Value = variableValue.VariableType == VariableType.Date
+                ? (CymeVikDate)variableValue.Value
+                : variableValue.Value;
+
+            LastUpdateDate = variableValue.LastUpdateDate;
+        }
+
+        /// <summary>
+        /// The callback must return a definition for Id; a null result throws when its group and
+        /// type are read.
+        /// </summary>
+        public DataEntryVariableValue ToBusinessObject(Func<int, DataEntryVariableDefinition> getVariableCallback)
+        {
+            DataEntryVariableDefinition variable = getVariableCallback(Id);
+            DataEntryVariableValue bObj = new DataEntryVariableValue(Id, variable.VariableGroupId, variable.VariableType, variable.RequiredType);
+
+            // NULL representing no value is special
+            if (Value == null)
+            {
+                bObj.Value = null;
+            }
+            else
+            {
+                //Model.Value stored as object, in memory is Int64, JSON serialized is Int32 which messes with business rules
+                if (bObj.VariableType.HasNumericValue() && Value is long)
+                {
+                    // Integral JSON numbers arrive as long; business rules expect int, so they are
+                    // narrowed here.
+                    bObj.Value = (int)Value;
+                }
+                else if (bObj.VariableType == VariableType.Date)
+                {
+                    // serialized date values are passed as JObject for some reason
+                    bObj.Value = ((DateTime)CymeVikDate.FromJObject(Value)).Date;
+                }
+                else bObj.Value = Value;
+            }
+
+            bObj.ChangeReason = ChangeReason;
+            bObj.Enabled = Enabled;
+            bObj.Hidden = Hidden;
+            bObj.LastUpdateDate = LastUpdateDate;
+
+            // A document is attached only for document or signature fields that carry both a
+            // document id and a value.
+            if (variable.VariableType.IsDocumentOrSignature() && DocumentId != null && Value != null)
+                bObj.Document = new DataEntryDocument(DocumentId.Value);
+
+            return bObj;
+        }
+
+        public override string ToString()
+        {
+            return $"V: {Id}, Value: {Value}, Enabled: {Enabled}, Hidden: {Hidden}";
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Web;
+using CymeVik.Business.Security;
+using CymeVik.Business.Sessions;
+
+namespace CymeVik.Web.Services.Models
+{
+  /// <summary>
+  /// Session scope returned after sign-in. It says which customer, portal, project and subject the
+  /// user is acting in.
+  /// </summary>
+  public class AuthorizationContextModel
+  {
+    #region Public Properties
+
+    public int SessionId { get; set; }
+    public int CustomerId { get; set; }
+    public int? PortalId { get; set; }
+    public int? ProjectId { get; set; }
+    public int? SubjectId { get; set; }
+    public int UserId { get; set; }
+    public IList<UserRoleAssignmentModel> Roles { get; set; }
+
+    #endregion
+
+    #region Constructors
+
+    public AuthorizationContextModel()
+    {
+    }
+
+    /// <summary>
+    /// Scope ids come from the session and SubjectId comes from the login result. The role
+    /// assignments passed in are not copied into Roles, so Roles stays null.
+    /// </summary>
+    public AuthorizationContextModel(LoginResult result, Session session, List<UserRoleAssignment> userRoleAssignments)
+    {
+      this.SessionId = session.SessionId;
+      this.CustomerId = session.CustomerId;
+      this.PortalId = session.PortalId;
+      this.ProjectId = session.ProjectId;
+      this.UserId = session.UserId;
+
+      this.SubjectId = result.UsersSubjectId;
+    }
+    #endregion
+  }
+}

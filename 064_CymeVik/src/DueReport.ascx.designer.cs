@@ -1,0 +1,4 @@
+public partial class Subjects_Controls_DueReport
+{
+    protected global::CymeVik.Web.UI.Controls.EntityDescriptionPanel EntityDescriptionPanel1;
+}

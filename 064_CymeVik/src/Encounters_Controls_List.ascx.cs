@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.Web.UI.WebControls;
+
+using CymeVik.Business.ProjectsNS;
+using CymeVik.Business.SubjectsNS;
+using CymeVik.Business.VisitsNS;
+using CymeVik.Common.Core.Applications;
+using CymeVik.Common.Core.Enums;
+using CymeVik.Common.Core.Utils.SQL;
+using CymeVik.Core;
+using CymeVik.Core.Caches;
+using CymeVik.Core.Core.Commands;
+using CymeVik.Core.Value;
+using CymeVik.Data.Xsd;
+using CymeVik.Web.UI.App_Code;
+using CymeVik.Web.UI.Controls.ListViews;
+using CymeVik.Web.UI.Core;
+using CymeVik.Web.UI.Core.UserControls;
+using CymeVik.Web.UI.DataLoaders;
+
+/// <summary>
+/// Lists a subject's encounters with completion status and primary or secondary data-entry access.
+/// </summary>
+public class Encounters_Controls_List : ListUserControl<EncounterDataSet.EncounterRow>
+{
+    protected IntervalValueListView IntervalsListView;
+    protected EncounterListView ListView;
+
+    public List<IntervalValue> Intervals
+    {
+        get
+        {
+            var enrollment = (EnrollmentStatus)DataCache.Parameters["enrollmentStatus"];
+            // A deceased subject is offered no intervals for new encounters. The enrollmentStatus
+            // parameter must be present, because unboxing a missing value throws.
+            if (enrollment == EnrollmentStatus.Deceased)
+            {
+                return new List<IntervalValue>();
+            }
+            return DataCache.GetCachedObject<int, int, EnrollmentStatus, List<IntervalValue>>(IntervalDataLoaders.ListForNewEncounter);
+        }
+    }
+
+    public bool SubjectAllowedDoubleDataEntry
+    {
+        // Must be set before it is read, because unboxing a missing ViewState entry throws.
+        get { return (bool)ViewState["SubjectAllowedDoubleDataEntry"]; }
+        set { ViewState["SubjectAllowedDoubleDataEntry"] = value; }
+    }
+
+    protected bool ShowPrimaryEncounterData
+    {
+        get
+        {
+            var project = Project;
+            var authorizationContext = SessionManager.AuthorizationContext;
+            // Either the full or the reader subject-management role at this site shows primary
+            // data.
+            return authorizationContext.HasRole(SystemRole.SubjectManagement, project.ProjectId, SiteId) ||
+                   authorizationContext.HasRole(SystemRole.SubjectManagementReader, project.ProjectId, SiteId);
+        }
+    }
+
+    protected bool ShowSecondaryEncounterHeader
+    {
+        get
+        {
+            var project = Project;
+            // All three must hold: the project allows double entry, this subject or all subjects
+            // are marked for it, and the user has the secondary role at this site.
+            return project.AllowDoubleDataEntry &&
+                    (SubjectAllowedDoubleDataEntry || project.DoubleDataEnterAllSubjects) &&
+                    SessionManager.AuthorizationContext.HasRole(SystemRole.SubjectManagementSecondary, project.ProjectId, SiteId);
+        }
+    }
+
+    protected bool ShowSecondaryEncounterData(bool hasDoubleDataEnteredVariableGroup)
+    {
+        var project = Project;
+        // Same rule as ShowSecondaryEncounterHeader plus a double-entered variable group on the
+        // row. Keep the two in sync.
+        return hasDoubleDataEnteredVariableGroup && project.AllowDoubleDataEntry &&
+                (SubjectAllowedDoubleDataEntry || project.DoubleDataEnterAllSubjects) &&
+                SessionManager.AuthorizationContext.HasRole(SystemRole.SubjectManagementSecondary, project.ProjectId, SiteId);
+    }
+
+    protected bool HasSubjectManagementRole
+    {
+        get { return SessionManager.AuthorizationContext.HasRole(SystemRole.SubjectManagement, Project.ProjectId, SiteId); }
+    }
+
+    public int SubjectId { get; set; }
+
+    public override CymeVik.Web.UI.Controls.ListViews.ListViewDecorator GetListView()
+    {
+        return ListView;
+    }
+
+    protected string GetCompletionStatusLabel(DataCompletionStatus status)
+    {
+        // Complete and CompleteAndOnTime show "Yes", NoDataEntered shows "Unknown", and Incomplete
+        // and Late show "No". Any other value throws. GetRowCssClass must cover the same values.
+        switch (status)
+        {
+            case DataCompletionStatus.Complete:
+            case DataCompletionStatus.CompleteAndOnTime:
+                return ResourceContext.ResourceProvider.GetText(ResourceType.Text, "Yes");
+            case DataCompletionStatus.NoDataEntered:
+                return ResourceContext.ResourceProvider.GetText(ResourceType.Text, "Unknown");
+            case DataCompletionStatus.Incomplete:
+            case DataCompletionStatus.Late:
+                return ResourceContext.ResourceProvider.GetText(ResourceType.Text, "No");
+
+            default:
+                throw new Exception("Data Completion Status is not set");
+        }
+    }
+
+    protected string GetRowCssClass(DataCompletionStatus status)
+    {
+        // Complete rows get no extra class, rows with no data entered are marked urgent, and
+        // incomplete or late rows are highlighted.
+        switch (status)
+        {
+            case DataCompletionStatus.Complete:
+            case DataCompletionStatus.CompleteAndOnTime:
+                return "";
+            case DataCompletionStatus.NoDataEntered:
+                return "urgentRow";
+            case DataCompletionStatus.Incomplete:
+            case DataCompletionStatus.Late:
+                return "highlightRow";
+
+            default:
+                throw new Exception("Data Completion Status is not set");
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using CymeVik.Business.Batch;
+using CymeVik.Business.SubjectsNS;
+using CymeVik.Common.Core.Applications;
+using CymeVik.Web.UI.Core.UserControls;
+using CymeVik.Web.UI.DataLoaders;
+
+public partial class SubjectHome_Controls_NoEncounterDue : EntityUserControl<Subject>
+{
+    protected string Introduction
+    {
+        get
+        {
+            string headerText =
+                ResourceContext.ResourceProvider.GetText(ResourceType.Miscellaneous,
+                    ( Entity.FirstName.IsNotNullOrEmpty() || Entity.LastName.IsNotNullOrEmpty() ) && Project.IsSubjectNameShown
+                        ? "SubjectHomeOverviewTemplate" : "SubjectHomeOverviewTemplateNoName");
+
+            var userName = SessionManager.AuthorizationContext.LoginResult.Username;
+
+            return SubjectDataEntryTemplateUtils.ReplaceSubjectFields(Project.IsSubjectNameShown, headerText, userName, Entity);
+        }
+    }
+}

@@ -1,0 +1,4 @@
+public partial class Subjects_Controls_ShowTreatment
+{
+    protected global::System.Web.UI.HtmlControls.HtmlTableRow TreatementRow;
+}

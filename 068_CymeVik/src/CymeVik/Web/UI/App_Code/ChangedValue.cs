@@ -1,0 +1,55 @@
+namespace CymeVik.Web.UI.App_Code
+{
+    /// <summary>
+    /// One changed value awaiting a reason; everything but the reason is fixed at construction.
+    /// </summary>
+    public class ChangedValue
+    {
+        private readonly string _dataEntryPrompt;
+        private readonly string _originalValue;
+        private readonly string _value;
+        private readonly int _variableId;
+
+        public string ChangeReason { get; set; }
+
+        public string DataEntryPrompt
+        {
+            get { return _dataEntryPrompt; }
+        }
+
+        public string OriginalValue
+        {
+            get { return _originalValue; }
+        }
+
+        public string Value
+        {
+            get { return _value; }
+        }
+
+        public int VariableId
+        {
+            get { return _variableId; }
+        }
+
+        public ChangedValue(int variableId, string dataEntryPrompt, string originalValue, string value)
+        {
+            _variableId = variableId;
+            _dataEntryPrompt = dataEntryPrompt;
+            _originalValue = originalValue;
+            _value = value;
+        }
+
+        /// <summary>
+        /// Used when a reason is already known.
+        /// </summary>
+        public ChangedValue(int variableId, string dataEntryPrompt, string originalValue, string value, string changeReason)
+        {
+            _variableId = variableId;
+            _dataEntryPrompt = dataEntryPrompt;
+            _originalValue = originalValue;
+            _value = value;
+            ChangeReason = changeReason;
+        }
+    }
+}

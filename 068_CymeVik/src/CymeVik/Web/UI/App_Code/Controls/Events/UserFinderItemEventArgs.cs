@@ -1,0 +1,20 @@
+using System;
+using System.Web;
+
+using CymeVik.Business.Security;
+
+namespace CymeVik.Web.UI.App_Code.Controls.Events
+{
+	/// <summary>
+	/// Carries the DisplayUser that was chosen in the user finder.
+	/// </summary>
+	public class UserFinderItemEventArgs : EventArgs
+	{
+		public DisplayUser User { get; private set; }
+
+		public UserFinderItemEventArgs(DisplayUser user)
+		{
+			User = user;
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using System.Web.UI;
+using CymeVik.Business.Customers;
+using CymeVik.Core.Caches;
+using CymeVik.Business.Logging.EventLogging;
+using CymeVik.Web.UI.Controls.ListViews;
+using CymeVik.Common.Core.Applications;
+
+namespace CymeVik.Web.UI.App_Code
+{
+    /// <summary>
+    /// Typed list view so templates declared in markup bind each item as a customer.
+    /// </summary>
+    public class CustomerListView : TableListView<Customer>
+    {
+        [TemplateContainer(typeof(ListViewDataItem<Customer>))]
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public override ITemplate ItemTemplate
+        {
+            set { base.ItemTemplate = value; }
+        }
+    }
+}

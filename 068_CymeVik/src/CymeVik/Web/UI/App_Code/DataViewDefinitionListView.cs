@@ -1,0 +1,19 @@
+using CymeVik.Business.Workspaces;
+using CymeVik.Web.UI.Controls.ListViews;
+using System.Web.UI;
+
+namespace CymeVik.Web.UI.App_Code
+{
+    /// <summary>
+    /// Typed list view so item templates bind to data view definitions prepared for display.
+    /// </summary>
+    public class DataViewDefinitionListView : TableListView<DataViewDefinitionForDisplay>
+    {
+        [TemplateContainer(typeof(ListViewDataItem<DataViewDefinitionForDisplay>))]
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public override ITemplate ItemTemplate
+        {
+            set { base.ItemTemplate = value; }
+        }
+    }
+}

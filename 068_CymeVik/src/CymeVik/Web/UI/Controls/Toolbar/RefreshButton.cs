@@ -1,0 +1,11 @@
+namespace CymeVik.Web.UI.Controls.Toolbar
+{
+	public class RefreshButton : ToolbarImageButton
+	{
+		public RefreshButton()
+		{
+			ResourceKey = "Refresh";
+			ID = "RefreshButton";
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace CymeVik.Web.UI.Core
+{
+    /// <summary>
+    /// Callback that clears held data.
+    /// </summary>
+    public delegate void ClearDataDelegate();
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Collections;
+using System.Collections.Specialized;
+using System.Text;
+using System.Web;
+using CymeVik.Common.Core;
+using CymeVik.Common.Core.Applications;
+using CymeVik.Common.Core.Encryption;
+using CymeVik.Common.Core.Utils;
+
+namespace CymeVik.Web.UI.Core
+{
+    public sealed class ParameterCollection
+    {
+        private readonly IDictionary _parameters = new ListDictionary(new CaseInsensitiveComparer());
+
+        private const string Delimiter = ";";
+
+        public ParameterCollection()
+        {
+        }
+
+        public ParameterCollection(string encryptedString)
+        {
+            Initialize(encryptedString);
+        }
+
+        public int Count
+        {
+            get { return _parameters.Count; }
+        }
+
+        public IDictionary Parameters
+        {
+            get { return _parameters; }
+        }
+
+        public T Get<T>(string parameterName)
+        {
+            return (T) TypeConvert.ChangeType(_parameters[parameterName], typeof(T));
+        }
+
+        public T Get<T>(string parameterName, T defaultValue)
+        {
+            return TypeConvert.ChangeType(_parameters[parameterName], defaultValue);
+        }
+
+        internal static ParameterCollection CreateFromCurrentRequest()
+        {
+            HttpRequest request = HttpContext.Current.Request;
+            string queryString = request["p"];
+            return new ParameterCollection(queryString);
+        }
+
+        private void Initialize(string encryptedString)
+        {
+            if (string.IsNullOrEmpty(encryptedString))
+            {
+                return;
+            }
+
+            string decodedStr = encryptedString;
+
+            if (ApplicationContext.CymeVikSettings.EncryptParameters)
+            {
+                decodedStr = EncryptionUtils.DecodeAndDecryptUrlToken(encryptedString);
+            }
+
+            string[] parameterList = decodedStr.Split(Delimiter.ToCharArray());
+
+            foreach (string parameter in parameterList)
+            {
+                if (!StringUtils.IsEmpty(parameter))
+                {
+                    string[] keyValue = parameter.Split('=');
+                    string value = keyValue[1].Replace("+", " ").Replace("%2c", ",").Replace("%2f", "/").Replace("%3a", ":");
+                    _parameters.Add(keyValue[0], value);
+                }
+            }
+        }
+
+        public void Add(string name, object value)
+        {
+            if (value == null)
+            {
+                _parameters.Add(name, null);
+            }
+            else if (value is Enum)
+            {
+                _parameters.Add(name, ((int) value).ToString());
+            }
+            else
+            {
+                _parameters.Add(name, value.ToString());
+            }
+        }
+
+        public string ToParameter()
+        {
+            string parameter = string.Format("{0}={1}", "p", HttpUtility.UrlEncode(ToEncryptedString()));
+            return parameter;
+        }
+
+        private string ToEncryptedString()
+        {
+            if (ApplicationContext.CymeVikSettings.EncryptParameters)
+            {
+                return EncryptionUtils.EncryptAndEncodeUrlToken(ToString(Delimiter));
+            }
+            else
+            {
+                return ToString(Delimiter);
+            }
+        }
+
+        private string ToString(string delimiter)
+        {
+            StringBuilder builder = new StringBuilder();
+
+            foreach (DictionaryEntry param in _parameters)
+            {
+                builder.Append(param.Key);
+                builder.Append("=");
+                builder.Append(HttpUtility.UrlEncode(((string) param.Value)));
+                builder.Append(delimiter);
+            }
+
+            return builder.ToString();
+        }
+    }
+}

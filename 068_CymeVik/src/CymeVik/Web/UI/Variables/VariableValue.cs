@@ -1,0 +1,30 @@
+namespace CymeVik.Web.UI.Variables
+{
+	/// <summary>
+	/// Holds a value alongside an optional DocumentId. DocumentId is null when no document is
+	/// attached.
+	/// </summary>
+	public class VariableValue
+	{
+		private string _value;
+		private int? _documentId;
+
+		public string Value
+		{
+			get { return _value; }
+			set { _value = value; }
+		}
+
+		public int? DocumentId
+		{
+			get { return _documentId; }
+			set { _documentId = value; }
+		}
+
+		public VariableValue(string value, int? documentId)
+		{
+			_value = value;
+			_documentId = documentId;
+		}
+	}
+}

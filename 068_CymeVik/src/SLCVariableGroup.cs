@@ -1,0 +1,106 @@
+using System;
+using System.Runtime.Serialization;
+using CymeVik.Data.Xsd;
+
+/// <summary>
+/// SLCVariableGroup
+/// </summary>
+[DataContract]
+public class SLCVariableGroup
+{
+    [DataMember]
+    public bool AllowDoubleDataEntry { get; set; }
+    [DataMember]
+    public bool AllowOtherProjectsToCopy { get; set; }
+    [DataMember]
+    public bool AllowSubjectsToEnterData { get; set; }
+    [DataMember]
+    public string CssClass { get; set; }
+    [DataMember]
+    public int DefaultAnswerWidth { get; set; }
+    [DataMember]
+    public int DefaultPromptWidth { get; set; }
+    [DataMember]
+    public string Description { get; set; }
+    [DataMember]
+    public double DisplayOrder { get; set; }
+    [DataMember]
+    public bool DisplayRequiredFieldIndicators { get; set; }
+    [DataMember]
+    public bool DisplayVariableNumbers { get; set; }
+    [DataMember]
+    public bool HasPageBreakBefore { get; set; }
+    [DataMember]
+    public bool IsElectronicSignatureRequired { get; set; }
+    [DataMember]
+    public bool IsNameDisplayed { get; set; }
+    [DataMember]
+    public bool IsPublished { get; set; }
+    [DataMember]
+    public DateTime LastUpdateDate { get; set; }
+    [DataMember]
+    public string Name { get; set; }
+    [DataMember]
+    public int VariableGroupId { get; set; }
+    [DataMember]
+    public int VariableGroupIdentity { get; set; }
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="SLCVariableGroup" /> class.
+    /// </summary>
+    public SLCVariableGroup()
+    {
+    }
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="SLCVariableGroup" /> class.
+    /// </summary>
+    /// <param name="variableGroup">The variable group.</param>
+    public SLCVariableGroup(VariableGroupLinkDataSet.VariableGroupRow variableGroup)
+    {
+        VariableGroupId = variableGroup.VariableGroupId;
+        VariableGroupIdentity = variableGroup.VariableGroupIdentity;
+        Name = variableGroup.VariableGroupName;
+        DisplayOrder = variableGroup.DisplayOrder;
+        DisplayRequiredFieldIndicators = variableGroup.DisplayRequiredFieldIndicators;
+        Description = variableGroup.IsDescriptionNull() ? "" : variableGroup.Description;
+        IsNameDisplayed = variableGroup.IsNameDisplayed;
+        HasPageBreakBefore = variableGroup.HasPageBreakBefore;
+        AllowOtherProjectsToCopy = variableGroup.AllowOtherProjectsToCopy;
+        AllowSubjectsToEnterData = variableGroup.AllowSubjectsToEnterData;
+        AllowDoubleDataEntry = variableGroup.AllowDoubleDataEntry;
+        DefaultAnswerWidth = variableGroup.DefaultAnswerWidth;
+        DefaultPromptWidth = variableGroup.DefaultPromptWidth;
+        DisplayVariableNumbers = variableGroup.DisplayVariableNumbers;
+        CssClass = variableGroup.IsCssClassNull() ? "" : variableGroup.CssClass;
+        IsPublished = variableGroup.IsPublished;
+        LastUpdateDate = variableGroup.LastUpdateDate;
+    }
+
+    /// <summary>
+    /// Copies to.
+    /// </summary>
+    /// <param name="variableGroup">The variable group.</param>
+    public void CopyTo(VariableGroupLinkDataSet.VariableGroupRow variableGroup)
+    {
+        // this is for a project variable group
+        variableGroup.CategoryId = 0;
+        variableGroup.VariableGroupId = VariableGroupId;
+        variableGroup.VariableGroupIdentity = VariableGroupIdentity;
+        variableGroup.VariableGroupName = Name;
+        variableGroup.DisplayOrderNew = DisplayOrder;
+        variableGroup.DisplayRequiredFieldIndicators = DisplayRequiredFieldIndicators;
+        variableGroup.Description = Description;
+        variableGroup.IsNameDisplayed = IsNameDisplayed;
+        variableGroup.HasPageBreakBefore = HasPageBreakBefore;
+        variableGroup.AllowOtherProjectsToCopy = AllowOtherProjectsToCopy;
+        variableGroup.AllowSubjectsToEnterData = AllowSubjectsToEnterData;
+        variableGroup.AllowDoubleDataEntry = AllowDoubleDataEntry;
+        variableGroup.DefaultAnswerWidth = DefaultAnswerWidth;
+        variableGroup.DefaultPromptWidth = DefaultPromptWidth;
+        variableGroup.DisplayVariableNumbers = DisplayVariableNumbers;
+        variableGroup.CssClass = CssClass;
+        variableGroup.IsPublished = IsPublished;
+        variableGroup.LastUpdateDate = LastUpdateDate;
+    }
+}

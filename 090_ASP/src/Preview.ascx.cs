@@ -1,0 +1,55 @@
+namespace ASP
+{
+	using System.Web;
+	using System.Web.Caching;
+	using System.Web.Profile;
+	using System.Web.Security;
+	using System.Web.SessionState;
+	using System.Web.UI;
+	using System.Web.UI.HtmlControls;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.WebControls.WebParts;
+	using ASP;
+	using System.Web.Profile;
+	using CymeVik.Web.UI;
+	using CymeVik.Web.UI.Core.UserControls;
+	using CymeVik.Web.UI.Core;
+	using CymeVik.Web.UI.Controls.Input;
+	using CymeVik.Web.UI.Controls.Input.DataBound;
+	using CymeVik.Web.UI.Controls.Input.Generic;
+	using CymeVik.Common.Core;
+	using CymeVik.Common.Core.Entities;
+	using CymeVik.Web.UI.Controls.ListViews;
+	using CymeVik.Business.Workspaces;
+  using Telerik.Web.UI;
+  using Telerik.Web.UI.Charting;
+  using Telerik.Web.UI.Map.GeoConversion;
+  using Telerik.Web.UI.Charting.Primitives;
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("App_Web_Preview.ascx.cdae54e4", "0.0.0.0")]
+	public partial class Charts_Controls_Preview: CymeVik.Web.UI.Core.UserControls.EntityUserControl<CymeVik.Business.Workspaces.ChartDefinition> {
+		/// <summary>
+		/// Profile property.
+		/// </summary>
+		/// <remarks>
+		/// Auto-generated property.
+		/// </remarks>
+		protected new global::System.Web.Profile.DefaultProfile Profile {
+			get {
+				return ((global::System.Web.Profile.DefaultProfile)(this.Context.Profile));
+			}
+		}
+		
+		/// <summary>
+		/// ApplicationInstance property.
+		/// </summary>
+		/// <remarks>
+		/// Auto-generated property.
+		/// </remarks>
+		protected global::ASP.global_asax ApplicationInstance {
+			get {
+				return ((global::ASP.global_asax)(this.Context.ApplicationInstance));
+			}
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using System.Web.Mvc;
+using CymeVik.Web.UI.Core;
+
+namespace CymeVik.Web.App._mvc.Controllers
+{
+    public class PreferenceController : Controller
+    {
+        public string GetValue(string pageId, string preferenceName, string defaultValue = "")
+        {
+            return Env.SessionManager.UserPreference.GetValue(pageId + "." + preferenceName, defaultValue);
+        }
+
+        public ActionResult SetValue(string pageId, string preferenceName, string value)
+        {
+            Env.SessionManager.UserPreference.SetValue(pageId + "." + preferenceName, value);
+
+            return null;
+        }
+
+        public ActionResult SetValue(string preferenceName, string value)
+        {
+            Env.SessionManager.UserPreference.SetValue(preferenceName, value);
+
+            return null;
+        }
+    }
+}

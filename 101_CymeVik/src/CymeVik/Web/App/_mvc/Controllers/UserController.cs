@@ -1,0 +1,19 @@
+using CymeVik.Business.Security;
+using CymeVik.Business.Services;
+using CymeVik.Business.Services.Locator;
+using CymeVik.Common.Core.Enums;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.Mvc;
+
+namespace CymeVik.Web.App._mvc.Controllers
+{
+	public class UserController : Controller
+	{
+		public ActionResult List(int? customerId)
+		{
+			var users = ServiceLocator<IUserServices>.Instance.GetUsers(customerId, null, UserType.User);
+			return PartialView(users);
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using CymeVik.Common.Core.Applications;
+
+namespace CymeVik.Web.App._mvc.Models.DatabaseConfiguration
+{
+    /// <summary>
+    /// Carries the settings and the database status to the view that reports a database
+    /// configuration failure.
+    /// </summary>
+    public class ErrorModel
+    {
+        public ICymeVikSettings Settings { get; private set; }
+        public IDatabaseConfigurationStatus Status { get; private set; }
+
+        public ErrorModel(ICymeVikSettings settings, IDatabaseConfigurationStatus status)
+        {
+            Settings = settings;
+            Status = status;
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+
+public partial class Core_FlashViewer : System.Web.UI.Page
+{
+	protected System.Web.UI.HtmlControls.HtmlForm form1;
+
+	public string FlashFile { get; private set; }
+	public string Title { get; private set; }
+
+	private void Page_Load(object sender, EventArgs e)
+    {
+		FlashFile = Request.Params["demoFile"];
+		if ( string.IsNullOrEmpty( FlashFile ) )
+		{
+			FlashFile = Request.Params["src"];
+		}
+
+		if ( !FlashFile.StartsWith( "http:" ) && !FlashFile.StartsWith( "https:" ) )
+		{
+			string flashPath = Request.ApplicationPath + FlashFile;
+			if ( !FlashFile.StartsWith( "/" ) )
+			{
+				flashPath = Request.ApplicationPath + "/" + FlashFile;
+			}
+
+			string physicalFlashPath = Request.MapPath( flashPath ); 
+			if ( File.Exists( physicalFlashPath ) )
+			{
+				FlashFile = flashPath;
+			}
+		}
+
+		Title = Request.Params["title"];
+		
+		Page.DataBind();
+    }
+}

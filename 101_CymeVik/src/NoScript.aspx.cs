@@ -1,0 +1,6 @@
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+
+public partial class Browser_NoScript : Page
+{
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+using Telerik.Web.UI;
+
+public partial class Tests_RadSliderTest : System.Web.UI.Page
+{
+    /// <summary>
+    /// No server-side logic on this page.
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+    }
+}

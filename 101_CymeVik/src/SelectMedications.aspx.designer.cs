@@ -1,0 +1,4 @@
+public partial class Projects_SelectMedications
+{
+    protected global::Medications_Controls_Selector Selector;
+}

@@ -1,0 +1,11 @@
+using System;
+
+public partial class Tests_TabControlTab0 : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        // Binds the whole page on every request so data-binding expressions in the markup are
+        // evaluated.
+        this.DataBind();
+    }
+}

@@ -1,0 +1,4 @@
+public partial class Subjects_UpdateIdentity
+{
+    protected global::Subjects_Controls_IdentifyingAttributes Attributes;
+}

@@ -1,0 +1,2 @@
+public partial class Tests_VariablePanel {
+}

@@ -1,0 +1,50 @@
+using CymeVik.Business.JSAdapters;
+using CymeVik.Business.VariableGroups;
+using CymeVik.Common.Core.Enums;
+
+namespace CymeVik.Business.DataEntry
+{
+	/// <summary>
+	/// The status the scripts read and change for a group, including whether it is collected.
+	/// </summary>
+	public class JSVariableGroupStatus : IJSEntityAdapter<DataEntryVariableGroupStatus>
+	{
+        /// <summary>
+        /// Never assigned in this class, so Apply throws while it is still null.
+        /// </summary>
+        public JSCollectionAdapter<JSVariableValue, DataEntryVariableValue> variables;
+
+        private DataEntryVariableGroupStatus _entity;
+
+        public int id { get { return this.Entity.VariableGroupId; } set { this.Entity.VariableGroupId = value; } }
+        /// <summary>
+        /// Reads true for any status other than NotCollected. Writing true stores the raw value 99
+        /// and false stores Disabled, so a read after a write need not give back the same status.
+        /// </summary>
+        public bool collected { get { return this.Entity.DataCompletionStatus != DataCompletionStatus.NotCollected; } set { this.Entity.DataCompletionStatus = value ? (DataCompletionStatus)99 : DataCompletionStatus.Disabled; } }
+
+		public JSVariableGroupStatus()
+		{
+			Entity = new DataEntryVariableGroupStatus();
+		}
+
+		public JSVariableGroupStatus(DataEntryVariableGroupStatus variableGroupValue)
+		{
+			Entity = variableGroupValue;
+		}
+
+		public DataEntryVariableGroupStatus Entity
+		{
+			get { return _entity; }
+			set
+			{
+				_entity = value;
+			}
+		}
+
+		public void Apply()
+		{
+			this.variables.apply();
+		}
+	}
+}

@@ -1,0 +1,36 @@
+using System.Data.SqlTypes;
+
+using CymeVik.Common.Core.Authorization.Roles;
+
+using CymeVik.Core.Cache;
+using CymeVik.Core.SystemConstants;
+
+using CymeVik.Data.Dao;
+using CymeVik.Data.Xsd;
+
+using CymeVik.Security.Authorization.Roles;
+
+
+namespace CymeVik.Business
+{
+	/// <summary>
+	///		This is the business layer for system information.
+	/// </summary>
+	public sealed class SystemManager
+	{
+        /// <summary>
+        /// Only static members are used, so no instances are created.
+        /// </summary>
+        private SystemManager()
+        {
+        }
+
+
+        /// <include file='CymeVik.Business.doc.xml' path='//Class[@name="SystemManager"]/Method[@name="GetDatabaseVersion()"]/*' />
+        public static string GetDatabaseVersion()
+        {
+            // The version string comes straight from the database without caching.
+            return SystemDAO.GetDatabaseVersion();
+        }
+	}
+}

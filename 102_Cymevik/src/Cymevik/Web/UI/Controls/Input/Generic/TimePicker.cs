@@ -1,0 +1,96 @@
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using CymeVik.Common.Core.Constants;
+using CymeVik.Common.Core.Entities;
+using CymeVik.Common.Core.Applications;
+
+namespace CymeVik.Web.UI.Controls.Input.Generic
+{
+	/// <summary>
+	/// Telerik time picker with an optional required check, from Required or metadata.
+	/// </summary>
+	public class TimePicker : Telerik.Web.UI.RadTimePicker
+	{
+		//---------------------------------------------------------------------
+		#region Members
+		private RequiredFieldValidator _validator;
+		#endregion
+
+		//---------------------------------------------------------------------
+		// PROPERTIES
+		//---------------------------------------------------------------------
+		#region Properties
+		public string LabelResourceKey
+		{
+			get;
+			set;
+		}
+
+		public PropertyMetadata Metadata
+		{
+			get;
+			set;
+		}
+
+		public bool? Required
+		{
+			get;
+			set;
+		}
+		#endregion
+
+		//---------------------------------------------------------------------
+		// METHODS: Protected
+		//---------------------------------------------------------------------
+		#region Methods: Protected
+		protected override void CreateChildControls()
+		{
+			base.CreateChildControls();
+
+			// Required is true if either source says so here, but the styling in Render lets an
+			// explicit false override metadata.
+			if(Required == true || (Metadata != null && Metadata.IsRequired))
+            {
+				// With neither key nor metadata, the label is looked up with an empty key.
+				string resourceKey = LabelResourceKey ?? (Metadata != null ? Metadata.Name : "");
+				string entityName = ResourceContext.ResourceProvider.GetText(ResourceType.Label, resourceKey);
+
+				_validator = new RequiredFieldValidator();
+				_validator.ControlToValidate = this.ID;
+				_validator.Display = ValidatorDisplay.Dynamic;
+				_validator.EnableClientScript = true;
+				_validator.Enabled = true;
+				_validator.SetFocusOnError = true;
+				_validator.Text = ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage, "Entity.Required.Short");
+				_validator.ErrorMessage = ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage, "Entity.Required", entityName);
+			}
+		}
+		#endregion
+
+		//---------------------------------------------------------------------
+		// METHODS: Protected
+		//---------------------------------------------------------------------
+		#region Methods: Protected
+		protected override void Render(HtmlTextWriter writer)
+		{
+			string orig = CssClass;
+
+			if(Required.HasValue ? Required.Value : (Metadata != null && Metadata.IsRequired))
+			{
+				CssClass = CssClass + " RequiredTextBox";
+			}
+
+			base.Render(writer);
+
+			// The validator is rendered manually since it is never added to the control tree.
+			if(_validator != null)
+			{
+				_validator.RenderControl(writer);
+			}
+
+			// return it to its original state
+			CssClass = orig;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,32 @@
+using CymeVik.Business.SubjectsNS;
+using CymeVik.Common.Core.FunctionInvoker;
+using CymeVik.Common.Core.Security;
+using System.Collections.Generic;
+
+namespace CymeVik.Web.UI.DataLoaders
+{
+    /// <summary>
+    /// Loaders for subjects. Two of the fields come from different SubjectManager classes in
+    /// different namespaces.
+    /// </summary>
+    public static class SubjectsDataLoaders
+    {
+        public static Function<int, int, bool, Subject> Subject = new Function<int, int, bool, Subject>(
+            SubjectManager.SelectData
+        );
+
+        /// <summary>
+        /// Overload of SelectData that also takes the caller's role assignments.
+        /// </summary>
+        public static Function<int, IList<UserRoleAssignment>, int, bool, Subject> SubjectWithProjectData = new Function<int, IList<UserRoleAssignment>, int,
+            bool, Subject>(
+            SubjectManager.SelectData
+        );
+
+        /// <summary>
+        /// Calls Business.Managers.SubjectManager, not the SubjectsNS one imported above.
+        /// </summary>
+        public static Function<int, List<Business.Subjects.SubjectSearchResult>> GetAllSubjectsInProject =
+            new Function<int, List<Business.Subjects.SubjectSearchResult>>(Business.Managers.SubjectManager.GetAllSubjectsInProject);
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using CymeVik.Web.UI.Core;
+using CymeVik.Web.UI.Core.Pages;
+
+namespace CymeVik.Web.UI.HttpModules
+{
+    public class CacheManagementModule : IHttpModule
+    {
+        public void Init(HttpApplication context)
+        {
+            context.PostAcquireRequestState += HttpContext_PreRequestHandlerExecute;
+        }
+
+        private void HttpContext_PreRequestHandlerExecute(object sender, EventArgs e)
+        {
+            var m_context = HttpContext.Current;
+
+            if (SecurityUtils.IsAuthenticated())
+            {
+                var basePage = m_context.Handler as BasePage;
+
+                if (basePage != null)
+                {
+                    basePage.PreInit += BasePage_PreInit;
+                }
+            }
+        }
+
+        private void BasePage_PreInit(object sender, EventArgs e)
+        {
+            var m_context = HttpContext.Current;
+            var basePage = m_context.Handler as BasePage;
+            bool isPostBack = ((Page) m_context.Handler).IsPostBack;
+            if (basePage != null && basePage.ResetCache && ! isPostBack && m_context.Request["SaveCache"] != "true")
+            {
+                ContextManager.Current.SessionManager.DataCache.Clear();
+            }
+        }
+
+        #region Implementation of IDisposable
+
+        public void Dispose()
+        {
+        }
+
+        #endregion
+    }
+}

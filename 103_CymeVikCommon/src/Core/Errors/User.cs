@@ -1,0 +1,27 @@
+using System.Linq;
+using CymeVik.Common.Core.Enums;
+
+namespace CymeVik.Common.Core.Errors
+{
+    // 80xxx Errors are from user errors.
+    public partial class ErrorDefinition
+    {
+        /// <summary>
+        /// 80xxx codes are for user details.
+        /// </summary>
+        public static class User
+        {
+            /// <summary>
+            /// The email address comes first, then the field it came from.
+            /// </summary>
+            public static readonly ErrorDefinition<string, string> InvalidEmailFormat = new ErrorDefinition<string, string>
+            (
+                errorCode: 80001,
+                name: "InvalidEmailFormat",
+                type: ErrorType.Validation,
+                ErrorParameterKey.EmailAddress,
+                ErrorParameterKey.FieldName
+            );
+        }
+    }
+}

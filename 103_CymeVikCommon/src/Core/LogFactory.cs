@@ -1,0 +1,39 @@
+using CymeVik.Common.Core.Applications;
+using System.IO;
+
+namespace CymeVik.Common.Core
+{
+	public class LogFactory
+	{
+		private const string WebApplicationLogFile = "CymeVik.log";
+		private const string WebErrorLogFile = "CymeVikError.log";
+
+		private LogFactory()
+		{
+		}
+
+		public static Logger GetApplicationLogger(LogType logType)
+		{
+			switch (logType)
+			{
+				case (LogType.DataBase):
+					return new Logger(Path.Combine(Path.GetTempPath(), "CymeVikDatabase.log"));
+				case (LogType.Web):
+					string path = ApplicationContext.CymeVikDbSettings.LogDirectory;
+					return new Logger(path + "\\" + WebApplicationLogFile);
+			}
+			return null;
+		}
+
+		public static Logger GetErrorLogger(LogType logType)
+		{
+			switch (logType)
+			{
+				case (LogType.Web):
+					string path = ApplicationContext.CymeVikDbSettings.LogDirectory;
+					return new Logger(path + "\\" + WebErrorLogFile);
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using NLog;
+
+namespace CymeVik.Common.Core
+{
+    /// <summary>
+    /// Named loggers created once by the static constructor; NLog configuration must define rules
+    /// for these names.
+    /// </summary>
+    public static class Loggers
+    {
+        public static Logger Application { get; private set; }
+
+        public static Logger Error { get; private set; }
+
+		public static Logger WebApi { get; private set; }
+
+		static Loggers()
+        {
+            Application = LogManager.GetLogger("Application");
+            Error = LogManager.GetLogger("Error");
+			WebApi = LogManager.GetLogger("WebApiLog");
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using CymeVik.Common.Core.Enums;
+
+namespace CymeVik.Common.Core.Utils
+{
+    public static class RoleUtils
+    {
+        public static List<int> SplitGlobalAndSystemRoles(List<int> systemAndGlobalRoleIds, RoleType typeToGet)
+        {
+            List<int> rolesToGet = new List<int>();
+
+            foreach(int roleId in systemAndGlobalRoleIds)
+            {
+                SystemRole sysRole = SystemRole.GetSystemRole((UserRole)roleId);
+                if(sysRole.RoleType == typeToGet)
+                {
+                    rolesToGet.Add(roleId);
+                }
+            }
+
+            return rolesToGet;
+        }
+    }
+}
