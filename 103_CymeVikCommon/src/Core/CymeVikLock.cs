@@ -26,7 +26,7 @@ namespace CymeVik.Common.Core
     /// </remarks>
     public class CymeVikLock
     {
-        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+        private static readonly NLog.Logger Logger = LogManager.GetCurrentClassLogger();
         private readonly ReaderWriterLockSlim _lock = new ReaderWriterLockSlim();
 
         public CymeVikLock(int timeoutMilliseconds, bool logExceptions)

@@ -1,7 +1,6 @@
 using System.Text.RegularExpressions;
 
 using CymeVik.Common.Core.Configuration;
-using CymeVik.Common.Core.Dal;
 using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Common.Core

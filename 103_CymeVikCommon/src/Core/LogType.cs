@@ -1,10 +1,12 @@
 namespace CymeVik.Common.Core
 {
     /// <summary>
-    /// Holds a single value, DataBase.
+    /// Which log a LogFactory logger writes to.
     /// </summary>
     public enum LogType
     {
-        DataBase
+        DataBase,
+        Web,
+        UnitTest
     }
 }

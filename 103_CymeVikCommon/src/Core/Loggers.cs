@@ -8,11 +8,11 @@ namespace CymeVik.Common.Core
     /// </summary>
     public static class Loggers
     {
-        public static Logger Application { get; private set; }
+        public static NLog.Logger Application { get; private set; }
 
-        public static Logger Error { get; private set; }
+        public static NLog.Logger Error { get; private set; }
 
-		public static Logger WebApi { get; private set; }
+		public static NLog.Logger WebApi { get; private set; }
 
 		static Loggers()
         {

@@ -1,18 +1,31 @@
 using System.Collections.Generic;
 using AutoMapper;
+using AutoMapper.Configuration;
 
 namespace CymeVik.Common.Core
 {
 	public static class PropertyMapper
 	{
+		/// <summary>
+		/// Maps are added at start-up; the mapper is built from them on first use.
+		/// </summary>
+		private static readonly MapperConfigurationExpression Configuration = new MapperConfigurationExpression();
+
+		private static IMapper _mapper;
+
+		private static IMapper Mapper
+		{
+			get { return _mapper ?? (_mapper = new MapperConfiguration(Configuration).CreateMapper()); }
+		}
+
 		public static void AssertConfigurationIsValid()
 		{
-			Mapper.AssertConfigurationIsValid();
+			Mapper.ConfigurationProvider.AssertConfigurationIsValid();
 		}
 
 		public static IMappingExpression<TSource, TDestination> CreateMap<TSource, TDestination>()
 		{
-			return Mapper.CreateMap<TSource, TDestination>();
+			return Configuration.CreateMap<TSource, TDestination>();
 		}
 
 		public static T2 Map<T1, T2>(T1 source, T2 destination)

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Text;
 
 using CymeVik.Common.Core.Configuration;
-using CymeVik.Common.Core.UserAccess;
 using CymeVik.Common.Core.Utils;
 
 using Encryption=CymeVik.Common.Core.Encryption.EncryptionUtils;
@@ -70,7 +69,7 @@ namespace CymeVik.Common.Core.AdministrationTool
 			catch (SqlException exception)
 			{
 				string errorMessage = "A SQLException occurred in the following sql: " + sql;
-				LogFactory.GetErrorLogger(LogType.WEB).Log(errorMessage, exception);
+				LogFactory.GetErrorLogger(LogType.Web).Log(errorMessage, exception);
 				throw new CodeException(errorMessage, exception);
 			}
 			finally
@@ -206,7 +205,7 @@ namespace CymeVik.Common.Core.AdministrationTool
 		public void CreateNewAdminUser(int customerId, string loginName, string password, string firstName, string lastName, string email)
 		{
 			// Only the hash is stored; the plain password never reaches the database.
-			password = Encryption.HashPassword(password);
+			password = Encryption.PasswordHash.CreatePassword(password);
 			
 			var command = new SqlCommand("dbo.CreateAdminUser");
 			command.CommandType = CommandType.StoredProcedure;
@@ -283,7 +282,7 @@ namespace CymeVik.Common.Core.AdministrationTool
 			catch (SqlException exception)
 			{
 				string errorMessage = "A SQLException occurred in the following SP: " + command.CommandText;
-				LogFactory.GetErrorLogger(LogType.WEB).Log(errorMessage, exception);
+				LogFactory.GetErrorLogger(LogType.Web).Log(errorMessage, exception);
 				throw new CodeException(errorMessage, exception);
 			}
 			finally

@@ -6,5 +6,6 @@ namespace CymeVik.Common.Core.AdministrationTool
 	public enum DatabaseManagerError {
 		General
 		, DatabaseExist
+		, Unknown
 	}
 }

@@ -1,7 +1,6 @@
 using System.Data.SqlClient;
 using System.Diagnostics;
 using CymeVik.Common.Core.Constants;
-using CymeVik.Common.Core.Domain;
 using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Common.Core.AdministrationTool

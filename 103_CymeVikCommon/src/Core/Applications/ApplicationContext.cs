@@ -1,9 +1,6 @@
 using System;
 using System.Web;
 using CymeVik.Common.Core.Constants;
-using CymeVik.Common.Core.Caching;
-using CymeVik.Common.Core.Database;
-using CymeVik.Common.Core.Logging;
 using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Common.Core.Applications
@@ -64,11 +61,7 @@ namespace CymeVik.Common.Core.Applications
         /// Gets an interface to access resources stored within the CymeVik application (UI strings, alerts, images, etc.)
         /// The CymeVik application will register its own resource provider.
         /// </summary>
-        public static IResourceProvider ResourceProvider { get { return _resourceProvider; } }
-        /// <summary>
-        /// Default used until the application registers its own provider.
-        /// </summary>
-        private static IResourceProvider _resourceProvider = new DefaultResourceProvider();
+        public static IResourceProvider ResourceProvider { get { return ResourceContext.ResourceProvider; } }
 
         /// <summary>
         /// Gets an interface to access user-placed CymeVik application database settings. 
@@ -89,8 +82,7 @@ namespace CymeVik.Common.Core.Applications
         /// Gets an interface to access URLs for the CymeVik application. For example, the system diagnostics URL.
         /// The CymeVik application will register its own URL provider.
         /// </summary>
-        public static IUrlProvider UrlProvider { get { return _urlProvider; } }
-        private static IUrlProvider _urlProvider = new DefaultUrlProvider();
+        public static IUrlProvider UrlProvider { get { return ResourceContext.UrlProvider; } }
 
         /// <summary>
         /// Gets the configuration state of the database and web.config.
@@ -115,7 +107,7 @@ namespace CymeVik.Common.Core.Applications
 
         public static void RegisterResourceProvider(IResourceProvider provider)
         {
-            _resourceProvider = provider;
+            ResourceContext.RegisterResourceProvider(provider);
         }
 
         public static void RegisterCymeVikDbSettings(ICymeVikDbSettings settings)
@@ -130,7 +122,7 @@ namespace CymeVik.Common.Core.Applications
 
         public static void RegisterUrlProvider(IUrlProvider provider)
         {
-            _urlProvider = provider;
+            ResourceContext.RegisterUrlProvider(provider);
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using CymeVik.Common.Core.Logging;
 using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Common.Core.Applications

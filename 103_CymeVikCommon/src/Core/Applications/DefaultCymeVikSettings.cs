@@ -1,6 +1,5 @@
 using System;
 using CymeVik.Common.Core.Configuration;
-using CymeVik.Common.Core.Logging;
 using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Common.Core.Applications

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using CymeVik.Common.Core.Help;
 
 namespace CymeVik.Common.Core.Applications
 {

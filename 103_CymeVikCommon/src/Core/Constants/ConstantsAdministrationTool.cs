@@ -1,4 +1,3 @@
-using CymeVik.Common.Core.Domain;
 
 namespace CymeVik.Common.Core.Constants
 {

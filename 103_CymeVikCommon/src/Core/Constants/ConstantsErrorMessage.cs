@@ -1,5 +1,4 @@
 using System;
-using CymeVik.Common.Core.Domain;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,5 +1,3 @@
-using CymeVik.Common.Core.Domain;
-using CymeVik.Common.Core.Database;
 
 namespace CymeVik.Common.Core.Constants
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Net.Mail;
 using CymeVik.Common.Core.Applications;
-using CymeVik.Common.Core.Caching;
 using CymeVik.Common.Core.Constants;
 using CymeVik.Common.Core.Utils;
 

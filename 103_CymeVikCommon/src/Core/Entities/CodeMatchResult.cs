@@ -48,7 +48,7 @@ namespace CymeVik.Common.Core.Entities
                 if (!string.IsNullOrEmpty(_parentTypeResourceKey) 
                     && !string.IsNullOrEmpty(_parentName) 
                     && !string.IsNullOrEmpty(_name) 
-                    && _entityTypeOfMatch != DataSetExportableEntityType.None 
+                    && _entityTypeOfMatch != DataSetExportableEntityType.UnKnown 
                     && !string.IsNullOrEmpty(_dataExportName))
                 {
                     // Requires all five fields, including a resolvable parent type and parent
@@ -59,7 +59,7 @@ namespace CymeVik.Common.Core.Entities
                 if (string.IsNullOrEmpty(_parentTypeResourceKey) 
                     && string.IsNullOrEmpty(_parentName) 
                     && !string.IsNullOrEmpty(_name) 
-                    && _entityTypeOfMatch != DataSetExportableEntityType.None 
+                    && _entityTypeOfMatch != DataSetExportableEntityType.UnKnown 
                     && !string.IsNullOrEmpty(_dataExportName))
                 {
                     return ErrorMessageNoParent;
@@ -68,7 +68,7 @@ namespace CymeVik.Common.Core.Entities
                 if (string.IsNullOrEmpty(_parentTypeResourceKey) 
                     && string.IsNullOrEmpty(_parentName) 
                     && string.IsNullOrEmpty(_name) 
-                    && _entityTypeOfMatch == DataSetExportableEntityType.None 
+                    && _entityTypeOfMatch == DataSetExportableEntityType.UnKnown 
                     && !string.IsNullOrEmpty(_dataExportName))
                 {
                     return ErrorMessageWithDataExportName;
@@ -77,7 +77,7 @@ namespace CymeVik.Common.Core.Entities
                 if (string.IsNullOrEmpty(_parentTypeResourceKey) 
                     && string.IsNullOrEmpty(_parentName) 
                     && string.IsNullOrEmpty(_name) 
-                    && _entityTypeOfMatch == DataSetExportableEntityType.None
+                    && _entityTypeOfMatch == DataSetExportableEntityType.UnKnown
                     && string.IsNullOrEmpty(_dataExportName))
                 {
                     return ErrorMessageNoParameters;

@@ -25,12 +25,12 @@ namespace CymeVik.Common.Core.Enums
 		/// of the real ids.
 		/// </summary>
 		public static readonly UserRoleEnum ANY_PROJECT_ROLE = new UserRoleEnum(-99, "AnyProjectRole", RoleType.ProjectSite, false);
-		public static readonly UserRoleEnum SYSTEM_SETUP = new UserRoleEnum(1, "SystemSetup", RoleType.System, true);
+		public static readonly UserRoleEnum SYSTEM_SETUP = new UserRoleEnum(1, "SystemSetup", RoleType.Customer, true);
 		public static readonly UserRoleEnum SUBJECT_MANAGEMENT = new UserRoleEnum(2, "SubjectManagement", RoleType.ProjectSite, true);
 		public static readonly UserRoleEnum DATASET_MANAGEMENT = new UserRoleEnum(3, "DataSetManagement", RoleType.ProjectSite, true);
 		public static readonly UserRoleEnum REPORTS = new UserRoleEnum(4, "Reports", RoleType.ProjectSite, true);
-		public static readonly UserRoleEnum PROJECT_CREATION = new UserRoleEnum(5, "ProjectCreation", RoleType.System, true);
-		public static readonly UserRoleEnum MEDICATION_MANAGEMENT = new UserRoleEnum(6, "MedicationManagement", RoleType.System, true);
+		public static readonly UserRoleEnum PROJECT_CREATION = new UserRoleEnum(5, "ProjectCreation", RoleType.Customer, true);
+		public static readonly UserRoleEnum MEDICATION_MANAGEMENT = new UserRoleEnum(6, "MedicationManagement", RoleType.Customer, true);
 		public static readonly UserRoleEnum SUBJECT_ADMINISTRATION = new UserRoleEnum(7, "SubjectAdministration", RoleType.ProjectSite, true);
 		public static readonly UserRoleEnum SIGNING = new UserRoleEnum(8, "Signing", RoleType.ProjectSite, true);
 		public static readonly UserRoleEnum UNSIGNING = new UserRoleEnum(9, "Unsigning", RoleType.ProjectSite, true);

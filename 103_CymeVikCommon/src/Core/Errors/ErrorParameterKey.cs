@@ -71,5 +71,6 @@ namespace CymeVik.Common.Core.Errors
         Value,
         VariableGroupName,
         VariableType,
+        IpAddress,
     }
 }

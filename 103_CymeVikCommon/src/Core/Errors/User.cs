@@ -22,6 +22,18 @@ namespace CymeVik.Common.Core.Errors
                 ErrorParameterKey.EmailAddress,
                 ErrorParameterKey.FieldName
             );
+
+            /// <summary>
+            /// The IP address text comes first, then the field it came from.
+            /// </summary>
+            public static readonly ErrorDefinition<string, string> InvalidIpAddressFormat = new ErrorDefinition<string, string>
+            (
+                errorCode: 80002,
+                name: "InvalidIpAddressFormat",
+                type: ErrorType.Validation,
+                ErrorParameterKey.IpAddress,
+                ErrorParameterKey.FieldName
+            );
         }
     }
 }

@@ -9,7 +9,7 @@ namespace CymeVik.Common.Core.Errors
     /// </summary>
     public static class ValidationMessageConverter
     {
-        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+        private static readonly NLog.Logger Logger = LogManager.GetCurrentClassLogger();
 
         /// <summary>
         /// Converts a list of validation messages to a list of <see cref="CymeVikError"/> instances.

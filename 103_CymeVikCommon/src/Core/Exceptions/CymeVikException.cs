@@ -1,4 +1,5 @@
 using System;
+using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Validation;
 
 namespace CymeVik.Common.Core.Exceptions
@@ -11,6 +12,7 @@ namespace CymeVik.Common.Core.Exceptions
     {
         private readonly CymeVikErrorCodes _errorCode;
         private readonly ValidationMessage _validationMessage;
+        private readonly CymeVikError _error;
 
         public CymeVikErrorCodes ErrorCode
         {
@@ -20,6 +22,11 @@ namespace CymeVik.Common.Core.Exceptions
         public ValidationMessage ValidationMessage
         {
             get { return _validationMessage; }
+        }
+
+        public CymeVikError Error
+        {
+            get { return _error; }
         }
 
         public CymeVikException( CymeVikErrorCodes errorCode ) : base("CymeVik Error Code: " + errorCode)
@@ -46,6 +53,22 @@ namespace CymeVik.Common.Core.Exceptions
         {
             _validationMessage = error;
             _errorCode = errorCode;
+        }
+
+        public CymeVikException(ExceptionErrorType errorType, string message) : this(errorType, message, null)
+        {
+        }
+
+        public CymeVikException(ExceptionErrorType errorType, string message, Exception ex) : base(message, ex)
+        {
+            _errorCode = CymeVikErrorCodes.Unhandled;
+        }
+
+        public CymeVikException(string message, CymeVikError error, ValidationMessage validationMessage, Exception ex) : base(message, ex)
+        {
+            _error = error;
+            _validationMessage = validationMessage;
+            _errorCode = CymeVikErrorCodes.Unhandled;
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using NLog;
 using CymeVik.Common.Core.Csv;
+using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Common.Core.Help
@@ -14,7 +15,7 @@ namespace CymeVik.Common.Core.Help
     {
         const string WikiSpaceUrlTemplate = "{0}display/stx/";
         private readonly string _mappingFile;
-        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+        private static readonly NLog.Logger Logger = LogManager.GetCurrentClassLogger();
 
         public ConfluenceHelpUrlMap(string helpBaseUrl, string mappingFile)
         {

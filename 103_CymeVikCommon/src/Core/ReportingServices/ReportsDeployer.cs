@@ -1,5 +1,4 @@
 using System.IO;
-using CymeVik.Common.Core.Data.Manager;
 
 namespace CymeVik.Common.Core.ReportingServices
 {

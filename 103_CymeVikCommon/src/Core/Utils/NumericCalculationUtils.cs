@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Text;
 using System.Text.RegularExpressions;
-using CymeVik.Common.Core.Utils.Collections;
 
 namespace CymeVik.Common.Core.Utils
 {

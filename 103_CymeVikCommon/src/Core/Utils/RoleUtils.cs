@@ -11,7 +11,7 @@ namespace CymeVik.Common.Core.Utils
 
             foreach(int roleId in systemAndGlobalRoleIds)
             {
-                SystemRole sysRole = SystemRole.GetSystemRole((UserRole)roleId);
+                UserRole sysRole = UserRole.GetSystemRole(roleId);
                 if(sysRole.RoleType == typeToGet)
                 {
                     rolesToGet.Add(roleId);

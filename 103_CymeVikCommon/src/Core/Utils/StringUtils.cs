@@ -826,7 +826,7 @@ namespace CymeVik.Common.Core.Utils
         /// </summary>
         /// <param name="value">The value.</param>
         /// <returns></returns>
-        public static string RemoveAllWhitespace(string value)
+        public static string RemoveAllWhitespace(this string value)
         {
             StringBuilder builder = new StringBuilder(value);
             builder.Replace("\n", "");

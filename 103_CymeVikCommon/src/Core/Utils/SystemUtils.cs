@@ -5,6 +5,7 @@ using System.Threading;
 using System.Globalization;
 using System.IO;
 using System.Web;
+using CymeVik.Common.Core.Db;
 using CymeVik.Common.Core.Web;
 
 namespace CymeVik.Common.Core.Utils

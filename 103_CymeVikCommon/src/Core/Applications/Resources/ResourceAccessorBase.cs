@@ -1,5 +1,4 @@
 using System;
-using CymeVik.Common.Core.Collections;
 
 namespace CymeVik.Common.Core.Applications.Resources
 {
@@ -17,17 +16,17 @@ namespace CymeVik.Common.Core.Applications.Resources
         private string _classKey;
 
         /// <summary>
-        /// Read from ApplicationResources on every access, so it always follows the provider that
+        /// Read from ResourceContext on every access, so it always follows the provider that
         /// is current at that moment.
         /// </summary>
         protected static IResourceProvider ResourceProvider
         {
-            get { return ApplicationResources.ResourceProvider; }
+            get { return ResourceContext.ResourceProvider; }
         }
 
         protected string GetResourceString(string resourceName, bool allowEmptyValues, params object[] formatParameters)
         {
-            return ApplicationResources.ResourceProvider.GetText(GetResourceType(_classKey), resourceName);
+            return ResourceContext.ResourceProvider.GetText(GetResourceType(_classKey), resourceName);
         }
 
         /// <summary>

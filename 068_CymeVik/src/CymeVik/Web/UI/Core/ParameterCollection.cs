@@ -8,7 +8,7 @@ using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Encryption;
 using CymeVik.Common.Core.Utils;
 
-namespace CymeVik.Web.UI.Core
+namespace CymeVik.Common.Core
 {
     public sealed class ParameterCollection
     {
@@ -16,13 +16,34 @@ namespace CymeVik.Web.UI.Core
 
         private const string Delimiter = ";";
 
+        /// <summary>
+        /// Whether the text is encrypted; null takes the EncryptParameters setting.
+        /// </summary>
+        private readonly bool? _encrypt;
+
         public ParameterCollection()
         {
+        }
+
+        public ParameterCollection(bool encrypt)
+        {
+            _encrypt = encrypt;
         }
 
         public ParameterCollection(string encryptedString)
         {
             Initialize(encryptedString);
+        }
+
+        public ParameterCollection(string text, bool encrypted)
+        {
+            _encrypt = encrypted;
+            Initialize(text);
+        }
+
+        private bool Encrypt
+        {
+            get { return _encrypt ?? ApplicationContext.CymeVikSettings.EncryptParameters; }
         }
 
         public int Count
@@ -61,7 +82,7 @@ namespace CymeVik.Web.UI.Core
 
             string decodedStr = encryptedString;
 
-            if (ApplicationContext.CymeVikSettings.EncryptParameters)
+            if (Encrypt)
             {
                 decodedStr = EncryptionUtils.DecodeAndDecryptUrlToken(encryptedString);
             }
@@ -95,15 +116,20 @@ namespace CymeVik.Web.UI.Core
             }
         }
 
+        public void Add(MvcRequestParameter name, object value)
+        {
+            Add(name.ToString(), value);
+        }
+
         public string ToParameter()
         {
             string parameter = string.Format("{0}={1}", "p", HttpUtility.UrlEncode(ToEncryptedString()));
             return parameter;
         }
 
-        private string ToEncryptedString()
+        public string ToEncryptedString()
         {
-            if (ApplicationContext.CymeVikSettings.EncryptParameters)
+            if (Encrypt)
             {
                 return EncryptionUtils.EncryptAndEncodeUrlToken(ToString(Delimiter));
             }

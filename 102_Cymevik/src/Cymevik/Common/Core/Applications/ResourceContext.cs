@@ -1,6 +1,5 @@
 namespace CymeVik.Common.Core.Applications
 {
-    using CymeVik.Common.Core.Logging;
 
     /// <summary>
     /// Provides static members and methods used to provide page resources

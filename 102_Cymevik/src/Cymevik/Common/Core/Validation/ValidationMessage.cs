@@ -8,7 +8,7 @@ namespace CymeVik.Common.Core.Validation
 {
 	/// <summary>
 	/// A message is keyed either by an ErrorCode or by a legacy string key; when the code is
-	/// ErrorCode.NONE, the legacy key is the one used.
+	/// ErrorCode.None, the legacy key is the one used.
 	/// </summary>
 	public class ValidationMessage
 	{
@@ -87,7 +87,7 @@ namespace CymeVik.Common.Core.Validation
 			get
 			{
 				// A code other than NONE takes precedence over the legacy string.
-				if (_errorResourceKey != ErrorCode.NONE)
+				if (_errorResourceKey != ErrorCode.None)
 				{
 					return _errorResourceKey.ToString();
 				}
@@ -157,7 +157,7 @@ namespace CymeVik.Common.Core.Validation
 		{
 			string message;
 			// Error codes and legacy keys are resolved through different resource sources.
-			if (_errorResourceKey != CymeVik.Common.Core.Constants.ErrorCode.NONE)
+			if (_errorResourceKey != CymeVik.Common.Core.Constants.ErrorCode.None)
 			{
 				message = ResourceAccessors.Page.Get(FullResourceKey, false, Parameters);
 			}
