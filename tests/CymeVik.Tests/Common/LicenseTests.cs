@@ -20,7 +20,8 @@ namespace CymeVik.Tests.Common
         {
             // 'A' + 'B' = 131; ~131 in 16 bits is 65404.
             Assert.Equal("65404", CymeVikLicense.GetChecksum("AB"));
-            Assert.NotEqual(CymeVikLicense.GetChecksum("AB"), CymeVikLicense.GetChecksum("AC"));
+            // The sum 0x1FFFF folds to 0x10000, then to 0x10001, whose low 16 bits inverted give 65534.
+            Assert.Equal("65534", CymeVikLicense.GetChecksum("\uFFFF\uFFFF\u0001"));
         }
     }
 }
