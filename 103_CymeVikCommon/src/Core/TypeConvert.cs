@@ -14,7 +14,7 @@ namespace CymeVik.Common.Core
     /// </summary>
     public static class TypeConvert
     {
-        public static T ChangeType<T>(object value)
+        public static T ChangeType<T>(this object value)
         {
             return (T)ChangeType(value, typeof(T));
         }
@@ -22,7 +22,7 @@ namespace CymeVik.Common.Core
         /// <summary>
         /// The default value stands in for a value that is missing or does not convert.
         /// </summary>
-        public static T ChangeType<T>(object value, T defaultValue)
+        public static T ChangeType<T>(this object value, T defaultValue)
         {
             try
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using CymeVik.Common.Core.Utils;
@@ -72,6 +73,98 @@ namespace CymeVik.Common.Core
 				entry = s.GetNextEntry();
 			}
 			s.Close();
+		}
+
+		/// <summary>
+		/// Opens an archive for reading; with a password, its entries are decrypted with it.
+		/// </summary>
+		public static ZipFile GetZipFile(Stream stream, string password)
+		{
+			var zipFile = new ZipFile(stream);
+			if (!string.IsNullOrEmpty(password))
+			{
+				zipFile.Password = password;
+			}
+			return zipFile;
+		}
+
+		public static ZipFile GetZipFile(string zipFileName, string password)
+		{
+			return GetZipFile(File.OpenRead(zipFileName), password);
+		}
+
+		public static ZipInputStream GetZipStream(string zipFileName, string password)
+		{
+			var zipStream = new ZipInputStream(File.OpenRead(zipFileName));
+			if (!string.IsNullOrEmpty(password))
+			{
+				zipStream.Password = password;
+			}
+			return zipStream;
+		}
+
+		/// <summary>
+		/// A copy of the entry's content, positioned at its start; null when the archive has no
+		/// entry of that name.
+		/// </summary>
+		public static Stream ExtractFile(ZipFile zipFile, string entryName)
+		{
+			ZipEntry entry = zipFile.GetEntry(entryName);
+			if (entry == null)
+			{
+				return null;
+			}
+
+			var content = new MemoryStream();
+			using (Stream entryStream = zipFile.GetInputStream(entry))
+			{
+				entryStream.CopyTo(content);
+			}
+			content.Position = 0;
+			return content;
+		}
+
+		/// <summary>
+		/// The archive is written to the output stream; with a password, its entries are encrypted.
+		/// </summary>
+		public static ZipOutputStream CreateZipOutputStream(Stream output, string password)
+		{
+			var zipStream = new ZipOutputStream(output);
+			if (!string.IsNullOrEmpty(password))
+			{
+				zipStream.Password = password;
+			}
+			return zipStream;
+		}
+
+		public static void AddFileToZip(ZipOutputStream zipStream, string filePath, string entryName)
+		{
+			using (Stream file = File.OpenRead(filePath))
+			{
+				AddFileToZip(zipStream, file, entryName);
+			}
+		}
+
+		public static void AddFileToZip(ZipOutputStream zipStream, Stream content, string entryName)
+		{
+			zipStream.PutNextEntry(new ZipEntry(entryName) { DateTime = DateTime.Now });
+			content.CopyTo(zipStream);
+			zipStream.CloseEntry();
+		}
+
+		/// <summary>
+		/// Each file is stored under its own name, without its folder.
+		/// </summary>
+		public static void ZipFiles(Stream output, string password, IEnumerable<string> files)
+		{
+			using (ZipOutputStream zipStream = CreateZipOutputStream(output, password))
+			{
+				zipStream.IsStreamOwner = false;
+				foreach (string file in files)
+				{
+					AddFileToZip(zipStream, file, Path.GetFileName(file));
+				}
+			}
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Http;
@@ -5,7 +6,7 @@ using CymeVik.Common.Scripting.Engines;
 
 namespace CymeVik.Common.Scripting
 {
-    public class ScriptingEngine
+    public class ScriptingEngine : IDisposable
     {
         private readonly IJavaScriptEngine _engine;
 
@@ -71,6 +72,14 @@ namespace CymeVik.Common.Scripting
         public object Execute(string script)
         {
             return _engine.Execute(script);
+        }
+
+        /// <summary>
+        /// Releases the engine where it holds anything to release.
+        /// </summary>
+        public void Dispose()
+        {
+            (_engine as IDisposable)?.Dispose();
         }
     }
 }

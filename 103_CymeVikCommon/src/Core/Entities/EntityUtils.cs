@@ -159,5 +159,24 @@ namespace CymeVik.Common.Core.Entities
         {
             return StringUtils.Append(maxLength, entityName, " - Copy");
         }
+
+        /// <summary>
+        /// Returns the value itself when it is unique, else the first of value_1, value_2 ... that is,
+        /// cut so that it still fits the code or name length.
+        /// </summary>
+        public static string MakeValueUnique(this string value, bool isCode, Func<string, bool> isUnique)
+        {
+            return MakeValueUnique(value, isCode, isUnique, (candidate, unique) => unique(candidate));
+        }
+
+        public static string MakeValueUnique<TContext>(string value, bool isCode, TContext context, Func<string, TContext, bool> isUnique)
+        {
+            string candidate = value;
+            for (int i = 1; !isUnique(candidate, context); i++)
+            {
+                candidate = isCode ? AddSuffixToCode(value, "_" + i) : AddSuffixToName(value, "_" + i);
+            }
+            return candidate;
+        }
     }
 }

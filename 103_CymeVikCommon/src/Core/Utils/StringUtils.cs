@@ -1232,7 +1232,7 @@ namespace CymeVik.Common.Core.Utils
             return builder.ToString();
         }
 
-        public static string TrimAndNullOutEmptyString(string value)
+        public static string TrimAndNullOutEmptyString(this string value)
         {
             if (value != null)
             {
