@@ -21,7 +21,7 @@ namespace CymeVik.Business.Core
     /// database in an encrypted format instead of in the clear. To do this
     /// you could simply use EncryptedValue<int> as the type instead of int. To
     /// retrieve the actual age you just assign it back to an int.</remarks>
-    [TypeConverter(typeof(EncryptedValueConverter))]
+    [TypeConverter("CymeVik.Web.UI.Core.EncryptedValueConverter, CymeVik.Web.UI")]
     public struct EncryptedValue<T> where T : struct
     {
         #region Constructors
@@ -46,7 +46,7 @@ namespace CymeVik.Business.Core
             Value = value;
             // The seed is the current user's id, so text encrypted for one user only decrypts with
             // the same user's seed.
-            Encrypted = EncryptionUtils.AesEncrypt(Value, Seed);
+            Encrypted = EncryptionUtils.EncryptValue(Seed.ToString(), Value.ToString());
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace CymeVik.Business.Core
             : this()
         {
             Encrypted = encrypted;
-            string aesDecrypt = EncryptionUtils.AesDecrypt(Encrypted, Seed);
+            string aesDecrypt = EncryptionUtils.DecryptValue(Seed.ToString(), Encrypted);
             Value = TypeConvert.ChangeType<T>(aesDecrypt);
         }
 

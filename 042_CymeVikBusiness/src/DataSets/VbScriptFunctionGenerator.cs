@@ -37,7 +37,7 @@ namespace CymeVik.Business.DataSets
             {
                 // Numeric variables are matched by inclusive ranges. All other types are matched
                 // by the value of the picklist element.
-                if ( recodedVariable.VariableType == CymeVik.Common.Core.Enums.VariableType.NUMERIC )
+                if ( recodedVariable.VariableType == CymeVik.Common.Core.Enums.VariableType.Numeric )
                 {
                     conditionalBlock += CreateIdConditionalBlockForNumber( functionName, recodedVariableValue, isFirstIf );
                 }

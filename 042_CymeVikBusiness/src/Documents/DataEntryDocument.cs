@@ -8,7 +8,7 @@ namespace CymeVik.Business.Documents
 	public class DataEntryDocument
 	{
 		#region Entity Properties
-		public int DocumentId
+		public int? DocumentId
 		{
 			get;
 			set;
@@ -74,6 +74,24 @@ namespace CymeVik.Business.Documents
 			set;
 		}
 
+		public int? UserId
+		{
+			get;
+			set;
+		}
+
+		public int? ConversationMessageId
+		{
+			get;
+			set;
+		}
+
+		public Guid DocumentGlobalId
+		{
+			get;
+			set;
+		}
+
 		public int? VariableId
 		{
 			get;
@@ -131,6 +149,12 @@ namespace CymeVik.Business.Documents
 			Modified = true;
 		}
 
+		public DataEntryDocument(Guid documentGlobalId)
+		{
+			Modified = true;
+			DocumentGlobalId = documentGlobalId;
+		}
+
 		public DataEntryDocument(string fileName)
 		{
 			Modified = true;
@@ -170,8 +194,30 @@ namespace CymeVik.Business.Documents
 		}
 
 		/// <summary>
+		/// Takes the stored row's identity and owner ids from another copy of the same document, so
+		/// saving this copy updates that row.
+		/// </summary>
+		public void CopyKeys(DataEntryDocument source)
+		{
+			DocumentId = source.DocumentId;
+			DocumentGlobalId = source.DocumentGlobalId;
+			ConversationMessageId = source.ConversationMessageId;
+			EncounterId = source.EncounterId;
+			FileDefinitionId = source.FileDefinitionId;
+			ProjectId = source.ProjectId;
+			ProjectProjectId = source.ProjectProjectId;
+			ProjectSubjectProjectId = source.ProjectSubjectProjectId;
+			ProjectSubjectSubjectId = source.ProjectSubjectSubjectId;
+			QueryId = source.QueryId;
+			SubjectId = source.SubjectId;
+			SubjectSubjectId = source.SubjectSubjectId;
+			UserId = source.UserId;
+			VariableId = source.VariableId;
+		}
+
+		/// <summary>
 		/// The first non-null owner id wins, in this order. ProjectSubject needs both of its ids.
-		/// SubjectSubjectId maps to Subject, but SubjectId alone maps to SubjectVariable. Returns 0
+		/// SubjectSubjectId maps to Subject, but SubjectId alone maps to SubjectVariableValue. Returns 0
 		/// when no id is set.
 		/// </summary>
 		internal EntityType EntityType
@@ -180,7 +226,7 @@ namespace CymeVik.Business.Documents
 			{
 				if (FileDefinitionId != null)
 				{
-					return EntityType.FileDefinition;
+					return EntityType.File;
 				}
 				if (EncounterId != null)
 				{
@@ -201,7 +247,7 @@ namespace CymeVik.Business.Documents
 				}
 				if (SubjectId != null)
 				{
-					return EntityType.SubjectVariable;
+					return EntityType.SubjectVariableValue;
 				}
 
 				return 0;

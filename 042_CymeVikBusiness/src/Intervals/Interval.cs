@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
 using System.Diagnostics;
 using System.Linq.Expressions;
 using CymeVik.Business.Core;
+using CymeVik.Business.Expressions;
 using CymeVik.Business.IntervalsNS;
+using CymeVik.Common.Core;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
@@ -50,6 +53,16 @@ namespace CymeVik.Business.Intervals
         private string _subjectDataEntryInstructionTemplate;
         private int _lastUpdateUserId;
         private DateTime _lastUpdateDate;
+        private int _intervalTypeId;
+        private int _historyTrackingTypeId;
+        private bool _isActive;
+        private bool _forAnonymousDataEntry;
+        private int _encounterSubjectCreateDays;
+        private int? _encounterSubjectCreateRuleId;
+        private int _encounterSubjectEditHours;
+        private int? _encounterSubjectEditRuleId;
+        private int _encounterSubjectViewHours;
+        private int _encounterSubjectViewRuleId;
 
         /// <summary>
         /// This is a typed view of IntervalUsageTypeId and has no storage of its own. Casting does
@@ -60,6 +73,83 @@ namespace CymeVik.Business.Intervals
             get { return (IntervalUsageType)IntervalUsageTypeId; }
             set { IntervalUsageTypeId = (int)value; }
         }
+
+        public IntervalTimeUnit TargetTimeUnit
+        {
+            get { return TypeConvert.ChangeType<IntervalTimeUnit>(FromBaselineTimeUnit); }
+            set { FromBaselineTimeUnit = value.ToString(); }
+        }
+
+        public IntervalTimeUnit RangeTimeUnit
+        {
+            get { return TypeConvert.ChangeType<IntervalTimeUnit>(MaxBeforeAfterTimeUnit); }
+            set { MaxBeforeAfterTimeUnit = value.ToString(); }
+        }
+
+        public int RangeAfter
+        {
+            get { return MaxTimeUnitsAfterInterval; }
+            set { MaxTimeUnitsAfterInterval = value; }
+        }
+
+        public int RangeBefore
+        {
+            get { return MaxTimeUnitsBeforeInterval; }
+            set { MaxTimeUnitsBeforeInterval = value; }
+        }
+
+        public int Target
+        {
+            get { return TimeUnitsFromBaseline; }
+            set { TimeUnitsFromBaseline = value; }
+        }
+
+        /// <summary>
+        /// Typed views of the id columns below; like IntervalUsageType they have no storage of
+        /// their own.
+        /// </summary>
+        public IntervalType IntervalType
+        {
+            get { return (IntervalType)IntervalTypeId; }
+            set { IntervalTypeId = (int)value; }
+        }
+
+        public HistoryTrackingType HistoryTrackingType
+        {
+            get { return (HistoryTrackingType)HistoryTrackingTypeId; }
+            set { HistoryTrackingTypeId = (int)value; }
+        }
+
+        public SubjectEncounterRule? EncounterSubjectCreateRule
+        {
+            get { return (SubjectEncounterRule?)EncounterSubjectCreateRuleId; }
+            set { EncounterSubjectCreateRuleId = (int?)value; }
+        }
+
+        public SubjectEncounterRule? EncounterSubjectEditRule
+        {
+            get { return (SubjectEncounterRule?)EncounterSubjectEditRuleId; }
+            set { EncounterSubjectEditRuleId = (int?)value; }
+        }
+
+        public SubjectEncounterRule EncounterSubjectViewRule
+        {
+            get { return (SubjectEncounterRule)EncounterSubjectViewRuleId; }
+            set { EncounterSubjectViewRuleId = (int)value; }
+        }
+
+        /// <summary>
+        /// Child rows and scripts the DAO loads beside the interval; they are not columns.
+        /// </summary>
+        public IList<IntervalCustomEntityDefinition> Reconciliations { get; set; }
+
+        public IList<IntervalVariableSetting> IntervalVariableSettings { get; set; }
+
+        public IList<IntervalVariableGroup> VariableGroups { get; set; }
+
+        public DataEntryScript IntervalExpression { get; set; }
+
+        public DataEntryScript ScreeningExpression { get; set; }
 
         private static readonly Type _type = typeof(Interval);
 
@@ -149,6 +239,14 @@ namespace CymeVik.Business.Intervals
             Interval clone = (Interval)MemberwiseClone();
 
             return clone;
+        }
+
+        /// <summary>
+        /// The key is an identity column, so an interval not yet saved has no positive id.
+        /// </summary>
+        public bool IsInsert()
+        {
+            return _intervalId <= 0;
         }
 
         /// <summary>
@@ -506,6 +604,156 @@ namespace CymeVik.Business.Intervals
                     OnPropertyChanging("LastUpdateDate");
                     _lastUpdateDate = value;
                     OnPropertyChanged("LastUpdateDate");
+                }
+            }
+        }
+
+        [Column(Storage = "_intervalTypeId", DbType = "int NOT NULL", CanBeNull = false)]
+        public int IntervalTypeId
+        {
+            get { return _intervalTypeId; }
+            set
+            {
+                if (_intervalTypeId != value)
+                {
+                    OnPropertyChanging("IntervalTypeId");
+                    _intervalTypeId = value;
+                    OnPropertyChanged("IntervalTypeId");
+                }
+            }
+        }
+
+        [Column(Storage = "_historyTrackingTypeId", DbType = "int NOT NULL", CanBeNull = false)]
+        public int HistoryTrackingTypeId
+        {
+            get { return _historyTrackingTypeId; }
+            set
+            {
+                if (_historyTrackingTypeId != value)
+                {
+                    OnPropertyChanging("HistoryTrackingTypeId");
+                    _historyTrackingTypeId = value;
+                    OnPropertyChanged("HistoryTrackingTypeId");
+                }
+            }
+        }
+
+        [Column(Storage = "_isActive", DbType = "bit NOT NULL", CanBeNull = false)]
+        public bool IsActive
+        {
+            get { return _isActive; }
+            set
+            {
+                if (_isActive != value)
+                {
+                    OnPropertyChanging("IsActive");
+                    _isActive = value;
+                    OnPropertyChanged("IsActive");
+                }
+            }
+        }
+
+        [Column(Storage = "_forAnonymousDataEntry", DbType = "bit NOT NULL", CanBeNull = false)]
+        public bool ForAnonymousDataEntry
+        {
+            get { return _forAnonymousDataEntry; }
+            set
+            {
+                if (_forAnonymousDataEntry != value)
+                {
+                    OnPropertyChanging("ForAnonymousDataEntry");
+                    _forAnonymousDataEntry = value;
+                    OnPropertyChanged("ForAnonymousDataEntry");
+                }
+            }
+        }
+
+        [Column(Storage = "_encounterSubjectCreateDays", DbType = "int NOT NULL", CanBeNull = false)]
+        public int EncounterSubjectCreateDays
+        {
+            get { return _encounterSubjectCreateDays; }
+            set
+            {
+                if (_encounterSubjectCreateDays != value)
+                {
+                    OnPropertyChanging("EncounterSubjectCreateDays");
+                    _encounterSubjectCreateDays = value;
+                    OnPropertyChanged("EncounterSubjectCreateDays");
+                }
+            }
+        }
+
+        [Column(Storage = "_encounterSubjectCreateRuleId", DbType = "int")]
+        public int? EncounterSubjectCreateRuleId
+        {
+            get { return _encounterSubjectCreateRuleId; }
+            set
+            {
+                if (_encounterSubjectCreateRuleId != value)
+                {
+                    OnPropertyChanging("EncounterSubjectCreateRuleId");
+                    _encounterSubjectCreateRuleId = value;
+                    OnPropertyChanged("EncounterSubjectCreateRuleId");
+                }
+            }
+        }
+
+        [Column(Storage = "_encounterSubjectEditHours", DbType = "int NOT NULL", CanBeNull = false)]
+        public int EncounterSubjectEditHours
+        {
+            get { return _encounterSubjectEditHours; }
+            set
+            {
+                if (_encounterSubjectEditHours != value)
+                {
+                    OnPropertyChanging("EncounterSubjectEditHours");
+                    _encounterSubjectEditHours = value;
+                    OnPropertyChanged("EncounterSubjectEditHours");
+                }
+            }
+        }
+
+        [Column(Storage = "_encounterSubjectEditRuleId", DbType = "int")]
+        public int? EncounterSubjectEditRuleId
+        {
+            get { return _encounterSubjectEditRuleId; }
+            set
+            {
+                if (_encounterSubjectEditRuleId != value)
+                {
+                    OnPropertyChanging("EncounterSubjectEditRuleId");
+                    _encounterSubjectEditRuleId = value;
+                    OnPropertyChanged("EncounterSubjectEditRuleId");
+                }
+            }
+        }
+
+        [Column(Storage = "_encounterSubjectViewHours", DbType = "int NOT NULL", CanBeNull = false)]
+        public int EncounterSubjectViewHours
+        {
+            get { return _encounterSubjectViewHours; }
+            set
+            {
+                if (_encounterSubjectViewHours != value)
+                {
+                    OnPropertyChanging("EncounterSubjectViewHours");
+                    _encounterSubjectViewHours = value;
+                    OnPropertyChanged("EncounterSubjectViewHours");
+                }
+            }
+        }
+
+        [Column(Storage = "_encounterSubjectViewRuleId", DbType = "int NOT NULL", CanBeNull = false)]
+        public int EncounterSubjectViewRuleId
+        {
+            get { return _encounterSubjectViewRuleId; }
+            set
+            {
+                if (_encounterSubjectViewRuleId != value)
+                {
+                    OnPropertyChanging("EncounterSubjectViewRuleId");
+                    _encounterSubjectViewRuleId = value;
+                    OnPropertyChanged("EncounterSubjectViewRuleId");
                 }
             }
         }

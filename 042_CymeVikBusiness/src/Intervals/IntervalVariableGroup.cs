@@ -4,7 +4,6 @@ using System.Data.Linq;
 using System.Diagnostics;
 using System.Linq.Expressions;
 using CymeVik.Business.Core;
-using CymeVik.Business.Data.Abstract;
 using CymeVik.Business.Data.DataContexts;
 using CymeVik.Common.Core.Entities;
 using CymeVik;

@@ -6,15 +6,18 @@ using System.Diagnostics;
 
 using CymeVik.Business.Core;
 using CymeVik.Business.Data.Dao.Intervals;
+using CymeVik.Common.Core;
 using CymeVik.Common.Core.Entities;
+using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
+using CymeVik.Core;
 
 namespace CymeVik.Business.Intervals
 {
     /// <summary>
     /// Mapping for dbo.OutputInterval. Each interval has a time-unit form (unit name and count) and
-    /// a seconds form, kept in separate columns. Nothing in this class keeps the two forms in step,
-    /// so whoever sets one must set the other.
+    /// a seconds form, kept in separate columns. The setters do not keep the two forms in step;
+    /// AlignValues brings the seconds in line with the unit form.
     /// </summary>
     [Table(Name = "dbo.OutputInterval")]
     public class OutputInterval : PersistenceBase
@@ -39,6 +42,15 @@ namespace CymeVik.Business.Intervals
         private long _maxSecondsAfterInterval;
         private int _lastUpdateUserId;
         private System.DateTime _lastUpdateDate;
+        /// <summary>
+        /// Each new instance gets its own GlobalId, like its group.
+        /// </summary>
+        private Guid _globalId = Guid.NewGuid();
+
+        /// <summary>
+        /// Not a column: set when a data set or filter refers to this interval.
+        /// </summary>
+        public bool HasData { get; set; }
 
         public ClassMetadata Metadata
         {
@@ -107,6 +119,41 @@ namespace CymeVik.Business.Intervals
         {
             OutputInterval outputIntervalCopy = (OutputInterval)this.MemberwiseClone();
             return outputIntervalCopy;
+        }
+
+        /// <summary>
+        /// The key is an identity column; an unsaved interval has id 0 or the negative stand-in id
+        /// its group hands out, so it must be inserted.
+        /// </summary>
+        public bool IsInsert()
+        {
+            return _outputIntervalId <= 0;
+        }
+
+        /// <summary>
+        /// Clears the key so the next save inserts this interval as a new row.
+        /// </summary>
+        public void MarkAsNew()
+        {
+            _outputIntervalId = 0;
+        }
+
+        /// <summary>
+        /// Brings the stored seconds into step with the unit and count pairs. A pair whose unit is
+        /// not chosen yet leaves its seconds untouched.
+        /// </summary>
+        public void AlignValues()
+        {
+            if (FromBaselineTimeUnit != null)
+            {
+                SecondsFromBaseline = UtilsConvert.ConvertTimeUnitToSeconds(TypeConvert.ChangeType<IntervalTimeUnit>(FromBaselineTimeUnit), TimeUnitsFromBaseline);
+            }
+            if (MaxBeforeAfterTimeUnit != null)
+            {
+                IntervalTimeUnit rangeTimeUnit = TypeConvert.ChangeType<IntervalTimeUnit>(MaxBeforeAfterTimeUnit);
+                MaxSecondsBeforeInterval = UtilsConvert.ConvertTimeUnitToSeconds(rangeTimeUnit, MaxTimeUnitsBeforeInterval);
+                MaxSecondsAfterInterval = UtilsConvert.ConvertTimeUnitToSeconds(rangeTimeUnit, MaxTimeUnitsAfterInterval);
+            }
         }
 
         
@@ -387,6 +434,26 @@ namespace CymeVik.Business.Intervals
                     OnPropertyChanging("MaxSecondsAfterInterval");
                     this._maxSecondsAfterInterval = value;
                     OnPropertyChanged("MaxSecondsAfterInterval");
+                }
+                
+            }
+        }
+        
+        [Column(Name = "GlobalId", Storage = "_globalId", DbType = "uniqueidentifier NOT NULL", CanBeNull = false)]
+        public Guid GlobalId
+        {
+            get
+            {
+                return _globalId;
+            }
+            set
+            {
+
+                if ((_globalId != value))
+                {
+                    OnPropertyChanging("GlobalId");
+                    this._globalId = value;
+                    OnPropertyChanged("GlobalId");
                 }
                 
             }

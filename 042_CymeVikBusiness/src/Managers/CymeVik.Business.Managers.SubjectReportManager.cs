@@ -17,7 +17,7 @@ namespace CymeVik.Business.Managers
         /// </summary>
         public static List<IDescriptiveEntity> GetUniversalReports(int projectId, bool excludeIfNotAllowedForSubject)
         {
-            return SubjectReportDAO.GetUniveralsReports(projectId, excludeIfNotAllowedForSubject);
+            return SubjectReportDAO.GetUniversalsReports(projectId, excludeIfNotAllowedForSubject);
         }
 
         public static List<IDescriptiveEntity> GetIntervalReports(int projectId, int intervalId, bool excludeIfNotAllowedForSubject)

@@ -11,7 +11,7 @@ namespace CymeVik.Business.Managers
     {
         public static IList<int> GetSiteIdsForProject(int projectId)
         {
-            return SiteDAO.GetSiteIds(projectId);
+            return SiteDAO.GetSiteIds(projectId, null);
         }
     }
 }

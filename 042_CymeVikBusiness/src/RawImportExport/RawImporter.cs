@@ -10,7 +10,6 @@ using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Csv;
 using CymeVik.Common.Core.DataTypes;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Properties;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Data.Core;

@@ -2,7 +2,6 @@ using CymeVik.Business.Core;
 using CymeVik.Common.Core.Enums;
 using System;
 using System.Data.Linq.Mapping;
-using CymeVik.Core.Services.Locator;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Entities;

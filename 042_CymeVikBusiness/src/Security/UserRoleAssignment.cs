@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using CymeVik.Common.Core.Enums;
 
-namespace CymeVik.Business.Security
+namespace CymeVik.Common.Core.Security
 {
 	/// <summary>
 	/// Value object: two assignments are equal when the role and all four scope ids match.
@@ -14,59 +14,40 @@ namespace CymeVik.Business.Security
 		/// while the object is held in a set or used as a dictionary key.
 		/// </summary>
 		public int? CustomerId { get; set; }
+		public string CustomerName { get; private set; }
 		public int? ProjectId { get; private set; }
+		public string ProjectName { get; private set; }
 		public UserRole Role { get; private set; }
 		public int? SiteId { get; private set; }
+		public string SiteCode { get; private set; }
+		public string SiteName { get; private set; }
 		public int? SubjectId { get; private set; }
+		public DateTime? ExpirationDate { get; private set; }
+		public DateTime? LastUpdateDate { get; private set; }
 
-		public UserRoleAssignment(UserRole role, int? customerId = null, int? projectId = null, int? siteId = null, int? subjectId = null)
+		public UserRoleAssignment(UserRole role, int? customerId = null, string customerName = null, int? projectId = null, string projectName = null,
+			int? siteId = null, string siteCode = null, string siteName = null, int? subjectId = null, DateTime? expirationDate = null, DateTime? lastUpdateDate = null)
 		{
 			Role = role;
 			CustomerId = customerId;
+			CustomerName = customerName;
 			ProjectId = projectId;
+			ProjectName = projectName;
 			SiteId = siteId;
+			SiteCode = siteCode;
+			SiteName = siteName;
 			SubjectId = subjectId;
+			ExpirationDate = expirationDate;
+			LastUpdateDate = lastUpdateDate;
 		}
 
 		/// <summary>
-		/// Global roles get no scope and system roles get the customer. Project roles get the
-		/// customer, the project and an optional site. All three source collections must be
-		/// non-null, and duplicates are kept.
+		/// The login has read the user's role assignments already (LoginResult.UserRoles, from
+		/// UserRoleDAO.GetUserRoles); this returns a copy of them.
 		/// </summary>
-		public static List<UserRoleAssignment> FromLoginResult(LoginResult result)
+		public static List<UserRoleAssignment> FromLoginResult(CymeVik.Business.Security.LoginResult result)
 		{
-			var roleAssignments = new List<UserRoleAssignment>();
-
-			foreach (var globalRoleId in result.GlobalRoleIds)
-				roleAssignments.Add(new UserRoleAssignment((UserRole)globalRoleId));
-
-			foreach (var systemRoleId in result.SystemRoleIds)
-				roleAssignments.Add(new UserRoleAssignment((UserRole)systemRoleId, result.CustomerId));
-
-			foreach (var projectAndRoles in result.ProjectRoles.Values)
-			{
-				// A user with a subject id gets one Subject_Self assignment per project.
-				if (result.UsersSubjectId != null)
-				{
-					roleAssignments.Add(
-						new UserRoleAssignment(UserRole.Subject_Self, result.CustomerId, projectAndRoles.ProjectId, subjectId: result.UsersSubjectId)
-					);
-				}
-
-				var roles = projectAndRoles.UserRoleProjectSiteDataSet.UserRoleProjectSite;
-
-				foreach (var role in roles)
-				{
-					var projectId = projectAndRoles.ProjectId;
-					var siteId = role.IsSiteIdNull() ? (int?)null : role.SiteId;
-
-					// Role ids are cast straight to UserRole, so they must equal its values. A
-					// null site gives a project-wide assignment.
-					roleAssignments.Add(new UserRoleAssignment((UserRole)role.RoleId, result.CustomerId, projectId, siteId));
-				}
-			}
-
-			return roleAssignments;
+			return new List<UserRoleAssignment>(result.UserRoles);
 		}
 
 		public override bool Equals(object obj)
@@ -84,7 +65,7 @@ namespace CymeVik.Business.Security
 			int hash = 17;
 			hash = 37 * hash + CustomerId ?? 0;
 			hash = 37 * hash + ProjectId ?? 0;
-			hash = 37 * hash + (int)Role;
+			hash = 37 * hash + Role.RoleId;
 			hash = 37 * hash + SiteId ?? 0;
 			hash = 37 * hash + SubjectId ?? 0;
 			return hash;

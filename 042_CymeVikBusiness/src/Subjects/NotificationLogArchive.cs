@@ -5,7 +5,6 @@ namespace CymeVik.Business.Subjects {
     using System.Data.Linq.Mapping;
     using System.Diagnostics;
     using CymeVik.Business.Core;
-    using CymeVik.Business.Type;
     using CymeVik.Business.Security;
     using CymeVik.Common.Core.Entities;
     

@@ -60,12 +60,12 @@ namespace CymeVik.Business.TestScenarios
             ProjectMedicationManager.UpdateData(table);
         }
 
-        public void AddRole(User user, SystemRole role)
+        public void AddRole(User user, UserRole role)
         {
             user.SetProjectRole(role, Project.ProjectId.Value, true);
         }
 
-        public void AddRole(User user, SystemRole role, string siteCode)
+        public void AddRole(User user, UserRole role, string siteCode)
         {
             user.SetProjectSiteRole(role, Project.ProjectId.Value, GetSiteId(siteCode), true);
         }

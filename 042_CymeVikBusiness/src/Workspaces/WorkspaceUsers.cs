@@ -5,7 +5,6 @@ namespace CymeVik.Business.Workspaces {
     using System.Data.Linq.Mapping;
     using System.Diagnostics;
     using CymeVik.Business.Core;
-    using CymeVik.Business.Type;
     using CymeVik.Business.Security;
     using CymeVik.Common.Core.Entities;
     using System.Data.SqlClient;
@@ -59,7 +58,7 @@ namespace CymeVik.Business.Workspaces {
         }
 
         public string Username {
-          get { return User.LoginName; }
+          get { return User.Username; }
         }
 
         public ClassMetadata Metadata {

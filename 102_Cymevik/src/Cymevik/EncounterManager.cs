@@ -15,7 +15,6 @@ namespace CymeVik
 			using CymeVik.Business.Batch;
 			using CymeVik.Business.Projects;
 			using CymeVik.Business.Subjects;
-			using CymeVik.Common.VariableExpressions;
 			using CymeVik.Business.Variables;
 
 

@@ -61,11 +61,11 @@ namespace CymeVik.Business.Data.DataContexts
 			}
 		}
 
-		public Table<User> User
+		public Table<Security.User> User
 		{
 			get
 			{
-				return GetTable<User>();
+				return GetTable<Security.User>();
 			}
 		}
 

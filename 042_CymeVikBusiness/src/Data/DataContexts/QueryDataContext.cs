@@ -62,6 +62,13 @@ namespace CymeVik.Business.Data.DataContexts
 				return this.GetTable<Query>();
 			}
 		}
+		public Table<QueryHistory> QueryHistory 
+		{
+			get 
+			{
+				return this.GetTable<QueryHistory>();
+			}
+		}
 		public Table<Subject> Subject 
 		{
 			get 

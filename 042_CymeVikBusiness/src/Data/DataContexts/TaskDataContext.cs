@@ -49,9 +49,9 @@ namespace CymeVik.Business.Data.DataContexts
             get { return GetTable<Project>(); }
         }
 
-        public Table<Users> Users
+        public Table<Security.Users> Users
         {
-            get { return GetTable<Users>(); }
+            get { return GetTable<Security.Users>(); }
         }
 
         public Table<ProjectSubject> ProjectSubject

@@ -12,8 +12,7 @@ namespace CymeVik.Business.Services.Impl
 		/// <see cref="ITaskServices.Delete"/>
 		public void Delete(int taskId)
 		{
-			// A null context lets the DAO manage its own connection.
-			TaskDAO.Delete(taskId, null);
+			TaskDAO.Delete(taskId);
 		}
 
 		/// <see cref="ITaskServices.Get"/>
@@ -25,7 +24,7 @@ namespace CymeVik.Business.Services.Impl
 		/// <see cref="ITaskServices.GetSubjectTaskList"/>
 		public List<Task> GetSubjectTaskList(int projectId, int subjectId, TaskFilter taskFilter)
 		{
-			return TaskDAO.GetSubjectTaskListNew(projectId, subjectId, taskFilter);
+			return TaskDAO.GetSubjectTaskList(projectId, subjectId, taskFilter);
 		}
 
 		/// <seealso cref="ITaskServices.GetUsersTasks"/>		
@@ -39,8 +38,7 @@ namespace CymeVik.Business.Services.Impl
 		/// <see cref="ITaskServices.Save"/>
 		public void Save(Task task)
 		{
-			// A null context lets the DAO choose its own connection for the save.
-			TaskDAO.Save(task, null);
+			TaskDAO.Save(task);
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace CymeVik.Business {
         /// System variable codes are reserved, so they are checked before the database and a match
         /// is reported without a query.
         /// </summary>
-        public static CodeMatchResult DoesDataExportNameExist(int customerId, int? projectId, int? variableGroupIdToIgnore, int entityIdToIgnore, DataSetExportableEntityType entityType, string dataExportName, SqlContext context) {
+        public static CodeMatchResult DoesDataExportNameExist(int customerId, int? projectId, int? variableGroupIdToIgnore, int entityIdToIgnore, DataSetExportableEntityType entityType, string dataExportName, SqlContext context = null) {
             CodeMatchResult result = IsDataExportNameUsedBySystemVariable(dataExportName);
             if (result != null) {
                 return result;

@@ -364,9 +364,9 @@ namespace CymeVik.Business
             IDictionary types = new ListDictionary();
             // Only the three single-choice pick-list types belong here. They are the first three
             // entries of CreateVariableTypeList and must use the same IntValue keys.
-            types.Add(VariableType.RADIO_BUTTON_HORIZONTAL.IntValue, VariableType.RADIO_BUTTON_HORIZONTAL.Description);
-            types.Add(VariableType.RADIO_BUTTON_VERTICAL.IntValue, VariableType.RADIO_BUTTON_VERTICAL.Description);
-            types.Add(VariableType.DROP_DOWN_LIST.IntValue, VariableType.DROP_DOWN_LIST.Description);
+            types.Add(VariableType.RadioButtonHorizontal.Id, VariableType.RadioButtonHorizontal.Description);
+            types.Add(VariableType.RadioButtonVertical.Id, VariableType.RadioButtonVertical.Description);
+            types.Add(VariableType.DropDownList.Id, VariableType.DropDownList.Description);
             return types;
         }
 
@@ -383,14 +383,14 @@ namespace CymeVik.Business
             IDictionary statuses = new ListDictionary();
             // Text comes from SubjectIntervalStatus, so this list and the status type cannot drift
             // apart. Two statuses sharing a Number would make the constructor throw.
-            statuses.Add(SubjectIntervalStatus.EncounterDue.Number, SubjectIntervalStatus.EncounterDue.Text);
-            statuses.Add(SubjectIntervalStatus.EncounterOccurred.Number, SubjectIntervalStatus.EncounterOccurred.Text);
-            statuses.Add(SubjectIntervalStatus.EncounterMissed.Number, SubjectIntervalStatus.EncounterMissed.Text);
-            statuses.Add(SubjectIntervalStatus.EncounterNotDue.Number, SubjectIntervalStatus.EncounterNotDue.Text);
-            statuses.Add(SubjectIntervalStatus.Deceased.Number, SubjectIntervalStatus.Deceased.Text);
-            statuses.Add(SubjectIntervalStatus.Discontinued.Number, SubjectIntervalStatus.Discontinued.Text);
-            statuses.Add(SubjectIntervalStatus.NonInterval.Number, SubjectIntervalStatus.NonInterval.Text);
-            statuses.Add(SubjectIntervalStatus.Unknown.Number, SubjectIntervalStatus.Unknown.Text);
+            statuses.Add(SubjectIntervalStatus.EncounterDue.Number, SubjectIntervalStatus.EncounterDue.ToString());
+            statuses.Add(SubjectIntervalStatus.EncounterOccurred.Number, SubjectIntervalStatus.EncounterOccurred.ToString());
+            statuses.Add(SubjectIntervalStatus.EncounterMissed.Number, SubjectIntervalStatus.EncounterMissed.ToString());
+            statuses.Add(SubjectIntervalStatus.EncounterNotDue.Number, SubjectIntervalStatus.EncounterNotDue.ToString());
+            statuses.Add(SubjectIntervalStatus.Deceased.Number, SubjectIntervalStatus.Deceased.ToString());
+            statuses.Add(SubjectIntervalStatus.Discontinued.Number, SubjectIntervalStatus.Discontinued.ToString());
+            statuses.Add(SubjectIntervalStatus.NonInterval.Number, SubjectIntervalStatus.NonInterval.ToString());
+            statuses.Add(SubjectIntervalStatus.Unknown.Number, SubjectIntervalStatus.Unknown.ToString());
             return statuses;
         }
 
@@ -398,18 +398,18 @@ namespace CymeVik.Business
         {
             IDictionary priorities = new ListDictionary();
             // The text is the enum member name. For example, TaskPriority.High shows as "High".
+            priorities.Add((int)TaskPriority.Low, TaskPriority.Low.ToString());
             priorities.Add((int)TaskPriority.Normal, TaskPriority.Normal.ToString());
             priorities.Add((int)TaskPriority.High, TaskPriority.High.ToString());
-            priorities.Add((int)TaskPriority.Critical, TaskPriority.Critical.ToString());
             return priorities;
         }
 
         private static IDictionary CreateTaskStatuses()
         {
             IDictionary statuses = new ListDictionary();
-            // Inactive is added before Active, so it comes first in any bound list.
-            statuses.Add((int)TaskStatus.Inactive, TaskStatus.Inactive.ToString());
-            statuses.Add((int)TaskStatus.Active, TaskStatus.Active.ToString());
+            // Open is added before Complete, so it comes first in any bound list.
+            statuses.Add((int)TaskStatus.Open, TaskStatus.Open.ToString());
+            statuses.Add((int)TaskStatus.Complete, TaskStatus.Complete.ToString());
             return statuses;
         }
 
@@ -432,31 +432,30 @@ namespace CymeVik.Business
             IDictionary groupCategories = new ListDictionary();
             // The inner cast back to VariableGroupCategory ensures ToString gives the member name
             // rather than a number.
-            groupCategories.Add((int)VariableGroupCategory.RowGroupVariables,
-                ((VariableGroupCategory)VariableGroupCategory.RowGroupVariables).ToString());
-            groupCategories.Add((int)VariableGroupCategory.RowVariables,
-                ((VariableGroupCategory)VariableGroupCategory.RowVariables).ToString());
-            groupCategories.Add((int)VariableGroupCategory.CrossTabVariables,
-                ((VariableGroupCategory)VariableGroupCategory.CrossTabVariables).ToString());
-            groupCategories.Add((int)VariableGroupCategory.SignificantVariables,
-                ((VariableGroupCategory)VariableGroupCategory.SignificantVariables).ToString());
+            groupCategories.Add((int)VariableGroupCategory.Subject,
+                ((VariableGroupCategory)VariableGroupCategory.Subject).ToString());
+            groupCategories.Add((int)VariableGroupCategory.ProjectSubject,
+                ((VariableGroupCategory)VariableGroupCategory.ProjectSubject).ToString());
+            groupCategories.Add((int)VariableGroupCategory.Interval,
+                ((VariableGroupCategory)VariableGroupCategory.Interval).ToString());
+            groupCategories.Add((int)VariableGroupCategory.Project,
+                ((VariableGroupCategory)VariableGroupCategory.Project).ToString());
             return groupCategories;
         }
 
         private static IDictionary CreateVariableTypeList()
         {
             IDictionary types = new ListDictionary();
-            types.Add(VariableType.RADIO_BUTTON_HORIZONTAL.IntValue, VariableType.RADIO_BUTTON_HORIZONTAL.Description);
-            types.Add(VariableType.RADIO_BUTTON_VERTICAL.IntValue, VariableType.RADIO_BUTTON_VERTICAL.Description);
-            types.Add(VariableType.DROP_DOWN_LIST.IntValue, VariableType.DROP_DOWN_LIST.Description);
-            types.Add(VariableType.CHECKBOX.IntValue, VariableType.CHECKBOX.Description);
-            types.Add(VariableType.NUMERIC.IntValue, VariableType.NUMERIC.Description);
-            types.Add(VariableType.NUMERIC_CALCULATION.IntValue, VariableType.NUMERIC_CALCULATION.Description);
-            types.Add(VariableType.DATE.IntValue, VariableType.DATE.Description);
-            types.Add(VariableType.TEXT.IntValue, VariableType.TEXT.Description);
-            types.Add(VariableType.DOCUMENT.IntValue, VariableType.DOCUMENT.Description);
-            types.Add(VariableType.HYPERLINK.IntValue, VariableType.HYPERLINK.Description);
-            types.Add(VariableType.MEMO.IntValue, VariableType.MEMO.Description);
+            types.Add(VariableType.RadioButtonHorizontal.Id, VariableType.RadioButtonHorizontal.Description);
+            types.Add(VariableType.RadioButtonVertical.Id, VariableType.RadioButtonVertical.Description);
+            types.Add(VariableType.DropDownList.Id, VariableType.DropDownList.Description);
+            types.Add(VariableType.Checkbox.Id, VariableType.Checkbox.Description);
+            types.Add(VariableType.Numeric.Id, VariableType.Numeric.Description);
+            types.Add(VariableType.NumericCalculation.Id, VariableType.NumericCalculation.Description);
+            types.Add(VariableType.Date.Id, VariableType.Date.Description);
+            types.Add(VariableType.Text.Id, VariableType.Text.Description);
+            types.Add(VariableType.Document.Id, VariableType.Document.Description);
+            types.Add(VariableType.Memo.Id, VariableType.Memo.Description);
             return types;
         }
 

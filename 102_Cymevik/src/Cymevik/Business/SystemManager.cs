@@ -1,14 +1,11 @@
 using System.Data.SqlTypes;
 
-using CymeVik.Common.Core.Authorization.Roles;
 
-using CymeVik.Core.Cache;
-using CymeVik.Core.SystemConstants;
 
+using CymeVik.Data.Core;
 using CymeVik.Data.Dao;
 using CymeVik.Data.Xsd;
 
-using CymeVik.Security.Authorization.Roles;
 
 
 namespace CymeVik.Business
@@ -30,7 +27,7 @@ namespace CymeVik.Business
         public static string GetDatabaseVersion()
         {
             // The version string comes straight from the database without caching.
-            return SystemDAO.GetDatabaseVersion();
+            return SystemDAO.GetDatabaseVersion(SqlConnectionFactory.Instance.Connection);
         }
 	}
 }

@@ -315,7 +315,7 @@ public static class VariableDataEntryDataSetUtils
         for (var i = 0; i < rows.Length; i++)
         {
             var row = rows[i];
-            Identity tagId = row.VariableId;
+            Identity tagId = (Identity)row.VariableId;
             double d = row.VariablePickListElementValue;
             // A categorical missing value is one point, so its begin and end are the same element
             // value.
@@ -334,7 +334,7 @@ public static class VariableDataEntryDataSetUtils
         var rows = FindNumericMissingValueRows(variableId, variableDataSet);
         foreach (var row in rows)
         {
-            Identity tagId = row.VariableId;
+            Identity tagId = (Identity)row.VariableId;
             double d = row.MissingValueBegin;
             double d2 = row.MissingValueEnd;
             // A numeric missing value covers the range from MissingValueBegin to MissingValueEnd.

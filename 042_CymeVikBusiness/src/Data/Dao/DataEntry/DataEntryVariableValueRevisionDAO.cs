@@ -28,7 +28,7 @@ namespace CymeVik.Business.Data.Dao.DataEntry
             // caller's context.
             using (var sqlContext = new SqlContext(context))
             {
-                sqlContext.IntializeCommand(command);
+                sqlContext.InitializeCommand(command);
 
                 using (SqlDataReader reader = command.ExecuteReader())
                 {

@@ -35,6 +35,39 @@ namespace CymeVik.Business.Data.Dao.Projects
             }
         }
 
+        /// <summary>
+        /// Null when no project has the code.
+        /// </summary>
+        public static int? GetIdByCode(string projectCode)
+        {
+            using (SecurityDataContext db = GetDataContextForSelect())
+            {
+                return CompiledQueryExecutor.Execute(db, LinqQuery.GetIdByCodeQuery, projectCode);
+            }
+        }
+
+        /// <summary>
+        /// True when another project of the customer already has the code.
+        /// </summary>
+        public static bool IsCodeUsed(int customerId, string projectCode)
+        {
+            using (SecurityDataContext db = GetDataContextForSelect())
+            {
+                return CompiledQueryExecutor.Execute(db, LinqQuery.IsCodeUsedQuery, customerId, projectCode);
+            }
+        }
+
+        /// <summary>
+        /// The projects that use rewards and have a Tango balance alert set up.
+        /// </summary>
+        public static IList<Project> GetActiveWithTangoAlert(SqlContext sqlContext)
+        {
+            using (SecurityDataContext db = new SecurityDataContext(sqlContext.Connection) { Transaction = sqlContext.Transaction, ObjectTrackingEnabled = false })
+            {
+                return CompiledQueryExecutor.Execute(db, LinqQuery.GetActiveWithTangoAlertQuery).ToList();
+            }
+        }
+
         public static IEnumerable<int> GetProjectIds(int customerId)
         {
             // Returns the project ids for one customer. An unknown customer yields an empty list,
@@ -47,7 +80,7 @@ namespace CymeVik.Business.Data.Dao.Projects
             // unlike the methods that take an optional sqlContext.
             using(SqlContext context = new SqlContext())
             {
-                context.IntializeCommand(command);
+                context.InitializeCommand(command);
 
                 using (SqlDataReader reader = command.ExecuteReader())
                 {
@@ -78,7 +111,7 @@ namespace CymeVik.Business.Data.Dao.Projects
 
             using (SqlContext context = new SqlContext(sqlContext))
             {
-                context.IntializeCommand(command);
+                context.InitializeCommand(command);
                 using (SqlDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
@@ -114,7 +147,7 @@ namespace CymeVik.Business.Data.Dao.Projects
 
             using (SqlContext context = new SqlContext(sqlContext))
             {
-                context.IntializeCommand(command);
+                context.InitializeCommand(command);
                 using (SqlDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
@@ -149,7 +182,7 @@ namespace CymeVik.Business.Data.Dao.Projects
             command.Parameters.Add(SqlUtil.CreateIntParam("UserId", userId));
             // The procedure is given the project management role id along with the user, so the
             // role's numeric value must stay in step with what the procedure expects.
-            command.Parameters.Add(SqlUtil.CreateIntParam("ProjectManagementRoleId", (int)CymeVik.Common.Core.Enums.SystemRole.ProjectManagement));
+            command.Parameters.Add(SqlUtil.CreateIntParam("ProjectManagementRoleId", CymeVik.Common.Core.Enums.UserRole.ProjectManagement.RoleId));
             command.Parameters.Add(SqlUtil.CreateIntParam("CustomerId", customerId));
             command.Parameters.Add(SqlUtil.CreateBitParam("IncludeDetails", includeDetails));
             command.Parameters.Add(SqlUtil.CreateNullableDateTimeParam("BeginDateFilter", beginDate));
@@ -159,7 +192,7 @@ namespace CymeVik.Business.Data.Dao.Projects
             //Execute query
             using (SqlContext context = new SqlContext())
             {
-                context.IntializeCommand(command);
+                context.InitializeCommand(command);
                 using (SqlDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
@@ -199,13 +232,13 @@ namespace CymeVik.Business.Data.Dao.Projects
 
             SqlCommand command = SqlUtil.CreateSqlCommand("dbo.ProjectEnrollmentByProjectCountSelect");
             command.Parameters.Add(SqlUtil.CreateIntParam("UserId", userId));
-            command.Parameters.Add(SqlUtil.CreateIntParam("ProjectManagementRoleId", (int)CymeVik.Common.Core.Enums.SystemRole.ProjectManagement));
+            command.Parameters.Add(SqlUtil.CreateIntParam("ProjectManagementRoleId", CymeVik.Common.Core.Enums.UserRole.ProjectManagement.RoleId));
             command.Parameters.Add(SqlUtil.CreateIntParam("CustomerId", customerId));
 
             //Execute query
             using (SqlContext context = new SqlContext(sqlContext))
             {
-                context.IntializeCommand(command);
+                context.InitializeCommand(command);
                 using (SqlDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
@@ -237,8 +270,6 @@ namespace CymeVik.Business.Data.Dao.Projects
             project.ProjectName = SqlUtil.ReadStringValue(reader, "ProjectName", true);
             project.NameForSubjectDataEntry = SqlUtil.ReadStringValue(reader, "NameForSubjectDataEntry", true);
             project.AreSubjectsScreened = SqlUtil.ReadBit(reader, "AreSubjectsScreened");
-            project.AllowSubjectsToLogin = SqlUtil.ReadBit(reader, "AllowSubjectsToLogin");
-            project.EnableSubjectPortals = SqlUtil.ReadBit(reader, "EnableSubjectPortals"); 
             project.AllowDoubleDataEntry = SqlUtil.ReadBit(reader, "AllowDoubleDataEntry");
             project.DoubleDataEnterAllSubjects = SqlUtil.ReadBit(reader, "DoubleDataEnterAllSubjects");
             project.IsMedicationInfoShown = SqlUtil.ReadBit(reader, "IsMedicationInfoShown");
@@ -250,7 +281,6 @@ namespace CymeVik.Business.Data.Dao.Projects
             project.IsProjectSpecificIdEditAllowed = SqlUtil.ReadBit(reader, "IsProjectSpecificIdEditAllowed");
             project.IsProjectSpecificIdExportAllowed = SqlUtil.ReadBit(reader, "IsProjectSpecificIdExportAllowed");
             project.IsSubjectSequenceBySite = SqlUtil.ReadBit(reader, "IsSubjectSequenceBySite");
-            project.AllowSubjectsToTurnOffNotifications = SqlUtil.ReadBit(reader, "AllowSubjectsToTurnOffNotifications");
             project.ShowScreeningAndEnrollmentDate = SqlUtil.ReadBit(reader, "ShowScreeningAndEnrollmentDate");
             project.UseChangeReason = SqlUtil.ReadBit(reader, "UseChangeReason");
             project.UseElectronicSignatures = SqlUtil.ReadBit(reader, "UseElectronicSignatures");
@@ -302,6 +332,15 @@ namespace CymeVik.Business.Data.Dao.Projects
             /// </summary>
             internal static readonly System.Linq.Expressions.Expression<Func<SecurityDataContext, int, Project>> GetByIdQuery = (db, projectId) =>
                 db.Project.SingleOrDefault(p => p.ProjectId == projectId);
+
+            internal static readonly System.Linq.Expressions.Expression<Func<SecurityDataContext, string, int?>> GetIdByCodeQuery = (db, projectCode) =>
+                db.Project.Where(p => p.Code == projectCode).Select(p => (int?)p.ProjectId).FirstOrDefault();
+
+            internal static readonly System.Linq.Expressions.Expression<Func<SecurityDataContext, int, string, bool>> IsCodeUsedQuery = (db, customerId, projectCode) =>
+                db.Project.Any(p => p.CustomerId == customerId && p.Code == projectCode);
+
+            internal static readonly System.Linq.Expressions.Expression<Func<SecurityDataContext, IQueryable<Project>>> GetActiveWithTangoAlertQuery = db =>
+                db.Project.Where(p => p.UseRewards && p.TangoBalanceAlertThreshold != null && p.StatusId == (int)CymeVik.Common.Core.Enums.ProjectStatus.DataCollection);
         }
 
         #endregion

@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using CymeVik.Business.Queries;
-using CymeVik.Business.ValueKeepers;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Data.Dao.Queries
 {
-    public static class QueryStatusDAO
+    public static class QueryVariableValueRevisionDAO
     {
         /// <summary>
         /// The SqlContext argument defaults to null; it is passed on to the SqlContext constructor
@@ -23,7 +22,7 @@ namespace CymeVik.Business.Data.Dao.Queries
 
             using (var context = new SqlContext(sqlContext))
             {
-                context.IntializeCommand(command);
+                context.InitializeCommand(command);
 
                 using (SqlDataReader reader = command.ExecuteReader())
                 {
@@ -51,11 +50,11 @@ namespace CymeVik.Business.Data.Dao.Queries
             revision.StatusDate = SqlUtil.ReadNullableDateTimeValue(reader, "QueryStatusDate");
             revision.UserId = SqlUtil.ReadNullableIntValue(reader, "UserId");
             revision.Username = SqlUtil.ReadStringValue(reader, "Username");
-            // The type id must be read before the value so that SetVariableValue knows how to read
+            // The type id must be read before the value so that SetValueFromString knows how to read
             // the string.
             VariableType variableType = VariableType.GetByInt(SqlUtil.ReadIntValue(reader, "VariableTypeId"));
             String value = SqlUtil.ReadStringValue(reader, "VariableValue");
-            revision.SetVariableValue(variableType, value);
+            revision.SetValueFromString(value, variableType);
             return revision;
         }
     }

@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using CymeVik.Business.Data.Core;
 using CymeVik.Business.Data.DataContexts;
 using CymeVik.Common.Core.Exceptions;
-using CymeVik.Common.Core.NonBusiness;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Data.Dao.Security
@@ -27,7 +26,7 @@ namespace CymeVik.Business.Data.Dao.Security
             try
             {
                 // execute command here
-                context.IntializeCommand(command);
+                context.InitializeCommand(command);
                 command.ExecuteNonQuery();
             }
             catch (Exception ex)

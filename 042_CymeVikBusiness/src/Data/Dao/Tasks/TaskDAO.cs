@@ -15,7 +15,6 @@ using CymeVik.Business.Tasks;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Core;
-using CymeVik.Common.Core.Data;
 
 namespace CymeVik.Business.Data.Dao.Tasks
 {

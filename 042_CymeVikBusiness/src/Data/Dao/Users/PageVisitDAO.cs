@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using CymeVik.Common.Configuration;
-using CymeVik.Common.Core.Loggers;
+using CymeVik.Common.Core;
 using CymeVik.Data.Core;
 using CymeVik.Business.Users;
-using CymeVik.Common.Core.Utilities;
 using System.Data.SqlTypes;
 
 namespace CymeVik.Business.Data.Dao.Users
@@ -25,7 +23,7 @@ namespace CymeVik.Business.Data.Dao.Users
 
             using (var sqlContext = new SqlContext())
             {
-                sqlContext.IntializeCommand(command);
+                sqlContext.InitializeCommand(command);
                 try
                 {
                     command.ExecuteNonQuery();
@@ -55,7 +53,7 @@ namespace CymeVik.Business.Data.Dao.Users
             var result = new List<PageVisit>();
             using (var sqlContext = new SqlContext())
             {
-                sqlContext.IntializeCommand(command);
+                sqlContext.InitializeCommand(command);
                 using (var reader = new SqlReader<PageVisit>(command))
                 {
                     while (reader.Read())
@@ -112,7 +110,7 @@ namespace CymeVik.Business.Data.Dao.Users
             command.Parameters.Add(SqlUtil.CreateNullableIntParam("Id3", pageVisit.Id3));
             command.Parameters.Add(SqlUtil.CreateNullableIntParam("Id4", pageVisit.Id4));
 
-            context.IntializeCommand(command);
+            context.InitializeCommand(command);
             command.ExecuteNonQuery();
             pageVisit.VisitDate = SqlUtil.GetDateTimeFromOutputParameter(command, "VisitDate");
         }
@@ -126,7 +124,7 @@ namespace CymeVik.Business.Data.Dao.Users
             command.Parameters.Add(SqlUtil.CreateDateTimeParam("VisitDate", pageVisit.VisitDate.Value));
             command.Parameters.Add(SqlUtil.CreateBitParam("Visible", pageVisit.Visible));
 
-            context.IntializeCommand(command);
+            context.InitializeCommand(command);
             command.ExecuteNonQuery();
         }
 

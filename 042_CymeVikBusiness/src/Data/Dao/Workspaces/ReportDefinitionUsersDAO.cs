@@ -13,11 +13,7 @@ namespace CymeVik.Business.Data.Dao.Workspaces
     using CymeVik.Business.Core;
     using CymeVik.Business.Data.Core;
     using CymeVik.Business.Data.DataContexts;
-    using CymeVik.Business.RBAC;
-    using CymeVik.Business.SubjectEnrollmentsNS;
-    using CymeVik.Business.Utils;
     using CymeVik.Business.Workspaces;
-    using CymeVik.Common.Utils;
     using CymeVik.Data.Core;
 
     using CymeVik.Common.Core.Enums;	

@@ -14,7 +14,7 @@ namespace CymeVik.Business.Batch
         /// <summary>
         /// Start is one second in the past, so the first scheduler pass runs the job right away.
         /// </summary>
-        protected BatchJob(JobType jobType, TimeSpan? interval)
+        protected BatchJob(JobType jobType, TimeSpan? interval = null)
             : base(jobType, DateTime.Now.AddSeconds(-1), interval)
         { }
 

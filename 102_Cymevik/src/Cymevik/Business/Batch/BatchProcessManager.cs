@@ -2,7 +2,6 @@ using NLog;
 using CymeVik.Business.Config;
 using CymeVik.Business.Data.Dao.Security;
 using CymeVik.Common.Core.Db;
-using CymeVik.Common.Core.Interfaces;
 using CymeVik.Common.Core.Utils;
 using System;
 using System.Collections.Generic;

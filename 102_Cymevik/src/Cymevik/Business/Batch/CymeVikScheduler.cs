@@ -4,6 +4,7 @@ using CymeVik.Business.Batch.Jobs;
 using CymeVik.Business.Config;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Utils;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 
 namespace CymeVik.Business.Batch
 {

@@ -316,13 +316,13 @@ namespace CymeVik.Business.Batch
             _errorMessage = errorMessage;
 
             // Status is derived once, with a sent date taking precedence over any error flag. An
-            // error while still pending is a failed send; an error with nothing pending is a
+            // error while still pending is PendingWithError; an error with nothing pending is a
             // cancelled send. For example, sentDate null, hasError true, isPending false gives
-            // SendCanceled.
+            // Error.
             if (sentDate != null)
                 Status = EmailStatus.Sent;
             else if (hasError)
-                Status = isPending ? EmailStatus.SendFailed : EmailStatus.SendCanceled;
+                Status = isPending ? EmailStatus.PendingWithError : EmailStatus.Error;
             else if (isPending)
                 Status = EmailStatus.Pending;
             else

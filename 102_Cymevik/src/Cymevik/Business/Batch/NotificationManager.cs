@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using CymeVik.Common.Core.Applications;
-using CymeVik.Core.Applications;
 using CymeVik.Data.Dao.Batch;
 using CymeVik.Data.Dao;
 

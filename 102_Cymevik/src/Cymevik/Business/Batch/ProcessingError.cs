@@ -20,7 +20,7 @@ namespace CymeVik.Business.Batch
             StackTrace = exception.StackTrace;
         }
 
-        public ProcessingError(string error, string stackTrace)
+        public ProcessingError(string error, string stackTrace = null)
         {
             Error = error;
             StackTrace = stackTrace;

@@ -45,8 +45,9 @@ namespace CymeVik.Business.Batch
 
 		public ProjectEmailTemplate(int projectId, string emailBody, string emailFrom,
 			string emailTo, string emailSubject, string projectNameForSubjects, string projectName)
-			: base(emailFrom, emailTo, emailSubject, emailBody)
+			: base(0, null, projectId, null, 0, emailFrom, emailSubject, emailBody, 0, DateTime.MinValue)
 		{
+			EmailTo = emailTo;
 			_projectId = projectId;
 			_projectNameForSubjects = projectNameForSubjects;
 			_projectName = projectName;
@@ -60,6 +61,11 @@ namespace CymeVik.Business.Batch
 		{
 			get { return ClassMetadata.Instance; }
 		}
+
+		/// <summary>
+		/// The recipient template; the base EmailTemplate has no To.
+		/// </summary>
+		public string EmailTo { get; }
 
 		public int ProjectId
 		{

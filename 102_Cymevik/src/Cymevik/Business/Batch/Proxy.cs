@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Net.Mail;
-using CymeVik.Business.Notifications;
 
 namespace CymeVik.Business.Batch {
 	/// <summary>

@@ -6,7 +6,6 @@ using CymeVik.Business.Core;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Validation;
-using CymeVik.Resources;
 
 namespace CymeVik.Business.Conversations
 {

@@ -1,5 +1,3 @@
-using CymeVik.Common.Utility;
-
 namespace CymeVik.Business.Conversations
 {
     /// <summary>

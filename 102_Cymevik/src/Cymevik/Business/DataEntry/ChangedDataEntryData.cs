@@ -7,7 +7,7 @@ namespace CymeVik.Business.DataEntry
 
     using System;
     using System.Collections.Generic;
-    using NLog;
+    using global::NLog;
 
     public class ChangedDataEntryData
     {

@@ -8,7 +8,7 @@ namespace CymeVik.Business.DataEntry
     /// </summary>
     public static class ScriptTypeExtensions
     {
-		public static ScriptType Convert(string type)
+		public static ScriptType Convert(this string type)
 		{
 			switch (type)
 			{
@@ -33,7 +33,7 @@ namespace CymeVik.Business.DataEntry
 			}
 		}
 
-		public static string Convert(ScriptType type)
+		public static string Convert(this ScriptType type)
 		{
 			switch (type)
 			{

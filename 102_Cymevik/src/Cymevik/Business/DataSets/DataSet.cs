@@ -706,7 +706,7 @@ namespace CymeVik.Business.DataSets
 		{
 			// Choosing a single fixed relative interval turns off the all fixed intervals setting;
 			// GetIntervalRow throws if the id is not in the current table.
-			if (this.GetIntervalRow(intervalId).IntervalTypeId == (int)IntervalTypeEnum.FixedRelative)
+			if (this.GetIntervalRow(intervalId).IntervalTypeId == (int)Common.Core.Enums.IntervalType.Fixed)
 			{
 				this.IsForAllFixedIntervals = false;
 			}
@@ -1405,14 +1405,14 @@ namespace CymeVik.Business.DataSets
 				switch (item.OutputVariableTypeId)
 				{
 					case (int)Common.Core.Enums.OutputVariableType.Calculated:
-					case (int)Common.Core.Enums.OutputVariableType.RecodedAndCalculated:
+					case (int)Common.Core.Enums.OutputVariableType.CalculatedVariableWithPickList:
 						this._calculatedVariables.Add(outputVariableId, new DataSetOutputVariableCalculated(item, this._projectId, this.UsesOutputIntervals));
 						break;
 					case (int)Common.Core.Enums.OutputVariableType.Recoded:
 						this._recodedVariables.Add(outputVariableId, new DataSetOutputVariableRecoded(item, this.ProjectId, this.UsesOutputIntervals));
 						break;
 					case (int)Common.Core.Enums.OutputVariableType.Normal:
-					case (int)Common.Core.Enums.OutputVariableType.Special:
+					case (int)Common.Core.Enums.OutputVariableType.NumericCalculationBased:
 						var normalVariable = new DataSetOutputVariableNormal(item, this.ProjectId, this.UsesOutputIntervals);
 						this._normalVariables.Add(outputVariableId, normalVariable);
 						break;

@@ -48,22 +48,22 @@ namespace CymeVik.Business.DataSets
 		{
 			if (!inputRow.IsVariableIdNull())
 			{
-				return EntityType.VARIABLE;
+				return EntityType.Variable;
 			}
 
 			if (!inputRow.IsSystemVariableIdNull())
 			{
-				return EntityType.SYSTEM_VARIABLE;
+				return EntityType.SystemVariable;
 			}
 
 			if (!inputRow.IsMedicationIdNull())
 			{
-				return EntityType.MEDICATION;
+				return EntityType.Medication;
 			}
 
 			if (!inputRow.IsMedicationGroupIdNull())
 			{
-				return EntityType.MEDICATION_GROUP;
+				return EntityType.MedicationGroup;
 			}
 
 			throw new CodeException("Have DataSetInputVariable row without Id.");
@@ -72,19 +72,19 @@ namespace CymeVik.Business.DataSets
 
 		public static string DetermineEntityTypeNameToUse(EntityType entityType, VariableGroupCategory category)
 		{
-			if (entityType == EntityType.SYSTEM_VARIABLE)
+			if (entityType == EntityType.SystemVariable)
 			{
 				return "Variable";
 			}
-			else if (entityType == EntityType.MEDICATION || entityType == EntityType.MEDICATION_GROUP)
+			else if (entityType == EntityType.Medication || entityType == EntityType.MedicationGroup)
 			{
 				// Medication types must carry one of these two categories; any other category
 				// throws.
-				if (category == VariableGroupCategory.MEDICATION_IN_USE_1_0)
+				if (category == VariableGroupCategory.Subject)
 				{
 					return entityType + " (Has Taken)";
 				}
-				else if (category == VariableGroupCategory.MEDICATION_DOSE_3_0)
+				else if (category == VariableGroupCategory.Interval)
 				{
 					return entityType + " (Dose)";
 				}
@@ -105,14 +105,14 @@ namespace CymeVik.Business.DataSets
 			switch (type)
 			{
 				// Scored variables share the calculated label.
-				case OutputVariableType.CALCULATED:
-				case OutputVariableType.SCORED:
+				case OutputVariableType.Calculated:
+				case OutputVariableType.CalculatedVariableWithPickList:
 					return "Calculated Variable";
 				
-				case OutputVariableType.STANDARD:
+				case OutputVariableType.Normal:
 					return "Variable";
 				
-				case OutputVariableType.RECODED:
+				case OutputVariableType.Recoded:
 					return "Recoded";
 				
 				default:

@@ -12,5 +12,26 @@ namespace CymeVik.Business.DataSets
           : base(entityId, entityType, category)
         {
         }
+
+        // A key holds no intervals: it only takes part in lookups and comparisons.
+        public override void AddInterval(int intervalId, string intervalName)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        public override void RemoveInterval(System.Data.SqlTypes.SqlInt32 intervalId)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        public override bool DoesIntervalExist(int intervalId)
+        {
+            return false;
+        }
+
+        public override int IntervalCount()
+        {
+            return 0;
+        }
     }
 }

@@ -566,7 +566,7 @@ namespace CymeVik.Business.DataSets
             {
                 // Calculation-based columns take their code from the first input variable, and all
                 // others use their own export name.
-                if ((OutputVariableTypeId == (int)OutputVariableType.FormFieldCalculationBased) || (OutputVariableTypeId == (int)OutputVariableType.NumericCalculationBased))
+                if ((OutputVariableTypeId == (int)OutputVariableType.Normal) || (OutputVariableTypeId == (int)OutputVariableType.NumericCalculationBased))
                     return FirstDataSetInputVariable.DataExportName;
                 else
                     return DataExportName;
@@ -588,7 +588,7 @@ namespace CymeVik.Business.DataSets
             get
             {
                 // Only the two calculation-based types map to an entity; -1 means there is none.
-                if (OutputVariableType == OutputVariableType.FormFieldCalculationBased || OutputVariableType == OutputVariableType.NumericCalculationBased)
+                if (OutputVariableType == OutputVariableType.Normal || OutputVariableType == OutputVariableType.NumericCalculationBased)
                 {
                     return FirstDataSetInputVariable.EntityId;
                 }
@@ -612,7 +612,7 @@ namespace CymeVik.Business.DataSets
                 // calculation-based ones, and otherwise it depends on whether the first input can
                 // be exported.
                 return (
-                    (OutputVariableTypeId != (int)OutputVariableType.FormFieldCalculationBased) &&
+                    (OutputVariableTypeId != (int)OutputVariableType.Normal) &&
                     (OutputVariableType != OutputVariableType.NumericCalculationBased) ||
                     FirstDataSetInputVariable.IsExportable); 
             }
@@ -623,7 +623,7 @@ namespace CymeVik.Business.DataSets
             get 
             { 
                 return (
-                    (OutputVariableTypeId == (int)OutputVariableType.FormFieldCalculationBased) &&
+                    (OutputVariableTypeId == (int)OutputVariableType.Normal) &&
                     (
                     (FirstDataSetInputVariable.EntityType == DataSetExportableEntityType.Medication) ||
                     (FirstDataSetInputVariable.EntityType == DataSetExportableEntityType.MedicationGroup)
@@ -642,7 +642,7 @@ namespace CymeVik.Business.DataSets
                 {
                     return true;
                 }
-                else if (OutputVariableTypeId == (int)OutputVariableType.FormFieldCalculationBased)
+                else if (OutputVariableTypeId == (int)OutputVariableType.Normal)
                 {
                     return FirstDataSetInputVariable.EntityType == DataSetExportableEntityType.Variable ||
                         FirstDataSetInputVariable.EntityType == DataSetExportableEntityType.SystemVariable;
@@ -679,12 +679,12 @@ namespace CymeVik.Business.DataSets
             {
                 // Calculation types take the category of their first input; the rest are per
                 // subject under the summary method and per interval otherwise.
-                if (_outputVariableTypeId == (int)OutputVariableType.FormFieldCalculationBased ||
+                if (_outputVariableTypeId == (int)OutputVariableType.Normal ||
                                     OutputVariableType == OutputVariableType.NumericCalculationBased)
                 {
                     return DataSetInputVariableList[0].Category;
                 }
-                else if (ApplyIntervalsMethod == ApplyIntervalsMethod.RunSummaryMethod)
+                else if (ApplyIntervalsMethod == ApplyIntervalsMethod.DoNotApply)
                 {
                     return VariableGroupCategory.ProjectSubject;
                 }
@@ -699,7 +699,7 @@ namespace CymeVik.Business.DataSets
         {
             get 
             {
-                if ((OutputVariableTypeId == (int)OutputVariableType.FormFieldCalculationBased) || (OutputVariableType == OutputVariableType.NumericCalculationBased))
+                if ((OutputVariableTypeId == (int)OutputVariableType.Normal) || (OutputVariableType == OutputVariableType.NumericCalculationBased))
                 {
                     return FirstDataSetInputVariable.DisplayName;
                 }

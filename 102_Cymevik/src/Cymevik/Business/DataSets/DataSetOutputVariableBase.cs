@@ -155,7 +155,7 @@ namespace CymeVik.Business.DataSets
 			// them all turns it back.
 			OutputVariable.OutputVariableType = ( OutputVariable.RecodedVariableValueList.Count == 0 )
 				                                    ? OutputVariableType.Calculated
-				                                    : OutputVariableType.CalculatedRecodedContinuous;
+				                                    : OutputVariableType.CalculatedVariableWithPickList;
 		}
 
 		private string CreateNewVariableAlias()

@@ -38,10 +38,10 @@ namespace CymeVik.Business.DataSets
 		/// script language; any other type becomes input-variable based.
 		/// </summary>
 		public DataSetOutputVariableNormal(int projectId, int entityId, CymeVik.Common.Core.Enums.DataSetExportableEntityType entityType, int displayOrder, string dataExportName, string displayName, VariableType variableType, VariableGroupCategory category, int? variableGroupId, bool usesOutputIntervals)
-			: base(projectId, displayOrder, usesOutputIntervals, variableType == VariableType.NumericCalculation ? OutputVariableType.NumericCalculationBased : OutputVariableType.InputVariableBased)
+			: base(projectId, displayOrder, usesOutputIntervals, variableType == VariableType.NumericCalculation ? OutputVariableType.NumericCalculationBased : OutputVariableType.Normal)
 		{
 			// Only interval-category variables get values applied to all interval rows.
-			ApplyIntervalsMethod applyIntervalsMethod = category == VariableGroupCategory.Interval ? ApplyIntervalsMethod.ForAllRows : ApplyIntervalsMethod.None;
+			ApplyIntervalsMethod applyIntervalsMethod = category == VariableGroupCategory.Interval ? ApplyIntervalsMethod.DataSetIntervals : ApplyIntervalsMethod.DoNotApply;
 			OutputVariable.ApplyIntervalsMethod = applyIntervalsMethod;
 			// The export name is left empty on the output variable; the getter above reads it from
 			// the input variable instead.

@@ -7,7 +7,6 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Exceptions;
 using CymeVik.Common.Core.Validation;
-using CymeVik.Data.Xsd.VariablePickListElementDataSetTableAdapters;
 using _VariablePickListElementDataSet=CymeVik.Data.Xsd.VariablePickListElementDataSet;
 
 namespace CymeVik.Business.DataSets
@@ -35,8 +34,8 @@ namespace CymeVik.Business.DataSets
             // column below.
             GetVariableFromDatabase(variableId);
             VariableGroupCategory category = (VariableGroupCategory)Variable.CategoryId;
-            OutputVariable.ApplyIntervalsMethod = category == VariableGroupCategory.Interval ? ApplyIntervalsMethod.CalculateAtInterval :
-                ApplyIntervalsMethod.RunSummaryMethod;
+            OutputVariable.ApplyIntervalsMethod = category == VariableGroupCategory.Interval ? ApplyIntervalsMethod.DataSetIntervals :
+                ApplyIntervalsMethod.DoNotApply;
             OutputVariable.DisplayName = _variableObject.VariableName;
             OutputVariable.Description = _variableObject.Description;
             // "V1" matches the alias given to the single input below, so the starter expression

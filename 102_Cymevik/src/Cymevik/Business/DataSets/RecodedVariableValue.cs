@@ -12,6 +12,7 @@ using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.DataTypes;
+using EntityUtils = CymeVik.Common.Core.Entities.EntityUtils;
 
 namespace CymeVik.Business.DataSets
 {

@@ -2,7 +2,7 @@ using System;
 using CymeVik.Core;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Loggers;
+using static CymeVik.Common.Core.Loggers;
 using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Business.Encounters {

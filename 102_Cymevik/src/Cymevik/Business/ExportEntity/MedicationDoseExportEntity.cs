@@ -23,7 +23,7 @@ namespace CymeVik.Business.ExportEntity
 		}
 
 
-		public override void AddToSet(Common.Core.Collections.IExportEntitySet set)
+		public override void AddToSet(IExportEntitySet set)
 		{
 			// The base handles the set first; the dose is added only for a leaf node.
 			base.AddToSet (set);
@@ -38,7 +38,7 @@ namespace CymeVik.Business.ExportEntity
 		}
 
 
-		public override void RemoveFromSet(Common.Core.Collections.IExportEntitySet set)
+		public override void RemoveFromSet(IExportEntitySet set)
 		{
 			base.RemoveFromSet (set);
 
@@ -51,7 +51,7 @@ namespace CymeVik.Business.ExportEntity
 		}
 
 
-		public override void InitializeSet(Common.Core.Collections.IExportEntitySet set)
+		public override void InitializeSet(IExportEntitySet set)
 		{
 			base.InitializeSet (set);
 

@@ -128,5 +128,21 @@ namespace CymeVik.Business.ExportEntity
 			}
 		}
 		#endregion
+
+		#region IVariable members the export tree has no data for
+		// The tree knows a variable only by id, name and export name, so these answer from those
+		// or give the unset value.
+		string CymeVik.Common.Core.Entities.ICodedEntity.Code { get { return DataExportName; } }
+		string CymeVik.Common.Core.Entities.IDescriptiveEntity.Description { get { return Name; } }
+		string IVariable.DataEntryPrompt { get { return Name; } }
+		int IVariable.DisplayOrder { get { return DisplayOrder; } }
+		int? IVariable.FieldSize { get { return null; } }
+		bool IVariable.IsExportable { get { return true; } }
+		bool IVariable.IsSystemVariable { get { return true; } }
+		string IVariable.MaxValue { get { return null; } }
+		string IVariable.MinValue { get { return null; } }
+		RequiredType IVariable.RequiredType { get { return RequiredType.NotSet; } }
+		CymeVik.Common.Core.DataTypes.Identity IVariable.VariableIdentity { get { throw new NotSupportedException(); } }
+		#endregion
 	}
 }

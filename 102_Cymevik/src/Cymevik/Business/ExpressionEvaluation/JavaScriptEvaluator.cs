@@ -8,7 +8,7 @@ namespace CymeVik.Business.ExpressionEvaluation
     public class JavaScriptEvaluator : ScriptEvaluatorBase
     {
         public JavaScriptEvaluator()
-            : base(ScriptLanguage.javascript)
+            : base(ScriptLanguage.JavaScript)
         {
         }
 

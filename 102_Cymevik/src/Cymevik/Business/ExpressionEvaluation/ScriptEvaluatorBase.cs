@@ -18,7 +18,7 @@ namespace CymeVik.Business.ExpressionEvaluation
 
         protected ScriptEvaluatorBase(ScriptLanguage scriptLanguage)
         {
-            if (scriptLanguage != ScriptLanguage.vbscript && scriptLanguage != ScriptLanguage.javascript)
+            if (scriptLanguage != ScriptLanguage.VbScript && scriptLanguage != ScriptLanguage.JavaScript)
             {
                 throw new CymeVikException(String.Format("Invalid script language: {0}", scriptLanguage),
                                              new ValidationMessage("InvalidScriptLanguage",
@@ -30,12 +30,12 @@ namespace CymeVik.Business.ExpressionEvaluation
             _script.AllowUI = false;
             _script.Timeout = TIMEOUT;
 
-            if (scriptLanguage == ScriptLanguage.vbscript)
+            if (scriptLanguage == ScriptLanguage.VbScript)
             {
                 string vbfunctionCode = CalculatedVariableFunctions.Instance.VbScriptFunctions;
                 _script.AddCode(vbfunctionCode);
             }
-            else if (scriptLanguage == ScriptLanguage.javascript)
+            else if (scriptLanguage == ScriptLanguage.JavaScript)
             {
                 // This is the COM "pseudo-instance" of mshtml.HTMLDocumentClass:
                 var JavaScriptDocument = new mshtml.HTMLDocument();
@@ -51,7 +51,7 @@ namespace CymeVik.Business.ExpressionEvaluation
             if (variableValues == null)
                 return; //nothing to do
 
-            var javascriptPrefix = _scriptLanguage == ScriptLanguage.javascript ? "var " : "";
+            var javascriptPrefix = _scriptLanguage == ScriptLanguage.JavaScript ? "var " : "";
 
             foreach (KeyValuePair<string, string> entry in variableValues)
             {

@@ -126,11 +126,11 @@ namespace CymeVik.Business.FilterParsing
 				// DECIMAL(9,3) holds values up to 999999.999.
 				return "CAST(" + variableAlias + " AS DECIMAL(9,3))";
 			}
-			else if (variableType == VariableType.DATE)
+			else if (variableType == VariableType.Date)
 			{
 				return "CAST(" + variableAlias + " AS DATETIME)";
 			}
-			else if (variableType.IsTextDocumentMemoOrHyperlink())
+			else if (variableType.IsTextDocumentOrMemo())
 			{
 				return variableAlias;
 			}

@@ -43,11 +43,11 @@ namespace CymeVik.Business.FilterParsing
                 {
                     filterTestSql.Append(" INT,");
                 }
-                else if (variableType == VariableType.DATE)
+                else if (variableType == VariableType.Date)
                 {
                     filterTestSql.Append(" DATETIME,");
                 }
-                else if (variableType.IsTextDocumentMemoOrHyperlink())
+                else if (variableType.IsTextDocumentOrMemo())
                 {
                     filterTestSql.Append(" CHAR(1),");
                 }

@@ -8,6 +8,7 @@ using CymeVik.Core;
 
 namespace CymeVik.Business.Filters
 {
+    using Data = CymeVik.Data;
     /// <summary>
     /// <p>Filter holds all the information necessary to create, modify or export a filter.  Filter is 
     /// essentially a wrapper for FilterDataSet.</p>

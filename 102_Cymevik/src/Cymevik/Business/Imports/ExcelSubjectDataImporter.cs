@@ -9,7 +9,6 @@ using CymeVik.Common.Core.Encryption;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core;
-using CymeVik.Core.Exceptions;
 using CymeVik.Data.Dao;
 using CymeVik.Data.Xsd;
 using CymeVik.Business.Intervals;

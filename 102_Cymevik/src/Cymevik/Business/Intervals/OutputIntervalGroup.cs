@@ -11,7 +11,6 @@ using System.Diagnostics;
 using CymeVik.Business.Core;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Entities;
-using CymeVik.Common.Core.Lib;
 
 
 namespace CymeVik.Business.Intervals
@@ -21,7 +20,7 @@ namespace CymeVik.Business.Intervals
     /// separate list of saved children removed from each set, so a save can delete those rows.
     /// </summary>
     [Table(Name="dbo.OutputIntervalGroup")]
-	public  class OutputIntervalGroup:PersistenceBase
+	public partial class OutputIntervalGroup:PersistenceBase
 	{		
 		#region Class Metadata
         public OutputIntervalGroup.ClassMetadata Metadata

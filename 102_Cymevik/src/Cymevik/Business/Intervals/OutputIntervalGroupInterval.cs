@@ -10,7 +10,6 @@ using System.Diagnostics;
 using CymeVik.Business.Core;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Entities;
-using CymeVik.Common.Core.Lib;
 
 
 namespace CymeVik.Business.Intervals

@@ -19,20 +19,20 @@ namespace CymeVik.Business.Intervals
 
 
         /// <include file='CymeVik.Business.doc.xml' path='//Class[@name="OutputIntervalManager"]/Method[@name="SelectListData(int)"]/*' />
-		public static OutputIntervalDataSet SelectListData(int projectId)
+		public static OutputIntervalDataSet.OutputIntervalGroupDataTable SelectListData(int projectId)
 		{
-            // Returns every output interval group of the project as a data set for lists.
-            OutputIntervalDataSet dataSet = OutputIntervalGroupDAO.SelectListData(projectId);
+            // Returns every output interval group of the project as a data table for lists.
+            OutputIntervalDataSet.OutputIntervalGroupDataTable dataSet = OutputIntervalGroupDAO.SelectListData(projectId);
             
             return dataSet;
 		}
 
 
         /// <include file='CymeVik.Business.doc.xml' path='//Class[@name="OutputIntervalManager"]/Method[@name="SelectData(int, int)"]/*' />
-		public static OutputIntervalGroup SelectData(int userId, int outputIntervalGroupId)
+		public static IntervalsNS.OutputIntervalGroup SelectData(int userId, int outputIntervalGroupId)
 		{
             // The user id goes with the group so later edits are recorded against that user.
-            OutputIntervalGroup outputIntervalGroup = OutputIntervalFacade.SelectData(userId, outputIntervalGroupId);
+            IntervalsNS.OutputIntervalGroup outputIntervalGroup = OutputIntervalFacade.SelectData(userId, outputIntervalGroupId);
             
             return outputIntervalGroup;
 		}
@@ -56,7 +56,7 @@ namespace CymeVik.Business.Intervals
 
 
         /// <include file='CymeVik.Business.doc.xml' path='//Class[@name="OutputIntervalManager"]/Method[@name="UpdateData(CymeVik.Business.Intervals.OutputIntervalGroup)"]/*' />
-        public static void UpdateData(OutputIntervalGroup outputIntervalGroup)
+        public static void UpdateData(IntervalsNS.OutputIntervalGroup outputIntervalGroup)
         {
             OutputIntervalFacade.UpdateData(outputIntervalGroup);
         }

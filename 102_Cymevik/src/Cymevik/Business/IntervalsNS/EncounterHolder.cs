@@ -1,12 +1,11 @@
 using System;
 using System.Data;
 using CymeVik.Business.Encounters;
-using CymeVik.Business.Project;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Loggers;
+using static CymeVik.Common.Core.Loggers;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Core;
 using CymeVik.Data.Xsd;

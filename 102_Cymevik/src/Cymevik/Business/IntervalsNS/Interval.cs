@@ -270,7 +270,7 @@ namespace CymeVik.Business.IntervalsNS
 			{
 				if( variableGroup.RowState != DataRowState.Deleted && variableGroup.RowState != DataRowState.Detached )
 				{
-					if(IntervalType == IntervalType.CustomEntity && variableGroup.CategoryId != (int)VariableCategory.Interval)
+					if(IntervalType == IntervalType.CustomEntity && variableGroup.CategoryId != (int)VariableGroupCategory.Interval)
 					{
 						// For custom entities, a live group outside the Interval category throws
 						// and stops the method partway, after the earlier steps have already
@@ -282,7 +282,7 @@ namespace CymeVik.Business.IntervalsNS
 					// keep whatever was stored.
 					if(variableGroup.RowState == DataRowState.Added || variableGroup.RowState == DataRowState.Modified)
 					{
-						if(variableGroup.CategoryId != (int)VariableCategory.Interval)
+						if(variableGroup.CategoryId != (int)VariableGroupCategory.Interval)
 						{
 							variableGroup.RewardPoints = 0;
 						}
@@ -387,7 +387,7 @@ namespace CymeVik.Business.IntervalsNS
 			// groups are reported, as a comma-separated list of codes.
 			foreach( Variable dependentVariable in ConsolidatedIntervalExpression.DependentVariables.Values )
 			{
-				if( IsVariableExternalToThisInterval( dependentVariable ) && dependentVariable.CategoryId == (int)VariableCategory.Interval )
+				if( IsVariableExternalToThisInterval( dependentVariable ) && dependentVariable.CategoryId == (int)VariableGroupCategory.Interval )
 				{
 					nonConformingAliases.Append( dependentVariable.Code + "," );
 				}
@@ -414,7 +414,7 @@ namespace CymeVik.Business.IntervalsNS
 			var nonConformingAliases = new StringBuilder();
 			foreach( Variable dependentVariable in ConsolidatedScreeningExpression.DependentVariables.Values )
 			{
-				if( IsVariableExternalToThisInterval( dependentVariable ) && dependentVariable.CategoryId == (int)VariableCategory.Interval )
+				if( IsVariableExternalToThisInterval( dependentVariable ) && dependentVariable.CategoryId == (int)VariableGroupCategory.Interval )
 				{
 					nonConformingAliases.Append( dependentVariable.Code + "," );
 				}
@@ -1577,7 +1577,7 @@ namespace CymeVik.Business.IntervalsNS
 			{
 				// A system variable is external unless it belongs to the Interval category. Any
 				// other variable is external when its group is not linked to this visit.
-				return ( variable.CategoryId != (int)VariableCategory.Interval );
+				return ( variable.CategoryId != (int)VariableGroupCategory.Interval );
 			}
 
 			int variableGroupId = variable.VariableGroupIdentity;

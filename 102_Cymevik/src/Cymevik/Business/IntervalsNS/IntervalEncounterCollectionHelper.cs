@@ -15,7 +15,7 @@ namespace CymeVik.Business.IntervalsNS
         /// </summary>
         /// <param name="firstNullScreeningDeterminer"> If the first screening <see cref="Interval"/> without an encounter is already located, do not process
         /// the collection any further. Define an <see cref="IntervalOrder"/> that represents that <see cref="Interval"/>.</param>
-        public static bool IsScreeningEncounterCreatable(bool isScreeningInterval, long intervalsSecondsFromBaseline, int intervalsDisplayOrder, IntervalOrder firstNullScreeningDeterminer)
+        public static bool IsScreeningEncounterCreatable(bool isScreeningInterval, long intervalsSecondsFromBaseline, double intervalsDisplayOrder, IntervalOrder firstNullScreeningDeterminer)
         {
             // Non-screening intervals are never limited by this rule.
             if (!isScreeningInterval)

@@ -1,6 +1,5 @@
 namespace CymeVik.Business.IntervalsNS
 {
-    using CymeVik.Business.Entities;
     using CymeVik.Business.Intervals;
     using CymeVik.Business.Variables;
     using CymeVik.Common.Core;
@@ -8,7 +7,6 @@ namespace CymeVik.Business.IntervalsNS
     using CymeVik.Common.Core.Enums;
     using CymeVik.Core;
     using CymeVik.Core.Caches;
-    using CymeVik.Core.Secure;
     using CymeVik.Core.Value;
     using CymeVik.Data.Core;
     using CymeVik.Data.Dao;

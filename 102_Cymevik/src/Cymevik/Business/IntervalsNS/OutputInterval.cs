@@ -1,7 +1,9 @@
 using System.Data;
 using System.Linq;
 using CymeVik.Data.Xsd;
+using CymeVik.Common.Core;
 using CymeVik.Common.Core.Entities;
+using CymeVik.Common.Core.Enums;
 using CymeVik.Core;
 
 namespace CymeVik.Business.IntervalsNS
@@ -211,6 +213,51 @@ namespace CymeVik.Business.IntervalsNS
 				}
 			}
 		}
+
+		public IntervalTimeUnit TargetTimeUnit
+		{
+			get { return TypeConvert.ChangeType<IntervalTimeUnit>(FromBaselineTimeUnit); }
+			set { FromBaselineTimeUnit = value.ToString(); }
+		}
+
+		public IntervalTimeUnit RangeTimeUnit
+		{
+			get { return TypeConvert.ChangeType<IntervalTimeUnit>(MaxBeforeAfterTimeUnit); }
+			set { MaxBeforeAfterTimeUnit = value.ToString(); }
+		}
+
+		public int RangeAfter
+		{
+			get { return MaxTimeUnitsAfterInterval; }
+			set { MaxTimeUnitsAfterInterval = value; }
+		}
+
+		public int RangeBefore
+		{
+			get { return MaxTimeUnitsBeforeInterval; }
+			set { MaxTimeUnitsBeforeInterval = value; }
+		}
+
+		public int Target
+		{
+			get { return TimeUnitsFromBaseline; }
+			set { TimeUnitsFromBaseline = value; }
+		}
+
+		public IntervalType IntervalType
+		{
+			get { return IntervalType.Fixed; }
+		}
+
+		public IntervalUsageType IntervalUsageType
+		{
+			get { return IntervalUsageType.FollowUpInterval; }
+		}
+
+		public SubjectEncounterRule? EncounterSubjectCreateRule
+		{
+			get { return null; }
+		}
 		#endregion IInterval members
 
 		#region private methods
@@ -234,7 +281,7 @@ namespace CymeVik.Business.IntervalsNS
 				return;
 			}
 
-			long seconds = UtilsConvert.ConvertTimeUnitToSeconds(FromBaselineTimeUnit, TimeUnitsFromBaseline);
+			long seconds = UtilsConvert.ConvertTimeUnitToSeconds(TargetTimeUnit, TimeUnitsFromBaseline);
 			_thisRow.SecondsFromBaseline = seconds;
 		}
 
@@ -245,7 +292,7 @@ namespace CymeVik.Business.IntervalsNS
 				return;
 			}
 
-			long seconds = UtilsConvert.ConvertTimeUnitToSeconds(MaxBeforeAfterTimeUnit, MaxTimeUnitsBeforeInterval);
+			long seconds = UtilsConvert.ConvertTimeUnitToSeconds(RangeTimeUnit, MaxTimeUnitsBeforeInterval);
 			_thisRow.MaxSecondsBeforeInterval = seconds;
 		}
 
@@ -256,7 +303,7 @@ namespace CymeVik.Business.IntervalsNS
 				return;
 			}
 
-			long seconds = UtilsConvert.ConvertTimeUnitToSeconds(MaxBeforeAfterTimeUnit, MaxTimeUnitsAfterInterval);
+			long seconds = UtilsConvert.ConvertTimeUnitToSeconds(RangeTimeUnit, MaxTimeUnitsAfterInterval);
 			_thisRow.MaxSecondsAfterInterval = seconds;
 		}
 		#endregion private methods

@@ -1,6 +1,7 @@
 using System.Data;
 using System.Linq;
 using System.Collections.Generic;
+using CymeVik.Common.Core;
 using CymeVik.Core;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
@@ -241,9 +242,9 @@ namespace CymeVik.Business.IntervalsNS
 		{
 			// All three spans are turned into seconds so intervals given in different units can be
 			// compared on one scale.
-			long targetOutputIntervalInSeconds = UtilsConvert.ConvertTimeUnitToSeconds(fromBaselineTimeUnit, timeUnitsFromBaseline);
-			long maxTimeBefore = UtilsConvert.ConvertTimeUnitToSeconds(beforeAfterTimeUnit, maxTimeUnitsBeforeInterval);
-			long maxTimeAfter = UtilsConvert.ConvertTimeUnitToSeconds(beforeAfterTimeUnit, maxTimeUnitsAfterInterval);
+			long targetOutputIntervalInSeconds = UtilsConvert.ConvertTimeUnitToSeconds(TypeConvert.ChangeType<IntervalTimeUnit>(fromBaselineTimeUnit), timeUnitsFromBaseline);
+			long maxTimeBefore = UtilsConvert.ConvertTimeUnitToSeconds(TypeConvert.ChangeType<IntervalTimeUnit>(beforeAfterTimeUnit), maxTimeUnitsBeforeInterval);
+			long maxTimeAfter = UtilsConvert.ConvertTimeUnitToSeconds(TypeConvert.ChangeType<IntervalTimeUnit>(beforeAfterTimeUnit), maxTimeUnitsAfterInterval);
 
 			// determine the maximum time span this interval is allowed to cover
 			long earliestTime = targetOutputIntervalInSeconds - maxTimeBefore;

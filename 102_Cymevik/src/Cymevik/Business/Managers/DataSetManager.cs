@@ -10,6 +10,8 @@ using CymeVik.Common.Core.Enums;
 
 namespace CymeVik.Business.Managers
 {
+    using DataSet = CymeVik.Business.DataSets.DataSet;
+
     /// <summary>
     /// Manages DataSet-related tasks.
     /// </summary>

@@ -95,7 +95,7 @@ namespace CymeVik.Business.Managers
         /// <param name="referenceId"></param>
 		/// <returns></returns>
 		public static int? GetSubjectIdFromReferenceId(int customerId, string referenceId) =>
-            SubjectDAO.GetSubjectIdFromReferenceId (customerId, referenceId);
+            SubjectDAO.GetSubjectIdFromReferenceId (customerId, referenceId, null);
 
         /// <summary>
         /// Check whether there are any subjects in the project

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using CymeVik.Business.Data.Dao.Security;
-using Users = CymeVik.Business.Security;
 
 
 namespace CymeVik.Business.Managers
 {
+	using Users = CymeVik.Business.Security;
+
 	/// <summary>
 	/// Interface for calling business layer of CymeVik.NET, regarding Users
 	/// </summary>

@@ -66,7 +66,7 @@ namespace CymeVik.Business.Managers
         /// <param name="dataSetId">id of existing data set</param>
         /// <returns>new id for the new copy</returns>
         public static int CopyDataSet(int dataSetId) =>
-            DataSetDAO.Copy(dataSetId);
+            DataSetDAO.Copy(dataSetId, null);
 
         /// <summary>
         /// Takes an existing definition and creates a copy and saves it in the workspace.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CymeVik.Business.Arms;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Medications

@@ -11,12 +11,12 @@ namespace CymeVik.Business.Medications
 			return MedicationClassDAO.SelectListData(customerId);
 		}
 
-		public static MedicationClass SelectData(int userId, int medicationClassId)
+		public static MedicationsNS.MedicationClass SelectData(int userId, int medicationClassId)
 		{
 			MedicationDataSet.MedicationClassDataTable table = MedicationClassDAO.SelectData(medicationClassId);
 			// The class object is built over the table that was read, so UpdateData later saves
 			// that same table.
-			return new MedicationClass(userId, table);
+			return new MedicationsNS.MedicationClass(userId, table);
 		}
 
 		public static void Delete(int medicationClassId)
@@ -24,7 +24,7 @@ namespace CymeVik.Business.Medications
 			MedicationClassDAO.Delete(medicationClassId);
 		}
 
-		public static void UpdateData(MedicationClass medicationClass)
+		public static void UpdateData(MedicationsNS.MedicationClass medicationClass)
 		{
 			// Only the wrapped DataTable is handed to the DAO; whatever has been changed in its
 			// rows is what gets saved.

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections;
 using CymeVik.Common.Core.Entities;
-using CymeVik.Common.Core.Entities.PersistenceListeners;
 using CymeVik.Core;
 using CymeVik.Data.Xsd;
 

@@ -29,12 +29,12 @@ namespace CymeVik.Business.Medications
 		/// <summary>
 		/// Find a medication group based on an id.
 		/// </summary>
-		public static MedicationGroup SelectData(int userId, int medicationGroupId)
+		public static MedicationsNS.MedicationGroup SelectData(int userId, int medicationGroupId)
 		{
 			// The dataset holds the group row and its member rows; when no group has this id, the
 			// returned group has no main row.
 			MedicationGroupDataSet dataSet = MedicationGroupFacade.SelectMedicationGroupData(medicationGroupId);
-			return new MedicationGroup(userId, dataSet);
+			return new MedicationsNS.MedicationGroup(userId, dataSet);
 		}
 
 		public static string GetDataExportName(int medicationGroupId)
@@ -55,7 +55,7 @@ namespace CymeVik.Business.Medications
 		/// <summary>
 		/// Persist changes made to the medication group.
 		/// </summary>
-		public static void UpdateData(MedicationGroup medicationGroup)
+		public static void UpdateData(MedicationsNS.MedicationGroup medicationGroup)
 		{
 			// Saves the group's dataset as it is, including the row states that were set by Delete
 			// and DeleteMedication.

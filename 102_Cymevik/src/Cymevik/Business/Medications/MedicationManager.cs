@@ -26,7 +26,7 @@ namespace CymeVik.Business.Medications
 			return MedicationDAO.SelectMedicationIdFromTradeName(customerId, null, tradeName);
 		}
 
-		public static Medication SelectData(int userId, int medicationId)
+		public static MedicationsNS.Medication SelectData(int userId, int medicationId)
 		{
 			return MedicationFacade.SelectData(userId, medicationId);
 		}
@@ -46,7 +46,7 @@ namespace CymeVik.Business.Medications
 			MedicationDAO.Delete(medicationId);
 		}
 
-		public static void UpdateData(Medication medication)
+		public static void UpdateData(MedicationsNS.Medication medication)
 		{
 			MedicationFacade.UpdateData(medication);
 		}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Data;
-using CymeVik.Common.Core.DataAccess;
 using CymeVik.Core;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Data.Dao;

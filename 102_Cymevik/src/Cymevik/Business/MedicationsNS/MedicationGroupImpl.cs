@@ -1,5 +1,4 @@
 using System;
-using CymeVik.Common.Core.DataAccess;
 using CymeVik.Core;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Data.Dao;

@@ -1,7 +1,6 @@
 using CymeVik.Business.MedicationsNS;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Utilities;
 
 namespace CymeVik.Business.MedicationsNS
 {

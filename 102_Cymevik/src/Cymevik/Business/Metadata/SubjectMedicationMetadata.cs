@@ -14,7 +14,7 @@ namespace CymeVik.Business.Metadata
     /// <summary>
     /// Dose and TimesPerDay take 0d as the fifth argument.
     /// </summary>
-    public PropertyMetadata Dose = new PropertyMetadata("Dose", true, default(int?), typeof(double), 0d);
+    public PropertyMetadata Dose = new PropertyMetadata("Dose", true, default(int?), typeof(double), 0d, null);
     /// <summary>
     /// BeginDate and EndDate pass true as the fifth argument, unlike other fields.
     /// </summary>
@@ -29,6 +29,6 @@ namespace CymeVik.Business.Metadata
     /// Required here, unlike the optional id fields in other metadata classes.
     /// </summary>
     public PropertyMetadata SubjectMedicationId = new PropertyMetadata("SubjectMedicationId", true, default(int?), typeof(int), false);
-    public PropertyMetadata TimesPerDay = new PropertyMetadata("TimesPerDay", true, default(int?), typeof(double), 0d);
+    public PropertyMetadata TimesPerDay = new PropertyMetadata("TimesPerDay", true, default(int?), typeof(double), 0d, null);
   }
 }

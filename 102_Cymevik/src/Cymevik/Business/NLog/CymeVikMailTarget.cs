@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using CymeVik.Common.Core.Loggers;
+using static CymeVik.Common.Core.Loggers;
 using NLog;
 using NLog.Common;
 using NLog.Config;

@@ -59,7 +59,7 @@ namespace CymeVik.Business.Pdf
             ApplyAllOptions(data);
 
             // The caller owns the returned stream and must dispose it.
-            var pdfFileStram = FileUtils.GetTemporaryFileStream(ApplicationContext.CymeVikDbSettings.PhysicalTempDirectory);
+            var pdfFileStram = FileUtils.GetTemporaryFileStream(Config.ApplicationContext.CymeVikDbSettings.PhysicalTempDirectory);
 
             byte[] pdfBytes = _pdfConverter.GetPdfBytesFromHtmlString(data.BodyHtmlDocument);
 

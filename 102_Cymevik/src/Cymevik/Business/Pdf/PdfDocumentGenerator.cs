@@ -29,7 +29,7 @@ namespace CymeVik.Business.Pdf {
         }
         public FileStream CreateStream() {
             ApplyOptions();
-            FileStream pdfStream = FileUtils.GetTemporaryFileStream(ApplicationContext.CymeVikDbSettings.PhysicalTempDirectory);
+            FileStream pdfStream = FileUtils.GetTemporaryFileStream(Config.ApplicationContext.CymeVikDbSettings.PhysicalTempDirectory);
             byte[] pdfBytes = _pdfConverter.GetPdfBytesFromHtmlString(Document.DocumentHtml);
             pdfStream.Write(pdfBytes, 0, pdfBytes.Length);
             pdfStream.Seek(0, SeekOrigin.Begin);

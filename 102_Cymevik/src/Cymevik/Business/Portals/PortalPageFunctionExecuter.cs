@@ -6,11 +6,9 @@ using CymeVik.Business.Services;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Business.Security;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Common.Config;
 using CymeVik.Common.Core.Encryption;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Common.Reports.Server;
 using CymeVik.Core.Value;
 using CymeVik.Data.Core;
 
@@ -364,7 +362,7 @@ namespace CymeVik.Business.Portals
                 throw new Exception("pagePath is null.");
             }
             // NotSet is rejected because it cannot choose between the path forms below.
-            if (matchMethod == PortalUrlType.NotSet)
+            if (matchMethod == PortalUrlType.None)
             {
                 // This shouldn't be reached through the GUI.
                 throw new Exception("PortalMatchMethod has not been set.");

@@ -185,7 +185,7 @@ namespace CymeVik.Business.Portals
 
             // Rejects both numbers outside the enum and the explicit Unknown value.
             if (!Enum.IsDefined(typeof(PortalUserType), portal.UserTypeId)
-                || portal.UserType == PortalUserType.Unknown)
+                || portal.UserType == PortalUserType.NotSet)
                 errors.Add(ErrorDefinition.Entity.InvalidValue.ToError(
                     new ErrorDetailEntity(Common.Core.Enums.EntityType.Portal, portal.Name),
                     "UserTypeId", portal.UserType.ToString()));

@@ -9,9 +9,9 @@ namespace CymeVik.Business.Projects
 	public sealed class ProjectMedicationManager
 	{
 		/// <returns>
-		/// Returns a MedicationDataSet
+		/// Returns a MedicationDataTable
 		/// </returns>
-		public static MedicationDataSet SelectListData(int projectId)
+		public static MedicationDataSet.MedicationDataTable SelectListData(int projectId)
 		{
 			// Delegates straight to the data layer; no business rule is applied here.
 			return ProjectMedicationDAO.SelectListData(projectId);

@@ -2,16 +2,10 @@ namespace CymeVik.Business.Projects
 {
     #region Usings
 
-    using Common.Core.Context;
     using Common.Core.Enums;
-    using Common.Core.Util;
 
     using Data;
-using Data.Projects;
-    using Data.Sites;
 
-    using ProjectVariables;
-    using RekenBusiness;
     using ReportTemplates;
     using Sites;
     using Users;

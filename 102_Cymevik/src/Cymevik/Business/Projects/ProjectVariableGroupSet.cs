@@ -36,7 +36,7 @@ namespace CymeVik.Business.Projects
         /// </summary>
         public ProjectVariableGroupSet(int userId, int customerId, int projectId, VariableGroupCategory category,
             VariableGroupLinkDataSet dataSet)
-            : base(userId, category, dataSet)
+            : base(userId, category, dataSet.VariableGroup)
         {
             _customerId = customerId;
             _projectId = projectId;

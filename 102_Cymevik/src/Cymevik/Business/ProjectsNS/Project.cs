@@ -12,7 +12,6 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.License;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Core;
-using CymeVik.Core.Data.Permissions;
 using CymeVik.Data.Xsd;
 
 namespace CymeVik.Business.ProjectsNS

@@ -3,7 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CymeVik.Business.Translations;
+using CymeVik.Business.Documents;
+using CymeVik.Business.Services;
+using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Users;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
@@ -110,7 +112,7 @@ namespace CymeVik.Business.ProjectsNS
             	return ProjectDAO.ProjectSubjectUserDefinedFunctions(projectId);
 			}
 
-		public static ProjectValue GetProjectValue(int projectId)
+		public static CymeVik.Core.Value.ProjectValue GetProjectValue(int projectId)
 			{
 			return ProjectDAO.GetProjectValue(projectId);
 			}
@@ -177,6 +179,28 @@ namespace CymeVik.Business.ProjectsNS
 		public static UserRoleProjectSiteDataSet.UserRoleProjectSiteDataTable SelectRoleSitesWithoutUser(int projectId)
 			{
 			return ProjectDAO.SelectRoleSitesWithoutUser(projectId);
+			}
+
+		/// <summary>
+		/// Saves the project, then the documents of its project variables, each tied to the saved
+		/// project's id; documents marked for deletion are not saved. The cached project value is
+		/// cleared so later reads see the new settings.
+		/// </summary>
+		public static void UpdateData(int userId, Project project, IList<DataEntryDocument> documentList = null)
+			{
+			ProjectFacade.UpdateData(userId, project);
+			if (documentList != null)
+				{
+				foreach (DataEntryDocument document in documentList)
+					{
+					document.ProjectProjectId = project.ProjectId;
+					if (!document.IsDelete)
+						{
+						ServiceLocator<IDocumentServices>.Instance.SaveLegacy(project.CustomerId, document);
+						}
+					}
+				}
+			ProjectValueCache.ClearValue((int)project.ProjectId);
 			}
 
 		/// <summary>

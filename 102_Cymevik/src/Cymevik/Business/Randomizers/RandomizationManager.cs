@@ -1,10 +1,8 @@
 using CymeVik.Core;
 using CymeVik.Core.Value;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Data.DataTransferObjects;
 using CymeVik.Data.Facade;
 using CymeVik.Data.Xsd;
-using CymeVik.Core.Exceptions;
 using CymeVik.Common.Core.Validation;
 
 namespace CymeVik.Business.Randomizers
@@ -25,7 +23,7 @@ namespace CymeVik.Business.Randomizers
          RandomizationFacade.UpdateData(config.DataSet);
          // The cached project values are cleared so later reads pick up the new blinding and
          // method.
-         Core.Caches.ProjectValueCache.ClearValue(config.ProjectId);
+         CymeVik.Core.Caches.ProjectValueCache.ClearValue(config.ProjectId);
       }
 
       public static bool ShowRandomizationId(ProjectValue project)

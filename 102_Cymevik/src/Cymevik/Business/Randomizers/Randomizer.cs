@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using CymeVik.Data.DataTransferObjects;
 using CymeVik.Data.Xsd;
 using CymeVik.Common.Core.Validation;
-using CymeVik.Core.Constants;
 
 namespace CymeVik.Business.Randomizers
 {

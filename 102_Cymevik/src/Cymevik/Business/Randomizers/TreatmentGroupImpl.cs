@@ -1,5 +1,4 @@
 using System;
-using CymeVik.Data.DataTransferObjects;
 using CymeVik.Data.Xsd;
 using CymeVik.Core;
 using CymeVik.Common.Core.Entities;

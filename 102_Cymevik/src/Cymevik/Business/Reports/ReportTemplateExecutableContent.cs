@@ -111,8 +111,9 @@ namespace CymeVik.Business.Reports {
             string templateIntoBuilder = SubjectReportTemplateUtils.BuildJavascript(templateString);
             VariableExpression variableExpression = new VariableExpression(
                 aliasProvider,
-                descriptiveName: "",
-                expression: script + ";" + templateIntoBuilder) {
+                uniquePrefix: "",
+                expression: script + ";" + templateIntoBuilder,
+                userDefinedFunctions: null) {
                     AllowDoubleQuotesInExpression = true
                 };
 

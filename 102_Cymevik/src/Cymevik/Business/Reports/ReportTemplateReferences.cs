@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using CymeVik.Business.Intervals.Entities;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Business.SubjectReports;
-using CymeVik.Business.SystemVariables.Interfaces;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;

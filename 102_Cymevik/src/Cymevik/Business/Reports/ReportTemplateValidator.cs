@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CymeVik.Business.Intervals.Entities;
 using CymeVik.Business.Metadata;
 using CymeVik.Business.Metadata.Utils;
 using CymeVik.Business.ProjectsNS.ReportTemplates;
@@ -12,6 +11,7 @@ using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Scripting;
 using ReportTemplateError = CymeVik.Common.Core.Errors.ErrorDefinition.ReportTemplate;
 using ExpressionError = CymeVik.Common.Core.Errors.ErrorDefinition.Expression;
+using VariableValue = CymeVik.Business.ProjectsNS.ReportTemplates.VariableValue;
 
 namespace CymeVik.Business.Reports {
 
@@ -234,10 +234,12 @@ namespace CymeVik.Business.Reports {
                                                         genericName: "GenericName", 
                                                         description: "Desc", 
                                                         indication: "ind",
-                                                        administeredDate: DateTime.Today - TimeSpan.FromDays(10),
-                                                        doseAmount: 2,
-                                                        units: "mg",
-                                                        frequencyPerDay: 3,
+                                                        startDate: DateTime.Today - TimeSpan.FromDays(10),
+                                                        endDate: null,
+                                                        dose: 2,
+                                                        unitOfMeasure: "mg",
+                                                        timesPerDay: 3,
+                                                        administrationRouteId: null,
                                                         note: "note"));
                 return medicationCollection;
             }

@@ -1,23 +1,13 @@
-using CymeVik.Business.Inventory;
-using CymeVik.Business.Locations;
-using CymeVik.Business.Logging;
 using CymeVik.Business.MedicationsNS;
-using CymeVik.Business.Organizations;
 using CymeVik.Business.Pdf;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Business.ProjectsNS.ReportTemplates;
-using CymeVik.Business.ProjectsNS.SubjectProvider;
-using CymeVik.Business.QueryExpressions;
 using CymeVik.Business.Reports.Plugins;
-using CymeVik.Business.ReportTemplate;
 using CymeVik.Business.Subjects;
-using CymeVik.Business.Visits;
 using CymeVik.Common;
-using CymeVik.Common.BusinessHistory;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Scripting;
 using CymeVik.Data;
-using CymeVik.Data.Queries.PublishReport;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 namespace CymeVik.Business.Security {
     
     
-	using CymeVik.Business.Entities;
 	using CymeVik.Common.Core.Utils;
 	using CymeVik.Business.Core;
     

@@ -1,6 +1,4 @@
-using CymeVik.Business.Security.DataAuthorityResolvers;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Data.Adapters;
 using CymeVik.Data.Xsd;
 
 namespace CymeVik.Business.Security

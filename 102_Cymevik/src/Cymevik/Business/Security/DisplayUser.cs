@@ -1,7 +1,6 @@
 using CymeVik.Business.UserNS;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Exceptions;
 using System;
 
 namespace CymeVik.Business.Security {

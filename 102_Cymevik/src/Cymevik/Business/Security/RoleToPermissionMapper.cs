@@ -17,7 +17,7 @@ namespace CymeVik.Business.Security
 		/// shared list, so every assignment built from the same role holds the same UserPermission2
 		/// objects.
 		/// </summary>
-		private static readonly IDictionary<UserRole, IList<UserPermission2>> Map = new Dictionary<UserRole, IList<UserPermission2>>();
+		private static readonly IDictionary<Common.Core.Enums.UserRole, IList<UserPermission2>> Map = new Dictionary<Common.Core.Enums.UserRole, IList<UserPermission2>>();
 		/// <summary>
 		/// A single shared instance with no customer, project, site or expiry, so every caller of
 		/// Convert receives the same object and any change to it reaches all of them.
@@ -61,7 +61,7 @@ namespace CymeVik.Business.Security
 		/// Returns the cached list itself rather than a copy, so callers share it with every other
 		/// assignment made from the same role.
 		/// </summary>
-		private static IList<UserPermission2> GetPermissions(UserRole role)
+		private static IList<UserPermission2> GetPermissions(Common.Core.Enums.UserRole role)
 		{
 			IList<UserPermission2> userPermissions;
 			if (Map.TryGetValue(role, out userPermissions))
@@ -83,27 +83,27 @@ namespace CymeVik.Business.Security
 		static RoleToPermissionMapper()
 		{
 			// Each getter runs once, and its list becomes the permanent shared set for that role.
-			Map.Add(UserRole.DatasetManagement, GetDataSetPermissions());
-			Map.Add(UserRole.MedicationManagement, GetMedicationManagementPermissions());
-			Map.Add(UserRole.ProjectCreation, GetProjectCreationPermissions());
-			Map.Add(UserRole.ProjectManagement, GetProjectManagementPermissions());
-			Map.Add(UserRole.ProjectUserAdministration, GetProjectUserAdministrationPermissions());
-			Map.Add(UserRole.PublishReports, GetPublishReportsPermissions());
-			Map.Add(UserRole.QueryManagement, GetQueryManagementPermissions());
-			Map.Add(UserRole.Randomize, GetRandomizePermissions());
-			Map.Add(UserRole.Reports, GetReportsPermissions());
-			Map.Add(UserRole.Signing, GetSigningPermissions());
-			Map.Add(UserRole.Subject, GetSubjectPermissions());
-			Map.Add(UserRole.SubjectAdministration, GetSubjectAdministrationPermissions());
-			Map.Add(UserRole.SubjectManagement, GetSubjectManagementPermissions());
-			Map.Add(UserRole.SubjectManagementReader, GetSubjectManagementReaderPermissions());
-			Map.Add(UserRole.SubjectManagementSecondary, GetSubjectManagementSecondaryPermissions());
-			Map.Add(UserRole.SubjectMessaging, GetSubjectMessagingPermissions());
-			Map.Add(UserRole.SystemAdministration, GetSystemAdministrationPermissions());
-			Map.Add(UserRole.SystemSetup, GetSystemSetupPermissions());
-			Map.Add(UserRole.Unsigning, GetUnSigningPermissions());
-			Map.Add(UserRole.UserAdministration, GetUserAdministrationPermissions());
-			Map.Add(UserRole.ViewSubjectsTreatment, GetViewSubjectsTreatmentPermissions());
+			Map.Add(Common.Core.Enums.UserRole.DatasetManagement, GetDataSetPermissions());
+			Map.Add(Common.Core.Enums.UserRole.MedicationManagement, GetMedicationManagementPermissions());
+			Map.Add(Common.Core.Enums.UserRole.ProjectCreation, GetProjectCreationPermissions());
+			Map.Add(Common.Core.Enums.UserRole.ProjectManagement, GetProjectManagementPermissions());
+			Map.Add(Common.Core.Enums.UserRole.ProjectUserAdministration, GetProjectUserAdministrationPermissions());
+			Map.Add(Common.Core.Enums.UserRole.PublishReports, GetPublishReportsPermissions());
+			Map.Add(Common.Core.Enums.UserRole.QueryManagement, GetQueryManagementPermissions());
+			Map.Add(Common.Core.Enums.UserRole.Randomize, GetRandomizePermissions());
+			Map.Add(Common.Core.Enums.UserRole.Reports, GetReportsPermissions());
+			Map.Add(Common.Core.Enums.UserRole.Signing, GetSigningPermissions());
+			Map.Add(Common.Core.Enums.UserRole.Subject, GetSubjectPermissions());
+			Map.Add(Common.Core.Enums.UserRole.SubjectAdministration, GetSubjectAdministrationPermissions());
+			Map.Add(Common.Core.Enums.UserRole.SubjectManagement, GetSubjectManagementPermissions());
+			Map.Add(Common.Core.Enums.UserRole.SubjectManagementReader, GetSubjectManagementReaderPermissions());
+			Map.Add(Common.Core.Enums.UserRole.SubjectManagementSecondary, GetSubjectManagementSecondaryPermissions());
+			Map.Add(Common.Core.Enums.UserRole.SubjectMessaging, GetSubjectMessagingPermissions());
+			Map.Add(Common.Core.Enums.UserRole.SystemAdministration, GetSystemAdministrationPermissions());
+			Map.Add(Common.Core.Enums.UserRole.SystemSetup, GetSystemSetupPermissions());
+			Map.Add(Common.Core.Enums.UserRole.Unsigning, GetUnSigningPermissions());
+			Map.Add(Common.Core.Enums.UserRole.UserAdministration, GetUserAdministrationPermissions());
+			Map.Add(Common.Core.Enums.UserRole.ViewSubjectsTreatment, GetViewSubjectsTreatmentPermissions());
 		}
 
 		private static IList<UserPermission2> GetDataSetPermissions()

@@ -691,7 +691,7 @@ namespace CymeVik.Business.Security
                 {
                     // The code attribute is read as a UserPermission and its numeric value picks
                     // the system role.
-                    var role = UserRole.GetSystemRole((int)XmlUtils.GetAttr<UserPermission>(roleNode, "code"));
+                    var role = Common.Core.Enums.UserRole.GetSystemRole((int)XmlUtils.GetAttr<UserPermission>(roleNode, "code"));
                     // Each imported role is assigned with customer -1 and every other optional
                     // argument null. Setting PrimaryCustomerId later overwrites the customer on
                     // these assignments.

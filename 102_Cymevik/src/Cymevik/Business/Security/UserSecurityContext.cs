@@ -91,7 +91,7 @@ namespace CymeVik.Business.Security
             Username = username;
             RoleAssignments = new List<UserRoleAssignment>()
             {
-                new UserRoleAssignment(UserRole.SystemConfiguration)
+                new UserRoleAssignment(Common.Core.Enums.UserRole.SystemConfiguration)
             };
             //This is so that admin login can proceeds other permission checks.
             WindowsAdminUser = true;
@@ -112,7 +112,7 @@ namespace CymeVik.Business.Security
         /// <summary>
         /// Create a UserSecurityContext from the given login result. This is the primary means of obtaining a UserSecurityContext for a User or Subject.
         /// </summary>
-        public UserSecurityContext(LoginResult result, int? authorizedProjectId)
+        public UserSecurityContext(LoginResult result, int? authorizedProjectId = null)
 		{
 			LoginResult = result;
 
@@ -200,13 +200,13 @@ namespace CymeVik.Business.Security
 		/// <summary>
 		/// Take a list of permissions and return which roles allow those permissions.
 		/// </summary>
-		public static IList<UserRole> GetRolesFromPermissions(IEnumerable<UserPermission> permissions)
+		public static IList<Common.Core.Enums.UserRole> GetRolesFromPermissions(IEnumerable<UserPermission> permissions)
 		{
-			HashSet<UserRole> resultsSet = new HashSet<UserRole>();
+			HashSet<Common.Core.Enums.UserRole> resultsSet = new HashSet<Common.Core.Enums.UserRole>();
 			foreach(UserPermission permission in permissions)
 			{
-				UserRole[] roles = UserRole.AllRoles;
-				foreach (UserRole role in roles)
+				IEnumerable<Common.Core.Enums.UserRole> roles = Common.Core.Enums.UserRole.AllRoles;
+				foreach (Common.Core.Enums.UserRole role in roles)
 				{
 					if (role.Permissions.Contains(permission))
 					{

@@ -6,6 +6,7 @@ using CymeVik.Business.ProjectsNS;
 
 namespace CymeVik.Business.Services
 {
+    using Email = CymeVik.Business.Batch.Email;
     /// <summary>
     /// Services for scheduled batch jobs and the pending e-mail queue.
     /// </summary>
@@ -18,12 +19,12 @@ namespace CymeVik.Business.Services
         /// <summary>
         /// A null noErrorSince places no limit based on past send errors.
         /// </summary>
-        IList<Email> GetPendingEmails(DateTime? noErrorSince);
+        IList<Email> GetPendingEmails(DateTime? noErrorSince = null);
 
         /// <summary>
         /// deletePendingEmail decides whether the failed message leaves the queue.
         /// </summary>
-        void LogEmailSendError(int emailId, Exception exception, bool deletePendingEmail);
+        void LogEmailSendError(int emailId, Exception exception, bool deletePendingEmail = false);
 
         void LogEmailSent(int emailId);
 

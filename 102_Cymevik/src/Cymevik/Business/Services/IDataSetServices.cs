@@ -7,6 +7,7 @@ using CymeVik.Core.Value;
 
 namespace CymeVik.Business.Services
 {
+    using DataSet = CymeVik.Business.DataSets.DataSet;
     /// <summary>
     /// Loads datasets and builds their exports.
     /// </summary>

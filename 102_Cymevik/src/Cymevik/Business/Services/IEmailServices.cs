@@ -9,6 +9,7 @@ using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Services
 {
+    using Email = CymeVik.Business.Batch.Email;
     /// <summary>
     /// Implemented by CymeVik.Services.Email.Server.  
     /// 

@@ -1,5 +1,4 @@
 using CymeVik.Business.Batch;
-using CymeVik.Business.BatchCore;
 
 namespace CymeVik.Business.Services
 {

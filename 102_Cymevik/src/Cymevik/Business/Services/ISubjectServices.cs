@@ -14,6 +14,8 @@ using CymeVik.Common.Core.Security;
 using CymeVik.Core.Value;
 using CymeVik.Data.Core;
 using System.Collections.Generic;
+using Subject = CymeVik.Business.SubjectsNS.Subject;
+using ProjectValue = CymeVik.Core.Value.ProjectValue;
 
 namespace CymeVik.Business.Services
 {

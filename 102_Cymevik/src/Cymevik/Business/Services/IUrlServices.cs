@@ -1,4 +1,3 @@
-using CymeVik.Business.Enums;
 using CymeVik.Common.Core;
 
 namespace CymeVik.Business.Services

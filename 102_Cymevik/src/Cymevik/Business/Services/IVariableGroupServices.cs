@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CymeVik.Business.Variables;
 using CymeVik.Business.VariableGroups;
+using VariableGroup = CymeVik.Business.Variables.VariableGroup;
 
 namespace CymeVik.Business.Services
 {
@@ -22,7 +23,7 @@ namespace CymeVik.Business.Services
         /// <summary>
         /// Does the name exist.
         /// </summary>
-        bool DoesNameExist(int customerId, string name, Data.Core.SqlContext context);
+        bool DoesNameExist(int customerId, string name, CymeVik.Data.Core.SqlContext context);
 
         /// <summary>
         /// Gets all for project.

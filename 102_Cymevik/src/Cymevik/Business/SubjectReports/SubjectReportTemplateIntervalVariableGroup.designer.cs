@@ -9,10 +9,7 @@ using System.Data.SqlClient;
 using System.Linq.Expressions;
 using CymeVik.Business.Core;
 using CymeVik.Common.Core;
-using CymeVik.Common.Core.Extensions;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Business.Constants;
-using CymeVik.Business.Lookups;
 using CymeVik.Business;
 using CymeVik.Common.Core.Entities;
 

@@ -11,7 +11,7 @@ namespace CymeVik.Business.Subjects
         {
         }
 
-        public static AdverseEventDataSet SelectSubjectListData(int projectId, int subjectId)
+        public static AdverseEventDataSet.AdverseEventDataTable SelectSubjectListData(int projectId, int subjectId)
         {
             return AdverseEventDAO.SelectSubjectListData(projectId, subjectId);
         }
@@ -20,26 +20,26 @@ namespace CymeVik.Business.Subjects
         /// Returns null when no row exists for the id, so callers must check the result before
         /// using it.
         /// </summary>
-        public static AdverseEvent SelectData(int userId, int adverseEventId)
+        public static SubjectsNS.AdverseEvent SelectData(int userId, int adverseEventId)
         {
-            AdverseEventDataSet adverseEventDataSet = AdverseEventDAO.SelectData(adverseEventId);
-            if (adverseEventDataSet.AdverseEvent.Count == 0)
+            AdverseEventDataSet.AdverseEventDataTable adverseEventTable = AdverseEventDAO.SelectData(adverseEventId);
+            if (adverseEventTable.Count == 0)
             {
                 return null;
             }
             // The user id is passed into the business object together with the loaded rows.
-            AdverseEvent adverseEvent = new AdverseEvent(userId, adverseEventDataSet);
+            SubjectsNS.AdverseEvent adverseEvent = new SubjectsNS.AdverseEvent(userId, adverseEventTable);
             return adverseEvent;
         }
 
         public static void Delete(SqlInt32 adverseEventId)
         {
-            AdverseEventDAO.Delete(adverseEventId);
+            AdverseEventDAO.Delete(adverseEventId.Value);
         }
 
-        public static void UpdateData(AdverseEventDataSet dataSet)
+        public static void UpdateData(SubjectsNS.AdverseEvent adverseEvent)
         {
-            AdverseEventDAO.UpdateData(dataSet);
+            AdverseEventDAO.Update(adverseEvent);
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
 using System.Data.Linq.Mapping;
-using CymeVik.Common.Core.Core.Model;
 
 namespace CymeVik.Business.Subjects
 {

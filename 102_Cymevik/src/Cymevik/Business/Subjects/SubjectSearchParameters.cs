@@ -5,13 +5,8 @@ using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Security;
-using CymeVik.Common.Core.Services;
-using CymeVik.Common.Core.StorageServices;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core.Caches;
-using CymeVik.Core.InternalServices.Utils;
-using CymeVik.Core.Services;
-using CymeVik.Data.Linq;
 
 namespace CymeVik.Business.Subjects
 {

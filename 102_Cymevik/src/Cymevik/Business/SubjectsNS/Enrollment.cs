@@ -4,10 +4,8 @@ using System.Linq;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Security;
-using CymeVik.Common.Core.Sys;
 using CymeVik.Core;
 using CymeVik.Core.Caches;
-using CymeVik.Core.Security;
 using CymeVik.Core.Value;
 
 namespace CymeVik.Business.SubjectsNS

@@ -7,6 +7,7 @@ using CymeVik.Core;
 using CymeVik.Core.Value;
 using CymeVik.Data.Xsd;
 using DataSetUtils = CymeVik.Core.DataSetUtils;
+using ProjectValue = CymeVik.Core.Value.ProjectValue;
 
 namespace CymeVik.Business.SubjectsNS
 {
@@ -45,7 +46,7 @@ namespace CymeVik.Business.SubjectsNS
 
         /// <summary>
         /// Builds a new, not yet saved row for a subject joining a project. It starts as
-        /// NotEnrolled and copies the project's double data entry setting.
+        /// NotSet and copies the project's double data entry setting.
         /// </summary>
         internal ProjectSubject(int userId, int subjectId, ProjectValue project, int siteId, ProjectRoles projectRoles)
         {
@@ -54,7 +55,7 @@ namespace CymeVik.Business.SubjectsNS
             ProjectSubjectDataSet.ProjectSubjectRow row = _dataSet.ProjectSubject.NewProjectSubjectRow();
             row.SubjectId = subjectId;
             row.ProjectId = project.ProjectId;
-            row.EnrollmentStatusId = (int)EnrollmentStatus.NotEnrolled;
+            row.EnrollmentStatusId = (int)EnrollmentStatus.NotSet;
             row.AllowDoubleDataEntry = project.AllowDoubleDataEntry;
             row.LastUpdateUserId = _userId;
             _dataSet.ProjectSubject.AddProjectSubjectRow(row);

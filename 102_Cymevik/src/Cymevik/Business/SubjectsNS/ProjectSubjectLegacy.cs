@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using CymeVik.Business.Randomizers;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Digest;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Security;
 using CymeVik.Core;
@@ -83,12 +82,12 @@ namespace CymeVik.Business.SubjectsNS
 		{
 			_userId = userId;
 			_dataSet = new ProjectSubjectDataSet();
-			// A new subject always starts at Screening and copies the project's double data entry
+			// A new subject always starts at InScreening and copies the project's double data entry
 			// setting; the row stays Added until it is saved.
 			ProjectSubjectDataSet.ProjectSubjectRow thisRow = _dataSet.ProjectSubject.NewProjectSubjectRow();
 			thisRow.SubjectId = subjectId;
 			thisRow.ProjectId = project.ProjectId;
-			thisRow.EnrollmentStatusId = (int)EnrollmentStatus.Screening;
+			thisRow.EnrollmentStatusId = (int)EnrollmentStatus.InScreening;
 			thisRow.AllowDoubleDataEntry = project.AllowDoubleDataEntry;
 			thisRow.LastUpdateUserId = _userId;
 			_dataSet.ProjectSubject.AddProjectSubjectRow(thisRow);

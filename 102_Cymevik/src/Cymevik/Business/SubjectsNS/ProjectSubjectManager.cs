@@ -8,18 +8,13 @@ using CymeVik.Common.Core.Exceptions;
 using CymeVik.Common.Core.License;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Validation;
-using CymeVik.Common.Reports;
 using CymeVik.Core;
 using CymeVik.Core.Caches;
-using CymeVik.Core.Errors;
-using CymeVik.Core.LegacyErrors;
 using CymeVik.Core.Value;
 using CymeVik.Data.Core;
 using CymeVik.Data.Dao;
 using CymeVik.Data.Facade;
-using CymeVik.Data.Reports.Subject;
 using CymeVik.Data.Xsd;
-using CymeVik.FrameworkOverrides;
 
 namespace CymeVik.Business.SubjectsNS
 {

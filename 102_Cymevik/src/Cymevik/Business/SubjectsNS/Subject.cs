@@ -14,6 +14,8 @@ using CymeVik.Data.Dao;
 
 namespace CymeVik.Business.SubjectsNS
 {
+    using User = CymeVik.Business.UserNS.User;
+
     /// <summary>
     /// Wraps a single Subject row inside its own SubjectDataSet. Every setter except
     /// LastUpdateUserId also stamps the caller's user id into LastUpdateUserId, so any field edit

@@ -87,7 +87,7 @@ namespace CymeVik.Business.Tasks
 			{
 				// Setters write to Task[0], not _thisRow, and stamp LastUpdateUserId only when the
 				// value really changed, so assigning the same value leaves the row unmodified.
-				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.TaskIdColumn, value );
+				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.TaskIdColumn, value.IsNull ? (int?)null : value.Value );
 				if ( changed )
 				{ 
 					// _userId must not be null here, since reading Value on a null SqlInt32
@@ -109,7 +109,7 @@ namespace CymeVik.Business.Tasks
 			}
 			set
 			{
-				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.CustomerIdColumn, value );
+				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.CustomerIdColumn, value.IsNull ? (int?)null : value.Value );
 				if ( changed )
 				{ 
 					_dataSet.Task[0].LastUpdateUserId = _userId.Value;
@@ -129,7 +129,7 @@ namespace CymeVik.Business.Tasks
 			}
 			set
 			{
-				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.ProjectIdColumn, value );
+				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.ProjectIdColumn, value.IsNull ? (int?)null : value.Value );
 				if ( changed )
 				{ 
 					_dataSet.Task[0].LastUpdateUserId = _userId.Value;
@@ -149,7 +149,7 @@ namespace CymeVik.Business.Tasks
 			}
 			set
 			{
-				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.SubjectIdColumn, value );
+				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.SubjectIdColumn, value.IsNull ? (int?)null : value.Value );
 				if ( changed )
 				{ 
 					_dataSet.Task[0].LastUpdateUserId = _userId.Value;
@@ -169,7 +169,7 @@ namespace CymeVik.Business.Tasks
 			}
 			set
 			{
-				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.StatusIdColumn, value );
+				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.StatusIdColumn, value.IsNull ? (int?)null : value.Value );
 				if ( changed )
 				{ 
 					_dataSet.Task[0].LastUpdateUserId = _userId.Value;
@@ -189,7 +189,7 @@ namespace CymeVik.Business.Tasks
 			}
 			set
 			{
-				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.UserIdColumn, value );
+				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.UserIdColumn, value.IsNull ? (int?)null : value.Value );
 				if ( changed )
 				{ 
 					_dataSet.Task[0].LastUpdateUserId = _userId.Value;
@@ -249,7 +249,7 @@ namespace CymeVik.Business.Tasks
 			}
 			set
 			{
-				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.PriorityIdColumn, value );
+				bool changed = DataSetUtils.SetIntValue( (System.Data.DataRow)_dataSet.Task[0], _dataSet.Task.PriorityIdColumn, value.IsNull ? (int?)null : value.Value );
 				if ( changed )
 				{ 
 					_dataSet.Task[0].LastUpdateUserId = _userId.Value;

@@ -55,7 +55,7 @@ namespace CymeVik.Business.Triggers
 
 			// Every triggered query starts with one Open history entry carrying the trigger's
 			// reason.
-			this.Query.AddHistory(QueryStatus.Open, this.Reason, this.OtherReason);
+			this.Query.AddHistory(QueryStatus.Opened, this.Reason, this.OtherReason);
 		}
 
 		public void Persist(Transaction transaction)

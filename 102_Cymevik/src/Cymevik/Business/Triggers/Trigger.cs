@@ -33,10 +33,10 @@ namespace CymeVik.Business.Triggers
         {
             get
             {
-                if (Category == VariableGroupCategory.SubjectVariables)
+                if (Category == VariableGroupCategory.Subject)
                     return EncounterSelectionMethod.SubjectData;
 
-                if (Category == VariableGroupCategory.ProjectSubjectVariables)
+                if (Category == VariableGroupCategory.ProjectSubject)
                     return EncounterSelectionMethod.ProjectSubjectData;
 
                 return EncounterSelectionMethod.Current;

@@ -42,7 +42,7 @@ namespace CymeVik.Business.UserNS
 
     public static bool DoesUsernameExist(string userName)
     {
-      return UserDAO.DoesUsernameExist(userName);
+      return UserDAO.DoesUsernameExist(userName, null, null);
     }
 
     public static void UpdateData(User user)
@@ -52,7 +52,7 @@ namespace CymeVik.Business.UserNS
 
     public static void Delete(int userId)
     {
-      UserDAO.Delete(userId);
+      UserDAO.Delete(userId, null);
     }
   }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CymeVik.Business.Managers;
 using CymeVik.Business.Security;
-using CymeVik.Common.Core.Text;
+using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Business.Users {
     // This class was created because we found that the number of users could be as high as 20,000, and the response times of the User Search page were 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.DataTypes;
 using CymeVik.Common.Core.Enums;
+using LayoutTemplateType = CymeVik.Business.Variables.LayoutTemplateType;
 
 namespace CymeVik.Business.VariableGroups
 {

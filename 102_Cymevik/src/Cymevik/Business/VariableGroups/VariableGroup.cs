@@ -2,10 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
-using CymeVik.Business.Controls;
 using CymeVik.Business.Core;
-using CymeVik.Business.Repositories;
-using CymeVik.Business.Studies;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Utils;
 

@@ -10,8 +10,8 @@ namespace CymeVik.Business.Variables
     public class SearcherEntityImpl : ISearcherEntity
     {
         public SearcherEntityImpl(ICodedEntity variable, int displayOrder, VariableType variableType, bool isSystemVariable,
-                                  VariableGroupCategory category, int parentEntityId, int parentDisplayOrder, string parentName,
-                                  int? intervalId, string intervalName, int intervalTargetDays)
+                                  VariableGroupCategory category, int parentEntityId, int parentDisplayOrder, string parentName = "",
+                                  int? intervalId = null, string intervalName = "", int intervalTargetDays = int.MinValue)
         {
             _code = variable.Code;
             _entityId = variable.EntityId;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
-using CymeVik.Business.Configuration;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Collections;
 using CymeVik.Common.Core.DataTypes;
@@ -12,14 +11,11 @@ using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Exceptions;
-using CymeVik.Common.Core.Logging;
-using CymeVik.Common.Core.PropertyDescriptor;
-using CymeVik.Common.Core.PublicIdentity;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Core;
 using CymeVik.Data.Xsd;
-using CymeVik.Data.Xsd.VariableDataSetTableAdapters;
+using EntityUtils = CymeVik.Common.Core.Entities.EntityUtils;
 
 namespace CymeVik.Business.Variables
 {

@@ -40,6 +40,29 @@ namespace CymeVik.Business.Variables
         public IDictionary CachedVariables => _cachedVariables;
 
         /// <summary>
+        /// These read and write the flags of the entity type given at construction (a shared
+        /// CalculableEntityType instance), which decide whether external numeric calculations of
+        /// each category may be used.
+        /// </summary>
+        public bool AllowExternalIntervalNumericCalculations
+        {
+            get => _entityType.AllowExternalIntervalNumericCalculations;
+            set => _entityType.AllowExternalIntervalNumericCalculations = value;
+        }
+
+        public bool AllowExternalProjectSubjectNumericCalculations
+        {
+            get => _entityType.AllowExternalProjectSubjectNumericCalculations;
+            set => _entityType.AllowExternalProjectSubjectNumericCalculations = value;
+        }
+
+        public bool AllowExternalSubjectNumericCalculations
+        {
+            get => _entityType.AllowExternalSubjectNumericCalculations;
+            set => _entityType.AllowExternalSubjectNumericCalculations = value;
+        }
+
+        /// <summary>
         /// Resolution order is the group's own data-export names, then the cache, then external
         /// lookup, so a group variable shadows a cached or system variable with the same alias.
         /// </summary>

@@ -204,7 +204,7 @@ namespace CymeVik.Business.Variables
 			VariableId = variableRow.VariableId;
 			// Description, Category and IsExportable are never read from the row. They keep their
 			// defaults of null, the default category and false.
-			VariableIdentity = variableRow.VariableIdentity;
+			VariableIdentity = (Identity)variableRow.VariableIdentity;
 			VariableName = variableRow.VariableName;
 			VariableType = variableType;
 

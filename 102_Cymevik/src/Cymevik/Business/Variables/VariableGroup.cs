@@ -1,8 +1,5 @@
-using CymeVik.Business.DataManagement;
-using CymeVik.Business.Variables.Expressions;
 using CymeVik.Common.Core.DataTypes;
 using CymeVik.Common.Core.Entities;
-using CymeVik.Common.Core.Entities.Attributes;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Exceptions;

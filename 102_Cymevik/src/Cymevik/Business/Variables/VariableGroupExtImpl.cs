@@ -4,7 +4,6 @@ using System.Linq;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core;
-using CymeVik.Core.Interfaces;
 using CymeVik.Data.Dao;
 using CymeVik.Data.Xsd;
 

@@ -5,7 +5,6 @@ using CymeVik.Core;
 using CymeVik.Data.Facade;
 using CymeVik.Data.Xsd;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Core.Interfaces;
 
 namespace CymeVik.Business.Variables
 {

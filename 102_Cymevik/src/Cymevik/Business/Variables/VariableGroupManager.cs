@@ -7,7 +7,6 @@ using CymeVik.Common.Core.DataTypes;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Core;
-using CymeVik.Core.Interfaces;
 using CymeVik.Core.Value;
 using CymeVik.Data.Core;
 using CymeVik.Data.Dao;
@@ -268,7 +267,7 @@ namespace CymeVik.Business.Variables
             }
 
             //Set Code, Prompt, Description, Name, and Export Name
-            foreach (var variable in newVariableGroup.Variables)
+            foreach (Variable variable in newVariableGroup.Variables)
             {
                 // Swaps the old group name in each code for the new one, e.g. with "Visit 1"
                 // renamed "Visit 2", "Visit1_BP" may become "Visit2_BP"; spaces are then removed.

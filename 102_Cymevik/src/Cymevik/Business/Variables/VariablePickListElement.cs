@@ -143,7 +143,7 @@ namespace CymeVik.Business.Variables
 
         public Identity PickListElementIdentity
         {
-            get => DataSetUtils.GetIntValue(_thisRow, _dataTable.VariablePickListElementIdentityColumn);
+            get => (Identity)DataSetUtils.GetIntValue(_thisRow, _dataTable.VariablePickListElementIdentityColumn);
 
             set => DataSetUtils.SetIntValue(_thisRow, _dataTable.VariablePickListElementIdentityColumn, value,
                 _dataTable.LastUpdateUserIdColumn, _userId);
@@ -167,7 +167,7 @@ namespace CymeVik.Business.Variables
 
         public Identity VariableIdentity
         {
-            get => DataSetUtils.GetIntValue(_thisRow, _dataTable.VariableIdentityColumn);
+            get => (Identity)DataSetUtils.GetIntValue(_thisRow, _dataTable.VariableIdentityColumn);
 
             set => DataSetUtils.SetIntValue(_thisRow, _dataTable.VariableIdentityColumn, value,
                 _dataTable.LastUpdateUserIdColumn, _userId);
@@ -194,7 +194,7 @@ namespace CymeVik.Business.Variables
         /// <summary>
         /// Matches the 3000-character limit in the metadata below.
         /// </summary>
-        [MaximumLength(3000)]
+        [MaxLength(3000)]
         public string DataEntryOverride
         {
             get => DataSetUtils.GetStringValue(_thisRow, _dataTable.DataEntryOverrideColumn);

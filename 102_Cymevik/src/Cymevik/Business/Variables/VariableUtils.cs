@@ -59,8 +59,8 @@ namespace CymeVik.Business.Variables
         /// Sorts by pending order first, then, on ties, puts a row whose pending order was changed
         /// before one left at its stored order, then falls back to stored order.
         /// </summary>
-        public static int CompareVariableGroupRows(Data.Xsd.VariableGroupLinkDataSet.VariableGroupRow row1,
-            Data.Xsd.VariableGroupLinkDataSet.VariableGroupRow row2)
+        public static int CompareVariableGroupRows(CymeVik.Data.Xsd.VariableGroupLinkDataSet.VariableGroupRow row1,
+            CymeVik.Data.Xsd.VariableGroupLinkDataSet.VariableGroupRow row2)
         {
             //  compare the new order
             var temp = GetDisplayOrderNew(row1).CompareTo(GetDisplayOrderNew(row2));
@@ -182,7 +182,7 @@ namespace CymeVik.Business.Variables
         /// just calling sort. The old display order was not saved to the new.
         /// </summary>
         public static void ResetAllVariableGroupsDisplayOrder(
-			List<Data.Xsd.VariableGroupLinkDataSet.VariableGroupRow> variableGroupList)
+			List<CymeVik.Data.Xsd.VariableGroupLinkDataSet.VariableGroupRow> variableGroupList)
 		{
 			// sort on original display order and new display order.
 			variableGroupList.Sort(CompareVariableGroupRows);
@@ -293,7 +293,7 @@ namespace CymeVik.Business.Variables
                 def.VariablePickListElementIdentity = pickList.PickListElementIdentity;
                 // Both identity and id are filled from VariableId, as pick list elements expose no
                 // separate value here.
-                def.VariableIdentity = pickList.VariableId;
+                def.VariableIdentity = (Identity)pickList.VariableId;
                 def.VariableId = pickList.VariableId;
                 def.DisplayName = pickList.DisplayName;
                 def.DataEntryOverride = pickList.DataEntryOverride;
@@ -308,7 +308,7 @@ namespace CymeVik.Business.Variables
             {
                 var def = new DataEntryVariableMissingValueDefinition();
                 def.VariableId = missingValue.VariableId;
-                def.VariableIdentity = missingValue.VariableId;
+                def.VariableIdentity = (Identity)missingValue.VariableId;
                 def.DisplayName = missingValue.DisplayName;
                 // Missing value definitions always get order 0, so their order here is their order
                 // in MissingValues.
@@ -327,7 +327,7 @@ namespace CymeVik.Business.Variables
         /// their current position.
         /// </summary>
         private static double GetDisplayOrderNew(
-			Data.Xsd.VariableGroupLinkDataSet.VariableGroupRow row)
+			CymeVik.Data.Xsd.VariableGroupLinkDataSet.VariableGroupRow row)
 		{
 			if (!row.IsDisplayOrderNewNull())
 			{

@@ -4,7 +4,7 @@ namespace CymeVik.Business.Variables
     using System.Collections.Generic;
     using System.Globalization;
     using System.Linq;
-    using NLog;
+    using global::NLog;
     using CymeVik.Common.Core;
     using CymeVik.Common.Core.Applications;
     using CymeVik.Common.Core.DataTypes;
@@ -13,10 +13,11 @@ namespace CymeVik.Business.Variables
     using CymeVik.Common.Core.Errors;
     using CymeVik.Common.Core.Utils;
     using CymeVik.Common.Core.Validation;
+    using EntityUtils = CymeVik.Common.Core.Entities.EntityUtils;
 
     public static class VariableValidator
     {
-        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+        private static readonly global::NLog.Logger Logger = LogManager.GetCurrentClassLogger();
 
         #region Validation
 

@@ -29,7 +29,7 @@ namespace CymeVik.Business.Variables
 						// Every list element must be a BinaryDocumentInfo; a wrong type throws
 						// here and stops the remaining streams from closing.
 						BinaryDocumentInfo info = (BinaryDocumentInfo) documentInformationList[i];
-						info.TemporaryFileStream.Close();
+						info.Stream.Close();
 					}
 				}
 				catch
@@ -62,7 +62,7 @@ namespace CymeVik.Business.Variables
 					for (int i = 0; i < documentInformationList.Count; i++)
 					{
 						BinaryDocumentInfo info = (BinaryDocumentInfo) documentInformationList[i];
-						info.TemporaryFileStream.Close();
+						info.Stream.Close();
 					}
 				}
 				catch
@@ -92,7 +92,7 @@ namespace CymeVik.Business.Variables
 					for (int i = 0; i < documentInformationList.Count; i++)
 					{
 						BinaryDocumentInfo info = (BinaryDocumentInfo) documentInformationList[i];
-						info.TemporaryFileStream.Close();
+						info.Stream.Close();
 					}
 				}
 				catch
@@ -122,7 +122,7 @@ namespace CymeVik.Business.Variables
 					for (int i = 0; i < documentInformationList.Count; i++)
 					{
 						BinaryDocumentInfo info = (BinaryDocumentInfo) documentInformationList[i];
-						info.TemporaryFileStream.Close();
+						info.Stream.Close();
 					}
 				}
 				catch

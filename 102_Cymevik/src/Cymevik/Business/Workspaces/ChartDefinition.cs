@@ -6,11 +6,9 @@ using System.Data.Linq.Mapping;
 using System.Linq;
 
 using CymeVik.Business.Core;
-using CymeVik.Business.Core.Serialization;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Workspaces;
-using CymeVik.Common.Core.Workspaces.Display.Charts;
 
 namespace CymeVik.Business.Workspaces
 {

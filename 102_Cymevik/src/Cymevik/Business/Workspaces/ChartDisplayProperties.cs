@@ -6,7 +6,6 @@ using System.Drawing;
 
 using CymeVik.Business.Core;
 using CymeVik.Common.Core.Entities;
-using CymeVik.Common.Core.Workspaces.Display.Charts;
 
 namespace CymeVik.Business.Workspaces
 {

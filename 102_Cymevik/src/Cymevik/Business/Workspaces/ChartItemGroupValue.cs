@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using CymeVik.Business.Core;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Business.Core.SubmitActions;
 using CymeVik.Business.Workspaces.Aggregations.GroupBys;
 
 namespace CymeVik.Business.Workspaces

@@ -2,11 +2,9 @@ using System;
 using System.Data.Linq;
 using System.Diagnostics;
 
-using CymeVik.Business.ComparativeModels;
 using CymeVik.Business.Core;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Common.Core.Validators;
 
 namespace CymeVik.Business.Workspaces
 {

@@ -11,6 +11,7 @@ using CymeVik.Common.Core.Utils;
 using CymeVik.Business.Workspaces.Aggregations.AggregationMethods;
 using CymeVik.Business.Workspaces.Aggregations.GroupBys;
 using CymeVik.Business.Workspaces.Utils;
+using EntityUtils = CymeVik.Common.Core.Entities.EntityUtils;
 
 namespace CymeVik.Business.Workspaces
 {

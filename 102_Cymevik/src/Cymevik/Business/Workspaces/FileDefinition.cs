@@ -5,7 +5,6 @@ namespace CymeVik.Business.Workspaces
     using System.Data.Linq.Mapping;
     using CymeVik.Business.Core;
 	using CymeVik.Business.Documents;
-    using CymeVik.Business.Forms;
     using CymeVik.Common.Core.Entities;
     using CymeVik.Common.Core.Utils;
 

@@ -8,6 +8,7 @@ using CymeVik.Business.Workspaces.Aggregations.GroupBys;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Utils;
+using EntityUtils = CymeVik.Common.Core.Entities.EntityUtils;
 
 namespace CymeVik.Business.Workspaces
 {

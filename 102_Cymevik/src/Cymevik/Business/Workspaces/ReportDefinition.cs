@@ -12,8 +12,6 @@ namespace CymeVik.Business.Workspaces {
 	using System.Xml.Serialization;
 	using CymeVik.Business.Core;
 	using CymeVik.Business.Reports;
-	using CymeVik.Business.Workspaces.Events;
-	using CymeVik.Business.Workspaces.Data;
 	using CymeVik.Business.Workspaces.Reports;
 	using CymeVik.Common.Core.Entities;
 	using CymeVik.Common.Core.Utils;

@@ -84,5 +84,13 @@ namespace CymeVik.Business.Workspaces
             // Name is the data set name, not the project name.
             get { return this.DataSetName; }
         }
+
+        /// <summary>
+        /// A data set has no code of its own; its name stands in.
+        /// </summary>
+        public string Code
+        {
+            get { return this.DataSetName; }
+        }
     }
 }

@@ -30,6 +30,13 @@ namespace CymeVik.Business.Workspaces {
         }
 
         /// <summary>
+        /// The project code is not loaded with the workspace link; the name stands in.
+        /// </summary>
+        public string Code {
+            get { return ProjectName; }
+        }
+
+        /// <summary>
         /// Projects in a workspace carry no description, so this always returns null.
         /// </summary>
         public string Description {

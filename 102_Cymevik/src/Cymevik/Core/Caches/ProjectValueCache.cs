@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Core.Value;
+using ProjectValue = CymeVik.Core.Value.ProjectValue;
 
 namespace CymeVik.Core.Caches
 {

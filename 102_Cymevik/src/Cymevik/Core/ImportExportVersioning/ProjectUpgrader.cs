@@ -29,7 +29,7 @@ namespace CymeVik.Core.ImportExportVersioning
 
             XmlElement element = (XmlElement)document.LastChild;
             var version = ImportExportUtils.GetVersion(element);
-            if (version == ImportExportVersionEnum.PRE)
+            if (version == ImportExportVersionEnum.PreV300)
                 new UpgradePreVersion300(document, true).UpgradePre300Version(element);
             // The version is read again because the pre-300 step stamps 300, so an old file goes
             // through both steps in a single call.

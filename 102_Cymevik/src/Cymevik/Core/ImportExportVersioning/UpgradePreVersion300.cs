@@ -441,7 +441,7 @@ namespace CymeVik.Core.ImportExportVersioning
         void SetNumberOfTextLines(XmlElement variable, XmlElement variableExt)
         {
             VariableType variableType = GetVariableType(variable, variableExt);
-            if (variableType == VariableType.TEXT)
+            if (variableType == VariableType.Text)
             {
                 string fieldSizeString = _isProject ? variable.GetAttribute("Length") : variable.GetAttribute("FieldSize");
                 int fieldSize = string.IsNullOrEmpty(fieldSizeString) ? 1 : int.Parse(fieldSizeString);
@@ -453,7 +453,7 @@ namespace CymeVik.Core.ImportExportVersioning
                 else
                     variable["NumberOfTextLines"].InnerText = numberOfTextLines.ToString(CultureInfo.InvariantCulture);
             }
-            else if (variableType == VariableType.MEMO)
+            else if (variableType == VariableType.Memo)
             {
                 if (_isProject)
                     variableExt.SetAttribute("NumberOfTextLines", "8");
@@ -529,14 +529,14 @@ namespace CymeVik.Core.ImportExportVersioning
                 else if (value == 20)
                 {
                     layoutTemplateId.InnerText = "2";
-                    if (GetVariableType(variable, variableExt) == VariableType.CHECKBOX)
+                    if (GetVariableType(variable, variableExt) == VariableType.Checkbox)
                         answerWidth = "35";
                 }
                 else if (value == 21)
                 {
                     layoutTemplateId.InnerText = "2";
                     indentLevel = "4";
-                    if (GetVariableType(variable, variableExt) == VariableType.CHECKBOX)
+                    if (GetVariableType(variable, variableExt) == VariableType.Checkbox)
                         answerWidth = "35";
                 }
             }
@@ -586,7 +586,7 @@ namespace CymeVik.Core.ImportExportVersioning
                 int value = int.Parse(answerWidth);
                 // The cast truncates, so 101 * 1.2 = 121.2 becomes 121.
                 value = (int)(value * 1.2);
-                if (variableType == VariableType.DATE)
+                if (variableType == VariableType.Date)
                     value += 25; //account for the size of the datepicker image
                 answerWidth = value.ToString(CultureInfo.InvariantCulture);
 
@@ -701,7 +701,7 @@ namespace CymeVik.Core.ImportExportVersioning
         static void ChangeVariablesMinMaxDateForVariableGroupImport(XmlElement variable) 
         {
             int type = int.Parse(variable["VariableTypeId"].InnerText);
-            if (type != VariableType.DATE.IntValue)
+            if (type != VariableType.Date.IntValue)
                 return;
 
             string min = variable["MinValue"].InnerText;
@@ -723,7 +723,7 @@ namespace CymeVik.Core.ImportExportVersioning
                 return;
             variable.SetAttribute("DataType", "text");
             variable.SetAttribute("Length", "200");
-            string textId = VariableType.TEXT.IntValue.ToString(CultureInfo.InvariantCulture);
+            string textId = VariableType.Text.IntValue.ToString(CultureInfo.InvariantCulture);
             variableExt.SetAttribute("VariableTypeId", textId);
         }
 
@@ -732,7 +732,7 @@ namespace CymeVik.Core.ImportExportVersioning
             int type = int.Parse(variable["VariableTypeId"].InnerText);
             if (type != 8)
                 return;
-            variable["VariableTypeId"].InnerText = VariableType.TEXT.IntValue.ToString(CultureInfo.InvariantCulture);
+            variable["VariableTypeId"].InnerText = VariableType.Text.IntValue.ToString(CultureInfo.InvariantCulture);
             variable["FieldSize"].InnerText = "200";
         }
 

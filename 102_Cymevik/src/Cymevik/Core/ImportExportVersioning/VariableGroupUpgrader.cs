@@ -29,7 +29,7 @@ namespace CymeVik.Core.ImportExportVersioning
         {
             XmlElement element = (XmlElement)document.LastChild;
             var version = ImportExportUtils.GetVersion(element);
-            if (version == ImportExportVersionEnum.PRE)
+            if (version == ImportExportVersionEnum.PreV300)
                 new UpgradePreVersion300(document, false).UpgradePre300Version(element);
             version = ImportExportUtils.GetVersion(element);
             if (version == ImportExportVersionEnum.V300)

@@ -87,6 +87,11 @@ namespace CymeVik.Core.Value
         public int EntityId => ProjectId;
 
         public string Name => ProjectName;
+        /// <summary>
+        /// The older name of SubjectAccessible: subjects may log in to the project.
+        /// </summary>
+        public bool AllowSubjectsToLogin => SubjectAccessible;
+        public string EffectiveNameForSubjectDataEntry => !string.IsNullOrEmpty(NameForSubjectDataEntry) ? NameForSubjectDataEntry : ProjectName;
 
         private CymeVikLicense _cymeVikLicense = null;
         /// <summary>

@@ -29,12 +29,12 @@ namespace CymeVik.Data.Core
 		/// open. It is the responsibility of the caller to close it.
 		/// </param>
 		/// <param name="documentFileStream">
-		/// An FileStream object to write the data to.
+		/// A Stream to write the data to.
 		/// </param>
 		/// <returns>
 		/// Returns the variableValue.
 		/// </returns>
-		public static string SelectDocument(SqlCommand command, FileStream documentFileStream)
+		public static string SelectDocument(SqlCommand command, Stream documentFileStream)
 		{
 			string variableValue = string.Empty;
 			int bufferSize = 1024;
@@ -102,7 +102,7 @@ namespace CymeVik.Data.Core
 		public static void AddDocument(SqlConnection connection,
 			SqlCommand insertCommand, SqlCommand addDocumentCommand,
 			SqlParameter documentPointerParameter, SqlParameter documentOffsetParameter,
-			SqlParameter documentDataParameter, FileStream documentFileStream)
+			SqlParameter documentDataParameter, Stream documentFileStream)
 		{
 			int offset = 0;
 			int bufferSize = 1024;
@@ -151,6 +151,28 @@ namespace CymeVik.Data.Core
 					SqlUtil.HandleSqlException(se);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Stores a variable value's document through {procedurePrefix}Insert, which writes the
+		/// row (keys, file name as the value, updating user) and returns a pointer, and
+		/// {procedurePrefix}Update, which takes the file in chunks at that pointer.
+		/// </summary>
+		public static void AddVariableValueDocument(SqlConnection connection, string procedurePrefix, CymeVik.Data.Value.BinaryDocumentInfo info, params SqlParameter[] keyParameters)
+		{
+			SqlCommand insertCommand = SqlUtil.CreateSqlCommand(procedurePrefix + "Insert", connection);
+			insertCommand.Parameters.AddRange(keyParameters);
+			insertCommand.Parameters.Add(SqlUtil.CreateVarcharParam("VariableValue", 256, info.FileName));
+			insertCommand.Parameters.Add(SqlUtil.CreateIntParam("LastUpdateUserId", info.UserId));
+			insertCommand.Parameters.Add(SqlUtil.CreateBinaryPointerParam("Pointer", true));
+
+			SqlCommand updateCommand = SqlUtil.CreateSqlCommand(procedurePrefix + "Update", connection);
+			updateCommand.Parameters.Add(SqlUtil.CreateBinaryPointerParam("Pointer"));
+			updateCommand.Parameters.Add(SqlUtil.CreateIntParam("Offset"));
+			updateCommand.Parameters.Add(SqlUtil.CreateImageParam("Data", 1024));
+
+			AddDocument(connection, insertCommand, updateCommand, updateCommand.Parameters["@Pointer"],
+				updateCommand.Parameters["@Offset"], updateCommand.Parameters["@Data"], info.Stream);
 		}
 
 		/// <summary>

@@ -76,7 +76,7 @@ namespace CymeVik.Data.Core
 
         #region CREATE SQL PARAMETER HELPER METHODS
 
-        public static SqlParameter CreateBigIntParam(string columnName, bool isOutput)
+        public static SqlParameter CreateBigIntParam(string columnName, bool isOutput = false)
         {
             // The parameter name is the column name with "@" added in front. The column name is
             // also used as the source column for data adapter mapping.
@@ -91,7 +91,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateBigIntParam(string columnName, long value, bool isOutput)
+        public static SqlParameter CreateBigIntParam(string columnName, long value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.BigInt, 8, columnName);
             if (isOutput)
@@ -104,7 +104,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateNullableBigIntParam(string columnName, long? value, bool isOutput)
+        public static SqlParameter CreateNullableBigIntParam(string columnName, long? value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.BigInt, 8, columnName);
             if (isOutput)
@@ -127,7 +127,7 @@ namespace CymeVik.Data.Core
         /// <summary>
         /// The size is 16 bytes, since sizeof(int) is 4 and 4 times 4 is 16.
         /// </summary>
-        public static SqlParameter CreateBinaryPointerParam(string columnName, bool isOutput)
+        public static SqlParameter CreateBinaryPointerParam(string columnName, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Binary, sizeof(int) * 4, columnName);
             if (isOutput)
@@ -138,7 +138,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateBinaryPointerParam(string columnName, SqlBinary value, bool isOutput)
+        public static SqlParameter CreateBinaryPointerParam(string columnName, SqlBinary value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Binary, sizeof(int) * 4, columnName);
             if (isOutput)
@@ -151,7 +151,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateBitParam(string columnName, bool isOutput)
+        public static SqlParameter CreateBitParam(string columnName, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Bit, 1, columnName);
             if (isOutput)
@@ -162,7 +162,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateBitParam(string columnName, bool value, bool isOutput)
+        public static SqlParameter CreateBitParam(string columnName, bool value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Bit, 1, columnName);
             if (isOutput)
@@ -176,7 +176,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateNullableBitParam(string columnName, bool? value, bool isOutput)
+        public static SqlParameter CreateNullableBitParam(string columnName, bool? value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Bit, 1, columnName);
             if (isOutput)
@@ -197,7 +197,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateCharParam(string columnName, char value, bool isOutput)
+        public static SqlParameter CreateCharParam(string columnName, char value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Char, 1, columnName);
             if (isOutput)
@@ -210,7 +210,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateCharParam(string columnName, int size, string value, bool isOutput)
+        public static SqlParameter CreateCharParam(string columnName, int size, string value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Char, size, columnName);
             if (isOutput)
@@ -244,7 +244,7 @@ namespace CymeVik.Data.Core
             return new SqlParameter("@" + columnName, SqlDbType.Structured) { Value = CreateStringListDataTable(stringList) };
         }
 
-        public static SqlParameter CreateDateTimeParam(string columnName, bool isOutput)
+        public static SqlParameter CreateDateTimeParam(string columnName, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.DateTime, 8, columnName);
             if (isOutput)
@@ -255,7 +255,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateDateTimeParam(string columnName, DateTime value, bool isOutput)
+        public static SqlParameter CreateDateTimeParam(string columnName, DateTime value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.DateTime, 8, columnName);
             if (isOutput)
@@ -273,7 +273,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateNullableDateTimeParam(string columnName, DateTime? value, bool isOutput)
+        public static SqlParameter CreateNullableDateTimeParam(string columnName, DateTime? value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.DateTime, 8, columnName);
             if (isOutput)
@@ -300,7 +300,7 @@ namespace CymeVik.Data.Core
         /// This overload needs no .999 adjustment because datetime2 keeps enough precision to store
         /// the value as given. A size of 0 leaves the precision to the provider.
         /// </summary>
-        public static SqlParameter CreateNullableDateTime2Param(string columnName, DateTime? value, bool isOutput)
+        public static SqlParameter CreateNullableDateTime2Param(string columnName, DateTime? value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.DateTime2, 0, columnName);
             if (isOutput)
@@ -320,7 +320,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateGuidParam(string columnName, bool isOutput)
+        public static SqlParameter CreateGuidParam(string columnName, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.UniqueIdentifier, 16, columnName);
             if (isOutput)
@@ -331,7 +331,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateGuidParam(string columnName, Guid value, bool isOutput)
+        public static SqlParameter CreateGuidParam(string columnName, Guid value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.UniqueIdentifier, 16, columnName);
             if (isOutput)
@@ -344,7 +344,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateNullableGuidParam(string columnName, Guid? value, bool isOutput)
+        public static SqlParameter CreateNullableGuidParam(string columnName, Guid? value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.UniqueIdentifier, 16, columnName);
             if (isOutput)
@@ -366,7 +366,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateDecimalParam(string columnName, bool isOutput)
+        public static SqlParameter CreateDecimalParam(string columnName, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Decimal, 16, columnName);
             if (isOutput)
@@ -381,7 +381,7 @@ namespace CymeVik.Data.Core
         /// The double is assigned as the value of a Decimal parameter without any conversion here.
         /// No precision or scale is set.
         /// </summary>
-        public static SqlParameter CreateDecimalParam(string columnName, double value, bool isOutput)
+        public static SqlParameter CreateDecimalParam(string columnName, double value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Decimal, 16, columnName);
             if (isOutput)
@@ -398,7 +398,7 @@ namespace CymeVik.Data.Core
         /// Precision and scale come from the caller. For example, 11 and 3 allow up to 8 digits
         /// before the decimal point and 3 after it.
         /// </summary>
-        public static SqlParameter CreateDecimalParam(string columnName, byte totalDigits, byte digitsAfterDecimal, bool isOutput)
+        public static SqlParameter CreateDecimalParam(string columnName, byte totalDigits, byte digitsAfterDecimal, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Decimal, 16, columnName) { Precision = totalDigits, Scale = digitsAfterDecimal };
             if (isOutput)
@@ -409,7 +409,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateIntParam(string columnName, bool isOutput)
+        public static SqlParameter CreateIntParam(string columnName, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Int, 4, columnName);
             if (isOutput)
@@ -420,7 +420,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateIntParam(string columnName, int value, bool isOutput)
+        public static SqlParameter CreateIntParam(string columnName, int value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Int, 4, columnName);
             if (isOutput)
@@ -433,7 +433,17 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateNullableIntParam(string columnName, int? value, bool isOutput)
+        public static SqlParameter CreateIntParam(string columnName, int? value, bool isOutput = false)
+        {
+            return CreateNullableIntParam(columnName, value, isOutput);
+        }
+
+        public static SqlParameter CreateIntParam(string columnName, SqlInt32 value, bool isOutput = false)
+        {
+            return CreateNullableIntParam(columnName, value.IsNull ? default(int?) : value.Value, isOutput);
+        }
+
+        public static SqlParameter CreateNullableIntParam(string columnName, int? value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.Int, 4, columnName);
             if (isOutput)
@@ -458,7 +468,7 @@ namespace CymeVik.Data.Core
             return new SqlParameter("@" + columnName, SqlDbType.Structured) { Value = CreatePrimaryKeyDataTable(primaryKeyData) };
         }
 
-        public static SqlParameter CreateSmallIntParam(string columnName, bool isOutput)
+        public static SqlParameter CreateSmallIntParam(string columnName, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.SmallInt, 2, columnName);
             if (isOutput)
@@ -499,7 +509,7 @@ namespace CymeVik.Data.Core
             return new SqlParameter("@" + columnName, SqlDbType.Timestamp, 8, columnName) { Direction = ParameterDirection.InputOutput };
         }
 
-        public static SqlParameter CreateTinyIntParam(string columnName, bool isOutput)
+        public static SqlParameter CreateTinyIntParam(string columnName, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.TinyInt, 1, columnName);
             if (isOutput)
@@ -510,7 +520,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateTinyIntParam(string columnName, bool value, bool isOutput)
+        public static SqlParameter CreateTinyIntParam(string columnName, bool value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.TinyInt, 1, columnName);
             if (isOutput)
@@ -525,7 +535,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateUniqueIdentifierParam(string columnName, bool isOutput)
+        public static SqlParameter CreateUniqueIdentifierParam(string columnName, bool isOutput = false)
         {
             // Although this is typed as UniqueIdentifier, the size is 36 here while
             // CreateGuidParam uses 16.
@@ -538,7 +548,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateUniqueIdentifierParam(string columnName, SqlGuid value, bool isOutput)
+        public static SqlParameter CreateUniqueIdentifierParam(string columnName, SqlGuid value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.UniqueIdentifier, 36, columnName);
             if (isOutput)
@@ -550,6 +560,22 @@ namespace CymeVik.Data.Core
             return param;
         }
 
+        public static SqlParameter CreateTextParam(string columnName)
+        {
+            return new SqlParameter("@" + columnName, SqlDbType.Text, int.MaxValue, columnName);
+        }
+
+        public static SqlParameter CreateImageParam(string columnName, int size, bool isOutput = false)
+        {
+            var param = new SqlParameter("@" + columnName, SqlDbType.Image, size, columnName);
+            if (isOutput)
+            {
+                param.Direction = ParameterDirection.InputOutput;
+            }
+
+            return param;
+        }
+
         /// <summary>
         /// This creates an input-only parameter with no value.
         /// </summary>
@@ -558,7 +584,7 @@ namespace CymeVik.Data.Core
             return new SqlParameter("@" + columnName, SqlDbType.VarBinary, size, columnName);
         }
 
-        public static SqlParameter CreateNVarcharParam(string columnName, int size, bool isOutput)
+        public static SqlParameter CreateNVarcharParam(string columnName, int size, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.NVarChar, size, columnName);
             if (isOutput)
@@ -569,7 +595,7 @@ namespace CymeVik.Data.Core
             return param;
         }
 
-        public static SqlParameter CreateVarcharParam(string columnName, int size, bool isOutput)
+        public static SqlParameter CreateVarcharParam(string columnName, int size, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.VarChar, size, columnName);
             if (isOutput)
@@ -590,7 +616,7 @@ namespace CymeVik.Data.Core
             return new SqlParameter("@" + parameterName, SqlDbType.VarChar, size, columnName) { SourceVersion = DataRowVersion.Original };
         }
 
-        public static SqlParameter CreateVarcharParam(string columnName, int size, string value, bool isOutput)
+        public static SqlParameter CreateVarcharParam(string columnName, int size, string value, bool isOutput = false)
         {
             var param = new SqlParameter("@" + columnName, SqlDbType.VarChar, size, columnName);
             if (isOutput)
@@ -792,7 +818,7 @@ namespace CymeVik.Data.Core
         /// When returnNull is false, a DBNull column reads as an empty string, so a caller cannot
         /// tell null apart from an empty value.
         /// </summary>
-        public static string ReadStringValue(SqlDataReader reader, string parameterName, bool returnNull)
+        public static string ReadStringValue(SqlDataReader reader, string parameterName, bool returnNull = false, bool shouldTrim = false)
         {
             var ordinal = reader.GetOrdinal(parameterName);
             if (reader.IsDBNull(ordinal))
@@ -804,7 +830,22 @@ namespace CymeVik.Data.Core
 
                 return string.Empty;
             }
-            return reader.GetString(ordinal);
+            return shouldTrim ? reader.GetString(ordinal).Trim() : reader.GetString(ordinal);
+        }
+
+        public static SqlDateTime ReadSqlDateTimeValue(SqlDataReader reader, string parameterName)
+        {
+            return reader.GetSqlDateTime(reader.GetOrdinal(parameterName));
+        }
+
+        public static SqlInt32 ReadSqlInt32Value(SqlDataReader reader, string parameterName)
+        {
+            return reader.GetSqlInt32(reader.GetOrdinal(parameterName));
+        }
+
+        public static SqlInt64 ReadSqlInt64Value(SqlDataReader reader, string parameterName)
+        {
+            return reader.GetSqlInt64(reader.GetOrdinal(parameterName));
         }
 
         /// <summary>
@@ -913,7 +954,7 @@ namespace CymeVik.Data.Core
         /// This follows the same rule as ReadStringValue: when returnNull is false, DBNull becomes
         /// an empty string.
         /// </summary>
-        public static string GetStringFromOutputParameter(SqlCommand command, string parameterName, bool returnNull)
+        public static string GetStringFromOutputParameter(SqlCommand command, string parameterName, bool returnNull = false)
         {
             var param = command.Parameters["@" + parameterName];
             if (param.Value == DBNull.Value)

@@ -120,7 +120,7 @@ namespace CymeVik.Data.Dao
             SqlCommand command = SqlUtil.CreateSqlCommand("dbo.DocumentDelete", null, null);
             command.Parameters.Add(SqlUtil.CreateIntParam("DocumentId", documentId, false));
 
-            context.IntializeCommand(command);
+            context.InitializeCommand(command);
             command.ExecuteNonQuery();
         }
 
@@ -234,7 +234,7 @@ namespace CymeVik.Data.Dao
 
             command.Parameters.Add(SqlUtil.CreateVarcharParam("FileName", 80, info.FileName, false));
 
-            context.IntializeCommand(command);
+            context.InitializeCommand(command);
 
             return command;
         }
@@ -246,7 +246,7 @@ namespace CymeVik.Data.Dao
             command.Parameters.Add(SqlUtil.CreateIntParam("Offset", 0, false));
             command.Parameters.Add(SqlUtil.CreateVarBinaryParam("Data", BufferLength));
 
-            context.IntializeCommand(command);
+            context.InitializeCommand(command);
 
             return command;
         }
@@ -268,7 +268,7 @@ namespace CymeVik.Data.Dao
             command.Parameters.Add(SqlUtil.CreateIntParam("DocumentId", info.DocumentId, true));
             command.Parameters.Add(SqlUtil.CreateVarcharParam("FileName", 80, info.FileName, false));
 
-            context.IntializeCommand(command);
+            context.InitializeCommand(command);
 
             return command;
         }

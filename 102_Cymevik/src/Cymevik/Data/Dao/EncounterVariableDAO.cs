@@ -168,8 +168,8 @@ namespace CymeVik.Data.Dao
             {
                 CymeVik.Business.Subjects.SubjectViewType viewType =
                     isForDoubleEntry
-                    ? CymeVik.Business.Subjects.SubjectViewType.EncounterDoubleEntryVariables
-                    : CymeVik.Business.Subjects.SubjectViewType.EncounterVariables;
+                    ? CymeVik.Business.Subjects.SubjectViewType.SecondaryEncounterVariableValues
+                    : CymeVik.Business.Subjects.SubjectViewType.EncounterVariableValues;
 
                 // record subject view
                 CymeVik.Business.Data.Dao.Subjects.SubjectDAO.RecordSubjectView(context, userId, projectId, subjectId, viewType);
@@ -384,6 +384,25 @@ namespace CymeVik.Data.Dao
                 SqlUtil.SetNullableStringParameterValue(p, "@OldPickListValue", valueRow, "OldPickListValue", true);
                 p["@LastUpdateUserId"].Value = userId;
             }
+        }
+
+        /// <summary>
+        /// Writes the stored document of the variable value to the info's stream and returns the
+        /// stored file name.
+        /// </summary>
+        public static string SelectDocument(SqlConnection connection, CymeVik.Data.Value.BinaryDocumentInfo info)
+        {
+            SqlCommand command = SqlUtil.CreateSqlCommand("dbo.EncounterVariableValueDocumentSelect", connection);
+            command.Parameters.Add(SqlUtil.CreateIntParam("EncounterId", info.EncounterId));
+            command.Parameters.Add(SqlUtil.CreateIntParam("VariableId", info.VariableId));
+            return ImageUtils.SelectDocument(command, info.Stream);
+        }
+
+        public static void AddDocument(SqlConnection connection, CymeVik.Data.Value.BinaryDocumentInfo info)
+        {
+            ImageUtils.AddVariableValueDocument(connection, "dbo.EncounterVariableValueDocument", info,
+                SqlUtil.CreateIntParam("EncounterId", info.EncounterId),
+                SqlUtil.CreateIntParam("VariableId", info.VariableId));
         }
     }
 }

@@ -25,5 +25,17 @@ namespace CymeVik.Data.Dao{
 
 			return dataTable;
 		}
+
+		public static void SelectListData(SqlConnection connection, OutputIntervalDataSet dataSet, int outputIntervalGroupId){
+			DataTableCommands.Fill(connection, null, "dbo.OutputIntervalListSelect", new[] { SqlUtil.CreateIntParam("OutputIntervalGroupId", outputIntervalGroupId) }, dataSet.OutputInterval);
+		}
+
+		/// <summary>
+		/// Writes the added, changed and deleted output intervals through dbo.OutputIntervalInsert,
+		/// Update and Delete.
+		/// </summary>
+		public static void UpdateData(SqlConnection connection, OutputIntervalDataSet dataSet){
+			DataTableCommands.Update(connection, null, dataSet.OutputInterval);
+		}
 	}
 }

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Data;
 using System.Data.SqlClient;
+using System.Linq;
 using System.Data.SqlTypes;
 using CymeVik.Core;
 using CymeVik.Data.Core;
@@ -284,7 +285,7 @@ namespace CymeVik.Data.Dao
       // groups stay pending in the dataset.
       DataRow[] rows =
         VariableDataEntryDataSetUtils.GetRowsForNonIgnoredVariableGroups(
-          updateDataSet, variableGroupsToIgnore);
+          updateDataSet, variableGroupsToIgnore.Cast<int>().ToList()).ToArray();
 
       try
       {
@@ -329,7 +330,7 @@ namespace CymeVik.Data.Dao
 
       command.Connection = connection;
 
-      return ImageUtils.SelectDocument(command, info.TemporaryFileStream);
+      return ImageUtils.SelectDocument(command, info.Stream);
     }
 
     /// <summary>
@@ -392,7 +393,7 @@ namespace CymeVik.Data.Dao
         updateCommand.Parameters["@Pointer"],
         updateCommand.Parameters["@Offset"],
         updateCommand.Parameters["@Data"],
-        info.TemporaryFileStream);
+        info.Stream);
     }
 
     #region private

@@ -297,6 +297,25 @@ namespace CymeVik.Data.Dao
 				parameters["@VariableId"].Value = DataSetUtils.GetOriginalIntValue(valueRow, "VariableId").Value;
 			}
 		}
+
+		/// <summary>
+		/// Writes the stored document of the variable value to the info's stream and returns the
+		/// stored file name.
+		/// </summary>
+		public static string SelectDocument(SqlConnection connection, CymeVik.Data.Value.BinaryDocumentInfo info)
+		{
+			SqlCommand command = SqlUtil.CreateSqlCommand("dbo.ProjectVariableValueDocumentSelect", connection);
+			command.Parameters.Add(SqlUtil.CreateIntParam("ProjectId", info.ProjectId));
+			command.Parameters.Add(SqlUtil.CreateIntParam("VariableId", info.VariableId));
+			return ImageUtils.SelectDocument(command, info.Stream);
+		}
+
+		public static void AddDocument(SqlConnection connection, CymeVik.Data.Value.BinaryDocumentInfo info)
+		{
+			ImageUtils.AddVariableValueDocument(connection, "dbo.ProjectVariableValueDocument", info,
+				SqlUtil.CreateIntParam("ProjectId", info.ProjectId),
+				SqlUtil.CreateIntParam("VariableId", info.VariableId));
+		}
 	}
 
 }

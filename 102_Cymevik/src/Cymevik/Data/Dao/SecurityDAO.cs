@@ -102,8 +102,7 @@ namespace CymeVik.Data.Dao {
         public static IList<SubjectSearchResult> GetSubjectsAdminUserCanLogin(int userId, string referenceId, SqlContext context) {
             SqlCommand command = SqlUtil.CreateSqlCommand("dbo.SubjectsAdminUserCanLoginSelect");
             command.Parameters.Add(SqlUtil.CreateIntParam("UserId", userId));
-            // The role enum's integer value must match the role id stored in the database.
-            command.Parameters.Add(SqlUtil.CreateIntParam("SubjectAdminRoleId", (int)UserRoleType.StudySubjectAdmin));
+            command.Parameters.Add(SqlUtil.CreateIntParam("SubjectAdminRoleId", UserRole.SubjectAdministration.RoleId));
             command.Parameters.Add(SqlUtil.CreateVarcharParam("ReferenceId", 80, referenceId));
 
             List<SubjectSearchResult> resultsList = new List<SubjectSearchResult>();

@@ -126,7 +126,7 @@ namespace CymeVik.Data.Dao
 			}
 		}
 
-		private static SubjectReportTemplateDataSet SelectListData(SqlConnection connection, int projectId)
+		public static SubjectReportTemplateDataSet SelectListData(SqlConnection connection, int projectId)
 		{
 			var selectCommand = SqlUtil.CreateSqlCommand("dbo.SubjectReportTemplateListSelect");
 			selectCommand.Parameters.Add(SqlUtil.CreateIntParam("ProjectId", projectId));
@@ -200,7 +200,7 @@ namespace CymeVik.Data.Dao
 				var value = SqlUtil.ReadStringValue(reader, "VariableValue");
 				var documentId = SqlUtil.ReadNullableGuidValue(reader, "DocumentId");
 				// Display name may be null here, unlike in the top-level variable set.
-				var displayName = SqlUtil.ReadStringValue(reader, "DisplayName", allowNull: true);
+				var displayName = SqlUtil.ReadStringValue(reader, "DisplayName", returnNull: true);
 				var isMissingValue = SqlUtil.ReadBit(reader, "IsMissingValue");
 				var isPartOfEncounter = SqlUtil.ReadBit(reader, "IsPartOfEncounter");
 

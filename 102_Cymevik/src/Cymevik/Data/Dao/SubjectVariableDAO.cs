@@ -5,17 +5,13 @@ namespace CymeVik.Data.Dao {
     using System.Data.SqlClient;
     using System.Linq;
     using Business.Data.Dao.Subjects;
-    using Business.ProjectSubjectVariables;
-    using Business.RiskFactors;
     using Business.Subjects;
-    using Business.SubjectVariables;
     using Business.VariableGroups;
     using Common.Core;
     using Common.Core.DataTypes;
     using Common.Core.Enums;
     using Core;
-    using Core.Interface;
-    using Dao.DataRecordExport;
+    using CymeVik.Core;
     using Xsd;
 
     public static class SubjectVariableDAO {
@@ -386,10 +382,10 @@ namespace CymeVik.Data.Dao {
                 da.SelectCommand.Connection = context.Connection;
                 da.Fill(ds.VariableGroupStatus);
 
-                SubjectViewType newSubjectViewType = isForDoubleEntry ? SubjectViewType.ViewDoubleDataEntryValue : SubjectViewType.ViewValue;
+                SubjectViewType newSubjectViewType = isForDoubleEntry ? SubjectViewType.DoubleDataEntryReport : SubjectViewType.SubjectVariableValues;
                 // The view is logged only after every fill has succeeded, so a failed load leaves
                 // no view entry. The view type follows isForDoubleEntry.
-                SubjectDAO.RecordSubjectView(context, userId, projectId, subjectId.Value, newSubjectViewType);
+                CymeVik.Business.Data.Dao.Subjects.SubjectDAO.RecordSubjectView(context, userId, projectId, subjectId.Value, newSubjectViewType);
             }
 
             return ds;
@@ -511,6 +507,23 @@ namespace CymeVik.Data.Dao {
                 SqlUtil.SetNullableStringParameterValue(deleteParams, "@OldPickListValue", valueRow, "OldPickListValue", true);
                 deleteParams["@LastUpdateUserId"].Value = userId;
             }
+        }
+
+        /// <summary>
+        /// Writes the stored document of the variable value to the info's stream and returns the
+        /// stored file name.
+        /// </summary>
+        public static string SelectDocument(SqlConnection connection, CymeVik.Data.Value.BinaryDocumentInfo info) {
+            SqlCommand command = SqlUtil.CreateSqlCommand("dbo.SubjectVariableValueDocumentSelect", connection);
+            command.Parameters.Add(SqlUtil.CreateIntParam("SubjectId", info.SubjectId));
+            command.Parameters.Add(SqlUtil.CreateIntParam("VariableId", info.VariableId));
+            return ImageUtils.SelectDocument(command, info.Stream);
+        }
+
+        public static void AddDocument(SqlConnection connection, CymeVik.Data.Value.BinaryDocumentInfo info) {
+            ImageUtils.AddVariableValueDocument(connection, "dbo.SubjectVariableValueDocument", info,
+                SqlUtil.CreateIntParam("SubjectId", info.SubjectId),
+                SqlUtil.CreateIntParam("VariableId", info.VariableId));
         }
     }
 }

@@ -55,7 +55,7 @@ namespace CymeVik.Data.Dao
             cmd.Parameters.Add(SqlUtil.CreateBitParam("SendNotifications", false));
             cmd.Parameters.Add(SqlUtil.CreateIntParam("LastUpdateUserId", false));
             cmd.Parameters.Add(SqlUtil.CreateDateTimeParam("LastUpdateDate", true));
-            context.IntializeCommand(cmd);
+            context.InitializeCommand(cmd);
 
             return cmd;
         }
@@ -68,7 +68,7 @@ namespace CymeVik.Data.Dao
             cmd.Parameters.Add(SqlUtil.CreateBitParam("SendNotifications", false));
             cmd.Parameters.Add(SqlUtil.CreateIntParam("LastUpdateUserId", false));
             cmd.Parameters.Add(SqlUtil.CreateDateTimeParam("LastUpdateDate", true));
-            context.IntializeCommand(cmd);
+            context.InitializeCommand(cmd);
 
             return cmd;
         }

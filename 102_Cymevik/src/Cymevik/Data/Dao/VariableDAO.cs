@@ -237,27 +237,27 @@ namespace CymeVik.Data.Dao
             // The procedure gets every entity type id it may report as a user of the variable.
             // That keeps the ids in one place in code. A new kind of using entity needs a
             // parameter here and in dbo.VariableWhereUsedSelect.
-            command.Parameters.Add(SqlUtil.CreateIntParam("DataSetEntityTypeId", EntityType.DataSet.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("EncounterVariableAuditLogEntityTypeId", EntityType.EncounterVariableAuditLog.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("EncounterVariableDoubleAuditLogEntityTypeId", EntityType.EncounterVariableDoubleAuditLog.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("FilterEntityTypeId", EntityType.Filter.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("IntervalExpressionEntityTypeId", EntityType.IntervalExpression.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("IntervalVariableSettingEntityTypeId", EntityType.IntervalVariableSetting.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("ProjectSubjectExpressionEntityTypeId", EntityType.ProjectSubjectExpression.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("ProjectSubjectVariableAuditLogEntityTypeId", EntityType.ProjectSubjectVariableAuditLog.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("ProjectSubjectVariableDoubleAuditLogEntityTypeId", EntityType.ProjectSubjectVariableDoubleAuditLog.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("ProjectEntityTypeId", EntityType.Project.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("QueryEntityTypeId", EntityType.Query.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("ScreeningExpressionEntityTypeId", EntityType.ScreeningExpression.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("StratificationFactorEntityTypeId", EntityType.StratificationFactor.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("SubjectEntityTypeId", EntityType.Subject.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("SubjectDeletedEntityTypeId", EntityType.SubjectDeleted.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("SubjectReportTemplateEntityTypeId", EntityType.SubjectReportTemplate.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("VariableGroupEntityTypeId", EntityType.VariableGroup.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("VariableEntityTypeId", EntityType.Variable.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("VariableExpressionEntityTypeId", EntityType.VariableExpression.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("VariableGroupExpressionTypeId", EntityType.VariableGroupExpression.Id));
-            command.Parameters.Add(SqlUtil.CreateIntParam("WorkspaceEntityTypeId", EntityType.Workspace.Id));
+            command.Parameters.Add(SqlUtil.CreateIntParam("DataSetEntityTypeId", (int)EntityType.DataSet));
+            command.Parameters.Add(SqlUtil.CreateIntParam("EncounterVariableAuditLogEntityTypeId", (int)EntityType.EncounterVariableAuditLog));
+            command.Parameters.Add(SqlUtil.CreateIntParam("EncounterVariableDoubleAuditLogEntityTypeId", (int)EntityType.EncounterVariableDoubleAuditLog));
+            command.Parameters.Add(SqlUtil.CreateIntParam("FilterEntityTypeId", (int)EntityType.Filter));
+            command.Parameters.Add(SqlUtil.CreateIntParam("IntervalExpressionEntityTypeId", (int)EntityType.IntervalExpression));
+            command.Parameters.Add(SqlUtil.CreateIntParam("IntervalVariableSettingEntityTypeId", (int)EntityType.IntervalVariableSetting));
+            command.Parameters.Add(SqlUtil.CreateIntParam("ProjectSubjectExpressionEntityTypeId", (int)EntityType.ProjectSubjectExpression));
+            command.Parameters.Add(SqlUtil.CreateIntParam("ProjectSubjectVariableAuditLogEntityTypeId", (int)EntityType.ProjectSubjectVariableAuditLog));
+            command.Parameters.Add(SqlUtil.CreateIntParam("ProjectSubjectVariableDoubleAuditLogEntityTypeId", (int)EntityType.ProjectSubjectVariableDoubleAuditLog));
+            command.Parameters.Add(SqlUtil.CreateIntParam("ProjectEntityTypeId", (int)EntityType.Project));
+            command.Parameters.Add(SqlUtil.CreateIntParam("QueryEntityTypeId", (int)EntityType.Query));
+            command.Parameters.Add(SqlUtil.CreateIntParam("ScreeningExpressionEntityTypeId", (int)EntityType.ScreeningExpression));
+            command.Parameters.Add(SqlUtil.CreateIntParam("StratificationFactorEntityTypeId", (int)EntityType.StratificationFactor));
+            command.Parameters.Add(SqlUtil.CreateIntParam("SubjectEntityTypeId", (int)EntityType.Subject));
+            command.Parameters.Add(SqlUtil.CreateIntParam("SubjectDeletedEntityTypeId", (int)EntityType.SubjectDeleted));
+            command.Parameters.Add(SqlUtil.CreateIntParam("SubjectReportTemplateEntityTypeId", (int)EntityType.SubjectReportTemplate));
+            command.Parameters.Add(SqlUtil.CreateIntParam("VariableGroupEntityTypeId", (int)EntityType.VariableGroup));
+            command.Parameters.Add(SqlUtil.CreateIntParam("VariableEntityTypeId", (int)EntityType.Variable));
+            command.Parameters.Add(SqlUtil.CreateIntParam("VariableExpressionEntityTypeId", (int)EntityType.VariableExpression));
+            command.Parameters.Add(SqlUtil.CreateIntParam("VariableGroupExpressionTypeId", (int)EntityType.VariableGroupExpression));
+            command.Parameters.Add(SqlUtil.CreateIntParam("WorkspaceEntityTypeId", (int)EntityType.Workspace));
 
             var connection = SqlConnectionFactory.Instance.Connection;
             command.Connection = connection;

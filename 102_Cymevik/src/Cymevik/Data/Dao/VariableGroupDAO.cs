@@ -120,16 +120,16 @@ namespace CymeVik.Data.Dao
 			// The EntityType values are passed in so that the procedure tags each row with the
 			// same numbers this code casts back to EntityType. Changing an enum value without
 			// matching the procedure would mislabel the results.
-			command.Parameters.Add(SqlUtil.CreateIntParam("DataSetEntityTypeId", (int) EntityType.DataSetDefinition));
-			command.Parameters.Add(SqlUtil.CreateIntParam("FilterEntityTypeId", (int) EntityType.ProjectSubjectFilter));
-			command.Parameters.Add(SqlUtil.CreateIntParam("IntervalExpressionEntityTypeId", (int) EntityType.ProjectIntervalExpression));
-			command.Parameters.Add(SqlUtil.CreateIntParam("IntervalEntityTypeId", (int) EntityType.ProjectInterval));
+			command.Parameters.Add(SqlUtil.CreateIntParam("DataSetEntityTypeId", (int) EntityType.DataSet));
+			command.Parameters.Add(SqlUtil.CreateIntParam("FilterEntityTypeId", (int) EntityType.Filter));
+			command.Parameters.Add(SqlUtil.CreateIntParam("IntervalExpressionEntityTypeId", (int) EntityType.IntervalExpression));
+			command.Parameters.Add(SqlUtil.CreateIntParam("IntervalEntityTypeId", (int) EntityType.Interval));
 			command.Parameters.Add(SqlUtil.CreateIntParam("ProjectEntityTypeId", (int) EntityType.Project));
 			command.Parameters.Add(SqlUtil.CreateIntParam("ProjectSubjectExpressionEntityTypeId", (int) EntityType.ProjectSubjectExpression));
 			command.Parameters.Add(SqlUtil.CreateIntParam("ProjectSubjectVariableAuditLogEntityTypeId", (int) EntityType.ProjectSubjectVariableAuditLog));
 			command.Parameters.Add(SqlUtil.CreateIntParam("ProjectSubjectVariableDoubleAuditLogEntityTypeId", (int) EntityType.ProjectSubjectVariableDoubleAuditLog));
 			command.Parameters.Add(SqlUtil.CreateIntParam("QueryEntityTypeId", (int) EntityType.Query));
-			command.Parameters.Add(SqlUtil.CreateIntParam("ScreeningExpressionEntityTypeId", (int) EntityType.ProjectScreeningExpression));
+			command.Parameters.Add(SqlUtil.CreateIntParam("ScreeningExpressionEntityTypeId", (int) EntityType.ScreeningExpression));
 			command.Parameters.Add(SqlUtil.CreateIntParam("StratificationFactorEntityTypeId", (int) EntityType.StratificationFactor));
 			command.Parameters.Add(SqlUtil.CreateIntParam("SubjectReportTemplateEntityTypeId", (int) EntityType.SubjectReportTemplate));
 			command.Parameters.Add(SqlUtil.CreateIntParam("VariableGroupExpressionEntityTypeId", (int) EntityType.VariableGroupExpression));
@@ -777,7 +777,7 @@ namespace CymeVik.Data.Dao
 					CustomerDAO.UpdateChangeTrackerDate(context, row.CustomerId);
 					break;
 				case VariableGroupCategory.ProjectSubject:
-				case VariableGroupCategory.ProjectEncounter:
+				case VariableGroupCategory.Interval:
 					ProjectDAO.UpdateProjectSubjectAndEncounterVariableChangeTrackerDate(context, row.ProjectId);
 					// Any other category updates no tracker date.
 					break;

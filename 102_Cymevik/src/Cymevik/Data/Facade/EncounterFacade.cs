@@ -28,7 +28,7 @@ namespace CymeVik.Data.Facade
                 string message = "DataSet holding the encounter must contain exactly one record, but found " + encounterDataSet.Encounter.Count;
                 throw new CymeVikException(message,
                                              ErrorDefinition.General.UnexpectedError.ToError(message),
-                                             new ValidationMessage(validationAreaLabelId:"Concurrency.EncounterDoesNotExist"));
+                                             new ValidationMessage("Concurrency.EncounterDoesNotExist"));
             }
         }
 
@@ -47,7 +47,7 @@ namespace CymeVik.Data.Facade
             {
                 dataEntryDataSet = EncounterVariableDAO.SelectData(localContext, null, projectId, subjectId, intervalId, null, isForDoubleEntry);
             }
-            return new EncounterHolder(interval: intervalId, encounterDataSet: new EncounterDataSet(), dataEntryDataSet: dataEntryDataSet) {IsForDoubleEntry = isForDoubleEntry};
+            return new EncounterHolder(intervalId: intervalId, encounterDataSet: new EncounterDataSet(), dataEntryDataSet: dataEntryDataSet) {IsForDoubleEntry = isForDoubleEntry};
         }
 
         public static EncounterHolder SelectDataForUpdate(int? userId, int encounterId, bool isForDoubleEntry)

@@ -11,6 +11,11 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Data.Core;
 using CymeVik.Data.Dao;
 using CymeVik.Data.Xsd;
+using Interval = CymeVik.Business.IntervalsNS.Interval;
+using IntervalEncounter = CymeVik.Business.IntervalsNS.IntervalEncounter;
+using IntervalEncounterCollection = CymeVik.Business.IntervalsNS.IntervalEncounterCollection;
+using IntervalVariableGroupDAO = CymeVik.Data.Dao.IntervalVariableGroupDAO;
+using IntervalDAO = CymeVik.Data.Dao.IntervalDAO;
 
 namespace CymeVik.Data.Facade
 {

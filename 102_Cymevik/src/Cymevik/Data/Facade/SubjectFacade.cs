@@ -7,8 +7,6 @@ using CymeVik.Business.Services.Locator;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Business.UserNS;
 using CymeVik.Business.Variables;
-using CymeVik.Common.Core.Ancillary;
-using CymeVik.Common.Core.Data.DataTypeStrategies.ConcreteStrategies;
 using CymeVik.Common.Core.DataTypes;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;

@@ -38,5 +38,34 @@ namespace CymeVik.Data.Facade
 
             return ds;
         }
+
+        /// <summary>
+        /// Loads the template with its aliases, intervals and interval variable groups.
+        /// </summary>
+        public static CymeVik.Business.ProjectsNS.ReportTemplates.SubjectReportTemplate SelectData(int userId, int customerId, int subjectReportTemplateId)
+        {
+            var ds = new SubjectReportTemplateDataSet();
+            using (var context = new SqlContext())
+            {
+                DataTableCommands.Fill(context.Connection, null, "dbo.SubjectReportTemplateSelect", new[] { SqlUtil.CreateIntParam("SubjectReportTemplateId", subjectReportTemplateId) },
+                    ds.SubjectReportTemplate, ds.SubjectReportTemplateAlias, ds.SubjectReportTemplateInterval, ds.SubjectReportTemplateIntervalVariableGroup);
+            }
+            return new CymeVik.Business.ProjectsNS.ReportTemplates.SubjectReportTemplate(userId, customerId, ds);
+        }
+
+        /// <summary>
+        /// Writes the template row first, then its child rows, in one transaction.
+        /// </summary>
+        public static void UpdateData(CymeVik.Business.ProjectsNS.ReportTemplates.SubjectReportTemplate reportTemplate)
+        {
+            SubjectReportTemplateDataSet ds = reportTemplate.DataSet;
+            SqlContext.ExecuteTransaction(context =>
+            {
+                DataTableCommands.Update(context.Connection, context.Transaction, ds.SubjectReportTemplate);
+                DataTableCommands.Update(context.Connection, context.Transaction, ds.SubjectReportTemplateAlias);
+                DataTableCommands.Update(context.Connection, context.Transaction, ds.SubjectReportTemplateInterval);
+                DataTableCommands.Update(context.Connection, context.Transaction, ds.SubjectReportTemplateIntervalVariableGroup);
+            });
+        }
     }
 }

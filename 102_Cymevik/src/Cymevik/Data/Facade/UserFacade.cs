@@ -1,8 +1,8 @@
 using System.Data;
 using System.Data.SqlClient;
 using CymeVik.Business.Security;
-using CymeVik.Business.Security.Impl;
 using CymeVik.Business.UserNS;
+using User = CymeVik.Business.UserNS.User;
 using CymeVik.Data.Core;
 using CymeVik.Data.Dao;
 using CymeVik.Data.Xsd;

@@ -363,7 +363,7 @@ namespace CymeVik.Data.Facade
                     CustomerDAO.UpdateChangeTrackerDate(context, variableGroup.CustomerId);
                     break;
                 case VariableGroupCategory.ProjectSubject:
-                case VariableGroupCategory.Encounter:
+                case VariableGroupCategory.Interval:
                     ProjectDAO.UpdateProjectSubjectAndEncounterVariableChangeTrackerDate(context, variableGroup.ProjectId.Value);
                     break;
             }

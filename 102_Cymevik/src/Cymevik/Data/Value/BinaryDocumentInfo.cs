@@ -1,7 +1,6 @@
 using System.IO;
 using CymeVik.Common.Core.Enums;
 using System.Runtime.Serialization;
-using CymeVik.Common.Server.Utils;
 
 namespace CymeVik.Data.Value
 {
@@ -20,6 +19,10 @@ namespace CymeVik.Data.Value
         public int? SubjectId { get; set; }
         public int? VariableId { get; set; }
         public Stream Stream { get; set; }
+        /// <summary>
+        /// The user storing the document (the rows' last update user).
+        /// </summary>
+        public int UserId { get; set; }
 
         public BinaryDocumentInfo()
         {

@@ -1,5 +1,4 @@
 using CymeVik.Common.Core.Utils;
-using CymeVik.Common.Resources;
 using System;
 using System.CodeDom;
 using System.Xml;

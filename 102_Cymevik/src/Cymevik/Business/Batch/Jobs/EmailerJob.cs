@@ -1,6 +1,5 @@
 using System;
 using System.Net.Mail;
-using CymeVik.Business.Applications;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Applications;

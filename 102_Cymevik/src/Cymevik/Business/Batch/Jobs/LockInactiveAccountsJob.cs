@@ -25,7 +25,7 @@ namespace CymeVik.Business.Batch.Jobs
         {
             var userServices = ServiceLocator<IUserServices>.Instance;
             var customers = ServiceLocator<ICustomerServices>.Instance.GetCustomers();
-            using (var sqlContext = new Data.Core.SqlContext())
+            using (var sqlContext = new CymeVik.Data.Core.SqlContext())
             {
                 foreach (var customer in customers)
                 {

@@ -9,7 +9,6 @@ using CymeVik.Business.Documents;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core;
-using CymeVik.Common.Core.Loggers;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Core;
 

@@ -4,7 +4,7 @@ using CymeVik.Business.Rewards;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Impl;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Common.Core.Loggers;
+using CymeVik.Common.Core;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Batch.Jobs

@@ -1,6 +1,7 @@
 using System;
 using CymeVik.Business.Config;
 using CymeVik.Common.Core.Applications;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 
 namespace CymeVik.Business.Batch.Jobs
 {

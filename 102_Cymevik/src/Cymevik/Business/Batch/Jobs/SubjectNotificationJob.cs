@@ -1,6 +1,5 @@
 using System;
 using CymeVik.Business.ProjectsNS;
-using CymeVik.Business.Enums;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Data.Dao.Projects;
 using CymeVik.Business.Portals;

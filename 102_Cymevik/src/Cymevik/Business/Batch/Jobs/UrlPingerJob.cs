@@ -2,7 +2,7 @@ using System;
 using System.Net;
 using System.Text.RegularExpressions;
 using CymeVik.Business.Config;
-using CymeVik.Common.Core.Loggers;
+using static CymeVik.Common.Core.Loggers;
 
 namespace CymeVik.Business.Batch.Jobs
 {

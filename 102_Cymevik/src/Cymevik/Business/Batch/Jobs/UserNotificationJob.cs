@@ -3,7 +3,6 @@ using CymeVik.Business.Conversations;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core;
-using CymeVik.Common.Core.Loggers;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Batch.Jobs

@@ -11,7 +11,7 @@ namespace CymeVik.Business.Data.Core
   /// </summary>
   public static class CompiledQueryExecutor
   {
-    public static TResult Execute<TContext, TResult>(TContext context, Expression<Func<TContext, TResult>> expression)
+    public static TResult Execute<TContext, TResult>(this TContext context, Expression<Func<TContext, TResult>> expression)
       where TContext : System.Data.Linq.DataContext
     {
       // LoadOptions is part of the key because a compiled query is tied to the load options in
@@ -19,25 +19,25 @@ namespace CymeVik.Business.Data.Core
       return CompiledQueryFactory.Get(context.LoadOptions, expression)(context);
     }
 
-    public static TResult Execute<TContext, T1, TResult>(TContext context, Expression<Func<TContext, T1, TResult>> expression, T1 t1)
+    public static TResult Execute<TContext, T1, TResult>(this TContext context, Expression<Func<TContext, T1, TResult>> expression, T1 t1)
       where TContext : System.Data.Linq.DataContext
     {
       return CompiledQueryFactory.Get(context.LoadOptions, expression)(context, t1);
     }
 
-    public static TResult Execute<TContext, T1, T2, TResult>(TContext context, Expression<Func<TContext, T1, T2, TResult>> expression, T1 t1, T2 t2)
+    public static TResult Execute<TContext, T1, T2, TResult>(this TContext context, Expression<Func<TContext, T1, T2, TResult>> expression, T1 t1, T2 t2)
       where TContext : System.Data.Linq.DataContext
     {
       return CompiledQueryFactory.Get(context.LoadOptions, expression)(context, t1, t2);
     }
 
-    public static TResult Execute<TContext, T1, T2, T3, TResult>(TContext context, Expression<Func<TContext, T1, T2, T3, TResult>> expression, T1 t1, T2 t2, T3 t3)
+    public static TResult Execute<TContext, T1, T2, T3, TResult>(this TContext context, Expression<Func<TContext, T1, T2, T3, TResult>> expression, T1 t1, T2 t2, T3 t3)
       where TContext : System.Data.Linq.DataContext
     {
       return CompiledQueryFactory.Get(context.LoadOptions, expression)(context, t1, t2, t3);
     }
 
-    public static TResult Execute<TContext, T1, T2, T3, T4, TResult>(TContext context, Expression<Func<TContext, T1, T2, T3, T4, TResult>> expression, T1 t1, T2 t2, T3 t3, T4 t4)
+    public static TResult Execute<TContext, T1, T2, T3, T4, TResult>(this TContext context, Expression<Func<TContext, T1, T2, T3, T4, TResult>> expression, T1 t1, T2 t2, T3 t3, T4 t4)
       where TContext : System.Data.Linq.DataContext
     {
       return CompiledQueryFactory.Get(context.LoadOptions, expression)(context, t1, t2, t3, t4);

@@ -13,7 +13,7 @@ namespace CymeVik.Business.Data.DataContexts
     /// LINQ to SQL context for the portal tables and the stored procedures that write portal pages.
     /// Queries are built on its tables and run on the context's connection when enumerated.
     /// </summary>
-    public class PortalDataContext : global::System.Data.Linq.DataContext
+    public class PortalDataContext : CymeVik.Business.Data.Core.DataContextBase
     {
 
         /// <summary>
@@ -34,6 +34,14 @@ namespace CymeVik.Business.Data.DataContexts
         public PortalDataContext(System.Data.SqlClient.SqlConnection connection) :
             base(connection, _sharedMappingSource)
         {
+        }
+
+        public global::System.Data.Linq.Table<global::CymeVik.Business.Security.Site> Site
+        {
+            get
+            {
+                return this.GetTable<global::CymeVik.Business.Security.Site>();
+            }
         }
 
         public global::System.Data.Linq.Table<DefaultPortal> DefaultPortal

@@ -103,9 +103,9 @@ namespace CymeVik.Business.Data.DataContexts
 		/// The same entity types are also mapped in other contexts, but entities tracked here
 		/// cannot be attached to another context instance.
 		/// </summary>
-		public Table<User> User
+		public Table<Security.User> User
 		{
-			get { return GetTable<User>(); }
+			get { return GetTable<Security.User>(); }
 		}
 
 		public Table<UserProjectSiteRole> UserProjectSiteRole

@@ -40,9 +40,9 @@ namespace CymeVik.Business.Data.DataContexts
 		#region Table Objects
 
 		#region DataSets
-		public Table<DataSet> DataSet
+		public Table<DataSets.DataSet> DataSet
 		{
-			get { return GetTable<DataSet>(); }
+			get { return GetTable<DataSets.DataSet>(); }
 		}
 
 		public Table<DataSetInterval> DataSetInterval
@@ -86,9 +86,9 @@ namespace CymeVik.Business.Data.DataContexts
 
 		#region Security
 
-		public Table<User> User
+		public Table<Security.User> User
 		{
-			get { return GetTable<User>(); }
+			get { return GetTable<Security.User>(); }
 		}
 
 		public Table<UserProjectRole> UserProjectRole

@@ -476,7 +476,7 @@ namespace CymeVik.Business.DataSetNS.Filters
 				isNameExportable ? int.MinValue : SystemVariableEnum.LastName.IntValue,
 				isNameExportable ? int.MinValue : SystemVariableEnum.MiddleInitial.IntValue);
 
-			FilterDataSet.FilterVariableRow[] rows = _filterDataSet.FilterVariable.Select(where);
+			FilterDataSet.FilterVariableRow[] rows = (FilterDataSet.FilterVariableRow[])_filterDataSet.FilterVariable.Select(where);
 			foreach (FilterDataSet.FilterVariableRow aRow in rows)
 			{ 
 				DataRowState rowState = aRow.RowState;

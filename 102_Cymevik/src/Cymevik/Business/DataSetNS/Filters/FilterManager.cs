@@ -9,7 +9,7 @@ namespace CymeVik.Business.DataSetNS.Filters
 
 		public static FilterDataSet.FilterDataTable SelectAllInProjectListData(int projectId)
 		{
-			FilterDataSet.FilterDataTable data = Data.Dao.FilterDAO.SelectAllInProjectListData(projectId);
+			FilterDataSet.FilterDataTable data = CymeVik.Data.Dao.FilterDAO.SelectAllInProjectListData(projectId);
 			SetDisplayWhereClauseOnFilterDataSet(50, data);
 			return data;
 		} // method
@@ -19,7 +19,7 @@ namespace CymeVik.Business.DataSetNS.Filters
 		public static FilterDataSet.FilterDataTable SelectListForOutputInterval(int projectId, int? outputIntervalGroupId)
 		{
 			FilterDataSet.FilterDataTable data = 
-				Data.Dao.FilterDAO.SelectListData(projectId, outputIntervalGroupId);
+				CymeVik.Data.Dao.FilterDAO.SelectListData(projectId, outputIntervalGroupId);
 			return data;
 		} // method
 
@@ -30,7 +30,7 @@ namespace CymeVik.Business.DataSetNS.Filters
 
 		public static Filter SelectData(int userId, int filterId, bool isReferenceIdExportable, bool isNameExportable)
 		{
-			return Data.Facade.FilterFacade.SelectData(
+			return CymeVik.Data.Facade.FilterFacade.SelectData(
 				userId,
 				filterId,
 				isReferenceIdExportable,
@@ -40,19 +40,19 @@ namespace CymeVik.Business.DataSetNS.Filters
 
 		public static void UpdateData(Filter filter)
 		{
-			Data.Facade.FilterFacade.UpdateData(filter);
+			CymeVik.Data.Facade.FilterFacade.UpdateData(filter);
 		} // method
 
 
 		public static void DeleteFilter(Int32 filterId)
 		{
-			Data.Dao.FilterDAO.Delete(filterId);
+			CymeVik.Data.Dao.FilterDAO.Delete(filterId);
 		} // method
 
 
 		public static void Copy(Int32 filterIdToCopy, Int32 lastUpdateUserId)
 		{
-			Data.Dao.FilterDAO.Copy(filterIdToCopy, lastUpdateUserId);
+			CymeVik.Data.Dao.FilterDAO.Copy(filterIdToCopy, lastUpdateUserId);
 		} // method
 
 		#endregion

@@ -42,7 +42,7 @@ namespace CymeVik.Business.DataSets.Export
 			_outputVariable = columnData;
 			_constituentVariables = variables;
 			_includeMissingValues = columnData.IncludeMissingValues.GetValueOrDefault();
-			this.IsForAllIntervals = columnData.ApplyIntervalsMethodId == (int)ApplyIntervalsMethod.ForAllRows;
+			this.IsForAllIntervals = columnData.ApplyIntervalsMethodId == (int)ApplyIntervalsMethod.DataSetIntervals;
 			this.IsIntervalBasedCalculation = IsIntervalBased(columnData);
 			_isNumericCalculationBased = columnData.OutputVariableTypeId == (int)OutputVariableType.NumericCalculationBased;
 		}
@@ -70,7 +70,7 @@ namespace CymeVik.Business.DataSets.Export
 
 		public static bool IsIntervalBased(ExportMetaDataColumnDataRecord outputVariable)
 		{
-			if (outputVariable.ApplyIntervalsMethodId != (int)ApplyIntervalsMethod.None)
+			if (outputVariable.ApplyIntervalsMethodId != (int)ApplyIntervalsMethod.DoNotApply)
 				return true;
 
 			return false;

@@ -10,7 +10,6 @@ using CymeVik.Common.Core.Security;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core;
 using CymeVik.Core.Caches;
-using CymeVik.Core.Interfaces.Models;
 using CymeVik.Core.Value;
 
 namespace CymeVik.Business.DataSets.Export
@@ -214,7 +213,7 @@ namespace CymeVik.Business.DataSets.Export
                 return variableValue;
             switch (columnDefinition.OutputVariableType)
             {
-                case OutputVariableType.StandardVariable:
+                case OutputVariableType.Normal:
                     if (columnDefinition.VariableType == VariableType.Checkbox)
                     {
                         // Parsing through float accepts values stored as "1.0" or "0.0". Any value
@@ -229,8 +228,8 @@ namespace CymeVik.Business.DataSets.Export
                         break;
                     }
                     break;
-                case OutputVariableType.RecodedVariable:
-                case OutputVariableType.CalculatedVariable:
+                case OutputVariableType.Recoded:
+                case OutputVariableType.Calculated:
                     variableValue = GetRecodedOrCalculatedPickListNameFromValue(columnDefinition.DataSetOutputVariableId, variableValue);
                     break;
             }
@@ -385,10 +384,7 @@ namespace CymeVik.Business.DataSets.Export
             if (systemVariable == SystemVariableEnum.ProjectVariablesCompletionStatusName)
             {
                 SubjectInformationValue informationValue = this.GetSubjectInformationValue(subjectId);
-                return informationValue != null ? ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "DataCompletionStatus", new object[1]
-                {
-          (object) informationValue.DataCompletionStatusId
-                }) : (string)null;
+                return informationValue != null ? ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "DataCompletionStatus", informationValue.DataCompletionStatusId) : (string)null;
             }
             if (systemVariable == SystemVariableEnum.ProjectSpecificId)
                 return ProjectValue.IsProjectSpecificIdExportAllowed ? this.GetSubjectInformationValue(subjectId).ProjectSpecificId : string.Empty;
@@ -566,10 +562,7 @@ namespace CymeVik.Business.DataSets.Export
             SubjectIntervalDataValue forKey = SubjectIntervalDataValue.CreateForKey(subjectId, intervalId);
             SubjectIntervalDataValue intervalDataValue;
             if (this.SubjectIntervalData.TryGetValue(forKey, out intervalDataValue) && intervalDataValue.DataCompletionStatusId.HasValue)
-                return ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "DataCompletionStatus", new object[1]
-                {
-          (object) intervalDataValue.DataCompletionStatusId.Value
-                });
+                return ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "DataCompletionStatus", intervalDataValue.DataCompletionStatusId.Value);
             return "";
         }
 
@@ -600,10 +593,7 @@ namespace CymeVik.Business.DataSets.Export
             if (intervalId == -1)
             {
                 SubjectIntervalStatus nonInterval = SubjectIntervalStatus.NonInterval;
-                this._statusTextCache = ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "SubjectIntervalStatus", new object[1]
-                {
-          (object) nonInterval.Number
-                });
+                this._statusTextCache = ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "SubjectIntervalStatus", nonInterval.Number);
                 this._statusIntegerCache = nonInterval.Number;
             }
             else
@@ -617,10 +607,7 @@ namespace CymeVik.Business.DataSets.Export
                 if (!intervalDataValue.IsNullObject && intervalDataValue.EncounterDate.HasValue)
                 {
                     SubjectIntervalStatus encounterOccurred = SubjectIntervalStatus.EncounterOccurred;
-                    this._statusTextCache = ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "SubjectIntervalStatus", new object[1]
-                    {
-            (object) encounterOccurred.Number
-                    });
+                    this._statusTextCache = ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "SubjectIntervalStatus", encounterOccurred.Number);
                     this._statusIntegerCache = encounterOccurred.Number;
                 }
                 else
@@ -636,15 +623,12 @@ namespace CymeVik.Business.DataSets.Export
                     int displayOrder = (int)interval.DisplayOrder;
                     // A subject with no screening status is treated as enrollment status 0.
                     EnrollmentStatus enrollmentStatus = (EnrollmentStatus)(!informationValue.ScreeningStatusId.HasValue ? 0 : informationValue.ScreeningStatusId.Value);
-                    int firstNullScreeningDeterminer = informationValue.FirstNullScreeningDeterminer;
+                    var firstNullScreeningDeterminer = informationValue.FirstNullScreeningDeterminer;
                     bool isScreeningEncounterCreatable = IntervalEncounterCollectionHelper.IsScreeningEncounterCreatable(intervalTimeData.IsScreeningInterval, intervalTimeData.SecondsFromBaseline, displayOrder, firstNullScreeningDeterminer);
                     // Without an encounter, the status is derived from enrollment state, the
                     // interval window, baseline, and the death and discontinuation dates.
                     SubjectIntervalStatus subjectIntervalStatus = SubjectIntervalStatusCalculator.CalculateStatusForIntervalWithoutEncounter((EnrollmentStatus)enrollmentStatusId, intervalTimeData, getReferenceBaselineDate, deathDate, discontinuationDate, baselineSecondsAtExportTime, enrollmentStatus, isScreeningEncounterCreatable);
-                    this._statusTextCache = ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "SubjectIntervalStatus", new object[1]
-                    {
-            (object) subjectIntervalStatus.Number
-                    });
+                    this._statusTextCache = ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "SubjectIntervalStatus", subjectIntervalStatus.Number);
                     this._statusIntegerCache = subjectIntervalStatus.Number;
                 }
             }

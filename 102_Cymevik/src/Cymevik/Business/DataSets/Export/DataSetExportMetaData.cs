@@ -264,7 +264,7 @@ namespace CymeVik.Business.DataSets.Export
         /// </summary>
         protected void CreateCalculatedVariableIfNecessary(ExportMetaDataColumnDataRecord columnData, ExportMetaDataInitializationData initializationData)
         {
-            if (columnData.OutputVariableType != OutputVariableType.Variable)
+            if (columnData.OutputVariableType != OutputVariableType.Normal)
             {
                 var constituentVariables = initializationData.CalculationConstituentVariables[columnData.DataSetOutputVariableId];
                 var calculatedVariable = new CalculatedVariable(columnData, constituentVariables);
@@ -332,7 +332,7 @@ namespace CymeVik.Business.DataSets.Export
                     // variables.
                     SetDoesIncludeEncounterAndStatusInformationBasedOnVariable(columnData.EntityId.GetValueOrDefault());
                 }
-                else if (columnData.OutputVariableType != OutputVariableType.Variable)
+                else if (columnData.OutputVariableType != OutputVariableType.Normal)
                 {
                     var calculationConstituentVariables = initializationData.CalculationConstituentVariables[columnData.DataSetOutputVariableId];
                     foreach (var calculationConstituentVariable in calculationConstituentVariables)
@@ -398,17 +398,17 @@ namespace CymeVik.Business.DataSets.Export
             // Plain variables are matched by VariableId. Recoded and calculated outputs are
             // matched by their own DataSetOutputVariableId, because their missing values belong to
             // the output, not the source variable.
-            if (columnDefinition.OutputVariableType == OutputVariableType.Variable)
+            if (columnDefinition.OutputVariableType == OutputVariableType.Normal)
             {
                 var filter = "VariableId=" + columnDefinition.EntityId + " AND OutputVariableTypeId=" +
-                             (int)OutputVariableType.Variable + " AND IsMissingValue= 1";
+                             (int)OutputVariableType.Normal + " AND IsMissingValue= 1";
                 var result = (DataSetExportPickListAndMissingValuesDataSet.PickListAndMissingValueRow[])PickListElementsAndMissingValues.Select(filter);
                 return result;
             }
             else
             {
                 var filter = "DataSetOutputVariableId=" + columnDefinition.DataSetOutputVariableId +
-                             " AND OutputVariableTypeId <> " + (int)OutputVariableType.Variable + " AND IsMissingValue= 1";
+                             " AND OutputVariableTypeId <> " + (int)OutputVariableType.Normal + " AND IsMissingValue= 1";
                 var result = (DataSetExportPickListAndMissingValuesDataSet.PickListAndMissingValueRow[])PickListElementsAndMissingValues.Select(filter);
                 return result;
             }
@@ -494,7 +494,7 @@ namespace CymeVik.Business.DataSets.Export
 
         public DataRowView[] GetPickListViewForColumn(ExportColumnDefinition columnDefinition)
         {
-            if (columnDefinition.OutputVariableType == OutputVariableType.Variable)
+            if (columnDefinition.OutputVariableType == OutputVariableType.Normal)
             {
                 if (columnDefinition.VariableType.IsCategorical())
                 {
@@ -513,7 +513,7 @@ namespace CymeVik.Business.DataSets.Export
 
         public DataRowView[] GetPickListAndMissingValuesViewForColumn(ExportColumnDefinition columnDefinition)
         {
-            if (columnDefinition.OutputVariableType == OutputVariableType.Variable)
+            if (columnDefinition.OutputVariableType == OutputVariableType.Normal)
             {
                 // Unlike GetPickListViewForColumn, numeric variables are included here so their
                 // missing-value rows come back too.
@@ -702,7 +702,7 @@ namespace CymeVik.Business.DataSets.Export
                 if (_pickListViewByVariableId == null)
                 {
                     var dataTable = PickListElementsAndMissingValues;
-                    var filter = "OutputVariableTypeId=" + (int)OutputVariableType.Variable;
+                    var filter = "OutputVariableTypeId=" + (int)OutputVariableType.Normal;
                     _pickListViewByVariableId = new DataView(dataTable, filter, "VariableId", DataViewRowState.CurrentRows);
                 }
                 return _pickListViewByVariableId;
@@ -720,7 +720,7 @@ namespace CymeVik.Business.DataSets.Export
                 if (_pickListViewByVariableIdAndValue == null)
                 {
                     var dataTable = PickListElementsAndMissingValues;
-                    var filter = "OutputVariableTypeId=" + (int)OutputVariableType.Variable;
+                    var filter = "OutputVariableTypeId=" + (int)OutputVariableType.Normal;
                     _pickListViewByVariableIdAndValue = new DataView(dataTable, filter, "VariableId,VariablePickListElementValue", DataViewRowState.CurrentRows);
                 }
                 return _pickListViewByVariableIdAndValue;

@@ -63,7 +63,7 @@ namespace CymeVik.Business.DataSets.Export
         private List<ExportMetaDataIntervalRecord> GetIntervalsForOutputVariable(ExportMetaDataColumnDataRecord columnData, ExportMetaDataInitializationData initializationData)
         {
             // Null leads to a single column with a null interval.
-            if (columnData.ApplyIntervalsMethod == ApplyIntervalsMethod.AllSubjectIntervals)
+            if (columnData.ApplyIntervalsMethod == ApplyIntervalsMethod.DoNotApply)
             {
                 return null;
             }
@@ -83,7 +83,7 @@ namespace CymeVik.Business.DataSets.Export
         // those out here. Otherwise, an exception gets thrown.
         private List<ExportMetaDataIntervalRecord> FilterIntervalsBasedOnVariableUsage(ExportMetaDataColumnDataRecord columnData, ExportMetaDataInitializationData initializationData, List<ExportMetaDataIntervalRecord> intervals)
         {
-            if (columnData.OutputVariableType != OutputVariableType.Variable
+            if (columnData.OutputVariableType != OutputVariableType.Normal
                 && columnData.OutputVariableType != OutputVariableType.NumericCalculationBased)
             {
                 return intervals;

@@ -78,13 +78,13 @@ namespace CymeVik.Business.DataSets.Export
         }
 
         /// <summary>
-        /// Any OutputVariableType other than None marks a calculated variable.
+        /// Any OutputVariableType other than Normal marks a calculated variable.
         /// </summary>
         public ColumnTypeEnum ColumnType
         {
             get
             {
-                if (OutputVariableType != OutputVariableType.None)
+                if (OutputVariableType != OutputVariableType.Normal)
                     return ColumnTypeEnum.CalculatedVariable;
                 else
                     return ColumnTypeEnum.NormalVariable;

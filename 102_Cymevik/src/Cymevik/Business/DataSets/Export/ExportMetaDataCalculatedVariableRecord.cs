@@ -247,53 +247,53 @@ namespace CymeVik.Business.DataSets.Export
             #region properties
 
             public PropertyMetadata DataSetOutputVariableId = new PropertyMetadata("DataSetOutputVariableId", 
-                                                                  PrimaryKey: true,
-                                                                  MaximumLength: null,
-                                                                  PropertyType: typeof(int),
-                                                                  CanRuleAffectPropertyValue: false);
+                                                                  isRequired: true,
+                                                                  length: null,
+                                                                  type: typeof(int),
+                                                                  ignoreTime: false);
             /// <summary>
             /// PropertyType lists int even though the column is nullable. The other nullable
             /// columns are described the same way.
             /// </summary>
             public PropertyMetadata EntityId = new PropertyMetadata("EntityId", 
-                                                                  PrimaryKey: false,
-                                                                  MaximumLength: null,
-                                                                  PropertyType: typeof(int),
-                                                                  CanRuleAffectPropertyValue: false);
+                                                                  isRequired: false,
+                                                                  length: null,
+                                                                  type: typeof(int),
+                                                                  ignoreTime: false);
             public PropertyMetadata VariableTypeId = new PropertyMetadata("VariableTypeId", 
-                                                                  PrimaryKey: false,
-                                                                  MaximumLength: null,
-                                                                  PropertyType: typeof(int),
-                                                                  CanRuleAffectPropertyValue: false);
+                                                                  isRequired: false,
+                                                                  length: null,
+                                                                  type: typeof(int),
+                                                                  ignoreTime: false);
             public PropertyMetadata IntervalId = new PropertyMetadata("IntervalId", 
-                                                                  PrimaryKey: false,
-                                                                  MaximumLength: null,
-                                                                  PropertyType: typeof(int),
-                                                                  CanRuleAffectPropertyValue: false);
+                                                                  isRequired: false,
+                                                                  length: null,
+                                                                  type: typeof(int),
+                                                                  ignoreTime: false);
             public PropertyMetadata IsExportable = new PropertyMetadata("IsExportable", 
-                                                                  PrimaryKey: false,
-                                                                  MaximumLength: null,
-                                                                  PropertyType: typeof(bool),
-                                                                  CanRuleAffectPropertyValue: false);
+                                                                  isRequired: false,
+                                                                  length: null,
+                                                                  type: typeof(bool),
+                                                                  ignoreTime: false);
             public PropertyMetadata EntityTypeId = new PropertyMetadata("EntityTypeId", 
-                                                                  PrimaryKey: false,
-                                                                  MaximumLength: null,
-                                                                  PropertyType: typeof(int),
-                                                                  CanRuleAffectPropertyValue: false);
+                                                                  isRequired: false,
+                                                                  length: null,
+                                                                  type: typeof(int),
+                                                                  ignoreTime: false);
             /// <summary>
             /// The maximum length of 80 matches the varchar(80) column mapping and applies after
             /// trimming.
             /// </summary>
             public PropertyMetadata VariableAlias = new PropertyMetadata("VariableAlias", 
-                                                                  PrimaryKey: false,
-                                                                  MaximumLength: 80,
-                                                                  PropertyType: typeof(string),
-                                                                  CanRuleAffectPropertyValue: false);
+                                                                  isRequired: false,
+                                                                  length: 80,
+                                                                  type: typeof(string),
+                                                                  ignoreTime: false);
             public PropertyMetadata CategoryId = new PropertyMetadata("CategoryId", 
-                                                                  PrimaryKey: false,
-                                                                  MaximumLength: null,
-                                                                  PropertyType: typeof(int),
-                                                                  CanRuleAffectPropertyValue: false);
+                                                                  isRequired: false,
+                                                                  length: null,
+                                                                  type: typeof(int),
+                                                                  ignoreTime: false);
 
             #endregion
         }

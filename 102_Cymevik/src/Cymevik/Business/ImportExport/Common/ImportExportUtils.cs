@@ -28,7 +28,7 @@ namespace CymeVik.Business.ImportExport.Common
 
         #region TRUE/FALSE
 
-        public static String GetTextForBoolean(bool value)
+        public static String GetTextForBoolean(this bool value)
         {
             return value ? "yes" : "no";
         }
@@ -62,7 +62,7 @@ namespace CymeVik.Business.ImportExport.Common
             String text = "";
             if (value.HasValue)
             {
-                text = value.Value.ToCdiscDateFormat();
+                text = DateUtils.ToCdiscDateFormat(value.Value);
             }
             return text;
         }
@@ -76,7 +76,7 @@ namespace CymeVik.Business.ImportExport.Common
             }
             else
             {
-                dateTime = value.ParseCdiscDateFormat();
+                dateTime = DateUtils.ParseCdiscDateFormat(value);
             }
             return dateTime;
         }

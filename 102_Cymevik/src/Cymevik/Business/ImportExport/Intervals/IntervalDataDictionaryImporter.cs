@@ -24,7 +24,7 @@ namespace CymeVik.Business.ImportExport.Intervals
 
         public IList<IntervalsNS.Interval> GetIntervals(IList<VariableGroup> variableGroups)
         {
-            var table = Core.Data.ExcelUtils.CreateDataTable(Workbook, "Intervals");
+            var table = CymeVik.Core.Data.ExcelUtils.CreateDataTable(Workbook, "Intervals");
 
             if (table == null)
                 return System.Array.Empty<IntervalsNS.Interval>();
@@ -80,7 +80,7 @@ namespace CymeVik.Business.ImportExport.Intervals
             var isFixed = CymeVik.Business.ImportExport.DataDictionary.DataDictionaryUtils.GetValue(row, "Fixed", false);
             // Any interval not marked Fixed is Flexible, including rows with a blank or missing
             // Fixed column.
-            interval.IntervalType = isFixed ? CymeVik.Common.Core.Enums.IntervalType.Fixed : CymeVik.Common.Core.Enums.IntervalType.Flexible;
+            interval.IntervalType = isFixed ? CymeVik.Common.Core.Enums.IntervalType.Fixed : CymeVik.Common.Core.Enums.IntervalType.NonFixed;
             var target = CymeVik.Business.ImportExport.DataDictionary.DataDictionaryUtils.GetValue<int?>(row, "Target Length");
             // Blank numeric or unit cells leave the constructor defaults in place.
             if (target.HasValue)

@@ -35,7 +35,7 @@ namespace CymeVik.Business.ImportExport.Medications
         private readonly IList<ValidationMessage> _errors = new List<ValidationMessage>();
         private readonly IList<int> _medicationsAdded = new List<int>();
 
-        private static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
+        private static readonly global::NLog.Logger Logger = global::NLog.LogManager.GetCurrentClassLogger();
 
         public MedicationImporter(int userId, int customerId, Stream excelStream)
         {

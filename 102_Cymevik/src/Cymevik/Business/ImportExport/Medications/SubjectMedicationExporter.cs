@@ -155,11 +155,11 @@ namespace CymeVik.Business.ImportExport.Medications
             }
             cells.SetText(rowNumber, TradeNameColumnNumber, medication.TradeName);
             cells.SetText(rowNumber, GenericNameColumnNumber, medication.GenericName);
-            var startDays = subjectMedication.BeginDate.ExcelNumericDateFromDate();
+            var startDays = ExcelUtils.ExcelNumericDateFromDate(subjectMedication.BeginDate);
             cells.SetNumber(rowNumber, BeginDateColumnNumber, startDays);
             if (subjectMedication.EndDate is not null)
             {
-                var endDays = subjectMedication.EndDate.Value.ExcelNumericDateFromDate();
+                var endDays = ExcelUtils.ExcelNumericDateFromDate(subjectMedication.EndDate.Value);
                 cells.SetNumber(rowNumber, EndDateColumnNumber, endDays);
             }
             cells.SetNumber(rowNumber, MedicationDoseColumnNumber, subjectMedication.Dose);

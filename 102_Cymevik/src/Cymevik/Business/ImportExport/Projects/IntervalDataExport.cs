@@ -9,6 +9,8 @@ using CymeVik.Business.IntervalsNS;
 using CymeVik.Business.ImportExport.Common;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Xsd;
+using Interval = CymeVik.Business.IntervalsNS.Interval;
+using IntervalManager = CymeVik.Business.IntervalsNS.IntervalManager;
 
 namespace CymeVik.Business.ImportExport.Projects
 {

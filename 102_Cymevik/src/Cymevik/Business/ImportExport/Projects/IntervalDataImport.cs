@@ -10,10 +10,11 @@ using System.Data;
 using System.Linq;
 using System.Xml;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Extensions;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Data.Xsd;
+using Interval = CymeVik.Business.IntervalsNS.Interval;
+using IntervalManager = CymeVik.Business.IntervalsNS.IntervalManager;
 
 namespace CymeVik.Business.ImportExport.Projects
 {

@@ -128,7 +128,7 @@ function disableVar(myVar, condition) {
         static XmlDocument Export(Project project, Site site,
             IList<VariableGroup> variableGroups, IList<Interval> intervals)
         {
-            var variableGroupExporter = new VariableGroupExporter();
+            var variableGroupExporter = new VariableGroups.VariableGroupExporter();
 
             var allSitesDoc = new XmlDocument();
             var root = ImportExportUtils.CreateCymeVikNode(allSitesDoc, ImportExportType.Project);

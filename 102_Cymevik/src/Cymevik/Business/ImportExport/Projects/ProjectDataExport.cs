@@ -14,6 +14,7 @@ using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Xsd;
+using VariableGroupExporter = CymeVik.Business.ImportExport.VariableGroups.VariableGroupExporter;
 
 namespace CymeVik.Business.ImportExport.Projects
 {

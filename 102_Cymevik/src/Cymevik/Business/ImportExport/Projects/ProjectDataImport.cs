@@ -19,6 +19,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
+using VariableGroupImporter = CymeVik.Business.ImportExport.VariableGroups.VariableGroupImporter;
 
 namespace CymeVik.Business.ImportExport.Projects
 {

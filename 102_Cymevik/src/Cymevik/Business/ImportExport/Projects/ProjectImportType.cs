@@ -1,6 +1,4 @@
-using CymeVik.Business.IO;
 using CymeVik.Common.Core.Entities;
-using CymeVik.Common.Utilities;
 
 namespace CymeVik.Business.ImportExport.Projects
 {

@@ -11,9 +11,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using Customer = CymeVik.Business.Customers.Customer;
 
 namespace CymeVik.Business.ImportExport.Projects
 {
+    using User = CymeVik.Business.Security.User;
     /// <summary>
     /// Imports one raw export file for a customer. The stream arrives already upgraded by Upgrade,
     /// and AnalyzeOnly chooses between validating and importing.

@@ -52,7 +52,7 @@ namespace CymeVik.Business.ImportExport.Projects
             // full template and not only the list row.
             var reportNode = XmlUtils.CreateElement(document, parentNode, "report");
 
-            var reportTemplate = ServiceLocator<IReportTemplateServices>.Instance.Get(reportTemplateId);
+            var reportTemplate = ServiceLocator<Services.IReportTemplateServices>.Instance.Get(reportTemplateId);
             SetAttributes(reportTemplate, reportNode);
             AddDescriptionNode(reportTemplate, document, reportNode);
             AddLayoutNode(reportTemplate, document, reportNode);

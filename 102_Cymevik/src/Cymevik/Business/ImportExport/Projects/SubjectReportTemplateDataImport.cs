@@ -59,7 +59,7 @@ namespace CymeVik.Business.ImportExport.Projects
                 {
                     // A failed save stops the loop. Templates saved earlier remain, and the
                     // exception names the template that failed.
-                    ServiceLocator<IReportTemplateServices>.Instance.Save(_userId, reportTemplate);
+                    ServiceLocator<Services.IReportTemplateServices>.Instance.Save(_userId, reportTemplate);
                 }
                 catch (Exception ex)
                 {

@@ -67,7 +67,7 @@ namespace CymeVik.Business.ImportExport.Projects
                     var roleNode = XmlUtils.CreateElement(document, rolesNode, "role");
                     roleNode.SetAttribute("type", "Project");
 
-                    var systemRole = UserRole.GetSystemRole(userRoleProjectRow.RoleId);
+                    var systemRole = CymeVik.Common.Core.Enums.UserRole.GetSystemRole(userRoleProjectRow.RoleId);
                     roleNode.SetAttribute("name", IdConverter.GetUserRoleText(systemRole));
                 }
             }
@@ -79,7 +79,7 @@ namespace CymeVik.Business.ImportExport.Projects
                     var roleNode = XmlUtils.CreateElement(document, rolesNode, "role");
                     roleNode.SetAttribute("type", "ProjectSite");
 
-                    var systemRole = UserRole.GetSystemRole(userRoleProjectSiteRow.RoleId);
+                    var systemRole = CymeVik.Common.Core.Enums.UserRole.GetSystemRole(userRoleProjectSiteRow.RoleId);
                     roleNode.SetAttribute("name", IdConverter.GetUserRoleText(systemRole));
                     // Site roles carry the site code so the importer can link them to the matching
                     // site.

@@ -11,6 +11,7 @@ using CymeVik.Common.Core.Validation;
 
 namespace CymeVik.Business.ImportExport.Projects
 {
+    using User = CymeVik.Business.UserNS.User;
     /// <summary>
     /// Applies role assignments and alias names from an import file to users who already exist.
     /// Users are never created here.

@@ -6,11 +6,9 @@ using System.IO;
 using CymeVik.Business.Config;
 using CymeVik.Business.Data.Dao.Subjects;
 using CymeVik.Business.ImportExport.Raw.Upgrades;
-using CymeVik.Business.ImportExport.Utils;
 using CymeVik.Business.Subjects;
 using CymeVik.Common.Core.Csv;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Common.Utils;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.ImportExport.Raw
@@ -100,17 +98,17 @@ namespace CymeVik.Business.ImportExport.Raw
             using (var s = new StreamWriter(new FileStream(filename, FileMode.CreateNew)))
             {
                 var csv = new CsvWriter(s);
-                csv.Write(DataTypeColumnName, quote: true);
-                csv.Write(DataTypeColumnSize, quote: true);
-                csv.Write(DataTypeDataTypeName, quote: true);
+                csv.Write(DataTypeColumnName, doNotQuote: false);
+                csv.Write(DataTypeColumnSize, doNotQuote: false);
+                csv.Write(DataTypeDataTypeName, doNotQuote: false);
                 csv.WriteLine();
                 // One row per result column, taken from the reader's schema before any rows are
                 // read.
                 foreach (System.Data.DataRow r in reader.GetSchemaTable().Rows)
                 {
-                    csv.Write(r[DataTypeColumnName].ToString(), quote: true);
-                    csv.Write(r[DataTypeColumnSize].ToString(), quote: true);
-                    csv.Write(r[DataTypeDataTypeName].ToString(), quote: true);
+                    csv.Write(r[DataTypeColumnName].ToString(), doNotQuote: false);
+                    csv.Write(r[DataTypeColumnSize].ToString(), doNotQuote: false);
+                    csv.Write(r[DataTypeDataTypeName].ToString(), doNotQuote: false);
                     csv.WriteLine();
                 }
             }

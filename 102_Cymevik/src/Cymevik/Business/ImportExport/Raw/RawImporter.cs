@@ -11,31 +11,21 @@ using CymeVik.Business.Data.Dao.Documents;
 using CymeVik.Business.Data.Dao.Intervals;
 using CymeVik.Business.Documents;
 using CymeVik.Business.ImportExport.Projects;
-using CymeVik.Business.Import.Excel;
-using CymeVik.Business.Import.UI;
 using CymeVik.Business.Projects;
 using CymeVik.Business.Reports;
 using CymeVik.Business.Rewards;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Impl;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Business.SubjectImporters;
 using CymeVik.Business.VariableGroups;
 using CymeVik.Business.Variables;
-using CymeVik.Business.Variables.VariableExpressionUtils;
-using CymeVik.Business.Reports.Parameters;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Csv;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.File;
 using CymeVik.Common.Core.License;
-using CymeVik.Common.Core.Loggers;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Common.Dto;
-using CymeVik.Common.Dto.Edit;
-using CymeVik.Common.Dto.VariableSpreadsheetImport;
 using CymeVik.Data.Core;
 using CymeVik.Data.Dao;
 
@@ -413,7 +403,7 @@ namespace CymeVik.Business.ImportExport.Raw
                     if (projCodeString != null)
                     {
                         // The code is changed until no project of this customer already uses it.
-                        parameters["Code"].Value = EntityUtils.MakeValueUnique(projCodeString, true, code => !ServiceLocator<IProjectServices>.Instance.IsCodeUsed(_customerId, code));
+                        parameters["Code"].Value = CymeVik.Common.Core.Entities.EntityUtils.MakeValueUnique(projCodeString, true, code => !ServiceLocator<IProjectServices>.Instance.IsCodeUsed(_customerId, code));
                     }
                 }
 
@@ -563,7 +553,7 @@ namespace CymeVik.Business.ImportExport.Raw
                         };
                         // The upload happens only after the row exists, because it needs the new
                         // document id and uses the same context.
-                        DocumentDAO.LoadDocumentContentsToRemote(_customerId, document, sqlContext);
+                        Data.Dao.Documents.DocumentDAO.LoadDocumentContentsToRemote(_customerId, document, sqlContext);
                     }
                 }
                 catch (Exception e)
@@ -641,7 +631,7 @@ namespace CymeVik.Business.ImportExport.Raw
             CustomerDAO.UpdateChangeTrackerDate(sqlContext, _customerId);
             ProjectDAO.UpdateProjectSubjectExpressionChangeTrackerDate(sqlContext, _projectId);
             ProjectDAO.UpdateProjectSubjectAndEncounterVariableChangeTrackerDate(sqlContext, _projectId);
-            IntervalDAO.UpdateChangeTrackerDateForAllIntervals(sqlContext, _projectId);
+            CymeVik.Data.Dao.IntervalDAO.UpdateChangeTrackerDateForAllIntervals(sqlContext, _projectId);
         }
 
         private void SetParameterValuesFromReader(Dictionary<string, SqlParameter> parameters, CsvReader reader)
@@ -659,7 +649,7 @@ namespace CymeVik.Business.ImportExport.Raw
         {
             // The updater uses the variable id mapping, so it sees every entry collected from
             // validation and from the Variable table.
-            var updater = new ExecutableExpressionVariableIdUpdater(_variableIdMapping);
+            var updater = new VariableExpressionUtils.ExecutableExpressionVariableIdUpdater(_variableIdMapping);
             foreach (string columnName in reader.Header.Keys)
             {
                 var parameter = parameters[columnName];

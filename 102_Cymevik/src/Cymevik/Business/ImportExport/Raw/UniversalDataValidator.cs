@@ -12,7 +12,6 @@ using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Security;
 using CymeVik.Business.SubjectsNS;
-using CymeVik.Business.SubjectsNS.Values;
 using CymeVik.Business.Variables;
 using CymeVik.Business.VariableGroups;
 using CymeVik.Core;
@@ -24,9 +23,14 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
+using Variable = CymeVik.Business.Variables.Variable;
+using VariableGroup = CymeVik.Business.Variables.VariableGroup;
+using VariableMissingValue = CymeVik.Business.Variables.VariableMissingValue;
+using VariablePickListElement = CymeVik.Business.Variables.VariablePickListElement;
 
 namespace CymeVik.Business.ImportExport.Raw
 {
+    using User = CymeVik.Business.Security.User;
     /// <summary>
     /// Checks an import package against the data the customer already holds and reports differences
     /// in Errors. Per-table counts go into the shared results object. Every matched item's package

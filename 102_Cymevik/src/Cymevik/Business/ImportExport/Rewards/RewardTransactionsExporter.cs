@@ -60,7 +60,7 @@ namespace CymeVik.Business.ImportExport.Rewards
 
             // Subjects and transactions are read with the same SqlContext, which is disposed once
             // both lists are loaded.
-            using (var context = new Data.Core.SqlContext())
+            using (var context = new CymeVik.Data.Core.SqlContext())
             {
                 data.Subjects = ServiceLocator<IProjectSubjectServices>.Instance.GetList(projectId, context);
                 data.Transactions = ServiceLocator<IRewardTransactionServices>.Instance.GetProjectList(projectId, context);
@@ -85,7 +85,7 @@ namespace CymeVik.Business.ImportExport.Rewards
 
             // Date cells hold Excel serial numbers, and this applies a date format to that column
             // so they show as dates.
-            worksheet.FormatColumnAsDate(TransactionDateColumnNumber);
+            ExcelUtils.FormatColumnAsDate(worksheet, TransactionDateColumnNumber);
         }
 
         public static void WriteHeaderLine(IWorksheet worksheet)
@@ -114,7 +114,7 @@ namespace CymeVik.Business.ImportExport.Rewards
             if (!string.IsNullOrEmpty(projectSpecificId)) { values.SetText(rowNumber, ProjectSpecificIdColumnNumber, projectSpecificId); }
             if (!string.IsNullOrEmpty(transaction.IntervalName)) { values.SetText(rowNumber, IntervalNameColumnNumber, transaction.IntervalName); }
             if (!string.IsNullOrEmpty(transaction.VariableGroupName)) { values.SetText(rowNumber, VariableGroupNameColumnNumber, transaction.VariableGroupName); }
-            var actionDateExcel = transaction.ActionDate.ExcelNumericDateFromDate();
+            var actionDateExcel = ExcelUtils.ExcelNumericDateFromDate(transaction.ActionDate);
             values.SetNumber(rowNumber, TransactionDateColumnNumber, actionDateExcel);
             // The decimal amounts are converted to double because that is the spreadsheet's
             // numeric cell type. Values beyond double precision are rounded.

@@ -1,8 +1,6 @@
 using System.Xml;
-using CymeVik.Business.QueryMetaData;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Business.Troubleshooting;
 using CymeVik.Business.Variables;
 using CymeVik.Business.Security;
 using CymeVik.Common.Core.Enums;

@@ -4,7 +4,6 @@ using CymeVik.Business.ImportExport.Common;
 using CymeVik.Business.ImportExport.Projects;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Business.Troubleshooting;
 using CymeVik.Business.Security;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Validation;

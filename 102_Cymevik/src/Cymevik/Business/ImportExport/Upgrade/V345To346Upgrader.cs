@@ -62,10 +62,10 @@ namespace CymeVik.Business.ImportExport.Upgrade
                 intervalNode.SetAttribute("historyTrackingType", IdConverter.GetHistoryTrackingTypeText(HistoryTrackingType.None));
                 // The old "intervalType" value moves to "intervalUsageType". The "type" attribute
                 // is then derived from the old "fixed" flag: true gives Fixed, anything else gives
-                // Expected.
+                // NonFixed.
                 var intervalUsageType = intervalNode.GetAttribute("intervalType");
                 intervalNode.SetAttribute("intervalUsageType", intervalUsageType);
-                var intervalType = ImportExportUtils.GetBooleanFromText(XmlUtils.GetAttr(intervalNode, "fixed")) ? IntervalType.Fixed : IntervalType.Expected;
+                var intervalType = ImportExportUtils.GetBooleanFromText(XmlUtils.GetAttr(intervalNode, "fixed")) ? IntervalType.Fixed : IntervalType.NonFixed;
                 intervalNode.SetAttribute("type", IdConverter.GetIntervalTypeText(intervalType));
             }
         }

@@ -12,7 +12,6 @@ using CymeVik.Common.Core.Csv;
 using CymeVik.Common.Core.Enums;
 using SpreadsheetGear;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Extensions;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core.Data;
 

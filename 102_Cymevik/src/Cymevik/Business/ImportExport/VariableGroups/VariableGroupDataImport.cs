@@ -135,7 +135,7 @@ namespace CymeVik.Business.ImportExport.VariableGroups
             variableGroup.Layout = layoutNode.GetInnerText("layout");
 
             // only import these nodes if it is a user-defined layout
-            if (variableGroup.LayoutTemplateType == LayoutTemplateType.UserDefined)
+            if (variableGroup.LayoutTemplateType == Variables.LayoutTemplateType.UserDefined)
             {
                 variableGroup.LayoutTemplateHeader = layoutNode.GetInnerText("layoutTemplateHeader");
                 variableGroup.LayoutTemplate = layoutNode.GetInnerText("layoutTemplate");

@@ -75,7 +75,7 @@ namespace CymeVik.Business.ImportExport.VariableGroups
 			int index = 1;
 			foreach (VariableGroupLinkDataSet.VariableGroupRow row in dataSet)
 			{
-				Identity identity = row.VariableGroupIdentity;
+				Identity identity = (Identity)row.VariableGroupIdentity;
 				VariableGroup group = VariableGroupManager.SelectWithChildData(_userId, identity);
 				VariableGroupDataExport.ExportData(group, "VGID-" + index++, _variableExporter, document, variableGroupParentNode);
 			}
@@ -164,11 +164,11 @@ namespace CymeVik.Business.ImportExport.VariableGroups
             IList<Identity> identities = new List<Identity>();
             foreach (VariableGroupLinkDataSet.VariableGroupRow row in VariableGroupManager.SelectCurrentPublishedVariableGroupsByCategory(_customerId, projectId, VariableGroupCategory.ProjectSubject))
             {
-                identities.Add(row.VariableGroupIdentity);
+                identities.Add((Identity)row.VariableGroupIdentity);
             }
             foreach (VariableGroupLinkDataSet.VariableGroupRow row in VariableGroupManager.SelectCurrentPublishedVariableGroupsByCategory(_customerId, projectId, VariableGroupCategory.Interval))
             {
-                identities.Add(row.VariableGroupIdentity);
+                identities.Add((Identity)row.VariableGroupIdentity);
             }
             return identities;
         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
 using CymeVik.Business.Services;
-using CymeVik.Business.Troubleshooting;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
 

@@ -16,6 +16,7 @@ using CymeVik.Data.Xsd;
 
 namespace CymeVik.Business.Imports.Cdisc
 {
+    using User = CymeVik.Business.Users.User;
     /// <summary>
     /// Rebuilds a project from an ODM file. Errors stop most of the import, warnings only record
     /// skipped sites or users, and Rollback deletes what this instance created.

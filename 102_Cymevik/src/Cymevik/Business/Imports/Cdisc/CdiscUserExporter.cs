@@ -6,6 +6,7 @@ using CymeVik.Common.Core.Enums;
 
 namespace CymeVik.Business.Imports.Cdisc
 {
+    using User = CymeVik.Business.Users.User;
     public class CdiscUserExporter : CdiscBase
     {
         #region Constructors (1)

@@ -3,10 +3,10 @@ using System.Xml;
 using CymeVik.Business.UserNS;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Validation;
-using CymeVik.Business.Logic;
 
 namespace CymeVik.Business.Imports.Cdisc
 {
+    using User = CymeVik.Business.Users.User;
     public class CdiscUserImporter : CdiscBase
     {
         #region Constructors (1)

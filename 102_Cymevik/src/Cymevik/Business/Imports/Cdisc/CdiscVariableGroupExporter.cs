@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Extensions;
 using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Business.Imports.Cdisc

@@ -10,8 +10,6 @@ using CymeVik.Core.ImportExportVersioning;
 using System.Collections.Generic;
 using System.Linq;
 using CymeVik.Business.Managers;
-using CymeVik.Core.Value.Medications;
-using CymeVik.Data.Access;
 
 namespace CymeVik.Business.Imports.ProjectImport
 {

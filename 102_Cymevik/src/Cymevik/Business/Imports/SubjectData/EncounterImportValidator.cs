@@ -10,6 +10,7 @@ using CymeVik.Data.Xsd;
 
 namespace CymeVik.Business.Imports.SubjectData
 {
+    using DataSet = System.Data.DataSet;
     /// <summary>
     /// Checks encounter sheets row by row and records problems as errors in the action plan. It
     /// never saves encounters itself.

@@ -12,6 +12,7 @@ using CymeVik.Data.Xsd;
 
 namespace CymeVik.Business.Imports.SubjectData
 {
+    using DataSet = System.Data.DataSet;
     /// <summary>
     /// For importing encounter data.
     /// </summary>

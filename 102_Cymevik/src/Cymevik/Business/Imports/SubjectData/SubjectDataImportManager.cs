@@ -1,8 +1,6 @@
 using System;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Common.Data.Xsd;
-using CymeVik.Core.Enums;
 using CymeVik.Core.Value;
 using System.Data;
 using System.Collections.Generic;
@@ -13,6 +11,7 @@ using CymeVik.Data.Xsd;
 
 namespace CymeVik.Business.Imports.SubjectData
 {
+	using DataSet = System.Data.DataSet;
 	/// <summary>
 	/// Coordinates enrollment, visit and subject-medication imports over one spreadsheet, sharing
 	/// mappings, change reason and options, and rolls all three back together on failure.

@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using CymeVik.Business.Imports.FileValidations;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Business.Security;
+using CymeVik.Business.Services;
+using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
+using CymeVik.Common.Core.Security;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core.Caches;
 using CymeVik.Core.Value;
@@ -15,9 +17,12 @@ using CymeVik.Data.Xsd;
 using CymeVik.Common.Core.Validation;
 using IntervalRow = CymeVik.Data.Xsd.IntervalDataSet.IntervalRow;
 using IntervalDataTable = CymeVik.Data.Xsd.IntervalDataSet.IntervalDataTable;
+using ProjectValue = CymeVik.Core.Value.ProjectValue;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 
 namespace CymeVik.Business.Imports.SubjectData
 {
+    using DataSet = System.Data.DataSet;
     /// <summary>
     /// Holds everything the import check needs for one spreadsheet: which columns each sheet has,
     /// the variable each column name resolves to, the interval each visit sheet maps to, and the
@@ -88,7 +93,7 @@ namespace CymeVik.Business.Imports.SubjectData
         public SubjectDataImportMappings(int userId, int customerId, int projectId, bool allowSubjectsToExist, DataSet data)
         {
             IntervalDataTable intervalDataSet = IntervalManager.SelectProjectData(projectId);
-            ProjectRoles projectRoles = GetProjectValue(userId, projectId);
+            ProjectRoles projectRoles = GetProjectValue(userId, customerId, projectId);
             _allowSubjectsToExist = allowSubjectsToExist;
             _projectRoles = projectRoles;
             // A user with no roles in the project gets a null project value. Validate stops at the
@@ -606,14 +611,14 @@ namespace CymeVik.Business.Imports.SubjectData
             return count;
         }
 
-        private static ProjectRoles GetProjectValue(int userId, int projectId)
+        private static ProjectRoles GetProjectValue(int userId, int customerId, int projectId)
         {
-            LoginResult result = SecurityManager.GetLoginInformation(userId);
+            var roles = ServiceLocator<IAuthorizationServices>.Instance.GetUserRoles(userId, customerId).Where(r => r.ProjectId == projectId).ToList();
 
             // With no roles at all, the user is treated as having no access to the project.
-            if (result.ProjectRoles != null)
+            if (roles.Count > 0)
             {
-                ProjectRoles projectRoles = result.ProjectRoles[projectId];
+                ProjectRoles projectRoles = new ProjectRoles(projectId, roles);
                 return projectRoles;
             }
 
@@ -647,21 +652,20 @@ namespace CymeVik.Business.Imports.SubjectData
         {
             if (projectRoles != null)
             {
-                UserRoleProjectSiteDataSet userRoles = projectRoles.UserRoleProjectSiteDataSet;
-                foreach (UserRoleProjectSiteDataSet.UserRoleProjectSiteRow roleView in userRoles.UserRoleProjectSite)
+                foreach (UserRoleAssignment roleView in projectRoles)
                 {
-                    SystemRole role = SystemRole.GetSystemRole((UserRole)roleView.RoleId);
+                    UserRole role = roleView.Role;
 
-                    if (role == SystemRole.SubjectManagement)
+                    if (role == UserRole.SubjectManagement)
                     {
                         // Add throws if the same site code appears twice with this role in the
                         // user's rows.
-                        _sitesWithSubjectManagmentDictionary.Add(roleView.SiteCode, roleView.SiteId);
+                        _sitesWithSubjectManagmentDictionary.Add(roleView.SiteCode, roleView.SiteId.Value);
                     }
 
-                    if (role == SystemRole.SubjectAdministration)
+                    if (role == UserRole.SubjectAdministration)
                     {
-                        _sitesWithSubjectAdminDictionary.Add(roleView.SiteCode, roleView.SiteId);
+                        _sitesWithSubjectAdminDictionary.Add(roleView.SiteCode, roleView.SiteId.Value);
                     }
                 }
             }

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 
 namespace CymeVik.Business.Imports.SubjectData
 {
+    using DataSet = System.Data.DataSet;
     /// <summary>
     /// Validates the Subject sheet before import, writing every problem to the action plan as an
     /// error so that one pass reports them all. An instance keeps per-run state in its ID sets and

@@ -12,6 +12,7 @@ using CymeVik.Common.Core.Validation;
 using CymeVik.Data.Xsd;
 
 namespace CymeVik.Business.Imports.SubjectData {
+	using DataSet = System.Data.DataSet;
 	/// <summary>
 	/// Imports the "Subject" sheet row by row: creates or updates each subject, enrols or screens
 	/// them in the project, sets login data and stores variable values. With persistData false the

@@ -6,7 +6,6 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Exceptions;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Validation;
-using CymeVik.Data.Columns;
 using CymeVik.Data.Xsd;
 
 namespace CymeVik.Business.Imports.SubjectData

@@ -7,6 +7,7 @@ using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Business.Imports.SubjectData
 {
+	using DataSet = System.Data.DataSet;
 	/// <summary>
 	/// Validates the medication sheet independently of the per-sheet importer, so the trade-name
 	/// lookup works whether or not an action plan supplied the importer.

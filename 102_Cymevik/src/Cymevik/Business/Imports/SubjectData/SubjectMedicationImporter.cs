@@ -13,6 +13,7 @@ using CymeVik.Data.Xsd;
 
 namespace CymeVik.Business.Imports.SubjectData
 {
+    using DataSet = System.Data.DataSet;
     /// <summary>
     /// Imports the SubjectMedication sheet row by row and records every subject medication and
     /// project medication it adds, so RollbackImport can undo exactly those.

@@ -9,6 +9,8 @@ using CymeVik.Core.Value;
 using CymeVik.Business.Subjects;
 
 namespace CymeVik.Business.Projects.CustomPages {
+	using ProjectValue = CymeVik.Core.Value.ProjectValue;
+
 	public class CustomTemplate {
 		public string Title { get; set; }
 		public string Css { get; set; }

@@ -3,8 +3,6 @@ using System.Data.SqlTypes;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core;
-using CymeVik.Core.Collections;
-using CymeVik.Core.Logging;
 using CymeVik.Data.Dao;
 using CymeVik.Data.Value;
 

@@ -1,4 +1,3 @@
-using CymeVik.Business.Lists;
 using System.Data.SqlTypes;
 
 namespace CymeVik.Business.Projects.ReportTemplates

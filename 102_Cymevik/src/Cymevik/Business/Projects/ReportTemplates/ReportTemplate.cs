@@ -2,15 +2,10 @@ namespace CymeVik.Business.Projects.ReportTemplates
 {
     #region Usings
 
-    using Common.Core.DAL;
-    using Common.Core.Util;
     using Common.Core.Enums;
 
     using Data;
-    using Data.References;
 
-    using ReportElements;
-    using Data.BusinessWorkflows;
 
     using Subjects;
 
@@ -21,7 +16,6 @@ namespace CymeVik.Business.Projects.ReportTemplates
     using Intervals;
     using System.Collections;
 
-    using PlotView;
     using Sites;
 
     #endregion

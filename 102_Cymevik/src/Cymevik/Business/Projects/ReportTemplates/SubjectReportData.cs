@@ -3,21 +3,13 @@ using System.Data.SqlTypes;
 using System.Collections.Generic;
 
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.DataSets;
 using CymeVik.Common.Core.Exceptions;
-using CymeVik.Common.Core.Services;
-using CymeVik.Common.Core.TypedParameters;
 
 using CymeVik.Business.Projects;
-using CymeVik.Business.Projects.Datasets;
 using CymeVik.Business.Subjects;
-using CymeVik.Business.Subjects.Encounters;
-using CymeVik.Business.Projects.SubjectEvents;
 
 using CymeVik.Data.Xsd;
 using CymeVik.Data.Core;
-using CymeVik.Business.Projects.RepeatedMeasures;
-using CymeVik.Business.Subjects.Drugs;
 
 namespace CymeVik.Business.Projects.ReportTemplates
 {

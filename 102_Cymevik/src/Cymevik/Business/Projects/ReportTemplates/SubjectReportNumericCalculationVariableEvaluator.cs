@@ -73,7 +73,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
             foreach (DictionaryEntry entry in dependentVariableValues)
             {
                 VariableValue value = (VariableValue)entry.Value;
-                if (value.VariableType == VariableType.NUMERIC_CALCULATION)
+                if (value.VariableType == VariableType.NumericCalculation)
                 {
                     // We know we need to do the calc
                     int varid = (int)entry.Key;
@@ -87,7 +87,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
                     js = js.Replace("gvv", "evaluator.gvv"); // replace existing calls to gvv(...)
                     udfs = udfs == null ? null : udfs.Replace("gvv", "evaluator.gvv");
 
-                    ScriptEvaluator eval = new ScriptEvaluator(ScriptLanguage.JAVASCRIPT, js, udfs);
+                    ScriptEvaluator eval = new ScriptEvaluator(ScriptLanguage.JavaScript, js, udfs);
                     eval.AddObject("evaluator", this);
 
                     string result = eval.Evaluate();

@@ -75,7 +75,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
 		public int CompareTo(object obj)
 		{
 			Variable comparisonVariable = (Variable) obj;
-            if (this.VariableType == VariableType.DATE)
+            if (this.VariableType == VariableType.Date)
             {
                 // Both values must parse as dates, otherwise this throws.
                 return DateValue.CompareTo(comparisonVariable.DateValue);

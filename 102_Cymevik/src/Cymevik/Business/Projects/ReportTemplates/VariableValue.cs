@@ -111,7 +111,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
 			{
 				return 1;
 			}
-			if (this.VariableType == VariableType.DATE)
+			if (this.VariableType == VariableType.Date)
 			{
                 return DateValue.CompareTo(comparisonVariableValue.DateValue);
             }

@@ -32,7 +32,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
             VariableValue vv = (VariableValue)_variableValues[variableId];
             if (vv == null)
             {
-                return VariableValue.CreateNullVariableValue(VariableType.TEXT);
+                return VariableValue.CreateNullVariableValue(VariableType.Text);
             }
             return vv;
         }
@@ -86,7 +86,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
 
         public object GetVariableLabelForValidation(string variableIdString)
         {
-            return VariableValue.CreateNullVariableValue(VariableType.TEXT);
+            return VariableValue.CreateNullVariableValue(VariableType.Text);
         }
 
         /// <summary>

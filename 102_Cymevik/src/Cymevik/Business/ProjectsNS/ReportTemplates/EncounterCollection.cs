@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Predicate.Core.Extensions;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Enums;
 

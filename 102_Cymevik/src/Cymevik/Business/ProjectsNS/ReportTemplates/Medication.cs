@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Predicate.Core.Extensions;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
 

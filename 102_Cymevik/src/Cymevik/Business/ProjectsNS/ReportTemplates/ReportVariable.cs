@@ -73,7 +73,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
             return new ReportVariable(
                 0,
                 new VariableDefinition(name, name),
-                new VariableValue(VariableType.DropDownList, picklistName, ""));
+                new VariableValue(VariableType.DropDownList, picklistName, "", null, false, false));
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 				_thisRow = subjectReportTemplateDs.SubjectReportTemplate[0];
 
 				_dataSet = subjectReportTemplateDs;
-				_aliasProvider = new VariableAliasProvider(customerId, _thisRow.ProjectId, userId, VariableGroupCategory.SubjectEncounterData, CollectionUtils.EmptyReadonlyIlist);
+				_aliasProvider = new VariableAliasProvider(customerId, _thisRow.ProjectId, userId, CalculableEntityType.SubjectReport, CollectionUtils.EmptyReadonlyIlist);
 
 				_aliasProvider.AllowExternalIntervalNumericCalculations = true;
 				_aliasProvider.AllowExternalProjectSubjectNumericCalculations = true;
@@ -67,7 +67,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 				_customerId = customerId;
 
 				_dataSet = new SubjectReportTemplateDataSet();
-				_aliasProvider = new VariableAliasProvider(customerId, projectId, userId, VariableGroupCategory.SubjectEncounterData, CollectionUtils.EmptyReadonlyIlist);
+				_aliasProvider = new VariableAliasProvider(customerId, projectId, userId, CalculableEntityType.SubjectReport, CollectionUtils.EmptyReadonlyIlist);
 				_aliasProvider.AllowExternalIntervalNumericCalculations = true;
 				_aliasProvider.AllowExternalProjectSubjectNumericCalculations = true;
 				_aliasProvider.AllowExternalSubjectNumericCalculations = true;
@@ -83,7 +83,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 				_thisRow = row;
         // The PDF defaults are applied last, once the row exists, because the page setters write
         // into _thisRow.
-        PdfDocument.ApplyDefaults(this);
+        PdfDocument.ApplyDefaults((IPdfOptions)this);
       }
 		#endregion
 
@@ -417,7 +417,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 				// globals the generated script reads. They must match the names passed in
 				// ValidateExecutableExpression. _subjectReportData must be set before this call or
 				// it throws.
-				scriptEvaluator.AddObject("variablePanel", new VariableValueProvider(_subjectReportData.VariableValues, true));
+				scriptEvaluator.AddObject("variablePanel", new ReportVariableProvider(_subjectReportData.ReportVariables));
 				scriptEvaluator.AddObject("ENCOUNTERS", _subjectReportData.Encounters);
 				scriptEvaluator.AddObject("MEDICATIONS", _subjectReportData.Medications);
 
@@ -508,7 +508,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 
 				// Unmatched script tags stop validation here, because building the expression from
 				// broken blocks would not give usable aliases.
-				ValidationMessage validationMessage = SubjectReportTemplateUtils.ValidateScriptBlockTagsMatch(content);
+				ValidationMessage validationMessage = SubjectReportTemplateUtils.ValidateScriptBlockTagsMatch(content)?.ToValidationMessage();
 				if(validationMessage != null)
 				{
 					errors.Add(validationMessage);
@@ -535,7 +535,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 					Variable aliasVariable = _aliasProvider.GetVariableFromAlias(alias);
 					if(aliasVariable == null)
 						errors.Add(new ValidationMessage("InvalidAlias", alias));
-					else if(!aliasVariable.IsSystemVariable && aliasVariable.CategoryId == ((int)VariableCategory.Encounter))
+					else if(!aliasVariable.IsSystemVariable && aliasVariable.CategoryId == ((int)VariableGroupCategory.Interval))
 						containsEncounterVariables = true;
 				}
 
@@ -568,14 +568,14 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 				{
 					List<ValidationMessage> validationMessages;
 
-					validationMessages = ValidateExecutableExpression(_aliasProvider, ExecutableTemplate, new VariableValueProvider(new Hashtable(), true));
+					validationMessages = ValidateExecutableExpression(_aliasProvider, ExecutableTemplate, new ReportVariableProvider(new Dictionary<int, ReportVariable>()));
 					if(validationMessages.Count > 0)
 						errors.AddRange(validationMessages);
 					// The header script is checked only when the body passed, so messages come
 					// from at most one of the two scripts.
 					if(errors.Count == 0 && _headerExpression != null)
 					{
-						validationMessages = ValidateExecutableExpression(_aliasProvider, ExecutableHeaderTemplate, new VariableValueProvider(new Hashtable(), true));
+						validationMessages = ValidateExecutableExpression(_aliasProvider, ExecutableHeaderTemplate, new ReportVariableProvider(new Dictionary<int, ReportVariable>()));
 						if(validationMessages.Count > 0)
 							errors.AddRange(validationMessages);
 					}
@@ -601,7 +601,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 				scriptArguments.Add("variablePanel", variableProvider);
 				scriptArguments.Add("ENCOUNTERS", new EncounterCollection());
 				scriptArguments.Add("MEDICATIONS", new MedicationCollection());
-				List<ValidationMessage> validationMessages = expression.ValidateSubjectReport(scriptArguments);
+				List<ValidationMessage> validationMessages = expression.ValidateSubjectReport(scriptArguments).ConvertAll(e => e.ToValidationMessage());
 
 				return validationMessages;
 			}
@@ -621,7 +621,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 			// System variables and variables outside the encounter category carry no intervals and
 			// are skipped. Each variable group's intervals are looked up at most once and then
 			// cached.
-			if((variable == null) || (variable.IsSystemVariable == true) || (variable.CategoryId != (int)VariableCategory.Encounter))
+			if((variable == null) || (variable.IsSystemVariable == true) || (variable.CategoryId != (int)VariableGroupCategory.Interval))
 				return;
 			int variableGroupId = variable.VariableGroupId;
 			if(_intervalsByVariableGroupId.ContainsKey(variableGroupId) == false)
@@ -801,7 +801,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 					Variable variable = _aliasProvider.GetVariableFromAlias(alias);
           // Only body aliases are read here. Each must resolve to a variable, because a null
           // result is dereferenced.
-          if ((variable.IsSystemVariable == false) && (variable.CategoryId == (int)VariableCategory.Encounter))
+          if ((variable.IsSystemVariable == false) && (variable.CategoryId == (int)VariableGroupCategory.Interval))
 					{
             int variableGroupId = variable.VariableGroupId;
 						if(variableGroupIds.Contains(variableGroupId) == false)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CymeVik.Common;
 using CymeVik.Common.Core.Xml;
-using CymeVik.Common.Expressions.UserDefinedFunctions;
 using CymeVik.Business.Reports.Plugins;
 
 namespace CymeVik.Business.Reports.Analysis

@@ -1,4 +1,3 @@
-using CymeVik.Common.Core.Util;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Xml;
 using System;

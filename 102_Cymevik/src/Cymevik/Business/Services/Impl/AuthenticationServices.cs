@@ -8,7 +8,6 @@ using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Services.Utils;
 using CymeVik.Business.Sessions;
 using CymeVik.Business.UserNS;
-using CymeVik.Business.UserNS.Customer;
 using CymeVik.Common.Core.Encryption;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
@@ -16,6 +15,8 @@ using CymeVik.Common.Core.Security;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Core;
 using CymeVik.Data.Dao;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
+using UserRoleDAO = CymeVik.Business.Data.Dao.Security.UserRoleDAO;
 
 namespace CymeVik.Business.Services.Impl
 {
@@ -457,7 +458,7 @@ namespace CymeVik.Business.Services.Impl
                 var customersWithWorkspaces = SecurityDAO.GetCustomersWithWorkspaces(loginResult.UserId, sqlContext);
                 loginResult.SetCustomersWithWorkspaces(customersWithWorkspaces);
             }
-            loginResult.UserRoles = UserRoleDAO.GetUserRoles(loginResult.UserId, userType: loginResult.UserType, includeSubjectId: loginResult.UsersSubjectId, sqlContext: sqlContext);
+            loginResult.UserRoles = UserRoleDAO.GetUserRoles(loginResult.UserId, null, null, loginResult.UserType, null, null, loginResult.UsersSubjectId, sqlContext);
 
             // A subject with no roles is marked unsuccessful but still returned.
             if (loginResult.UserType == UserType.Subject && loginResult.UserRoles.Count == 0)

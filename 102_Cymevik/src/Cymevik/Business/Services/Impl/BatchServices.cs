@@ -10,6 +10,7 @@ using CymeVik.Data.Dao.Batch;
 
 namespace CymeVik.Business.Services.Impl
 {
+    using Email = CymeVik.Business.Batch.Email;
     /// <summary>
     /// Job statistics and email logging calls; most delegate directly to DAOs.
     /// </summary>

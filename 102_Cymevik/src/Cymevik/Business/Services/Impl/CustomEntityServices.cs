@@ -52,7 +52,7 @@ namespace CymeVik.Business.Services.Impl
 
         public IList<CustomEntitySet> GetCustomEntitySetList(int projectId, int subjectId, int intersectedEncounterId)
         {
-            return CustomEntitySetDAO.GetList(projectId, subjectId, intersectedEncounterId);
+            return CustomEntitySetDAO.GetList(projectId, subjectId, intersectedEncounterId, null);
         }
 
         public IList<CustomEntitySetConcurrencyData> GetCustomEntitySetConcurrencyData(int projectId, int subjectId, int intersectedEncounterId, SqlContext context)
@@ -130,7 +130,7 @@ namespace CymeVik.Business.Services.Impl
             )
         {
             return EncounterServices.SaveInternal
-            (lastUpdateUserId, updateBySubject, customerId, encounter, allowIncomplete, callerIsSubject: null, changeReason: changeReason, updateConcurrencyData: false, sourceCustomEntityRevisionId, variables);
+            (lastUpdateUserId, updateBySubject, customerId, encounter, allowIncomplete, editedVariableGroupId: null, changeReason: changeReason, isForDoubleDataEntry: false, sourceCustomEntityRevisionId, variables, null);
         }
 
         #endregion

@@ -6,13 +6,10 @@ using CymeVik.Business.Customers;
 using CymeVik.Business.Data.Dao.Intervals;
 using CymeVik.Business.Data.Dao.Security;
 using CymeVik.Business.Portals;
-using CymeVik.Business.Text;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Core.Caches;
-using CymeVik.Core.Utils;
 using CymeVik.Data.Core;
-using CymeVik.Data.Dao.Security;
 using IntervalManager = CymeVik.Business.IntervalsNS.IntervalManager;
 using SubjectDAO = CymeVik.Business.Data.Dao.Subjects.SubjectDAO;
 

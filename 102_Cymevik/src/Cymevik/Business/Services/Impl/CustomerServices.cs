@@ -9,6 +9,7 @@ using CymeVik.Data.Dao;
 using CustomerManager = CymeVik.Business.Customers.CustomerManager;
 using CustomerDAO = CymeVik.Data.Dao.CustomerDAO;
 using CustomerDataDAO = CymeVik.Business.Data.Dao.Customers.CustomerDAO;
+using UserRoleDAO = CymeVik.Business.Data.Dao.Security.UserRoleDAO;
 
 namespace CymeVik.Business.Services.Impl
 {

@@ -4,13 +4,13 @@ using CymeVik.Business.Data.Dao.DataSets;
 using CymeVik.Business.DataSets;
 using CymeVik.Business.DataSets.Export;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Extensions;
 using CymeVik.Common.Core.Security;
 using CymeVik.Core.Value;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Services.Impl
 {
+  using DataSet = CymeVik.Business.DataSets.DataSet;
   /// <summary>
   /// Provides methods for working with data sets.
   /// </summary>

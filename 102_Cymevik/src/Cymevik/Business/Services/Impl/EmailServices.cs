@@ -15,13 +15,15 @@ using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Extensions;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Core;
 using CymeVik.Data.Dao.Batch;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
+using User = CymeVik.Business.Security.User;
 
 namespace CymeVik.Business.Services.Impl
 {
+  using Email = CymeVik.Business.Batch.Email;
   /// <summary>
   /// Contains all the methods performable on an eamil
   /// </summary>
@@ -295,7 +297,7 @@ namespace CymeVik.Business.Services.Impl
       // link already ends in a query start, so only "P=" is appended.
       if (portal != null)
       {
-        PortalPage portalPage = ServiceLocator<IPortalPageServices>.Instance.Get(portal.PortalId, PortalPageType.VerifyEmail);
+        PortalPage portalPage = ServiceLocator<IPortalPageServices>.Instance.Get(portal.PortalId, PortalPageType.VerifyEmail, false);
         // A portal without a VerifyEmail page cannot produce a link, so this fails instead of
         // sending a broken one.
         if (portalPage == null)
@@ -389,7 +391,7 @@ namespace CymeVik.Business.Services.Impl
       }
       else
       {
-        PortalPage portalPage = ServiceLocator<IPortalPageServices>.Instance.Get(portal.PortalId, PortalPageType.UnlockAccount);
+        PortalPage portalPage = ServiceLocator<IPortalPageServices>.Instance.Get(portal.PortalId, PortalPageType.UnlockAccount, false);
         // Unlike verification, a missing UnlockAccount page is not checked here and fails on Path.
         string path = portalPage.Path;
         url = PortalPageFunctionExecuter.CreateUrl(HostingEnvironment.ApplicationVirtualPath, portal, path, portal.PreferredUrlType);
@@ -494,7 +496,7 @@ namespace CymeVik.Business.Services.Impl
     {
       if (portal != null)
       {
-        PortalPage portalPage = ServiceLocator<IPortalPageServices>.Instance.Get(portal.PortalId, PortalPageType.ResetPassword);
+        PortalPage portalPage = ServiceLocator<IPortalPageServices>.Instance.Get(portal.PortalId, PortalPageType.ResetPassword, false);
         string url = PortalPageFunctionExecuter.CreateUrl(HostingEnvironment.ApplicationVirtualPath, portal, portalPage.Path,
             portal.PreferredUrlType);
 

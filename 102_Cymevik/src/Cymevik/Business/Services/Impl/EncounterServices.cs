@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Web.Http;
-using CymeVik.Business.Auth;
 using CymeVik.Business.Data.Dao.DataEntry;
 using CymeVik.Business.Data.Dao.Encounters;
 using CymeVik.Business.Data.Dao.Intervals;
@@ -11,11 +9,9 @@ using CymeVik.Business.Data.Dao.Subjects;
 using CymeVik.Business.DataEntry;
 using CymeVik.Business.Documents;
 using CymeVik.Business.Encounters;
-using CymeVik.Business.Exceptions;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Business.Intervals;
 using CymeVik.Business.Portals;
-using CymeVik.Business.Security.Authorizer;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Services.Utils;
 using CymeVik.Business.Subjects;
@@ -31,6 +27,16 @@ using CymeVik.Core.Value;
 using CymeVik.Data.Core;
 using CymeVik.Data.Facade;
 using CymeVik.Data.Xsd;
+using DataEntryEncounter = CymeVik.Business.Encounters.DataEntryEncounter;
+using Encounter = CymeVik.Business.IntervalsNS.Encounter;
+using EncounterDataEntryManager = CymeVik.Business.IntervalsNS.EncounterDataEntryManager;
+using EncounterHolder = CymeVik.Business.IntervalsNS.EncounterHolder;
+using EncounterManager = CymeVik.Business.IntervalsNS.EncounterManager;
+using IntervalEncounter = CymeVik.Business.IntervalsNS.IntervalEncounter;
+using IntervalEncounterCollection = CymeVik.Business.IntervalsNS.IntervalEncounterCollection;
+using ScreeningStatusRecalculationInformation = CymeVik.Business.IntervalsNS.ScreeningStatusRecalculationInformation;
+using Subject = CymeVik.Business.SubjectsNS.Subject;
+using SubjectManager = CymeVik.Business.SubjectsNS.SubjectManager;
 
 namespace CymeVik.Business.Services.Impl
 {
@@ -261,7 +267,7 @@ namespace CymeVik.Business.Services.Impl
 				intervalEncounters = CymeVik.Data.Dao.IntervalDAO.SelectIntervalEncounters(projectId, subjectId, includeUnenteredNonFixed, context);
 			}
 
-			return new IntervalEncounterCollection(enrollmentStatus, intervalEncounters);
+			return new IntervalEncounterCollection(enrollmentStatus, intervalEncounters, null, null);
 		}
 
 		public IList<DataEntryVariableGroupStatus> GetVariableGroupStatuses(int projectId, int? intervalId, int subjectId, int encounterId, SqlContext context)

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using CymeVik.Business.Config;
-using CymeVik.Common.Core.Loggers;
+using static CymeVik.Common.Core.Loggers;
 using CymeVik.Common.Http.Client;
 using System;
 using System.Collections.Generic;

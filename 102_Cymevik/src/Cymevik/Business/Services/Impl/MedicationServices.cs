@@ -22,7 +22,7 @@ namespace CymeVik.Business.Services.Impl
         /// </summary>
         public Medication Get(int medicationId)
         {
-            return MedicationDAO.GetByKey(medicationId);
+            return MedicationDAO.GetByKey(medicationId, 0);
         }
 
         /// <summary>

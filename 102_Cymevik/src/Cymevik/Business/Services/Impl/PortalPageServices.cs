@@ -67,7 +67,7 @@ namespace CymeVik.Business.Services.Impl
 
             if (ensurePropertiesAreConsolidated)
             {
-                SetAndSaveConsolidatedPropertiesIfNeeded(page, saveConsolidation: true, context: context);
+                SetAndSaveConsolidatedPropertiesIfNeeded(page, save: true, context: context);
             }
 
             return page;
@@ -85,7 +85,7 @@ namespace CymeVik.Business.Services.Impl
 
             if (ensurePropertiesAreConsolidated)
             {
-                SetAndSaveConsolidatedPropertiesIfNeeded(page, saveConsolidation: true, context: context);
+                SetAndSaveConsolidatedPropertiesIfNeeded(page, save: true, context: context);
             }
 
             return page;
@@ -193,7 +193,7 @@ namespace CymeVik.Business.Services.Impl
 
         private static void VerifyPageTypeParameter(PortalPageType pageType)
         {
-            if (pageType == PortalPageType.Normal || pageType == PortalPageType.Unknown)
+            if (pageType == PortalPageType.Normal || pageType == PortalPageType.NotSet)
             {
                 throw new Exception("Cannot use this query for this page type: " + pageType);
             }

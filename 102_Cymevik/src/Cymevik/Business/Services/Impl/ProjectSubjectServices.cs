@@ -26,6 +26,12 @@ using CymeVik.Business.Data.Dao.VariableGroups;
 using CymeVik.Business.Data.Dao.Subjects;
 using CymeVik.Business.Data.Dao.DataEntry;
 using ProjectSubjectDAO = CymeVik.Business.Data.Dao.Subjects.ProjectSubjectDAO;
+using ProjectSubject = CymeVik.Business.Subjects.ProjectSubject;
+using Subject = CymeVik.Business.SubjectsNS.Subject;
+using TreatmentGroupDAO = CymeVik.Business.Data.Dao.Randomization.TreatmentGroupDAO;
+using VariableDAO = CymeVik.Business.Data.Dao.VariableGroups.VariableDAO;
+using SubjectDAO = CymeVik.Business.Data.Dao.Subjects.SubjectDAO;
+using EncounterDAO = CymeVik.Data.Dao.EncounterDAO;
 #endregion
 
 namespace CymeVik.Business.Services.Impl
@@ -290,7 +296,7 @@ namespace CymeVik.Business.Services.Impl
             {
                 new UserRoleAssignment(UserRole.SubjectManagement, -1, projectId: projectId, siteId: -1)
             };
-            return SubjectFacade.SelectData(updatingUserId, subjectId, roleAssignments, includeUserInfo, false);
+            return SubjectFacade.SelectData(updatingUserId, subjectId, roleAssignments, includeUserInfo, false, null);
         }
 
         /// <summary>
@@ -571,10 +577,10 @@ namespace CymeVik.Business.Services.Impl
             // SingleOrDefault throws if more than one death date special variable is configured;
             // several discontinuation date variables are allowed and the first matching value
             // wins.
-            var deathDateVariableId = specialVariables.SingleOrDefault(sv => sv.SpecialVariableTypeId == SpecialVariableTypeId.DeathDate)?.VariableIdentity;
+            var deathDateVariableId = specialVariables.SingleOrDefault(sv => sv.SpecialVariableTypeId == (int)SpecialVariableType.DeathDate)?.VariableIdentity;
             var deathDateValue = !deathDateVariableId.HasValue ? null : variableValues.FirstOrDefault(v => v.VariableId == deathDateVariableId.Value);
 
-            var discontinuationDateVariables = specialVariables.Where(sv => sv.SpecialVariableTypeId == SpecialVariableTypeId.DiscontinuationDate);
+            var discontinuationDateVariables = specialVariables.Where(sv => sv.SpecialVariableTypeId == (int)SpecialVariableType.Discontinuation);
             // Death date is matched on VariableIdentity and discontinuation on VariableId.
             var discontinuationValue = variableValues.FirstOrDefault(v => discontinuationDateVariables.Any(dd => v.VariableId == dd.VariableId));
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CymeVik.Business.Core.Entities;
 using CymeVik.Business.Data.Dao.Queries;
 using CymeVik.Business.Queries;
 using CymeVik.Business.Services;

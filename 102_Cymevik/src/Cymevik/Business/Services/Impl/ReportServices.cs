@@ -3,7 +3,6 @@ using System.Web;
 using CymeVik.Business.Data.Dao.SubjectReports;
 using CymeVik.Business.Data.Dao.Workspaces;
 using CymeVik.Business.IntervalsNS;
-using CymeVik.Business.ManagersNS;
 using CymeVik.Business.Pdf;
 using CymeVik.Business.Reports;
 using CymeVik.Business.SubjectsNS;
@@ -14,7 +13,6 @@ using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Security;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Core.Converter;
 using CymeVik.Core.Value;
 using CymeVik.Data.Dao;
 
@@ -42,7 +40,7 @@ namespace CymeVik.Business.Services.Impl
         new PageLayout());
 
       EncounterHolder encounterHolder = EncounterDataEntryManager.SelectDataForUpdate(1, customerId, encounterId,
-        true);
+        true, false);
 
       List<UserRoleAssignment> userRoleAssignments = new List<UserRoleAssignment>
       {

@@ -3,7 +3,6 @@ using System.Linq;
 using CymeVik.Business.Data.Dao.Reports;
 using CymeVik.Business.Data.Dao.SubjectReports;
 using CymeVik.Business.ExpressionEvaluation;
-using CymeVik.Business.ManagersNS;
 using CymeVik.Business.ProjectsNS.ReportTemplates;
 using CymeVik.Business.Reports;
 using CymeVik.Business.Reports.Analysis;
@@ -12,7 +11,6 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Scripting;
-using CymeVik.Core.Converter;
 using CymeVik.Data.Core;
 using CymeVik.Data.Dao;
 
@@ -41,7 +39,7 @@ namespace CymeVik.Business.Services.Impl
     public CymeVikReport Execute(int projectId, int subjectId, int? encounterId, int reportTemplateId,
       string authorizationToken = null)
     {
-      ReportTemplate reportTemplate = ReportTemplateDAO.Get(reportTemplateId);
+      ReportTemplate reportTemplate = ReportTemplateDAO.Get(reportTemplateId, null);
 
       if (reportTemplate.IsExecutableTemplateNull())
       {
@@ -199,7 +197,7 @@ namespace CymeVik.Business.Services.Impl
       reportTemplate.IsModified = true;
       Save(1, reportTemplate);
 
-      return ReportTemplateDAO.Get(reportTemplate.Id);
+      return ReportTemplateDAO.Get(reportTemplate.Id, null);
     }
 
     private static SubjectReportData SelectSubjectReportTemplateDependentValues(int reportTemplateId, int projectId,

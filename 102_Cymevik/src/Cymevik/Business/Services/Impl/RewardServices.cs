@@ -21,7 +21,7 @@ namespace CymeVik.Business.Services.Impl
 {
     public class RewardServices : IRewardServices
     {
-        internal static Lazy<IList<TangoConfiguration>> TangoConfigurations = new Lazy<IList<TangoConfiguration>>(() => TangoConfigurationDAO.GetList());
+        internal static Lazy<IList<TangoConfiguration>> TangoConfigurations = new Lazy<IList<TangoConfiguration>>(() => TangoConfigurationDAO.GetList(null));
 
         public static (string platform, string apiKey) GetPlatformAndApiKeyForCustomer(int customerId, bool inProduction)
         {
@@ -61,14 +61,14 @@ namespace CymeVik.Business.Services.Impl
             }
             catch
             {
-                TangoConfigurations = new Lazy<IList<TangoConfiguration>>(() => TangoConfigurationDAO.GetList());
+                TangoConfigurations = new Lazy<IList<TangoConfiguration>>(() => TangoConfigurationDAO.GetList(null));
                 throw;
             }
         }
 
         public void ClearTangoConfigurationCache()
         {
-            TangoConfigurations = new Lazy<IList<TangoConfiguration>>(() => TangoConfigurationDAO.GetList());
+            TangoConfigurations = new Lazy<IList<TangoConfiguration>>(() => TangoConfigurationDAO.GetList(null));
         }
 
         public async Task<RewardCardTransaction> PurchaseRewardCard(

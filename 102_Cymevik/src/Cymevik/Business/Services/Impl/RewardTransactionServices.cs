@@ -28,12 +28,12 @@ namespace CymeVik.Business.Services.Impl
 
         public IList<RewardTransaction> GetEncounterList(int projectId, int subjectId, int encounterId)
         {
-            return RewardTransactionDAO.GetEncounterList(projectId, subjectId, encounterId);
+            return RewardTransactionDAO.GetEncounterList(projectId, subjectId, encounterId, null);
         }
 
         public int GetEncounterRewardPoints(int projectId, int subjectId, int encounterId)
         {
-            return RewardTransactionDAO.GetEncounterList(projectId, subjectId, encounterId).Sum(t => t.Amount);
+            return RewardTransactionDAO.GetEncounterList(projectId, subjectId, encounterId, null).Sum(t => t.Amount);
         }
 
         public IList<RewardTransaction> GetList(int projectId, int subjectId)

@@ -25,7 +25,7 @@ namespace CymeVik.Business.Services.Impl
       ValidateProjectUsesMedications(projectId);
       ValidateChangeReasonProvided(projectId, changeReason);
 
-      SubjectMedicationDAO.Delete(updateUserId, subjectMedicationId, changeReason);
+      SubjectMedicationDAO.Delete(updateUserId, subjectMedicationId, changeReason, false);
     }
 
     public SubjectMedication Get(int projectId, int subjectMedicationId)
@@ -87,7 +87,7 @@ namespace CymeVik.Business.Services.Impl
     {
       if (!ServiceLocator<ICacheServices>.Instance.GetProjectValue(projectId).IsMedicationInfoShown)
       {
-        throw new WebApiException(ErrorDefinition.Project.ProjectNotConfiguredForFeature.ToError(Feature.Medications));
+        throw new WebApiException(ErrorDefinition.Project.ProjectNotConfiguredForFeature.ToError((int)Projects.ProjectFeatures.Medications));
       }
     }
 

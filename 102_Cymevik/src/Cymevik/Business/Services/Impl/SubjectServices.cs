@@ -26,6 +26,11 @@ using CymeVik.Data.Core;
 using CymeVik.Data.Dao;
 using CymeVik.Data.Facade;
 using SubjectDAO = CymeVik.Business.Data.Dao.Subjects.SubjectDAO;
+using Subject = CymeVik.Business.SubjectsNS.Subject;
+using ProjectValue = CymeVik.Core.Value.ProjectValue;
+using ProjectSubjectDAO = CymeVik.Business.Data.Dao.Subjects.ProjectSubjectDAO;
+using TreatmentGroupDAO = CymeVik.Business.Data.Dao.Randomization.TreatmentGroupDAO;
+using CustomerValue = CymeVik.Business.Customers.CustomerValue;
 
 namespace CymeVik.Business.Services.Impl
 {
@@ -36,11 +41,11 @@ namespace CymeVik.Business.Services.Impl
         public Subject CreateWithDefaultUser(int customerId,
             SqlContext context = null)
         {
-            // The new subject and its default user are both given role id 1; the user is built in
+            // The new subject and its default user are both stamped with user id 1; the user is built in
             // the caller's context when one is passed, so it joins that transaction.
             return new Subject(customerId, 1)
             {
-                User = ServiceLocator<IUserServices>.Instance.CreateDefaultUser(customerId, roleId: 1,
+                User = ServiceLocator<IUserServices>.Instance.CreateDefaultUser(customerId, updatingUserId: 1,
                     UserType.Subject, context)
             };
         }
@@ -225,7 +230,7 @@ namespace CymeVik.Business.Services.Impl
                 user.LastName = subject.LastName;
             }
 
-            using (var context = new SqlContext(inTransaction: true))
+            using (var context = new SqlContext(useTransaction: true))
             {
                 try
                 {
@@ -236,8 +241,8 @@ namespace CymeVik.Business.Services.Impl
                         // anything is written, so a subject with an invalid user is never
                         // enrolled.
                         IList<CymeVikError> errors = ServiceLocator<IUserServices>.Instance.Validate(user,
-                            emailAddressFieldChanged: emailAddressChanged, projectId,
-                            subjectNameShown: projectValue.IsSubjectNameShown, context);
+                            isNew: emailAddressChanged, projectId,
+                            subjectNameRequired: projectValue.IsSubjectNameShown, context);
 
                         if (errors.Count > 0)
                         {
@@ -256,7 +261,7 @@ namespace CymeVik.Business.Services.Impl
 
                         if (emailAddressChanged)
                         {
-                            emailServices.SendEmailAddressVerificationEmail(problems: null, portal, user, context);
+                            emailServices.SendEmailAddressVerificationEmail(project: null, portal, user, context);
                         }
                     }
                 }
@@ -282,7 +287,7 @@ namespace CymeVik.Business.Services.Impl
             // generated; otherwise the update fails before any transaction is opened.
             if (string.IsNullOrEmpty(subject.ReferenceId))
             {
-                CustomerAdvancedSettingsValue settings = CustomerCache.GetValue(subject.CustomerId);
+                CustomerValue settings = CustomerCache.GetValue(subject.CustomerId);
                 if (settings.CanAutoGenerateReferenceId)
                 {
                     generateReferenceId = true;
@@ -296,7 +301,7 @@ namespace CymeVik.Business.Services.Impl
 
             // Joins the caller's context when one is given, so the subject, the document and the
             // enrolment are all saved in one transaction.
-            using (var localContext = new SqlContext(context, inTransaction: true))
+            using (var localContext = new SqlContext(context, useTransaction: true))
             {
                 try
                 {

@@ -11,6 +11,7 @@ using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Core;
 using CymeVik.Data.Dao;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 
 namespace CymeVik.Business.Services.Impl
 {

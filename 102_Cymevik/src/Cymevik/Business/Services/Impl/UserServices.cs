@@ -29,6 +29,9 @@ using CymeVik.Data.Core;
 using CymeVik.Data.Dao;
 using CymeVik.Data.Facade;
 using User = CymeVik.Business.Security.User;
+using SubjectDAO = CymeVik.Business.Data.Dao.Subjects.SubjectDAO;
+using CustomerDAO = CymeVik.Business.Data.Dao.Customers.CustomerDAO;
+using Constants = CymeVik.Common.Core.Constants;
 
 #endregion
 

@@ -8,6 +8,7 @@ using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Data.Core;
 using CymeVik.Business.Data.Dao.DataEntry;
+using VariableGroup = CymeVik.Business.Variables.VariableGroup;
 
 namespace CymeVik.Business.Services.Impl
 {

@@ -12,6 +12,7 @@ using CymeVik.Data.Dao;
 using CymeVik.Data.Facade;
 using CymeVik.Data.Xsd;
 using CymeVik.Business.Data.Dao.DataEntry;
+using Variable = CymeVik.Business.Variables.Variable;
 
 namespace CymeVik.Business.Services.Impl
 {
@@ -24,7 +25,7 @@ namespace CymeVik.Business.Services.Impl
 
 		public IList<VariableValueRevision> GetRevisions(int projectId, int subjectId, int? encounterId, int variableId)
 		{
-			return DataEntryVariableValueRevisionDAO.GetList(projectId, subjectId, encounterId, variableId);
+			return DataEntryVariableValueRevisionDAO.GetList(projectId, subjectId, encounterId, variableId, null);
 		}
 
 		public DataEntryDataSetAdapter GetForSubject(int customerId, int projectId, int subjectId, bool includeProjectSubjectVariables, bool isForDoubleEntry)

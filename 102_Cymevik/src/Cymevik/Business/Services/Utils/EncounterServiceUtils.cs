@@ -1,5 +1,7 @@
 namespace CymeVik.Business.Services.Utils
 {
+    using EncounterDAO = CymeVik.Business.Data.Dao.Encounters.EncounterDAO;
+    using DataEntryEncounter = CymeVik.Business.Encounters.DataEntryEncounter;
     using CymeVik.Business.Data.Dao.Encounters;
     using CymeVik.Business.Encounters;
     using CymeVik.Business.Intervals;

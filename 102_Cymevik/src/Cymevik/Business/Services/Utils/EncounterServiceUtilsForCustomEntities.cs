@@ -7,21 +7,16 @@ using CymeVik.Business.VariableGroups;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Extensions;
-using CymeVik.Common.Core.Logging;
 using CymeVik.Common.Core.Security;
 using CymeVik.Data.Core;
-using CymeVik.Data.Core.Utils;
-using CymeVik.Data.Utils.DataUtils;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Text;
-using CymeVik.Business.Encounters.Entity;
 using CymeVik.Common.Core;
 using static Newtonsoft.Json.JsonConvert;
-using static CymeVik.Common.Core.Utils.CommonUtils;
+using DataEntryEncounter = CymeVik.Business.Encounters.DataEntryEncounter;
 
 namespace CymeVik.Business.Services.Utils
 {

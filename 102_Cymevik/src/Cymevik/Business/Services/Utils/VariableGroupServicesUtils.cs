@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using CymeVik.Business.Variables;
 using CymeVik.Business.VariableGroups;
 using CymeVik.Common.Core.Enums;
+using VariableGroup = CymeVik.Business.Variables.VariableGroup;
+using LayoutTemplateType = CymeVik.Business.Variables.LayoutTemplateType;
 
 namespace CymeVik.Business.Services.Utils
 {

@@ -9,7 +9,6 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core;
 using CymeVik.Data.Xsd;
-using CymeVik.Data.Xsd.Queries;
 
 namespace CymeVik.Business.Variables.ValueProcessor
 {

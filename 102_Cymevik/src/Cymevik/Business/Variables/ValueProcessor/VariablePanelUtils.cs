@@ -1,4 +1,3 @@
-using CymeVik.Business.WebNS.Variables.UI.ClientModel;
 
 namespace CymeVik.Business.Variables.ValueProcessor
 {

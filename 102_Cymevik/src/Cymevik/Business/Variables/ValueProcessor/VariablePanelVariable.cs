@@ -1,7 +1,5 @@
 using System.Linq;
 using CymeVik.Business.ExpressionEvaluation;
-using CymeVik.Business.WebNS.Variables.UI.ClientModel;
-using CymeVik.ExpressionUtilities.Context;
 
 namespace CymeVik.Business.Variables.ValueProcessor
 {
@@ -62,7 +60,7 @@ namespace CymeVik.Business.Variables.ValueProcessor
             // True when the variable is user-defined, or when it inherits and its group is
             // user-defined. A group set to inherit yields false here.
             get { return Variable.LayoutTemplateTypeId == (int) LayoutTemplateType.UserDefined
-                         || (Variable.LayoutTemplateTypeId == (int) LayoutTemplateType.InheritFromGroup
+                         || (Variable.LayoutTemplateTypeId == (int) LayoutTemplateType.UseVariableGroup
                              && VariableGroup.LayoutTemplateTypeId == (int) LayoutTemplateType.UserDefined) // When we inherit from the group.
                 ; }
         }
@@ -141,9 +139,9 @@ namespace CymeVik.Business.Variables.ValueProcessor
         /// </summary>
         public LayoutTemplateType GetEffectiveLayoutTemplateType()
         {
-            if (Variable.LayoutTemplateType == LayoutTemplateType.InheritFromGroup)
+            if (Variable.LayoutTemplateType == LayoutTemplateType.UseVariableGroup)
             {
-                if (VariableGroup.LayoutTemplateType == LayoutTemplateType.InheritFromGroup)
+                if (VariableGroup.LayoutTemplateType == LayoutTemplateType.UseVariableGroup)
                 {
                     return LayoutTemplateType.Horizontal;
                 }

@@ -322,7 +322,7 @@ namespace CymeVik.Business.Workspaces.Aggregations {
                 }
             } else {
                 // Otherwise, create a group for each picklist value.
-                DataView picklistView = _exportMetaData.GetPickListViewForCategoricalAndCheckboxVariables(variable.DataSetOutputVariableId);
+                DataRowView[] picklistView = _exportMetaData.GetPickListViewForCategoricalAndCheckboxVariables(variable.DataSetOutputVariableId);
                 foreach (DataRowView picklistRow in picklistView) {
                     // The casts assume the picklist view columns hold exactly these types; a
                     // different column type throws InvalidCastException.

@@ -1,6 +1,7 @@
 using System;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Entities;
+using EntityUtils = CymeVik.Common.Core.Entities.EntityUtils;
 
 namespace CymeVik.Business.Workspaces.Aggregations {
     /// <summary>

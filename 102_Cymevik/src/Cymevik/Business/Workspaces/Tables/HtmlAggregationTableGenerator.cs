@@ -7,7 +7,6 @@ using System.Text;
 using CymeVik.Business.Workspaces.Aggregations;
 using CymeVik.Business.Workspaces.Aggregations.GroupBys;
 using CymeVik.Business.Workspaces.Tables.Processors;
-using CymeVik.Common.Core.Datasets.Queries;
 using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Business.Workspaces.Tables {

@@ -1,5 +1,3 @@
-using CymeVik.Business.Workspaces.Processors.Matchers;
-using CymeVik.Common.Utils;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

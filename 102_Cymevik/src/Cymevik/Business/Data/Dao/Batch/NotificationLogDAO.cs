@@ -7,8 +7,8 @@ using System.Linq;
 using System.Linq.Expressions;
 using CymeVik.Business.Batch;
 using CymeVik.Business.Data.DataContexts;
+using CymeVik.Business.Core;
 using CymeVik.Business.Data.Core;
-using CymeVik.Business.Utility;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Data.Dao.Batch
@@ -296,30 +296,21 @@ namespace CymeVik.Business.Data.Dao.Batch
 
 
       /// <summary>
-      /// Only DataSubmitted logs whose transaction matches on project, user and interval, and whose
-      /// interval owner is the transaction's actual user, are included.
+      /// Logs sent to the users of the subject with the reference id, in the window from fromDate
+      /// (inclusive) to toDate (exclusive), newest first.
       /// </summary>
       internal static readonly Expression<Func<BatchDataContext, string, DateTime, DateTime, IQueryable<NotificationLogResult>>> FindNotificationsQuery =
-              (batchDb, referenceId, fromDate, toDate) => from n in
-          (
+              (batchDb, referenceId, fromDate, toDate) =>
                     from log in batchDb.NotificationLog
-                    join txn in batchDb.Transaction on log.ProjectId equals txn.ProjectId
-                    where log.UserId == txn.UserId
-                     && log.IntervalId == txn.IntervalId
-                     && log.MessageTypeId == (int)NotificationMessageType.DataSubmitted
-                     && log.Interval.OwnerUserId == txn.ActualUserId
-                  select new { txn, n = log }
-                     )
-               .Select(item => new NotificationLogResult { txn = item.txn, n = item.n, UserName = UserNameResult.GetUserName(item.txn.User) })
-
-              join ruPatient in batchDb.ReferenceUser on n.txn.ProjectId equals ruPatient.ProjectId into rut
-              from ruPatient in rut.DefaultIfEmpty()
-              join ru in batchDb.ReferenceUser on n.txn.UserId equals ru.UserId
-              where ((ruPatient != null && ruPatient.ReferenceId == referenceId) || (ruPatient == null && ru.ReferenceId == referenceId))
-                    && n.n.CreateDate >= fromDate
-                    && n.n.CreateDate < toDate
-              orderby n.n.CreateDate descending
-              select n;
+                    join u in batchDb.User on log.UserId equals u.UserId
+                    join s in batchDb.Subject on u.SubjectId equals (int?)s.SubjectId
+                    join p in batchDb.Project on log.ProjectId equals p.ProjectId
+                    where s.ReferenceId == referenceId
+                          && log.LastUpdateDate >= fromDate
+                          && log.LastUpdateDate < toDate
+                    orderby log.LastUpdateDate descending
+                    select new NotificationLogResult(u.Username, u.EmailAddress, s.ReferenceId, u.FirstName, u.LastName,
+                                                     p.ProjectName, log.IntervalId.ToString(), log.LastUpdateDate, log.NotificationTypeId);
     }
   }
 }

@@ -8,7 +8,6 @@ using System.Linq.Expressions;
 using CymeVik.Business.Conversations;
 using CymeVik.Business.Data.DataContexts;
 using CymeVik.Business.Data.Core;
-using CymeVik.Business.Utility;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Data.Dao.Conversations

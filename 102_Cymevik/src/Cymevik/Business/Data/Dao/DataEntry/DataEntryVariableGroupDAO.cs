@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using CymeVik.Business.SharedTask;
 using CymeVik.Business.VariableGroups;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Data.Core;

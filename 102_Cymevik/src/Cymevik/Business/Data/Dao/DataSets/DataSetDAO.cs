@@ -10,19 +10,17 @@ using SpreadsheetGear;
 using SpreadsheetGear.Data;
 using CymeVik.Business.Core;
 using CymeVik.Business.DataSets;
-using CymeVik.Business.DataTabular;
 using CymeVik.Business.Workspaces;
 using CymeVik.Business.Data.DataContexts;
-using CymeVik.Business.Data.Dao.DataRallato;
 using CymeVik.Business.Data.Dao.Workspaces;
 using CymeVik.Business.Data.Core;
 using CymeVik.Data.Core;
 using CymeVik.Common.Core.Entities;
-using DataSet = CymeVik.Business.DataSets.DataSet;
 
 
 namespace CymeVik.Business.Data.Dao.DataSets
 {
+    using DataSet = CymeVik.Business.DataSets.DataSet;
     /// <summary>
     /// Static data access for DataSet graphs: the data set, its intervals, its output variables,
     /// their input variables, their recoded values and those values' elements. Writes go through a
@@ -802,69 +800,60 @@ namespace CymeVik.Business.Data.Dao.DataSets
         private static class LinqQuery
         {
             internal static readonly Expression<Func<DataSetDataContext, int, DataSet>> GetByKey =
-                CompiledQueryCache.Add(
-                (context, dataSetId) => context.DataSetListSelectByKey(dataSetId).FirstOrDefault());
+                (context, dataSetId) => context.DataSetListSelectByKey(dataSetId).FirstOrDefault();
 
             internal static readonly Expression<Func<DataSetDataContext, int, IQueryable<DataSet>>> GetDataSetListQuery =
-                CompiledQueryCache.Add(
                 (context, projectId) =>
                     from ds in context.DataSet
                     where ds.ProjectId == projectId
                         && ds.WorkspaceId == null
-                    select ds);
+                    select ds;
 
             internal static readonly Expression<Func<DataSetDataContext, int, bool, int>> GetDataSetCountQuery =
-                CompiledQueryCache.Add(
                 (context, projectId, includeWorkspace) =>
                     (from ds in context.DataSet
                     where ds.ProjectId == projectId
                         && (includeWorkspace || ds.WorkspaceId == null)
-                    select ds).Count());
+                    select ds).Count();
 
             /// <summary>
             /// Returns null when no data set has this id; GetDataSet relies on that to return null
             /// early.
             /// </summary>
             internal static readonly Expression<Func<DataSetDataContext, int, DataSet>> GetDataSetQuery =
-                CompiledQueryCache.Add(
                 (context, dataSetId) =>
-                    context.DataSet.FirstOrDefault(ds => ds.DataSetId == dataSetId));
+                    context.DataSet.FirstOrDefault(ds => ds.DataSetId == dataSetId);
 
             internal static readonly Expression<Func<DataSetDataContext, int, string>> GetDataSetNameQuery =
-                CompiledQueryCache.Add(
                 (context, dataSetId) =>
                     (from ds in context.DataSet
                     where ds.DataSetId == dataSetId
-                    select ds.DataSetName).First());
+                    select ds.DataSetName).First();
 
             internal static readonly Expression<Func<WorkspaceDataContext, int, int, IQueryable<KeyValuePair<int, int>>>>
-                    GetOutputVariableIdMapping = CompiledQueryCache.Add(
-                (context, fromId, toId) => context.GetOutputVariableIdMapping(fromId, toId));
+                    GetOutputVariableIdMapping =
+                (context, fromId, toId) => context.GetOutputVariableIdMapping(fromId, toId);
 
             internal static readonly Expression<Func<DataSetDataContext, int, int, int>>
-                    GetCopiedRecodedVariableValueIdQuery = CompiledQueryCache.Add(
+                    GetCopiedRecodedVariableValueIdQuery =
                 (context, fromRecodedVariableValueId, newOutputVariableId) =>
-                    context.GetCopiedRecodedVariableValueId(fromRecodedVariableValueId, newOutputVariableId).FirstOrDefault().RecodedVariableValueId ?? 0);
+                    context.GetCopiedRecodedVariableValueId(fromRecodedVariableValueId, newOutputVariableId).FirstOrDefault().RecodedVariableValueId ?? 0;
 
             internal static readonly Expression<Func<DataSetDataContext, int, IQueryable<HasDataMappingElement>>> GetOutputVariableHasData =
-                CompiledQueryCache.Add(
                     (context, dataSetId) =>
-                        context.GetDataSetOutputVariableHasData(dataSetId).Select(o => new HasDataMappingElement(o.DataSetOutputVariableId, o.HasData)));
+                        context.GetDataSetOutputVariableHasData(dataSetId).Select(o => new HasDataMappingElement(o.DataSetOutputVariableId, o.HasData));
 
             internal static readonly Expression<Func<DataSetDataContext, int, IQueryable<HasDataMappingElement>>> GetRecodedVariableHasData =
-                CompiledQueryCache.Add(
                     (context, dataSetId) =>
-                        context.GetDataSetRecodedVariableValueHasData(dataSetId).Select(o => new HasDataMappingElement(o.RecodedVariableValueId, o.HasData)));
+                        context.GetDataSetRecodedVariableValueHasData(dataSetId).Select(o => new HasDataMappingElement(o.RecodedVariableValueId, o.HasData));
 
             internal static readonly Expression<Func<WorkspaceDataContext, int, IQueryable<UsingEntityWithParent>>> GetOutputVariableWhereUsed =
-            CompiledQueryCache.Add(
-                (context, id) => context.GetDataSetOutputVariableWhereUsed(id));
+                (context, id) => context.GetDataSetOutputVariableWhereUsed(id);
 
             internal static readonly Expression<Func<DataSetDataContext, int, IQueryable<RecodedVariableValue>>> GetRecodedVariableValues =
-                CompiledQueryCache.Add(
                     (context, dataSetId) => from rvv in context.RecodedVariableValue
                         where rvv.DataSetId == dataSetId
-                        select rvv);
+                        select rvv;
         }
         #endregion
         #endregion

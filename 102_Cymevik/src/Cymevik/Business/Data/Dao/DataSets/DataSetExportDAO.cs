@@ -12,6 +12,7 @@ namespace CymeVik.Business.Data.Dao.DataSets
 	using CymeVik.Business.Intervals;
 	using CymeVik.Business.Security;
 	using CymeVik.Common.Core.Enums;
+	using UserRole = CymeVik.Common.Core.Enums.UserRole;
 	using CymeVik.Data.Core;
 
 	public static class DataSetExportDAO

@@ -1,9 +1,7 @@
 using CymeVik.Business.Encounters;
-using CymeVik.Business.Extensions;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Extensions;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Core;
 using System;

@@ -10,11 +10,12 @@ using CymeVik.Business.Data.Core;
 using CymeVik.Business.Data.DataContexts;
 using CymeVik.Business.Expressions;
 using CymeVik.Business.Intervals;
-using CymeVik.Business.Core.Logging;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Common.Core.Enums;
 using System.Data.Linq;
 using VariableType = CymeVik.Common.Core.Enums.VariableType;
+using Interval = CymeVik.Business.Intervals.Interval;
+using OutputInterval = CymeVik.Business.Intervals.OutputInterval;
 
 namespace CymeVik.Business.Data.Dao.Intervals
 {

@@ -10,15 +10,9 @@ using L = CymeVik.Business.Data.DataContexts;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Business.Core;
 using CymeVik.Common.Core;
-using CymeVik.Business.Data.Interfaces.Intervals;
-using CymeVik.Business.Data.Interfaces.Forms;
-using CymeVik.Business.Data.Interfaces.Visits;
-using CymeVik.Business.Data.Interfaces.Workflows;
-using CymeVik.Business.SystemConfiguration;
 using CymeVik.Data.Core;
 using CymeVik.Business.Data.Core;
 using System.Collections;
-using CymeVik.Business.Features.QueryEngine;
 
 
 namespace CymeVik.Business.Data.Dao.Intervals

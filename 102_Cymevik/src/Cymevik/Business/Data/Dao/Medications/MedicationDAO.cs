@@ -9,7 +9,6 @@ using CymeVik.Business.Core;
 using CymeVik.Business.Customers;
 using CymeVik.Business.Data.Core;
 using CymeVik.Business.Data.DataContexts;
-using CymeVik.Business.Exceptions;
 using CymeVik.Business.Medications;
 using CymeVik.Data.Core;
 using CompiledQueryExecutor = CymeVik.Business.Data.Core.CompiledQueryExecutor;

@@ -20,7 +20,7 @@ namespace CymeVik.Business.Data.Dao.Portals
 		{
 			internal static readonly Expression<Func<PortalDataContext, int, CymeVik.Business.Portals.Portal>> GetByKeyQuery =
 				PortalDataContext.CompileQuery((PortalDataContext context, int portalId) =>
-					(from portal in context.PortalSelect
+					(from portal in context.Portal
 					where portal.PortalId == portalId
 					select portal)
 					.SingleOrDefault());
@@ -32,14 +32,14 @@ namespace CymeVik.Business.Data.Dao.Portals
 			/// </summary>
 			internal static readonly Expression<Func<PortalDataContext, int, int>> GetDefaultPortalIdQuery =
 				PortalDataContext.CompileQuery((PortalDataContext context, int projectId) =>
-					(from portal in context.PortalSelect
+					(from portal in context.Portal
 					 where portal.ProjectId == projectId
 					 orderby portal.IsDefault descending
 					 select portal.PortalId)
 					 .FirstOrDefault());
 			internal static readonly Expression<Func<PortalDataContext, int, CymeVik.Business.Portals.Portal>> GetByIdQuery =
 				PortalDataContext.CompileQuery((PortalDataContext context, int portalId) =>
-					(from portal in context.PortalSelect
+					(from portal in context.Portal
 					where portal.PortalId == portalId
 					select portal)
 					.SingleOrDefault());
@@ -49,23 +49,24 @@ namespace CymeVik.Business.Data.Dao.Portals
 			/// </summary>
 			internal static readonly Expression<Func<PortalDataContext, int, string, CymeVik.Business.Portals.Portal>> GetByNameQuery =
 				PortalDataContext.CompileQuery((PortalDataContext context, int projectId, string portalName) =>
-					(from portal in context.PortalSelect
+					(from portal in context.Portal
 					 where portal.ProjectId == projectId
 					   && portal.Name == portalName
 					 select portal)
 					 .SingleOrDefault());
 			internal static readonly Expression<Func<PortalDataContext, int, IQueryable<CymeVik.Business.Portals.Portal>>> GetListByProjectIdQuery =
 				PortalDataContext.CompileQuery((PortalDataContext context, int projectId) =>
-					from portal in context.PortalSelect
+					from portal in context.Portal
+					join site in context.Site on portal.SiteId equals site.SiteId
 					where portal.ProjectId == projectId
-					orderby portal.Site.Name, portal.Site.SiteSystemId, portal.Name
+					orderby site.SiteName, site.SiteId, portal.Name
 					select portal);
 			internal static readonly Expression<Func<PortalDataContext, int, int, string>> GetPagePathByPageTypeQuery =
 				PortalDataContext.CompileQuery((PortalDataContext context, int portalId, int pageType) =>
-					(from page in context.PortalPageSelect
+					(from page in context.PortalPage
 					 where page.PortalId == portalId
 					 && page.PageTypeId == pageType
-					 select page.PagePath)
+					 select page.Path)
 					.FirstOrDefault());
 			/// <summary>
 			/// FirstOrDefault is used rather than SingleOrDefault, so if several portals share an
@@ -73,74 +74,37 @@ namespace CymeVik.Business.Data.Dao.Portals
 			/// </summary>
 			internal static readonly Expression<Func<PortalDataContext, string, CymeVik.Business.Portals.Portal>> GetByFqdnQuery =
 				PortalDataContext.CompileQuery((PortalDataContext context, string fqdn)=>
-					(from portal in context.PortalSelect
+					(from portal in context.Portal
 					where portal.Fqdn == fqdn
 					select portal).
 					FirstOrDefault());
 			internal static readonly Expression<Func<PortalDataContext, string, CymeVik.Business.Portals.Portal>> GetByCodeQuery =
 				PortalDataContext.CompileQuery((PortalDataContext context, string code) =>
-					(from portal in context.PortalSelect
+					(from portal in context.Portal
 					 where portal.Code == code
 					 select portal).
 					FirstOrDefault());
 			/// <summary>
-			/// A page counts as broken when it names a file code or file name that is not blank and
-			/// that no FileSearch row matches. A blank or whitespace-only code or name never makes
-			/// a page broken on its own.
+			/// One row per stored broken reference (a code a page refers to that names no page) on
+			/// the pages of every portal in the project.
 			/// </summary>
 			internal static readonly Expression<Func<PortalDataContext, int, IQueryable<CymeVik.Business.Portals.PortalPageBrokenReferencesDisplay>>> GetInvalidPageCodesForAllPortal =
 				PortalDataContext.CompileQuery((PortalDataContext context, int projectId) =>
-					(from page in context.PortalPageSelect
-					 where page.Portal.ProjectId == projectId
-					 let isPageCodeNotValidIfNotEmpty =
-						!String.IsNullOrWhiteSpace(page.FileCode)
-					 && !(from file in context.FileSearch
-							where file.FileCode == page.FileCode
-							select true).Any()
-					 let isPageNameNotValidIfNotEmpty =
-						!String.IsNullOrWhiteSpace(page.FileName)
-					 && !(from file in context.FileSearch
-							where file.FileName == page.FileName
-							select true).Any()
-					 let isInvalid = isPageCodeNotValidIfNotEmpty || isPageNameNotValidIfNotEmpty
-					 where isInvalid
-					 select new CymeVik.Business.Portals.PortalPageBrokenReferencesDisplay
-					 {
-						// When both the code and the name fail to match, the code is reported, so
-						// each broken page yields exactly one row. Example: code "A1" missing and
-						// name "x.pdf" missing gives FileSearchName "A1".
-						FileSearchName = isPageCodeNotValidIfNotEmpty ? page.FileCode : page.FileName,
-						PageName = page.PageName,
-						PageId = page.PortalPageId,
-						PortalId = page.PortalId,
-					 }));
+					from broken in context.PortalPageBrokenReference
+					join page in context.PortalPage on broken.PortalPageId equals page.PortalPageId
+					join portal in context.Portal on page.PortalId equals portal.PortalId
+					where portal.ProjectId == projectId
+					select new CymeVik.Business.Portals.PortalPageBrokenReferencesDisplay(page.PortalId, page.PortalPageId, page.Code, broken.ReferencedPortalPageCode));
 			/// <summary>
-			/// Same test as GetInvalidPageCodesForAllPortal, but limited to a single portal's pages
+			/// Same as GetInvalidPageCodesForAllPortal, but limited to a single portal's pages
 			/// instead of every portal in the project.
 			/// </summary>
 			internal static readonly Expression<Func<PortalDataContext, int, IQueryable<CymeVik.Business.Portals.PortalPageBrokenReferencesDisplay>>> GetInvalidPageNamesForOnePortal =
 				PortalDataContext.CompileQuery((PortalDataContext context, int portalId) =>
-					(from page in context.PortalPageSelect
-					 where page.PortalId == portalId
-					 let isPageCodeNotValidIfNotEmpty =
-						!String.IsNullOrWhiteSpace(page.FileCode)
-					 && !(from file in context.FileSearch
-						  where file.FileCode == page.FileCode
-						  select true).Any()
-					 let isPageNameNotValidIfNotEmpty =
-						!String.IsNullOrWhiteSpace(page.FileName)
-					 && !(from file in context.FileSearch
-						  where file.FileName == page.FileName
-						  select true).Any()
-					 let isInvalid = isPageCodeNotValidIfNotEmpty || isPageNameNotValidIfNotEmpty
-					 where isInvalid
-					 select new CymeVik.Business.Portals.PortalPageBrokenReferencesDisplay
-					 {
-						FileSearchName = isPageCodeNotValidIfNotEmpty ? page.FileCode : page.FileName,
-						PageName = page.PageName,
-						PageId = page.PortalPageId,
-						PortalId = page.PortalId,
-					 }));
+					from broken in context.PortalPageBrokenReference
+					join page in context.PortalPage on broken.PortalPageId equals page.PortalPageId
+					where page.PortalId == portalId
+					select new CymeVik.Business.Portals.PortalPageBrokenReferencesDisplay(page.PortalId, page.PortalPageId, page.Code, broken.ReferencedPortalPageCode));
 		};
 
 		/// <summary>

@@ -1033,8 +1033,8 @@ namespace CymeVik.Business.Data.Dao.Portals
 			// context.
 			List<PersistenceBase> deletedEntities = new List<PersistenceBase>();
 
-			// The caller's context is wrapped, with throwException passed as false.
-			SqlContext effectiveContext = new SqlContext(context, throwException: false);
+			// The caller's context is wrapped.
+			SqlContext effectiveContext = new SqlContext(context);
 			try
 			{
 				using (PortalDataContext dataContext = GetDataContextForUpdate(effectiveContext))

@@ -10,6 +10,7 @@ using CymeVik.Business.Data.Dao.Subjects;
 using CymeVik.Business.Queries;
 using CymeVik.Business.Security;
 using CymeVik.Common.Core.Enums;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Data.Dao.Queries

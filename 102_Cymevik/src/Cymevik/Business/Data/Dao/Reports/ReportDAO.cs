@@ -5,7 +5,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using CymeVik.Business.Data.DataContexts;
 using System.Data.SqlClient;
-using CymeVik.Business.BusinessObjects;
 using CymeVik.Business.Reports;
 using CymeVik.Data.Core;
 

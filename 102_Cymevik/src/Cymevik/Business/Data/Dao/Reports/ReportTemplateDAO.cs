@@ -1,4 +1,3 @@
-using CymeVik.Business.BusinessObjects;
 using CymeVik.Business.Data.Dao.SubjectReports;
 using CymeVik.Business.Reports;
 using CymeVik.Data.Core;

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using CymeVik.Business.Data.Core;
 using CymeVik.Business.Data.DataContexts;
-using CymeVik.Business.Data.DataExceptions;
-using CymeVik.Business.Data.Entities;
 using CymeVik.Business.Rewards;
 using CymeVik.Data.Core;
 

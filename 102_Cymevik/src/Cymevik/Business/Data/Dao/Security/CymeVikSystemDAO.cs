@@ -10,6 +10,7 @@ using CymeVik.Business.Core;
 using CymeVik.Business.Data.Core;
 using CymeVik.Business.Data.DataContexts;
 using CymeVik.Business.Security;
+using CymeVik.Business.Systems;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Core;

@@ -14,6 +14,7 @@ namespace CymeVik.Business.Data.Dao.Security
     using CymeVik.Business.Data.Core;
     using CymeVik.Business.Data.DataContexts;
     using CymeVik.Business.Security;
+    using CymeVik.Business.Systems;
 
     using CymeVik.Common.Core.Utils;
     using CymeVik.Business.Config;

@@ -4,6 +4,7 @@ using System;
 
 namespace CymeVik.Business.Data.Dao.Security
 {
+    using User = CymeVik.Business.Security.User;
     /// <summary>
     /// Flat, field-only shape for user rows before they become User objects; the field names match
     /// the User properties one to one.

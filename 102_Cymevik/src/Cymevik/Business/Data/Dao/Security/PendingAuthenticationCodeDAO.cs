@@ -1,6 +1,5 @@
 using CymeVik.Business.Data.Core;
 using CymeVik.Business.Data.DataContexts;
-using CymeVik.Business.ExceptionHandling;
 using CymeVik.Business.Security;
 using CymeVik.Data.Core;
 using System;

@@ -3,6 +3,7 @@ using CymeVik.Business.Security;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Encryption;
 using CymeVik.Data.Core;
+using SecurityToken = CymeVik.Business.Security.SecurityToken;
 
 namespace CymeVik.Business.Data.Dao.Security
 {

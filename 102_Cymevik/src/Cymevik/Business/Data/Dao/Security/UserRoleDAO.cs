@@ -3,6 +3,7 @@ using CymeVik.Business.Data.DataContexts;
 using CymeVik.Business.Security;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Security;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 using CymeVik.Data.Core;
 using System;
 using System.Collections.Generic;

@@ -9,6 +9,7 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Data.Dao.Security;
+using User = CymeVik.Business.Security.User;
 
 public static partial class UsersDAO
 {
@@ -27,7 +28,7 @@ public static partial class UsersDAO
             System.Linq.Expressions.Expression<
                 Func<SecurityDataContext,
                     int, int, bool>> CanContactQuery =
-            (context, loginUserId, userIdToContact) => context.CanContactUser(loginUserId, userIdToContact);
+            (context, loginUserId, userIdToContact) => context.CanContactUser(loginUserId, userIdToContact, CymeVik.Common.Core.Enums.UserRole.SubjectManagement.RoleId) == 1;
 
         internal static readonly
             System.Linq.Expressions.Expression<Func<SecurityDataContext, int, int, int, bool>>
@@ -37,7 +38,7 @@ public static partial class UsersDAO
 
         internal static readonly
             System.Linq.Expressions.Expression<Func<SecurityDataContext, int, User>> GetByUserId = (
-                context, userId) => context.GetUser(userId);
+                context, userId) => context.GetUser(userId).SingleOrDefault();
 
         /// <summary>
         /// The two flags are forwarded unchanged to GetUserByUsername and choose how the username
@@ -46,7 +47,7 @@ public static partial class UsersDAO
         internal static readonly
             System.Linq.Expressions.Expression<Func<SecurityDataContext, string, bool, bool, User>> GetByUsername = (
                 context, username, isEmailEnabled, isCustomerUniqueInEmail) =>
-                context.GetUserByUsername(username, isEmailEnabled, isCustomerUniqueInEmail);
+                context.GetUserByUsername(username, isEmailEnabled, isCustomerUniqueInEmail).FirstOrDefault();
 
         internal static readonly
             System.Linq.Expressions.Expression<Func<SecurityDataContext, int, string>> GetPasswordQuery = (
@@ -104,7 +105,7 @@ public static partial class UsersDAO
         internal static readonly
             System.Linq.Expressions.Expression<Func<SecurityDataContext, int,
                 IntermediateUser>> GetSubjectUserQuery =
-            (context, userId) => context.GetSubjectUser(userId);
+            (context, userId) => context.GetSubjectUser(userId).SingleOrDefault();
 
         internal static readonly
             System.Linq.Expressions.Expression<Func<SecurityDataContext, int,
@@ -129,7 +130,7 @@ public static partial class UsersDAO
         internal static readonly
             System.Linq.Expressions.Expression<Func<SecurityDataContext, int, DateTime,
                 IQueryable<int>>> GetIdsByLastLoginDateQuery = (context, customerId,
-                cutoffValue) => context.GetUserIdsByLastLoginDate(customerId, cutoffValue);
+                cutoffValue) => context.GetUserIdsByLastLoginDate(customerId, cutoffValue).Select(r => r.UserId);
 
         internal static readonly
             System.Linq.Expressions.Expression<Func<SecurityDataContext, int,

@@ -11,12 +11,13 @@ using CymeVik.Business.Security;
 using CymeVik.Business.UserNS;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Loggers;
-using CymeVik.Common.Core.Utils.GuidUtils;
+using CymeVik.Common.Core;
+using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Data.Dao.Security
 {
+    using User = CymeVik.Business.Security.User;
     public static partial class UsersDAO
     {
         #region Private Methods

@@ -6,6 +6,7 @@ using System.Data.Linq;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Linq.Expressions;
+using CymeVik.Business.Core;
 using CymeVik.Business.Data.Core;
 using CymeVik.Business.Data.DataContexts;
 using CymeVik.Business.Subjects;
@@ -253,7 +254,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
 
             internal static readonly Expression<Func<SubjectDataContext, int, int>> GetCountInProjectQuery =
                 (SubjectDataContext context, int projectId) =>
-                    context.SubjectProject.Count(item => item.ProjectId == projectId);
+                    context.ProjectSubject.Count(item => item.ProjectId == projectId);
 
             internal static readonly Expression<Func<SubjectDataContext, int, int?>> GetSubjectsCustomerIdQuery =
                 (SubjectDataContext context, int subjectId) =>
@@ -265,7 +266,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
             internal static readonly Expression<Func<SubjectDataContext, int, int, int>>
                 GetSubjectEnrollmentStatusQuery = (SubjectDataContext context, int projectId,
                     int subjectId) =>
-                    (from s in context.SubjectProject
+                    (from s in context.ProjectSubject
                      where (s.SubjectId == subjectId && s.ProjectId == projectId)
                      select s.EnrollmentStatusId)
                     .FirstOrDefault();
@@ -309,7 +310,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
 
             internal static readonly Expression<Func<SubjectDataContext, int, string, int?>> FindByRandomizationId =
                 (SubjectDataContext context, int projectId, string randomizationId) =>
-                    (from subjectProject in context.SubjectProject
+                    (from subjectProject in context.ProjectSubject
                      where
                          subjectProject.ProjectId == projectId &&
                          subjectProject.RandomizationId == randomizationId
@@ -338,7 +339,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
                 FirstNameInProjectAutocompleteQuery =
                     (SubjectDataContext context, int userId, int customerId, int projectId,
                         string firstNameStartsWith) =>
-                        (from subjectProject in context.SubjectProject
+                        (from subjectProject in context.ProjectSubject
                          where
                              subjectProject.Subject.CustomerId == customerId &&
                              subjectProject.ProjectId == projectId &&
@@ -360,7 +361,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
             internal static readonly Expression<Func<SubjectDataContext, int, int, int, string, IQueryable<string>>>
                 LastNameInProjectAutocompleteQuery =
                     (SubjectDataContext context, int userId, int customerId, int projectId, string lastNameStartsWith) =>
-                        (from subjectProject in context.SubjectProject
+                        (from subjectProject in context.ProjectSubject
                          where
                              subjectProject.Subject.CustomerId == customerId &&
                              subjectProject.ProjectId == projectId &&
@@ -383,7 +384,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
                 ReferenceIdInProjectAutocompleteQuery =
                     (SubjectDataContext context, int userId, int customerId, int projectId,
                         string referenceIdStartsWith) =>
-                        (from subjectProject in context.SubjectProject
+                        (from subjectProject in context.ProjectSubject
                          where
                              subjectProject.Subject.CustomerId == customerId &&
                              subjectProject.ProjectId == projectId &&
@@ -398,7 +399,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
             internal static readonly Expression<Func<SubjectDataContext, int, IQueryable<ProjectSubject>>>
                 FindWithNoProjectSpecificId =
                     (SubjectDataContext context, int projectId) =>
-                        from projectSubject in context.SubjectProject
+                        from projectSubject in context.ProjectSubject
                         where projectSubject.ProjectId == projectId && projectSubject.ProjectSpecificId == null
                         select projectSubject;
         }

@@ -5,7 +5,6 @@ using System.Data.Linq;
 using System.Linq;
 using System.Linq.Expressions;
 using NLog;
-using CymeVik.Business.BusinessLogic.Authentication;
 using CymeVik.Business.Core;
 using CymeVik.Business.Data.Core;
 using CymeVik.Business.Data.DataContexts;

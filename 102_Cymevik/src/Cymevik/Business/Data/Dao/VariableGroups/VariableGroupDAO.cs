@@ -6,16 +6,10 @@ using System.Linq.Expressions;
 using NLog;
 
 using CymeVik.Business.Core;
-using CymeVik.Business.Events;
-using CymeVik.Business.Events.Arguments.Query;
 using CymeVik.Business.Data.Dao.VariableGroups;
 using CymeVik.Business.Data.DataContexts;
-using CymeVik.Business.Diagnostics;
-using CymeVik.Business.Filtering;
-using CymeVik.Business.Sorting;
 using CymeVik.Business.Data.Core;
 using CymeVik.Business.VariableGroups;
-using CymeVik.Business.BusinessLogic.Authentication;
 using CymeVik.Data.Core;
 
 namespace CymeVik.Business.Data.Dao.VariableGroups

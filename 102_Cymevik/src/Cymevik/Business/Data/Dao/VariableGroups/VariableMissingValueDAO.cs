@@ -1,7 +1,6 @@
 using CymeVik.Business.Data.Core;
 using CymeVik.Business.Data.DataContexts;
 using CymeVik.Business.Variables;
-using CymeVik.Data.Linq.Generated;
 using System;
 using System.Collections.Generic;
 using System.Linq;

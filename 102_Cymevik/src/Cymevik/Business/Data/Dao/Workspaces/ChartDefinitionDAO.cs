@@ -807,80 +807,35 @@ namespace CymeVik.Business.Data.Dao.Workspaces
                 entity.ChartDefinitionId == chartDefinitionId);
 
             /// <summary>
-            /// Only the id and name are projected, so display lists load no child rows.
+            /// The chart with the names of its data view, data set and project; no child rows load.
             /// </summary>
             internal static readonly System.Linq.Expressions.Expression<Func<WorkspaceDataContext, int, IQueryable<ChartDefinitionForDisplay>>> GetListByWorkspaceId = (context, workspaceId) =>
-                                                                    context.ChartDefinition
-                                                                  .Where(entity =>
-                                                                      entity.WorkspaceId == workspaceId)
-                                                                  .Select(entity =>
-                                                                         new ChartDefinitionForDisplay
-                                                                         {
-                                                                                  ChartDefinitionId = entity.ChartDefinitionId,
-                                                                                  Name = entity.Name
-                                                                         });
+                                                                    from entity in context.ChartDefinition
+                                                                    where entity.WorkspaceId == workspaceId
+                                                                    join dataView in context.DataViewDefinition on entity.DataViewDefinitionId equals dataView.DataViewDefinitionId
+                                                                    join dataSet in context.DataSet on dataView.DataSetId equals dataSet.DataSetId
+                                                                    join project in context.Project on dataSet.ProjectId equals project.ProjectId
+                                                                    select new ChartDefinitionForDisplay(entity.ChartDefinitionId, entity.ChartDefinitionName, entity.Description, entity.Code,
+                                                                        dataSet.DataSetName, dataView.DataViewDefinitionName, project.ProjectName);
 
+            /// <summary>
+            /// A chart has data when a report code of the workspace names it.
+            /// </summary>
             internal static readonly System.Linq.Expressions.Expression<Func<WorkspaceDataContext, int, IQueryable<HasDataMappingElement>>> GetHasData = (context, workspaceId)
                                                                     => context.ChartDefinition
                                                                   .Where(entity =>
                                                                       entity.WorkspaceId == workspaceId).Select(entity =>
-                                                                         new HasDataMappingElement
-                                                                         {
-                                                                                Id = entity.ChartDefinitionId,
-                                                                                 SourceId = entity.DatabaseViewDefinitionId
-                                                                         });
+                                                                         new HasDataMappingElement(entity.ChartDefinitionId,
+                                                                             context.ReportDefinitionCode.Any(rdc => rdc.WorkspaceId == workspaceId && rdc.ChartDefinitionId == entity.ChartDefinitionId)));
 
             /// <summary>
-            /// Union removes duplicate rows across the four sources. Reports, workflows and
-            /// dashboards must belong to a workspace.
+            /// The reports whose codes name the chart, one row per referencing code.
             /// </summary>
             internal static readonly Expression<Func<WorkspaceDataContext, int, IQueryable<UsingEntityWithParent>>> GetWhereUsedQuery = (context, chartDefinitionId) =>
-                        context.ReportDefinition.Where(entity =>
-                          entity.DataContainerDefinitionId == chartDefinitionId &&
-                          entity.Workspace != null
-                          ).Select(entity =>
-                         new UsingEntityWithParent
-                         {
-                             Code = entity.Code,
-                             EntityWorkspaceType = WorkspaceEntityType.Report,
-                             ParentCode = entity.ParentCode,
-                             ParentName = entity.Workspace.Code,
-                             ParentType = entity.Workspace.WorkspaceType
-                         }).Union(
-                        context.WorkflowDefinition.Where(entity =>
-                          entity.TargetId == chartDefinitionId &&
-                          entity.TargetWorkspaceEntityType == WorkspaceEntityType.Chart &&
-                          entity.Workspace != null
-                          ).Select(entity =>
-                         new UsingEntityWithParent
-                         {
-                             Code = entity.Code,
-                             EntityWorkspaceType = WorkspaceEntityType.Workflow,
-                             ParentCode = entity.ParentCode,
-                             ParentName = entity.Workspace.Code,
-                             ParentType = entity.Workspace.WorkspaceType
-                         })).Union(
-                        context.DashboardDefinition.Where(entity =>
-                          entity.ChartId == chartDefinitionId &&
-                          entity.Workspace != null
-                          ).Select(entity =>
-                         new UsingEntityWithParent
-                         {
-                             Code = entity.Code,
-                             EntityWorkspaceType = WorkspaceEntityType.Dashboard,
-                             ParentCode = entity.ParentCode,
-                             ParentName = entity.Workspace.Code,
-                             ParentType = entity.Workspace.WorkspaceType
-                         })).Union(
-                        context.ResultTransformDefinition.Where(entity =>
-                          entity.DynamicAxisChartId == chartDefinitionId
-                          ).Select(entity =>
-                         new UsingEntityWithParent
-                         {
-                             Code = entity.Code,
-                             EntityWorkspaceType = WorkspaceEntityType.ResultTransform,
-                             ParentName = entity.Code
-                         }));
+                        context.ReportDefinitionCode
+                          .Where(rdc => rdc.ChartDefinitionId == (int?)chartDefinitionId)
+                          .Join(context.ReportDefinition, rdc => rdc.ReportDefinitionId, rd => rd.ReportDefinitionId, (rdc, rd) => rd)
+                          .Select(rd => new UsingEntityWithParent(-1, "", CymeVik.Common.Core.Enums.EntityType.UnKnown, rd.ReportDefinitionId, rd.ReportDefinitionName, CymeVik.Common.Core.Enums.EntityType.Report));
         }
     }
 }

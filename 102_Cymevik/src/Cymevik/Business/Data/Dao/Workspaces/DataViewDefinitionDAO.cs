@@ -2,18 +2,13 @@ using SpreadsheetGear;
 using CymeVik.Business.Core;
 using CymeVik.Business.Data.Core;
 using CymeVik.Business.Data.DataContexts;
-using CymeVik.Business.Data.Xml;
 using CymeVik.Business.Security;
-using CymeVik.Business.Security.Permissions;
 using CymeVik.Business.Workspaces;
 using CymeVik.Common.Core;
-using CymeVik.Common.Core.Comparers;
-using CymeVik.Common.Core.Dynamics;
 using CymeVik.Common.Core.Entities;
-using CymeVik.Common.Core.PatientView;
 using CymeVik.Common.Core.Workspaces;
 using CymeVik.Data.Core;
-using CymeVik.Data.Core.SqlPacket;
+using EntityUtils = CymeVik.Common.Core.Entities.EntityUtils;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -492,105 +487,61 @@ namespace CymeVik.Business.Data.Dao.Workspaces
 
 			/// <summary>
 			/// The int parameter is compared with WorkspaceId, so this query takes a workspace id
-			/// despite the parameter's name. Only active views are returned, sorted by screen order
-			/// and then by name.
+			/// despite the parameter's name. The views are sorted by name and carry the names of their
+			/// data set and project.
 			/// </summary>
 			internal static readonly Expression<Func<WorkspaceDataContext, int, IQueryable<DataViewDefinitionForDisplay>>> GetListByWorkspaceId
 				= DataContextBase.CompileQuery((WorkspaceDataContext db, int dataViewDefinitionId) =>
-					db.DataViewDefinition
-					.Where(w => w.WorkspaceId == dataViewDefinitionId)
-					.Where(w => w.IsActive == true)
-					.Select(w => new DataViewDefinitionForDisplay
-					{
-						DataViewDefinitionId = w.DataViewDefinitionId,
-						WorkspaceId = w.WorkspaceId,
-						Code = w.Code,
-						Name = w.Name,
-						// SORT Order
-						ScreenSortOrderInWorkspace = w.ScreenSortOrderInWorkspace,
-					})
-					.OrderBy(w => w.ScreenSortOrderInWorkspace)
-					.ThenBy(w => w.Name));
+					from w in db.DataViewDefinition
+					where w.WorkspaceId == dataViewDefinitionId
+					join dataSet in db.DataSet on w.DataSetId equals dataSet.DataSetId
+					join project in db.Project on dataSet.ProjectId equals project.ProjectId
+					orderby w.DataViewDefinitionName
+					select new DataViewDefinitionForDisplay(w.DataViewDefinitionId, w.DataViewDefinitionName, w.Description, w.Code, dataSet.DataSetName, project.ProjectName));
 
 			/// <summary>
-			/// HasData is true when the view has at least one active item. Inactive views get no
-			/// element at all.
+			/// HasData is true when the view has at least one item.
 			/// </summary>
 			internal static readonly Expression<Func<WorkspaceDataContext, int, IQueryable<HasDataMappingElement>>> GetHasData
 				= (db, WorkspaceDataViewId) =>
 				db.DataViewDefinition
-				.Where(w => w.IsActive == true)
 				.Where(w => w.WorkspaceId == WorkspaceDataViewId)
-				.Select(w => new HasDataMappingElement
-				{
-					EntityId = w.DataViewDefinitionId,
-					HasData = w.DataViewItemDefinitionList.Where(wl => wl.IsActive).Any(),
-				});
+				.Select(w => new HasDataMappingElement(w.DataViewDefinitionId, w.DataViewItemDefinitionList.Any()));
 
 			/// <summary>
-			/// HasData is true for an item with at least one active filter variable.
+			/// HasData is true for an item with at least one filter variable.
 			/// </summary>
 			internal static readonly Expression<Func<WorkspaceDataContext, int, IQueryable<HasDataMappingElement>>> GetDataViewItemHasData
 				= (db, dataViewDefinitionId) =>
 				db.DataViewItemDefinition
-				.Where(w => w.IsActive == true)
 				.Where(w => w.DataViewDefinitionId == dataViewDefinitionId)
-				.Select(w => new HasDataMappingElement
-				{
-					EntityId = w.DataViewItemDefinitionId,
-					HasData = w.DataViewItemDefinitionFilterOutputVariableList.Where(wl => wl.IsActive).Any(),
-				});
+				.Select(w => new HasDataMappingElement(w.DataViewItemDefinitionId, w.DataViewItemDefinitionFilterOutputVariableList.Any()));
 
 			internal static readonly Expression<Func<WorkspaceDataContext, int, IQueryable<GroupByOutputVariable>>> GetGroupByVariables
 				= (db, dataViewDefinitionId) =>
 				db.GroupByOutputVariable
-				.Where(x => x.IsActive)
 				.Where(x => x.DataViewDefinitionId == dataViewDefinitionId);
 
 			/// <summary>
-			/// Each active UserView that points at the view becomes one row. The user's login and
-			/// name serve as the entity code and name.
+			/// The reports whose codes name the view, one row per referencing code.
 			/// </summary>
 			internal static readonly Expression<Func<WorkspaceDataContext, int, IQueryable<UsingEntityWithParent>>> GetWhereUsed
 				= (db, dataViewDefinitionId) =>
-				db.UserView
-				.Where(x => x.IsActive)
-				.Where(w => w.DataViewDefinitionId == dataViewDefinitionId)
-				.Select(w => new UsingEntityWithParent
-				{
-					EntityParentCode = w.Name,
-					// SORT Order
-					SortOrder = w.ScreenSortOrder,
-
-					EntityCode = w.UserView_User.Login,
-					EntityNameOrDescription = w.UserView_User.Name,
-					EntityTypeId = (int)WorkspaceEntityType.WorkspaceDataView,
-					EntityId = w.UserViewId,
-					ParentEntityTypeId = (int)WorkspaceEntityType.UserView,
-					ParentEntityId = w.DataViewDefinitionId
-				});
+				db.ReportDefinitionCode
+				.Where(rdc => rdc.DataViewDefinitionId == (int?)dataViewDefinitionId)
+				.Join(db.ReportDefinition, rdc => rdc.ReportDefinitionId, rd => rd.ReportDefinitionId, (rdc, rd) => rd)
+				.Select(rd => new UsingEntityWithParent(-1, "", CymeVik.Common.Core.Enums.EntityType.UnKnown, rd.ReportDefinitionId, rd.ReportDefinitionName, CymeVik.Common.Core.Enums.EntityType.Report));
 
 			/// <summary>
-			/// This returns at most one row, the active item itself, labelled with its parent
-			/// view's name and sort order. An inactive or missing item gives an empty list.
+			/// The charts with an item plotting the view item, labelled with the view item's parent
+			/// view.
 			/// </summary>
 			internal static readonly Expression<Func<WorkspaceDataContext, int, IQueryable<UsingEntityWithParent>>> GetDataViewItemWhereUsed
 				= (db, dataViewItemDefinitionId) =>
-				db.DataViewItemDefinition
-				.Where(x => x.IsActive)
-				.Where(w => w.DataViewItemDefinitionId == dataViewItemDefinitionId)
-				.Select(w => new UsingEntityWithParent
-				{
-					EntityParentCode = w.DataViewDefinition.Name,
-					// SORT Order
-					SortOrder = w.DataViewDefinition.ScreenSortOrderInWorkspace,
-
-					EntityCode = w.OutputVariable,
-					EntityTypeId = (int)WorkspaceEntityType.WorkspaceDataView,
-					EntityId = w.DataViewItemDefinitionId,
-					ParentEntityTypeId = (int)WorkspaceEntityType.UserView,
-					ParentEntityId = w.DataViewDefinitionId
-				});
+				db.ChartItemDefinition
+				.Where(ci => ci.DataViewItemDefinitionId == dataViewItemDefinitionId)
+				.Join(db.ChartDefinition, ci => ci.ChartDefinitionId, cd => cd.ChartDefinitionId, (ci, cd) => cd)
+				.Select(cd => new UsingEntityWithParent(cd.DataViewDefinitionId, "", CymeVik.Common.Core.Enums.EntityType.DataView, cd.ChartDefinitionId, cd.ChartDefinitionName, CymeVik.Common.Core.Enums.EntityType.Chart));
 		}
 
 		//_____________________________________________________________________

@@ -325,7 +325,8 @@ public static FileDefinition GetEntity(int fileDefinitionId)
 		DataEntryDocument doc = CompiledQueryExecutor.Execute(context,LinqQuery.GetDocumentInfo,fileDefinitionId);
 		// Assumes a Document row exists; GetDocumentInfo returns null when none matches, and this
 		// line then throws a NullReferenceException.
-		dest.Document = doc.Reset();
+		doc.Reset();
+		dest.Document = doc;
 		return dest;
 	}
 }

@@ -8,11 +8,8 @@ using System.Linq.Expressions;
 using CymeVik.Business.Core;
 using CymeVik.Business.Data.Core;
 using CymeVik.Business.Data.DataContexts;
-using CymeVik.Business.Util;
 using CymeVik.Business.Workspaces;
-using CymeVik.Business.Workspaces.Code;
 using CymeVik.Common.Core.Entities;
-using CymeVik.Common.Core.Util;
 using CymeVik.Data.Core;
 using CymeVik.Business.Data.Dao.Workspaces;
 using CymeVik.Common.Core.Workspaces;
@@ -366,30 +363,30 @@ namespace CymeVik.Business.Data.Dao.Workspaces {
 		    internal static readonly Expression<Func<WorkspaceDataContext, int, TableDefinition>> GetByKey = 
 		        (db, tableDefinitionId) => db.TableDefinition.SingleOrDefault(alias => alias.TableDefinitionId == tableDefinitionId);
 		    internal static readonly Expression<Func<WorkspaceDataContext, int, IQueryable<TableDefinitionForDisplay>>> GetListByWorkspaceId = 
-		        (db, workspaceId) => db.TableDefinition.Where(alias => alias.WorkspaceId == workspaceId).OrderBy(alias => alias.Name).Select(alias =>
-		            new TableDefinitionForDisplay
-                    {
-                        WorkspaceId = alias.WorkspaceId, TableDefinitionId = alias.TableDefinitionId, Name = alias.Name, ItemName = alias.ItemName, DependentToTruncate = alias.DependentToTruncate, IgnoreOnCopyWorkspace = alias.IgnoreOnCopyWorkspace, Code = alias.Code
-                    }
-                );
+		        (db, workspaceId) => from alias in db.TableDefinition
+                        where alias.WorkspaceId == workspaceId
+                        join dataView in db.DataViewDefinition on alias.DataViewDefinitionId equals dataView.DataViewDefinitionId
+                        join dataSet in db.DataSet on dataView.DataSetId equals dataSet.DataSetId
+                        join project in db.Project on dataSet.ProjectId equals project.ProjectId
+                        orderby alias.TableDefinitionName
+                        select new TableDefinitionForDisplay(alias.TableDefinitionId, alias.TableDefinitionName, alias.Description, alias.Code,
+                            dataSet.DataSetName, dataView.DataViewDefinitionName, project.ProjectName);
 		    /// <summary>
-		    /// The join yields one row per matching view file definition, so a table id repeats for
-		    /// each of its view files.
+		    /// A table has data when a report code of the workspace names it.
 		    /// </summary>
 		    internal static readonly Expression<Func<WorkspaceDataContext, int, IQueryable<HasDataMappingElement>>> GetHasData = 
 		        (db, workspaceId) => from tableDefinition in db.TableDefinition
                         where tableDefinition.WorkspaceId == workspaceId
-                        from viewFileDefinition in db.ViewFileDefinition
-                        where tableDefinition.TableDefinitionId == viewFileDefinition.TableDefinitionId
-                        select new HasDataMappingElement { Id = tableDefinition.TableDefinitionId };
+                        select new HasDataMappingElement(tableDefinition.TableDefinitionId,
+                            db.ReportDefinitionCode.Any(rdc => rdc.WorkspaceId == workspaceId && rdc.TableDefinitionId == tableDefinition.TableDefinitionId));
 		    /// <summary>
-		    /// Id comes from the column's custom method foreign key, not the column's own id, and
-		    /// ParentString is always empty.
+		    /// The reports whose codes name the table, one row per referencing code.
 		    /// </summary>
 		    internal static readonly Expression<Func<WorkspaceDataContext, int, IQueryable<UsingEntityWithParent>>> GetWhereUsed = 
-		            (db, tableDefinitionId) => from column in db.ColumnDefinition
-		                    where column.TableDefinitionId_FK == tableDefinitionId
-		                    select new UsingEntityWithParent { Id = column.CustomMethodDefinitionId_FK, Name = column.Name, ParentType = WorkspaceEntityType.Table, ParentString = ""};
+		            (db, tableDefinitionId) => db.ReportDefinitionCode
+		                    .Where(rdc => rdc.TableDefinitionId == (int?)tableDefinitionId)
+		                    .Join(db.ReportDefinition, rdc => rdc.ReportDefinitionId, rd => rd.ReportDefinitionId, (rdc, rd) => rd)
+		                    .Select(rd => new UsingEntityWithParent(-1, "", CymeVik.Common.Core.Enums.EntityType.UnKnown, rd.ReportDefinitionId, rd.ReportDefinitionName, CymeVik.Common.Core.Enums.EntityType.Report));
 		}
 		#endregion
 	}

@@ -5,8 +5,6 @@ using System.Linq.Expressions;
 using System.Data.Linq;
 using CymeVik.Business.Workspaces;
 using CymeVik.Business.Data.DataContexts;
-using CymeVik.Business.Data.Extensions;
-using CymeVik.Business.Data.Extensions.Extensions;
 using CymeVik.Business.Data.Core;
 using CymeVik.Business.Core;
 using CymeVik.Data.Core;

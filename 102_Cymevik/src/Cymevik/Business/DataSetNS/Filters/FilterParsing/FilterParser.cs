@@ -169,7 +169,7 @@ namespace CymeVik.Business.DataSetNS.Filters.FilterParsing
 			{
 				Common.Core.Errors.CymeVikError anError = Common.Core.Errors.ErrorDefinition.Expression.InvalidCodeOrInactiveVariable.ToError("V");
 				var vm = new Common.Core.Validation.ValidationMessage(Common.Core.Constants.ErrorCode.FilterHasInvalidAlias, "V", currentIndex + 1);
-				throw new Core.ParseException("Lone V found at position " + (currentIndex + 1), anError, vm);
+				throw new CymeVik.Core.ParseException("Lone V found at position " + (currentIndex + 1), anError, vm);
 			} // if
 
 			int endIndex = currentIndex;
@@ -203,7 +203,7 @@ namespace CymeVik.Business.DataSetNS.Filters.FilterParsing
 				string message = "Lone quote at the end of the filter: " + (currentIndex + 1);
 				Common.Core.Errors.CymeVikError anError = Common.Core.Errors.ErrorDefinition.General.UnexpectedError.ToError(message);
 				var vm = new Common.Core.Validation.ValidationMessage(Common.Core.Constants.ErrorCode.FilterHasMissingEndQuote, "", currentIndex + 1);
-				throw new Core.ParseException(message, anError, vm);
+				throw new CymeVik.Core.ParseException(message, anError, vm);
 			} // if
 			
 			int startIndex = currentIndex;
@@ -242,7 +242,7 @@ namespace CymeVik.Business.DataSetNS.Filters.FilterParsing
 				string message = "Missing end quote: " + quotedString;
 				Common.Core.Errors.CymeVikError anError = Common.Core.Errors.ErrorDefinition.General.UnexpectedError.ToError(message);
 				var vm = new Common.Core.Validation.ValidationMessage(Common.Core.Constants.ErrorCode.FilterHasMissingEndQuote, quotedString, startIndex);
-				throw new Core.ParseException(message, anError, vm);
+				throw new CymeVik.Core.ParseException(message, anError, vm);
 			}
 
 			string token = predicate.Substring(startIndex, (endIndex - startIndex + 1));

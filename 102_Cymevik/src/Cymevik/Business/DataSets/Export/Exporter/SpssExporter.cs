@@ -170,7 +170,7 @@ namespace CymeVik.Business.DataSets.Export.Exporter {
 			if (columnAttributes.EntityType == DataSetExportableEntityType.Medication || columnAttributes.EntityType == DataSetExportableEntityType.MedicationGroup) {
 				return;
 			}
-			DataView pickListView = ((columnAttributes.VariableType == VariableType.Checkbox)
+			DataRowView[] pickListView = ((columnAttributes.VariableType == VariableType.Checkbox)
 										? metaData.PickListViewForCheckboxVariables
 										: metaData.GetPickListViewForColumn(columnAttributes.ColumnDefinition));
 			

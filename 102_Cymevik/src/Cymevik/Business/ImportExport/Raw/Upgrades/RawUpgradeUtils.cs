@@ -415,7 +415,7 @@ namespace CymeVik.Business.ImportExport.Raw.Upgrades
         /// Removed rows are left out of the output; returnItem may be null, and null or empty
         /// results are not added to the list.
         /// </summary>
-        public static IList<string> RemoveRowsOfData(ZipFile zipFile, string fileName, Func<CsvReader, bool> shouldRemove, Func<CsvReader, string> returnItem)
+        public static IList<string> RemoveRowsOfData(ZipFile zipFile, string fileName, Func<CsvReader, bool> shouldRemove, Func<CsvReader, string> returnItem = null)
         {
             IList<string> removedList = new List<string>();
 

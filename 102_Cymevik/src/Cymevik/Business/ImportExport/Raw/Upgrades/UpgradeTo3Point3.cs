@@ -277,7 +277,7 @@ namespace CymeVik.Business.ImportExport.Raw.Upgrades
                 emailTemplateCsvWriter.Write("Encounter Due", false);
                 // The enum value is written as an integer using the invariant culture, so the
                 // digits do not depend on the machine's locale.
-                emailTemplateCsvWriter.Write(((int)Core.Enum.EmailTemplateType.ENCOUNTER_DUE).ToString(CultureInfo.InvariantCulture), false);
+                emailTemplateCsvWriter.Write(((int)Batch.EmailTemplateType.EncounterDue).ToString(CultureInfo.InvariantCulture), false);
                 // Only the first Project row is carried over. An archive with no Project rows
                 // would make this index throw.
                 emailTemplateCsvWriter.Write(notificationEmailFrom[0], false);
@@ -288,7 +288,7 @@ namespace CymeVik.Business.ImportExport.Raw.Upgrades
                 emailTemplateCsvWriter.Write(System.Guid.NewGuid().ToString(), false);
                 emailTemplateCsvWriter.Write(null, false);
                 emailTemplateCsvWriter.Write("Welcome", false);
-                emailTemplateCsvWriter.Write(((int)Core.Enum.EmailTemplateType.WELCOME_PORTAL).ToString(CultureInfo.InvariantCulture), false);
+                emailTemplateCsvWriter.Write(((int)Batch.EmailTemplateType.Welcome).ToString(CultureInfo.InvariantCulture), false);
                 emailTemplateCsvWriter.Write(welcomeEmailFrom[0], false);
                 emailTemplateCsvWriter.Write(welcomeEmailSubject[0], false);
                 emailTemplateCsvWriter.Write(welcomeEmailBody[0], false);

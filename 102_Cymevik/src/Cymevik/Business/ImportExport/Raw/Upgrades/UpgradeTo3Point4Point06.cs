@@ -1,6 +1,5 @@
 using ICSharpCode.SharpZipLib.Zip;
 using CymeVik.Common.Core.Csv;
-using CymeVik.Common.Core.DataLayer;
 using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Business.ImportExport.Raw.Upgrades {

@@ -1,7 +1,6 @@
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using CymeVik.Common.Core.Csv;
-using CymeVik.Common.Core.DataLayer;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Patch;
 

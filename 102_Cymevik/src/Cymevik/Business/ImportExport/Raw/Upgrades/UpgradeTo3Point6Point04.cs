@@ -11,7 +11,7 @@ namespace CymeVik.Business.ImportExport.Raw.Upgrades {
             // Both values are read from the archive before UpdateProject runs, because
             // UpdateProject deletes the IsInProduction column that GetValueOfIsInProduction
             // depends on.
-            ProjectStatus projectStatus = GetValueOfIsInProduction(zipFile) ? ProjectStatus.InProduction : ProjectStatus.Planned;
+            ProjectStatus projectStatus = GetValueOfIsInProduction(zipFile) ? ProjectStatus.DataCollection : ProjectStatus.Test;
             DateTime? projectStartDate = GetStartDate(zipFile);
             UpdateProject(zipFile, (int) projectStatus, projectStartDate);
         }

@@ -6,21 +6,15 @@ using CymeVik.Business.Intervals;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
-using CymeVik.Common.Core.ComponentModel.Util;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Files;
-using CymeVik.Common.Core.Logging;
-using CymeVik.Common.Core.Security;
-using CymeVik.Common.Core.Util;
 using CymeVik.Common.Core.Validation;
-using CymeVik.Common.Core.VariableGroups;
-using CymeVik.Data.Enums;
 using CymeVik.Data.Xsd;
-using VariableGroup = CymeVik.Business.DataDefinitions.VariableGroup;
-using VariableElement = CymeVik.Business.DataDefinitions.VariableElement;
+using Interval = CymeVik.Business.Intervals.Interval;
+using EncounterManager = CymeVik.Business.IntervalsNS.EncounterManager;
 
 namespace CymeVik.Business.ImportExport.SubjectData.Import
 {
+    using DataSet = System.Data.DataSet;
     /// <summary>
     /// Validates the encounter sheets of a subject data import file.
     /// Problems found in the data are added as errors to the given action plan.
@@ -281,7 +275,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
             if (enrollmentStatus == EnrollmentStatus.NotInProject)
             {
                 var interval = this._importMappings.GetInterval(sheetName);
-                if (interval.IntervalTypeId == (int)IntervalTypeIdValue.Screening && !interval.IsFirstScreeningInterval)
+                if (interval.IntervalUsageTypeId == (int)IntervalUsageType.Screening && !interval.IsFirstScreeningInterval)
                 {
                     actionPlan.AddError(new ValidationMessage("SubjectImport.FirstScreeningIntervalMustBeFirst", sheetName, referenceId));
                     return false;
@@ -294,7 +288,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
             if (enrollmentStatus == EnrollmentStatus.InScreening)
             {
                 var interval = this._importMappings.GetInterval(sheetName);
-                if (interval.IntervalTypeId == (int)IntervalTypeIdValue.Screening && !interval.IsFirstScreeningInterval)
+                if (interval.IntervalUsageTypeId == (int)IntervalUsageType.Screening && !interval.IsFirstScreeningInterval)
                 {
                     int subjectId = actionPlan.Cache.GetSubjectFromReferenceId(referenceId).SubjectId;
                     bool hasCompletedEncounter = EncounterManager.DoesSubjectHaveFirstScreeningEncounter(_importMappings.ProjectValue.ProjectId, subjectId);

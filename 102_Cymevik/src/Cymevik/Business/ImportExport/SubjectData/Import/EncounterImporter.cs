@@ -9,20 +9,19 @@ using CymeVik.Business.Intervals;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Business.Services.Querying;
 using CymeVik.Business.Services.Utils;
 using CymeVik.Business.VariableGroups;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Util;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Data.Core;
-using CymeVik.Entities.Core.Errors;
-using CymeVik.Utils.Reflection.TypeMapping.Exceptions;
 using static CymeVik.Business.ImportExport.SubjectData.Import.EncounterImportValidator;
+using DataEntryEncounter = CymeVik.Business.Encounters.DataEntryEncounter;
+using EncounterManager = CymeVik.Business.IntervalsNS.EncounterManager;
 
 namespace CymeVik.Business.ImportExport.SubjectData.Import
 {
+    using DataSet = System.Data.DataSet;
     /// <summary>
     /// Loads each mapped visit sheet of the import into existing or newly created visit records. It
     /// keeps the IDs of the visits it inserted so they can be deleted again if the import fails.
@@ -76,6 +75,10 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
             data,
             changeReason,
             new SubjectDataImportOptions(
+                addMedicationsToProject: false,
+                includeDuplicateSubjectMedications: false,
+                performDetailedValidation: false,
+                sendWelcomeEmail: true,
                 treatBlankAsDelete: false,
                 allowSubjectsToExist: true))
         {
@@ -98,7 +101,9 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
                     _userId,
                     subject,
                     _projectId,
-                    data.EncounterId);
+                    data.EncounterId,
+                    null,
+                    false);
             }
         }
 
@@ -411,13 +416,13 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
             {
                 //! Encounter will not have any values
                 dataEntryEncounter = encounterService.GetEncounter(
-                    userId: default,
+                    viewerUserId: default,
                     customerId: _customerId,
                     projectId: _projectId,
                     subjectId: subjectId,
                     encounterId: encounterId.Value,
-                    serverTimeZoneOffset: default,
-                    loadVariableGroups: false);
+                    customEntityRevisionId: default,
+                    callerIsSubject: false);
 
                 dataEntryEncounter.EnrollmentStatus = EnrollmentStatus.Unknown;
 
@@ -464,11 +469,14 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
             {
                 // TEST: EmptyValueMayDeleteVariableValueOrFail, others probably
                 var errors = encounterService.Save(
-                    userId: _userId,
-                    suppressVariableErrors: false,
+                    lastUpdateUserId: _userId,
+                    updateBySubject: false,
                     customerId: _customerId,
                     encounter: dataEntryEncounter,
-                    validateVariables: true);
+                    allowIncomplete: true,
+                    variableGroupIdToValidate: null,
+                    changeReason: _changeReason,
+                    isForDoubleDataEntry: false);
 
                 // TEST: SomeRowsMayFailButOthersSucceed
                 if (errors.Any())
@@ -505,7 +513,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
                 = ServiceLocator<IIntervalServices>.Instance
                     .GetIntervalVariableGroups(
                         intervalId,
-                        page: null);
+                        context: null);
 
             encounter.VariableGroupStatuses = new List<DataEntryVariableGroupStatus>();
 
@@ -514,7 +522,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
                 var variableGroupStatus = new DataEntryVariableGroupStatus
                 {
                     VariableGroupId = intervalVariableGroup.VariableGroupId,
-                    Category = intervalVariableGroup.VariableGroupCategory,
+                    Category = VariableGroupCategory.Interval,
                     IsSigned = false,
                     ProjectId = encounter.ProjectId,
                     SubjectId = encounter.SubjectId
@@ -744,7 +752,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
             EncounterServiceUtilsForCustomEntities.AdjustAndValidateCustomEntityInformation(
                 encounter.IsInsert,
                 encounter,
-                customerContactId: null,
+                sourceRevisionId: null,
                 details,
                 currentInterval.IntervalVariableSettings!,
                 _importMappings.VariablesById,

@@ -1,6 +1,4 @@
 using NLog;
-using CymeVik.Business.ImportExport.SubjectData.Models;
-using CymeVik.Business.ImportExport.SubjectData.Parser;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Validation;
@@ -13,6 +11,7 @@ using System.IO;
 
 namespace CymeVik.Business.ImportExport.SubjectData.Import
 {
+    using DataSet = System.Data.DataSet;
     public sealed class SubjectDataImportManager
     {
         private readonly bool _changeReasonSupplied;

@@ -19,9 +19,13 @@ using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Core.Caches;
 using CymeVik.Core.Value;
+using Interval = CymeVik.Business.Intervals.Interval;
+using ProjectValue = CymeVik.Core.Value.ProjectValue;
+using IntervalManager = CymeVik.Business.IntervalsNS.IntervalManager;
 
 namespace CymeVik.Business.ImportExport.SubjectData.Import
 {
+    using DataSet = System.Data.DataSet;
     public sealed class SubjectDataImportMappings
     {
         #region Static Variables
@@ -369,7 +373,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
             {
                 VariableGroupId = -88888888,        // This is invalid,but should work for validation.  If it doesnt this will give us data in validation that we didnt expect.  Don't worry about it.  This value is never used.
                 VariableId = variableEnum.IntValue,
-                VariableIdentity = variableEnum.IntValue,
+                VariableIdentity = (CymeVik.Common.Core.DataTypes.Identity)variableEnum.IntValue,
                 VariableName = variableEnum.Description,
                 Code = variableEnum.DataExportName,
                 VariableType = variableType,

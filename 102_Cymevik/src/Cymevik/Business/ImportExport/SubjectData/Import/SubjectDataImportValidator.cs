@@ -1,25 +1,15 @@
-using CymeVik.Business.AuditHistory.NS;
 using CymeVik.Business.ImportExport.Common;
-using CymeVik.Business.ImportExport.SubjectData.SubjectDataImportHistory;
 using CymeVik.Business.MedicationsNS;
 using CymeVik.Business.ProjectsNS;
-using CymeVik.Business.ProjectsNS.Common;
-using CymeVik.Business.ProjectsNS.LicenseNS;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Business.SiteNS;
 using CymeVik.Business.SubjectsNS;
-using CymeVik.Business.SystemVariables;
 using CymeVik.Business.UserNS;
 using CymeVik.Common.Core.Encryption;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Resources;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Core.Value;
-using CymeVik.Core.Value.AuditHistory;
-using CymeVik.Core.Value.Subject;
-using CymeVik.Core.Value.User;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -27,6 +17,7 @@ using System.Linq;
 
 namespace CymeVik.Business.ImportExport.SubjectData.Import
 {
+    using DataSet = System.Data.DataSet;
     /// <summary>
     /// Checks every row of the "Subject" sheet and records problems on the action plan; one
     /// instance holds per-run state, so use a new validator for each import.
@@ -100,7 +91,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
 
         private void ValidateProjectLicense(ImportActionPlan actionPlan)
         {
-            ProjectValue project = _importMappings.ProjectValue;
+            var project = _importMappings.ProjectValue;
             if (project.CymeVikLicense == null)
             {
                 return;
@@ -121,7 +112,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
 
         private void ValidateProjectSpecificId(string referenceId, DataRow subjectRow, bool isSubjectInProject, ImportActionPlan actionPlan)
         {
-            ProjectValue project = _importMappings.ProjectValue;
+            var project = _importMappings.ProjectValue;
             if (!project.UseProjectSpecificId)
             {
                 return;
@@ -238,7 +229,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
                 return;
             }
             string email = SubjectImportUtils.GetValueFromColumn(SubjectImportSystemColumn.Email, subjectRow);
-            ValidationMessage message = EmailAddressValidator.Validate(email);
+            var message = EmailAddressValidator.Validate(email);
             if (message != null)
             {
                 actionPlan.AddError(new ValidationMessage("SubjectImport.InvalidFormat",

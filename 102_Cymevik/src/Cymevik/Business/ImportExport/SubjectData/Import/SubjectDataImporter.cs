@@ -2,33 +2,24 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 
-using CymeVik.Business.ImportExport.SubjectData.Import.SystemSubjectDataModules;
 using CymeVik.Business.SubjectsNS;
-using CymeVik.Business.Variables.DataEntry;
 using CymeVik.Business.VariableGroups;
-using CymeVik.Business.OrganizationsNS;
 using CymeVik.Business.Portals;
-using CymeVik.Business.Instruments.XhtmlGeneration.Direct;
-using CymeVik.Business.Instruments.ScoringAndAlgorithms;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Impl;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.UserNS;
-using CymeVik.Business.Procedures;
 using CymeVik.Common.Core.Encryption;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Validation;
-using CymeVik.Data.MapperImpl;
-using CymeVik.Data.MapperImpl.Parameters;
 using CymeVik.Data.Xsd;
 using CymeVik.Data;
-using CymeVik.Business.VariableSets.ExpressionManagement;
-using CymeVik.Business.Instruments.ORCA.Proceduralization;
 
 namespace CymeVik.Business.ImportExport.SubjectData.Import
 {
+    using DataSet = System.Data.DataSet;
    public sealed class SubjectDataImporter
    {
       internal const string SheetName = "Subject";
@@ -314,7 +305,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
          if (persistData && actionPlan.Errors.Count == 0)
          {
             SubjectDataEntryManager.UpdateSubjectVariableData(_userId, projectId, subjectId, subjectsAreScreened,
-               CollectionUtils.EmptyIntList, dataSet);
+               CollectionUtils.EmptyIntList, dataSet, null, false);
          }
       }
 

@@ -401,10 +401,10 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
                 }
                 else if (!anyEnteredDataExists)
                 {                    
-                    // An empty form is NotStarted when a visible required field is missing,
-                    // otherwise NotNeeded.
+                    // An empty form is NoDataAndIncomplete when a visible required field is missing,
+                    // otherwise NoDataAndComplete.
                     newDataCompletionStatus = (DataCompletionStatus)
-                        (anyMissingRequiredDataExists ? DataCompletionStatus.NotStarted : DataCompletionStatus.NotNeeded);
+                        (anyMissingRequiredDataExists ? DataCompletionStatus.NoDataAndIncomplete : DataCompletionStatus.NoDataAndComplete);
                 }
                 else if (anyMissingRequiredDataExists)
                 {

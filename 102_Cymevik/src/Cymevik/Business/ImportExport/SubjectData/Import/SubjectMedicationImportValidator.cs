@@ -11,6 +11,7 @@ using CymeVik.Business.Variables;
 
 namespace CymeVik.Business.ImportExport.SubjectData.Import
 {
+	using DataSet = System.Data.DataSet;
 	/// <summary>
 	/// Checks the medication sheet before import and reports problems through actionPlan. Most
 	/// problems are collected, not thrown.

@@ -11,6 +11,7 @@ using CymeVik.Business.SubjectsNS;
 
 namespace CymeVik.Business.ImportExport.SubjectData.Import
 {
+	using DataSet = System.Data.DataSet;
 	/// <summary>
 	/// Imports rows of the SubjectMedication sheet into subject medication records. It records
 	/// every id it creates so that RollbackImport can undo a failed import.

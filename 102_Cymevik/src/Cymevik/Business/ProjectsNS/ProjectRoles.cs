@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using CymeVik.Common.Core.Security;
+
+namespace CymeVik.Business.ProjectsNS
+{
+	/// <summary>
+	/// The role assignments a user holds in one project, as the subject import reads them.
+	/// </summary>
+	public sealed class ProjectRoles : List<UserRoleAssignment>
+	{
+		public int ProjectId { get; }
+
+		public ProjectRoles(int projectId, IEnumerable<UserRoleAssignment> roles) : base(roles)
+		{
+			ProjectId = projectId;
+		}
+	}
+}
