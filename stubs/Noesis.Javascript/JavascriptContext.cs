@@ -1,6 +1,7 @@
 // Stand-in for Javascript.NET (namespace Noesis.Javascript), a native V8 wrapper that no registry
 // serves for this platform. It runs the scripts through the Jint interpreter (NuGet Jint 2.10.4).
 // Written for this project from the calls its code makes; it is not the vendor's code.
+using System;
 using Jint;
 
 namespace Noesis.Javascript
@@ -8,7 +9,7 @@ namespace Noesis.Javascript
     /// <summary>
     /// One script context: parameters set and code run earlier stay visible to later Run calls.
     /// </summary>
-    public class JavascriptContext
+    public class JavascriptContext : IDisposable
     {
         private readonly Engine _engine = new Engine();
 
@@ -22,6 +23,11 @@ namespace Noesis.Javascript
         public object Run(string code)
         {
             return _engine.Execute(code).GetCompletionValue().ToObject();
+        }
+
+        /// <summary>The interpreter holds only managed state, so there is nothing to release.</summary>
+        public void Dispose()
+        {
         }
     }
 }

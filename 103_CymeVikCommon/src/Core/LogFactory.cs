@@ -25,6 +25,14 @@ namespace CymeVik.Common.Core
 			return null;
 		}
 
+		/// <summary>
+		/// The web application's log.
+		/// </summary>
+		public static Logger GetApplicationLogger()
+		{
+			return GetApplicationLogger(LogType.Web);
+		}
+
 		public static Logger GetErrorLogger(LogType logType)
 		{
 			switch (logType)
@@ -32,8 +40,18 @@ namespace CymeVik.Common.Core
 				case (LogType.Web):
 					string path = ApplicationContext.CymeVikDbSettings.LogDirectory;
 					return new Logger(path + "\\" + WebErrorLogFile);
+				case (LogType.UnitTest):
+					return new Logger(Path.Combine(Path.GetTempPath(), "CymeVikUnitTestError.log"));
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// The web application's error log.
+		/// </summary>
+		public static Logger GetErrorLogger()
+		{
+			return GetErrorLogger(LogType.Web);
 		}
 	}
 }

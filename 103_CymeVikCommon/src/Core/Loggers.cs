@@ -14,11 +14,17 @@ namespace CymeVik.Common.Core
 
 		public static NLog.Logger WebApi { get; private set; }
 
+		/// <summary>
+		/// For failures that need attention soon (database faults, failed reward orders).
+		/// </summary>
+		public static NLog.Logger HighPriority { get; private set; }
+
 		static Loggers()
         {
             Application = LogManager.GetLogger("Application");
             Error = LogManager.GetLogger("Error");
 			WebApi = LogManager.GetLogger("WebApiLog");
+			HighPriority = LogManager.GetLogger("HighPriority");
         }
     }
 }

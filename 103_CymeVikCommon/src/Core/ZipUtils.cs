@@ -3,9 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
-using CymeVik.Common.Core.Utils;
 
-namespace CymeVik.Common.Core
+namespace CymeVik.Common.Core.Utils
 {
 	/// <summary>
 	/// Util methods for dealing with zip files.

@@ -32,6 +32,17 @@ namespace CymeVik.Common.Scripting
             _engine = new MsScriptControlJavaScriptEngine();
         }
 
+        /// <summary>
+        /// useV8 or asyncMode runs the script in the engine ScriptingEngineChooser picks; async mode
+        /// sets no time limit.
+        /// </summary>
+        public ScriptingEngine(bool useV8 = false, bool asyncMode = false)
+        {
+            _engine = useV8 || asyncMode
+                ? ScriptingEngineChooser.GetJavaScriptEngine(asyncMode)
+                : new MsScriptControlJavaScriptEngine();
+        }
+
         public void AddScript(IEnumerable<string> scripts)
         {
             foreach (string script in scripts) AddScript(script);
@@ -75,11 +86,11 @@ namespace CymeVik.Common.Scripting
         }
 
         /// <summary>
-        /// Releases the engine where it holds anything to release.
+        /// Releases the engine.
         /// </summary>
         public void Dispose()
         {
-            (_engine as IDisposable)?.Dispose();
+            _engine.Dispose();
         }
     }
 }

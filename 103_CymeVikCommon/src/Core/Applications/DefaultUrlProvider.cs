@@ -38,7 +38,7 @@ namespace CymeVik.Common.Core.Applications
             return "";
         }
 
-        public string GetLoginUrl()
+        public string GetLoginUrl(string projectCode)
         {
             return "";
         }
@@ -48,7 +48,7 @@ namespace CymeVik.Common.Core.Applications
             return "";
         }
 
-        public string GetEmailAddressVerificationUrl()
+        public string GetEmailAddressVerificationUrl(int userId, string projectCode)
         {
             return "";
         }
@@ -62,7 +62,22 @@ namespace CymeVik.Common.Core.Applications
             throw new NotSupportedException();
         }
 
-        public string GetUnlockAccountUrl()
+        public string GetUnlockAccountUrl(int userId, string projectCode)
+        {
+            return "";
+        }
+
+        public string GetConversationUrl(int userId, string projectCode, bool isSubject, int conversationId)
+        {
+            return "";
+        }
+
+        public string GetDocumentUrl(Guid documentId)
+        {
+            return "";
+        }
+
+        public string GetProjectCodeUrl(string projectCode)
         {
             return "";
         }

@@ -7,5 +7,6 @@ namespace CymeVik.Common.Core.Enums
     {
         NotSet = 0,
         SubjectNotification = 1,
+        UserNotificationEmailer = 2,
     }
 }

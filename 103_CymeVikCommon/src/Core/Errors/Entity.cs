@@ -164,6 +164,72 @@ namespace CymeVik.Common.Core.Errors
                 type: ErrorType.Validation,
                 ErrorParameterKey.Entity
             );
+
+            /// <summary>
+            /// 15014 to 15019 carry the variable's code as FieldName, without entity or ancestors.
+            /// Type names the variable type the value does not fit.
+            /// </summary>
+            public static readonly ErrorDefinition<string, string, string> InvalidDataType = new ErrorDefinition<string, string, string>
+            (
+                errorCode: 15014,
+                name: "InvalidDataType",
+                type: ErrorType.Validation,
+                ErrorParameterKey.FieldName,
+                ErrorParameterKey.FieldValue,
+                ErrorParameterKey.Type
+            );
+
+            public static readonly ErrorDefinition<string, string> NoMatchingPicklistValue = new ErrorDefinition<string, string>
+            (
+                errorCode: 15015,
+                name: "NoMatchingPicklistValue",
+                type: ErrorType.Validation,
+                ErrorParameterKey.FieldName,
+                ErrorParameterKey.FieldValue
+            );
+
+            /// <summary>
+            /// The message says what is missing, for example the values that were given.
+            /// </summary>
+            public static readonly ErrorDefinition<string, string> RequiredDataMissing = new ErrorDefinition<string, string>
+            (
+                errorCode: 15016,
+                name: "RequiredDataMissing",
+                type: ErrorType.Validation,
+                ErrorParameterKey.FieldName,
+                ErrorParameterKey.ErrorMessage
+            );
+
+            public static readonly ErrorDefinition<string> SpacesNotAllowed = new ErrorDefinition<string>
+            (
+                errorCode: 15017,
+                name: "SpacesNotAllowed",
+                type: ErrorType.Validation,
+                ErrorParameterKey.FieldName
+            );
+
+            /// <summary>
+            /// The value and the bound are display text (dates without the time).
+            /// </summary>
+            public static readonly ErrorDefinition<string, string, string> ValueGreaterThanMax = new ErrorDefinition<string, string, string>
+            (
+                errorCode: 15018,
+                name: "ValueGreaterThanMax",
+                type: ErrorType.Validation,
+                ErrorParameterKey.FieldName,
+                ErrorParameterKey.FieldValue,
+                ErrorParameterKey.MaxValue
+            );
+
+            public static readonly ErrorDefinition<string, string, string> ValueLessThanMin = new ErrorDefinition<string, string, string>
+            (
+                errorCode: 15019,
+                name: "ValueLessThanMin",
+                type: ErrorType.Validation,
+                ErrorParameterKey.FieldName,
+                ErrorParameterKey.FieldValue,
+                ErrorParameterKey.MinValue
+            );
         }
     }
 }

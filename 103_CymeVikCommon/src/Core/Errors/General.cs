@@ -24,7 +24,7 @@ namespace CymeVik.Common.Core.Errors
             /// NotFound, even though the name reads as a validation failure. The supplied keys come
             /// first, then the step that failed.
             /// </summary>
-            public static readonly ErrorDefinition<string, string> CompositKeyValidationError = new ErrorDefinition<string, string>
+            public static readonly ErrorDefinition<string, string> CompositeKeyValidationError = new ErrorDefinition<string, string>
             (
                 errorCode: 10015,
                 name: "CompositKeyValidationError",
@@ -113,12 +113,25 @@ namespace CymeVik.Common.Core.Errors
             /// The name is "NotAuthorized" rather than the field name, so it matches code 10009's
             /// name. The last type argument is permissions, while the key is UserRoles.
             /// </summary>
-            public static readonly ErrorDefinition<string, string, IEnumerable<UserPermission>> NotAuthorizedPermission = new ErrorDefinition<string, string, IEnumerable<UserPermission>>
+            public static readonly ErrorDefinition<string, string, string, IEnumerable<UserPermission>> NotAuthorizedPermission = new ErrorDefinition<string, string, string, IEnumerable<UserPermission>>
             (
                 errorCode: 10013,
                 name: "NotAuthorized",
                 type: ErrorType.NotAuthorized,
-                ErrorParameterKey.Controller, ErrorParameterKey.Action, ErrorParameterKey.UserRoles
+                ErrorParameterKey.Controller, ErrorParameterKey.Action, ErrorParameterKey.Reason, ErrorParameterKey.UserRoles
+            );
+
+            /// <summary>
+            /// The same as NotAuthorizedPermission for the permission objects of the business layer
+            /// (CymeVik.Business.Security.Permission), which this assembly cannot name; they are
+            /// carried as objects.
+            /// </summary>
+            public static readonly ErrorDefinition<string, string, string, IEnumerable<object>> NotAuthorizedPermissionNew = new ErrorDefinition<string, string, string, IEnumerable<object>>
+            (
+                errorCode: 10021,
+                name: "NotAuthorized",
+                type: ErrorType.NotAuthorized,
+                ErrorParameterKey.Controller, ErrorParameterKey.Action, ErrorParameterKey.Reason, ErrorParameterKey.UserRoles
             );
 
             public static readonly ErrorDefinition<string> RequiredParameterMissing = new ErrorDefinition<string>
@@ -156,6 +169,57 @@ namespace CymeVik.Common.Core.Errors
                 name: "UnexpectedError",
                 type: ErrorType.Validation,
                 ErrorParameterKey.ErrorMessage
+            );
+
+            /// <summary>
+            /// The name of the parameter or field comes first, then the value it was given.
+            /// </summary>
+            public static readonly ErrorDefinition<string, string> InvalidParameterValue = new ErrorDefinition<string, string>
+            (
+                errorCode: 10016,
+                name: "InvalidParameterValue",
+                type: ErrorType.Validation,
+                ErrorParameterKey.PropertyName,
+                ErrorParameterKey.Value
+            );
+
+            /// <summary>
+            /// Carries the kind of thing that is locked, such as "Encounter" or "Custom Entity Set".
+            /// </summary>
+            public static readonly ErrorDefinition<string> Locked = new ErrorDefinition<string>
+            (
+                errorCode: 10017,
+                name: "Locked",
+                type: ErrorType.Validation,
+                ErrorParameterKey.EntityName
+            );
+
+            /// <summary>
+            /// The reason is free text saying what is not allowed and why.
+            /// </summary>
+            public static readonly ErrorDefinition<string> NotAllowed = new ErrorDefinition<string>
+            (
+                errorCode: 10018,
+                name: "NotAllowed",
+                type: ErrorType.Validation,
+                ErrorParameterKey.Reason
+            );
+
+            /// <summary>
+            /// The application is locked (a maintenance window), so no request is served.
+            /// </summary>
+            public static readonly ErrorDefinition ApplicationLocked = new ErrorDefinition
+            (
+                errorCode: 10019,
+                name: "ApplicationLocked",
+                type: ErrorType.ServerConfiguration
+            );
+
+            public static readonly ErrorDefinition CaptchaFailed = new ErrorDefinition
+            (
+                errorCode: 10020,
+                name: "CaptchaFailed",
+                type: ErrorType.Validation
             );
         }
     }

@@ -71,6 +71,16 @@ namespace CymeVik.Common.Core.Errors
             );
 
             /// <summary>
+            /// 1007 follows 1006; 1003 stays free because WebApiErrorCode gives it to KeyNotFound.
+            /// </summary>
+            public static readonly ErrorDefinition ExpiredToken = new ErrorDefinition
+            (
+                errorCode: 1007,
+                name: "ExpiredToken",
+                type: ErrorType.NotAuthorized
+            );
+
+            /// <summary>
             /// 99xxx codes sit in this file even though they are outside the 1xxx legacy range.
             /// </summary>
             public static readonly ErrorDefinition NoAuthorizationDefined = new ErrorDefinition
@@ -81,14 +91,17 @@ namespace CymeVik.Common.Core.Errors
             );
 
             /// <summary>
-            /// Carries the configuration error text through the ConfigurationErrors key.
+            /// Carries the configuration error text through the ConfigurationErrors key, then the
+            /// application's and the database's versions.
             /// </summary>
-            public static readonly ErrorDefinition<string> ServerConfigurationError = new ErrorDefinition<string>
+            public static readonly ErrorDefinition<string, string, string> ServerConfigurationError = new ErrorDefinition<string, string, string>
             (
                 errorCode: 99020,
                 name: "ServerConfigurationError",
                 type: ErrorType.ServerConfiguration,
-                ErrorParameterKey.ConfigurationErrors
+                ErrorParameterKey.ConfigurationErrors,
+                ErrorParameterKey.AppVersion,
+                ErrorParameterKey.DbVersion
             );
 
             /// <summary>
@@ -202,6 +215,18 @@ namespace CymeVik.Common.Core.Errors
             );
 
             /// <summary>
+            /// A timeout (-2), a deadlock (1205) or a permission failure (229) of the database
+            /// itself rather than of the data.
+            /// </summary>
+            public static readonly ErrorDefinition<Exception> SqlDatabaseError = new ErrorDefinition<Exception>
+            (
+                errorCode: 2090,
+                name: "SqlDatabaseError",
+                type: ErrorType.UnexpectedError,
+                ErrorParameterKey.Exception
+            );
+
+            /// <summary>
             /// The int is the number of previous passwords that cannot be repeated.
             /// </summary>
             public static readonly ErrorDefinition<int> PasswordCannotReuse = new ErrorDefinition<int>
@@ -284,6 +309,17 @@ namespace CymeVik.Common.Core.Errors
             );
 
             /// <summary>
+            /// Like PasswordExpired, a login refusal: the user must set a new password first.
+            /// </summary>
+            public static readonly ErrorDefinition<int> PasswordNeedsToChange = new ErrorDefinition<int>
+            (
+                errorCode: 3019,
+                name: "PasswordNeedsToChange",
+                type: ErrorType.NotAuthorized,
+                ErrorParameterKey.UserId
+            );
+
+            /// <summary>
             /// The username comes before the field name, which is the reverse of InvalidEmailFormat
             /// in User.
             /// </summary>
@@ -332,6 +368,54 @@ namespace CymeVik.Common.Core.Errors
                 errorCode: 4050,
                 name: "NotAuthorizedToLoginSubject",
                 type: ErrorType.NotAuthorized
+            );
+
+            /// <summary>
+            /// The device must be authenticated again; the int is the number of days a device
+            /// authentication lasts.
+            /// </summary>
+            public static readonly ErrorDefinition<int> DeviceNotAuthenticated = new ErrorDefinition<int>
+            (
+                errorCode: 4060,
+                name: "DeviceNotAuthenticated",
+                type: ErrorType.NotAuthorized,
+                ErrorParameterKey.ExpirationDays
+            );
+
+            public static readonly ErrorDefinition<string> InvalidDeviceAuthenticationCode = new ErrorDefinition<string>
+            (
+                errorCode: 4070,
+                name: "InvalidDeviceAuthenticationCode",
+                type: ErrorType.NotAuthorized,
+                ErrorParameterKey.Code
+            );
+
+            /// <summary>
+            /// A subject login by an administrator gave a reference id but no project; the subjects
+            /// it matches are carried as they were found, so a project can be chosen.
+            /// </summary>
+            public static readonly ErrorDefinition<object> ProjectIdRequiredForLogin = new ErrorDefinition<object>
+            (
+                errorCode: 4080,
+                name: "ProjectIdRequiredForLogin",
+                type: ErrorType.NotAuthorized,
+                ErrorParameterKey.SearchResults
+            );
+
+            public static readonly ErrorDefinition<string> ReferenceIdNotFound = new ErrorDefinition<string>
+            (
+                errorCode: 4090,
+                name: "ReferenceIdNotFound",
+                type: ErrorType.NotAuthorized,
+                ErrorParameterKey.ReferenceId
+            );
+
+            public static readonly ErrorDefinition<string> UnauthorizedIpAddress = new ErrorDefinition<string>
+            (
+                errorCode: 4100,
+                name: "UnauthorizedIpAddress",
+                type: ErrorType.NotAuthorized,
+                ErrorParameterKey.IpAddress
             );
 
             /// <summary>

@@ -77,6 +77,17 @@ namespace CymeVik.Common.Core.Errors
                 ErrorParameterKey.ParentCode, 
                 ErrorParameterKey.Code
             );
+
+            /// <summary>
+            /// A page with data entry must require authentication, itself or through its parent.
+            /// </summary>
+            public static readonly ErrorDefinition<string> InvalidAuthenticationForDataEntry = new ErrorDefinition<string>
+            (
+                errorCode: 41008,
+                name: "InvalidAuthenticationForDataEntry",
+                type: ErrorType.Validation,
+                ErrorParameterKey.PortalPageName
+            );
         }
     }
 }

@@ -207,6 +207,17 @@ namespace CymeVik.Common.Core.Errors
                 type: ErrorType.Validation,
                 ErrorParameterKey.Code
             );
+
+            /// <summary>
+            /// The customer already has a death date variable; the code is that variable's.
+            /// </summary>
+            public static readonly ErrorDefinition<string> DeathDateAlreadyExists = new ErrorDefinition<string>
+            (
+                errorCode: 51020,
+                name: "DeathDateAlreadyExists",
+                type: ErrorType.Validation,
+                ErrorParameterKey.Code
+            );
         }
     }
 }

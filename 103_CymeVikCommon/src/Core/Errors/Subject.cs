@@ -77,6 +77,25 @@ namespace CymeVik.Common.Core.Errors
                 name: "CannotRemoveFromProjectWhenHasData",
                 type: ErrorType.Validation
             );
+
+            /// <summary>
+            /// 75009 and 75010 carry the screening status the encounter calculated.
+            /// </summary>
+            public static readonly ErrorDefinition<string> ScreeningStatusChangedOnNonDeterminingEncounter = new ErrorDefinition<string>
+            (
+                errorCode: 75009,
+                name: "ScreeningStatusChangedOnNonDeterminingEncounter",
+                type: ErrorType.Validation,
+                ErrorParameterKey.EnrollmentStatus
+            );
+
+            public static readonly ErrorDefinition<string> ScreeningStatusChangedWhenLaterEncounterExists = new ErrorDefinition<string>
+            (
+                errorCode: 75010,
+                name: "ScreeningStatusChangedWhenLaterEncounterExists",
+                type: ErrorType.Validation,
+                ErrorParameterKey.EnrollmentStatus
+            );
         }
     }
 }

@@ -34,6 +34,17 @@ namespace CymeVik.Common.Core.Errors
                 ErrorParameterKey.IpAddress,
                 ErrorParameterKey.FieldName
             );
+
+            /// <summary>
+            /// A customer of the user requires multi-factor authentication, so it cannot be turned
+            /// off.
+            /// </summary>
+            public static readonly ErrorDefinition CannotModifyMultiFactorAuthentication = new ErrorDefinition
+            (
+                errorCode: 80003,
+                name: "CannotModifyMultiFactorAuthentication",
+                type: ErrorType.Validation
+            );
         }
     }
 }

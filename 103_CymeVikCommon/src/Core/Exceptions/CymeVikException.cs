@@ -64,7 +64,10 @@ namespace CymeVik.Common.Core.Exceptions
             _errorCode = CymeVikErrorCodes.Unhandled;
         }
 
-        public CymeVikException(string message, CymeVikError error, ValidationMessage validationMessage, Exception ex) : base(message, ex)
+        /// <summary>
+        /// The validation message and the inner exception may be left out.
+        /// </summary>
+        public CymeVikException(string message, CymeVikError error, ValidationMessage validationMessage = null, Exception ex = null) : base(message, ex)
         {
             _error = error;
             _validationMessage = validationMessage;

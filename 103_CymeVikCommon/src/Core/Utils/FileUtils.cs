@@ -168,7 +168,7 @@ namespace CymeVik.Common.Core.Utils
         File.Delete(fileName);
     }
 
-    public static void DeleteFileIfExistsNoExceptions(string fileName)
+    public static bool DeleteFileIfExistsNoExceptions(string fileName)
     {
       try
       {
@@ -177,7 +177,9 @@ namespace CymeVik.Common.Core.Utils
       catch
       {
         // don't let exceptions get into this code.
+        return false;
       }
+      return true;
     }
 
     public static void EnsureParentExist(string path)

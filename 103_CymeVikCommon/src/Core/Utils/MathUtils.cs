@@ -189,5 +189,21 @@ namespace CymeVik.Common.Core.Utils
 
             return date2;
         }
+
+        /// <summary>
+        /// Cuts the value to the given number of decimals without rounding, toward zero: 10.12399
+        /// gives 10.123 and -1.2345 gives -1.234. It works in decimal, so 2.345 stays 2.345. Values
+        /// too large for that (or not numbers) come back unchanged; they have no decimals to cut.
+        /// </summary>
+        public static double Truncate(double value, int decimals)
+        {
+            if (double.IsNaN(value) || double.IsInfinity(value) || Math.Abs(value) >= 1e15)
+            {
+                return value;
+            }
+
+            var factor = (decimal)Math.Pow(10, decimals);
+            return (double)(Math.Truncate((decimal)value * factor) / factor);
+        }
     }
 }

@@ -18,6 +18,14 @@ namespace CymeVik.Common.Core.Utils
       return Math.Abs(value1 - value2) < 0.0001;
     }
 
+    /// <summary>
+    /// Like CompareTo, but values IsEqual counts as equal compare as 0.
+    /// </summary>
+    public static int CompareDoubles(double value1, double value2)
+    {
+      return IsEqual(value1, value2) ? 0 : value1.CompareTo(value2);
+    }
+
     public static string ToBase26(long number)
     {
       var digits = "";

@@ -639,7 +639,7 @@ namespace CymeVik.Common.Core.Utils
         /// <returns>
         /// 	<c>true</c> if the specified value is empty; otherwise, <c>false</c>.
         /// </returns>
-        public static bool IsEmpty(string value)
+        public static bool IsEmpty(this string value)
         {
             // Whitespace-only strings count as empty.
             if (value == null || value.Trim().Length == 0) return true;
@@ -660,7 +660,7 @@ namespace CymeVik.Common.Core.Utils
         /// <param name="string1">The string1.</param>
         /// <param name="string2">The string2.</param>
         /// <returns>bool</returns>
-        public static bool IsEqualAfterTrim(string string1, string string2)
+        public static bool IsEqualAfterTrim(this string string1, string string2)
         {
             string1 = string1 == null ? String.Empty : string1.Trim();
             string2 = string2 == null ? String.Empty : string2.Trim();
@@ -675,7 +675,7 @@ namespace CymeVik.Common.Core.Utils
         /// <param name="string1">The string1.</param>
         /// <param name="string2">The string2.</param>
         /// <returns>bool</returns>
-        public static bool IsEqualIgnoreCase(string string1, string string2)
+        public static bool IsEqualIgnoreCase(this string string1, string string2)
         {
             string1 = string1 == null ? String.Empty : string1.Trim();
             string2 = string2 == null ? String.Empty : string2.Trim();
@@ -918,7 +918,7 @@ namespace CymeVik.Common.Core.Utils
         /// <param name="findString">The find string.</param>
         /// <param name="replacement">The replacement.</param>
         /// <returns></returns>
-        public static string ReplaceCaseInsensitive(string searchString, string findString, string replacement)
+        public static string ReplaceCaseInsensitive(this string searchString, string findString, string replacement)
         {
             int count = 0;
             int position0 = 0;

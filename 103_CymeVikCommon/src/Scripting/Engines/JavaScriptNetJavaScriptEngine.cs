@@ -35,5 +35,11 @@ namespace CymeVik.Common.Scripting.Engines
                 throw new ScriptingEngineExecutionException(ex.Message, script, ex);
             }
         }
-    }
+    
+
+        public void Dispose()
+        {
+            _engine.Dispose();
+        }
+}
 }

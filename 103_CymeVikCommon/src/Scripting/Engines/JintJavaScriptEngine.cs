@@ -31,5 +31,13 @@ namespace CymeVik.Common.Scripting.Engines
                 throw new ScriptingEngineExecutionException(ex.Message, script, ex);
             }
         }
-    }
+    
+
+        /// <summary>
+        /// The interpreter holds only managed state.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+}
 }

@@ -39,5 +39,13 @@ namespace CymeVik.Common.Scripting.Engines
                 throw new ScriptingEngineExecutionException(e, lineNum, columnNum, script);
             }
         }
-    }
+    
+
+        /// <summary>
+        /// The script control holds nothing that needs releasing here.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+}
 }

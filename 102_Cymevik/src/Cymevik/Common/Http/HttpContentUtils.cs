@@ -67,7 +67,7 @@ namespace CymeVik.Common.Http
 				.Replace( "<", "\\u003c" )
 				.Replace( ">", "\\u003e" );
 			var metadataElement = "<script type=\"url-metadata\">" + metadataJson + "</script>";
-			metadataElement = StringUtils.RemoveAllExtraWhitespace( metadataElement );
+			metadataElement = StringUtils.RemoveExtraWhitespace( metadataElement );
 			return anchorElement + metadataElement;
 		}
 

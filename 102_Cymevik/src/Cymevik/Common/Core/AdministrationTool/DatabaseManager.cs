@@ -481,7 +481,7 @@ namespace CymeVik.Common.Core.AdministrationTool
 
         public bool DoesEmailExist(string emailAddress)
         {
-            return CymeVik.Business.Users.UserManager.DoesEmailExist(emailAddress); // to reuse logic in the business layer.
+            return CymeVik.Business.Data.Dao.Security.UsersDAO.GetUsersByEmailAddress(null, emailAddress).Count > 0; // to reuse logic in the business layer.
         }
 
         public bool DoesUserHaveDbAccess(string userName)

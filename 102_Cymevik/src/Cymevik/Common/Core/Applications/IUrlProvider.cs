@@ -34,9 +34,9 @@ namespace CymeVik.Common.Core.Applications
         string GetEmailAddressVerificationUrl(int userId, string projectCode);
 
         /// <summary>
-        /// Login URL for the given project code.
+        /// Login URL for the given project code; without one, the application's login page.
         /// </summary>
-        string GetLoginUrl(string projectCode);
+        string GetLoginUrl(string projectCode = null);
 
         /// <summary>
         /// URL formed from a project code.

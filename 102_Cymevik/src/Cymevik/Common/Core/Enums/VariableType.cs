@@ -333,6 +333,35 @@ namespace CymeVik.Common.Core.Enums
         }
 
         /// <summary>
+        /// Numeric and categorical types, Checkbox and NumericCalculation all come back as double.
+        /// An empty string gives null, but whitespace is passed on untrimmed.
+        /// </summary>
+        public object Convert(string value)
+        {
+            if (string.IsNullOrEmpty(value))
+            {
+                return null;
+            }
+            return (this.HasNumericValue() ? (object) TypeConvert.ChangeType<double>(value) : ((this == Date) ? (object) DateUtils.ParseNeutralDate(value) : value));
+        }
+
+        /// <summary>
+        /// Unlike Convert, this trims the value first. Numbers are parsed with the current culture
+        /// and NumberStyles.Float, which rejects thousands separators.
+        /// </summary>
+        public IComparable CreateTypedValue(string value)
+        {
+            if (StringUtils.IsEmpty(value))
+            {
+                return null;
+            }
+            value = value.Trim();
+            // A neutral date is rewritten into the current culture's format before DateTime.Parse,
+            // so the parse matches the culture in effect.
+            return (this.HasNumericValue() ? (IComparable) double.Parse(value, NumberStyles.Float) : ((this == Date) ? (IComparable) DateTime.Parse(DateUtils.ConvertNeutralDateToCurrentCulture(value)) : value));
+        }
+
+        /// <summary>
         /// This function returns if the variable type is categorical (meaning has a numeric value and has an accompanying text value)
         /// </summary>
         public Boolean IsCategorical()

@@ -12,12 +12,20 @@ namespace CymeVik.Common.Core.Errors
         /// <summary>
         /// The whole roles array is stored as one parameter value, not one value per role.
         /// </summary>
-        public NotAuthorizedException(params UserRole[] roles)
+        public NotAuthorizedException(params Enums.UserRole[] roles)
             : base(ErrorDefinition.General.NotAuthorized.ToError(roles))
         {}
 
         public NotAuthorizedException(string controller, string action, string reason, params UserPermission[] permissions)
             : base(ErrorDefinition.General.NotAuthorizedPermission.ToError(controller, action, reason, permissions))
+        {
+        }
+
+        /// <summary>
+        /// Without a reason, which is passed on as null.
+        /// </summary>
+        public NotAuthorizedException(string controller, string action, params UserPermission[] permissions)
+            : this(controller, action, null, permissions)
         {
         }
 

@@ -243,6 +243,16 @@ namespace CymeVik.Common.Core.Utils
                 Directory.CreateDirectory(parent);
         }
 
+        public static string GetFileNameFromUploadedFile(string uploadedFileName)
+        {
+            if (String.IsNullOrEmpty(uploadedFileName))
+                return "";
+
+            // Returns the text after the first dot, so "a.b.pdf" gives "b.pdf"; a name with no dot comes
+            // back whole, since IndexOf gives -1 and Substring starts at 0.
+            return uploadedFileName.Substring(uploadedFileName.IndexOf('.') + 1);
+        }
+
         #region getfilesdirectoryname
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace CymeVik.Common.Http.Client
 			return await Client.SendAsync( request, completionOption, cancellationToken ).ConfigureAwait( false );
 		}
 
-		public static async Task<TReturn> Post<TData, TReturn>( string url, TData data, IEnumerable<HttpHeader> headers = null )
+		public static async Task<TReturn> Post<TData, TReturn>( string url, TData data, params HttpHeader[] headers )
 			where TData : class {
 			return await SendAndReceive<TData, TReturn>( HttpMethod.Post, url, data, headers ).ConfigureAwait( false );
 		}
