@@ -12,7 +12,7 @@ namespace CymeVik.Core
         /// Two nulls count as equal and one null against a value counts as a change; both versions
         /// must be strings when present.
         /// </summary>
-        public static bool AreOriginalAndCurrentStringValuesEqual(DataRow row, DataColumn column)
+        public static bool AreOriginalAndCurrentStringValuesEqual(this DataRow row, DataColumn column)
         {
             if (row.IsNull(column, DataRowVersion.Original) && row.IsNull(column, DataRowVersion.Current))
             {
@@ -59,7 +59,7 @@ namespace CymeVik.Core
             }
         }
 
-        public static bool GetBooleanValue(DataRow row, DataColumn column)
+        public static bool GetBooleanValue(this DataRow row, DataColumn column)
         {
             if (row.IsNull(column))
             {
@@ -81,7 +81,7 @@ namespace CymeVik.Core
             return (T)(dataRow.IsNull(column) ? null : dataRow[column]);
         }
 
-        public static bool GetOriginalBooleanValue(DataRow row, DataColumn column)
+        public static bool GetOriginalBooleanValue(this DataRow row, DataColumn column)
         {
             // An added row has no Original version, so reading it would throw; false is returned
             // instead.
@@ -100,7 +100,7 @@ namespace CymeVik.Core
         /// Each setter writes only on a real change and returns whether it did, so callers can tell
         /// whether to stamp the last-update user.
         /// </summary>
-        public static bool SetBooleanValue(DataRow row, string column, bool? value)
+        public static bool SetBooleanValue(this DataRow row, string column, bool? value)
         {
             if (row.IsNull(column))
             {
@@ -126,7 +126,7 @@ namespace CymeVik.Core
             return false;
         }
 
-        public static bool SetBooleanValue(DataRow row, DataColumn valueColumn, bool value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
+        public static bool SetBooleanValue(this DataRow row, DataColumn valueColumn, bool value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
         {
             // The user id column is written only when the value changed, so unchanged saves keep
             // the previous editor.
@@ -138,7 +138,7 @@ namespace CymeVik.Core
             return changed;
         }
 
-        public static bool SetBooleanValue(DataRow row, DataColumn valueColumn, bool? value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
+        public static bool SetBooleanValue(this DataRow row, DataColumn valueColumn, bool? value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
         {
             bool changed = SetBooleanValue(row, valueColumn, value);
             if (changed)
@@ -148,7 +148,7 @@ namespace CymeVik.Core
             return changed;
         }
 
-        public static bool SetBooleanValue(DataRow row, DataColumn column, bool? value)
+        public static bool SetBooleanValue(this DataRow row, DataColumn column, bool? value)
         {
             if (row.IsNull(column))
             {
@@ -174,12 +174,12 @@ namespace CymeVik.Core
             return false;
         }
 
-        public static DateTime GetDateTimeValue(DataRow row, DataColumn column)
+        public static DateTime GetDateTimeValue(this DataRow row, DataColumn column)
         {
             return (DateTime)row[column];
         }
 
-        public static DateTime? GetNullableDateTimeValue(DataRow row, DataColumn column)
+        public static DateTime? GetNullableDateTimeValue(this DataRow row, DataColumn column)
         {
             if (row.IsNull(column))
             {
@@ -188,7 +188,7 @@ namespace CymeVik.Core
             return (DateTime)row[column];
         }
 
-        public static bool SetDateTimeValue(DataRow row, DataColumn valueColumn, DateTime? value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
+        public static bool SetDateTimeValue(this DataRow row, DataColumn valueColumn, DateTime? value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
         {
             // DateTime.MinValue is below the smallest SQL datetime, so it is stored as
             // SqlDateTime.MinValue instead.
@@ -204,7 +204,7 @@ namespace CymeVik.Core
             return changed;
         }
 
-        public static bool SetDateTimeValue(DataRow row, DataColumn column, DateTime? value)
+        public static bool SetDateTimeValue(this DataRow row, DataColumn column, DateTime? value)
         {
             if (row.IsNull(column))
             {
@@ -230,12 +230,12 @@ namespace CymeVik.Core
             return false;
         }
 
-        public static double GetDoubleValue(DataRow row, DataColumn column)
+        public static double GetDoubleValue(this DataRow row, DataColumn column)
         {
             return (double)row[column];
         }
 
-        public static double? GetNullableDoubleValue(DataRow row, DataColumn column)
+        public static double? GetNullableDoubleValue(this DataRow row, DataColumn column)
         {
             if (row.IsNull(column))
             {
@@ -244,7 +244,7 @@ namespace CymeVik.Core
             return (double)row[column];
         }
 
-        public static bool SetDoubleValue(DataRow row, DataColumn valueColumn, double? value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
+        public static bool SetDoubleValue(this DataRow row, DataColumn valueColumn, double? value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
         {
             bool changed = SetDoubleValue(row, valueColumn, value);
             if (changed)
@@ -254,7 +254,7 @@ namespace CymeVik.Core
             return changed;
         }
 
-        public static bool SetDoubleValue(DataRow row, DataColumn column, double? value)
+        public static bool SetDoubleValue(this DataRow row, DataColumn column, double? value)
         {
             if (row.IsNull(column))
             {
@@ -284,7 +284,7 @@ namespace CymeVik.Core
         /// The column holds numbers as text; the old text is parsed with NumberStyles.Float in the
         /// current culture and the new value is written with ToString in the same culture.
         /// </summary>
-        public static bool SetDoubleOnStringValue(DataRow row, DataColumn column, double value)
+        public static bool SetDoubleOnStringValue(this DataRow row, DataColumn column, double value)
         {
             if (row.IsNull(column))
             {
@@ -303,12 +303,12 @@ namespace CymeVik.Core
             return false;
         }
 
-        public static int GetIntValue(DataRow row, DataColumn column)
+        public static int GetIntValue(this DataRow row, DataColumn column)
         {
             return (int)row[column];
         }
 
-        public static int? GetNullableIntValue(DataRow row, DataColumn column)
+        public static int? GetNullableIntValue(this DataRow row, DataColumn column)
         {
             if (row.IsNull(column))
             {
@@ -317,7 +317,7 @@ namespace CymeVik.Core
             return (int)row[column];
         }
 
-        public static bool SetIntValue(DataRow row, DataColumn valueColumn, int? value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
+        public static bool SetIntValue(this DataRow row, DataColumn valueColumn, int? value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
         {
             bool changed = SetIntValue(row, valueColumn, value);
             if (changed)
@@ -327,7 +327,7 @@ namespace CymeVik.Core
             return changed;
         }
 
-        public static bool SetIntValue(DataRow row, DataColumn valueColumn, int value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
+        public static bool SetIntValue(this DataRow row, DataColumn valueColumn, int value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
         {
             bool changed = SetIntValue(row, valueColumn, value);
             if (changed)
@@ -337,7 +337,7 @@ namespace CymeVik.Core
             return changed;
         }
 
-        public static bool SetIntValue(DataRow row, DataColumn column, int? value)
+        public static bool SetIntValue(this DataRow row, DataColumn column, int? value)
         {
             if (row.IsNull(column))
             {
@@ -363,7 +363,7 @@ namespace CymeVik.Core
             return false;
         }
 
-        public static bool SetIntValue(DataRow row, string column, int? value)
+        public static bool SetIntValue(this DataRow row, string column, int? value)
         {
             if (row.IsNull(column))
             {
@@ -389,7 +389,7 @@ namespace CymeVik.Core
             return false;
         }
 
-        public static long? GetNullableLongValue(DataRow row, DataColumn column)
+        public static long? GetNullableLongValue(this DataRow row, DataColumn column)
         {
             if (row.IsNull(column))
             {
@@ -398,12 +398,12 @@ namespace CymeVik.Core
             return (long)row[column];
         }
 
-        public static long GetLongValue(DataRow row, DataColumn column)
+        public static long GetLongValue(this DataRow row, DataColumn column)
         {
             return (long)row[column];
         }
         
-        public static bool SetLongValue(DataRow row, DataColumn valueColumn, long? value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
+        public static bool SetLongValue(this DataRow row, DataColumn valueColumn, long? value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
         {
             bool changed = SetLongValue(row, valueColumn, value);
             if (changed)
@@ -413,7 +413,7 @@ namespace CymeVik.Core
             return changed;
         }
 
-        public static bool SetLongValue(DataRow row, DataColumn column, long? value)
+        public static bool SetLongValue(this DataRow row, DataColumn column, long? value)
         {
             if (row.IsNull(column))
             {
@@ -439,7 +439,7 @@ namespace CymeVik.Core
             return false;
         }
 
-        public static int? GetOriginalIntValue(DataRow row, string columnName)
+        public static int? GetOriginalIntValue(this DataRow row, string columnName)
         {
             DataColumn column = row.Table.Columns[columnName];
             return GetOriginalIntValue(row, column);
@@ -449,7 +449,7 @@ namespace CymeVik.Core
         /// Returns null both for new rows and for null originals, so the two cases cannot be told
         /// apart.
         /// </summary>
-        public static int? GetOriginalIntValue(DataRow row, DataColumn column)
+        public static int? GetOriginalIntValue(this DataRow row, DataColumn column)
         {
             if (row.RowState == DataRowState.Added)
             {
@@ -462,7 +462,7 @@ namespace CymeVik.Core
             return (int)row[column, DataRowVersion.Original];
         }
 
-        public static object GetOriginalValue(DataRow row, DataColumn column)
+        public static object GetOriginalValue(this DataRow row, DataColumn column)
         {
             if (row.RowState == DataRowState.Added)
             {
@@ -475,7 +475,7 @@ namespace CymeVik.Core
             return row[column, DataRowVersion.Original];
         }
         
-        public static short? GetNullableShortValue(DataRow row, DataColumn column)
+        public static short? GetNullableShortValue(this DataRow row, DataColumn column)
         {
             if (row.IsNull(column))
             {
@@ -484,12 +484,12 @@ namespace CymeVik.Core
             return (short)row[column];
         }
 
-        public static short GetShortValue(DataRow row, DataColumn column)
+        public static short GetShortValue(this DataRow row, DataColumn column)
         {
             return (short)row[column];
         }
 
-        public static bool SetShortValue(DataRow row, DataColumn valueColumn, short? value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
+        public static bool SetShortValue(this DataRow row, DataColumn valueColumn, short? value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
         {
             bool changed = SetShortValue(row, valueColumn, value);
             if (changed)
@@ -499,7 +499,7 @@ namespace CymeVik.Core
             return changed;
         }
 
-        public static bool SetShortValue(DataRow row, DataColumn column, short? value)
+        public static bool SetShortValue(this DataRow row, DataColumn column, short? value)
         {
             if (row.IsNull(column))
             {
@@ -525,7 +525,7 @@ namespace CymeVik.Core
             return false;
         }
 
-        public static string GetStringValueNeverNull(DataRow row, DataColumn column)
+        public static string GetStringValueNeverNull(this DataRow row, DataColumn column)
         {
             string stringValueField = GetStringValue(row, column);
             if (stringValueField == null)
@@ -535,7 +535,7 @@ namespace CymeVik.Core
             return stringValueField;
         }
 
-        public static string GetStringValue(DataRow row, DataColumn column)
+        public static string GetStringValue(this DataRow row, DataColumn column)
         {
             if (row.IsNull(column))
             {
@@ -544,13 +544,13 @@ namespace CymeVik.Core
             return (string)row[column];
         }
 
-        public static string GetOriginalStringValue(DataRow row, string columnName)
+        public static string GetOriginalStringValue(this DataRow row, string columnName)
         {
             DataColumn column = row.Table.Columns[columnName];
             return GetOriginalStringValue(row, column);
         }
         
-        public static string GetOriginalStringValue(DataRow row, DataColumn column)
+        public static string GetOriginalStringValue(this DataRow row, DataColumn column)
         {
             if (row.RowState == DataRowState.Added)
             {
@@ -563,7 +563,7 @@ namespace CymeVik.Core
             return (string)row[column, DataRowVersion.Original];
         }
 
-        public static bool SetStringValue(DataRow row, DataColumn valueColumn, string value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
+        public static bool SetStringValue(this DataRow row, DataColumn valueColumn, string value, DataColumn lastUpdateUserIdColumn, int lastUpdateUserId)
         {
             bool changed = SetStringValue(row, valueColumn, value);
             if (changed)
@@ -577,7 +577,7 @@ namespace CymeVik.Core
         /// Values are trimmed and blank or whitespace input clears the column to DBNull; only a
         /// change after trimming counts, so " a" over "a" returns false.
         /// </summary>
-        public static bool SetStringValue(DataRow row, DataColumn column, string value)
+        public static bool SetStringValue(this DataRow row, DataColumn column, string value)
         {
             if (row.IsNull(column))
             {
@@ -603,7 +603,7 @@ namespace CymeVik.Core
             return false;
         }
 
-        public static bool SetStringValue(DataRow row, string column, string value)
+        public static bool SetStringValue(this DataRow row, string column, string value)
         {
             if (row.IsNull(column))
             {

@@ -28,7 +28,7 @@ namespace CymeVik.Core
             return double.Parse(value);
         }
 
-        public static double? ToDoubleNullable(string value)
+        public static double? ToDoubleNullable(this string value)
         {
             if (CymeVik.Common.Core.Utils.StringUtils.IsEmpty(value))
             {
@@ -53,7 +53,7 @@ namespace CymeVik.Core
         /// <summary>
         /// int.MinValue is treated as a null marker and returns null.
         /// </summary>
-        public static int? ToIntNullable(string value)
+        public static int? ToIntNullable(this string value)
         {
             if (CymeVik.Common.Core.Utils.StringUtils.IsEmpty(value))
             {

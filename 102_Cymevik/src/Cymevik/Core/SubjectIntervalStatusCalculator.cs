@@ -96,7 +96,7 @@ public static class SubjectIntervalStatusCalculator
         }
 
         // With no screening status set yet, the time-based status stands as it is.
-        if (screeningStatus == EnrollmentStatus.None)
+        if (screeningStatus == EnrollmentStatus.NotSet)
         {
             return expectedIntervalStatus;
         }

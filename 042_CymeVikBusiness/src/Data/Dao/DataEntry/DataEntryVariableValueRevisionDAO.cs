@@ -50,7 +50,7 @@ namespace CymeVik.Business.Data.Dao.DataEntry
                         var newValue = SqlUtil.ReadStringValue(reader, "NewValue");
                         var variableTypeId = SqlUtil.ReadIntValue(reader, "VariableTypeId");
                         var type = VariableType.GetByInt(variableTypeId);
-                        revision.NewValue = VariableValueUtils.GetValueAsType(type, newValue);
+                        revision.SetNewValueFromString(newValue, type);
                         list.Add(revision);
                     }
                     // The list keeps the order the procedure returns the rows in; an empty result

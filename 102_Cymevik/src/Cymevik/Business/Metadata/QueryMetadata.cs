@@ -10,7 +10,7 @@ namespace CymeVik.Business.Metadata
 	/// Field rules for a query record, each given as name, required flag, maximum length and data
 	/// type; a null length means no length limit applies to that type.
 	/// </summary>
-	public class QueryMetadata : MetadataBase<QueryMetadata>
+	public class QueryMetadata : MetadataBase<object>
 	{	
 		public QueryMetadata()
 		{

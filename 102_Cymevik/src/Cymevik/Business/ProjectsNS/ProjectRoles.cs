@@ -14,5 +14,15 @@ namespace CymeVik.Business.ProjectsNS
 		{
 			ProjectId = projectId;
 		}
+
+		/// <summary>
+		/// The name of the site from the first assignment at that site; an unknown site gives an
+		/// empty string.
+		/// </summary>
+		public string GetSiteNameFromId(int siteId)
+		{
+			UserRoleAssignment assignment = Find(role => role.SiteId == siteId);
+			return assignment != null ? assignment.SiteName : string.Empty;
+		}
 	}
 }

@@ -80,7 +80,7 @@ namespace CymeVik.Business.VariableGroups
         /// <summary>
         /// Computed from VariableId on every read, so changing VariableId changes this result too.
         /// </summary>
-        public bool IsSystemVariable { get { return EntityIdManager.IsIdForSystemVariable(VariableId); } }
+        public bool IsSystemVariable { get { return SystemVariableEnum.IsSystemVariable(VariableId); } }
 
         public string Name
         {

@@ -4,8 +4,10 @@ namespace CymeVik.Core.Caches
     using System.Collections.Generic;
     using System.Threading;
 
-    using CymeVik.Business.ProjectsNS;
     using CymeVik.Core.Value;
+    using CymeVik.Data.Dao;
+
+    using ProjectValue = CymeVik.Business.ProjectsNS.ProjectValue;
 
     /// <summary>
     /// Process-wide cache of project settings keyed by project id; every read and write of the
@@ -143,7 +145,7 @@ namespace CymeVik.Core.Caches
         /// </summary>
         private static ProjectValue2 AddToCache(int projectId)
         {
-            var projectValue = ProjectManager.GetProjectValue(projectId);
+            var projectValue = ProjectDAO.GetProjectValue2(projectId);
 
             if (!LockObject.TryEnterWriteLock(LockWaitSeconds * MillisecondsInOneSecond))
             {
@@ -197,7 +199,7 @@ namespace CymeVik.Core.Caches
 
             foreach (var projectId in projectsNotInCache)
             {
-                value = ProjectManager.GetProjectValue(projectId);
+                value = ProjectDAO.GetProjectValue2(projectId);
                 Cache[projectId] = value;
                 values.Add(value);
             }

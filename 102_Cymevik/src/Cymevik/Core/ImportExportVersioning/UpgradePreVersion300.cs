@@ -701,7 +701,7 @@ namespace CymeVik.Core.ImportExportVersioning
         static void ChangeVariablesMinMaxDateForVariableGroupImport(XmlElement variable) 
         {
             int type = int.Parse(variable["VariableTypeId"].InnerText);
-            if (type != VariableType.Date.IntValue)
+            if (type != VariableType.Date.Id)
                 return;
 
             string min = variable["MinValue"].InnerText;
@@ -723,7 +723,7 @@ namespace CymeVik.Core.ImportExportVersioning
                 return;
             variable.SetAttribute("DataType", "text");
             variable.SetAttribute("Length", "200");
-            string textId = VariableType.Text.IntValue.ToString(CultureInfo.InvariantCulture);
+            string textId = VariableType.Text.Id.ToString(CultureInfo.InvariantCulture);
             variableExt.SetAttribute("VariableTypeId", textId);
         }
 
@@ -732,7 +732,7 @@ namespace CymeVik.Core.ImportExportVersioning
             int type = int.Parse(variable["VariableTypeId"].InnerText);
             if (type != 8)
                 return;
-            variable["VariableTypeId"].InnerText = VariableType.Text.IntValue.ToString(CultureInfo.InvariantCulture);
+            variable["VariableTypeId"].InnerText = VariableType.Text.Id.ToString(CultureInfo.InvariantCulture);
             variable["FieldSize"].InnerText = "200";
         }
 

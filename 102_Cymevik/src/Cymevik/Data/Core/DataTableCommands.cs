@@ -140,9 +140,10 @@ namespace CymeVik.Data.Core
         /// <summary>
         /// Builds a T through its constructor with the most parameters, each parameter taken from
         /// the column of the same name (or the name with "Id", for enums stored as ids); a
-        /// parameter with no column gets its default.
+        /// parameter with no column gets its default. parameterColumns names the column of a
+        /// parameter whose column has another name.
         /// </summary>
-        public static T CreateFromConstructor<T>(SqlDataReader reader)
+        public static T CreateFromConstructor<T>(SqlDataReader reader, IDictionary<string, string> parameterColumns = null)
         {
             var columns = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
             for (int i = 0; i < reader.FieldCount; i++)
@@ -158,7 +159,9 @@ namespace CymeVik.Data.Core
             {
                 Type parameterType = parameters[p].ParameterType;
                 int ordinal;
-                if ((columns.TryGetValue(parameters[p].Name, out ordinal) || columns.TryGetValue(parameters[p].Name + "Id", out ordinal)) && !reader.IsDBNull(ordinal))
+                string columnName;
+                if (parameterColumns != null && parameterColumns.TryGetValue(parameters[p].Name, out columnName) && columns.TryGetValue(columnName, out ordinal) && !reader.IsDBNull(ordinal)
+                    || (columns.TryGetValue(parameters[p].Name, out ordinal) || columns.TryGetValue(parameters[p].Name + "Id", out ordinal)) && !reader.IsDBNull(ordinal))
                 {
                     object value = reader.GetValue(ordinal);
                     Type targetType = Nullable.GetUnderlyingType(parameterType) ?? parameterType;

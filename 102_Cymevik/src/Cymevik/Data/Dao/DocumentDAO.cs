@@ -201,7 +201,7 @@ namespace CymeVik.Data.Dao
             // null. ProjectSubject fills both its project and subject columns.
             command.Parameters.Add(
                 SqlUtil.CreateNullableIntParam("FileDefinitionId", 
-                info.EntityType == EntityType.DataRequirement ? info.FileDefinitionId : (Nullable<Int32>)null,
+                info.EntityType == EntityType.File ? info.FileDefinitionId : (Nullable<Int32>)null,
                 false));
 
             command.Parameters.Add(

@@ -178,7 +178,7 @@ namespace CymeVik.Data.Dao
             // Status, values and hidden variables are loaded for any encounter, or for an interval
             // that has at least one non-screening group. An interval made only of screening groups
             // and no encounter gets none of the three.
-            if (encounterId.HasValue || selectDataSet.VariableGroup.Any(vg => vg.CategoryId != Business.CategoryType.Screening))
+            if (encounterId.HasValue || selectDataSet.VariableGroup.Any(vg => vg.CategoryId != (int)CymeVik.Common.Core.Enums.VariableGroupCategory.Interval))
             {
                 // currently Screenings are left blank (i.e., no values or hidden variables) if not in an encounter
                 adapter.SelectCommand = statusCommand;

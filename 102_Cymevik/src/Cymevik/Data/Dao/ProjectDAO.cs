@@ -7,6 +7,7 @@ using CymeVik.Core.ChangeTrackers;
 using CymeVik.Data.Core;
 using CymeVik.Data.Xsd;
 using ProjectValue = CymeVik.Core.Value.ProjectValue;
+using ProjectValue2 = CymeVik.Core.Value.ProjectValue2;
 
 namespace CymeVik.Data.Dao
 {
@@ -106,6 +107,25 @@ namespace CymeVik.Data.Dao
                 using (SqlDataReader reader = command.ExecuteReader())
                 {
                     return reader.Read() ? DataTableCommands.CreateFromConstructor<ProjectValue>(reader) : null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The cached snapshot of the project's settings, read from the same procedure as
+        /// GetProjectValue; subjects may log in when the project is subject accessible.
+        /// </summary>
+        public static ProjectValue2 GetProjectValue2(int projectId)
+        {
+            using (var context = new SqlContext())
+            {
+                SqlCommand command = SqlUtil.CreateSqlCommand("dbo.ProjectValueSelect", context);
+                command.Parameters.Add(SqlUtil.CreateIntParam("ProjectId", projectId));
+                using (SqlDataReader reader = command.ExecuteReader())
+                {
+                    return reader.Read()
+                        ? DataTableCommands.CreateFromConstructor<ProjectValue2>(reader, new Dictionary<string, string> { { "allowSubjectsToLogin", "SubjectAccessible" } })
+                        : null;
                 }
             }
         }
@@ -232,11 +252,11 @@ namespace CymeVik.Data.Dao
         public static string ProjectSubjectUserDefinedFunctions(int projectId)
         {
             VariableGroupSetExpressionDataSet dataSet = ProjectSubjectExpressionDAO.SelectData(projectId);
-            if (dataSet.VariableGroupSetExpression.Count == 0 || dataSet.VariableGroupSetExpression[0].IsNull("ExecutableUserDefinedFunctions"))
+            if (dataSet.VariableGroupSetExpression.Count == 0)
             {
                 return string.Empty;
             }
-            return dataSet.VariableGroupSetExpression[0].ExecutableUserDefinedFunctions;
+            return CymeVik.Core.DataSetUtils.GetStringValueNeverNull(dataSet.VariableGroupSetExpression[0], dataSet.VariableGroupSetExpression.ExecutableUserDefinedFunctionsColumn);
         }
 
         /// <summary>

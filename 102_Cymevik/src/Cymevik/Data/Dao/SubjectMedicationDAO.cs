@@ -2,7 +2,6 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Exceptions;
 using CymeVik.Data.Core;
 using CymeVik.Data.Xsd;
-using CymeVik.Data.Xsd.SubjectMedicationDataSetTableAdapters;
 using System;
 using System.Data.SqlClient;
 

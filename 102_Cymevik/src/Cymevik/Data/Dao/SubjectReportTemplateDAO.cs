@@ -2,7 +2,6 @@ using CymeVik.Business.ProjectsNS.ReportTemplates;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Data.Core;
 using CymeVik.Data.Xsd;
-using CymeVik.Data.Xsd.SubjectReportTemplateDataSetTableAdapters;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

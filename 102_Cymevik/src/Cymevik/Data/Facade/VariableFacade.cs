@@ -33,7 +33,7 @@ namespace CymeVik.Data.Facade
 				{
 					return null;
 				}
-				variableIdentity = variableDs.Variable[0].VariableIdentity;
+				variableIdentity = (Identity)variableDs.Variable[0].VariableIdentity;
 				SelectVariablesChildData(connection, variableIdentity, variableDs, variablePickListElementDataTable, variableMissingValueDataTable);
 			}
 			finally
@@ -121,13 +121,13 @@ namespace CymeVik.Data.Facade
 			}
 		}
 
-		private static int? GetVariableIdentity(VariableDataSet variableDs)
+		private static Identity? GetVariableIdentity(VariableDataSet variableDs)
 		{
 			if (variableDs.Variable.Count == 0)
 			{
 				return null;
 			}
-			return variableDs.Variable[0].VariableIdentity;
+			return (Identity)variableDs.Variable[0].VariableIdentity;
 		}
 
 		private static bool CanVariableContainsPickLists(VariableDataSet variableDs)

@@ -58,7 +58,7 @@ namespace CymeVik.Data.Value
             {
                 if (FileDefinitionId.HasValue)
                 {
-                    return EntityType.Template;
+                    return EntityType.File;
                 }
                 if (EncounterId.HasValue)
                 {
@@ -70,12 +70,12 @@ namespace CymeVik.Data.Value
                 {
                     if (SubjectId.HasValue)
                     {
-                        return EntityType.SubjectProjectDocument;
+                        return EntityType.ProjectSubject;
                     }
                 }
                 if (ProjectId.HasValue)
                 {
-                    return EntityType.ProjectDocument;
+                    return EntityType.Project;
                 }
                 if (QueryId.HasValue)
                 {
@@ -85,7 +85,7 @@ namespace CymeVik.Data.Value
                 {
                     return EntityType.Subject;
                 }
-                return EntityType.None;
+                return EntityType.UnKnown;
             }
         }
 

@@ -113,6 +113,11 @@ namespace CymeVik.Business.Data.DataContexts
 			get { return GetTable<UserProjectSiteRole>(); }
 		}
 
+		public Table<Security.Site> Site
+		{
+			get { return GetTable<Security.Site>(); }
+		}
+
 		public Table<ProjectSubject> ProjectSubject
 		{
 			get { return GetTable<ProjectSubject>(); }

@@ -104,7 +104,7 @@ namespace CymeVik.Business.Services.Utils
                 // be null.
                 if (variableDictionary.TryGetValue(value.VariableId, out variable)
                     && variable.IsActive
-                    && (EntityIdManager.IsIdForSystemVariable(value.VariableId)
+                    && (SystemVariableEnum.IsSystemVariable(value.VariableId)
                         || variableGroupIdsBeingEdited.Any(vg => vg == variable.VariableGroupId)
                         || (expressionVariableIdsHash != null && expressionVariableIdsHash.Contains(variable.VariableId))))
                 {
@@ -128,7 +128,7 @@ namespace CymeVik.Business.Services.Utils
 
                     // System variables go into their own change slots and never into ChangedValues
                     // or ChangedVariableGroupIds.
-                    if (EntityIdManager.IsIdForSystemVariable(value.VariableId))
+                    if (SystemVariableEnum.IsSystemVariable(value.VariableId))
                     {
                         changes.RecordSystemVariableChange(value, queriedValue);
                         continue;
@@ -155,7 +155,7 @@ namespace CymeVik.Business.Services.Utils
 
             foreach (var value in variableValues)
             {
-                if (EntityIdManager.IsIdForSystemVariable(value.VariableId))
+                if (SystemVariableEnum.IsSystemVariable(value.VariableId))
                 {
                     continue;
                 }

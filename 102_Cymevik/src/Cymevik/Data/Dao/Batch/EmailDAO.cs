@@ -1,4 +1,5 @@
 using CymeVik.Business.Batch;
+using CymeVik.Business.Security;
 using CymeVik.Business.UserNS;
 using CymeVik.Data.Core;
 using System;
@@ -87,7 +88,7 @@ namespace CymeVik.Data.Dao.Batch {
 					reader.NextResult();
 
 					while (reader.Read()) {
-						UserImpl user;
+						DisplayUser user;
 						CreateUserFromReader(reader, out user);
 						email.UserList.Add(user);
 					}
@@ -135,7 +136,7 @@ namespace CymeVik.Data.Dao.Batch {
 
 					while (reader.Read()) {
 						int emailId;
-						UserImpl user;
+						DisplayUser user;
 						emailId = CreateUserFromReader(reader, out user);
 
 						// Throws KeyNotFoundException if a recipient row names an e-mail missing
@@ -294,8 +295,8 @@ namespace CymeVik.Data.Dao.Batch {
 		/// Fills user from the current row and returns the row's EmailId so the caller can attach
 		/// the user to its e-mail.
 		/// </summary>
-		private static int CreateUserFromReader(SqlDataReader reader, out UserImpl user) {
-			user = new UserImpl();
+		private static int CreateUserFromReader(SqlDataReader reader, out DisplayUser user) {
+			user = new DisplayUser(0, null, null, null, null, null);
 
 			var emailId = SqlUtil.ReadIntValue(reader, "EmailId");
 			user.UserId = SqlUtil.ReadIntValue(reader, "UserId");

@@ -42,19 +42,21 @@ namespace CymeVik.Data.Dao.Batch
                         // Column names here must match the result set of the stored procedure
                         // exactly, or the read fails for that row.
                         NotificationRequest r = new NotificationRequest(
-                            SqlUtil.ReadStringValue(dataReader, "Email"),
-                            SqlUtil.ReadDateTimeValue(dataReader, "DueDate"),
-                            SqlUtil.ReadIntValue(dataReader, "IntervalId"),
-                            SqlUtil.ReadStringValue(dataReader, "IntervalName"),
-                            SqlUtil.ReadStringValue(dataReader, "Name1"),
-                            SqlUtil.ReadStringValue(dataReader, "Name2"),
+                            SqlUtil.ReadIntValue(dataReader, "UserId"),
+                            SqlUtil.ReadStringValue(dataReader, "Username"),
+                            SqlUtil.ReadStringValue(dataReader, "EmailAddress"),
                             SqlUtil.ReadIntValue(dataReader, "ProjectId"),
                             SqlUtil.ReadStringValue(dataReader, "ProjectName"),
-                            SqlUtil.ReadStringValue(dataReader, "ReferenceId"),
+                            SqlUtil.ReadIntValue(dataReader, "IntervalId"),
+                            SqlUtil.ReadStringValue(dataReader, "IntervalName"),
+                            SqlUtil.ReadDateTimeValue(dataReader, "DueDate"),
                             SqlUtil.ReadLongValue(dataReader, "SecondsFromBaseline"),
-                            SqlUtil.ReadIntValue(dataReader, "NotificationTypeId"),
-                            SqlUtil.ReadIntValue(dataReader, "UserId"),
-                            SqlUtil.ReadStringValue(dataReader, "LoginName"));
+                            SqlUtil.ReadIntValue(dataReader, "SubjectId"),
+                            SqlUtil.ReadStringValue(dataReader, "ReferenceId"),
+                            SqlUtil.ReadStringValue(dataReader, "FirstName"),
+                            SqlUtil.ReadStringValue(dataReader, "LastName"),
+                            SqlUtil.ReadNullableIntValue(dataReader, "PortalId"),
+                            SqlUtil.ReadIntValue(dataReader, "NotificationTypeId"));
 
                         result.Add(r);
                     }

@@ -83,7 +83,7 @@ namespace CymeVik.Business.Data.Dao.DataEntry
 		{
 			return new DataEntryVariableDefinition
 			{
-				VariableIdentity = SqlUtil.ReadIntValue(reader, "VariableIdentity"),
+				VariableIdentity = (CymeVik.Common.Core.DataTypes.Identity)SqlUtil.ReadIntValue(reader, "VariableIdentity"),
 				VariableId = SqlUtil.ReadIntValue(reader, "VariableId"),
 				Revision = SqlUtil.ReadIntValue(reader, "Revision"),
 				AllowDoubleDataEntry = SqlUtil.ReadBit(reader, "AllowDoubleDataEntry"),

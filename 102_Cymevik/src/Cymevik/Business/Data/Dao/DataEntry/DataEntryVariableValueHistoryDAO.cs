@@ -45,7 +45,7 @@ namespace CymeVik.Business.Data.Dao.DataEntry
 
                         item.ActionDate = SqlUtil.ReadDateTimeValue(reader, "ActionDate");
                         item.Action =
-                            ChangeActionExtension.ConvertActionTake(SqlUtil.ReadStringValue(reader, "ActionTaken", true));
+                            CymeVik.Common.Core.Utils.ChangeActionUtils.Convert(SqlUtil.ReadStringValue(reader, "ActionTaken", true));
                         item.EffectiveDateTime = SqlUtil.ReadNullableDateTimeValue(reader, "EffectiveDate");
                         item.IntervalId = SqlUtil.ReadNullableIntValue(reader, "IntervalId");
                         item.EncounterId = SqlUtil.ReadNullableIntValue(reader, "EncounterId");

@@ -800,7 +800,7 @@ namespace CymeVik.Business.Data.Dao.DataSets
         private static class LinqQuery
         {
             internal static readonly Expression<Func<DataSetDataContext, int, DataSet>> GetByKey =
-                (context, dataSetId) => context.DataSetListSelectByKey(dataSetId).FirstOrDefault();
+                (context, dataSetId) => context.DataSet.FirstOrDefault(ds => ds.DataSetId == dataSetId);
 
             internal static readonly Expression<Func<DataSetDataContext, int, IQueryable<DataSet>>> GetDataSetListQuery =
                 (context, projectId) =>
@@ -832,27 +832,47 @@ namespace CymeVik.Business.Data.Dao.DataSets
 
             internal static readonly Expression<Func<WorkspaceDataContext, int, int, IQueryable<KeyValuePair<int, int>>>>
                     GetOutputVariableIdMapping =
-                (context, fromId, toId) => context.GetOutputVariableIdMapping(fromId, toId);
+                (context, fromId, toId) =>
+                    from fromVariable in context.DataSetOutputVariable
+                    join toVariable in context.DataSetOutputVariable on fromVariable.DataExportName equals toVariable.DataExportName
+                    where fromVariable.DataSetId == fromId && toVariable.DataSetId == toId
+                    select new KeyValuePair<int, int>(fromVariable.DataSetOutputVariableId, toVariable.DataSetOutputVariableId);
 
             internal static readonly Expression<Func<DataSetDataContext, int, int, int>>
                     GetCopiedRecodedVariableValueIdQuery =
                 (context, fromRecodedVariableValueId, newOutputVariableId) =>
-                    context.GetCopiedRecodedVariableValueId(fromRecodedVariableValueId, newOutputVariableId).FirstOrDefault().RecodedVariableValueId ?? 0;
+                    (from fromValue in context.RecodedVariableValue
+                     join copiedValue in context.RecodedVariableValue on fromValue.RecodedVariableValueMember equals copiedValue.RecodedVariableValueMember
+                     where fromValue.RecodedVariableValueId == fromRecodedVariableValueId && copiedValue.DataSetOutputVariableId == newOutputVariableId
+                     select (int?)copiedValue.RecodedVariableValueId).FirstOrDefault() ?? 0;
 
             internal static readonly Expression<Func<DataSetDataContext, int, IQueryable<HasDataMappingElement>>> GetOutputVariableHasData =
                     (context, dataSetId) =>
-                        context.GetDataSetOutputVariableHasData(dataSetId).Select(o => new HasDataMappingElement(o.DataSetOutputVariableId, o.HasData));
+                        context.DataSetOutputVariable.Where(o => o.DataSetId == dataSetId).Select(o => new HasDataMappingElement(o.DataSetOutputVariableId,
+                            context.DataViewItemDefinition.Any(i => i.DataSetOutputVariableId == o.DataSetOutputVariableId) ||
+                            context.GroupByOutputVariable.Any(g => g.DataSetOutputVariableId == o.DataSetOutputVariableId) ||
+                            context.DataViewItemDefinitionFilterOutputVariable.Any(f => f.DataSetOutputVariableId == o.DataSetOutputVariableId)));
 
             internal static readonly Expression<Func<DataSetDataContext, int, IQueryable<HasDataMappingElement>>> GetRecodedVariableHasData =
                     (context, dataSetId) =>
-                        context.GetDataSetRecodedVariableValueHasData(dataSetId).Select(o => new HasDataMappingElement(o.RecodedVariableValueId, o.HasData));
+                        from o in context.RecodedVariableValue
+                        join ov in context.DataSetOutputVariable on o.DataSetOutputVariableId equals ov.DataSetOutputVariableId
+                        where ov.DataSetId == dataSetId
+                        select new HasDataMappingElement(o.RecodedVariableValueId, context.DataViewItemDefinition.Any(i => i.RecodedVariableValueId == (int?)o.RecodedVariableValueId));
 
             internal static readonly Expression<Func<WorkspaceDataContext, int, IQueryable<UsingEntityWithParent>>> GetOutputVariableWhereUsed =
-                (context, id) => context.GetDataSetOutputVariableWhereUsed(id);
+                (context, id) =>
+                    from dv in context.DataViewDefinition
+                    where context.DataViewItemDefinition.Any(i => i.DataViewDefinitionId == dv.DataViewDefinitionId && i.DataSetOutputVariableId == id) ||
+                        context.GroupByOutputVariable.Any(g => g.DataViewDefinitionId == (int?)dv.DataViewDefinitionId && g.DataSetOutputVariableId == id) ||
+                        context.DataViewItemDefinitionFilterOutputVariable.Any(f => f.DataSetOutputVariableId == id &&
+                            context.DataViewItemDefinition.Any(i => i.DataViewItemDefinitionId == f.DataViewItemDefinitionId && i.DataViewDefinitionId == dv.DataViewDefinitionId))
+                    select new UsingEntityWithParent(-1, "", CymeVik.Common.Core.Enums.EntityType.UnKnown, dv.DataViewDefinitionId, dv.Code, CymeVik.Common.Core.Enums.EntityType.DataView);
 
             internal static readonly Expression<Func<DataSetDataContext, int, IQueryable<RecodedVariableValue>>> GetRecodedVariableValues =
                     (context, dataSetId) => from rvv in context.RecodedVariableValue
-                        where rvv.DataSetId == dataSetId
+                        join ov in context.DataSetOutputVariable on rvv.DataSetOutputVariableId equals ov.DataSetOutputVariableId
+                        where ov.DataSetId == dataSetId
                         select rvv;
         }
         #endregion

@@ -511,19 +511,17 @@ namespace CymeVik.Business.Data.Dao.DataSets
 		{
 			internal static readonly Expression<Func<DataSetDataContext, int, IQueryable<IntervalVariableGroupMetaData>>>
 				GetIntervalVariableGroupQuery = (context, dataSetId) =>
-					from c in context.IntervalVariableGroups
-					where c.DataSetId == dataSetId
-					select new IntervalVariableGroupMetaData
-					{
-						IntervalId = c.IntervalId,
-						GroupVariableId = c.GroupVariableId,
-						DisplayOrder = c.DisplayOrder
-					};
+					from c in context.IntervalVariableGroup
+					join dsi in context.DataSetInterval on (int?)c.IntervalId equals dsi.IntervalId
+					where dsi.DataSetId == dataSetId
+					select new IntervalVariableGroupMetaData(c.IntervalId, c.VariableGroupId);
 
 			internal static readonly Expression<Func<DataSetDataContext, int, int, UserRole, IQueryable<Site>>>
 				GetSitesQuery = (context, userId, dataSetId, role) =>
-					from s in context.DataSetSites(userId, dataSetId)
-					where s.SecurityRoleId <= role.RoleId
+					from ds in context.DataSet
+					join ps in context.ProjectSite on ds.ProjectId equals ps.ProjectId
+					join s in context.Site on ps.SiteId equals s.SiteId
+					where ds.DataSetId == dataSetId && context.DoesUserHaveProjectSiteLevelRole(userId, role.RoleId, ds.ProjectId, s.SiteId) == 1
 					select new SiteShort(s.SiteId, s.SiteCode, s.SiteName);
 		}
 	}

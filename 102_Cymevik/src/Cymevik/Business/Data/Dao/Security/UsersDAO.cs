@@ -497,7 +497,7 @@ namespace CymeVik.Business.Data.Dao.Security
 
                 // Returns null both when no subject is linked and when the stored id does not mark
                 // a persisted entity.
-                return result.HasValue && result.IsIdForPersistedEntity() ? result : null;
+                return result.HasValue && EntityIdManager.IsIdForPersistedEntity(result) ? result : null;
             }
         }
 
@@ -588,7 +588,7 @@ namespace CymeVik.Business.Data.Dao.Security
                 var result = CompiledQueryExecutor.Execute(dc, LinqQuery.GetUserIdFromSubjectIdQuery, subjectId, includeInternalAccounts);
                 // An id that does not mark a persisted entity is returned as null, so callers see
                 // only real user ids.
-                return result.IsIdForPersistedEntity() ? result : (int?)null;
+                return EntityIdManager.IsIdForPersistedEntity(result) ? result : (int?)null;
             }
         }
 

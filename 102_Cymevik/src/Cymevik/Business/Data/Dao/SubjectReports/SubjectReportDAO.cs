@@ -152,8 +152,8 @@ namespace CymeVik.Business.Data.Dao.SubjectReports
         {
             using (var context = GetDataContextForSelect())
             {
-                // Universal reports are templates of the project with IsInreturn false whose
-                // StudyRule does not contain the <<ProjectSitePhone>> token.
+                // Universal reports are templates of the project tied to no interval whose
+                // template does not contain the <<ProjectSitePhone>> token.
                 var query = CompiledQueryExecutor.Execute(context, LinqQuery.GetUniversalReportsQuery, projectId, excludeIfNotAllowedForSubject);
                 return query.ToList();
             }
@@ -401,19 +401,19 @@ namespace CymeVik.Business.Data.Dao.SubjectReports
             internal readonly static System.Linq.Expressions.Expression<Func<SubjectReportDataContext, int, int, bool, IQueryable<IDescriptiveEntity>>> GetReportsForIntervalQuery =
                 (ctx, projectId, intervalId, excludeIfNotAllowedForSubject) =>
                 (from report in ctx.SubjectReportTemplate
-                 join reportInterval in ctx.SubjectReportTemplateInterval on report.SubjectReportTemplateId equals reportInterval.SubjectReportTemplateId
                  where report.ProjectId == projectId &&
-                     reportInterval.IntervalId == intervalId &&
-                     (excludeIfNotAllowedForSubject == false || report.IsAssignedToSubject)
+                     ctx.SubjectReportTemplateIntervalVariableGroup.Any(reportInterval => reportInterval.SubjectReportTemplateId == report.SubjectReportTemplateId &&
+                         reportInterval.IntervalId == intervalId) &&
+                     (excludeIfNotAllowedForSubject == false || report.AvailableToSubjects)
                  select report).Cast<IDescriptiveEntity>();
 
             internal readonly static System.Linq.Expressions.Expression<Func<SubjectReportDataContext, int, bool, IQueryable<IDescriptiveEntity>>> GetUniversalReportsQuery =
             (ctx, projectId, excludeIfNotAllowedForSubject) =>
             (from report in ctx.SubjectReportTemplate
              where report.ProjectId == projectId &&
-               report.IsInreturn == false &&
-               (excludeIfNotAllowedForSubject == false || report.IsAssignedToSubject == true) &&
-               !SqlMethods.Like(report.StudyRule, "%<<ProjectSitePhone>>%")
+               !ctx.SubjectReportTemplateIntervalVariableGroup.Any(reportInterval => reportInterval.SubjectReportTemplateId == report.SubjectReportTemplateId) &&
+               (excludeIfNotAllowedForSubject == false || report.AvailableToSubjects == true) &&
+               !SqlMethods.Like(report.Template, "%<<ProjectSitePhone>>%")
              select report).Cast<IDescriptiveEntity>();
           /// <summary>
           /// The left joins only widen the rows; FirstOrDefault returns the template itself, or
@@ -423,16 +423,7 @@ namespace CymeVik.Business.Data.Dao.SubjectReports
                 (ctx, subjectReportTemplateId) =>
                     (from subjectReportTemplate in ctx.SubjectReportTemplate
                      where subjectReportTemplate.SubjectReportTemplateId == subjectReportTemplateId
-                     from subjectReportTemplateInterval in ctx.SubjectReportTemplateInterval
-                     .Where(c => c.SubjectReportTemplateId == subjectReportTemplate.SubjectReportTemplateId)
-                     .DefaultIfEmpty()
                      from subjectReportTemplateIntervalVariableGroup in ctx.SubjectReportTemplateIntervalVariableGroup
-                     .Where(c => c.SubjectReportTemplateId == subjectReportTemplate.SubjectReportTemplateId)
-                     .DefaultIfEmpty()
-                     from subjectReportTemplateRole in ctx.SubjectReportTemplateRole
-                     .Where(c => c.SubjectReportTemplateId == subjectReportTemplate.SubjectReportTemplateId)
-                     .DefaultIfEmpty()
-                     from subjectReportTemplateFile in ctx.SubjectReportTemplateFile
                      .Where(c => c.SubjectReportTemplateId == subjectReportTemplate.SubjectReportTemplateId)
                      .DefaultIfEmpty()
                      from subjectReportTemplateAlias in ctx.SubjectReportTemplateAlias

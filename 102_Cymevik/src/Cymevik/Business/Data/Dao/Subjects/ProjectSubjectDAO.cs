@@ -219,7 +219,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
             // Suggestions are read under ReadUncommitted, so they can include IDs from
             // transactions that have not committed yet. That is acceptable for type-ahead hints
             // but not for a uniqueness check.
-            using (var sqlContext = new SqlContext(useTransaction: true, transactionIsolationLevel: IsolationLevel.ReadUncommitted))
+            using (var sqlContext = new SqlContext(useTransaction: true, isolationLevel: IsolationLevel.ReadUncommitted))
             {
                 using (var dataContext = GetDataContextForSelect(sqlContext))
                 {
@@ -612,23 +612,23 @@ namespace CymeVik.Business.Data.Dao.Subjects
                 from ps in db.ProjectSubject
                 join p in db.Project on ps.ProjectId equals p.ProjectId
                 where ps.SubjectId == subjectId && (!subjectAccessibleOnly || p.SubjectAccessible)
-                select new ProjectSubjectSummary   
-                       {
-                           ProjectId = p.ProjectId,
-                           SiteId = ps.SiteId,
-                           DataCompletionStatus = ps.DataCompletionStatus,
-                           EnrollmentDate = ps.EnrollmentDate,
-                           EnrollmentStatus = ps.EnrollmentStatus,
-                           ProjectName = p.ProjectName,
-                           NameForSubjectDataEntry = p.NameForSubjectDataEntry,
+                select new ProjectSubjectSummary
+                       (
+                           p.ProjectId,
+                           ps.SiteId,
+                           ps.DataCompletionStatus,
+                           ps.EnrollmentDate,
+                           ps.EnrollmentStatus,
+                           p.ProjectName,
+                           p.NameForSubjectDataEntry,
                            // this is fairly small amount of data, so we can always get it without
                            // adding any trips to the database
-                           ProjectSpecificId = ps.ProjectSpecificId,
-                           RandomizationId = ps.RandomizationId,
-                           ScreeningDate = ps.ScreeningDate,
-                           IsSubjectNameShown = p.IsSubjectNameShown,
-                           SubjectId = subjectId
-                       };
+                           ps.ProjectSpecificId,
+                           ps.RandomizationId,
+                           ps.ScreeningDate,
+                           p.IsSubjectNameShown,
+                           subjectId
+                       );
 
             internal static readonly Expression<Func<SubjectDataContext, int, int, bool>> IsSubjectInProjectQuery = (db, projectId, subjectId) =>
                 db.ProjectSubject.Any(ps => ps.ProjectId == projectId && ps.SubjectId == subjectId);

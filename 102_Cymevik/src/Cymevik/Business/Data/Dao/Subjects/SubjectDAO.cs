@@ -250,7 +250,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
 
             internal static readonly Expression<Func<SubjectDataContext, int, bool>> DoesProjectHaveSubjectsQuery =
                 (SubjectDataContext context, int projectId) =>
-                    context.Subject.Any(item => item.SubjectProjectList.Any(item2 => item2.ProjectId == projectId));
+                    context.Subject.Any(item => context.ProjectSubject.Any(item2 => item2.SubjectId == item.SubjectId && item2.ProjectId == projectId));
 
             internal static readonly Expression<Func<SubjectDataContext, int, int>> GetCountInProjectQuery =
                 (SubjectDataContext context, int projectId) =>
@@ -274,7 +274,8 @@ namespace CymeVik.Business.Data.Dao.Subjects
             internal static readonly Expression<Func<SubjectDataContext, int, IQueryable<SubjectSearchResult>>>
                 FindAllInProjectQuery = (SubjectDataContext context, int projectId) =>
                     from subject in context.Subject
-                    from subjectProject in subject.SubjectProjectList
+                    join subjectProject in context.ProjectSubject on subject.SubjectId equals subjectProject.SubjectId
+                    join site in context.Site on subjectProject.SiteId equals site.SiteId
                     where (subjectProject.ProjectId == projectId)
                     select new SubjectSearchResult(subject.CustomerId,
                                                    subject.SubjectId,
@@ -285,12 +286,10 @@ namespace CymeVik.Business.Data.Dao.Subjects
                                                    subjectProject.ProjectId,
                                                    subjectProject.ProjectSpecificId,
                                                    subjectProject.SiteId,
-                                                   subjectProject.Site.Name,
+                                                   site.SiteName,
                                                    subjectProject.EnrollmentDate,
                                                    subjectProject.ScreeningDate,
-                                                   subject.LockVersion,
-                                                   subjectProject.LockVersion,
-                                                   subjectProject.DataCompletionStatusId); // end of query
+                                                   (DataCompletionStatus)subjectProject.DataCompletionStatusId); // end of query
 
             /// <summary>
             /// A null projectId searches every project the user belongs to. Ordering by project ID
@@ -300,10 +299,10 @@ namespace CymeVik.Business.Data.Dao.Subjects
                 FindByProjectSpecificId =
                     (SubjectDataContext context, int userId, int? projectId, string projectSpecificId) =>
                         from subject in context.Subject
-                        from subjectProject in subject.SubjectProjectList
+                        join subjectProject in context.ProjectSubject on subject.SubjectId equals subjectProject.SubjectId
                         where (subjectProject.ProjectSpecificId == projectSpecificId &&
                                (projectId == null || subjectProject.ProjectId == projectId) &&
-                               subjectProject.Project.ProjectUserList.Any(item2 =>
+                               context.UserProjectSiteRole.Any(item2 => item2.ProjectId == subjectProject.ProjectId &&
                                    item2.UserId == userId)) // get one subject if multiple projects share the same id
                         orderby subjectProject.ProjectId
                         select new ProjectIdSubjectId(subjectProject.ProjectId, subject.SubjectId);
@@ -340,12 +339,13 @@ namespace CymeVik.Business.Data.Dao.Subjects
                     (SubjectDataContext context, int userId, int customerId, int projectId,
                         string firstNameStartsWith) =>
                         (from subjectProject in context.ProjectSubject
+                         join subject in context.Subject on subjectProject.SubjectId equals subject.SubjectId
                          where
-                             subjectProject.Subject.CustomerId == customerId &&
+                             subject.CustomerId == customerId &&
                              subjectProject.ProjectId == projectId &&
-                             subjectProject.Project.ProjectUserList.Any(item2 => item2.UserId == userId) && //check that user belongs to project
-                             subjectProject.Subject.FirstName.StartsWith(firstNameStartsWith)
-                         select subjectProject.Subject.FirstName)
+                             context.UserProjectSiteRole.Any(item2 => item2.ProjectId == subjectProject.ProjectId && item2.UserId == userId) && //check that user belongs to project
+                             subject.FirstName.StartsWith(firstNameStartsWith)
+                         select subject.FirstName)
                         .Distinct();
 
             internal static readonly Expression<Func<SubjectDataContext, int, string, IQueryable<string>>>
@@ -362,13 +362,13 @@ namespace CymeVik.Business.Data.Dao.Subjects
                 LastNameInProjectAutocompleteQuery =
                     (SubjectDataContext context, int userId, int customerId, int projectId, string lastNameStartsWith) =>
                         (from subjectProject in context.ProjectSubject
+                         join subject in context.Subject on subjectProject.SubjectId equals subject.SubjectId
                          where
-                             subjectProject.Subject.CustomerId == customerId &&
+                             subject.CustomerId == customerId &&
                              subjectProject.ProjectId == projectId &&
-                             subjectProject.Project.ProjectUserList.Any(item2 =>
-                                 item2.UserId == userId) && //check that user belongs to project
-                             subjectProject.Subject.LastName.StartsWith(lastNameStartsWith)
-                         select subjectProject.Subject.LastName)
+                             context.UserProjectSiteRole.Any(item2 => item2.ProjectId == subjectProject.ProjectId && item2.UserId == userId) && //check that user belongs to project
+                             subject.LastName.StartsWith(lastNameStartsWith)
+                         select subject.LastName)
                         .Distinct();
 
             internal static readonly Expression<Func<SubjectDataContext, int, string, IQueryable<string>>>
@@ -385,12 +385,13 @@ namespace CymeVik.Business.Data.Dao.Subjects
                     (SubjectDataContext context, int userId, int customerId, int projectId,
                         string referenceIdStartsWith) =>
                         (from subjectProject in context.ProjectSubject
+                         join subject in context.Subject on subjectProject.SubjectId equals subject.SubjectId
                          where
-                             subjectProject.Subject.CustomerId == customerId &&
+                             subject.CustomerId == customerId &&
                              subjectProject.ProjectId == projectId &&
-                             subjectProject.Project.ProjectUserList.Any(item2 => item2.UserId == userId) && //check that user belongs to project
-                             subjectProject.Subject.ReferenceId.StartsWith(referenceIdStartsWith)
-                         select subjectProject.Subject.ReferenceId)
+                             context.UserProjectSiteRole.Any(item2 => item2.ProjectId == subjectProject.ProjectId && item2.UserId == userId) && //check that user belongs to project
+                             subject.ReferenceId.StartsWith(referenceIdStartsWith)
+                         select subject.ReferenceId)
                         .Distinct();
 
             /// <summary>
@@ -631,7 +632,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
             using (var dataContext = SubjectDAO.GetDataContextForSelect(context))
             {
                 // One result is returned per subject-project link in the given project, with that
-                // link's site, dates and lock version.
+                // link's site and dates.
                 return CompiledQueryExecutor.Execute(dataContext, LinqQuery.FindAllInProjectQuery, projectId)
                                             .ToList();
             }
@@ -818,7 +819,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
 
             // The search text is split on spaces into one table row per term. For example, "ann
             // lee" becomes "ann" and "lee". A null query sends a null table.
-            var queryList = query == null ? null : StringUtils.GetListFromDelimiter(query, " ", false);
+            var queryList = query == null ? null : StringUtils.GetListFromDelimiter(query, " ");
 
             var command = SqlUtil.CreateSqlCommand("dbo.SubjectSearchByTermSelect");
             command.Parameters.Add(SqlUtil.CreateIntParam("UserId", userId, false));
@@ -866,7 +867,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
                 int? dataCompletionStatusId = SqlUtil.ReadNullableIntValue(reader, "DataCompletionStatusId");
                 // A null completion status is read as NotApplicable rather than cast from a
                 // number.
-                DataCompletionStatus dataCompletionStatus = dataCompletionStatusId == null ? DataCompletionStatus.NotApplicable :
+                DataCompletionStatus dataCompletionStatus = dataCompletionStatusId == null ? DataCompletionStatus.NotSet :
                                                                                              (DataCompletionStatus)dataCompletionStatusId.Value;
                 DateTime? dueDate = SqlUtil.ReadNullableDateTimeValue(reader, "DueDate");
                 int? daysOverDue = SqlUtil.ReadNullableIntValue(reader, "DaysOverDue");
@@ -901,7 +902,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
                 int? dataCompletionStatusId = SqlUtil.ReadNullableIntValue(reader, "DataCompletionStatusId");
                 // A null completion status is read as NotApplicable, the same as for encounter
                 // rows.
-                DataCompletionStatus dataCompletionStatus = dataCompletionStatusId == null ? DataCompletionStatus.NotApplicable :
+                DataCompletionStatus dataCompletionStatus = dataCompletionStatusId == null ? DataCompletionStatus.NotSet :
                                                                                              (DataCompletionStatus)dataCompletionStatusId.Value;
 
                 var searchResult = new SubjectSearchResult(customerId, subjectId, referenceId, firstName, lastName, hasPhoto,

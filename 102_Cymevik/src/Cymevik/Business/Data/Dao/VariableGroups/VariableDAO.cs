@@ -4,6 +4,7 @@ using CymeVik.Business.VariableGroups;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Constants;
 using CymeVik.Common.Core.Entities;
+using CymeVik.Common.Core.DataTypes;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Data.Core;
 using System;
@@ -42,9 +43,8 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
         }
 
         /// <summary>
-        /// Finds the global ids of the variable group and group variable that match the customer,
-        /// category and variable code. If nothing matches, both ids come back as Guid.Empty rather
-        /// than null.
+        /// Finds the global ids of the variable group (and its current revision) holding the
+        /// variable with the customer, category and variable code; null when nothing matches.
         /// </summary>
         public static VariableGroupGlobalIds GetUniversalVariableGroupGlobalIds
             (
@@ -65,10 +65,9 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
         /// </summary>
         public static List<IVariableExt> GetAllCurrentVariablesForProject(int projectId)
         {
-            using (VariableGroupDataContext context = VariableGroupDAO.GetVariableGroupDataContextForSelect())
-            {
-                return CompiledQueryExecutor.Execute(context, LinqQuery.GetAllProjectVariablesQuery, projectId).ToList();
-            }
+            List<int> variableGroupIdentities = VariableGroupDAO.GetAllCurrentVariableGroupsForProject(projectId)
+                .Select(vg => (int)vg.VariableGroupIdentity).ToList();
+            return GetVariablesOfVariableGroups(variableGroupIdentities);
         }
 
         /// <summary>
@@ -80,7 +79,16 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
         {
             using (VariableGroupDataContext context = VariableGroupDAO.GetVariableGroupDataContextForSelect())
             {
-                List<IVariableExt> variables = CompiledQueryExecutor.Execute(context, LinqQuery.GetAllCurrentForVariableGroupQuery, projectId, variableGroupId, subjectSearchOnly).ToList();
+                int? variableGroupIdentity = CompiledQueryExecutor.Execute(context, LinqQuery.GetCurrentVariableGroupIdentityQuery, variableGroupId);
+                List<IVariableExt> variables = variableGroupIdentity.HasValue
+                    ? GetVariablesOfVariableGroups(new List<int> { variableGroupIdentity.Value })
+                    : new List<IVariableExt>();
+
+                if (subjectSearchOnly && variableGroupIdentity.HasValue)
+                {
+                    HashSet<int> searchVariableIds = new HashSet<int>(CompiledQueryExecutor.Execute(context, LinqQuery.GetSubjectSearchVariableIdsQuery, variableGroupIdentity.Value));
+                    variables = variables.Where(v => searchVariableIds.Contains(v.VariableId)).ToList();
+                }
 
                 if (includePickLists)
                 {
@@ -111,7 +119,8 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
         {
             using (VariableGroupDataContext context = VariableGroupDAO.GetVariableGroupDataContextForSelect(dataContext))
             {
-                return CompiledQueryExecutor.Execute(context, LinqQuery.GetVariableTypeQuery, variableId);
+                int? variableTypeId = CompiledQueryExecutor.Execute(context, LinqQuery.GetVariableTypeQuery, variableId);
+                return variableTypeId.HasValue ? VariableType.GetByInt(variableTypeId.Value) : default(VariableType);
             }
         }
 
@@ -181,6 +190,35 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
             return usingEntityWithParentList;
         }
 
+        /// <summary>
+        /// Loads the variables of the given variable group revisions (dbo.VariableGroupIdentitiesSelect)
+        /// with their missing values; the procedure keys each missing value by variable identity.
+        /// </summary>
+        private static List<IVariableExt> GetVariablesOfVariableGroups(IList<int> variableGroupIdentities)
+        {
+            IDictionary<int, VariableGroupExtImpl> variableGroups = new Dictionary<int, VariableGroupExtImpl>();
+            IDictionary<int, IVariableExt> variables = new Dictionary<int, IVariableExt>();
+            List<IPickListElement> pickLists = new List<IPickListElement>();
+            List<IMissingValue> missingValues = new List<IMissingValue>();
+
+            if (variableGroupIdentities.Count > 0)
+            {
+                CymeVik.Data.Dao.VariableGroupDAO.GetVariableGroups(variableGroupIdentities, new List<int>(), variableGroups, variables, pickLists, missingValues);
+            }
+
+            Dictionary<int, IVariableExt> variablesByIdentity = variables.Values.ToDictionary(v => (int)v.VariableIdentity);
+            foreach (IMissingValue missingValue in missingValues)
+            {
+                IVariableExt variable;
+                if (variablesByIdentity.TryGetValue(missingValue.VariableId, out variable))
+                {
+                    variable.MissingValues.Add(missingValue);
+                }
+            }
+
+            return variables.Values.ToList();
+        }
+
         private static void AddPickListsToVariables(IDictionary<int, List<IPickListElement>> pickLists, List<IVariableExt> variables)
         {
             // The foreach casts each item to VariableExtImpl, so any other IVariableExt
@@ -230,136 +268,54 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
         {
             internal static readonly Expression<Func<VariableGroupDataContext, int, int, IQueryable<SpecialVariable>>> GetSpecialVariablesQuery =
                 (ctx, customerId, projectId) =>
-                                from special in ctx.SpecialVariablesInProjectGet(customerId, projectId)
-                                select new SpecialVariable
-                                {
-                                    VariableTypeId = special.VariableType,
-                                    IsHidden = (bool)special.IsHidden,
-                                    VariableId = special.VariableId,
-                                    IsActive = (bool)special.IsActive,
-                                    GlobalId = special.GlobalId,
-                                    VariableCode = special.VariableCode,
-                                    MappedVariables = ctx.VariablesMappedGet(null, special.VariableId)
-                                        .Select(map => new VariableMapping
-                                        {
-                                            VariableId = (int)map.DestinationVariableId,
-                                            VariableCode = map.DestinationVariableCode,
-                                            DestinationVariableGlobalId = (Guid)map.DestinationVariableGlobalId,
-                                            RealValueMap = (bool)map.RealValueMap,
-                                            TextValueMap = (bool)map.TextValueMap,
-                                            TimestampMap = (bool)map.TimestampMap,
-                                            TimeOffsetMap = (bool)map.TimeOffsetMap,
-                                        }).ToList()
-                                };
+                                from special in ctx.SpecialVariable
+                                join v in ctx.Variable on special.VariableIdentity equals v.VariableIdentity
+                                where special.CustomerId == customerId && (special.ProjectId == null || special.ProjectId == projectId)
+                                select SpecialVariable.PopulateVariableId(special, v.VariableId);
 
             internal static readonly Expression<Func<VariableGroupDataContext, int, VariableGroupCategory, string, VariableGroupGlobalIds>> GetUniversalVariableGroupGlobalIdQuery =
                 (ctx, customerId, category, variableCode) =>
-                                (from vgv in ctx.VariableGroupVariables
-                                 join vg in ctx.VariableGroups on vgv.VariableGroupId equals vg.VariableGroupId
-                                 where vgv.VariableGroupCategoryCode == (int)category && vg.CustomerId == customerId && vgv.VariableCode == variableCode
-                                 select new VariableGroupGlobalIds
-                                     {
-                                        VariableGroupGlobalId = vg.GlobalId,
-                                        VariableGroupVariableGlobalId = vgv.GlobalId,
-                                     }).DefaultIfEmpty(new VariableGroupGlobalIds { VariableGroupVariableGlobalId = new Guid(), VariableGroupGlobalId = new Guid() }).First();
+                                (from v in ctx.Variable
+                                 join vg in ctx.VariableGroup on v.VariableGroupIdentity equals vg.VariableGroupIdentity
+                                 join cvg in ctx.CurrentVariableGroup on (int?)vg.VariableGroupIdentity equals cvg.VariableGroupIdentity
+                                 where vg.CategoryId == (int)category && vg.CustomerId == customerId && v.DataExportName == variableCode
+                                 select new VariableGroupGlobalIds((Identity?)(Identity)vg.VariableGroupIdentity, category, vg.GlobalId, cvg.GlobalId)).FirstOrDefault();
 
             internal static readonly Expression<Func<VariableGroupDataContext, int, IQueryable<IVariable>>> GetUniversalSubjectVariablesQuery =
                 (ctx, customerId) =>
-                                from vr in ctx.VariablesForUniversalSubjectGet(customerId)
-                                select new VariableImpl
-                                    {
-                                        VariableId = vr.VariableId,
-                                        VariableName = vr.DefinitionName,
-                                        GlobalId = vr.GlobalId,
-                                        VariableType = vr.VariableType.ToVariableType(),
-                                        IsActive = vr.IsActive,
-                                        IsHidden = vr.IsHidden,
-                                        UnitsName = vr.UnitName,
-                                        VariableCode = vr.VariableCode,
-                                        InstructionalText = vr.InstructionalText,
-                                        TimeOffset = vr.TimeOffset,
-                                        IsSaved = vr.IsSaved,
-                                        IsPersistant = vr.IsPersistant,
-                                    };
+                                from v in ctx.Variable
+                                join vg in ctx.VariableGroup on v.VariableGroupIdentity equals vg.VariableGroupIdentity
+                                join cvg in ctx.CurrentVariableGroup on (int?)vg.VariableGroupIdentity equals cvg.VariableGroupIdentity
+                                where vg.CustomerId == customerId && vg.CategoryId == (int)VariableGroupCategory.Subject
+                                orderby cvg.DisplayOrder, v.DisplayOrder
+                                select (IVariable)new VariableImpl(vg.VariableGroupId, v.VariableId, (VariableGroupCategory)vg.CategoryId, v.Description,
+                                    v.DataEntryPrompt, v.DataExportName, v.DisplayOrder, v.FieldSize, v.IsActive, v.IsExportable, false,
+                                    v.MaxValue, v.MinValue, (RequiredType)v.RequiredTypeId, v.VariableName, VariableType.GetByInt(v.VariableTypeId));
 
-            internal static readonly Expression<Func<VariableGroupDataContext, int, IQueryable<IVariableExt>>> GetAllProjectVariablesQuery =
-                (ctx, projectId) =>
-                                from vr in ctx.VariablesForProjectGet(projectId)
-                                select new VariableExtImpl
-                                    {
-                                        VariableId = vr.VariableId,
-                                        VariableName = vr.DefinitionName,
-                                        GlobalId = vr.GlobalId,
-                                        VariableType = vr.VariableType.ToVariableType(),
-                                        IsActive = vr.IsActive,
-                                        IsHidden = vr.IsHidden,
-                                        UnitsName = vr.UnitName,
-                                        VariableCode = vr.VariableCode,
-                                        InstructionalText = vr.InstructionalText,
-                                        TimeOffset = vr.TimeOffset,
-                                        IsSaved = vr.IsSaved,
-                                        IsPersistant = vr.IsPersistant,
-                                        MissingValues = ctx.MissingValuesForVariableGet(projectId, vr.VariableId).ToList()
-                                                .Select(mv => (IMissingValue)new MissingValueImpl
-                                                {
-                                                    ProjectId = projectId,
-                                                    VariableId = vr.VariableId,
-                                                    MissingValueId = mv.MissingValueId,
-                                                    MissingValueCode = mv.MissingValueCode,
-                                                    BeginValue = mv.BeginValue,
-                                                    EndValue = mv.EndValue,
-                                                    GlobalId = mv.GlobalId,
-                                                }).ToList()
-                                    };
+            internal static readonly Expression<Func<VariableGroupDataContext, int, int?>> GetCurrentVariableGroupIdentityQuery =
+                (ctx, variableGroupId) =>
+                                (from cvg in ctx.CurrentVariableGroup
+                                 where cvg.VariableGroupId == variableGroupId
+                                 select cvg.VariableGroupIdentity).FirstOrDefault();
 
-            internal static readonly Expression<Func<VariableGroupDataContext, int, int, bool, IQueryable<IVariableExt>>> GetAllCurrentForVariableGroupQuery =
-                (ctx, projectId, variableGroupId, subjectSearchOnly) =>
-                                from vr in ctx.VariablesForGroupGetNew(projectId, variableGroupId, subjectSearchOnly)
-                                join vi in ctx.VariableInformations on vr.VariableId equals vi.VariableId
-                                select new VariableExtImpl
-                                    {
-                                        VariableId = vr.VariableId,
-                                        VariableName = vr.DefinitionName,
-                                        GlobalId = vr.GlobalId,
-                                        VariableType = vr.VariableType.ToVariableType(),
-                                        IsActive = vr.IsActive,
-                                        IsHidden = vr.IsHidden,
-                                        UnitsName = vr.UnitName,
-                                        VariableCode = vr.VariableCode,
-                                        InstructionalText = vr.InstructionalText,
-                                        TimeOffset = vr.TimeOffset,
-                                        IsSaved = vr.IsSaved,
-                                        IsPersistant = vr.IsPersistant,
-                                        DisplayOrder = vr.DisplayOrder,
-                                        UnitsConversionFactor = vi.UnitsConversionFactor,
-                                        UnitsOffset = vi.UnitsOffset,
-                                        BaseMetricUnitsName = vi.BaseMetricUnitsName,
-                                        BaseImperialUnitsName = vi.BaseImperialUnitsName,
-                                        UnitsConvertOffsetAfterFactor = vi.UnitsConvertOffsetAfterFactor,
-                                        MissingValues = ctx.MissingValuesForVariableGet(projectId, vr.VariableId).ToList()
-                                                .Select(mv => (IMissingValue)new MissingValueImpl
-                                                {
-                                                    ProjectId = projectId,
-                                                    VariableId = vr.VariableId,
-                                                    MissingValueId = mv.MissingValueId,
-                                                    MissingValueCode = mv.MissingValueCode,
-                                                    BeginValue = mv.BeginValue,
-                                                    EndValue = mv.EndValue,
-                                                    GlobalId = mv.GlobalId,
-                                                }).ToList()
-                                    };
+            internal static readonly Expression<Func<VariableGroupDataContext, int, IQueryable<int>>> GetSubjectSearchVariableIdsQuery =
+                (ctx, variableGroupIdentity) =>
+                                from v in ctx.Variable
+                                where v.VariableGroupIdentity == variableGroupIdentity && v.SubjectSearchParameter
+                                select v.VariableId;
 
             internal static readonly Expression<Func<VariableGroupDataContext, int, VariableGroupCategory>> GetVariableGroupCategoryQuery =
                 (ctx, variableId) =>
-                                (from vgv in ctx.VariableGroupVariables
-                                 where vgv.VariableId == variableId
-                                 select (VariableGroupCategory)vgv.VariableGroupCategoryCode).FirstOrDefault();
-
-            internal static readonly Expression<Func<VariableGroupDataContext, int, VariableType>> GetVariableTypeQuery =
-                (ctx, variableId) =>
-                                (from v in ctx.Variables
+                                (from v in ctx.Variable
+                                 join vg in ctx.VariableGroup on v.VariableGroupIdentity equals vg.VariableGroupIdentity
                                  where v.VariableId == variableId
-                                 select v.VariableTypeCode.ToVariableType()).FirstOrDefault();
+                                 select (VariableGroupCategory)vg.CategoryId).FirstOrDefault();
+
+            internal static readonly Expression<Func<VariableGroupDataContext, int, int?>> GetVariableTypeQuery =
+                (ctx, variableId) =>
+                                (from v in ctx.Variable
+                                 where v.VariableId == variableId
+                                 select (int?)v.VariableTypeId).FirstOrDefault();
         }
     }
 }

@@ -30,31 +30,20 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
         }
 
         /// <summary>
-        /// Returns every current missing value in the project. ProjectId is not set on the results,
-        /// unlike the missing values built in VariableDAO.
+        /// Returns every missing value of the project's current variable groups, keyed by variable id.
         /// </summary>
         public static List<IMissingValue> GetAllCurrentMissingValuesForProject(int projectId)
         {
+            List<int> variableGroupIdentities = VariableGroupDAO.GetAllCurrentVariableGroupsForProject(projectId)
+                .Select(vg => (int)vg.VariableGroupIdentity).ToList();
             using (VariableGroupDataContext context = VariableGroupDAO.GetVariableGroupDataContextForSelect())
             {
-                return CompiledQueryExecutor.Execute(context, LinqQuery.GetAllProjectMissingValuesQuery, projectId).ToList();
+                return (from v in context.Variable
+                        join vms in context.VariableMissingValue on v.VariableIdentity equals vms.VariableIdentity
+                        where variableGroupIdentities.Contains(v.VariableGroupIdentity)
+                        orderby v.VariableId, vms.DisplayOrder
+                        select (IMissingValue)new MissingValueImpl(v.VariableId, vms.DisplayName, vms.MissingValueBegin, vms.MissingValueEnd)).ToList();
             }
-        }
-
-        private static class LinqQuery
-        {
-            internal static readonly Expression<Func<VariableGroupDataContext, int, IQueryable<IMissingValue>>> GetAllProjectMissingValuesQuery =
-                (ctx, projectId) =>
-                    from vms in ctx.MissingValuesForProjectGet(projectId)
-                    select new MissingValueImpl
-                        {
-                            VariableId = vms.VariableId,
-                            MissingValueId = vms.MissingValueId,
-                            MissingValueCode = vms.MissingValueCode,
-                            BeginValue = vms.BeginValue,
-                            EndValue = vms.EndValue,
-                            GlobalId = vms.GlobalId,
-                        };
         }
     }
 }

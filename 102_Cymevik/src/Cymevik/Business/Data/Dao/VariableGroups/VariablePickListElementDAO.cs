@@ -12,9 +12,16 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
     {
         public static List<IPickListElement> GetAllCurrentPickListsForProject(int projectId)
         {
+            List<int> variableGroupIdentities = VariableGroupDAO.GetAllCurrentVariableGroupsForProject(projectId)
+                .Select(vg => (int)vg.VariableGroupIdentity).ToList();
             using (VariableGroupDataContext context = VariableGroupDAO.GetVariableGroupDataContextForSelect())
             {
-                return CompiledQueryExecutor.Execute(context, LinqQuery.GetAllProjectPickListsQuery, projectId).ToList();
+                return (from v in context.Variable
+                        join vpl in context.VariablePickListElement on v.VariableIdentity equals vpl.VariableIdentity
+                        where variableGroupIdentities.Contains(v.VariableGroupIdentity)
+                        orderby v.VariableId, vpl.DisplayOrder
+                        select (IPickListElement)new PickListElementImpl(v.VariableId, vpl.DisplayOrder, vpl.VariablePickListElementValue,
+                            vpl.DisplayName, vpl.DataEntryOverride, vpl.IsMissingValue)).ToList();
             }
         }
 
@@ -58,24 +65,15 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
 
         private static class LinqQuery
         {
-            internal static readonly Expression<Func<VariableGroupDataContext, int, IQueryable<IPickListElement>>> GetAllProjectPickListsQuery =
-                (ctx, projectId) =>
-                    from vpl in ctx.PickListsForProjectGet(projectId)
-                    select new PickListElementImpl
-                    {
-                        VariableId = vpl.VariableId,
-                        PickListElementText = vpl.PickListText,
-                    };
-
             internal static readonly Expression<Func<VariableGroupDataContext, int, IQueryable<IPickListElement>>> GetCurrentPickListsForVariableGroupQuery =
                 (ctx, variableGroupId) =>
-                    from vgp in ctx.PickListsForVariableGroupGet(null, variableGroupId)
-                    orderby vgp.VariableId, vgp.DisplayOrder
-                    select new PickListElementImpl
-                    {
-                        VariableId = vgp.VariableId,
-                        PickListElementText = vgp.Text,
-                    };
+                    from cvg in ctx.CurrentVariableGroup
+                    join v in ctx.Variable on cvg.VariableGroupIdentity equals (int?)v.VariableGroupIdentity
+                    join vgp in ctx.VariablePickListElement on v.VariableIdentity equals vgp.VariableIdentity
+                    where cvg.VariableGroupId == variableGroupId
+                    orderby v.VariableId, vgp.DisplayOrder
+                    select (IPickListElement)new PickListElementImpl(v.VariableId, vgp.DisplayOrder, vgp.VariablePickListElementValue,
+                        vgp.DisplayName, vgp.DataEntryOverride, vgp.IsMissingValue);
         }
     }
 }

@@ -288,10 +288,10 @@ namespace CymeVik.Business.Data.Dao.Workspaces {
                  select workspaceUser).Count();
 
             internal static readonly Expression<Func<WorkspaceDataContext, int, int, IQueryable<WorkspaceDisplayUser>>> GetPotentialWorkspaceUsersQuery = (WorkspaceDataContext dataContext, int customerId, int workspaceId) =>
-                from workspaceDisplayUser in dataContext.WorkspaceDisplayUser
-                where workspaceDisplayUser.CustomerId == customerId && !dataContext.WorkspaceUser.Any(wu => wu.WorkspaceId == workspaceId && wu.UserId == workspaceDisplayUser.DisplayUserId)
-                orderby workspaceDisplayUser.LegalName descending
-                select workspaceDisplayUser;
+                from user in dataContext.User
+                where user.PrimaryCustomerId == customerId && user.UserTypeId == (int)CymeVik.Common.Core.Enums.UserType.Normal && !dataContext.WorkspaceUser.Any(wu => wu.WorkspaceId == workspaceId && wu.UserId == user.UserId)
+                orderby user.LastName descending, user.FirstName descending
+                select new WorkspaceDisplayUser(user.UserId, user.Username, user.FirstName, user.MiddleInitial, user.LastName, user.EmailAddress, null);
         }
         #endregion
 

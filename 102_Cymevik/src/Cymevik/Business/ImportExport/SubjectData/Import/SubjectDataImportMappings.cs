@@ -899,7 +899,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
 
                 // The category key is created even for a system variable group, so every category
                 // seen gets an entry, possibly an empty set.
-                if (!EntityIdManager.IsIdForSystemVariable(variableGroup.VariableGroupId))
+                if (!SystemVariableEnum.IsSystemVariable(variableGroup.VariableGroupId))
                 {
                     _variableGroupsByCategory[category].Add(variableGroup.VariableGroupId);
                 }
