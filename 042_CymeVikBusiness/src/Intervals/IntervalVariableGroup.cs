@@ -114,6 +114,15 @@ namespace CymeVik.Business.Intervals
             return c;
         }
 
+        /// <summary>
+        /// The key is not generated, so a row read from the database is told by its LastUpdateDate;
+        /// a new one still holds the default (at most the SQL datetime minimum).
+        /// </summary>
+        public bool IsInsert()
+        {
+            return _lastUpdateDate <= System.Data.SqlTypes.SqlDateTime.MinValue.Value;
+        }
+
 		[Column(Name="IntervalId", Storage="_intervalId", DbType="int NOT NULL", IsPrimaryKey=true, CanBeNull=false)]
 		public int IntervalId
 		{

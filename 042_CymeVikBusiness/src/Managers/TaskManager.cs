@@ -25,9 +25,9 @@ namespace CymeVik.Business.Managers
     	    switch (taskType)
     	    {
                 case TaskType.Project :
-                    return UsersDAO.GetProjectUsers(customerId, projectId.Value);
+                    return UsersDAO.GetProjectUsers(projectId.Value);
                 case TaskType.Subject :
-                    return UsersDAO.GetProjectSubjectUsers(customerId, projectId.Value);
+                    return UsersDAO.GetProjectSubjectUsers(projectId.Value);
                 case TaskType.Workspace:
                 case TaskType.All:
                     return UsersDAO.GetCustomerUsersInUsersProjects(callerUserId , customerId);

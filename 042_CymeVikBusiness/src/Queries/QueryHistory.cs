@@ -52,7 +52,7 @@ namespace CymeVik.Business.Queries
 			
 		/// <summary>
 		/// Writes fields directly, so no change notifications fire and otherReason is not trimmed,
-		/// unlike the OtherReason setter. Every new event starts with status Open.
+		/// unlike the OtherReason setter. Every new event starts with status Opened.
 		/// </summary>
 		public QueryHistory (int? userId, DateTime eventDate, CymeVik.Common.Core.Enums.QueryReason reason, string otherReason)
 		{
@@ -60,7 +60,7 @@ namespace CymeVik.Business.Queries
 			_eventDate		= eventDate;
 			this.Reason		= reason;
 			_otherReason	= otherReason;
-			this.Status		= CymeVik.Common.Core.Enums.QueryStatus.Open;
+			this.Status		= CymeVik.Common.Core.Enums.QueryStatus.Opened;
 		}
 			
 		#region Public properties

@@ -444,6 +444,21 @@ namespace CymeVik.Business.VariableGroups
 			}
 		}
 
+		private bool _subjectSearchParameter;
+		[Column(Storage="_subjectSearchParameter", DbType="bit NOT NULL", CanBeNull=false)]
+		public bool SubjectSearchParameter {
+			get { return _subjectSearchParameter; }
+			set
+			{
+				if (_subjectSearchParameter != value)
+				{
+				    OnPropertyChanging("SubjectSearchParameter");
+					_subjectSearchParameter = value;
+				    OnPropertyChanged("SubjectSearchParameter");
+				}
+			}
+		}
+
 		private int? _numberOfTextLines;
 		[Column(Storage="_numberOfTextLines", DbType="int")]
 		public int? NumberOfTextLines {

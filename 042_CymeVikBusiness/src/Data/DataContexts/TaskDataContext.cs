@@ -73,6 +73,21 @@ namespace CymeVik.Business.Data.DataContexts
         {
             get { return GetTable<Workspace>(); }
         }
+
+        public Table<Security.User> User
+        {
+            get { return GetTable<Security.User>(); }
+        }
+
+        public Table<UserProjectSiteRole> UserProjectSiteRole
+        {
+            get { return GetTable<UserProjectSiteRole>(); }
+        }
+
+        public Table<WorkspaceUser> WorkspaceUser
+        {
+            get { return GetTable<WorkspaceUser>(); }
+        }
         #endregion
 
         #region Functions

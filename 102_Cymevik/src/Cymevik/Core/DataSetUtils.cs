@@ -76,7 +76,7 @@ namespace CymeVik.Core
             return (T)(dataRow.IsNull(column) ? null : dataRow[column]);
         }
 
-        public static T GetNullableValue<T>(DataRow dataRow, DataColumn column)
+        public static T GetNullableValue<T>(this DataRow dataRow, DataColumn column)
         {
             return (T)(dataRow.IsNull(column) ? null : dataRow[column]);
         }

@@ -17,7 +17,7 @@ namespace CymeVik.Common.Core.Entities
         /// underscore, leading digit, reserved "var". It returns the first failure, or null. A null
         /// code throws.
         /// </summary>
-        public static CymeVikError GetCodeError(EntityType entity, string entityName, string code, ErrorDetailEntity ancestor1, ErrorDetailEntity ancestor2)
+        public static CymeVikError GetCodeError(EntityType entity, string entityName, string code, ErrorDetailEntity ancestor1 = null, ErrorDetailEntity ancestor2 = null)
         {
             code = code.Trim();
             if (string.IsNullOrEmpty(code))

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace CymeVik.Common.Core.Utils
 {
@@ -16,6 +17,21 @@ namespace CymeVik.Common.Core.Utils
     {
       // Equal within a fixed absolute tolerance of 0.0001, independent of magnitude.
       return Math.Abs(value1 - value2) < 0.0001;
+    }
+
+    /// <summary>
+    /// Compares numbers held as text (invariant culture) with IsEqual. Two empty values are equal,
+    /// an empty and a non-empty one are not; text that is no number is compared as text.
+    /// </summary>
+    public static bool AreDoublesEqual(string value1, string value2)
+    {
+      if (string.IsNullOrEmpty(value1) || string.IsNullOrEmpty(value2))
+        return string.IsNullOrEmpty(value1) == string.IsNullOrEmpty(value2);
+      double number1, number2;
+      if (double.TryParse(value1, NumberStyles.Float, CultureInfo.InvariantCulture, out number1) &&
+          double.TryParse(value2, NumberStyles.Float, CultureInfo.InvariantCulture, out number2))
+        return IsEqual(number1, number2);
+      return value1 == value2;
     }
 
     /// <summary>

@@ -257,7 +257,7 @@ namespace CymeVik.Business.Data.Dao.Tasks
         /// </summary>
         internal static void InsertTaskForCopy(WorkspaceDataContext context, Task task)
         {
-            context.Task.InsertOnSubmit(task);
+            context.GetTable<Task>().InsertOnSubmit(task);
         }
 
         /// <summary>
@@ -589,7 +589,7 @@ namespace CymeVik.Business.Data.Dao.Tasks
                            ((((parameters.Filter.UserIds.ORList.Count == 1 && parameters.Filter.UserIds.ORList[0] == -1) &&
                            tasks.AssignedToUserId == null) ||
                            (tasks.AssignedToUserId != null && ((tasks.AssignedToUserId != null && parameters.Filter.UserIds.ORList.Contains((int)tasks.AssignedToUserId)))))))
-                     orderby tasks.DueTime(null) ascending
+                     orderby tasks.StartDate ascending
                      select tasks;
 
             internal static readonly Expression<Func<TaskDataContext, ParameterList, int>> WorkspaceTaskCountQuery =
@@ -600,10 +600,12 @@ namespace CymeVik.Business.Data.Dao.Tasks
                         select tasks).Count();
 
             /// <summary>
-            /// A task is returned only if the workspace's lead and secondary user are either unset
-            /// or equal to the user. The user must also be tied to the task's project, either as an
-            /// assigned subject contact or through a non-subject-management role, narrowed to
-            /// ProjectId when it is given.
+            /// A task is returned only if its workspace lists no users or lists the user (the
+            /// workspace users took the place of the workspace's lead and secondary user). The user
+            /// must also be tied to the task's project, either as a subject contact (the
+            /// subject-management role at the site of a subject of the project, which took the place
+            /// of the subject's screener, consent and lead users) or through a non-subject-management
+            /// site role, narrowed to ProjectId when it is given.
             /// </summary>
             internal static readonly Expression<Func<TaskDataContext, ParameterList, IQueryable<Task>>> UsersTasksQuery =
                     (context, parameters) =>
@@ -613,23 +615,21 @@ namespace CymeVik.Business.Data.Dao.Tasks
                            (parameters.Filter.IsComplete == null ||
                             tasks.IsComplete == (bool)parameters.Filter.IsComplete) &&
                            (parameters.Filter.IsLocked == null || tasks.IsLocked == parameters.Filter.IsLocked == true) &&
-                           (tasks.Workspace.LeadUserId == null ||
-                            tasks.Workspace.LeadUserId == parameters.UserId) &&
-                           (tasks.Workspace.SecondaryUserId == null ||
-                            tasks.Workspace.SecondaryUserId == parameters.UserId) &&
-                           (context.Subject.Any(sub => sub.UserId == parameters.UserId &&
-                                                       sub.IsDeleted == false &&
-                                                       sub.ProjectId == tasks.Project.ProjectId &&
-                                                       (sub.ScreenerUserId == parameters.UserId ||
-                                                        sub.ConsentUserId == parameters.UserId ||
-                                                        sub.LeadUserId == parameters.UserId)) ||
+                           (!context.WorkspaceUser.Any(wu => wu.WorkspaceId == tasks.WorkspaceId) ||
+                            context.WorkspaceUser.Any(wu => wu.WorkspaceId == tasks.WorkspaceId && wu.UserId == parameters.UserId)) &&
+                           (context.ProjectSubject.Any(sub => sub.ProjectId == tasks.Project.ProjectId &&
+                                                       context.Subject.Any(s => s.SubjectId == sub.SubjectId && s.IsDeleted == false) &&
+                                                       context.UserProjectSiteRole.Any(r => r.UserId == parameters.UserId &&
+                                                                                       r.ProjectId == sub.ProjectId &&
+                                                                                       r.SiteId == sub.SiteId &&
+                                                                                       r.RoleId == SubjectManagementRoleId)) ||
                             context.Project.Any(p => p.ProjectId == tasks.ProjectId &&
                                                  (parameters.ProjectId == null ||
                                                   p.ProjectId == parameters.ProjectId) &&
-                                                 context.WorkspaceUserRole.Any(wur => wur.ProjectId == tasks.ProjectId &&
+                                                 context.UserProjectSiteRole.Any(wur => wur.ProjectId == tasks.ProjectId &&
                                                                                wur.UserId == parameters.UserId &&
-                                                                               wur.UserRoleId != SubjectManagementRoleId)))
-                     orderby tasks.DueTime(null) ascending
+                                                                               wur.RoleId != SubjectManagementRoleId)))
+                     orderby tasks.StartDate ascending
                      select tasks;
 
             /// <summary>
@@ -644,10 +644,10 @@ namespace CymeVik.Business.Data.Dao.Tasks
                            (parameters.Filter.IsComplete == null ||
                             tasks.IsComplete == (bool)parameters.Filter.IsComplete) &&
                            (parameters.Filter.IsLocked == null || tasks.IsLocked == (bool)parameters.Filter.IsLocked) &&
-                           (tasks.Subject.User.CustomerId == null ||                            
-                            tasks.Subject.User.CustomerId == parameters.CustomerId) &&
+                           !context.User.Any(u => u.SubjectId == tasks.SubjectId &&
+                                                  u.PrimaryCustomerId != null && u.PrimaryCustomerId != parameters.CustomerId) &&
                            tasks.ProjectId == parameters.ProjectId
-                     orderby tasks.DueTime(null) ascending
+                     orderby tasks.StartDate ascending
                      select tasks;
 
             internal static readonly Expression<Func<TaskDataContext, ParameterList, IQueryable<DateTime>>> WorkspaceTasksDueDatesQuery =
@@ -661,7 +661,7 @@ namespace CymeVik.Business.Data.Dao.Tasks
                            ((((parameters.Filter.UserIds.ORList.Count == 1 && parameters.Filter.UserIds.ORList[0] == -1) &&
                            tasks.AssignedToUserId == null) ||
                            (tasks.AssignedToUserId != null && ((tasks.AssignedToUserId != null && parameters.Filter.UserIds.ORList.Contains((int)tasks.AssignedToUserId)))))))
-                     orderby tasks.DueTime(null) ascending
+                     orderby tasks.StartDate ascending
                      select tasks.StartDate;
 
             internal static readonly Expression<Func<TaskDataContext, ParameterList, IQueryable<DateTime>>> UsersTasksDueDateQuery =
@@ -671,22 +671,22 @@ namespace CymeVik.Business.Data.Dao.Tasks
                            tasks.IsDeleted == false &&
                            (parameters.Filter.IsComplete == null || tasks.IsComplete == (bool)parameters.Filter.IsComplete) &&
                            (parameters.Filter.IsLocked == null || tasks.IsLocked == parameters.Filter.IsLocked == true) &&
-                           (tasks.Workspace.LeadUserId == null || tasks.Workspace.LeadUserId == parameters.UserId) &&
-                           (tasks.Workspace.SecondaryUserId == null || tasks.Workspace.SecondaryUserId == parameters.UserId) &&
-                           (context.Subject.Any(sub => sub.UserId == parameters.UserId &&
-                                                       sub.IsDeleted == false &&
-                                                       sub.ProjectId == tasks.Project.ProjectId &&
-                                                       (sub.ScreenerUserId == parameters.UserId ||
-                                                        sub.ConsentUserId == parameters.UserId ||
-                                                        sub.LeadUserId == parameters.UserId)) ||
+                           (!context.WorkspaceUser.Any(wu => wu.WorkspaceId == tasks.WorkspaceId) ||
+                            context.WorkspaceUser.Any(wu => wu.WorkspaceId == tasks.WorkspaceId && wu.UserId == parameters.UserId)) &&
+                           (context.ProjectSubject.Any(sub => sub.ProjectId == tasks.Project.ProjectId &&
+                                                       context.Subject.Any(s => s.SubjectId == sub.SubjectId && s.IsDeleted == false) &&
+                                                       context.UserProjectSiteRole.Any(r => r.UserId == parameters.UserId &&
+                                                                                       r.ProjectId == sub.ProjectId &&
+                                                                                       r.SiteId == sub.SiteId &&
+                                                                                       r.RoleId == SubjectManagementRoleId)) ||
                             context.Project.Any(p => p.ProjectId == tasks.ProjectId &&
                                                  (parameters.ProjectId == null ||
                                                   p.ProjectId == parameters.ProjectId) &&
-                                                   context.WorkspaceUserRole.Any(wur => wur.ProjectId == tasks.ProjectId &&
+                                                   context.UserProjectSiteRole.Any(wur => wur.ProjectId == tasks.ProjectId &&
                                                                                  wur.UserId == parameters.UserId &&
-                                                                                 wur.UserRoleId != SubjectManagementRoleId))
+                                                                                 wur.RoleId != SubjectManagementRoleId))
                             )
-                     orderby tasks.DueTime(null) ascending
+                     orderby tasks.StartDate ascending
                      select tasks.StartDate;
 
             internal static readonly Expression<Func<TaskDataContext, ParameterList, IQueryable<DateTime>>> SubjectTasksDueDatesQuery =
@@ -696,10 +696,10 @@ namespace CymeVik.Business.Data.Dao.Tasks
                            tasks.IsDeleted == false &&
                            (parameters.Filter.IsComplete == null || tasks.IsComplete == (bool)parameters.Filter.IsComplete) &&
                            (parameters.Filter.IsLocked == null || tasks.IsLocked == (bool)parameters.Filter.IsLocked) &&
-                           (tasks.Subject.User.CustomerId == null ||                            
-                            tasks.Subject.User.CustomerId == parameters.CustomerId) &&
+                           !context.User.Any(u => u.SubjectId == tasks.SubjectId &&
+                                                  u.PrimaryCustomerId != null && u.PrimaryCustomerId != parameters.CustomerId) &&
                            tasks.ProjectId == parameters.ProjectId
-                     orderby tasks.DueTime(null) ascending
+                     orderby tasks.StartDate ascending
                      select tasks.StartDate;
 
             internal static readonly Expression<Func<TaskDataContext, int, IQueryable<Task>>> GetByPrimaryKey = (context, taskId) =>

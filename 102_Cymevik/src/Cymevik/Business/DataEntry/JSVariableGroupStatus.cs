@@ -19,9 +19,9 @@ namespace CymeVik.Business.DataEntry
         public int id { get { return this.Entity.VariableGroupId; } set { this.Entity.VariableGroupId = value; } }
         /// <summary>
         /// Reads true for any status other than NotCollected. Writing true stores the raw value 99
-        /// and false stores Disabled, so a read after a write need not give back the same status.
+        /// and false stores NotCollected.
         /// </summary>
-        public bool collected { get { return this.Entity.DataCompletionStatus != DataCompletionStatus.NotCollected; } set { this.Entity.DataCompletionStatus = value ? (DataCompletionStatus)99 : DataCompletionStatus.Disabled; } }
+        public bool collected { get { return this.Entity.DataCompletionStatus != DataCompletionStatus.NotCollected; } set { this.Entity.DataCompletionStatus = value ? (DataCompletionStatus)99 : DataCompletionStatus.NotCollected; } }
 
 		public JSVariableGroupStatus()
 		{

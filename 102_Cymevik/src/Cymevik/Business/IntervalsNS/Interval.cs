@@ -93,7 +93,7 @@ namespace CymeVik.Business.IntervalsNS
 			RangeBefore = 15;
 			RangeAfter = 15;
 			DeterminesScreeningStatus = false;
-			IntervalUsageTypeId = (int?)IntervalUsageType.Followup;
+			IntervalUsageTypeId = (int?)IntervalUsageType.FollowUpInterval;
 			TargetTimeUnit = IntervalTimeUnit.Months;
 			RangeTimeUnit = IntervalTimeUnit.Days;
 			IntervalType = IntervalType.Fixed;
@@ -305,8 +305,8 @@ namespace CymeVik.Business.IntervalsNS
 			if (IntervalType == IntervalType.Fixed)
 			{
 				// A negative target marks the visit as before baseline, which is given the
-				// LetterOfWelcome usage type.
-				IntervalUsageType = (Target < 0 ? IntervalUsageType.LetterOfWelcome : IntervalUsageType.Followup);
+				// Screening usage type.
+				IntervalUsageType = (Target < 0 ? IntervalUsageType.Screening : IntervalUsageType.FollowUpInterval);
 				IncludeInFollowupSchedule = true;
 			}
 			else
@@ -1223,7 +1223,7 @@ namespace CymeVik.Business.IntervalsNS
 				{
 					foreach( Variable usedVariable in IntervalExpression.DependentVariables.Values )
 					{
-						if( usedVariable.RequiredTypeId >= (int)RequiredType.Required && usedVariable.IsActive )
+						if( usedVariable.RequiredTypeId >= (int)RequiredType.YesValueCanBeNull && usedVariable.IsActive )
 						{
 							return true;
 						}
@@ -1255,7 +1255,7 @@ namespace CymeVik.Business.IntervalsNS
 						Variable usedVariable = VariableAliasProvider.GetVariableFromAlias( alias );
 						// GetVariableFromAlias is not null-checked here. Each alias must still
 						// resolve through the provider.
-						if( usedVariable.RequiredTypeId >= (int)RequiredType.Required && usedVariable.IsActive )
+						if( usedVariable.RequiredTypeId >= (int)RequiredType.YesValueCanBeNull && usedVariable.IsActive )
 						{
 							return true;
 						}

@@ -227,7 +227,7 @@ namespace CymeVik.Business.QueryNS
 		{
 			IsInsert = true;
 			// Sets IsUpdate, but that has no effect until QueryId is positive.
-			Status = QueryStatus.Open;
+			Status = QueryStatus.Opened;
 		}
 	}
 }

@@ -23,7 +23,7 @@ namespace CymeVik.Business.Services
         /// </summary>
         IList<LoginLog> GetLoginHistory(int userId, DateTime? fromDate);
 
-        LoginResult GetLoginResult(Portal portal, int userId, DateTime sessionStartTime, SqlContext context);
+        LoginResult GetLoginResult(Portal portal, int userId, DateTime sessionStartTime, SqlContext context = null);
 
         /// <summary>
         /// Either userId or userName identifies the user; activeUsersOnly filters out inactive

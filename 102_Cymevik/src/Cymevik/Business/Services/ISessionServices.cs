@@ -37,7 +37,7 @@ namespace CymeVik.Business.Services
     /// <param name="sessionId">The session id to find.</param>
     /// <param name="context">The SqlContext to operate under.</param>
     /// <returns>A session.</returns>
-    Session Get(int sessionId, SqlContext context);
+    Session Get(int sessionId, SqlContext context = null);
 
     /// <summary>
     /// Gets ALL sessions from the database

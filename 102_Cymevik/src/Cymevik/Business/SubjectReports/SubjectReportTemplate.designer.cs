@@ -108,6 +108,11 @@ namespace CymeVik.Business.SubjectReports
 			return (SubjectReportTemplate)MemberwiseClone();
 		}
 
+		public bool IsInsert()
+		{
+			return !EntityIdManager.IsIdForPersistedEntity(SubjectReportTemplateId);
+		}
+
         #endregion Methods
         #region Columns
 

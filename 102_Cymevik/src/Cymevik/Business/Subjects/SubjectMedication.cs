@@ -65,6 +65,11 @@ namespace CymeVik.Business.Subjects
             return (SubjectMedication)this.MemberwiseClone();
         }
 
+        public bool IsInsert()
+        {
+            return !Common.Core.Entities.EntityIdManager.IsIdForPersistedEntity(SubjectMedicationId);
+        }
+
         /// <summary>
         /// Gets or sets the subject medication id.
         /// </summary>

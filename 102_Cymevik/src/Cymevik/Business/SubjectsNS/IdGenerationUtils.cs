@@ -64,7 +64,7 @@ namespace CymeVik.Business.SubjectsNS
         return errors;
       }
 
-      var prefixList = StringUtils.GetListFromDelimiter(templatePrefixList, ",", true);
+      var prefixList = StringUtils.GetListFromDelimiter(templatePrefixList, ",");
 
       foreach (var prefix in prefixList)
       {
@@ -169,7 +169,7 @@ namespace CymeVik.Business.SubjectsNS
         return null;
       }
 
-      var prefixList = StringUtils.GetListFromDelimiter(templatePrefixList, ",", true);
+      var prefixList = StringUtils.GetListFromDelimiter(templatePrefixList, ",");
       // Sequence 1 takes the first prefix; 0 or negatives are clamped to the first as well.
       sequenceNumber--; //  Sequence number is 1-based
 

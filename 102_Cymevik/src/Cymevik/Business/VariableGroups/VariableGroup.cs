@@ -136,6 +136,11 @@ namespace CymeVik.Business.VariableGroups {
 		{
 			return (VariableGroup) MemberwiseClone();
 		}
+
+		public bool IsInsert()
+		{
+			return !EntityIdManager.IsIdForPersistedEntity(VariableGroupIdentity);
+		}
 		
 		/// <summary>
 		/// The database generates this key on insert (IsDbGenerated), so any value set before the

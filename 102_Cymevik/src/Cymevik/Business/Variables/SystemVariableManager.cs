@@ -80,11 +80,11 @@ namespace CymeVik.Business.Variables
 
                 // Only these two groups get generated pick lists. All other groups are built with
                 // an empty pick list table.
-                if (variableGroupId == (int)SystemVariableGroupEnum.SubjectIntervalSystemInformation)
+                if (variableGroupId == (int)SystemVariableGroupEnum.EncounterVariables)
                 {
                     AddIntervalPicklists(pickListElementsDataTable);
                 }
-                else if (variableGroupId == (int)SystemVariableGroupEnum.ProjectSubjectInformation)
+                else if (variableGroupId == (int)SystemVariableGroupEnum.ProjectSubjectVariables)
                 {
                     AddProjectSubjectPicklists(pickListElementsDataTable);
                 }

@@ -32,7 +32,7 @@ namespace CymeVik.Business.Workspaces {
 				{
 					_styleSheets = new string[]
 					{
-						UrlUtils.CreateExternalUrl("~/_content/css/WorkspaceReports.css")
+						UrlUtils.CreateExternalUrl("~/_content/css/WorkspaceReports.css", null)
 					};
 				}
 

@@ -23,6 +23,7 @@ namespace CymeVik.Business.Workspaces
         private Binary _rowVersion = DefaultRowVersion;
         private int _workspaceId;
         private int _userId;
+        private string _whereUsed;
 
         /// <summary>
         /// Gets the workspace user's ID.
@@ -140,6 +141,17 @@ namespace CymeVik.Business.Workspaces
             }
         }
         
+        /// <summary>
+        /// Where the assignment comes from; the database fills it (system default assignments start
+        /// with "S000"), so it is read back and never written.
+        /// </summary>
+        [Column(Name="WhereUsed", DbType="varchar(80)", IsDbGenerated=true, Storage="_whereUsed")]
+        public string WhereUsed {
+            get {
+                return _whereUsed;
+            }
+        }
+
         [Column(Name="RowVersion", DbType="timestamp NOT NULL", CanBeNull=false, IsDbGenerated = true, IsVersion=true, Storage="_rowVersion")]
         public Binary RowVersion {
             get {

@@ -256,7 +256,7 @@ namespace CymeVik.Data.Dao
             command.Parameters.Add(SqlUtil.CreateIntParam("VariableGroupEntityTypeId", (int)EntityType.VariableGroup));
             command.Parameters.Add(SqlUtil.CreateIntParam("VariableEntityTypeId", (int)EntityType.Variable));
             command.Parameters.Add(SqlUtil.CreateIntParam("VariableExpressionEntityTypeId", (int)EntityType.VariableExpression));
-            command.Parameters.Add(SqlUtil.CreateIntParam("VariableGroupExpressionTypeId", (int)EntityType.VariableGroupExpression));
+            command.Parameters.Add(SqlUtil.CreateIntParam("VariableGroupExpressionTypeId", (int)EntityType.VariableGroupDependency));
             command.Parameters.Add(SqlUtil.CreateIntParam("WorkspaceEntityTypeId", (int)EntityType.Workspace));
 
             var connection = SqlConnectionFactory.Instance.Connection;

@@ -132,7 +132,7 @@ namespace CymeVik.Data.Dao
 			command.Parameters.Add(SqlUtil.CreateIntParam("ScreeningExpressionEntityTypeId", (int) EntityType.ScreeningExpression));
 			command.Parameters.Add(SqlUtil.CreateIntParam("StratificationFactorEntityTypeId", (int) EntityType.StratificationFactor));
 			command.Parameters.Add(SqlUtil.CreateIntParam("SubjectReportTemplateEntityTypeId", (int) EntityType.SubjectReportTemplate));
-			command.Parameters.Add(SqlUtil.CreateIntParam("VariableGroupExpressionEntityTypeId", (int) EntityType.VariableGroupExpression));
+			command.Parameters.Add(SqlUtil.CreateIntParam("VariableGroupExpressionEntityTypeId", (int) EntityType.VariableGroupDependency));
 			command.Parameters.Add(SqlUtil.CreateIntParam("VariableEntityTypeId", (int) EntityType.Variable));
 			command.Parameters.Add(SqlUtil.CreateIntParam("VariableExpressionEntityTypeId", (int) EntityType.VariableExpression));
 			var conn = SqlConnectionFactory.Instance.Connection;

@@ -134,9 +134,9 @@ namespace CymeVik.Business.Rewards.Tango
 			{
 				return other != null &&
 					   RewardName == other.RewardName &&
-					   NumberUtils.IsEqual(MinValue, other.MinValue) &&
-					   NumberUtils.IsEqual(MaxValue, other.MaxValue) &&
-					   NumberUtils.IsEqual(FaceValue, other.FaceValue) &&
+					   NumberUtils.AreDoublesEqual(MinValue, other.MinValue) &&
+					   NumberUtils.AreDoublesEqual(MaxValue, other.MaxValue) &&
+					   NumberUtils.AreDoublesEqual(FaceValue, other.FaceValue) &&
 					   CurrencyCode == other.CurrencyCode;
 			}
 		}

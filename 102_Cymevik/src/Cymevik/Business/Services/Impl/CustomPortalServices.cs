@@ -43,9 +43,9 @@ namespace CymeVik.Business.Services.Impl
                     subjectId,
                     sqlContext);
 
-                // NotEnrolled is treated as NotInProject when selecting intervals, so both states
+                // NotSet is treated as NotInProject when selecting intervals, so both states
                 // yield the same schedule.
-                if (enrollmentStatus == EnrollmentStatus.NotEnrolled)
+                if (enrollmentStatus == EnrollmentStatus.NotSet)
                     enrollmentStatus = EnrollmentStatus.NotInProject;
 
                 intervalEncounterCollection = IntervalManager.SelectIntervalEncountersForSubjectDataEntry(

@@ -646,8 +646,8 @@ namespace CymeVik.Business.Services.Impl
 
         private static bool IsInProject(EnrollmentStatus enrollmentStatus)
         {
-            // None and NotInProject both mean no project row exists for the subject.
-            return enrollmentStatus != EnrollmentStatus.None && enrollmentStatus != EnrollmentStatus.NotInProject;
+            // NotSet and NotInProject both mean no project row exists for the subject.
+            return enrollmentStatus != EnrollmentStatus.NotSet && enrollmentStatus != EnrollmentStatus.NotInProject;
         }
 
         private static void SaveDocuments(

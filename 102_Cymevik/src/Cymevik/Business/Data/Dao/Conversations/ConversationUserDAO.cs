@@ -251,7 +251,7 @@ namespace CymeVik.Business.Data.Dao.Conversations
         from cu in
           db.ConversationUser.Where(cu => cu.UserId == userId)
 
-        orderby cu.Conversation.LastMessageCreateDate descending
+        orderby db.GetTable<ConversationMessage>().Where(m => m.ConversationId == cu.ConversationId).Max(m => (DateTime?)m.CreateDate) descending
         select cu;
       /// <summary>
       /// Any translates to an existence check, so no rows are materialized.

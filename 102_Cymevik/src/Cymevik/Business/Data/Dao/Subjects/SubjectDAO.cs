@@ -282,7 +282,7 @@ namespace CymeVik.Business.Data.Dao.Subjects
                                                    subject.ReferenceId,
                                                    subject.FirstName,
                                                    subject.LastName,
-                                                   subject.HasPhoto,
+                                                   context.User.Any(u => u.SubjectId == subject.SubjectId && context.Document.Any(d => d.UserId == u.UserId)),
                                                    subjectProject.ProjectId,
                                                    subjectProject.ProjectSpecificId,
                                                    subjectProject.SiteId,
