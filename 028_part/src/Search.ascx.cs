@@ -15,6 +15,8 @@ using CymeVik.Web.UI.DataLoaders;
 //------------------------------------------------------------------------------
 public partial class Subjects_Controls_Search : BaseUserControl
 {
+    private const string SubjectFilterCacheKey = "SubjectSearchParameters";
+
     #region Properties
 
     public List<SubjectSearchResult> Results
@@ -50,6 +52,11 @@ public partial class Subjects_Controls_Search : BaseUserControl
             PerformSearchAndDatabindResults();
             Filter.DataBind();
         }
+    }
+
+    public void SaveFilter()
+    {
+        Filter.Save();
     }
 
     public void DoSearch()

@@ -19,6 +19,10 @@ using CymeVik.Web.UI.Navigation.Pages;
 
 public partial class Projects_Update : UpdateEntityBasePage<CymeVik.Business.ProjectsNS.Project>
 {
+	protected Projects_Controls_Attributes Attributes;
+	protected Projects_Controls_NotificationEmail NotificationEmailTemplate;
+	protected Projects_Controls_WelcomeEmail WelcomeEmailTemplate;
+
 	#region Methods
 
 	/// <summary>

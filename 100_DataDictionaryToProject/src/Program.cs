@@ -48,7 +48,7 @@ namespace DataDictionaryToProject
 
             SiteDataExport.AddSite(xmlDoc, stNode, site);
 
-            var projectNode = new ProjectDataExport().ExportProject(xmlDoc, stNode, project, null, null);
+            var projectNode = new ProjectDataExport().ExportProject(xmlDoc, stNode, project, null, null, exporter);
 
             // add variable groups
             exporter.ExportVariableGroups(xmlDoc, projectNode, variableGroups);
@@ -111,8 +111,9 @@ namespace DataDictionaryToProject
 
                     var variableGroups = processor.GetVariableGroups(inputFile, variableGroupToExport);
                     // Intervals are read after the groups because each interval row is matched
-                    // against the group names.
-                    var intervals = processor.GetIntervals(inputFile, variableGroups);
+                    // against the group names. A variable-group export holds no intervals, and its
+                    // list holds only the one group, so the Intervals sheet is not read for it.
+                    var intervals = variableGroupToExport == null ? processor.GetIntervals(inputFile, variableGroups) : null;
                     var xmlDoc = Export(project, site, variableGroupToExport, variableGroups, intervals);
 
                     // An existing output file is overwritten.

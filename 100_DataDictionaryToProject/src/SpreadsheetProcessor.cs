@@ -20,7 +20,7 @@ namespace DataDictionaryToProject
     public class SpreadsheetProcessor
     {
         /// <summary>
-        /// One counter shared by groups and intervals, so all ids in a run are distinct, and it
+        /// One counter shared by groups, variables and intervals, so all ids in a run are distinct, and it
         /// keeps increasing if the processor is reused in the same process.
         /// </summary>
         public static int NextId = 1;
@@ -67,7 +67,10 @@ namespace DataDictionaryToProject
                     variableGroup.VariableGroupName = variableGroupName;
                     variableGroup.Description = GetValue<String>(row, "Variable Group Description", "");
 
-                    variableGroup.LayoutTemplateId = 0;
+                    variableGroup.LayoutTemplateTypeId = 0;
+                    // The export writes each group's display order: groups keep the order in which
+                    // they first appear in the sheet (1, 2, ...).
+                    variableGroup.DisplayOrder = variableGroups.Count + 1;
                     variableGroups.Add(variableGroupName, variableGroup);
                 }
 
@@ -80,6 +83,10 @@ namespace DataDictionaryToProject
                 if (variable == null)
                 {
                     variable = (Variable)variableGroup.CreateNewVariable();
+                    // The export keys variables by id across all groups, and writes their display
+                    // order: variables keep their row order within the group (0, 1, ...).
+                    variable.VariableId = NextId++;
+                    variable.DisplayOrder = variableGroup.Variables.Count - 1;
                     variable.VariableName = variableName;
 
                     // Wraps any failure so the message names the variable that could not be read.
@@ -95,14 +102,14 @@ namespace DataDictionaryToProject
                         // A missing "Length" column gives 0, but an empty cell in an existing
                         // column gives null.
                         variable.FieldSize = GetValue<int?>(row, "Length", 0);
-                        variable.RequiredType = GetValue<RequiredType>(row, "Required", RequiredType.NO);
+                        variable.RequiredType = GetValue<RequiredType>(row, "Required", RequiredType.No);
                         variable.IsActive = GetValue<bool>(row, "Active", true);
                         variable.IsExportable = GetValue<bool>(row, "Exportable", true);
                         variable.IndentLevel = GetValue<int?>(row, "IndentLevel");
                         variable.PromptWidth = GetValue<int?>(row, "PromptWidth");
                         variable.AnswerWidth = GetValue<int?>(row, "AnswerWidth");
 
-                        variable.LayoutTemplateId = 0;
+                        variable.LayoutTemplateTypeId = 0;
 
                         // add pick list elements
                         var pickList = GetValue<string>(row, "Pick Lists  (Value, Missing, Name)", "");
@@ -146,7 +153,7 @@ namespace DataDictionaryToProject
             {
                 try
                 {
-                    var reader = new CsvReader(pickListString, false, true);
+                    var reader = new CsvReader(pickListString, false);
                     reader.NextLine();
 
                     var value = TypeConvert.ChangeType<double>(reader[0]);
@@ -186,7 +193,7 @@ namespace DataDictionaryToProject
 
             foreach (var missingValueString in missingValuesArray)
             {
-                var reader = new CsvReader(missingValueString, false, true);
+                var reader = new CsvReader(missingValueString, false);
                 reader.NextLine();
                 
                 var begin = TypeConvert.ChangeType<double>(reader[0]);
@@ -234,7 +241,7 @@ namespace DataDictionaryToProject
 
                 interval.IsBaseline = GetValue<bool>(row, "Baseline");
                 interval.IsActive = GetValue<bool>(row, "Active");
-                interval.IsIntervalFixed = GetValue<bool>(row, "Fixed");
+                interval.IntervalType = GetValue<bool>(row, "Fixed") ? IntervalType.Fixed : IntervalType.NonFixed;
 
                 // set the target
                 var target = GetValue<int?>(row, "Target Length");
@@ -259,7 +266,7 @@ namespace DataDictionaryToProject
                         throw new Exception("Interval has invalid variable group: " + variableGroupString);
                     }
 
-                    interval.AddVariableGroup(variableGroup.VariableGroupId);
+                    interval.AddVariableGroup(variableGroup.VariableGroupId, variableGroup.CategoryId);
                 }
 
                 intervals.Add(interval);
@@ -355,13 +362,13 @@ namespace DataDictionaryToProject
             if (typeof(T) == typeof(RequiredType))
             {
                 if (objStr == "no")
-                    return (T)((object)RequiredType.NO);
+                    return (T)((object)RequiredType.No);
 
                 if (objStr == "yescanbenull")
-                    return (T)((object)RequiredType.YES_CAN_BE_NULL);
+                    return (T)((object)RequiredType.YesValueCanBeNull);
 
                 if (objStr == "yescannotbenull")
-                    return (T)((object)RequiredType.YES_CANNOT_BE_NULL);
+                    return (T)((object)RequiredType.YesValueCanNotBeNull);
 
                 throw new Exception("Invalid Required Type Type: " + obj);
             }
@@ -369,10 +376,10 @@ namespace DataDictionaryToProject
             if (typeof(T) == typeof(VariableGroupCategory))
             {
                 if (objStr == "project")
-                    return (T)((object)VariableGroupCategory.Project);
+                    return (T)((object)VariableGroupCategory.ProjectSubject);
 
                 if (objStr == "encounter")
-                    return (T)((object)VariableGroupCategory.Encounter);
+                    return (T)((object)VariableGroupCategory.Interval);
 
                 throw new Exception("Invalid Variable Category Type: " + obj);
             }

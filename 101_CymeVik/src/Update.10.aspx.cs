@@ -11,7 +11,7 @@ using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
 
-public class OutputIntervalGroups_Update : UpdateEntityBasePage<OutputIntervalGroup>
+public partial class OutputIntervalGroups_Update : UpdateEntityBasePage<OutputIntervalGroup>
 {
 	private static readonly Function<int, int, OutputIntervalGroup> DataLoader = OutputIntervalDataLoaders.OutputIntervalGroup;
 

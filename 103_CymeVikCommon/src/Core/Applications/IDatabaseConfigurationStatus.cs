@@ -21,6 +21,11 @@ namespace CymeVik.Common.Core.Applications
     {
         DatabaseStatus Status { get; }
 
+        /// <summary>
+        /// Gets whether app can get DB settings for the url the user is going to.
+        /// </summary>
+        bool CanGetCymeVikDbSettings { get; }
+
         string DatabaseConnectionError { get; }
 
         string DatabaseServerConnectionError { get; }

@@ -599,6 +599,14 @@ namespace CymeVik.Common.Core.Utils
         }
 
         /// <summary>
+        /// Reads a date and time written by ToTimestamp.
+        /// </summary>
+        public static DateTime ParseTimestamp(this string timestamp)
+        {
+            return DateTime.ParseExact(timestamp, TimestampDateTimeFormat, CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
         /// Converts a date to cdisc date format
         /// </summary>
         /// <param name="date"></param>

@@ -273,7 +273,7 @@ namespace CymeVik.Common.Core.Utils
         /// <param name="collection">The collection.</param>
         /// <param name="delimiter">The delimiter.</param>
         /// <returns></returns>
-        public static string GetDelimitedString<T>(IEnumerable<T> collection, string delimiter)
+        public static string GetDelimitedString<T>(this IEnumerable<T> collection, string delimiter)
         {
             if (collection == null)
             {
@@ -897,7 +897,7 @@ namespace CymeVik.Common.Core.Utils
         /// </summary>
         /// <param name="value">The value.</param>
         /// <returns></returns>
-        public static string ReplaceCarriageReturnsWithBr(string value)
+        public static string ReplaceCarriageReturnsWithBr(this string value)
         {
             if (string.IsNullOrEmpty(value))
             {
@@ -1011,7 +1011,7 @@ namespace CymeVik.Common.Core.Utils
         /// <param name="stringToReplace">The string to replace.</param>
         /// <param name="replaceAllOccurences">if set to <c>true</c> [replace all occurences].</param>
         /// <returns></returns>
-        public static string ReplaceRecursive(string stringToSearch, string stringToFind, string stringToReplace, bool replaceAllOccurences)
+        public static string ReplaceRecursive(this string stringToSearch, string stringToFind, string stringToReplace, bool replaceAllOccurences)
         {
             StringBuilder builder = new StringBuilder(stringToSearch);
             // With replaceAllOccurences set, replacing repeats until stringToFind no longer

@@ -185,6 +185,11 @@ namespace CymeVik.Common.Core.Utils
             return String.Format("{0}://{1}{2}{3}", referenceUri.Scheme, referenceUri.Authority, port, relativeUrl);
         }
 
+        public static string CreateExternalUrl(string relativeUrl)
+        {
+            return CreateExternalUrl(relativeUrl, null);
+        }
+
         public static string CreateExternalUrl(string relativeUrl, ParameterCollection collection)
         {
             string externalUrl = CreateHostUrl();

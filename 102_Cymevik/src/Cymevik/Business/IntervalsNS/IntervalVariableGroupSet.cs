@@ -76,12 +76,12 @@ namespace CymeVik.Business.IntervalsNS
                 return null;
             }
 
-            // Without an explicit order the new row goes after the highest live DisplayOrder, e.g.
+            // Without an explicit order the new row goes after the highest live interval order, e.g.
             // orders 1, 2 and 5 give 6; an empty set gives 1.
             double newIntervalDisplayOrder =
                 displayOrder ??
                 (_dataTable.Any(vg => vg.RowState != DataRowState.Deleted && vg.RowState != DataRowState.Detached)
-                     ? _dataTable.Where(vg => vg.RowState != DataRowState.Deleted && vg.RowState != DataRowState.Detached).Max(vg => vg.DisplayOrder)
+                     ? _dataTable.Where(vg => vg.RowState != DataRowState.Deleted && vg.RowState != DataRowState.Detached).Max(vg => GetIntervalDisplayOrder(vg))
                      : 0) + 1;
             var newRow = _dataTable.NewVariableGroupRow();
             SetId(newRow);
@@ -89,6 +89,9 @@ namespace CymeVik.Business.IntervalsNS
             newRow.VariableGroupIdentity = variableGroupId;
             newRow.VariableGroupId = variableGroupId;
             newRow.RewardPoints = rewardPoints ?? 0;
+            // A new link does not let subjects enter data until SetAllowSubjectsToEnterData says so;
+            // the typed column would otherwise read as null and throw.
+            newRow.AllowSubjectsToEnterData = false;
             newRow.IntervalDisplayOrder = newIntervalDisplayOrder;
             newRow.CategoryId = categoryId;
             newRow.LastUpdateUserId = _userId;

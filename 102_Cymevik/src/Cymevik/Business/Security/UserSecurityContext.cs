@@ -270,7 +270,7 @@ namespace CymeVik.Business.Security
 		/// return true because the combination of all their role assignments results in those permissions. If the role assignments
 		/// were DataEntry and DataEntry, the method would return false.
 		/// </summary>
-		public bool HasPermissions(int? customerId, int? projectId, int? siteId, params UserPermission[] permissions)
+		public bool HasPermissions(int? customerId = null, int? projectId = null, int? siteId = null, params UserPermission[] permissions)
 		{
 			// True when one assignment in scope grants at least one of the permissions;
 			// permissions are not combined across assignments.

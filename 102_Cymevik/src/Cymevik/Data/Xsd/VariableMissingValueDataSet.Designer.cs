@@ -156,6 +156,9 @@ namespace CymeVik.Data.Xsd {
                 base.Columns.Add(this.columnVariableMissingValueId);
                 this.columnLastUpdateDate = new global::System.Data.DataColumn("LastUpdateDate", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnLastUpdateDate);
+                this.columnVariableMissingValueId.AutoIncrement = true;
+                this.columnVariableMissingValueId.AutoIncrementSeed = -1;
+                this.columnVariableMissingValueId.AutoIncrementStep = -1;
             }
             
             public VariableMissingValueRow NewVariableMissingValueRow() {

@@ -1,20 +1,19 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Http;
-using CymeVik.Business.Journal;
 using CymeVik.Business.Portals;
 using CymeVik.Business.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Extensions;
-using CymeVik.Core.Api.Responses;
 using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

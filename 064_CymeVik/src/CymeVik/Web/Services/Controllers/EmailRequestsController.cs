@@ -1,10 +1,8 @@
 using System.Net.Http;
 using System.Web.Http;
 using CymeVik.Business.Security;
-using CymeVik.Business.Security.FormsAuth;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Business.Utils;
 using CymeVik.Common.Core.Constants;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
@@ -13,6 +11,8 @@ using CymeVik.Web.Services.Models;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
+using WebApiException = CymeVik.Web.Services.Core.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

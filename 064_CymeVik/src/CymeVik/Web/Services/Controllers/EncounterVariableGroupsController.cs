@@ -4,14 +4,8 @@ using System.Web.Http;
 using CymeVik.Web.UI.Security;
 using CymeVik.Common.Core.Exceptions;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Persistence.Interfaces;
-using CymeVik.Domain;
-using CymeVik.Extensions;
-using CymeVik.Business.New;
 using CymeVik.Business.IntervalsNS;
-using CymeVik.Web.Services.Exceptions;
 using CymeVik.Web.Services.Models;
-using CymeVik.Web.Services.Helpers;
 
 using NLog;
 using CymeVikDomain = CymeVik.Domain;

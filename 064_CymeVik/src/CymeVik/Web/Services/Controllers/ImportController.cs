@@ -10,9 +10,6 @@ using CymeVik.Common.Core;
 using CymeVik.Common.Core.DataTypes;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Extensions;
-using CymeVik.Common.Core.XmlUtils;
-using CymeVik.DataProcessing.Misc;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
 using CymeVik.Web.UI.Security;
@@ -23,6 +20,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Web.Http;
 using CymeVik.Common.Core.Collections;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

@@ -4,10 +4,10 @@ using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Encryption;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Extensions;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
 using CymeVik.Web.UI.Core;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

@@ -15,7 +15,6 @@ using CymeVik.Business.Pdf;
 using System.Linq;
 using CymeVik.Business.ProjectsNS.ReportTemplates;
 using CymeVik.Business.SubjectsNS;
-using CymeVik.Business.Security.FormsAuth;
 using CymeVik.Web.UI.Security;
 using System;
 

@@ -12,15 +12,13 @@ using CymeVik.Business.Variables.ValueProcessor;
 using CymeVik.Common.Core.Assemblies;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Json;
-using CymeVik.Common.Core.Logging;
 using CymeVik.Web.UI;
-using CymeVik.Web.UI.Extensions;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.VariablePanel;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

@@ -11,10 +11,8 @@ using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Extensions;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Core;
-using CymeVik.Web.Services.Utils;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 

@@ -2,7 +2,6 @@ using System.Net;
 using System.Net.Http;
 using System.Web.Http.Controllers;
 using System.Web.Http.Filters;
-using CymeVik.Common.Core.Attributes;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Loggers;

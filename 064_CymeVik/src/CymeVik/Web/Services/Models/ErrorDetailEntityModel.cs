@@ -2,7 +2,6 @@ using System;
 using System.Net.Http;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Interfaces;
 
 namespace CymeVik.Web.Services.Models
 {

@@ -1,5 +1,4 @@
 using System;
-using CymeVik.Business.ProductNS;
 using CymeVik.Business.Sessions;
 
 namespace CymeVik.Web.Services.Models

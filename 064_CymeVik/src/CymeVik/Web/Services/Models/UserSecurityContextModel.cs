@@ -3,6 +3,7 @@ using CymeVik.Business.Security;
 using CymeVik.Web.UI.Security;
 using System.Linq;
 using System.Collections.Generic;
+using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
 
 namespace CymeVik.Web.Services.Models
 {

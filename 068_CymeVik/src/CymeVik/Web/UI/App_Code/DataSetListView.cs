@@ -1,7 +1,6 @@
 using System.Web.UI;
 using CymeVik.Business.DataSets;
 using CymeVik.Core.Caches;
-using CymeVik.Business.Logging.EventLogging;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Common.Core.Applications;
 

@@ -1,8 +1,5 @@
 using System.Web.UI;
-using CymeVik.Business.ResearchProjects.Records;
 using CymeVik.Business.Security;
-using CymeVik.Business.Studies;
-using CymeVik.Business.StudyRecords;
 using CymeVik.Business.Workspaces;
 using CymeVik.Web.UI.Controls.ListViews;
 

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using CymeVik.Common.Core.Text;
+using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Web.UI.Core
 {
@@ -9,6 +12,22 @@ namespace CymeVik.Web.UI.Core
 	public abstract class ListUserControl<T> : ListUserControl
 
 	{
+		private readonly TextHighlighter _highligter = new TextHighlighter();
+		/// <summary>
+		/// The argument passed here is a constructor flag of TextSearcher.
+		/// </summary>
+		private readonly TextSearcher _textSearcher = new TextSearcher(true);
+
+		public TextHighlighter Highligter
+		{
+			get { return _highligter; }
+		}
+
+		protected TextSearcher TextSearcher
+		{
+			get { return _textSearcher; }
+		}
+
 		/// <summary>
 		///     GetData returns all of the data items to be displayed in the ListView.
 		/// </summary>
@@ -38,6 +57,21 @@ namespace CymeVik.Web.UI.Core
 			listView.DataSource = List;
 
 			base.DataBind();
+		}
+
+		protected string HighlightSearchResults(string text)
+		{
+			return Highligter.HighlightMatches(text, TextSearcher.SearchTerms);
+		}
+
+		protected void PerformSearch(string searchText, Func<T, bool> predicate)
+		{
+			// The filter is set before binding so that HighlightSearchResults marks the same terms
+			// during rendering.
+			TextSearcher.Filter = searchText;
+			// The predicate is applied to the full list each time, so searches are not cumulative.
+			GetListView().DataSource = List.Where(predicate).ToList();
+			GetListView().DataBind();
 		}
 	}
 }

@@ -13,9 +13,9 @@ namespace CymeVik.Web.UI.Core {
 		/// Id values 1 to 3 must match FromId and the database rows. The three length limits are
 		/// the same for every resolution; only the image width differs.
 		/// </summary>
-		public static PageResolution Large = new PageResolution(3, 40, 60, 120, ImageResolution.Width32);
-		public static PageResolution Medium = new PageResolution(2, 40, 60, 120, ImageResolution.Width24);
-		public static PageResolution Small = new PageResolution(1, 40, 60, 120, ImageResolution.Width16);
+		public static PageResolution Large = new PageResolution(3, 40, 60, 120, ImageResolution.R32);
+		public static PageResolution Medium = new PageResolution(2, 40, 60, 120, ImageResolution.R24);
+		public static PageResolution Small = new PageResolution(1, 40, 60, 120, ImageResolution.R16);
 
 		private readonly ImageResolution _defaultImageResolution;
 		private readonly Int32 _id;

@@ -56,6 +56,11 @@ namespace CymeVik.Common.Core
             get { return _parameters; }
         }
 
+        public string Get(string parameterName)
+        {
+            return Get<string>(parameterName);
+        }
+
         public T Get<T>(string parameterName)
         {
             return (T) TypeConvert.ChangeType(_parameters[parameterName], typeof(T));
@@ -71,6 +76,13 @@ namespace CymeVik.Common.Core
             HttpRequest request = HttpContext.Current.Request;
             string queryString = request["p"];
             return new ParameterCollection(queryString);
+        }
+
+        public static ParameterCollection CreateFromCurrentRequest(bool encrypt)
+        {
+            HttpRequest request = HttpContext.Current.Request;
+            string queryString = request["p"];
+            return new ParameterCollection(queryString, encrypt);
         }
 
         private void Initialize(string encryptedString)

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using CymeVik.Business.Subjects;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Common.Core.FunctionInvoker;
 using CymeVik.Data.Xsd;
@@ -18,7 +20,7 @@ namespace CymeVik.Web.UI.DataLoaders
         /// <remarks>This returns the complete list of adver serevents associated with a project. It is up to the caller to
         /// correctly filter by subject.</remarks>
         public static Function<int, int, List<AdverseEventDataSet.AdverseEventRow>> AdverseEventList =
-            new Function<int, int, List<AdverseEventDataSet.AdverseEventRow>>(AdverseEventManager.SelectSubjectListData);
+            new Function<int, int, List<AdverseEventDataSet.AdverseEventRow>>((projectId, subjectId) => AdverseEventManager.SelectSubjectListData(projectId, subjectId).ToList());
         #endregion
 
         #region AdverseEvent

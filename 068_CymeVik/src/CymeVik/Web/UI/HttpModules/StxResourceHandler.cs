@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using System.Web;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Web.UI.Page;
 using CymeVik.Web.UI.Utils;
 
 namespace CymeVik.Web.UI.HttpModules

@@ -16,7 +16,7 @@ namespace CymeVik.Web.UI.Resources
             // Login errors not listed here return null, meaning there is no message key.
             switch (error)
             {
-                case LoginError.InvalidUsername:
+                case LoginError.LoginNameNotFound:
                     key = "InvalidUsername";
                     break;
 
@@ -24,7 +24,7 @@ namespace CymeVik.Web.UI.Resources
                     key = "InvalidPassword";
                     break;
 
-                case LoginError.TooManyAttempts:
+                case LoginError.TooManyFailedAttempts:
                     key = "TooManyFailedAttempts";
                     break;
             }

@@ -96,7 +96,7 @@ namespace CymeVik.Web.UI.Scheduling
         {
             // Jobs run only while user notifications are enabled, but the heartbeat keeps being
             // rescheduled.
-            if (ApplicationContext.CymeVikSettings.UserNotificationsEnabled)
+            if (CymeVik.Business.Config.ApplicationContext.CymeVikDbSettings.UserNotificationsEnabled)
             {
                 //Runs every job whose next run time has passed.
                 foreach (Job job in _jobs)

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Net;
 using System.Web;
 using System.Web.UI;
-using CymeVik.Common.Core.Entity;
-using CymeVik.Web.UI.Core.Utils.Logging;
 
 namespace CymeVik.Web.UI.Utils {
 	public static class HttpUtils {
@@ -34,7 +32,7 @@ namespace CymeVik.Web.UI.Utils {
 		}
 
 	    public static string GetMimeType(string fileName) {
-	        return Common.Core.Utils.HttpUtils.GetMimeType(fileName);
+	        return Common.Http.HttpUtils.GetMediaType(fileName);
 	    }
 
 	    /// <summary>
@@ -80,7 +78,7 @@ namespace CymeVik.Web.UI.Utils {
         /// <param name="fileName">The file name.</param>
         /// <param name="response">The HTTP response object.</param>
         public static string SetContentType(string fileName, HttpResponse response) {
-            return Common.Core.Utils.HttpUtils.SetContentType(fileName, response);
+            return Common.Http.HttpUtils.SetContentType(fileName, response);
         }
 	}
 }

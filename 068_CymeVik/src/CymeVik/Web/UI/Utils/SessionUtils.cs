@@ -10,7 +10,9 @@ namespace CymeVik.Web.UI.Utils
             if (HttpContext.Current != null)
             {
                 var sessionCookie = HttpContext.Current.Request.Cookies["ASP.NET_SessionId"];
-                return sessionCookie == null ? null : SessionContextManager.Instance.GetSessionContext(sessionCookie.Value, null);
+                // Session contexts are kept by the numeric session id, which the session-state module also uses as the ASP.NET session id.
+                int sessionId;
+                return sessionCookie == null || !int.TryParse(sessionCookie.Value, out sessionId) ? null : SessionContextManager.Instance.GetSessionContext(sessionId);
             }
             return null;
         }

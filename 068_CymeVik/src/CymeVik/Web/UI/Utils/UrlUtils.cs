@@ -3,7 +3,7 @@ using System.Web.UI;
 using System;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Page;
+using CymeVik.Common.Core;
 using CymeVik.Web.UI.Navigation;
 
 namespace CymeVik.Web.UI.Utils

@@ -15,7 +15,7 @@ namespace CymeVik.Business.Core.Utils
         /// </summary>
         /// <typeparam name="T">Linq Entity type.</typeparam>
         /// <param name="linqEntity">The Linq instance.</param>
-        public static string Serialize<T>(T linqEntity)
+        public static string Serialize<T>(this T linqEntity)
         {
             // Serializes against the declared type T, so a derived runtime type not known to the
             // serializer fails.
@@ -37,7 +37,7 @@ namespace CymeVik.Business.Core.Utils
         /// </summary>
         /// <typeparam name="T">Type of object to serialize.</typeparam>
         /// <param name="xml">XML source.</param>
-        public static T Deserialize<T>(string xml)
+        public static T Deserialize<T>(this string xml)
         {
             var dataContractSerializer = new DataContractSerializer(typeof (T));
 

@@ -1,7 +1,6 @@
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using CymeVik.Business.Workspace;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Business.Workspaces;
 

@@ -3,7 +3,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using CymeVik.Business.Workspaces;
 using CymeVik.Web.UI.Controls.ListViews;
-using CymeVik.Business.Workspace;
 
 namespace CymeVik.Web.UI.App_Code
 {

@@ -2,7 +2,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using CymeVik.Web.UI.Controls.ListViews;
-using CymeVik.Business.Workspace;
 using CymeVik.Data.Xsd;
 
 namespace CymeVik.Web.UI.App_Code

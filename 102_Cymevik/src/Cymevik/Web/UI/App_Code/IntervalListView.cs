@@ -2,8 +2,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using CymeVik.Web.UI.Controls.ListViews;
-using CymeVik.Business.Workspace;
-using CymeVik.Web.UI.WebControls;
 using CymeVik.Business.Workspaces;
 using CymeVik.Data.Xsd;
 

@@ -2,11 +2,8 @@ namespace CymeVik.Web.UI.App_Code {
     using System.Web;
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
-    using CymeVik.Business.Workspace;
     using CymeVik.Web.UI;
-    using CymeVik.Web.UI.WebControls;
     using CymeVik.Web.UI.Controls.ListViews;
-    using CymeVik.Business.Constants;
     using CymeVik.Business;
     using CymeVik.Data.Xsd;
     

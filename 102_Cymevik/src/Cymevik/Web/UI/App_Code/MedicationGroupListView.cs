@@ -1,10 +1,7 @@
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using CymeVik.Business.Workspace;
 using CymeVik.Web.UI.Controls.ListViews;
-using CymeVik.Core.Extenstions;
-using CymeVik.Business.Constants;
 using CymeVik.Data.Xsd;
 
 namespace CymeVik.Web.UI.App_Code

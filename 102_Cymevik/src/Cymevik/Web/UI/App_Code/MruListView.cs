@@ -1,5 +1,5 @@
 using CymeVik.Web.UI.Controls.ListViews;
-using CymeVik.Web.UI.Core.UserPreference;
+using static CymeVik.Web.UI.Core.UserPreference;
 
 namespace CymeVik.Web.UI.App_Code
 {

@@ -1,4 +1,3 @@
-using CymeVik.Constants;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Controls.ListViews;
 

@@ -1,7 +1,6 @@
 using System.Data;
 using System.Web;
 using System.Web.UI;
-using CymeVik.Constants;
 using CymeVik.Web.UI.Controls.ListViews;
 
 namespace CymeVik.Web.UI.App_Code

@@ -6,7 +6,6 @@ namespace CymeVik.Web.UI.App_Code {
     using System.Web;
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
-    using CymeVik.Business.Workspace;
     using CymeVik.Web.UI;
     using Telerik.Web.UI;
     using CymeVik.Business.Subjects;

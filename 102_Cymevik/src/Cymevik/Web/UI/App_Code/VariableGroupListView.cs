@@ -1,7 +1,4 @@
-using CymeVik.Business.Constants;
-using CymeVik.Business.Workspace;
 using CymeVik.Business.Workspaces;
-using CymeVik.Core.Extenstions;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Controls.ListViews;
 using System.Web;

@@ -1,6 +1,5 @@
 using System.Drawing.Imaging;
 using System.Web;
-using CymeVik.Common.Core.System;
 
 namespace Cymevik.Web.UI.Captcha
 {
@@ -15,7 +14,7 @@ namespace Cymevik.Web.UI.Captcha
             var captcha = CaptchaImage.GetCachedCaptcha(guid);
 
             // verify captcha
-            if (guid.IsNullOrEmpty() || captcha == null)
+            if (string.IsNullOrEmpty(guid) || captcha == null)
             {
                 context.Response.StatusCode = 404;
                 context.Response.StatusDescription = "Not Found";

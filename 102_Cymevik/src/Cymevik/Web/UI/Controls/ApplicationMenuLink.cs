@@ -2,7 +2,6 @@ using System.Web.UI;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Web.UI.Controls.Buttons;
 using System.Web;
-using AjaxControlToolkit;
 using CymeVik.Web.UI.Controls;
 
 namespace CymeVik.Web.UI.Controls

@@ -44,7 +44,7 @@ namespace CymeVik.Web.UI.Controls
 
                 if (!string.IsNullOrEmpty(helpMapEntry.ImageUrl))
                 {
-                    name = HtmlUtils.Image(helpMapEntry.ImageUrl, helpMapEntry.Name);
+                    name = HtmlUtils.Image(helpMapEntry.ImageUrl, helpMapEntry.Name, "");
                 }
 
                 var title = helpMapEntry.Title;

@@ -8,6 +8,7 @@ using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Constants;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Business.Config;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 using CymeVik.Business.Data.Dao.Security;
 using CymeVik.Business.ExpressionEvaluation;
 using CymeVik.Business.Services.Locator;

@@ -1,10 +1,5 @@
-using CymeVik.Common.Core.Globalization;
-using CymeVik.Web.App._mvc;
-using CymeVik.Web.App._mvc.Constants;
 using CymeVik.Web.UI.BinaryResources;
-using CymeVik.Web.UI.Controls.Misc;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Localization;
 using System.Web;
 using System.Web.UI;
 

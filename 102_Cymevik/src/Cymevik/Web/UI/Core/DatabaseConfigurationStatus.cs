@@ -4,6 +4,7 @@ using NLog;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Db;
 using CymeVik.Business.Config;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 using CymeVik.Business.Data.Dao.Security;
 
 namespace CymeVik.Web.UI.Core

@@ -1,7 +1,6 @@
 using System.Web;
 using System.Web.UI;
 
-using CymeVik.Web.UI.Core.Messaging;
 using System;
 
 namespace CymeVik.Web.UI.Core

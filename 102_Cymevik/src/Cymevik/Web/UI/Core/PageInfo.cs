@@ -3,7 +3,7 @@ using System.Collections.Specialized;
 using System.Text.RegularExpressions;
 using System.Web;
 using CymeVik.Common.Core.Applications;
-using CymeVik.Common.Core.Applications.ResourceContext;
+using static CymeVik.Common.Core.Applications.ResourceContext;
 using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Web.UI.Core
@@ -187,7 +187,7 @@ namespace CymeVik.Web.UI.Core
                 text = Name;
                 // Without a resource text the name is split at capitals, so "ProjectSummary"
                 // becomes something like "Project Summary".
-                text = text.AddSpacesBeforeCapitalsAndUppercaseId();
+                text = StringUtils.AddSpacesBeforeCapitalsAndUppercaseId(text);
             }
             DisplayName = text;
             // Dots become underscores in the help id, so "projects.default" becomes

@@ -1,7 +1,6 @@
 using System;
 using System.Web.UI;
 using CymeVik.Common.Core;
-using CymeVik.Common.Core.ContextCache;
 using CymeVik.Web.UI.Controls.Buttons;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Utils;

@@ -212,7 +212,7 @@ namespace CymeVik.Web.UI.Core
             var items = new List<SubjectMruObject>();
 
             // the most recently used subjectId will be the first one in our list
-            var subjectId = ServiceLocator<ISubjectServices>.Instance.GetSubjectIdFromReferenceId(Preferences.CustomerId, referenceId);
+            var subjectId = ServiceLocator<ISubjectServices>.Instance.GetSubjectIdFromReferenceId(Preferences.CustomerId, referenceId, null);
             // A reference that does not resolve to a subject is still stored, with an Id of 0.
             items.Add(new SubjectMruObject {Id = subjectId.GetValueOrDefault(), ReferenceId = referenceId});
 

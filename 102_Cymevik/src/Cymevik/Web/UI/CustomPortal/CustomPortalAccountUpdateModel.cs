@@ -55,7 +55,7 @@ namespace CymeVik.Web.UI.CustomPortal
 			// username never fails as taken.
 			if (OriginalUsername != Username)
 			{
-                if (userServices.DoesUsernameExist(Username))
+                if (userServices.DoesUsernameExist(Username, null, null))
                 {
                     results.AddErrorMessage(reflectionHelper.PN(v => v.Username), ErrorCode.UsernameExists, 
                         Username);

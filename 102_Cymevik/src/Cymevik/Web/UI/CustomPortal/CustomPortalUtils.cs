@@ -26,14 +26,14 @@ namespace CymeVik.Web.UI.CustomPortal
             executer.Project = ServiceLocator<ICacheServices>.Instance.GetProjectValue(portal.ProjectId);
             if (userId.HasValue)
             {
-                CymeVik.Business.Security.User user = userServices.Get(userId.Value);
+                CymeVik.Business.Security.User user = userServices.Get(userId.Value, false);
                 executer.User = user;
 
                 // The subject is only loaded for subject portals where the user is linked to a
                 // subject.
                 if (portal.UserType == PortalUserType.Subject && user.SubjectId.HasValue)
                 {
-                    executer.Subject = subjectServices.GetSubject(userId.Value, user.SubjectId.Value);
+                    executer.Subject = subjectServices.GetSubject(userId.Value, user.SubjectId.Value, false, false);
                 }
             }
 

@@ -42,7 +42,7 @@ namespace CymeVik.Web.UI.CustomPortal
             //
             // Validate the username
             //
-            if (!userServices.DoesUsernameExist(Username))
+            if (!userServices.DoesUsernameExist(Username, null, null))
             {
                 // This error is added without a member name, so it is not tied to the Username
                 // field.

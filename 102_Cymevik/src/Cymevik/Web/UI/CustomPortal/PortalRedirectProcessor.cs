@@ -5,7 +5,6 @@ using System.Web;
 using CymeVik.Business.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Business.Utils;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
 
@@ -97,7 +96,7 @@ namespace CymeVik.Web.UI.CustomPortal
 			switch(redirectCondition)
 			{
 				case PortalRedirectCondition.AccountNotVerified:
-					isRedirect = !ServiceLocator<IUserServices>.Instance.Get(foundUser.UserId).IsVerified;
+					isRedirect = !ServiceLocator<IUserServices>.Instance.Get(foundUser.UserId, false).IsVerified;
 					break;
 
 				case PortalRedirectCondition.Enrolled:
@@ -121,7 +120,7 @@ namespace CymeVik.Web.UI.CustomPortal
 					break;
 
 				case PortalRedirectCondition.NotInProject:
-					isRedirect = !ServiceLocator<IProjectSubjectServices>.Instance.IsSubjectInProject(portal.ProjectId, foundUser.SubjectId);
+					isRedirect = !ServiceLocator<IProjectSubjectServices>.Instance.IsSubjectInProject(portal.ProjectId, foundUser.SubjectId, null);
 					break;
 			}
 

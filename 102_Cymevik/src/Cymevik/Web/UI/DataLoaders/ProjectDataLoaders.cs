@@ -1,6 +1,5 @@
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Common.Core.FunctionInvoker;
-using CymeVik.Data.Sql;
 using CymeVik.Data.Xsd;
 
 namespace CymeVik.Web.UI.DataLoaders

@@ -10,6 +10,7 @@ using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Core;
 using System.IO;

@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI;
 using NLog;
-using CymeVik.Business.Accounts;
 using CymeVik.Business.Config;
 using CymeVik.Business.Portals;
 using CymeVik.Common.Core;

@@ -5,8 +5,7 @@ using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Workspaces;
 using CymeVik.Business.Config;
 using CymeVik.Web.UI.Navigation.Pages;
-using CymeVik.Web.UI.Navigation.Pages.Account;
-using CymeVik.Web.UI.Navigation.Pages.Documents;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 using System;
 using System.Web.Hosting;
 

@@ -3,7 +3,6 @@ using CymeVik.Common.Core;
 using CymeVik.Common.Core.Utils;
 using System;
 using System.Web;
-using CymeVik.Web.UI.Application;
 
 namespace CymeVik.Web.UI.Navigation
 {

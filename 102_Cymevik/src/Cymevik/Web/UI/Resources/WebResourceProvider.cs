@@ -62,7 +62,7 @@ namespace CymeVik.Web.UI.Resources
 				return "";
 			}
 			var filePath = fileName;
-			if (resolution != ImageResolution.Normal) {
+			if (resolution != ImageResolution.NotSet) {
 				// For other resolutions the file name is used as a format string, with the numeric
 				// resolution value filling {0}.
 				filePath = String.Format(fileName, (int)resolution);

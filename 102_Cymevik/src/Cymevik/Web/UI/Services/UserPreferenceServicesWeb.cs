@@ -6,6 +6,7 @@ using CymeVik.Business.Users;
 using CymeVik.Data.Dao;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Web.UI.Core;
+using UserPreferenceValue = CymeVik.Business.UserNS.UserPreferenceValue;
 
 namespace CymeVik.Web.UI.Services
 {
@@ -40,7 +41,7 @@ namespace CymeVik.Web.UI.Services
 
         public void Update(int customerId, int userId, string component, string name, string value)
         {
-            UserPreferenceDAO.Update(new UserPreferenceValue(customerId, userId, component, name, create: true)
+            UserPreferenceDAO.Update(new UserPreferenceValue(customerId, userId, component, name, isPersisted: true)
                 {
                     Value = value
                 });

@@ -3,6 +3,7 @@ using CymeVik.Business.Security;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Exceptions;
 using CymeVik.Web.UI.Security;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 
 namespace CymeVik.Web.UI.Utils
 {

@@ -101,7 +101,7 @@ namespace CymeVik.Web.UI.Utils
 
         public static void WriteStreamToResponse(HttpResponse response, string fileName, Stream stream, bool forceAttachment)
         {
-            WriteStreamToResponse(response, fileName, stream, HttpUtils.GetMediaType(fileName), forceAttachment);
+            WriteStreamToResponse(response, fileName, stream, Common.Http.HttpUtils.GetMediaType(fileName), forceAttachment);
         }
 
         public static void WriteStreamToResponse(HttpResponse response, string fileName, Stream stream, string mediaType, bool forceAttachment)

@@ -16,9 +16,14 @@ using CymeVik.Business.UserNS;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Errors;
+using CymeVik.Common.Core.Help;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Resources;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
+using CymeVikDbSettings = CymeVik.Business.Config.CymeVikDbSettings;
+using CymeVikSettings = CymeVik.Business.Config.CymeVikSettings;
+using Logger = NLog.Logger;
 
 namespace CymeVik.Web.UI.Utils
 {
@@ -178,7 +183,7 @@ namespace CymeVik.Web.UI.Utils
             // sign in again.
             if (!ApplicationContext.CymeVikSettings.ReloadSession)
             {
-                ServiceLocator<ISessionServices>.Instance.DeleteAllSessions(true);
+                ServiceLocator<ISessionServices>.Instance.DeleteAllSessions(true, null);
             }
         }
 

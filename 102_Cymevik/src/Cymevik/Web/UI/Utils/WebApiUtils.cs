@@ -18,6 +18,7 @@ using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.HttpModules;
 using CymeVik.Web.UI.Security;
+using Logger = NLog.Logger;
 
 namespace CymeVik.Web.UI.Utils
 {
@@ -259,7 +260,7 @@ namespace CymeVik.Web.UI.Utils
 
             var collection = new ParameterCollection(fullCookieText, false);
             
-            var authorization = collection.Get("X-Authorization");
+            var authorization = collection.Get<string>("X-Authorization");
 
             if (!String.IsNullOrEmpty(authorization))
             {

@@ -5,15 +5,13 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
-using CymeVik.Business.Entities.ProjectManagement;
 using CymeVik.Business.Variables;
 using CymeVik.Business.Variables.ValueProcessor;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Common.Core.Utils.Serialization;
 using CymeVik.Web.UI.Security;
-using CymeVik.Web.UI.Utils;
+using JavaScriptUtils = CymeVik.Common.Core.Utils.JavaScriptUtils;
 
 namespace CymeVik.Web.UI.VariablePanel
 {

@@ -13,7 +13,7 @@ using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Controls.Validators;
-using CymeVik.Web.UI.Navigation.Pages.PageLinks.Documents;
+using static CymeVik.Web.UI.Navigation.Pages.PageLinks.Documents;
 using DateUtils = CymeVik.Common.Core.Utils.DateUtils;
 using IRequiredValidatable = CymeVik.Web.UI.Controls.Input.Generic.IRequiredValidatable;
 using IValidatable = CymeVik.Web.UI.Controls.Input.Generic.IValidatable;
@@ -257,7 +257,7 @@ namespace CymeVik.Web.UI.Variables
             IVariableExt variable, 
             VariableValue variableValue)
 		{
-			var fileUpload = new FileUpload();
+			var fileUpload = new Controls.Input.Generic.FileUpload();
 
 	        string variableValueString = variableValue.Value;
 

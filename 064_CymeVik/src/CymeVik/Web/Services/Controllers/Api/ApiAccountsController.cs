@@ -2,7 +2,6 @@ using CymeVik.Business.Config;
 using CymeVik.Business.Intervals;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Business.SubjectPortals;
 using CymeVik.Business.Subjects;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Common.Core.Enums;
@@ -13,6 +12,7 @@ using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

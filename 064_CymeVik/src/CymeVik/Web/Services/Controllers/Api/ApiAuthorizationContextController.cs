@@ -8,6 +8,7 @@ using CymeVik.Web.Services.Controllers.Api.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

@@ -14,6 +14,8 @@ using System.Linq;
 using System.Net.Http;
 using System.ServiceModel.Channels;
 using System.Web;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

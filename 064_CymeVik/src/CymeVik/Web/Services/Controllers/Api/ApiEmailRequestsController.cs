@@ -9,6 +9,8 @@ using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

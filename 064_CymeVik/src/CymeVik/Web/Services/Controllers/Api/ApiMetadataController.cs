@@ -6,6 +6,7 @@ using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Utils;
 using System;
 using System.Collections.Generic;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

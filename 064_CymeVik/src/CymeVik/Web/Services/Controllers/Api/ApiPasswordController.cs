@@ -6,10 +6,10 @@ using CymeVik.Business.Portals;
 using CymeVik.Business.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Common.Core.Context;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Core;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

@@ -10,11 +10,10 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Http;
-using CymeVik.Common.MimeTypes;
-using CymeVik.Core.Util;
 using CymeVik.Core.Value;
 using CymeVik.Web.Services.Controllers.Api.Models;
 using CymeVik.Web.Services.Core;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 
 namespace CymeVik.Web.Services.Controllers.Api

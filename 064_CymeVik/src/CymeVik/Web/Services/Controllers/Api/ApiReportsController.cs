@@ -9,13 +9,10 @@ using CymeVik.Common.Core;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Http;
-using CymeVik.Common.MimeTypes;
 using CymeVik.Web.Services.Controllers.Api.Models;
 using CymeVik.Web.Services.Controllers.Stxapi;
 using CymeVik.Web.Services.Core;
-using CymeVik.Web.Services.Exceptions;
 using CymeVik.Web.UI.Security;
-using CymeVik.Core.Util;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

@@ -9,7 +9,6 @@ using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Core.Util;
 using CymeVik.Web.Services.Controllers.Api.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;

@@ -12,7 +12,6 @@ using CymeVik.Business.Portals;
 using CymeVik.Business.Security;
 using CymeVik.Business.Sessions;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Context;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

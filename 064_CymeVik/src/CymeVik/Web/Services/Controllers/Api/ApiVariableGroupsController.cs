@@ -9,8 +9,6 @@ using CymeVik.Web.Services.Core;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core;
-using CymeVik.Core.Linq;
-using CymeVik.Core.Util;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

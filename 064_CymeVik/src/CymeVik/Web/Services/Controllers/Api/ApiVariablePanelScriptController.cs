@@ -9,13 +9,12 @@ using CymeVik.Business.Variables.ValueProcessor;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Core.Linq;
-using CymeVik.Core.Util;
 using CymeVik.Web.Services.Controllers.Api.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.VariablePanel;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

@@ -7,6 +7,7 @@ using System.Net.Http;
 using System.Web.Http;
 using CymeVik.Common.Http;
 using CymeVik.Web.UI.Utils;
+using HttpUtils = CymeVik.Common.Http.HttpUtils;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

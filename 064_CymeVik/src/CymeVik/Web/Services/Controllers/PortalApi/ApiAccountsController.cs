@@ -9,25 +9,21 @@ using CymeVik.Business.Portals;
 using CymeVik.Business.Sessions;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Business.Studies;
 using CymeVik.Business.SubjectsNS;
-using CymeVik.Business.Time;
 using CymeVik.Business.UserNS;
 using CymeVik.Core;
-using CymeVik.Core.Extensions;
 using CymeVik.Core.Value;
-using CymeVik.Core.Validation;
 using CymeVik.Data.Xsd;
 using CymeVik.Data.Core;
 using CymeVik.Data.Dao;
 using CymeVik.Web.Services.Controllers.PortalApi.Models;
-using CymeVik.Web.Services.Controllers.PortalApi.Utils;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.Security;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 
 #endregion Namespaces

@@ -18,12 +18,10 @@ using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
-using CymeVik.Web.UI.Set;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.ObjectMapping;
-using CymeVik.Core.Validation;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 #endregion Namespaces
 

@@ -6,22 +6,18 @@ using CymeVik.Business.Portals;
 using CymeVik.Business.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Business.Studies;
 using CymeVik.Business.SubjectsNS;
-using CymeVik.Business.Time;
 using CymeVik.Business.UserNS;
-using CymeVik.Business.UserNS.Attempts;
 using CymeVik.Web.Services.Controllers.PortalApi.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
-using CymeVik.Web.UI.Set;
 using CymeVik.Web.UI.Utils;
 using System.Web.Http;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.ObjectMapping;
-using CymeVik.Core.Validation;
+using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 
 #endregion Namespaces

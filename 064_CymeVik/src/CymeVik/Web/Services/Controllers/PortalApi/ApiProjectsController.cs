@@ -2,7 +2,6 @@
 
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Core.Extensions;
 using CymeVik.Web.Services.Controllers.PortalApi.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;

@@ -4,7 +4,6 @@ using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Core.Query;
 using CymeVik.Web.Services.Controllers.PortalApi.Models;
 using CymeVik.Web.Services.Core;
 

@@ -14,11 +14,12 @@ using CymeVik.Web.Services.Controllers.Stxapi.Models.Accounts;
 using CymeVik.Web.Services.Controllers.Stxapi.Utils;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Core.Attributes;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Web.Services.Core.Utils;
 using CymeVik.Common.Core.Enums;
+using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

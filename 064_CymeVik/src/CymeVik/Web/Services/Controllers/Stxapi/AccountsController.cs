@@ -14,14 +14,13 @@ using CymeVik.Common.Core.Security;
 using CymeVik.Common.Http;
 using CymeVik.Data.Core;
 using CymeVik.Web.Services.Controllers.Stxapi.Models.Accounts;
-using CymeVik.Web.Services.Controllers.Stxapi.Models.Metadata.Semantics;
-using CymeVik.Web.Services.Controllers.Stxprivate.Models.Stxapi.Models.Subjects.Fields;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Core.Attributes;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using HttpUtils = CymeVik.Common.Http.HttpUtils;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

@@ -6,7 +6,6 @@ using CymeVik.Business.Security;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Controllers;
-using CymeVik.Web.Services.Controllers.Covariables;
 using CymeVik.Web.Services.Controllers.Stxapi.Models.Core;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
@@ -19,6 +18,7 @@ using System.Net.Http;
 using System.Web;
 using System.Web.Http;
 using CymeVik.Common.Core.Entities;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

@@ -1,7 +1,6 @@
 using System.Net.Http;
 using System.Web.Http;
 using CymeVik.Business.Encounters;
-using CymeVik.Business.Export;
 using CymeVik.Business.Intervals;
 using CymeVik.Business.Reports;
 using CymeVik.Business.Security;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using System.Web.Http;
-using CymeVik.Business.Workspaces.Data.Visualization;
 using CymeVik.Business.Workspaces.Utils;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;

@@ -11,15 +11,14 @@ using CymeVik.Business.Subjects;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.IoChannels;
 using CymeVik.Web.Services.Controllers.Stxapi.Models;
-using CymeVik.Web.Services.Controllers.Stxapi.Models.CustomFields;
 using CymeVik.Web.Services.Controllers.Stxapi.Models.DataEntry;
 using CymeVik.Web.Services.Controllers.Stxapi.Models.Subjects;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Core.Utils;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

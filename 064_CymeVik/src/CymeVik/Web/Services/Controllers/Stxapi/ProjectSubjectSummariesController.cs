@@ -6,11 +6,11 @@ using CymeVik.Business.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Web.Models.Rendering.Security;
 using CymeVik.Web.Services.Controllers.Stxapi.Models.Authorizations;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

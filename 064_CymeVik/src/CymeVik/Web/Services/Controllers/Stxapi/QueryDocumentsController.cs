@@ -8,13 +8,12 @@ using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.File;
 using CymeVik.Common.Http;
-using CymeVik.Common.IoChannels;
 using CymeVik.Data.Core;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Core.Utils;
 using CymeVik.Web.UI.Security;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

@@ -13,6 +13,7 @@ using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using HttpUtils = CymeVik.Common.Http.HttpUtils;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Http;
+using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

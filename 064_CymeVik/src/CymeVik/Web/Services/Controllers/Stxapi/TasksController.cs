@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web.Http;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Common.Core.Extensions;
 using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Common.Core.Enums;

@@ -13,6 +13,8 @@ using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Core.Utils;
 using CymeVik.Web.UI.Security;
+using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

@@ -10,6 +10,7 @@ using CymeVik.Web.Services.Controllers.Stxapi.Models.DataEntry;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

@@ -26,7 +26,7 @@ namespace CymeVik.Web.UI.Controls.Validators
 
         public ControlFailedValidation(WebControl controlToValidate,
                                        ValidationMessage message)
-            : this(controlToValidate, message.ResourceKey, message.Parameters)
+            : this(controlToValidate, message.RawResourceKey, message.Parameters)
         {
 
         }
@@ -39,12 +39,12 @@ namespace CymeVik.Web.UI.Controls.Validators
             // text.
             Text = "&nbsp;";
             ErrorMessage = ApplicationContext.ResourceProvider
-                .GetErrorMessage(ResourceType.Validator, resourceKey, parms);
+                .GetErrorMessage(ResourceType.ErrorMessage, resourceKey, parms);
 
             // Make sure that some error message gets set
             if (string.IsNullOrEmpty(ErrorMessage))
                 ErrorMessage = ResourceConstants.CreateInvalidResourceMessage(
-                    ResourceType.Validator, resourceKey);
+                    ResourceType.ErrorMessage, resourceKey, "");
         }
 
         public ControlFailedValidation(WebControl controlToValidate,
@@ -55,13 +55,13 @@ namespace CymeVik.Web.UI.Controls.Validators
             foreach (var message in errorMessages)
             {
                 var errorMessage = ApplicationContext.ResourceProvider
-                    .GetErrorMessage(ResourceType.Validator,
-                                     message.ResourceKey, message.Parameters);
+                    .GetErrorMessage(ResourceType.ErrorMessage,
+                                     message.RawResourceKey, message.Parameters);
 
                 // Make sure that some error message gets set
                 if (string.IsNullOrEmpty(errorMessage))
                     errorMessage = ResourceConstants.CreateInvalidResourceMessage(
-                        ResourceType.Validator, message.ResourceKey);
+                        ResourceType.ErrorMessage, message.RawResourceKey, "");
 
                 // Each message ends with a line break, so the summary shows one per line; an empty
                 // list gives an empty message.

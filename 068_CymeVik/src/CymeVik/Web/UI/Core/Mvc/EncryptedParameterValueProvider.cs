@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Linq;
 using System.Web.Mvc;
+using CymeVik.Common.Core;
 
 namespace CymeVik.Web.UI.Core.Mvc
 {

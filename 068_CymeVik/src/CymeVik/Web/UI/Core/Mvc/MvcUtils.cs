@@ -44,7 +44,7 @@ namespace CymeVik.Web.UI.Core.Mvc
       
       filters.Add(new ActionFilters.AddToPageHistoryAttribute());
       filters.Add(new ActionFilters.SaveAndReturnActionFilter());
-      filters.Add(new ActionFilters.ViewBagDecoratorActionFilterAttribute());
+      filters.Add(new ActionFilters.ViewBagDecoratorActionFilter());
     }
 
     private static void RegisterRoutes(RouteCollection routes)

@@ -20,14 +20,14 @@ namespace CymeVik.Web.UI.Core.Mvc
 		{
 			// A value passed by the caller takes precedence; otherwise the user's saved
 			// items-per-page preference is used.
-			rowsPerPage = rowsPerPage ?? Env.SessionManager.UserPreference.NumberOfItemsPerPage;
+			rowsPerPage = rowsPerPage ?? ContextManager.Current.SessionManager.UserPreference.NumberOfItemsPerPage;
 
 			if (preferenceId != null)
 			{
                 // The sort direction is read from the user's preferences under the key
                 // "<preferenceId>.SortDirection", for example "studies.SortDirection", and
                 // defaults to Ascending. A direction passed by the caller takes precedence.
-                sortDirection = sortDirection ?? Env.SessionManager.UserPreference.GetValue<SortDirection>(preferenceId + ".SortDirection", SortDirection.Ascending);
+                sortDirection = sortDirection ?? ContextManager.Current.SessionManager.UserPreference.GetValue<SortDirection>(preferenceId + ".SortDirection", SortDirection.Ascending);
             }
 			else
 			{

@@ -14,7 +14,7 @@ namespace CymeVik.Web.UI.Navigation.Pages
         /// </summary>
         public UrlCreator UrlCreator(int? workspaceId, int? projectId, int? subjectId, TaskType taskType)
         {
-            var parameters = new Core.ParameterCollection();
+            var parameters = new CymeVik.Common.Core.ParameterCollection();
             parameters.Add("WorkspaceId", workspaceId);
             parameters.Add("ProjectId", projectId);
             parameters.Add("SubjectId", subjectId);

@@ -9,6 +9,7 @@ using CymeVik.Common.Core;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Exceptions;
 using Telerik.Web.UI;
+using FontInfo = CymeVik.Business.Workspaces.FontInfo;
 
 namespace CymeVik.Web.UI.App_Code.Controls
 {

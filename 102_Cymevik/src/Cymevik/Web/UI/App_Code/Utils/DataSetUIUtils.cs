@@ -43,7 +43,7 @@ namespace CymeVik.Web.UI.App_Code.Utils {
         public static string GetDataSetVariableTypeDisplayName(DataSetOutputVariable variable) {
             // An alias takes the label of its first input variable and falls back to the output
             // type label when that is null.
-            if (variable.OutputVariableType == OutputVariableType.Alias) {
+            if (variable.OutputVariableType == OutputVariableType.Normal) {
                 string aliasName = GetDataSetVariableTypeDisplayName(variable.FirstDataSetInputVariable);
                 if (aliasName != null) {
                     return aliasName;

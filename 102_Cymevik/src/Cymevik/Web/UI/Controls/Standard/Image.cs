@@ -19,7 +19,7 @@ namespace CymeVik.Web.UI.Controls.Standard
 		protected override void Render(System.Web.UI.HtmlTextWriter writer)
 		{
 			// An unset resolution falls back to 16.
-			if (Resolution == ImageResolution.Unknown)
+			if (Resolution == ImageResolution.NotSet)
 			{
 				Resolution = ImageResolution.R16;
 			}

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
-using CymeVik.Common.Core.Entities.Projects;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Core.Caches;
 using CymeVik.Core.Value;

@@ -6,7 +6,7 @@ using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Exceptions;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Data.Dao;
-using static CymeVik.Common.Core.FunctionInvoker;
+using CymeVik.Common.Core.FunctionInvoker;
 
 namespace CymeVik.Web.UI.Core.CachedData
 {
@@ -76,7 +76,7 @@ namespace CymeVik.Web.UI.Core.CachedData
                 // A missing row is reported as a concurrency error because the entity was
                 // presumably deleted after the page loaded it.
                 CymeVikError error = ErrorDefinition.General.ConcurrencyError.ToError(message);
-                ValidationMessage validationMessage = new ValidationMessage(validationAreaLabelId:"Concurrency.Generic");
+                ValidationMessage validationMessage = new ValidationMessage(resourceKey:"Concurrency.Generic");
                 throw new CymeVikException(message, error, validationMessage);
             }
             return result;
@@ -209,7 +209,7 @@ namespace CymeVik.Web.UI.Core.CachedData
             {
                 const string message = "This entity no longer exists in the database";
                 CymeVikError error = ErrorDefinition.General.ConcurrencyError.ToError(message);
-                ValidationMessage validationMessage = new ValidationMessage(validationAreaLabelId: "Concurrency.Generic");
+                ValidationMessage validationMessage = new ValidationMessage(resourceKey: "Concurrency.Generic");
                 throw new CymeVikException(message, error, validationMessage);
             }
             return result;
@@ -238,7 +238,7 @@ namespace CymeVik.Web.UI.Core.CachedData
             {
                 const string message = "This entity no longer exists in the database";
                 CymeVikError error = ErrorDefinition.General.ConcurrencyError.ToError(message);
-                ValidationMessage validationMessage = new ValidationMessage(validationAreaLabelId:"Concurrency.Generic");
+                ValidationMessage validationMessage = new ValidationMessage(resourceKey:"Concurrency.Generic");
                 throw new CymeVikException(message, error, validationMessage);
             }
             return result;
@@ -267,7 +267,7 @@ namespace CymeVik.Web.UI.Core.CachedData
             {
                 const string message = "This entity no longer exists in the database";
                 CymeVikError error = ErrorDefinition.General.ConcurrencyError.ToError(message);
-                ValidationMessage validationMessage = new ValidationMessage(validationAreaLabelId:"Concurrency.Generic");
+                ValidationMessage validationMessage = new ValidationMessage(resourceKey:"Concurrency.Generic");
                 throw new CymeVikException(message, error, validationMessage);
             }
             return result;
@@ -296,7 +296,7 @@ namespace CymeVik.Web.UI.Core.CachedData
             {
                 const string message = "This entity no longer exists in the database";
                 CymeVikError error = ErrorDefinition.General.ConcurrencyError.ToError(message);
-                ValidationMessage validationMessage = new ValidationMessage(validationAreaLabelId:"Concurrency.Generic");
+                ValidationMessage validationMessage = new ValidationMessage(resourceKey:"Concurrency.Generic");
                 throw new CymeVikException(message, error, validationMessage);
             }
             return result;
@@ -325,7 +325,7 @@ namespace CymeVik.Web.UI.Core.CachedData
             {
                 const string message = "This entity no longer exists in the database";
                 CymeVikError error = ErrorDefinition.General.ConcurrencyError.ToError(message);
-                ValidationMessage validationMessage = new ValidationMessage(validationAreaLabelId:"Concurrency.Generic");
+                ValidationMessage validationMessage = new ValidationMessage(resourceKey:"Concurrency.Generic");
                 throw new CymeVikException(message, error, validationMessage);
             }
             return result;
@@ -354,7 +354,7 @@ namespace CymeVik.Web.UI.Core.CachedData
             {
                 const string message = "This entity no longer exists in the database";
                 CymeVikError error = ErrorDefinition.General.ConcurrencyError.ToError(message);
-                ValidationMessage validationMessage = new ValidationMessage(validationAreaLabelId:"Concurrency.Generic");
+                ValidationMessage validationMessage = new ValidationMessage(resourceKey:"Concurrency.Generic");
                 throw new CymeVikException(message, error, validationMessage);
             }
             return result;

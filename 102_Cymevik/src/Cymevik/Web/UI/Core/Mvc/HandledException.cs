@@ -1,6 +1,5 @@
 using System;
 using CymeVik.Common.Core.Constants;
-using CymeVik.Common.Core.Resources;
 using CymeVik.Common.Core.Validation;
 
 namespace CymeVik.Web.UI.Core.Mvc

@@ -7,24 +7,20 @@ using System.Web.UI;
 using CymeVik.Business.Customers;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Collection.Util;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Constants;
 using CymeVik.Common.Core.Encryption;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.FileManagement.PathResolver;
-using CymeVik.Common.Core.Linq;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Core.Caches;
 using CymeVik.Core.Value;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core.CachedData;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Navigation.Pages.PageLinks;
-using CymeVik.Web.UI.Navigation.Pages.PageLinks.Browser;
+using static CymeVik.Web.UI.Navigation.Pages.PageLinks;
+using static CymeVik.Web.UI.Navigation.Pages.PageLinks.Browser;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
-using DateTimeFormat=CymeVik.Common.Core.DateTimeFormat;
 
 namespace CymeVik.Web.UI.Core.Pages
 {

@@ -2,15 +2,13 @@ using System;
 using System.Linq;
 using System.Web;
 using System.Web.UI;
-using CymeVik.Business.Exceptions;
 using CymeVik.Business.Security;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Exceptions;
 using CymeVik.Web.UI.Controls;
-using CymeVik.Web.UI.Core.DynamicData;
-using CymeVik.Web.UI.Logging;
 using CymeVik.Web.UI.Utils;
 using Control = System.Web.UI.Control;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 
 namespace CymeVik.Web.UI.Core.UserControls
 {
@@ -140,7 +138,7 @@ namespace CymeVik.Web.UI.Core.UserControls
         public virtual void ReDataBind()
         {
             IsDataBound = false;
-            foreach (var activatableControl in this.FindAllIControls<ActivatableControl>())
+            foreach (var activatableControl in ControlUtils.FindAllIControls<ActivatableControl>(this))
             {
                 activatableControl.IsDataBound = false;
             }

@@ -1,4 +1,3 @@
-using CymeVik.Web.UI.Core.Messaging;
 
 namespace CymeVik.Web.UI.Core.UserControls
 {

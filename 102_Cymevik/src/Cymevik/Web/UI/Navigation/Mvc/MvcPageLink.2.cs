@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using CymeVik.Business.Config;
 using CymeVik.Business.Subjects;
+using SubjectSearchType = CymeVik.Business.Subjects.SubjectSearchType;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Encryption;
 using CymeVik.Common.Core.Enums;

@@ -1,7 +1,7 @@
 using CymeVik.Business.Config;
 using CymeVik.Common.Core;
 using CymeVik.Web.UI.Security;
-using CymeVik.Web.UI.App_Code.Controls;
+using DataEntryPanelCore = CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore;
 
 namespace CymeVik.Web.UI.Navigation.Pages
 {

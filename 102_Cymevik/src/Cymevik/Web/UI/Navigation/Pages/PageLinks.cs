@@ -1,49 +1,3 @@
-using CymeVik.Web.UI.Navigation.Pages.Account;
-using CymeVik.Web.UI.Navigation.Pages.Browser;
-using CymeVik.Web.UI.Navigation.Pages.CalculatedVariables;
-using CymeVik.Web.UI.Navigation.Pages.Charts;
-using CymeVik.Web.UI.Navigation.Pages.Customers;
-using CymeVik.Web.UI.Navigation.Pages.DataSets;
-using CymeVik.Web.UI.Navigation.Pages.DataViews;
-using CymeVik.Web.UI.Navigation.Pages.DescriptiveStatistics;
-using CymeVik.Web.UI.Navigation.Pages.Documents;
-using CymeVik.Web.UI.Navigation.Pages.Email;
-using CymeVik.Web.UI.Navigation.Pages.Encounters;
-using CymeVik.Web.UI.Navigation.Pages.Errors;
-using CymeVik.Web.UI.Navigation.Pages.Files;
-using CymeVik.Web.UI.Navigation.Pages.Filters;
-using CymeVik.Web.UI.Navigation.Pages.FindUsages;
-using CymeVik.Web.UI.Navigation.Pages.Forms;
-using CymeVik.Web.UI.Navigation.Pages.Home;
-using CymeVik.Web.UI.Navigation.Pages.Intervals;
-using CymeVik.Web.UI.Navigation.Pages.MedicationClasses;
-using CymeVik.Web.UI.Navigation.Pages.MedicationGroups;
-using CymeVik.Web.UI.Navigation.Pages.Medications;
-using CymeVik.Web.UI.Navigation.Pages.OutputIntervalGroups;
-using CymeVik.Web.UI.Navigation.Pages.OutputIntervals;
-using CymeVik.Web.UI.Navigation.Pages.PickListElements;
-using CymeVik.Web.UI.Navigation.Pages.Projects;
-using CymeVik.Web.UI.Navigation.Pages.Randomizations;
-using CymeVik.Web.UI.Navigation.Pages.RecodedVariables;
-using CymeVik.Web.UI.Navigation.Pages.Reports;
-using CymeVik.Web.UI.Navigation.Pages.Rewards;
-using CymeVik.Web.UI.Navigation.Pages.Sessions;
-using CymeVik.Web.UI.Navigation.Pages.Sites;
-using CymeVik.Web.UI.Navigation.Pages.SubjectHome;
-using CymeVik.Web.UI.Navigation.Pages.SubjectMedications;
-using CymeVik.Web.UI.Navigation.Pages.Subjects;
-using CymeVik.Web.UI.Navigation.Pages.System;
-using CymeVik.Web.UI.Navigation.Pages.SystemAdministration;
-using CymeVik.Web.UI.Navigation.Pages.SystemConfiguration;
-using CymeVik.Web.UI.Navigation.Pages.SystemSetup;
-using CymeVik.Web.UI.Navigation.Pages.Tables;
-using CymeVik.Web.UI.Navigation.Pages.Users;
-using CymeVik.Web.UI.Navigation.Pages.VariableGroups;
-using CymeVik.Web.UI.Navigation.Pages.Variables;
-using CymeVik.Web.UI.Navigation.Pages.Workbench;
-using CymeVik.Web.UI.Navigation.Pages.WorkspaceReports;
-using CymeVik.Web.UI.Navigation.Pages.Workspaces;
-
 namespace CymeVik.Web.UI.Navigation.Pages
 {
     /// <summary>
@@ -67,6 +21,7 @@ namespace CymeVik.Web.UI.Navigation.Pages
             /// </summary>
             public static readonly NoParameterPageLink Login = new NoParameterPageLink("login", Account.V2RootUrl);
             public static readonly NoParameterPageLink Logout = new NoParameterPageLink("logout", Account.V2RootUrl);
+            public static readonly ChangePasswordPageLink ChangePassword = new ChangePasswordPageLink("ChangePassword.aspx", Account.RootUrl);
             public static readonly MyAccountPageLink MyAccount = new MyAccountPageLink("Settings.aspx", Account.RootUrl);
             /// <summary>
             /// New and Update open the same Settings.aspx; only the ".New" suffix argument tells
@@ -412,7 +367,12 @@ namespace CymeVik.Web.UI.Navigation.Pages
             /// stays on Web Forms Update.aspx.
             /// </summary>
             public static readonly NoParameterPageLink New = new NoParameterPageLink("UpdateIdentity", Subjects.MvcRootUrl, ".Add");
+            public static readonly EntityIdAutoProjectIdPageLink AccountSettings = new EntityIdAutoProjectIdPageLink("AccountSettings.aspx", Subjects.RootUrl);
+            public static readonly EntityIdPageLink Overview = new EntityIdPageLink("Overview.aspx", Subjects.RootUrl);
+            public static readonly EntityIdAutoProjectIdPageLink OverviewWithProject = new EntityIdAutoProjectIdPageLink("Overview.aspx", Subjects.RootUrl);
+            public static readonly SubjectSearchPageLink Search = new SubjectSearchPageLink("Search.aspx", Subjects.RootUrl);
             public static readonly EntityIdAutoProjectIdPageLink Update = new EntityIdAutoProjectIdPageLink("Update.aspx", Subjects.RootUrl, ".Update");
+            public static readonly EntityIdAutoProjectIdPageLink UpdateIdentity = new EntityIdAutoProjectIdPageLink("UpdateIdentity.aspx", Subjects.RootUrl, ".Update");
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using CymeVik.Business.Config;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Business.Subjects;
+using SubjectSearchType = CymeVik.Business.Subjects.SubjectSearchType;
 
 namespace CymeVik.Web.UI.Navigation.Pages {
 	/// <summary>

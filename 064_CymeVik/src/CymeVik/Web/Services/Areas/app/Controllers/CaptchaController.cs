@@ -1,4 +1,3 @@
-using CymeVik.Web.Services.Core.Mvc;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Navigation.Pages;
 using System;

@@ -14,6 +14,7 @@ using CymeVik.Common.Core.Utils;
 using CymeVik.Data.Dao.Batch;
 using CymeVik.Web.App._mvc.Models.SystemConfiguration;
 using CymeVik.Web.UI.Utils;
+using SystemUtils = CymeVik.Web.UI.Utils.SystemUtils;
 
 namespace CymeVik.Web.Services.Areas.app.Controllers
 {

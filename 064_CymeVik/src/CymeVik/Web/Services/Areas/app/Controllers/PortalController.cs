@@ -25,6 +25,7 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Mvc;
 using CymeVik.Web.UI.Core.Mvc.Extensions;
 using CymeVik.Web.UI.Core.Mvc.Model;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 
 namespace CymeVik.Web.Services.Areas.app.Controllers
 {

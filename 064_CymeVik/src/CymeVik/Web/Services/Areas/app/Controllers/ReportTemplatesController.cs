@@ -3,7 +3,6 @@ using CymeVik.Business.Projects;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Web.Services.Areas.app.Models;
 using CymeVik.Web.UI;
-using CymeVik.Web.UI.Core.Mvc.Controllers;
 
 namespace CymeVik.Web.Services.Areas.app.Controllers
 {

@@ -1,4 +1,3 @@
-using CymeVik.Business.Data.Dao.Sql;
 using CymeVik.Business.Data.Dao.Subjects;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;

@@ -1,7 +1,6 @@
 using CymeVik.Business.Batch;
 using CymeVik.Business.Config;
 using CymeVik.Business.Config.ApplicationContext;
-using CymeVik.Business.Consts;
 using CymeVik.Business.Data.Dao.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
@@ -17,6 +16,7 @@ using System;
 using System.Linq;
 using System.Security.Principal;
 using System.Web.Mvc;
+using SystemUtils = CymeVik.Web.UI.Utils.SystemUtils;
 
 namespace CymeVik.Web.Services.Areas.app.Controllers
 {

@@ -12,6 +12,7 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.App._mvc.Models.System;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Utils;
+using SystemUtils = CymeVik.Web.UI.Utils.SystemUtils;
 
 namespace CymeVik.Web.Services.Areas.app.Controllers {
     /// <summary>

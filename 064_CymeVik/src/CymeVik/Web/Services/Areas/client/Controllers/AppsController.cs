@@ -7,7 +7,6 @@ using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Applications.Resources;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Query;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Utils;

@@ -12,6 +12,7 @@ using CymeVik.Web.UI.Core.Mvc.ActionFilters;
 using CymeVik.Web.UI.CustomPortal;
 using CymeVik.Web.UI.HttpModules;
 using CymeVik.Web.UI.Utils;
+using SystemUtils = CymeVik.Web.UI.Utils.SystemUtils;
 
 namespace CymeVik.Web.Services.Areas.portal.Controllers
 {

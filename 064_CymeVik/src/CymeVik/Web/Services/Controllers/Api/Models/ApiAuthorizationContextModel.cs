@@ -5,7 +5,6 @@ using CymeVik.Business.Projects;
 using CymeVik.Business.Security;
 using CymeVik.Business.Sessions;
 using CymeVik.Common.Core;
-using CymeVik.Common.Extensions;
 using CymeVik.Data.Core;
 using CymeVik.Web.Services.Models;
 using CymeVik.Business.Services;

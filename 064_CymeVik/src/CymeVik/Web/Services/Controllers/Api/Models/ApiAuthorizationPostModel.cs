@@ -1,7 +1,6 @@
 using System.Net.Http;
 using CymeVik.Business.Sessions;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Extensions;
 using CymeVik.Web.Services.Models;
 
 namespace CymeVik.Web.Services.Controllers.Api.Models

@@ -1,6 +1,5 @@
 using System.Net.Http;
 using CymeVik.Business.VariableGroups;
-using CymeVik.Common.Core.ObjectModel.Mutable;
 
 namespace CymeVik.Web.Services.Controllers.Api.Models
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CymeVik.Business.Intervals;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Extensions;
 using CymeVik.Common.Core.Utils;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;

@@ -1,5 +1,6 @@
 using CymeVik.Business.Security;
 using CymeVik.Common.Core.Enums;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 
 namespace CymeVik.Web.Services.Controllers.Api.Models
 {

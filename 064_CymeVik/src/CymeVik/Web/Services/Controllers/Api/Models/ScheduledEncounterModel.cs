@@ -1,6 +1,5 @@
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Interfaces;
 using CymeVik.Web.Services.Controllers.Api.Models;
 using CymeVik.Web.Services.Models;
 using System;

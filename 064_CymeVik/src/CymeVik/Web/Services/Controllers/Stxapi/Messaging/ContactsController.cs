@@ -6,7 +6,6 @@ using CymeVik.Web.Services.Controllers.Stxapi.Models.Messaging;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.Services.Core;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Web.Services.Controllers.Stxapi.Models.Customers;
 using Unrestricted = CymeVik.Web.Services.Controllers.Stxapi.Models.Core.UnrestrictedAttribute;
 using System.Collections.Generic;
 using System.Linq;

@@ -14,7 +14,6 @@ using
 using System;
 using CymeVik.Business.Documents;
 using CymeVik.Business.Security;
-using CymeVik.Business.Studies;
 using CymeVik.Common.Core.Errors;
 using
     System.Net.Http;
@@ -22,6 +21,7 @@ using System.Net.Http.Headers;
 using CymeVik.Common.Http;
 using System.Linq;
 using Newtonsoft.Json;
+using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.Messaging

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Web;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using CymeVik.Data.Dto;
 using CymeVik.Business.Reports;
 using CymeVik.Business.Pdf;
 using CymeVik.Common.Core.Utils;

@@ -1,8 +1,6 @@
 using System;
-using CymeVik.Business.MultiFactorAuthentication;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Services.Utils;
-using CymeVik.Business.Utils;
 using CymeVik.Common.Core.Encryption;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Data.Core;

@@ -7,13 +7,9 @@ using CymeVik.Business.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Services.Utils;
-using CymeVik.Business.Utils;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Security;
-using CymeVik.Common.Core.Security.Context;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Common.Utils.Extensions;
-using CymeVik.Web.Services.Utils.Extensions;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 

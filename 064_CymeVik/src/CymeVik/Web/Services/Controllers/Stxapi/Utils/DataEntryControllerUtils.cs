@@ -4,7 +4,7 @@ using CymeVik.Business.Security;
 using CymeVik.Business.VariableGroups;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Extensions;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.Utils
 {

@@ -6,7 +6,6 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Core.Value;
 using CymeVik.Web.Services.Controllers.Stxapi.Models;
-using CymeVik.Web.Services.Mvc.Models;
 using CymeVik.Web.UI.Security;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using CymeVik.Core.Value;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Web.Services.Controllers;
 using CymeVik.Web.Services.Core;
-using CymeVik.Web.Services.Mvc.Commands;
 using CymeVik.Web.UI.Security;
 using System.Net.Http;
 using System.Web;

@@ -21,24 +21,24 @@ namespace CymeVik.Web.UI.Controls.Input.DataBound
         {
             if (IncludeProject)
             {
-                AddTaskType(TaskType.CompleteProject);
+                AddTaskType(TaskType.Project);
             }
 
             if (IncludeSubject)
             {
-                AddTaskType(TaskType.CompleteSubject);
+                AddTaskType(TaskType.Subject);
             }
 
             if (IncludeWorkspace)
             {
-                AddTaskType(TaskType.CompleteWorkspaceProject);
+                AddTaskType(TaskType.Workspace);
             }
         }
 
         private void AddTaskType(TaskType taskType)
         {
             // The display text is the enum name and the value is its integer, for example
-            // "CompleteProject" and its number.
+            // "Project" and its number.
             Items.Add(new ListItem(taskType.ToString(), ((int)taskType).ToString()));
         }
     }

@@ -16,7 +16,7 @@ namespace CymeVik.Web.UI.Core.Mvc.ActionFilters
             object[] attributes = filterContext.ActionDescriptor.GetCustomAttributes(this.GetType(), true);
             if (attributes.Length > 0)
             {
-                Env.SessionManager.PageHistory.AddCurrent();
+                ContextManager.Current.SessionManager.PageHistory.AddCurrent();
             }
         }
     }

@@ -12,10 +12,14 @@ using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.Variables;
 using DropDownList = CymeVik.Web.UI.Controls.Input.Generic.DropDownList;
-using FileUpload = CymeVik.Web.UI.Controls.Input.Generic.FileUpload;
+using CheckBox = System.Web.UI.WebControls.CheckBox;
+using TextBox = System.Web.UI.WebControls.TextBox;
+using VariableValue = CymeVik.Web.UI.Variables.VariableValue;
 
 namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
 {
+	using FileUpload = CymeVik.Web.UI.Controls.Input.Generic.FileUpload;
+
 	/// <summary>
 	/// Input for one variable's answer; every change it raises is written straight to the item
 	/// provider.
@@ -110,7 +114,7 @@ namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
 			_webControl.Attributes["variableId"] = variable.VariableId.ToString();
 
 			var width = AnswerControlWidth;
-			if (VariablePanelContext.Variable.VariableType == VariableType.Date && DisplayContext.RenderMode == RenderModeEnum.DataEntry)
+			if (VariablePanelContext.Variable.VariableType == VariableType.Date && DisplayContext.RenderMode == DataEntryPanelRenderMode.Normal)
 			{
 				//Whenever there's a date with its calendar, we need to modify the width
 				//so that the calendar fits perfectly, we need to put some important divs in there

@@ -10,6 +10,7 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.Variables;
+using VariableValue = CymeVik.Web.UI.Variables.VariableValue;
 
 namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
 {

@@ -145,7 +145,7 @@ namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
 				{
 					foreach (VariablePanelVariable variablePanelVariable in variablePanelVariables)
 					{
-						bool useGroupLayout = variablePanelVariable.Variable.LayoutTemplateType != LayoutTemplateType.Default;
+						bool useGroupLayout = variablePanelVariable.Variable.LayoutTemplateType != LayoutTemplateType.UseVariableGroup;
                         
 						if (useGroupLayout && !String.IsNullOrEmpty(VariableGroup.LayoutTemplateOverrideHeader))
 						{

@@ -8,6 +8,8 @@ using CymeVik.Business.Variables.ValueProcessor;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.Variables;
+using LayoutTemplateType = CymeVik.Business.Variables.LayoutTemplateType;
+using VariableValue = CymeVik.Web.UI.Variables.VariableValue;
 
 namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
 {

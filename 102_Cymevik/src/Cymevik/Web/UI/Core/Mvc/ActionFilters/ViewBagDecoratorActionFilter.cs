@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.Mvc;
 using CymeVik.Business.Config;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Web.UI.Core.Session;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Applications.Resources;
 using NLog;

@@ -12,6 +12,7 @@ using CymeVik.Business.Config;
 
 namespace CymeVik.Web.UI.Core.Mvc.Extensions
 {
+    using HtmlHelper = System.Web.Mvc.HtmlHelper; // the MVC helper, not CymeVik.Web.UI.Core.HtmlHelper of the enclosing namespace
     public static class EncryptionExtensions
     {
         /// <summary>

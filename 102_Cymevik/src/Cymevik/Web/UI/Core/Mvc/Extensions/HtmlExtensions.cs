@@ -12,6 +12,7 @@ using CymeVik.Web.UI.Resources;
 
 namespace CymeVik.Web.UI.Core.Mvc.Extensions
 {
+    using HtmlHelper = System.Web.Mvc.HtmlHelper; // the MVC helper, not CymeVik.Web.UI.Core.HtmlHelper of the enclosing namespace
     public static partial class HtmlExtensions
     {
         // Provides UrlReferrer support for Html.BeginForm

@@ -7,6 +7,7 @@ using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Web.UI.Core.Mvc.Extensions
 {
+    using HtmlHelper = System.Web.Mvc.HtmlHelper; // the MVC helper, not CymeVik.Web.UI.Core.HtmlHelper of the enclosing namespace
     public static class ImageExtensions
     {
         /// <summary>

@@ -4,6 +4,7 @@ using CymeVik.Web.UI.Navigation;
 
 namespace CymeVik.Web.UI.Core.Mvc.Extensions
 {
+    using HtmlHelper = System.Web.Mvc.HtmlHelper; // the MVC helper, not CymeVik.Web.UI.Core.HtmlHelper of the enclosing namespace
     public static class LinkExtensions
     {
         public static void AddConfirmationToOnClick(string confirmation, CymeVikRouteValueDictionary htmlAttributes)

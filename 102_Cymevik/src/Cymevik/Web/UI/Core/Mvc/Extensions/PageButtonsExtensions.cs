@@ -8,6 +8,7 @@ using CymeVik.Web.UI.Navigation;
 
 namespace CymeVik.Web.UI.Core.Mvc.Extensions
 {
+    using HtmlHelper = System.Web.Mvc.HtmlHelper; // the MVC helper, not CymeVik.Web.UI.Core.HtmlHelper of the enclosing namespace
     public static class PageButtonsExtensions
     {
         public static MvcHtmlString PageButton(this HtmlHelper helper, string resourceName, string href, string confirmation = null, string contentSectionId = null, object htmlAttributes = null) 

@@ -2,6 +2,7 @@ using System.Web.Mvc;
 
 namespace CymeVik.Web.UI.Core.Mvc.Extensions
 {
+    using HtmlHelper = System.Web.Mvc.HtmlHelper; // the MVC helper, not CymeVik.Web.UI.Core.HtmlHelper of the enclosing namespace
     public static class SecurityExtensionss
         
     {

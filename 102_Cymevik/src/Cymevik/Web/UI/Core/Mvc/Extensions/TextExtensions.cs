@@ -9,6 +9,7 @@ using CymeVik.Common.Core.Applications.Resources;
 
 namespace CymeVik.Web.UI.Core.Mvc.Extensions
 {
+    using HtmlHelper = System.Web.Mvc.HtmlHelper; // the MVC helper, not CymeVik.Web.UI.Core.HtmlHelper of the enclosing namespace
     public static class TextExtensions
     {
         public static MvcHtmlString ConcatenateString(this HtmlHelper htmlHelper, params MvcHtmlString[] actions)

@@ -11,8 +11,6 @@ using CymeVik.Common.Core.Applications.Resources;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Core.Caches;
 using CymeVik.Core.Data;
-using CymeVik.Web.UI.Core.Mvc.Common;
-using CymeVik.Common.Core.Caching;
 using CymeVik.Common.Core.Encryption;
 using CymeVik.Web.UI.Security;
 using CymeVik.Common.Core.Utils;
@@ -21,11 +19,12 @@ using CymeVik.Web.UI.Navigation;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Services;
 using CymeVik.Business.Config;
-using CymeVik.Business.Services.Application;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 using CymeVik.Common.Core.Enums;
 
 namespace CymeVik.Web.UI.Core.Mvc.Extensions
 { 
+    using HtmlHelper = System.Web.Mvc.HtmlHelper; // the MVC helper, not CymeVik.Web.UI.Core.HtmlHelper of the enclosing namespace
 
     public static class ToolbarExtensions
     {

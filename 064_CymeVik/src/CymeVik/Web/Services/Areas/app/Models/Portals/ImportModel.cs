@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Web;
 using System.Web.Mvc;
 using CymeVik.Common.Core;
-using CymeVik.Common.Core.TypeConverters;
 using CymeVik.Web.UI.Core.Mvc.Model;
 
 namespace CymeVik.Web.Services.Areas.app.Models.Portals

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CymeVik.Business.Studies;
 using CymeVik.Web.Services.Controllers.Stxapi.Models.Core;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.Models.Accounts

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using CymeVik.Web.Services.Controllers.Stxapi.Models.Portals;
 
 using BusinessCustomer = CymeVik.Business.Customers.Customer;
 using BusinessProject = CymeVik.Business.Studies.Project;

@@ -1,18 +1,12 @@
 using Newtonsoft.Json;
 
 using CymeVik.Web.Services.Controllers.Stxapi.Models.Core;
-using CymeVik.Web.Services.Controllers.Stxapi.Models.Customers;
-using CymeVik.Web.Services.Controllers.Stxapi.Models.Portals;
-using CymeVik.Web.Services.Controllers.Stxapi.Models.Sites;
-using CymeVik.Web.Services.Controllers.Stxapi.Models.Studies;
-using CymeVik.Web.Services.Controllers.Stxapi.Models.Users;
 
 using CymeVik.Business;
 using CymeVik.Business.Core;
 using CymeVik.Business.Customers;
 using CymeVik.Business.Portals;
 using CymeVik.Business.Sessions;
-using CymeVik.Web.Services.Utils;
 
 using BusinessProjectType = CymeVik.Business.Studies.ProjectType;
 using CymeVik.Common.Core.Security;

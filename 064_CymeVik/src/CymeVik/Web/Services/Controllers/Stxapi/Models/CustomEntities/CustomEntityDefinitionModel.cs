@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CymeVik.Business.VariableGroups;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Resources;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Business.Intervals;
 using CymeVik.Web.Services.Controllers.Stxapi.Models.DataEntry;

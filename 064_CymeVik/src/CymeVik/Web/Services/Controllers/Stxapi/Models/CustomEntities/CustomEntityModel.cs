@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using CymeVik.Common.Core.DataTypes;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Common.Core.Resources;
 using CymeVik.Business.Encounters;
 using CymeVik.Business.VariableGroups;
 using System.Linq;

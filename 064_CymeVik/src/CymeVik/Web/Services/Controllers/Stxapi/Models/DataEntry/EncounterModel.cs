@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CymeVik.Business.Encounters;
-using CymeVik.Business.Extensions;
 using CymeVik.Business.VariableGroups;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Enums;

@@ -1,7 +1,6 @@
 using System;
 using CymeVik.Business.VariableGroups;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Resources;
 using CymeVik.Business.Documents;
 using CymeVik.Common.Core.DataTypes;
 

@@ -32,9 +32,9 @@ using CymeVik.Web.UI;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.CachedData;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.Ui;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 using CustomPortal = CymeVik.Web.UI.CustomPortal;
 using DataEntryPanelCore = CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore;
 

@@ -1,0 +1,52 @@
+using CymeVik.Business.Intervals;
+
+namespace CymeVik.Web.Services.Controllers.Stxapi.Models
+{
+	/// <summary>
+	/// How one variable (or system variable) of an interval is shown in lists and on the
+	/// timeline, and whether it gives a custom entity's open or close date.
+	/// </summary>
+	public class IntervalVariableSettingModel
+	{
+		public int Id { get; set; }
+
+		public int IntervalId { get; set; }
+
+		public int? VariableId { get; set; }
+
+		public int? SystemVariableId { get; set; }
+
+		public bool PrimaryKey { get; set; }
+
+		public bool DisplayInList { get; set; }
+
+		public bool DisplayOnTimeline { get; set; }
+
+		public bool CustomEntityOpenDate { get; set; }
+
+		public bool CustomEntityCloseDate { get; set; }
+
+		public string Heading { get; set; }
+
+		public int DisplayOrder { get; set; }
+
+		public IntervalVariableSettingModel()
+		{
+		}
+
+		public IntervalVariableSettingModel(IntervalVariableSetting setting)
+		{
+			Id = setting.IntervalVariableSettingId;
+			IntervalId = setting.IntervalId;
+			VariableId = setting.VariableId;
+			SystemVariableId = setting.SystemVariableId;
+			PrimaryKey = setting.PrimaryKey;
+			DisplayInList = setting.DisplayInList;
+			DisplayOnTimeline = setting.DisplayOnTimeline;
+			CustomEntityOpenDate = setting.CustomEntityOpenDate;
+			CustomEntityCloseDate = setting.CustomEntityCloseDate;
+			Heading = setting.Heading;
+			DisplayOrder = setting.DisplayOrder;
+		}
+	}
+}
