@@ -1,9 +1,12 @@
 // Stand-in for Telerik's chart control (Telerik.Web.UI), written from the project's calls; not the
 // vendor's code. It keeps the chart's title, legend, plot area and series, and renders them as an
-// inline SVG picture.
+// inline SVG picture (GetBitmap rasterises that SVG through the Svg package).
 
+using System;
+using System.Drawing;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using Svg;
 using Telerik.Charting;
 using Telerik.Charting.Styles;
 using Telerik.Web.UI.Charting;
@@ -54,6 +57,18 @@ namespace Telerik.Web.UI
         public void AddChartSeries(ChartSeries series)
         {
             _series.Add(series);
+        }
+
+        /// <summary>The chart as a picture: its SVG drawn on a white bitmap of the chart's size.</summary>
+        public System.Drawing.Image GetBitmap()
+        {
+            var document = SvgDocument.FromSvg<SvgDocument>(new ChartSvgRenderer(this).Render());
+            SizeF size = document.GetDimensions();
+            var bitmap = new Bitmap((int)Math.Ceiling(size.Width), (int)Math.Ceiling(size.Height));
+            using (var graphics = Graphics.FromImage(bitmap))
+                graphics.Clear(Color.White);
+            document.Draw(bitmap);
+            return bitmap;
         }
 
         protected override void RenderContents(HtmlTextWriter writer)

@@ -1,8 +1,5 @@
 using System;
 using System.Web;
-using CymeVik.Business.Forms;
-using CymeVik.Web.App.View.Forms.Models;
-using CymeVik.Web.App.View.Forms.Controls;
 using System.Web.Mvc;
 using CymeVik.Business.Intervals;
 using CymeVik.Business.VariableGroups;

@@ -56,6 +56,11 @@ namespace CymeVik.Common.Core
             get { return _parameters; }
         }
 
+        public bool ContainsKey(string parameterName)
+        {
+            return _parameters.Contains(parameterName);
+        }
+
         public string Get(string parameterName)
         {
             return Get<string>(parameterName);

@@ -20,7 +20,7 @@ namespace CymeVik.Web.UI.BinaryResources
 
                 //If a session timeout occurs, we may find an empty document on our SessionManager.  This loads the document with its stream.
                 if(document.Stream == null)
-                    document = ServiceLocator<IDocumentServices>.Instance.GetDocumentWithStream(document.DocumentGlobalId);
+                    document = ServiceLocator<IDocumentServices>.Instance.GetDocumentWithStream(document.DocumentGlobalId, null);
                 else
                     ShouldCloseStream = false;
             }
@@ -28,7 +28,7 @@ namespace CymeVik.Web.UI.BinaryResources
             {
                 var entityId = Parameters.Get<int>("EntityId");
 
-                document = ServiceLocator<IDocumentServices>.Instance.GetDocumentWithStream(entityId);
+                document = ServiceLocator<IDocumentServices>.Instance.GetDocumentWithStream(entityId, null);
             }
 
 			if(document == null)

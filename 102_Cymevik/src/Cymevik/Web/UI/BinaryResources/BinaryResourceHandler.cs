@@ -22,6 +22,8 @@ using CymeVik.Web.UI.Reports;
 using CymeVik.Web.UI.Reports.Renderers;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using SystemUtils = CymeVik.Web.UI.Utils.SystemUtils;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 
 namespace CymeVik.Web.UI.BinaryResources
 {
@@ -197,7 +199,7 @@ namespace CymeVik.Web.UI.BinaryResources
                 case ReportType.Standard:
                     var standardParameters = new StandardReportParameters();
 
-                    foreach (var key in pageParameters.Parameters.Keys)
+                    foreach (string key in pageParameters.Parameters.Keys)
                     {
                         standardParameters.Parameters.Add(key, pageParameters.Get<object>(key));
                     }

@@ -20,7 +20,7 @@ namespace CymeVik.Web.UI.BinaryResources
 			if (variableGroupId.HasValue)
 			{
 				VariableGroup variableGroup = VariableGroupManager.SelectWithChildData(-1, (Identity)variableGroupId.Value);
-				XmlExportFileContainer exportFile = VariableGroupExporter.Export(variableGroup);
+				var exportFile = VariableGroupExporter.Export(variableGroup);
 				exportFile.Save(stream);
 
 				name = GetGoodFileName(variableGroup.VariableGroupName);
@@ -29,7 +29,7 @@ namespace CymeVik.Web.UI.BinaryResources
 			{
 				VariableGroupCategory variableGroupCategory = (VariableGroupCategory)Parameters.Get<int>("VariableGroupCategory");
 				VariableGroupExporter exporter = new VariableGroupExporter(-1, base.CustomerId);
-				XmlExportFileContainer exportFile = exporter.Export(ProjectId, variableGroupCategory);
+				var exportFile = exporter.Export(ProjectId, variableGroupCategory);
 				exportFile.Save(stream);
 				name = variableGroupCategory.ToString();
 			}

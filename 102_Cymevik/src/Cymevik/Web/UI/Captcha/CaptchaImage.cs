@@ -76,9 +76,8 @@ namespace Cymevik.Web.UI.Captcha
                 {
                     var charRect = new Rectangle(i * charWidth, 0, charWidth, Height);
                     using (var font = new Font(FontFamilies[_random.Next(FontFamilies.Length)], Height * 0.6f, FontStyle.Bold, GraphicsUnit.Pixel))
-                    using (var path = TextPath(Text[i].ToString(), font, charRect))
+                    using (var path = WarpText(TextPath(Text[i].ToString(), font, charRect), charRect))
                     {
-                        WarpText(path, charRect);
                         using (var brush = new SolidBrush(Color.Black))
                             graphics.FillPath(brush, path);
                     }
@@ -98,23 +97,33 @@ namespace Cymevik.Web.UI.Captcha
             return path;
         }
 
-        private void WarpText(GraphicsPath path, Rectangle rect)
+        /// <summary>
+        /// Moves each corner of the character's box inwards by a random amount (more for a higher
+        /// FontWarp) and maps the path's points bilinearly onto the new quadrilateral.
+        /// </summary>
+        private GraphicsPath WarpText(GraphicsPath path, Rectangle rect)
         {
-            if (FontWarp == FontWarpFactor.None) return;
+            if (FontWarp == FontWarpFactor.None || path.PointCount == 0) return path;
             float divisor = 10f - 1.5f * (int)FontWarp;
             float rangeX = rect.Width / divisor;
             float rangeY = rect.Height / divisor;
-            var points = new[]
+            var topLeft = new PointF(rect.Left + Next(rangeX), rect.Top + Next(rangeY));
+            var topRight = new PointF(rect.Right - Next(rangeX), rect.Top + Next(rangeY));
+            var bottomLeft = new PointF(rect.Left + Next(rangeX), rect.Bottom - Next(rangeY));
+            var bottomRight = new PointF(rect.Right - Next(rangeX), rect.Bottom - Next(rangeY));
+
+            PointF[] points = path.PathPoints;
+            byte[] types = path.PathTypes;
+            for (int i = 0; i < points.Length; i++)
             {
-                new PointF(rect.Left + Next(rangeX), rect.Top + Next(rangeY)),
-                new PointF(rect.Right - Next(rangeX), rect.Top + Next(rangeY)),
-                new PointF(rect.Left + Next(rangeX), rect.Bottom - Next(rangeY)),
-                new PointF(rect.Right - Next(rangeX), rect.Bottom - Next(rangeY))
-            };
-            using (var matrix = new Matrix())
-            {
-                path.Warp(points, rect, matrix, WarpMode.Perspective, 0);
+                float u = (points[i].X - rect.Left) / rect.Width;
+                float v = (points[i].Y - rect.Top) / rect.Height;
+                float x = (1 - v) * ((1 - u) * topLeft.X + u * topRight.X) + v * ((1 - u) * bottomLeft.X + u * bottomRight.X);
+                float y = (1 - v) * ((1 - u) * topLeft.Y + u * topRight.Y) + v * ((1 - u) * bottomLeft.Y + u * bottomRight.Y);
+                points[i] = new PointF(x, y);
             }
+            path.Dispose();
+            return new GraphicsPath(points, types);
         }
 
         private void AddNoise(Graphics graphics, Rectangle rect)

@@ -18,6 +18,13 @@ namespace CymeVik.Web.UI.CustomPortal
             this.UserEmail = email;
         }
 
+        /// <summary>
+        /// The portal context caches no login result, so there is nothing to clear.
+        /// </summary>
+        public void ResetLoginResult()
+        {
+        }
+
         public int UserId { get; private set; }
 
         public int? UsersSubjectId { get; private set; }

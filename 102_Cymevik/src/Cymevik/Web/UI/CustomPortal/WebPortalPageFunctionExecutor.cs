@@ -141,7 +141,7 @@ namespace CymeVik.Web.UI.CustomPortal
 				case PortalPageFunctionName.Portal_Url:
 					//need to get the url from the request since we don't output it from the service now.
 					//need to get the hostname and path to root of the app
-					return UrlUtils.CreateExternalUrl(_htmlHelper.ViewContext.RequestContext.HttpContext.Request.Url);
+					return UrlUtils.CreateExternalUrl(_htmlHelper.ViewContext.RequestContext.HttpContext.Request.Url, "");
 				case PortalPageFunctionName.RedirectAfterSave:
 					var behaviorType = function.ParameterDictionary[PortalPageFunctionParameterName.BehaviorType].Value;
 					var pageCode = function.ParameterDictionary[PortalPageFunctionParameterName.PageCode].Value;

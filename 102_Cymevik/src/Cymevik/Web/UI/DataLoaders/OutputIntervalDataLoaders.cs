@@ -1,5 +1,6 @@
 using CymeVik.Business.Intervals;
 using CymeVik.Business.Managers;
+using OutputIntervalManager = CymeVik.Business.Managers.OutputIntervalManager;
 using CymeVik.Common.Core.FunctionInvoker;
 using System.Collections.Generic;
 

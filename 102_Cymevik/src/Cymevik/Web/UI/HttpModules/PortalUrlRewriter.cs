@@ -10,6 +10,7 @@ using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using UrlUtils = CymeVik.Common.Core.Utils.UrlUtils;
 
 namespace CymeVik.Web.UI.HttpModules
 {

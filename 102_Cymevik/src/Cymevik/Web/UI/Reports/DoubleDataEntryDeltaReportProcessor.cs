@@ -6,7 +6,7 @@ using CymeVik.Business.Managers;
 using CymeVik.Business.Pdf;
 using CymeVik.Business.ProjectsNS.ReportTemplates;
 using CymeVik.Business.Reports;
-using ReportDocumentOptions = CymeVik.Business.Reports.ReportDocumentOptions;
+using ReportDocumentOptions = CymeVik.Business.ProjectsNS.ReportTemplates.ReportDocumentOptions;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Constants;
 using CymeVik.Common.Core.Entities;

@@ -76,7 +76,7 @@ namespace CymeVik.Web.UI.Reports
 			var customReports = CymeVik.Business.Managers.ReportManager.GetCustomReports(CymeVikPrincipal.Current.UserId, projectValue.ProjectId);
 			// Union drops duplicates through the items' equality; for Report that means matching
 			// names.
-			return standardReports.Union(customReports).ToList();
+			return standardReports.Union<IDescriptiveEntity>(customReports).ToList();
 		}
 
 		private void Initialize() {

@@ -100,7 +100,7 @@ namespace CymeVik.Web.UI.Utils
         /// Returns every control of type T below the parent, in depth-first order; the parent
         /// itself is never included.
         /// </summary>
-        public static IList<T> FindAllControls<T>(Control parent) where T : Control
+        public static IList<T> FindAllControls<T>(this Control parent) where T : Control
         {
             IList<T> controls = new List<T>();
             FindAllControls(parent, controls);

@@ -1,4 +1,4 @@
-using Microsoft.Ajax.Utilities;
+using MoreLinq;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;

@@ -50,7 +50,7 @@ namespace CymeVik.Web.UI.Reports.Renderers
             // "ProjectName" must match a parameter declared in the template, or SetParameters will
             // reject it.
             var parameters = new[] {
-					new ReportParameter("ProjectName", _parameters.ProjectName)
+					new Microsoft.Reporting.WebForms.ReportParameter("ProjectName", _parameters.ProjectName)
 				};
 
             localReport.SetParameters(parameters);

@@ -1,6 +1,5 @@
 using System.Web.Mvc;
 using CymeVik.Web.UI.Security;
-using CymeVik.Common.Core.Utils;
 using CymeVik.Core.Data;
 using CymeVik.Web.UI.Utils;
 

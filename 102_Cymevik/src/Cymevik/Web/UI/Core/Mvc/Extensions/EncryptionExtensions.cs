@@ -38,7 +38,7 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
                 EncryptionUtils.EncryptDictionaryModelValues(dict);
             }
 
-            return LinkExtensions.ActionLink(helper, linkText, view, controller, new RouteValueDictionary(dict), null);
+            return System.Web.Mvc.Html.LinkExtensions.ActionLink(helper, linkText, view, controller, new RouteValueDictionary(dict), null);
         }
 
         public static string EncryptFor<TModel, TValue>(this HtmlHelper<TModel> helper, Expression<Func<TModel, TValue>> expression)
@@ -141,7 +141,7 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
                 EncryptionUtils.EncryptDictionaryModelValues(dict);
             }
 
-            return LinkExtensions.RouteLink(helper, linkText, routeName, new RouteValueDictionary(dict), null);
+            return System.Web.Mvc.Html.LinkExtensions.RouteLink(helper, linkText, routeName, new RouteValueDictionary(dict), null);
         } 
 
         public static string UrlEncrypt(this HtmlHelper helper, string baseUrl, object parameters)

@@ -1,0 +1,5 @@
+<%@ Page Language="C#" MasterPageFile="~/Areas/app/WebForms/_masterPages/Main.Master" Inherits="Errors_DefaultErrorPage" %>
+<asp:Content ContentPlaceHolderID="PageTitleContent" runat="server"><asp:Literal runat="server" Text="<%$ Resources:Pages, errors.defaulterrorpage.Text %>" /></asp:Content>
+<asp:Content ContentPlaceHolderID="MC" runat="server">
+    <asp:PlaceHolder ID="HandlerPlaceHolder" runat="server" />
+</asp:Content>

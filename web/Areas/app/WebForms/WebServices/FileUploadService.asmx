@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="FileUploadService, CymeVik.Web" %>

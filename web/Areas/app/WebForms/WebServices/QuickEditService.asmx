@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="CymeVik.Web.App.QuickEditService, CymeVik.Web" %>
