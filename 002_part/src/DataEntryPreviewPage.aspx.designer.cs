@@ -37,7 +37,7 @@ public partial class VariableGroups_DataEntryPreviewPage {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::App_Code.Controls.DataEntryPanelCore.DataEntryPanel VariableGroupPanel;
+    protected global::CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore.DataEntryPanel VariableGroupPanel;
     
     /// <summary>
     /// form1 control.

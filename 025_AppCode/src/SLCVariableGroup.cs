@@ -88,7 +88,7 @@ public class SLCVariableGroup
         variableGroup.VariableGroupId = VariableGroupId;
         variableGroup.VariableGroupIdentity = VariableGroupIdentity;
         variableGroup.VariableGroupName = Name;
-        variableGroup.DisplayOrderNew = DisplayOrder;
+        variableGroup.DisplayOrderNew = (double)DisplayOrder;
         // Empty strings from the constructor are written back as empty strings, not as database
         // nulls.
         variableGroup.Description = Description;

@@ -21,7 +21,7 @@ using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Controls;
 using CymeVik.Web.UI;
 using CymeVik.Web.UI.Core.Enums;
-using App_Code.Controls.Events;
+using CymeVik.Web.UI.App_Code.Controls.Events;
 
 
 public partial class Users_List : BasePage {

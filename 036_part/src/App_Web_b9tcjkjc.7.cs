@@ -581,7 +581,7 @@ public class Subjects_Controls_Attributes : UpdateEntityUserControl<Subject> {
     /// </summary>
     protected global::CymeVik.Web.UI.Controls.Input.Generic.CheckBox AllowDoubleDataEntry;
 
-    public void AddVariableControlIds(global::App_Code.Controls.DataEntryPanelCore.DataEntryPanel panel) {
+    public void AddVariableControlIds(global::CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore.DataEntryPanel panel) {
         panel.VariableControls.Add(ReferenceId);
         panel.VariableControls.Add(ProjectSpecificIdText);
         panel.VariableControls.Add(SiteDrop);
@@ -698,7 +698,7 @@ public class Subjects_Controls_Mru : ListUserControl<string> {
     /// <summary>
     /// ListView control.
     /// </summary>
-    protected global::App_Code.MruListView ListView;
+    protected global::CymeVik.Web.UI.App_Code.MruListView ListView;
 
     protected System.Web.Profile.DefaultProfile Profile {
         get {

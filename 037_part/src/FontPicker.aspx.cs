@@ -1,6 +1,6 @@
 using System;
 using System.Web.UI;
-using App_Code;
+using CymeVik.Web.UI.App_Code.Controls;
 using CymeVik.Business.Workspaces;
 
 public partial class Tests_FontPicker : System.Web.UI.Page

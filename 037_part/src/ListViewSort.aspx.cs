@@ -8,6 +8,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
+using CymeVik.Web.UI.App_Code;
 
 public partial class Tests_ListViewSort : System.Web.UI.Page
 {

@@ -10,6 +10,7 @@ using CymeVik.Data.Xsd;
 using CymeVik.Data.Xsd.AuditLogDataSetTableAdapters;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
+using App_Code;
 
 public class SubjectMedications_History : EntityBasePage<AuditLogDataSet.SubjectMedicationAuditLogDataTable>, IDoNotEnforcePageId
 {

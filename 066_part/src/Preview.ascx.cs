@@ -16,7 +16,7 @@ public partial class VariableGroups_Controls_Preview : EntityUserControl<Variabl
     protected CheckBox ShowActionsMenuCheckBox;
     protected CymeVik.Web.UI.Controls.Input.Generic.ValidationSummary ValidationSummary1;
     protected RadDatePicker EncounterDateText;
-    protected App_Code.Controls.DataEntryPanelCore.DataEntryPanel DataEntryPanel;
+    protected CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore.DataEntryPanel DataEntryPanel;
 
     public IVariablePanelItemProvider Adapter { get; set; }
 

@@ -17,7 +17,7 @@
         /// Auto-generated field.
         /// To modify move field declaration from designer file to code-behind file.
         /// </remarks>
-        protected global::App_Code.StratificationFactorListView ListView;
+        protected global::CymeVik.Web.UI.App_Code.StratificationFactorListView ListView;
         
         /// <summary>
         /// Profile property.

@@ -7,7 +7,7 @@ using CymeVik.Web.UI.Controls.ListViews;
 
 public partial class Sites_Controls_List
     {
-    	protected global::App_Code.SiteListView ListView;
+    	protected global::CymeVik.Web.UI.App_Code.SiteListViewOld ListView;
 
 		/// <summary>
 		/// Gets the typed <see cref="System.Web.Profile.DefaultProfile"/> instance for this user.

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Data.SqlTypes;
 using System.Web.UI;
 
-using App_Code.Controls.Events;
+using CymeVik.Web.UI.App_Code.Controls.Events;
 
 using CymeVik.Business.DataSetNS.Filters;
 using CymeVik.Business.IntervalsNS;

@@ -10,7 +10,7 @@ using CymeVik.Common.Core.Exceptions;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Business.Intervals;
-using App_Code.Controls.Events;
+using CymeVik.Web.UI.App_Code.Controls.Events;
 
 public partial class CalculatedVariables_UpdateDialog : PopupUpdateEntityBasePage<DataSetOutputVariableCalculated>
 {

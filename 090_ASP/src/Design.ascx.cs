@@ -89,7 +89,7 @@ namespace ASP
 		/// Auto-generated field.
 		/// To modify move field declaration from designer file to code-behind file.
 		/// </remarks>
-		protected global::App_Code.FontInfoSelector TitleFontInfo;
+		protected global::CymeVik.Web.UI.App_Code.Controls.FontInfoSelector TitleFontInfo;
 		
 		/// <summary>
 		/// LegendBackColor control.
@@ -107,7 +107,7 @@ namespace ASP
 		/// Auto-generated field.
 		/// To modify move field declaration from designer file to code-behind file.
 		/// </remarks>
-		protected global::App_Code.FontInfoSelector LegendFontInfo;
+		protected global::CymeVik.Web.UI.App_Code.Controls.FontInfoSelector LegendFontInfo;
 		
 		/// <summary>
 		/// XAxisTitle control.
@@ -125,7 +125,7 @@ namespace ASP
 		/// Auto-generated field.
 		/// To modify move field declaration from designer file to code-behind file.
 		/// </remarks>
-		protected global::App_Code.FontInfoSelector XAxisFontInfo;
+		protected global::CymeVik.Web.UI.App_Code.Controls.FontInfoSelector XAxisFontInfo;
 		
 		/// <summary>
 		/// YAxisTitle control.
@@ -143,7 +143,7 @@ namespace ASP
 		/// Auto-generated field.
 		/// To modify move field declaration from designer file to code-behind file.
 		/// </remarks>
-		protected global::App_Code.FontInfoSelector YAxisFontInfo;
+		protected global::CymeVik.Web.UI.App_Code.Controls.FontInfoSelector YAxisFontInfo;
 		
 		/// <summary>
 		/// Profile property.

@@ -38,7 +38,7 @@ namespace ASP
 		/// Auto-generated field.
 		/// To modify move field declaration from designer file to code-behind file.
 		/// </remarks>
-		protected global::App_Code.ChartDefinitionListView ListView;
+		protected global::CymeVik.Web.UI.App_Code.ChartDefinitionListView ListView;
 		
 		/// <summary>
 		/// Profile property.

@@ -26,7 +26,7 @@ public partial class DataSets_Controls_WorkspaceList : CymeVik.Web.UI.Core.ListU
     
     protected global::CymeVik.Web.UI.Controls.Buttons.NewButton NewButton;
     
-    protected global::App_Code.WorkspaceDataSetListView ListView;
+    protected global::CymeVik.Web.UI.App_Code.WorkspaceDataSetListView ListView;
     
     /// <summary>
     /// The base list control gets its list view here, so this must return the workspace data set

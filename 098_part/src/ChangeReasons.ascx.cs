@@ -2,6 +2,7 @@ using System;
 using CymeVik.Common.Core;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Core.UserControls;
+using CymeVik.Web.UI.App_Code;
 
 public partial class Variables_Controls_ChangeReasons : EntityUserControl<ChangedValueCollection>
 {

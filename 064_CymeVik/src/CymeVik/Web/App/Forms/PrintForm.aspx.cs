@@ -27,11 +27,9 @@ namespace CymeVik.Web.App.Forms
 	using Data.Xsd;
 	using Web.UI.Core;
 	using Web.UI.Core.Pages;
-	using Web.UI.Core.Security;
 	using Web.UI.Security;
 	using Web.UI.Utils;
 	using Web.UI.Variables;
-	using Web.UI.WebForms;
 
 	/// <summary>
 	/// Renders data-entry forms to a PDF and sends it as a download. The first query parameter
@@ -70,8 +68,8 @@ namespace CymeVik.Web.App.Forms
 			var encounterId = PageParameters.Get<int?>("EncounterId");
 			var variableGroupIdentity = PageParameters.Get<int?>("VariableGroupIdentity");
 			var printProjectSubjectForm = PageParameters.Get("PrintProjectSubjectForm", false);
-			var addPageBreakBeforeEachVariableGroup = PageParameters.GetAny("AddPageBreakBeforeEachVariableGroup", false);
-			var sortVariableGroupsAlphabetically = PageParameters.GetAny("SortVariableGroupsAlphabetically", false);
+			var addPageBreakBeforeEachVariableGroup = PageParameters.Get("AddPageBreakBeforeEachVariableGroup", false);
+			var sortVariableGroupsAlphabetically = PageParameters.Get("SortVariableGroupsAlphabetically", false);
 
 			IVariablePanelItemProvider provider = null;
 
@@ -92,7 +90,7 @@ namespace CymeVik.Web.App.Forms
 			}
 			else if (variableGroupIdentity != null)
 			{
-				provider = GetVariableGroupProvider(variableGroupIdentity);
+				provider = GetVariableGroupProvider((Identity)variableGroupIdentity);
 			}
 			else if (printProjectSubjectForm)
 			{
@@ -117,7 +115,7 @@ namespace CymeVik.Web.App.Forms
 		/// </summary>
 		private void SetupEncounterPageOptions(EncounterHolder holder, FormPrinter formPrinter)
 		{
-			var encounter = new Encounter(holder.EncounterDataSet);
+			var encounter = new Encounter(holder.EncounterDataSet, false);
 			var roleAssignments = CymeVikPrincipal.Current.SecurityContext.GetRoleAssignments(CustomerId, encounter.ProjectId).ToList();
 			var subject = SubjectManager.SelectData(-1, roleAssignments, encounter.SubjectId, false);
 			var referenceId = HttpUtility.HtmlEncode(subject.ReferenceId);

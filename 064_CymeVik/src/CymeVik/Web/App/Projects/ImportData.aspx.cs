@@ -7,8 +7,6 @@ using CymeVik.Web.UI;
 using CymeVik.Web.UI.Controls.Toolbar;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.DataLoaders;
-using CymeVik.Web.UI.Controls.Actions;
-using CymeVik.Web.UI.DataManagers;
 
 namespace CymeVik.Web.App.Projects
 {

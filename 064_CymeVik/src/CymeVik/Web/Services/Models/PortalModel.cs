@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Data.Linq;
+using System.Linq;
+using CymeVik.Business.IntervalsNS;
 using CymeVik.Business.Portals;
 
 namespace CymeVik.Web.Services.Models
@@ -26,6 +29,7 @@ namespace CymeVik.Web.Services.Models
         public string BootstrapThemeUrl { get; set; }
         public bool IsDefault { get; set; }
         public Binary Version { get; set; }
+        public IList<IntervalModel> CreatableNonFixedIntervals { get; set; }
 
         public PortalModel()
         {
@@ -50,6 +54,15 @@ namespace CymeVik.Web.Services.Models
             BootstrapThemeUrl = portal.BootstrapThemeUrl;
             IsDefault = portal.IsDefault;
             Version = portal.RowVersion;
+        }
+
+        /// <summary>
+        /// Also lists the intervals that are not fixed and that a client may create encounters
+        /// for.
+        /// </summary>
+        public PortalModel(Portal portal, List<IInterval> creatableNonFixed) : this(portal)
+        {
+            CreatableNonFixedIntervals = creatableNonFixed.Select(v => new IntervalModel(v)).ToList();
         }
 
         /// <summary>

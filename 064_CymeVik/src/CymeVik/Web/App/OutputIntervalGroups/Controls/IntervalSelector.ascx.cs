@@ -5,8 +5,9 @@ using CymeVik.Business.Intervals;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Controls;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.UserControls.DataBinding;
+using CymeVik.Common.Core.Enums;
 using CymeVik.Web.UI.Utils;
+using OutputIntervalGroup = CymeVik.Business.Intervals.OutputIntervalGroup;
 
 namespace CymeVik.Web.App.OutputIntervalGroups.Controls {
     /// <summary>
@@ -47,7 +48,7 @@ namespace CymeVik.Web.App.OutputIntervalGroups.Controls {
             outputIntervalGroup.UseAllFixedIntervals = AllFixedIntervals.Checked;
 
             foreach (ListViewDataItem item in FixedIntervalListView.Items) {
-                int intervalId = ControlUtils.GetDataKey<int>(FixedIntervalListView, item);
+                int intervalId = ControlUtils.GetDataKey<int>(FixedIntervalListView, item, 0);
                 if (((CheckBox)(item.FindControl("IsIncluded"))).Checked) {
                     AddInterval(outputIntervalGroup, intervalId);
                 }
@@ -57,7 +58,7 @@ namespace CymeVik.Web.App.OutputIntervalGroups.Controls {
             }
 
             foreach (ListViewDataItem item in NonFixedIntervalListView.Items) {
-                int intervalId = ControlUtils.GetDataKey<int>(NonFixedIntervalListView, item);
+                int intervalId = ControlUtils.GetDataKey<int>(NonFixedIntervalListView, item, 0);
                 if (((CheckBox)(item.FindControl("IsIncluded"))).Checked) {
                     AddInterval(outputIntervalGroup, intervalId);
                 }

@@ -4,7 +4,6 @@ using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.UserControls.Validation;
 
 namespace CymeVik.Web.App.PdfDocument.Controls {
     /// <summary>

@@ -9,7 +9,7 @@ using CymeVik.Business.Managers;
 using CymeVik.Business.Security;
 using CymeVik.Business.Subjects;
 using CymeVik.Business.SubjectsNS;
-using CymeVik.Business.Util;
+using CymeVik.Business.Customers;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core.Caches;
@@ -21,6 +21,8 @@ using CymeVik.Web.UI.Security;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Common.Core.Encryption;
+using CymeVik.Common.Core.License;
+using ProjectValue = CymeVik.Core.Value.ProjectValue;
 
 namespace CymeVik.Web.App.Projects.Controls
 {
@@ -31,7 +33,7 @@ namespace CymeVik.Web.App.Projects.Controls
         /// <summary>
         /// Returns the enrollment limit to show, or null when there is none. With a customer
         /// license this is the project's MaxEnrollment. Otherwise only users with
-        /// ProjectSubjectManagement on the project get a value. Everyone else gets null.
+        /// ProjectManagement on the project get a value. Everyone else gets null.
         /// </summary>
         public static int? GetMaxEnrollment(ProjectValue project)
         {
@@ -49,9 +51,9 @@ namespace CymeVik.Web.App.Projects.Controls
             {
                 UserSecurityContext userSecurityContext = principal.SecurityContext;
 
-                if (userSecurityContext.HasPermissions(principal.Session.CustomerId, project.ProjectId, null, UserPermission.ProjectSubjectManagement))
+                if (userSecurityContext.HasPermissions(principal.Session.CustomerId, project.ProjectId, null, UserPermission.ProjectManagement))
                 {
-                    CymeVikLicenseValue license = project.CymeVikLicense;
+                    CymeVikLicense license = project.CymeVikLicense;
                     // Falls back to the license's subject count. For example, no MaxEnrollment and
                     // a license of 200 gives 200. No license gives null.
                     count = project.MaxEnrollment ?? license?.NumberOfSubjects;

@@ -11,7 +11,6 @@ using CymeVik.Business.Managers;
 using CymeVik.Business.Security;
 using CymeVik.Business.Subjects;
 using CymeVik.Business.SubjectsNS;
-using CymeVik.Business.Util;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core.Caches;
@@ -96,9 +95,9 @@ namespace CymeVik.Web.App.Projects.Controls
         /// </summary>
         protected bool CanSearchForSubject(ProjectSiteSummary item)
         {
-            // Shows the link when the user has SubjectView or SubjectManagement for the row's
+            // Shows the link when the user has SubjectManagementReader or SubjectManagement for the row's
             // project and site.
-            return CymeVikPrincipal.Current.SecurityContext.HasAnyAccess(true, true, true, CustomerId, null, item.ProjectId, item.SiteId, null, UserPermission.SubjectView, UserPermission.SubjectManagement);
+            return CymeVikPrincipal.Current.SecurityContext.HasAnyAccess(true, true, true, CustomerId, null, item.ProjectId, item.SiteId, null, UserPermission.SubjectManagementReader, UserPermission.SubjectManagement);
         }
 
         protected string GetErrorStatus(int quantity)

@@ -1,7 +1,7 @@
 namespace CymeVik.Web.App._mvc.Models
 {
-	using System.Collections.Generic;
-	using System.Linq;
+	using global::System.Collections.Generic;
+	using global::System.Linq;
 	using Common.Core.Entities;
 
 	/// <summary>

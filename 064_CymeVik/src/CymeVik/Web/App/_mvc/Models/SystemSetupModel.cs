@@ -1,11 +1,7 @@
 using System.Runtime.Serialization.Json;
 using System.Web;
-using CymeVik.Business.Accounting;
-using CymeVik.Business.Agreements;
 using CymeVik.Core;
-using CymeVik.Core.Dates;
 using CymeVik.Data;
-using CymeVik.Data.Search;
 using CymeVik.Data.Xsd;
 
 namespace CymeVik.Web.App._mvc.Models

@@ -8,6 +8,7 @@ using CymeVik.Common.Core;
 using CymeVik.Common.Core.Text;
 using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Core;
+using Enums = CymeVik.Common.Core.Enums;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

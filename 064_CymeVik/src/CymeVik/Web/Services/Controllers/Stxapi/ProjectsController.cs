@@ -12,6 +12,7 @@ using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Controllers.Stxapi.Models.Subjects;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
+using ProjectModel = CymeVik.Web.Services.Models.ProjectModel;
 using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
 using WebApiException = CymeVik.Common.Core.Errors.WebApiException;

@@ -13,6 +13,8 @@ using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using Locator = CymeVik.Business.Services.Locator;
+using ReportModel = CymeVik.Web.Services.Models.ReportModel;
 using HttpUtils = CymeVik.Common.Http.HttpUtils;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi

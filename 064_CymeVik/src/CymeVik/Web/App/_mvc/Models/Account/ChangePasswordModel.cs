@@ -5,7 +5,7 @@ using System.Web.Mvc;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Constants;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Web.UI.Core.Extensions;
+using CymeVik.Web.UI.Core.Mvc.Extensions;
 using CymeVik.Web.UI.Core.Mvc.Model;
 
 namespace CymeVik.Web.App._mvc.Models.Account
@@ -19,7 +19,7 @@ namespace CymeVik.Web.App._mvc.Models.Account
         [StringLength(80), Required]
         public string NewPassword { get; set; }
 
-        [System.Web.Mvc.Compare("NewPassword")]
+        [global::System.Web.Mvc.Compare("NewPassword")]
         public string ConfirmPassword { get; set; }
 
         public bool WeakSecurity { get; set; }
@@ -35,14 +35,14 @@ namespace CymeVik.Web.App._mvc.Models.Account
             ReflectionHelper<ChangePasswordModel> rh = new ReflectionHelper<ChangePasswordModel>();
 
             // The user must exist and have a PrimaryCustomerId; .Value throws when it is null.
-            var user = ServiceLocator<Business.Services.IUserServices>.Instance.Get(UserId);
+            var user = ServiceLocator<Business.Services.IUserServices>.Instance.Get(UserId, false);
             var customer = ServiceLocator<Business.Services.ICacheServices>.Instance.GetCustomerValue(user.PrimaryCustomerId.Value);
             // A length equal to the minimum passes, so 8 characters against a minimum of 8 is
             // accepted.
             if (this.NewPassword.Length < customer.PasswordRules.MinimumLength)
             {
                 results.AddErrorMessage(rh.PN(v => v.NewPassword),
-                    ErrorCode.ChangePasswordNewPasswordMinLog, customer.PasswordRules.MinimumLength);
+                    ErrorCode.PasswordMinLength, customer.PasswordRules.MinimumLength);
             }
 
             return results;

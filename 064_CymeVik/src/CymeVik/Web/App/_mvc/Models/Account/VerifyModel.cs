@@ -1,4 +1,3 @@
-using CymeVik.Web.App._mvc.Validation;
 using CymeVik.Web.UI.Core.Mvc.Model;
 using System.ComponentModel.DataAnnotations;
 using System.Web.Mvc;
@@ -16,7 +15,7 @@ namespace CymeVik.Web.App._mvc.Models.Account
 
         [Required]
         [DataType(DataType.Password)]
-        [System.Web.Mvc.Compare("Password")]
+        [global::System.Web.Mvc.Compare("Password")]
         public string ConfirmPassword { get; set; }
 
         public int UserId { get; set; }

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Web;
 using CymeVik;
-using CymeVik.Business.ParameterSetting;
 using CymeVik.Web.App._mvc.Models.Entities;
 using CymeVik.Web.UI.Core;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Web.App._mvc.Configuration;
 using CymeVik.Common.Core;
 using CymeVik.Web.UI.Core.Mvc.Model;
 

@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Web.Mvc;
 using CymeVik.Business.Batch;
 using CymeVik.Common.Core.Constants;
+using CymeVik.Web.UI.Core.Mvc.Extensions;
 using CymeVik.Web.UI.Core.Mvc.Model;
 
 namespace CymeVik.Web.App._mvc.Models.EmailTemplates
@@ -27,7 +28,7 @@ namespace CymeVik.Web.App._mvc.Models.EmailTemplates
 
         public bool IsInsert { get; set; }
 
-        public System.DateTime? LastUpdateDate { get; set; }
+        public global::System.DateTime? LastUpdateDate { get; set; }
 
         [Required]
         public string Name { get; set; }
@@ -55,7 +56,7 @@ namespace CymeVik.Web.App._mvc.Models.EmailTemplates
             var errors = new List<ValidationResult>();
             foreach (var invalidToken in tokens)
             {
-                errors.AddErrorMessage(ErrorCode.NotificationBatchInvalidToken, invalidToken, Type.ToString());
+                errors.AddErrorMessage(ErrorCode.EmailTemplateHasInvalidTag, invalidToken, Type.ToString());
             }
 
             return errors;

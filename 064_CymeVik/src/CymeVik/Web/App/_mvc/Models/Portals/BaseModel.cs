@@ -3,9 +3,6 @@ using System.Web;
 using CymeVik.Business.Config;
 using CymeVik.Business.Encounters;
 using CymeVik.Business.Subjects;
-using CymeVik.Business.UserActions.Navigation;
-using CymeVik.Common.Core.TypeConverters;
-using CymeVik.Web.App._mvc.Models.Encounters;
 
 namespace CymeVik.Web.App._mvc.Models.Portals
 {

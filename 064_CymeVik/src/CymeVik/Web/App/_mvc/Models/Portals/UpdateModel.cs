@@ -1,8 +1,8 @@
 namespace CymeVik.Web.App._mvc.Models.Portals
 {
-    using System.Collections.Generic;
-    using System.ComponentModel.DataAnnotations;
-    using System.Data.Linq;
+    using global::System.Collections.Generic;
+    using global::System.ComponentModel.DataAnnotations;
+    using global::System.Data.Linq;
 
     using CymeVik.Business.Portals;
     using CymeVik.Common.Core;
@@ -59,7 +59,7 @@ namespace CymeVik.Web.App._mvc.Models.Portals
             }
         }
 
-        public IEnumerable<System.Web.Mvc.SelectListItem> SiteListItems { get; set; }
+        public IEnumerable<global::System.Web.Mvc.SelectListItem> SiteListItems { get; set; }
         
         public PortalUserType UserType { get; set; }
 
@@ -74,23 +74,23 @@ namespace CymeVik.Web.App._mvc.Models.Portals
 
             // Each error is keyed by the matching Portal property name, so the message attaches to
             // that field. The names here must stay the same as on Portal.
-            var codeError = PortalValidator.IsCodeValid(this.PortalId, this.Code, this.Name);
+            var codeError = PortalValidator.IsCodeValid(this.PortalId, this.PreferredUrlType, this.Code, this.Name);
             if (codeError != null)
             {
-                errors.AddErrorMessage(portalHelper.PropertyName(p => p.Code), codeError.ErrorMessageId, codeError.Parameters);
+                errors.Add(new ValidationResult(codeError.ToValidationMessage().GetErrorMessage(), new[] { portalHelper.PropertyName(p => p.Code) }));
             }
 
             var fqdnError = PortalValidator.IsFqdnValid(this.PortalId, this.Fqdn, this.Name);
             if (fqdnError != null)
             {
-                errors.AddErrorMessage(portalHelper.PropertyName(p => p.Fqdn), fqdnError.ErrorMessageId, fqdnError.Parameters);
+                errors.Add(new ValidationResult(fqdnError.ToValidationMessage().GetErrorMessage(), new[] { portalHelper.PropertyName(p => p.Fqdn) }));
             }
 
             // Only the name check is given ProjectId; the code and FQDN checks are not.
             var nameError = PortalValidator.IsNameValid(this.ProjectId, this.PortalId, this.Name);
             if (nameError != null)
             {
-                errors.AddErrorMessage(portalHelper.PropertyName(p => p.Name), nameError.ErrorMessageId, nameError.Parameters);
+                errors.Add(new ValidationResult(nameError.ToValidationMessage().GetErrorMessage(), new[] { portalHelper.PropertyName(p => p.Name) }));
             }
 
             return errors;

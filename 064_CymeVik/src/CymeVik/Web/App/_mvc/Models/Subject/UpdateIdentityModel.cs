@@ -5,7 +5,7 @@ using CymeVik.Business.Services.Locator;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Common.Core.Constants;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Web.UI.Core.Extensions;
+using CymeVik.Web.UI.Core.Mvc.Extensions;
 using CymeVik.Web.UI.Core.Mvc;
 using CymeVik.Web.UI.Core.Mvc.Model;
 using CymeVik.Web.UI.Security;
@@ -52,11 +52,11 @@ namespace CymeVik.Web.App._mvc.Models.Subject
 
                 if (String.IsNullOrEmpty(ReferenceId))
                 {
-                    errors.AddErrorMessage(referenceId, ErrorCode.SubjectIdentityReferenceIdSet, referenceId);
+                    errors.AddErrorMessage(referenceId, ErrorCode.Required, referenceId);
                 }
                 else if (ReferenceId != OriginalReferenceId && SubjectManager.DoesReferenceIdExist(customer.CustomerId, ReferenceId))
                 {
-                    errors.AddErrorMessage(referenceId, ErrorCode.SubjectIdentityReferenceIdUsed, ReferenceId);
+                    errors.AddErrorMessage(referenceId, ErrorCode.ReferenceIdIsNotUnique, ReferenceId);
                 }
             }
 

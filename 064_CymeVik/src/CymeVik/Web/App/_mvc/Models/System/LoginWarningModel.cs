@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CymeVik.Common.Core.Validation;
-using CymeVik.Web.Contexts;
 using Cymevik.Web.UI.Captcha;
 using CymeVik.Web.UI.Core.Mvc.Model;
 

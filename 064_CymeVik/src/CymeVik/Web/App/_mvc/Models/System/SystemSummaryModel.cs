@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Web;
 using CymeVik.Business.Batch;
 using CymeVik.Business.Sessions;
-using CymeVik.Core.Extensions;
 
 namespace CymeVik.Web.App._mvc.Models.System
 {

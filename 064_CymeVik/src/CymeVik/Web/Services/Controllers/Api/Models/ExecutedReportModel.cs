@@ -5,7 +5,7 @@ namespace CymeVik.Web.Services.Controllers.Api.Models
     /// <summary>
     /// Report result that adds rendered output to the base id, name and description.
     /// </summary>
-    public class ExecutedReportModel : Stxapi.Models.ReportModel
+    public class ExecutedReportModel : CymeVik.Web.Services.Models.ReportModel
     {
         public ExecutedReportModel(CymeVikReport report)
             : base(report.ReportTemplateId, report.Name, report.Description)

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using ReportModel = CymeVik.Web.Services.Controllers.Api.Models.ReportModel;
 
 namespace CymeVik.Web.Services.Controllers.api.Models
 {

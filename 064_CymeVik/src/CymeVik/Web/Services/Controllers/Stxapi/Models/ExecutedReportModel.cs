@@ -5,6 +5,7 @@ using System.Net.Http.Headers;
 using CymeVik.Business.Reports;
 using CymeVik.Business.Pdf;
 using CymeVik.Common.Core.Utils;
+using ReportModel = CymeVik.Web.Services.Models.ReportModel;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.Models {
 	/// <summary>
