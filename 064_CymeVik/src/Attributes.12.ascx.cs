@@ -3,11 +3,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using CymeVik.Business.DataSets;
-using CymeVik.Business.Events;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 
-using CymeVik.Web.UI.Core.Controls.Navigation;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Controls.Input.DataBound;

@@ -7,7 +7,6 @@ using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Linq;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Common.Core.Workspaces;
 using CymeVik.Core.Caches;

@@ -11,7 +11,6 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.FunctionInvoker;
 using CymeVik.Common.Core;
 using CymeVik.Data.Xsd;
-using CymeVik.Web.Resources;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Core;
 

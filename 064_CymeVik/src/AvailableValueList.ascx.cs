@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.Controls.Navigation;
 
 using System.Web.UI.WebControls;
 
@@ -10,7 +9,6 @@ using CymeVik.Web.UI.Controls.Input.DataBound;
 using CymeVik.Web.UI.Controls.ListViews;
 
 using CymeVik.Business.DataSets;
-using CymeVik.Business.Events;
 
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Entities;

@@ -5,7 +5,6 @@ using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Core.Lookups;
 using CymeVik.Web.UI.Core.UserControls;
 
 public class SubjectHome_Controls_ChangePassword : UpdateEntityUserControl<CymeVik.Business.UserNS.User>

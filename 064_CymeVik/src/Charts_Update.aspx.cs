@@ -17,7 +17,7 @@ public class Charts_Update : UpdateEntityBasePage<ChartDefinition>
     const string ChartItemDefinitionCacheKey = "ChartItemDefinitionCacheKey";
     const string ChartDefinitionCopyCacheKey = "ChartDefinitionCopyCacheKey";
 
-    static readonly FunctionInvoker.Function<int, ChartDefinition> DataLoader = WorkspaceDataLoaders.Chart;
+    static readonly CymeVik.Common.Core.FunctionInvoker.Function<int, ChartDefinition> DataLoader = WorkspaceDataLoaders.Chart;
 
     protected System.Web.UI.WebControls.Button UpdateChartItemDefinitionButton;
     protected CymeVik.Web.UI.Controls.NavigationPanel NavigationPanel;

@@ -5,7 +5,6 @@ using System.Web.UI.HtmlControls;
 
 using CymeVik.Common.Core.Constants;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Core.Entities;
 
 /// <summary>
 /// Summary description for SystemSetup_Controls_ConfigurationOverview

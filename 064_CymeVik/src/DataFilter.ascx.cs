@@ -8,7 +8,6 @@ using CymeVik.Business.Workspaces.Filtering;
 using CymeVik.Business.Workspaces.Utils;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
-using CymeVik.Common.Core.Data;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Exceptions;
 using CymeVik.Common.Core.Security;
@@ -17,7 +16,6 @@ using CymeVik.Web.UI.Controls.Buttons;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Resources;
-using CymeVik.Common.Core.NetCore;
 
 public class DescriptiveStatistics_Controls_DataFilter : BaseUserControl
 {

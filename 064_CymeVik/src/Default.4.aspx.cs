@@ -6,7 +6,6 @@ using CymeVik.Business.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Subjects;
-using CymeVik.Business.UserPreferences.Mru;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Core;

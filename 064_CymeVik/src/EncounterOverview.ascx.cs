@@ -14,16 +14,13 @@ using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Web.UI.Controls.Buttons;
-using CymeVik.Web.UI.Controls.Widgets;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.Workflow;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Navigation;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Reports;
 using CymeVik.Web.UI.Security;
-using CymeVik.Web.UI.Subject;
 
 public class SubjectHome_Controls_EncounterOverview : EntityUserControl<IntervalEncounter>
 {

@@ -4,13 +4,10 @@ using System.Web.UI.WebControls;
 
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Business.SubjectsNS;
-using CymeVik.Business.VisitsNS;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Utils.SQL;
 using CymeVik.Core;
 using CymeVik.Core.Caches;
-using CymeVik.Core.Core.Commands;
 using CymeVik.Core.Value;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.App_Code;

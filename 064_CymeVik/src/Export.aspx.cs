@@ -3,7 +3,6 @@ using System.Collections;
 using CymeVik.Business.DataSets;
 using CymeVik.Business.DataSets.Export;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Exceptions;
 using CymeVik.Core;
 using CymeVik.Core.Value;
 using CymeVik.Web.UI.Controls.Buttons;
@@ -11,7 +10,6 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
-using CymeVik.Web.UI.Util;
 using System.Linq;
 using Telerik.Web.UI;
 

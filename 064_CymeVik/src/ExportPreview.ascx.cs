@@ -11,7 +11,6 @@ using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Data.Xsd;
-using CymeVik.Web.Resources;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Exporters;
 using CymeVik.Web.UI.Core.UserControls;

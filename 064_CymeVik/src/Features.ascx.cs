@@ -10,7 +10,6 @@ using CymeVik.Business.ProjectsNS;
 using CymeVik.Business.Rewards;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
-using CymeVik.Business.Workflow;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Entities;

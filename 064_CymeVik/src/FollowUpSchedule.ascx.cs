@@ -9,20 +9,14 @@ using CymeVik.Business.Subjects;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.ExtensionMethods;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls.Buttons;
-using CymeVik.Web.UI.Controls.Input.Generic.Pickers.EntitySelects;
-using CymeVik.Web.UI.Controls.Input.Label;
-using CymeVik.Web.UI.Controls.ToolTips;
-using CymeVik.Web.UI.Controls.Widgets;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
-using CymeVik.Web.UI.Workflow;
 
 
 public class SubjectHome_Controls_FollowUpSchedule : EntityUserControl<IntervalEncounterCollection>

@@ -1,5 +1,4 @@
 using CymeVik.Business.DataSets.Export;
-using CymeVik.Business.Utility.QueryParameters;
 using CymeVik.Business.Workspaces;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Web.UI.Core.UserControls;

@@ -6,9 +6,7 @@ using CymeVik.Business.Workspaces;
 using CymeVik.Business.Workspaces.Aggregations.GroupBys;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls.Buttons;
-using CymeVik.Web.UI.Core.Eventing.EventHandling;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.Utilities;
 
 public class DataViewItem_Controls_GroupByList : UpdateEntityUserControl<DataViewItemDefinition>
 {

@@ -10,16 +10,13 @@ using CymeVik.Common.Core;
 using CymeVik.Common.Core.DataTypes;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Security;
-using CymeVik.Common.Core.Security.RoleManagement;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core.Caches;
 using CymeVik.Core.Value;
 using CymeVik.Data.Xsd;
-using CymeVik.Web.UI.Controls.Generic;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
-using CymeVik.Core.Enums;
 
 public partial class VariableGroups_Controls_Import : BaseUserControl
 {

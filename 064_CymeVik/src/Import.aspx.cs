@@ -1,6 +1,5 @@
 using CymeVik.Business.ImportExport.Medications;
 using CymeVik.Common.Core.Validation;
-using CymeVik.Data.Portable;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core.Pages;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using CymeVik.Common.Core.Errors;
 using CymeVik.Core.Value;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.MasterPages;
 
 public partial class Projects_Controls_ImportData : EntityUserControl<ProjectValue>
 {

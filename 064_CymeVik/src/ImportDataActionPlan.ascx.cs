@@ -4,9 +4,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using CymeVik.Business.DataEntry;
 using CymeVik.Business.ImportExport.SubjectData.Import;
-using CymeVik.Business.PageNavigation;
 using CymeVik.Web.UI.Controls.Input.Generic;
-using CymeVik.Web.UI.Core.ExceptionHandling;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Resources;
 

@@ -5,7 +5,6 @@ using CymeVik.Business.DataSets;
 using CymeVik.Business.Managers;
 using CymeVik.Business.Workspaces;
 using CymeVik.Data.Xsd;
-using CymeVik.Web.Resources;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Utils;

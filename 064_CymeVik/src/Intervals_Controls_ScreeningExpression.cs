@@ -2,9 +2,7 @@ using System;
 using System.Web.UI.HtmlControls;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Business.Variables;
-using CymeVik.Common.Core.TypeExtensions;
 using CymeVik.Common.Core.Validation;
-using CymeVik.Web.UI.Controls.ManagementLinks;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Security;
 

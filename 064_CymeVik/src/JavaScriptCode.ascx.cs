@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Web.UI.Controls.Input.Generic;
-using CymeVik.Web.UI.Core.ExceptionHandling;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Resources;
 

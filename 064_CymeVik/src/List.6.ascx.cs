@@ -10,13 +10,11 @@ using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls;
 using CymeVik.Web.UI.Controls.Buttons;
 using CymeVik.Web.UI.Controls.Input.Generic;
-using CymeVik.Web.UI.Controls.Input.Telerik;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Security;
-using CymeVik.Web.UI.UserPreferences.Settings;
 using CymeVik.Web.UI.Utils;
 
 public partial class Intervals_Controls_List : ListUserControl<IntervalDataSet.IntervalRow>

@@ -7,7 +7,6 @@ using CymeVik.Web.UI.Controls.Buttons;
 using CymeVik.Web.UI.Controls.Input.Generic;
 
 
-using CymeVik.Common.Core.Dates;
 using CymeVik.Common.Core.Enums;
 
 using CymeVik.Business.Managers;

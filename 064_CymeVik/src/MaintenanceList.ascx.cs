@@ -2,13 +2,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using CymeVik.Data.Xsd;
 using CymeVik.Web;
-using CymeVik.Web.Controls.ListViews;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls.Buttons;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Web.UI.Controls.Toolbar;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Core.Security;
 
 
 public partial class Encounters_Controls_MaintenanceList : ListUserControl<EncounterDataSet.EncounterRow>

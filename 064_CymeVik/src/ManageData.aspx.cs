@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Business.Subjects;
-using CymeVik.Business.Subjects.Exceptions;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Exceptions;
 using CymeVik.Core;
@@ -13,12 +12,10 @@ using CymeVik.Data.Xsd;
 using CymeVik.Web.App.Projects.Controls;
 using CymeVik.Web.UI.Controls;
 using CymeVik.Web.UI.Controls.Buttons;
-using CymeVik.Web.UI.Controls.Input.Subject;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
-using CymeVik.Web.UI.Utils.DataCaching;
 using CymeVik.Web.UI.Security;
 
 public class Projects_ManageData : EntityBasePage<ProjectValue> {

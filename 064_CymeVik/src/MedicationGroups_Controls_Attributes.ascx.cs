@@ -4,10 +4,8 @@ using System.Web.UI.WebControls;
 
 using CymeVik.Business;
 using CymeVik.Business.MedicationsNS;
-using CymeVik.Business.UsersNS;
 using CymeVik.Data;
 using CymeVik.Data.Xsd;
-using CymeVik.Data.Helpers;
 
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls.ListViews;

@@ -6,13 +6,10 @@ using System.Web.UI.WebControls;
 using CymeVik.Business.MedicationsNS;
 using CymeVik.Data;
 using CymeVik.Data.Xsd;
-using CymeVik.Data.Helpers;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Controls.Input.Telerik;
 using CymeVik.Web.UI.Controls.ListViews;
-using CymeVik.Data.NonXsd;
 
 public class Medications_Controls_Selector : CymeVik.Web.UI.Core.ListUserControl<MedicationDataSet.MedicationRow>
 {

@@ -1,7 +1,6 @@
 using CymeVik.Core.Value;
 using CymeVik.Business.Variables;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Business.Core.Services.Variables;
 
 /// <summary>
 /// Pairs a group with the page it appears on; Id and Name read straight from VariableGroup, so it

@@ -5,7 +5,6 @@ using System.Web.UI;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Security;
-using CymeVik.Web.UI.Util;
 
 public partial class _masterPages_PopupPage : MasterPage
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 
 using CymeVik.Business.ProjectsNS;
-using CymeVik.Business.StudyTree.Exceptions;
 using CymeVik.Business.UserNS;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core;
@@ -18,7 +17,6 @@ using CymeVik.Web.UI.Constants;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Utils;
-using CymeVik.Web.UI.Utils.DataCaching;
 
 using Telerik.Web.UI;
 

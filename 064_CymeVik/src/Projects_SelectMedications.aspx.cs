@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Data.Xsd;
-using CymeVik.Web.App.Medications.Controls;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.DataLoaders;
 

@@ -8,8 +8,6 @@ using CymeVik.Data.Core;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Web.UI.App_Code.Util;
-using CymeVik.Web.UI.Core.Presenters;
 using CymeVik.Web.UI.Core.UserControls;
 using System;
 using System.Web.UI;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Telerik.Web.UI;
 using CymeVik.Business.Batch;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Core.Utils;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.Utils;
 using CymeVik.Web.UI.DataLoaders;
 
 public class SubjectNotifications_Controls_Search : BaseUserControl

@@ -6,7 +6,6 @@ using CymeVik.Core.Caches;
 using CymeVik.Core.Value;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
-using CymeVik.Web.UI.Core.Security.Authentications;
 
 
 public partial class SubjectHome_SelectProject : BasePage

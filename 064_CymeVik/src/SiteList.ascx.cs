@@ -1,12 +1,8 @@
 using System;
 using CymeVik.Common.Core;
 using CymeVik.Core;
-using CymeVik.Core.DataUtility;
 using CymeVik.Core.Value;
 using CymeVik.Data.Xsd;
-using CymeVik.Business.AccountsNS;
-using CymeVik.Business.StudyTree;
-using CymeVik.Business.StudyTree.Exceptions;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls;
@@ -18,7 +14,6 @@ using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Constants;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Web.UI.Controls.Validators;
-using CymeVik.Web.UI.Utils.DataCaching;
 
 /// <summary>
 /// Lists sites that can be selected for the project, with an enrollment limit per site. Changes go

@@ -1,38 +1,17 @@
 using System;
 using System.Data.Linq;
 using System.Diagnostics.CodeAnalysis;
-using CymeVik.Business.Configurations;
-using CymeVik.Business.Surveys;
 
-using CymeVik.Common.Core.Extensions;
 
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Exceptions;
 using CymeVik.Core;
-using CymeVik.Core.Cache;
-using CymeVik.Core.Logging;
 using CymeVik.Data;
-using CymeVik.Web.Services.Common.Documents;
-using CymeVik.Web.Services.Common.Variables;
-using CymeVik.Web.UI.App_Code.UserControls;
 using CymeVik.Web.UI.Controls.Buttons;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Helpers;
 
-using CymeVik.Business.Surveys.ActivityTypeRunners;
-using CymeVik.Business.SyncHistories;
-using CymeVik.Business.TimeEntries;
 using CymeVik.Business.Variables;
-using CymeVik.Business.Workspaces.ContactDispositions.Runners;
-using CymeVik.Common.Core.Responses;
-using CymeVik.Data.Entity;
-using CymeVik.Data.Entity.Log;
-using CymeVik.Session.Auth;
-using CymeVik.Web.ExternalSystemApi.Integrations;
-using CymeVik.Web.ExternalSystemApi.Queue;
-using CymeVik.Web.ExternalSystemApi.Responses;
-using CymeVik.Web.Services.Common.Sites;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls;
 

@@ -7,7 +7,6 @@ using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Security;
-using CymeVik.Web.UI.Util;
 
 
 public partial class _masterPages_SubjectDataEntry : MasterPage

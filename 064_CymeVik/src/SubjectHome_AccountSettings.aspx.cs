@@ -5,7 +5,6 @@ using CymeVik.Business.ProjectsNS;
 using CymeVik.Business.Systems;
 using CymeVik.Business.UserNS;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Core.Lookups;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Security;

@@ -15,7 +15,6 @@ using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Core.Lookups;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Security;

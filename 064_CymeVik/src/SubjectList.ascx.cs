@@ -1,13 +1,11 @@
 using System;
 using CymeVik.Business.ProjectsNS;
-using CymeVik.Business.StudyTree;
 using CymeVik.Common.Core;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
-using CymeVik.Web.UI.Utils.DataCaching;
 using CymeVik.Business.Subjects;
 using CymeVik.Web.UI.Controls.ListViews;
 

@@ -7,7 +7,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Enums;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Business.Reports;
 using CymeVik.Business.Subjects;
@@ -17,18 +16,12 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Controls.Buttons;
 using CymeVik.Web.UI.Controls.Input.Generic;
-using CymeVik.Web.UI.Controls.Input.Workflow;
 using CymeVik.Web.UI.Controls.Validators;
-using CymeVik.Web.UI.Controls.Widgets;
-using CymeVik.Web.UI.Core.Lookups;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Reports;
 using CymeVik.Web.UI.Security;
-using CymeVik.Web.UI.Subject;
 using CymeVik.Web.UI.Utils;
-using CymeVik.Web.UI.Validators;
-using CymeVik.Web.UI.Xsd.EncounterDataSetTableAdapters;
 using Enum = System.Enum;
 
 public class Reports_Controls_SubjectReports : EntityUserControl<SubjectReportTemplateDataSet>

@@ -9,9 +9,7 @@ using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Core.Routing;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Routing;
 using CymeVik.Web.UI.Utils;
 
 /// <summary>

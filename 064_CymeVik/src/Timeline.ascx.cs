@@ -2,7 +2,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Business.Variables;
-using CymeVik.Common.Core.Logging;
 using CymeVik.Web.UI;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Core.UserControls;

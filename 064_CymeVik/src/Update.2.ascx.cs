@@ -3,9 +3,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using CymeVik.Data.Xsd;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Web.UI.Controls.Misc;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Core.Security;
 using CymeVik.Web.UI.Core.UserControls;
 
 

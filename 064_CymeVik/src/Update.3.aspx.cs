@@ -16,10 +16,7 @@ using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
-using CymeVik.Common.Core.NetCore;
 using System.Linq;
-using CymeVik.Common.Core.Enums.Reports;
-using CymeVik.Common.Core.Enums.Tables;
 
 
 public class DataViews_Update : UpdateEntityBasePage<DataViewDefinition>

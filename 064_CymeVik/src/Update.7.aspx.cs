@@ -6,7 +6,6 @@ using CymeVik.Common.Core.FunctionInvoker;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.DataLoaders;
-using CymeVik.Web.UI.DataTableHelpers;
 using CymeVik.Web.UI.Security;
 
 public partial class MedicationClasses_Update : UpdateEntityBasePage<MedicationClass>

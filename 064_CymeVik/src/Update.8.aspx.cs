@@ -1,10 +1,8 @@
 using CymeVik.Business.MedicationsNS;
-using CymeVik.Resource.Web.ConfigKeys;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Security;
 using System.Collections;
-using Strings = CymeVik.Resource.Web.Strings;
 
 /// <summary>
 /// Summary description for Update.

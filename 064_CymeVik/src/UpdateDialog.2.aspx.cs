@@ -13,8 +13,6 @@ using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.DataLoaders;
-using CymeVik.Core.AppCore;
-using CymeVik.Security.NS.Proxy;
 
 
 /// <summary>

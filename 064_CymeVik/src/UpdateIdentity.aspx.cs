@@ -4,7 +4,6 @@ using CymeVik.Business.SubjectsNS;
 using CymeVik.Common.Core.FunctionInvoker;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.DataLoaders;
-using CymeVik.Web.UI.Navigation.MVC;
 using CymeVik.Web.UI.Navigation.Pages;
 
 public partial class Subjects_UpdateIdentity : UpdateEntityBasePage<Subject>

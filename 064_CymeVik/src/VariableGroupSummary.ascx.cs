@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Web.UI.Navigation;
-using CymeVik.Web.UI.Core.Security.Authentications;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
 

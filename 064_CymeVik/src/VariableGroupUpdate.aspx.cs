@@ -19,7 +19,6 @@ using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.DataLoaders;
-using IDataCompletable = CymeVik.Common.Core.Entities.IDataCompletable;
 
 
 public partial class SubjectHome_VariableGroupUpdate : UpdateEntityBasePage<Subject>

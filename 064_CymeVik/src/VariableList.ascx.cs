@@ -8,9 +8,7 @@ using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Web.UI.App_Code;
-using CymeVik.Web.UI.Core.Resources;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.Web;
 using CymeVik.Web.UI.Navigation;
 using CymeVik.Web.UI.Navigation.Pages;
 

@@ -9,7 +9,6 @@ using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.Utils;
 using CymeVik.Web.UI.Navigation.Pages;
 
 /// <summary>

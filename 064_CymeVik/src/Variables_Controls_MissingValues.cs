@@ -11,7 +11,6 @@ using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.Utils;
 using CymeVik.Web.UI.Navigation.Pages;
 
 /// <summary>

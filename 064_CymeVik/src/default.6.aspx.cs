@@ -7,19 +7,14 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using CymeVik.Business.Entities.Core.Extant;
-using CymeVik.Business.Events;
 
-using CymeVik.Business.Entities;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core;
-using CymeVik.Common.Core.Events;
 
 using CymeVik.Web.UI;
 using CymeVik.Web.UI.Controls.Input.DataBound;
 using CymeVik.Web.UI.Controls.Toolbar;
-using CymeVik.Web.UI.Controls.Extenders.MessageBox;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Resources;

@@ -17,6 +17,7 @@ using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.CachedData;
 using CymeVik.Web.UI.DataLoaders;
+using CymeVik.Web.UI.Security;
 
 namespace CymeVik.Web.App
 {
@@ -127,7 +128,7 @@ namespace CymeVik.Web.App
 			try
 			{
 				VariableGroupLinkDataSet.VariableGroupDataTable dataTable = new VariableGroupLinkDataSet.VariableGroupDataTable();
-				int userId = ContextManager.Current.SessionManager.AuthorizationContext.UserId;
+				int userId = CymeVikPrincipal.Current.UserId;
 
 				// Convert from SLC's to actual data, to use pre-existing code to update database.
 
@@ -185,7 +186,7 @@ namespace CymeVik.Web.App
 			VariableType variableType = VariableType.GetByInt((int)slcVariable.VariableType);
 			string length = slcVariable.Length == null ? "" : slcVariable.Length.Value.ToString();
 
-			return VariableValidator.GetValidationMessages(originalVariable, slcVariable.DataExportName, variableType, length,
+			return VariableValidator.GetValidationMessages(originalVariable, slcVariable.Name, slcVariable.DataExportName, variableType, length,
 														   slcVariable.DefaultValue, slcVariable.MinValue, slcVariable.MaxValue);
 		}
 
@@ -198,7 +199,7 @@ namespace CymeVik.Web.App
 			CodeMatchResult result = VariableValidator.ValidateIsCodeUnique(variableGroup, new Identity(slcVariable.VariableIdentity), slcVariable.DataExportName);
 			if (result != null)
 			{
-				var variableTableName = ApplicationContext.ResourceProvider.GetText(ResourceType.Table, "Variable");
+				var variableTableName = ApplicationContext.ResourceProvider.GetText(ResourceType.Entity, "Variable");
 				message.Append(result.CreateErrorMessage(variableTableName));
 			}
 
@@ -208,7 +209,7 @@ namespace CymeVik.Web.App
 				{
 					message.AppendLine();
 				}
-				string msg = ApplicationContext.ResourceProvider.GetErrorMessage(ResourceType.Validator, validationMessage.ResourceKey, validationMessage.Parameters);
+				string msg = validationMessage.GetErrorMessage();
 				message.Append(msg);
 			}
 

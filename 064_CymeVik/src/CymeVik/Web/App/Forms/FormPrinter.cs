@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CymeVik.Business.Pdf;
 using CymeVik.Business.Variables;
 using CymeVik.Data.Xsd;
 
@@ -12,18 +11,18 @@ namespace CymeVik.Web.App.Forms
 	/// </summary>
 	public class FormPrinter
 	{
-		public FormPrinter() : this(new PdfDocument(), null, null)
+		public FormPrinter() : this(new CymeVik.Business.Pdf.PdfDocument(), null, null)
 		{
 		}
 
-		public FormPrinter(PdfDocument pdfDocument, IntervalDataSet.IntervalDataTable intervals, IList<IReferenceableVariableGroup> variableGroups)
+		public FormPrinter(CymeVik.Business.Pdf.PdfDocument pdfDocument, IntervalDataSet.IntervalDataTable intervals, IList<IReferenceableVariableGroup> variableGroups)
 		{
 			PdfDocument = pdfDocument;
 			Intervals = intervals;
 			VariableGroups = variableGroups;
 		}
 
-		public PdfDocument PdfDocument { get; }
+		public CymeVik.Business.Pdf.PdfDocument PdfDocument { get; }
 		public IntervalDataSet.IntervalDataTable Intervals { get; }
 		public IList<IReferenceableVariableGroup> VariableGroups { get; }
 	}

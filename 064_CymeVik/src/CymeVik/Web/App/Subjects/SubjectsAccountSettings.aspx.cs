@@ -4,12 +4,14 @@ using CymeVik.Business.Services.Locator;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Business.UserNS;
 using CymeVik.Common.Core.Enums;
+using CymeVik.Common.Core.Security;
 using CymeVik.Core.Caches;
 using CymeVik.Core.Value;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.DataLoaders;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 namespace CymeVik.Web.App.Subjects
 {
@@ -104,13 +106,13 @@ namespace CymeVik.Web.App.Subjects
 				// portal, which may be null.
 				if (ShowLegacySendWelcomeLink)
 				{
-					emailServices.SendWelcomeMessage(ProjectId.Value, null, subject, subject.User);
-					emailServices.SendEmailAddressVerificationEmail(null, subject.User, subject);
+					emailServices.SendWelcomeMessage(ProjectValueCache.GetValue(ProjectId.Value), null, subject, subject.User);
+					emailServices.SendEmailAddressVerificationEmail(ProjectValueCache.GetValue(ProjectId.Value), null, subject.User);
 				}
 				else
 				{
-					emailServices.SendWelcomeMessage(ProjectId.Value, Portal, subject, subject.User);
-					emailServices.SendEmailAddressVerificationEmail(Portal, subject.User, subject);
+					emailServices.SendWelcomeMessage(ProjectValueCache.GetValue(ProjectId.Value), Portal, subject, subject.User);
+					emailServices.SendEmailAddressVerificationEmail(ProjectValueCache.GetValue(ProjectId.Value), Portal, subject.User);
 				}
 			}
 
@@ -141,7 +143,7 @@ namespace CymeVik.Web.App.Subjects
 
 		protected override Subject GetEntity()
 		{
-			return DataCache.GetCachedObject<int, ProjectRoles, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
+			return DataCache.GetCachedObject<int, IList<UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
 		}
 
 		#endregion
@@ -149,7 +151,7 @@ namespace CymeVik.Web.App.Subjects
 		protected void ResetFailedAttempts_Click(object sender, EventArgs e)
 		{
 			User user = Entity.User;
-			ServiceLocator<IUserServices>.Instance.UnlockAccount(user.UserId);
+			ServiceLocator<IUserServices>.Instance.UnlockAccount(user.UserId, null);
 			// Zeroes the loaded copy too, so the redisplay shows the reset without reloading the
 			// subject.
 			user.FailedLoginAttempts = 0;

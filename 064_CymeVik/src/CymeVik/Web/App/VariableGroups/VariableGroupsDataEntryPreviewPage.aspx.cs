@@ -81,7 +81,7 @@ namespace CymeVik.Web.App.VariableGroups
 
             // Read before the provider branch so the render mode applies whichever provider is
             // used.
-            RenderMode = requestParameters.Get("RenderMode", DataEntryPanelRenderMode.Default);
+            RenderMode = requestParameters.Get("RenderMode", DataEntryPanelRenderMode.Normal);
             if (Provider == null)
             {
                 // A separate DataCache built on the global parameters plus the group identity

@@ -3,18 +3,13 @@ using System.Security.Principal;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using CymeVik.Business.SubjectsNS;
-using CymeVik.Business.SubjectsNS.Criterion;
-using CymeVik.Business.SubjectsNS.Search;
 using CymeVik.Core.Value;
 using CymeVik.Web.UI;
 using CymeVik.Web.UI.Controls;
-using CymeVik.Web.UI.Controls.Panels;
 using CymeVik.Web.UI.Controls.Toolbar;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.CriterionBuilding;
 using CymeVik.Web.UI.DataLoaders;
-using CymeVik.Web.UI.DataManagers;
 
 namespace CymeVik.Web.App.Subjects.Controls
 {

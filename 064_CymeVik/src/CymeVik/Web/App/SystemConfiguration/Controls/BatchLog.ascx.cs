@@ -1,10 +1,7 @@
-using CymeVik.Common.Persistence;
-using CymeVik.Framework.Value;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.DataLoaders;
-using CymeVik.Web.UI.DataManagers;
 using CymeVik.Business.Batch;
 
 namespace CymeVik.Web.App.SystemConfiguration.Controls

@@ -8,6 +8,7 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Security;
+using VariableManager = CymeVik.Business.Variables.VariableManager;
 
 namespace CymeVik.Web.App.Variables.Controls
 {
