@@ -4,6 +4,7 @@ using System.IO;
 using CymeVik.Web.UI.Core;
 using CymeVik.Data.Value;
 using CymeVik.Common.Core.Utils;
+using CymeVik.Business.Config;
 
 /// <summary>
 /// Upload service called by the browser, where the per-upload state lives in the session data cache
@@ -69,6 +70,6 @@ public class FileUploadService : System.Web.Services.WebService
 
     documentInfo.IsChanged = true;
     documentInfo.FileName = fileName;
-    documentInfo.Stream = FileUtils.GetTemporaryFileStream();
+    documentInfo.Stream = FileUtils.GetTemporaryFileStream(ApplicationContext.CymeVikDbSettings.PhysicalTempDirectory);
   }
 }

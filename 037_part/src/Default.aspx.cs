@@ -1,5 +1,4 @@
 using System;
-using CalteNix.Checkpoint;
 using CymeVik.Common;
 using CymeVik.Web.UI.Core;
 

@@ -8,36 +8,18 @@ using System.Web.UI.HtmlControls;
 
 using CymeVik.Web.UI.Core.Pages;
 
-using CymeVik.Data.Business.Datasets;
-using CymeVik.Data.Business.Variables;
-using CymeVik.Business.Datasets;
 using CymeVik.Business.Variables;
-using CymeVik.Business.Library;
 
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Events;
 
-using CymeVik.Web.UI.Datasets;
 using CymeVik.Web.UI.Core;
 
-using CymeVik.Common.Core.Data;
 using CymeVik.Common.Core.Exceptions;
-using CymeVik.Common.Core.Attributes;
-using CymeVik.Common.Core.Resources;
 using CymeVik.Common.Core.Configuration;
 using CymeVik.Common.Core.Security;
 using CymeVik.Common.Core.Validation;
-using CymeVik.Common.Core.Logging;
-using CymeVik.Common.Core.Debug;
 using CymeVik.Common.Core.Errors;
 
-using CymeVik.Web.UI.Notification;
-using CymeVik.Web.UI.Factory;
-using CymeVik.Web.UI.Calendar;
-using CymeVik.Web.UI.Container;
-using CymeVik.Web.UI.Data;
-using CymeVik.Web.UI.Menu;
-using CymeVik.Web.UI.Help;
 using CymeVik.Web.UI.Controls.Validators;
 
 using System.Web.Profile;

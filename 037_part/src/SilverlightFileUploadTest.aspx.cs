@@ -5,6 +5,7 @@ using System.Web.UI.WebControls;
 using System.IO;
 using CymeVik.Data.Value;
 using CymeVik.Common.Core.Utils;
+using CymeVik.Business.Config;
 using CymeVik.Web.UI.Controls.Input;
 using System.Text;
 
@@ -38,7 +39,7 @@ public partial class Tests_SilverlightFileUploadTest : System.Web.UI.Page
         {
             FileUpload1.DocumentInfo = new BinaryDocumentInfo();
             FileUpload1.DocumentInfo.FileName = "Testing.txt";
-            FileUpload1.DocumentInfo.Stream = FileUtils.GetTemporaryFileStream();
+            FileUpload1.DocumentInfo.Stream = FileUtils.GetTemporaryFileStream(ApplicationContext.CymeVikDbSettings.PhysicalTempDirectory);
             byte[] bytes = Encoding.UTF8.GetBytes("Hello");
             FileUpload1.DocumentInfo.Stream.Write(bytes, 0, bytes.Length);
         }

@@ -10,7 +10,7 @@ using App_Code;
 
 public partial class Tests_TestUpdateSubItemControl : System.Web.UI.UserControl
 {
-    public TestData.TestObject Entity { get; set; }
+    public App_Code.TestData.TestObject Entity { get; set; }
 
     /// <summary>
     /// Binding is skipped while Entity is null so that binding expressions never dereference a

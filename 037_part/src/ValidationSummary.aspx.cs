@@ -1,5 +1,4 @@
 using System;
-using CymeVik.Common.DataAccess;
 using CymeVik.Web.UI.Controls.Validators;
 
 public partial class Tests_ValidationSummary : System.Web.UI.Page

@@ -163,7 +163,7 @@ public class Variables_Controls_Attributes : UpdateEntityUserControl<Variable>
 
     private void AddVariableType(VariableType type)
     {
-        var text = ResourceContext.ResourceProvider.GetListItemText(ResourceType.VariableEditor, "VariableType", type.Id);
+        var text = ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "VariableType", type.Id);
         VariableTypeDrop.Items.Add(new System.Web.UI.WebControls.ListItem(text, type.Id.ToString()));
     }
 

@@ -98,8 +98,8 @@ public partial class WorkspaceReports_Controls_Attributes : UpdateEntityUserCont
 
     protected string GetLongErrorMessage()
     {
-        string reportName = ResourceContext.ResourceProvider.GetText(ResourceType.Text, "Report");
-        return ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.Error, "Entity.Required", reportName);
+        string reportName = ResourceContext.ResourceProvider.GetText(ResourceType.Entity, "Report");
+        return ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage, "Entity.Required", reportName);
     }
 
 	#region Private methods

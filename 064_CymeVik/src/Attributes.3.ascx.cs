@@ -42,7 +42,7 @@ public class DataViewItem_Controls_Attributes : UpdateEntityUserControl<DataView
     /// <summary>
     /// The calculation methods that are being displayed.
     /// </summary>
-    private readonly IDictionary<string, string> _allAggregationMethods = ResourceContext.ResourceProvider.GetList<string>(ResourceType.Enum, "AggregationMethod");
+    private readonly IDictionary<string, string> _allAggregationMethods = ResourceContext.ResourceProvider.GetList<string>(ResourceType.EntityList, "AggregationMethod");
 
 
     /// <summary>

@@ -163,7 +163,7 @@ public partial class Intervals_Controls_Attributes : UpdateEntityUserControl<Int
 			// it passes.
 			if (targetValueInDays < 0 && Math.Abs( targetValueInDays ) <= rangeAfterValueInDays)
 			{
-				var failedValidation = new FailedValidation("ScreeningAfterRangeMustBeLessThan", Math.Abs(target), ResourceContext.ResourceProvider.GetListItemText(ResourceType.ListItem, targetUnit));
+				var failedValidation = new FailedValidation("ScreeningAfterRangeMustBeLessThan", Math.Abs(target), ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, targetUnit));
 				// Validation can run more than once per request. Checking first keeps the same
 				// message from being shown twice.
 				if (!HasFailedValidationValidator( failedValidation ))

@@ -109,7 +109,7 @@ public partial class DataSets_Controls_Attributes : UpdateEntityUserControl<Data
                 FilterDataSet.FilterRow allFilterRow = filterDataTable.NewFilterRow();
                 allFilterRow.FilterId = FilterIdForNone;
                 allFilterRow.FilterName =
-                    ResourceContext.ResourceProvider.GetText(ResourceType.Text, "None");
+                    ResourceContext.ResourceProvider.GetText(ResourceType.Label, "None");
 
                 filteredSorted.Insert(0, allFilterRow);
 

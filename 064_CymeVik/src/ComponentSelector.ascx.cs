@@ -31,7 +31,7 @@ public partial class DataViews_Controls_ComponentSelector : EntityUserControl<Da
     /// Keys are aggregation method ids as strings and values are display texts. The filter below
     /// looks methods up by those id strings.
     /// </summary>
-    readonly IDictionary<string, string> _allAggregationMethods = ResourceContext.ResourceProvider.GetList<string>(ResourceType.Resource, "AggregationMethod");
+    readonly IDictionary<string, string> _allAggregationMethods = ResourceContext.ResourceProvider.GetList<string>(ResourceType.EntityList, "AggregationMethod");
     protected DataSetExportMetaData MetaData
     {
         get

@@ -175,7 +175,7 @@ public class DescriptiveStatistics_Controls_DataFilter : BaseUserControl
         }
         else
         {
-            ActualFilterLabel.Text = ResourceContext.ResourceProvider.GetText(ResourceType.Command, "None");
+            ActualFilterLabel.Text = ResourceContext.ResourceProvider.GetText(ResourceType.Label, "None");
         }
 
         return sFilter.FilterSubjects(CrossTab);

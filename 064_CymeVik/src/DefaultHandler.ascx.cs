@@ -68,7 +68,7 @@ public class Errors_Controls_DefaultHandler : BaseErrorHandler
         else
         {
             _errorMessage =
-                ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.Development,
+                ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage,
                                                                 "UnexpectedError",
                                                                 toDisplay.Message);
         }

@@ -59,11 +59,11 @@ public class SubjectHome_Controls_EncounterOverview : EntityUserControl<Interval
 
                 if (showName && hasName)
                 {
-                    template = ResourceContext.ResourceProvider.GetText(ResourceType.Html, "SubjectHomeOverviewTemplate");
+                    template = ResourceContext.ResourceProvider.GetText(ResourceType.Label, "SubjectHomeOverviewTemplate");
                 }
                 else
                 {
-                    template = ResourceContext.ResourceProvider.GetText(ResourceType.Html, "SubjectHomeOverviewTemplateNoName");
+                    template = ResourceContext.ResourceProvider.GetText(ResourceType.Label, "SubjectHomeOverviewTemplateNoName");
                 }
             }
 

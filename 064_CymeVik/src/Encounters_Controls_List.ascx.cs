@@ -102,12 +102,12 @@ public class Encounters_Controls_List : ListUserControl<EncounterDataSet.Encount
         {
             case DataCompletionStatus.Complete:
             case DataCompletionStatus.CompleteAndOnTime:
-                return ResourceContext.ResourceProvider.GetText(ResourceType.Text, "Yes");
+                return ResourceContext.ResourceProvider.GetText(ResourceType.Label, "Yes");
             case DataCompletionStatus.NoDataEntered:
-                return ResourceContext.ResourceProvider.GetText(ResourceType.Text, "Unknown");
+                return ResourceContext.ResourceProvider.GetText(ResourceType.Label, "Unknown");
             case DataCompletionStatus.Incomplete:
             case DataCompletionStatus.Late:
-                return ResourceContext.ResourceProvider.GetText(ResourceType.Text, "No");
+                return ResourceContext.ResourceProvider.GetText(ResourceType.Label, "No");
 
             default:
                 throw new Exception("Data Completion Status is not set");

@@ -72,7 +72,7 @@ public partial class DataSets_Controls_ExportDownload : BaseUserControl
                 // Must match the -1 check in GetUrlCreator, which turns it into no filter.
                 noneFilterRow.FilterId = -1;
                 noneFilterRow.FilterName =
-                    ResourceContext.ResourceProvider.GetText(ResourceType.Text, "None");
+                    ResourceContext.ResourceProvider.GetText(ResourceType.Label, "None");
 
                 filters.Insert(0, noneFilterRow);
 
@@ -87,7 +87,7 @@ public partial class DataSets_Controls_ExportDownload : BaseUserControl
     /// </summary>
     protected string SeparateCodeAndDataText
     {
-        get { return ResourceContext.ResourceProvider.GetText(ResourceType.Text, "SeparateCodeAndData"); }
+        get { return ResourceContext.ResourceProvider.GetText(ResourceType.Label, "SeparateCodeAndData"); }
     }
 
     /// <summary>

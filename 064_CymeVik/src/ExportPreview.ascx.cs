@@ -67,7 +67,7 @@ public partial class DataSets_Controls_ExportPreview : BaseUserControl
                 FilterDataSet.FilterRow noneFilterRow = filterDataTable.NewFilterRow();
                 noneFilterRow.FilterId = FilterIdForNone;
                 noneFilterRow.FilterName =
-                    ResourceContext.ResourceProvider.GetText(ResourceType.Text, "None");
+                    ResourceContext.ResourceProvider.GetText(ResourceType.Label, "None");
 
                 filters.Insert(0, noneFilterRow);
 

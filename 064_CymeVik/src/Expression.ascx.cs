@@ -22,7 +22,7 @@ public class CalculatedVariables_Controls_Expression :
    public static readonly Interval DataSetIntervalsInterval =
          new Interval
          {
-            IntervalName = ResourceContext.ResourceProvider.GetText(ResourceType.UserControlText, "DataSetIntervals"),
+            IntervalName = ResourceContext.ResourceProvider.GetText(ResourceType.Label, "DataSetIntervals"),
             IntervalId = int.MinValue
          };
 

@@ -134,7 +134,7 @@ public partial class Projects_Controls_Features : UpdateEntityUserControl<Projec
                 var resourceKey = error.ToValidationMessage().RawResourceKey;
                 if (!string.IsNullOrEmpty(resourceKey))
                 {
-                    errorMessage = ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.Reference, resourceKey, "Project Code");
+                    errorMessage = ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage, resourceKey, "Project Code");
                 }
 
                 Page.Validators.Add(new FailedValidation("ProjectCodeInvalid", errorMessage));

@@ -126,7 +126,7 @@ public partial class Tasks_Controls_Filter : UpdateEntityUserControl<TaskFilter>
 		AssignedToDrop.Items.Clear();
 		var userList = DataCache.GetCachedObject<TaskType, int, int, int?, List<DisplayUser>>(TasksDataLoaders.UserList);
 		// The first item has an empty value and means no particular assignee.
-		AssignedToDrop.Items.Add(new ListItem(ResourceContext.ResourceProvider.GetText(ResourceType.Literal, "Anyone"), ""));
+		AssignedToDrop.Items.Add(new ListItem(ResourceContext.ResourceProvider.GetText(ResourceType.Label, "Anyone"), ""));
 		foreach (var u in userList)
 		{
 			AssignedToDrop.Items.Add(new ListItem(u.DisplayName, u.UserId.ToString(CultureInfo.InvariantCulture)));

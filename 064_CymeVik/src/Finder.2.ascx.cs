@@ -536,7 +536,7 @@ public partial class Variables_Controls_Finder : CymeVik.Web.UI.Core.UserControl
 
                 // Always inserted last so it becomes index 0, ahead of the subject header. Its
                 // empty value is how IsSelectableEntity and the other checks detect "no group".
-                EntityGroups.Items.Insert(0, new ListItem(ResourceContext.ResourceProvider.GetText(ResourceType.Other, "All"), ""));
+                EntityGroups.Items.Insert(0, new ListItem(ResourceContext.ResourceProvider.GetText(ResourceType.Label, "All"), ""));
                 break;
             default:
                 throw new InvalidEnumValueException("SearchType.SelectedValue", searchType);

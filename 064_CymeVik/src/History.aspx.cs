@@ -143,15 +143,15 @@ public class Variables_History : BasePage, IDoNotEnforcePageId
     {
         if (actionCode == "I")
         {
-            return ResourceContext.ResourceProvider.GetText(ResourceType.Text, "Insert");
+            return ResourceContext.ResourceProvider.GetText(ResourceType.Label, "Insert");
         }
         if (actionCode == "U")
         {
-            return ResourceContext.ResourceProvider.GetText(ResourceType.Text, "Update");
+            return ResourceContext.ResourceProvider.GetText(ResourceType.Label, "Update");
         }
         if (actionCode == "D")
         {
-            return ResourceContext.ResourceProvider.GetText(ResourceType.Text, "Delete");
+            return ResourceContext.ResourceProvider.GetText(ResourceType.Label, "Delete");
         }
         return actionCode;
     }

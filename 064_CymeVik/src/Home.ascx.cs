@@ -29,7 +29,7 @@ public partial class SubjectHome_Controls_Home : EntityUserControl<IntervalEncou
         get
         {
             string headerText =
-                ResourceContext.ResourceProvider.GetText(ResourceType.Miscellaneous, 
+                ResourceContext.ResourceProvider.GetText(ResourceType.Label, 
                     ( Subject.FirstName.IsNotNullOrEmpty() || Subject.LastName.IsNotNullOrEmpty() ) && Project.IsSubjectNameShown
                         ? "SubjectHomeOverviewTemplate" : "SubjectHomeOverviewTemplateNoName");
 

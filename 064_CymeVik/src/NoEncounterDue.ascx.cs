@@ -11,7 +11,7 @@ public partial class SubjectHome_Controls_NoEncounterDue : EntityUserControl<Sub
         get
         {
             string headerText =
-                ResourceContext.ResourceProvider.GetText(ResourceType.Miscellaneous,
+                ResourceContext.ResourceProvider.GetText(ResourceType.Label,
                     ( Entity.FirstName.IsNotNullOrEmpty() || Entity.LastName.IsNotNullOrEmpty() ) && Project.IsSubjectNameShown
                         ? "SubjectHomeOverviewTemplate" : "SubjectHomeOverviewTemplateNoName");
 

@@ -133,8 +133,8 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
                     }    
                 }
 
-                var deceased = string.IsNullOrEmpty(deceasedDate) ? "" : string.Format("{0} - {1}", ResourceContext.ResourceProvider.GetText(ResourceType.Variable, "Deceased"), deceasedDate);
-                var discontinued = string.IsNullOrEmpty(discontinuedDate) ? "" : string.Format("{0} - {1}", ResourceContext.ResourceProvider.GetText(ResourceType.Variable, "Discontinued"), discontinuedDate);
+                var deceased = string.IsNullOrEmpty(deceasedDate) ? "" : string.Format("{0} - {1}", ResourceContext.ResourceProvider.GetText(ResourceType.Label, "Deceased"), deceasedDate);
+                var discontinued = string.IsNullOrEmpty(discontinuedDate) ? "" : string.Format("{0} - {1}", ResourceContext.ResourceProvider.GetText(ResourceType.Label, "Discontinued"), discontinuedDate);
 
                 // Both present gives "Deceased - d1, Discontinued - d2". With one present, the
                 // empty part adds nothing, so the result is just that one.

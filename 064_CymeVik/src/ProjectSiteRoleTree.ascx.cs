@@ -62,7 +62,7 @@ public class Projects_Controls_ProjectSiteRoleTree : EntityUserControl<User> {
         // Nodes are built only on the first request. On postback the tree keeps its nodes from
         // view state, and adding them again would duplicate them.
         if (!IsPostBack) {
-            string image = ResourceContext.ResourceProvider.GetImage(ResourceType.Database, "Role", ImageResolution._16);
+            string image = ResourceContext.ResourceProvider.GetImage(ResourceType.Images, "Role", ImageResolution.R16);
 
             this.TreeView.CheckBoxes = true;
             foreach (var userRole in GetLocalizedRoles()) {
@@ -81,7 +81,7 @@ public class Projects_Controls_ProjectSiteRoleTree : EntityUserControl<User> {
                     ControlUtils.CorrectNodeForChildren(node);
                 }
                 else if (userRole.RoleType == RoleType.Project) {
-                    node.Checked = base.Entity.HasRole(userRole, base.ProjectId);
+                    node.Checked = base.Entity.HasRole(userRole, base.ProjectId, null);
                 }
                 else {
                     // GetLocalizedRoles keeps only project and project-site roles, so any other
@@ -104,7 +104,7 @@ public class Projects_Controls_ProjectSiteRoleTree : EntityUserControl<User> {
     }
 
     private void AddSites(User user, UserRole role, RadTreeNode node) {
-        string image = ResourceContext.ResourceProvider.GetImage(ResourceType.Database, "Site", ImageResolution._16);
+        string image = ResourceContext.ResourceProvider.GetImage(ResourceType.Images, "Site", ImageResolution.R16);
 
         foreach (var site in this.Sites) {
             var n = new RadTreeNode(site.SiteName, site.SiteId.ToString(CultureInfo.InvariantCulture)) {
@@ -125,7 +125,7 @@ public class Projects_Controls_ProjectSiteRoleTree : EntityUserControl<User> {
                 r => !this.IgnoreRoles.Contains(r)
                     && ( r.RoleType == RoleType.Project || r.RoleType == RoleType.ProjectSite ) ).ToList();
 
-        IDictionary<int, string> localized = ResourceContext.ResourceProvider.GetList<int>(ResourceType.Enumeration, "UserRole");
+        IDictionary<int, string> localized = ResourceContext.ResourceProvider.GetList<int>(ResourceType.EntityList, "UserRole");
 
         foreach ( UserRole r in roles ) {
             // The localized list must hold every remaining role id, or the indexer throws

@@ -10,6 +10,7 @@ using CymeVik.Business.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.UserNS;
+using User = CymeVik.Business.UserNS.User;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
@@ -47,7 +48,7 @@ public partial class Projects_Overview : OverviewEntityBasePage
         IDictionary parameters = ContextManager.Current.GetGlobalParameters();
         // Data loaders on this page get the web user type. The indexer overwrites any value
         // already in the global parameters.
-        parameters["userType"] = UserType.Web;
+        parameters["userType"] = UserType.Normal;
         return parameters;
     }
 
@@ -209,7 +210,7 @@ public partial class Projects_Overview : OverviewEntityBasePage
     {
         // The copy is named with the EntityCopySuffix resource text. The list cache is dropped
         // afterwards so the new copy appears.
-        var copyName = ResourceContext.ResourceProvider.GetText(ResourceType.Undefined, "EntityCopySuffix");
+        var copyName = ResourceContext.ResourceProvider.GetText(ResourceType.Label, "EntityCopySuffix");
         ServiceLocator<IReportTemplateServices>.Instance.Copy(UserId, entityId, copyName);
         DataCache.Remove(SubjectReportDataLoaders.SubjectReportList);
         SubjectReportList.ReDataBind();
@@ -269,11 +270,11 @@ public partial class Projects_Overview : OverviewEntityBasePage
             var list = VariableGroupManager.GetAllVariableGroupsInProject(CustomerId, ProjectId.Value, true, false).Cast<IReferenceableVariableGroup>().ToList();
             
             // One placeholder per category, each with display order -1. After sorting by Category
-            // then DisplayOrder, each placeholder comes first in its category: Measurement groups
+            // then DisplayOrder, each placeholder comes first in its category: Interval groups
             // with orders 1 and 2 sort as -1, 1, 2.
-            list.Add(new ReferenceableVariableGroup(VariableGroupIdForCategories, new Identity(VariableGroupIdForCategories), string.Empty, null, VariableGroupCategory.Baseline, -1, true, (int)DataOwnerType.Project, true, false, false));
-            list.Add(new ReferenceableVariableGroup(VariableGroupIdForCategories, new Identity(VariableGroupIdForCategories), string.Empty, null, VariableGroupCategory.Interval, -1,  true, (int)DataOwnerType.Project, true, false, false));
-            list.Add(new ReferenceableVariableGroup(VariableGroupIdForCategories, new Identity(VariableGroupIdForCategories), string.Empty, null, VariableGroupCategory.Measurement, -1, true, (int)DataOwnerType.Project, true, false, false));
+            list.Add(new ReferenceableVariableGroup(VariableGroupIdForCategories, new Identity(VariableGroupIdForCategories), string.Empty, null, VariableGroupCategory.Subject, -1, true, 1, true, false, false));
+            list.Add(new ReferenceableVariableGroup(VariableGroupIdForCategories, new Identity(VariableGroupIdForCategories), string.Empty, null, VariableGroupCategory.ProjectSubject, -1,  true, 1, true, false, false));
+            list.Add(new ReferenceableVariableGroup(VariableGroupIdForCategories, new Identity(VariableGroupIdForCategories), string.Empty, null, VariableGroupCategory.Interval, -1, true, 1, true, false, false));
 
 
             list = LinqUtils
@@ -288,7 +289,7 @@ public partial class Projects_Overview : OverviewEntityBasePage
     /// <summary>
     /// Placeholders are excluded by id so they never count as published groups.
     /// </summary>
-    private bool IsOneEncounterVariableGroupPublished => VariableGroupList_GetData().Any((vg) => vg.VariableGroupId != VariableGroupIdForCategories && vg.Category == VariableGroupCategory.Measurement && vg.IsPublished);
+    private bool IsOneEncounterVariableGroupPublished => VariableGroupList_GetData().Any((vg) => vg.VariableGroupId != VariableGroupIdForCategories && vg.Category == VariableGroupCategory.Interval && vg.IsPublished);
 
     protected void VariableGroupList_Delete(int entityId, object sender, EventArgs e)
     {
@@ -321,7 +322,7 @@ public partial class Projects_Overview : OverviewEntityBasePage
             return;
         }
 
-        ProjectValue project = ProjectValueCache.GetValue(ProjectId.Value);
+        var project = ProjectValueCache.GetValue(ProjectId.Value);
 
         VariableGroupManager.CopyVariableGroup(UserId, CustomerId, project, varGroupToCopy.VariableGroupIdentity, varGroupToCopy.Category);
 

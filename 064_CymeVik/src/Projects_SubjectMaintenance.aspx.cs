@@ -113,7 +113,7 @@ public partial class Projects_SubjectMaintenance : EntityBasePage<Subject>
 
     protected void UnrandomizeButton_Click(object sender, EventArgs e)
     {
-        ProjectValue project = ProjectValueCache.GetValue(ProjectId.Value);
+        var project = ProjectValueCache.GetValue(ProjectId.Value);
 
         // Returns without change when the project does not use randomization.
         if (!project.UseRandomization)

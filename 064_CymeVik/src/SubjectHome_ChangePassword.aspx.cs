@@ -11,6 +11,7 @@ using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Systems;
 using CymeVik.Business.UserNS;
+using User = CymeVik.Business.UserNS.User;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Controls.Validators;

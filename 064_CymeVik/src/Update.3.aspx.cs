@@ -77,7 +77,7 @@ public class DataViews_Update : UpdateEntityBasePage<DataViewDefinition>
 
     protected override DataViewDefinition GetEntity()
     {
-        FunctionInvoker.Function<int, bool, DataViewDefinition> loader = WorkspaceDataLoaders.DataView;
+        CymeVik.Common.Core.FunctionInvoker.Function<int, bool, DataViewDefinition> loader = WorkspaceDataLoaders.DataView;
 
         //When creating new data view definition, we don't have ENTITY ID
         if (!this.EntityId.HasValue && !DataCache.Contains(loader))
@@ -144,7 +144,7 @@ public class DataViews_Update : UpdateEntityBasePage<DataViewDefinition>
                     this.ColumnDialogPanel.Update();
                     GroupByAttributes.ReDataBind();
 
-                    ScriptManager.RegisterStartupScript(this, typeof(Page), "EditColumn.OpenDialog", "_columnDialog.openDialog();", true);
+                    ScriptManager.RegisterStartupScript(this, typeof(System.Web.UI.Page), "EditColumn.OpenDialog", "_columnDialog.openDialog();", true);
                     return;
                 }
             case "EditRow":
@@ -154,7 +154,7 @@ public class DataViews_Update : UpdateEntityBasePage<DataViewDefinition>
                     DataCache.ReplaceCachedObject(RowCacheKeyName, row);
                     this.RowDialogPanel.Update();
                     DataViewItemUpdate.ReDataBind();
-                    ScriptManager.RegisterStartupScript(this, typeof(Page), "EditRow.OpenDialog", "_rowDialog.openDialog();", true);
+                    ScriptManager.RegisterStartupScript(this, typeof(System.Web.UI.Page), "EditRow.OpenDialog", "_rowDialog.openDialog();", true);
                     return;
                 }
         }

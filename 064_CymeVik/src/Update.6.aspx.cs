@@ -27,9 +27,9 @@ public class Intervals_Update : UpdateEntityBasePage<Interval>
     protected ToolbarImageButton SaveAndContinueButton;
     protected RefreshButton RefreshButton;
 
-    protected LinkButton DialogCancelButton;
-    protected LinkButton ConfirmStatusChangeButton;
-    protected LinkButton ConfirmStatusChangeCancelButton;
+    protected System.Web.UI.WebControls.LinkButton DialogCancelButton;
+    protected System.Web.UI.WebControls.LinkButton ConfirmStatusChangeButton;
+    protected System.Web.UI.WebControls.LinkButton ConfirmStatusChangeCancelButton;
 
     protected CymeVik.Web.UI.Controls.NavigationPanel NavigationPanel;
     protected ActivationButton AttributesButton;

@@ -30,6 +30,7 @@ using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 
 public class Subjects_Update : DataEntryUpdateBasePage<Subject> {
 

@@ -83,11 +83,11 @@ public partial class DataSets_Controls_VariableList : UpdateEntityUserControl<Da
         // collision.
         if (!variable.IsExportable)
         {
-            return ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.CymeVik, "VariableNotExportable");
+            return ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage, "VariableNotExportable");
         }
         if (_duplicateCodesList.Contains(variable.Code))
         {
-            return ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.CymeVik, "DataExportNameCollision");
+            return ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage, "DataExportNameCollision");
         }
         return "";
     }

@@ -227,7 +227,7 @@ public class Reports_View : BasePage
     {
         // The URL carries the current parameter values. Read it only after post-back values are in
         // place, as Submit_Click does.
-        get { return PageLinks.Reports.Binary.UrlCreator(Entity.EntityId, ReportOutputType.Pdf, false, GetReportParameters()).Create(); }
+        get { return PageLinks.Reports.Binary.UrlCreator(Entity.EntityId, ReportOutputType.PDF, false, GetReportParameters()).Create(); }
     }
 
 
@@ -251,9 +251,9 @@ public class Reports_View : BasePage
             return new Dictionary<string, object>();
         }
         var parameters = new Dictionary<string, object>();
-        if(ReportType == ReportType.Site)
+        if(ReportType == ReportType.Workspace)
         {
-            // Only site reports are scoped by workspace and role, and either value may be null.
+            // Only workspace reports are scoped by workspace and role, and either value may be null.
             parameters.Add("WorkspaceId", PageParameters.Get<int?>("WorkspaceId"));
             parameters.Add("RoleId", PageParameters.Get<int?>("RoleId"));
         }
@@ -308,7 +308,7 @@ public class Reports_View : BasePage
     protected string GetRequiredFieldLongMessage(string labelResourceKey)
     {
         IResourceProvider resourceProvider = ResourceContext.ResourceProvider;
-        string label = resourceProvider.GetText(ResourceType.LabelValidation, labelResourceKey);
+        string label = resourceProvider.GetText(ResourceType.Label, labelResourceKey);
 
         return resourceProvider.GetErrorMessage(ResourceType.Label, "Entity.Required", label);
     }

@@ -20,6 +20,7 @@ using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
+using CymeVik.Web.UI.Security;
 
 public partial class Filters_Update : CymeVik.Web.UI.Core.UpdateEntityBasePage<Filter>
 {
@@ -51,7 +52,7 @@ public override Boolean OnSave()
     if (String.IsNullOrEmpty(Entity.RawWhereClause))
     {
         //Indicate that there was a validation error
-        String properName = ApplicationContext.ResourceProvider.GetText(ResourceType.Phrases,"Filter");
+        String properName = ApplicationContext.ResourceProvider.GetText(ResourceType.Entity,"Filter");
         this.Page.Validators.Add(new FailedValidation("Entity.Required", new Object[] { properName }));
 
         Attributes.Activate();
@@ -93,11 +94,11 @@ protected override Filter GetEntity()
     {
         // The output interval group id for a new filter comes only from the request parameters.
         int outputIntervalGroupId = PageParameters.Get<Int32>("OutputIntervalGroupId");
-        Filter entity = new Filter(this.SessionManager.AuthorizationContext.UserId, this.ProjectId.Value);
+        Filter entity = new Filter(this.UserId, this.ProjectId.Value);
 
         // Negative ids are the special groupings, not real groups, so they are stored as SQL null;
         // -1 also marks the filter as subject-variables-only and -2 leaves that flag false.
-        entity.OutputIntervalGroupId = (outputIntervalGroupId < 0 ? SqlInt32.Null : new SqlInt32(outputIntervalGroupId));
+        entity.OutputIntervalGroupId = (outputIntervalGroupId < 0 ? (int?)null : outputIntervalGroupId);
         entity.IsForSubjectVariablesOnly = (outputIntervalGroupId == DoNotUseIntervalsGroupId);
 
         // Special groupings have no output interval group record, so their display name comes from
@@ -105,7 +106,7 @@ protected override Filter GetEntity()
         // by id.
         if (outputIntervalGroupId < 0)
         {
-            entity.IntervalGroupName = ApplicationContext.ResourceProvider.GetListItemText(ResourceType.Lists, "OutputIntervalGroupOptions", outputIntervalGroupId);
+            entity.IntervalGroupName = ApplicationContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "OutputIntervalGroupOptions", outputIntervalGroupId);
         }
         else
         {
@@ -121,7 +122,7 @@ protected override Filter GetEntity()
 
     //We can pull up the filter rather than the output interval group itself, so we have to make sure to get
     //the right name.
-    if (filter.OutputIntervalGroupId.IsNull && String.IsNullOrEmpty(filter.IntervalGroupName))
+    if (filter.OutputIntervalGroupId == null && String.IsNullOrEmpty(filter.IntervalGroupName))
     {
         Int32 outputIntervalGroupId = DataEntryIntervalGroupId;
 
@@ -130,7 +131,7 @@ protected override Filter GetEntity()
             outputIntervalGroupId = DoNotUseIntervalsGroupId;
         }
 
-        filter.IntervalGroupName = ApplicationContext.ResourceProvider.GetListItemText(ResourceType.Lists, "OutputIntervalGroupOptions", outputIntervalGroupId);
+        filter.IntervalGroupName = ApplicationContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "OutputIntervalGroupOptions", outputIntervalGroupId);
     }
 
     return filter;
@@ -154,13 +155,12 @@ protected ISearcher Searcher
         if (!this.DataCache.Contains("VariableFinderEntity"))
         {
             Int32 projectId = (Int32)this.DataCache.Parameters["projectId"];
-            ProjectValue project = ContextManager.Current.SessionManager.AuthorizationContext.GetProject(projectId);
 
             // Users with the treatment viewing role also get subjects that have no visits in the
             // search.
-            Boolean includeSubjectsWithNoVisits = project.HasRole(UserRoleEnum.VIEW_SUBJECTS_TREATMENT);
+            Boolean includeSubjectsWithNoVisits = CymeVikPrincipal.Current.SecurityContext.HasPermissions(this.CustomerId, projectId, null, UserPermission.ViewSubjectsTreatment);
             Boolean includeSubjectVariablesOnly = this.Entity.IsForSubjectVariablesOnly;
-            Int32? outputIntervalGroupId = (this.Entity.OutputIntervalGroupId.IsNull ? null : (Int32?)this.Entity.OutputIntervalGroupId.Value);
+            Int32? outputIntervalGroupId = this.Entity.OutputIntervalGroupId;
             ISearcher searcher = ProjectSearcherManager.FilterSearcher(this.CustomerId, projectId, includeSubjectsWithNoVisits, outputIntervalGroupId, includeSubjectVariablesOnly);
             this.DataCache.AddCachedObject("VariableFinderEntity", searcher);
         }
@@ -185,13 +185,13 @@ protected Boolean VariableFinder_IsIncluded(Int32 entityId, VariableFinderSearch
 {
     switch (searchtype)
     {
-        case VariableFinderSearchType.MedicationDoses:
+        case VariableFinderSearchType.Medication:
             return Entity.DoesMedicationAliasExist(entityId, intervalId);
 
-        case VariableFinderSearchType.MedicationGroupDoses:
+        case VariableFinderSearchType.MedicationGroup:
             return Entity.DoesMedicationGroupAliasExist(entityId, intervalId);
 
-        case VariableFinderSearchType.Variables:
+        case VariableFinderSearchType.Variable:
             return Entity.DoesVariableAliasExist(entityId, intervalId);
 
         default:
@@ -205,15 +205,15 @@ protected void VariableFinder_ItemAdded(Object sender, VariableFinderItemEventAr
 
     switch (e.SearchType)
     {
-        case VariableFinderSearchType.MedicationDoses:
+        case VariableFinderSearchType.Medication:
 
             // Doses are looked up per interval, so IntervalId must have a value here; exposures
             // take no interval.
-            if (e.EntityGroup == MedicationEntityGroup.Doses)
+            if (e.EntityGroup == MedicationEntityGroup.Dosage)
             {
                 searcherEntity = this.Searcher.FindMedicationDose(e.EntityId, e.IntervalId.Value);
             }
-            else if (e.EntityGroup == MedicationEntityGroup.Exposures)
+            else if (e.EntityGroup == MedicationEntityGroup.Exposure)
             {
                 searcherEntity = this.Searcher.FindMedicationExposure(e.EntityId);
             }
@@ -226,13 +226,13 @@ protected void VariableFinder_ItemAdded(Object sender, VariableFinderItemEventAr
 
             break;
 
-        case VariableFinderSearchType.MedicationGroupDoses:
+        case VariableFinderSearchType.MedicationGroup:
 
-            if (e.EntityGroup == MedicationEntityGroup.Doses)
+            if (e.EntityGroup == MedicationEntityGroup.Dosage)
             {
                 searcherEntity = this.Searcher.FindMedicationGroupDose(e.EntityId, e.IntervalId.Value);
             }
-            else if (e.EntityGroup == MedicationEntityGroup.Exposures)
+            else if (e.EntityGroup == MedicationEntityGroup.Exposure)
             {
                 searcherEntity = this.Searcher.FindMedicationGroupExposure(e.EntityId);
             }
@@ -246,7 +246,7 @@ protected void VariableFinder_ItemAdded(Object sender, VariableFinderItemEventAr
             break;
 
         // For plain variables the interval may be null and is passed on as it is.
-        case VariableFinderSearchType.Variables:
+        case VariableFinderSearchType.Variable:
             searcherEntity = this.Searcher.FindVariable(e.EntityId, e.IntervalId);
             Entity.CreateVariableAlias(searcherEntity.EntityId, searcherEntity.VariableType, searcherEntity.Category, searcherEntity.Name, searcherEntity.IntervalId, searcherEntity.IntervalName);
             break;
@@ -260,16 +260,16 @@ protected void VariableFinder_ItemRemoved(Object sender, VariableFinderItemEvent
 {
     // An unrecognised search type leaves the type as Default instead of throwing, unlike the add
     // and lookup handlers.
-    DataSetExportableEntityType entityType = DataSetExportableEntityType.Default;
+    DataSetExportableEntityType entityType = DataSetExportableEntityType.UnKnown;
     switch (e.SearchType)
     {
-        case VariableFinderSearchType.MedicationDoses:
-            entityType = DataSetExportableEntityType.MedicationDose;
+        case VariableFinderSearchType.Medication:
+            entityType = DataSetExportableEntityType.Medication;
             break;
-        case VariableFinderSearchType.MedicationGroupDoses:
-            entityType = DataSetExportableEntityType.MedicationGroupDose;
+        case VariableFinderSearchType.MedicationGroup:
+            entityType = DataSetExportableEntityType.MedicationGroup;
             break;
-        case VariableFinderSearchType.Variables:
+        case VariableFinderSearchType.Variable:
             entityType = DataSetExportableEntityType.Variable;
             break;
     }

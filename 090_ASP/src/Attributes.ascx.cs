@@ -105,7 +105,7 @@ namespace ASP
     {
       get
       {
-        Parameters["workspaceId"] = Entity.WorkspaceId;
+        DataCache.Parameters["workspaceId"] = Entity.WorkspaceId;
 
         var entities = DataCache.GetCachedObject<int, List<DataViewDefinitionForDisplay>>(WorkspaceDataLoaders.DataViewList).Cast<IEntity>().ToList();
         return entities;

@@ -730,6 +730,20 @@ namespace CymeVik.Data.Xsd {
                     this[this.tableProject.MaxSubjectsAllowedColumn] = value;
                 }
             }
+            
+            public string ProjectName {
+                get {
+                    try {
+                        return ((string)(this[this.tableProject.ProjectNameColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'ProjectName\' in table \'Project\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableProject.ProjectNameColumn] = value;
+                }
+            }
         }
     }
 }

@@ -13,6 +13,7 @@ using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
 using WebApiException = CymeVik.Web.Services.Core.WebApiException;
+using CymeVik.Web.Services.Controllers.Api.Models;
 
 namespace CymeVik.Web.Services.Controllers
 {

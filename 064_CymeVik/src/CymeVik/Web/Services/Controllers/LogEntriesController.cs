@@ -1,5 +1,5 @@
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Loggers;
+using static CymeVik.Common.Core.Loggers;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
 using System;

@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Web.Http;
 using CymeVik.Business.Metadata.Utils;
 using CymeVik.Common.Core;
-using CymeVik.Common.Core.Assemblies;
+using static CymeVik.Common.Core.Assemblies;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Utils;

@@ -9,7 +9,7 @@ using CymeVik.Business.SubjectsNS;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Variables.ValueProcessor;
-using CymeVik.Common.Core.Assemblies;
+using static CymeVik.Common.Core.Assemblies;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Web.UI;

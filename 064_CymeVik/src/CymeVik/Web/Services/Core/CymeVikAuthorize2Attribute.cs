@@ -10,7 +10,7 @@ using CymeVik.Business.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Loggers;
+using static CymeVik.Common.Core.Loggers;
 using CymeVik.Common.Core.Security;
 using CymeVik.Web.Services.Core.Utils;
 using CymeVik.Web.UI.Security;

@@ -6,7 +6,7 @@ using CymeVik.Business.Portals;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.Sessions;
-using CymeVik.Common.Core.Loggers;
+using static CymeVik.Common.Core.Loggers;
 using CymeVik.Data.Core;
 using CymeVik.Web.Services.Core.Utils;
 using CymeVik.Web.UI.HttpModules;

@@ -1,6 +1,6 @@
 using System;
 using System.Web.Http.Filters;
-using CymeVik.Common.Core.Loggers;
+using static CymeVik.Common.Core.Loggers;
 
 namespace CymeVik.Web.Services.Core
 {

@@ -4,7 +4,7 @@ using System.Web.Http.Controllers;
 using System.Web.Http.Filters;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Loggers;
+using static CymeVik.Common.Core.Loggers;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Http.Throttle;
 using CymeVik.Web.Services.Core.Utils;

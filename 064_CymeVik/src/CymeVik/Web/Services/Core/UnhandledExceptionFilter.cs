@@ -1,7 +1,7 @@
 using NLog;
 
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Loggers;
+using static CymeVik.Common.Core.Loggers;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Web.Services.Models;
 

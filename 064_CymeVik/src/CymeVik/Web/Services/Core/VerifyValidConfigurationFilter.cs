@@ -9,6 +9,7 @@ using CymeVik.Web.UI.Security;
 using System;
 using System.Web.Http.Controllers;
 using System.Web.Http.Filters;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 
 namespace CymeVik.Web.Services.Core
 {

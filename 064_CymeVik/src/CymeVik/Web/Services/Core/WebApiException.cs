@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using CymeVik.Common.Core.Errors;
-using CymeVik.Common.Core.Constants.ResourceConstants;
+using static CymeVik.Common.Core.Constants.ResourceConstants;
 
 namespace CymeVik.Web.Services.Core
 {

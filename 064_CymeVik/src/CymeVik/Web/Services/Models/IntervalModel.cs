@@ -13,7 +13,6 @@ namespace CymeVik.Web.Services.Models
         public string Name { get; set; }
         public bool Baseline { get; set; }
         public IntervalType Type { get; set; }
-        public bool Screening { get; set; }
         public int Target { get; set; }
         public IntervalTimeUnit TargetTimeUnit { get; set; }
         public int RangeBefore { get; set; }
@@ -31,9 +30,6 @@ namespace CymeVik.Web.Services.Models
             Name = interval.IntervalName;
             Baseline = interval.IsBaseline;
             Type = interval.IntervalType;
-            // As in the data-entry interval model, only the ScreeningOnly usage counts as
-            // screening.
-            Screening = interval.IntervalUsageType == IntervalUsageType.ScreeningOnly;
             Target = interval.Target;
             TargetTimeUnit = interval.TargetTimeUnit;
             RangeBefore = interval.RangeBefore;

@@ -1,6 +1,6 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
-using CymeVik.Business.ImportExport.Common;
 using CymeVik.Business.ImportExport.Portals;
 using CymeVik.Common.Core.Errors;
 
@@ -17,7 +17,7 @@ namespace CymeVik.Web.Services.Models
         /// </summary>
         public class ChangeModel
         {
-            public PortalImportChange.ImportChangeType ChangeType { get; set; }
+            public ImportChangeType ChangeType { get; set; }
             public ImportAction ImportAction { get; set; }
             public ImportAction EffectiveImportAction { get; set; }
             public string PageCode { get; set; }
@@ -30,12 +30,23 @@ namespace CymeVik.Web.Services.Models
 
             public ChangeModel(PortalImportChange change)
             {
-                ChangeType = change.ChangeType;
-                ImportAction = change.ImportAction;
-                EffectiveImportAction = change.EffectiveImportAction;
+                // The model enums number their values differently, so they are matched by name.
+                ChangeType = (ImportChangeType)Enum.Parse(typeof(ImportChangeType), change.ChangeType.ToString());
+                ImportAction = ToModel(change.ImportAction);
+                EffectiveImportAction = ToModel(change.EffectiveImportAction);
                 PageCode = change.Page?.Code;
                 PageName = change.Page?.Name;
                 EmailTemplateType = change.EmailTemplate?.EmailTemplateType.ToString();
+            }
+
+            /// <summary>
+            /// AddOrUpdateOverride, which the model enum lacks, is still an add-or-update.
+            /// </summary>
+            private static ImportAction ToModel(CymeVik.Business.ImportExport.Common.ImportAction action)
+            {
+                return action == CymeVik.Business.ImportExport.Common.ImportAction.AddOrUpdateOverride
+                    ? ImportAction.AddOrUpdate
+                    : (ImportAction)Enum.Parse(typeof(ImportAction), action.ToString());
             }
         }
 

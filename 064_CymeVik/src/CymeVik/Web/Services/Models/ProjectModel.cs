@@ -1,6 +1,6 @@
 using System;
 using CymeVik.Business.Projects;
-using CymeVik.Core.Value;
+using ProjectValue = CymeVik.Core.Value.ProjectValue;
 
 namespace CymeVik.Web.Services.Models
 {

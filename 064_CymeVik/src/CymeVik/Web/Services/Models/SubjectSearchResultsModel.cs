@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using CymeVik.Business.Subjects;
+using SubjectModelOld = CymeVik.Web.Services.Models.SubjectModel;
 
 namespace CymeVik.Web.Services.Models
 {

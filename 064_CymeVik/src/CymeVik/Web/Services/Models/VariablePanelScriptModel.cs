@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using CymeVik.Web.UI.VariablePanel;
+using DependentVariableModel = CymeVik.Web.Services.Models.DependentVariable;
 
 namespace CymeVik.Web.Services.Models
 {

@@ -209,6 +209,20 @@ namespace CymeVik.Web.UI.Utils
         }
 
         /// <summary>
+        /// The data key of the row that is, or holds, the given control (an event sender such as a
+        /// button in the row); the first key unless another is named.
+        /// </summary>
+        public static TType GetDataKey<TType>(this ListView listView, object control, int keyNumber = 0)
+        {
+            var item = (Control)control;
+            while (!(item is ListViewDataItem))
+            {
+                item = item.NamingContainer;
+            }
+            return listView.GetDataKey<TType>((ListViewItem)item, keyNumber);
+        }
+
+        /// <summary>
         /// This will move all of the children of the fromControl to the toControl.  If this is done
         /// and a placeholder was hooked up to the from control it would be lost.
         /// </summary>

@@ -1,11 +1,10 @@
 using CymeVik.Business.UserNS;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Core.Enums;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Core.Attributes;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Logging;
+using CymeVik.Web.UI.Security;
+using CymeVik.Common.Core.Security;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +20,7 @@ namespace CymeVik.Web.App.Subjects.Controls
     {
 
        
-        private IList<UserRoleProjectSiteDataSet.UserRoleProjectSiteRow> _sites;
+        private IList<UserRoleAssignment> _sites;
 
         protected DropDownList SiteDrop;
 
@@ -85,7 +84,7 @@ namespace CymeVik.Web.App.Subjects.Controls
             }
         }
 
-        protected IList<UserRoleProjectSiteDataSet.UserRoleProjectSiteRow> Sites
+        protected IList<UserRoleAssignment> Sites
         {
             get
             {
@@ -94,8 +93,8 @@ namespace CymeVik.Web.App.Subjects.Controls
                 if (_sites == null)
                 {
                     Int32 projectId = ContextManager.Current.CurrentProjectId.Value;
-                    CymeVik.Business.ProjectsNS.ProjectRoles roles = this.SessionManager.AuthorizationContext.GetProjectRoles(projectId);
-                    _sites = roles.GetProjectSitesForRole(SystemRole.SubjectManagement);
+                    _sites = CymeVikPrincipal.Current.SecurityContext.GetRoleAssignments(CustomerId, projectId, null, UserPermission.SubjectManagement)
+                        .Where(a => a.SiteId != null).GroupBy(a => a.SiteId).Select(g => g.First()).ToList();
                 }
 
                 return _sites;

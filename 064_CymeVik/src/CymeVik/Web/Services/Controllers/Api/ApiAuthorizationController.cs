@@ -14,6 +14,7 @@ using System.Linq;
 using System.Net.Http;
 using System.ServiceModel.Channels;
 using System.Web;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
 using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 

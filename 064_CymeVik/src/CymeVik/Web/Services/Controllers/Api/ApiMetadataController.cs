@@ -1,5 +1,5 @@
 using CymeVik.Business.Metadata.Utils;
-using CymeVik.Common.Core.Assemblies;
+using static CymeVik.Common.Core.Assemblies;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Core;

@@ -15,6 +15,7 @@ using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.VariablePanel;
 using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
+using CymeVik.Business.Security;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

@@ -8,6 +8,7 @@ using System.Web.Http;
 using CymeVik.Common.Http;
 using CymeVik.Web.UI.Utils;
 using HttpUtils = CymeVik.Common.Http.HttpUtils;
+using CymeVik.Business.Security;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

@@ -18,6 +18,7 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
 using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
+using CymeVik.Web.Services.Controllers.Api.Models;
 
 
 #endregion Namespaces

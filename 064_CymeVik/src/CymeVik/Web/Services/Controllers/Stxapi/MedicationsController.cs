@@ -9,6 +9,7 @@ using CymeVik.Common.Core.Text;
 using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Core;
 using Enums = CymeVik.Common.Core.Enums;
+using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

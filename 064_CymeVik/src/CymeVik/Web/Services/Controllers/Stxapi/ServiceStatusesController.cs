@@ -9,6 +9,8 @@ using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Utils;
 using OkResult = System.Web.Http.Results.OkResult;
+using CymeVik.Web.UI.Security;
+using CymeVik.Business.Services;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

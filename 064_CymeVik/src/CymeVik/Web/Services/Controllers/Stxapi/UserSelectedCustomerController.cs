@@ -7,6 +7,7 @@ using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using CymeVik.Common.Core.Errors;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

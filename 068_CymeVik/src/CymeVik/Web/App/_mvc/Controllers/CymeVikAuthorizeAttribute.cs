@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web.Mvc;
 using CymeVik.Common.Core;
 using CymeVik.Business.Users;
-using CymeVik.Common.Core.Users;
 
 namespace CymeVik.Web.App._mvc.Controllers
 {

@@ -16,7 +16,7 @@ namespace CymeVik.Web.App.Projects.Controls
     using CymeVik.Web.UI.Controls.Validators;
     using CymeVik.Web.UI.Core.UserControls;
     using CymeVik.Web.UI.Core;
-    using CymeVik.Web.UI.Core.Data;
+    using SubjectManager = CymeVik.Business.Managers.SubjectManager;
 
     /// <summary>
     /// Bulk tools for a project: removing its test-mode subjects, and giving project-specific ids
@@ -59,7 +59,7 @@ namespace CymeVik.Web.App.Projects.Controls
             {
                 this.SubjectsRemoved(this, EventArgs.Empty);
                                 
-                string successMessage = ApplicationContext.ResourceProvider.GetText(ResourceType.Integration, "RemoveAllSubjectsSuccessMessage");
+                string successMessage = ApplicationContext.ResourceProvider.GetText(ResourceType.Label, "RemoveAllSubjectsSuccessMessage");
                 this.SetSuccessMessage(successMessage);
             }
         }
@@ -94,7 +94,7 @@ namespace CymeVik.Web.App.Projects.Controls
 
             AssignProjectIds(projectId, userId, newChangeReason);
 
-            string message = ApplicationContext.ResourceProvider.GetText(ResourceType.Integration, "AssignProjectIdsSuccessMessage");
+            string message = ApplicationContext.ResourceProvider.GetText(ResourceType.Label, "AssignProjectIdsSuccessMessage");
             this.SetSuccessMessage(message);
         }
 

@@ -7,7 +7,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-using CymeVik.Business.App;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Web.UI.Controls.Validators;

@@ -1,6 +1,6 @@
 using System;
 using System.Web.UI.WebControls;
-using CymeVik.Business.Imports.SubjectData;
+using CymeVik.Business.ImportExport.SubjectData.Import;
 using CymeVik.Web.UI.Core.UserControls;
 
 namespace CymeVik.Web.App.Projects.Controls
@@ -26,7 +26,7 @@ namespace CymeVik.Web.App.Projects.Controls
                 AllowSubjectsToExist.Checked,
                 IncludeDuplicateSubjectMedications.Checked,
                 PerformDetailedValidation.Checked,
-                ignoreBlankValues);
+                ignoreBlankValues, false);
             
             // The manager is only built here and is not run. Listeners of GenerateActionPlan
             // decide what to do with it.

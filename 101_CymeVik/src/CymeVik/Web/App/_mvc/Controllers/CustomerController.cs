@@ -29,7 +29,7 @@ namespace CymeVik.Web.App._mvc.Controllers
                 cp = page.Value - 1;
             }
 
-            var numberOfItemsPerPage = Env.SessionManager.UserPreference.NumberOfItemsPerPage;
+            var numberOfItemsPerPage = ContextManager.Current.SessionManager.UserPreference.NumberOfItemsPerPage;
 
             customers = customers.Skip(cp * numberOfItemsPerPage).Take(numberOfItemsPerPage).ToList();
 

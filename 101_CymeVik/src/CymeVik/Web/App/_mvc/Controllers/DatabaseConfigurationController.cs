@@ -22,7 +22,7 @@ namespace CymeVik.Web.App._mvc.Controllers
         public ActionResult CreateDatabase(SqlLoginContext loginContext)
         {
             var databaseServices = ServiceLocator<IDatabaseServices>.Instance;
-            databaseServices.CreateDatabase(loginContext);
+            databaseServices.CreateDatabase(loginContext, ApplicationContext.CymeVikSettings.DbConnectionString, true);
             return null;
         }
 
@@ -82,7 +82,7 @@ namespace CymeVik.Web.App._mvc.Controllers
         [AddToPageHistory]
         public ActionResult Index()
         {
-            if (!ApplicationContext.ConfigurationStatus.DatabaseConfigurationStatus.HasErrors)
+            if (ApplicationContext.ConfigurationStatus.DatabaseConfigurationStatus.Status == DatabaseStatus.Ready)
             {
                 PageLinks.SystemConfiguration.Wizard.UrlCreator().Redirect();
                 return null;
@@ -98,7 +98,7 @@ namespace CymeVik.Web.App._mvc.Controllers
         public ActionResult InitializeDatabase(SqlLoginContext loginContext)
         {
             var databaseServices = ServiceLocator<IDatabaseServices>.Instance;
-            databaseServices.InitializeDatabase(loginContext);
+            databaseServices.CreateDatabase(loginContext, ApplicationContext.CymeVikSettings.DbConnectionString, true);
             return null;
         }
 
@@ -108,7 +108,7 @@ namespace CymeVik.Web.App._mvc.Controllers
         public ActionResult PatchDatabase(SqlLoginContext loginContext)
         {
             var databaseServices = ServiceLocator<IDatabaseServices>.Instance;
-            databaseServices.PatchDatabase(loginContext);
+            databaseServices.PatchDatabase(loginContext, ApplicationContext.CymeVikSettings.DbConnectionString);
             return null;
         }
 
@@ -118,8 +118,7 @@ namespace CymeVik.Web.App._mvc.Controllers
         public ActionResult Refresh()
         {
             SystemUtils.ReloadConfiguration();
-            PageLinks.DatabaseConfiguration.Index.UrlCreator().Redirect();
-            return null;
+            return RedirectToAction("Index");
         }
 
         /// <summary>

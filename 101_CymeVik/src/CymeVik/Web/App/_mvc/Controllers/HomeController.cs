@@ -17,7 +17,7 @@ namespace CymeVik.Web.App._mvc.Controllers
         public ViewResult Index()
         {
             var projectIds = ServiceLocator<IAuthenticatedUserServices>.Instance.ProjectIds;
-            var projectValues = ServiceLocator<IProjectServices>.Instance.GetValueList(projectIds);
+            var projectValues = ServiceLocator<ICacheServices>.Instance.GetProjectValues(projectIds);
 
             //CR: Map project model class to presentation class (inheriting the base presentation class)
             var projectPresentationValues = PropertyMapper.MapList<ProjectValue, CymeVik.Web.App._mvc.Models.Entities.ProjectValue>(projectValues);

@@ -7,19 +7,19 @@ namespace CymeVik.Web.App._mvc.Controllers
     {
         public string GetValue(string pageId, string preferenceName, string defaultValue = "")
         {
-            return Env.SessionManager.UserPreference.GetValue(pageId + "." + preferenceName, defaultValue);
+            return ContextManager.Current.SessionManager.UserPreference.GetValue(pageId + "." + preferenceName, defaultValue);
         }
 
         public ActionResult SetValue(string pageId, string preferenceName, string value)
         {
-            Env.SessionManager.UserPreference.SetValue(pageId + "." + preferenceName, value);
+            ContextManager.Current.SessionManager.UserPreference.SetValue(pageId + "." + preferenceName, value);
 
             return null;
         }
 
         public ActionResult SetValue(string preferenceName, string value)
         {
-            Env.SessionManager.UserPreference.SetValue(preferenceName, value);
+            ContextManager.Current.SessionManager.UserPreference.SetValue(preferenceName, value);
 
             return null;
         }

@@ -3,6 +3,7 @@ using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Web.App._mvc.Models;
 using System;
+using System.Linq;
 using System.Web.Mvc;
 
 namespace CymeVik.Web.App._mvc.Controllers
@@ -17,7 +18,7 @@ namespace CymeVik.Web.App._mvc.Controllers
 
 		public ActionResult UserList(string sortColumn)
 		{
-			var users = ServiceLocator<IUserServices>.Instance.GetUsers(100, null, UserType.User);
+			var users = ServiceLocator<IUserServices>.Instance.GetForCustomer(100).Where(u => u.UserType == UserType.Normal).ToList();
 			return PartialView(users);
 		}
 	}

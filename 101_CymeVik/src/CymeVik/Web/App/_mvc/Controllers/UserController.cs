@@ -3,6 +3,7 @@ using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Enums;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 
@@ -12,7 +13,7 @@ namespace CymeVik.Web.App._mvc.Controllers
 	{
 		public ActionResult List(int? customerId)
 		{
-			var users = ServiceLocator<IUserServices>.Instance.GetUsers(customerId, null, UserType.User);
+			var users = ServiceLocator<IUserServices>.Instance.GetForCustomer(customerId.Value).Where(u => u.UserType == UserType.Normal).ToList();
 			return PartialView(users);
 		}
 	}

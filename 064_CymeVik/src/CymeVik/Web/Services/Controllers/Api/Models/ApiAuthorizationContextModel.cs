@@ -8,6 +8,7 @@ using CymeVik.Common.Core;
 using CymeVik.Data.Core;
 using CymeVik.Web.Services.Models;
 using CymeVik.Business.Services;
+using CymeVik.Common.Core.Security;
 
 namespace CymeVik.Web.Services.Controllers.Api.Models
 {

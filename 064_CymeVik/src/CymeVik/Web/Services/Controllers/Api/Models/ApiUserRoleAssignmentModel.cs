@@ -1,6 +1,7 @@
 using CymeVik.Business.Security;
 using CymeVik.Common.Core.Enums;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
+using CymeVik.Common.Core.Security;
 
 namespace CymeVik.Web.Services.Controllers.Api.Models
 {

@@ -1,4 +1,4 @@
-using CymeVik.Business.ImportExport.SubjectData.Import.ImportActionPlan;
+using static CymeVik.Business.ImportExport.SubjectData.Import.ImportActionPlan;
 using System.Collections.Generic;
 
 namespace CymeVik.Web.Services.Controllers.Api.Models

@@ -1,4 +1,5 @@
 using System.Web;
+using CymeVik.Web.Services.Controllers.Api.Models;
 
 namespace CymeVik.Web.Services.Controllers.PortalApi.Models
 {

@@ -10,6 +10,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Http;
+using CymeVik.Web.Services.Controllers.Stxapi.Models;
+using CymeVik.Business.Security;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.CustomEntities
 {

@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Web.Http;
+using CymeVik.Business.Security;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.CustomEntities
 {

@@ -1,4 +1,5 @@
 using CymeVik.Business.Intervals;
+using CymeVik.Common.Core.Enums;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.Models
 {
@@ -14,6 +15,16 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
 		public int? UserGroupId { get; set; }
 
 		public bool AllowSubjectsToEnterData { get; set; }
+
+		/// <summary>
+		/// Category, order and reward points are read when an interval is saved; the interval's
+		/// stored group link does not carry them.
+		/// </summary>
+		public VariableGroupCategory VariableGroupCategory { get; set; }
+
+		public int DisplayOrder { get; set; }
+
+		public int RewardPoints { get; set; }
 
 		public IntervalVariableGroupModel()
 		{

@@ -48,5 +48,29 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
 			Heading = setting.Heading;
 			DisplayOrder = setting.DisplayOrder;
 		}
+
+		public IntervalVariableSetting ToBusinessObject()
+		{
+			var setting = new IntervalVariableSetting();
+			UpdateBusinessObject(setting);
+			return setting;
+		}
+
+		/// <summary>
+		/// Sets every value but the setting's own id.
+		/// </summary>
+		public void UpdateBusinessObject(IntervalVariableSetting setting)
+		{
+			setting.IntervalId = IntervalId;
+			setting.VariableId = VariableId;
+			setting.SystemVariableId = SystemVariableId;
+			setting.PrimaryKey = PrimaryKey;
+			setting.DisplayInList = DisplayInList;
+			setting.DisplayOnTimeline = DisplayOnTimeline;
+			setting.CustomEntityOpenDate = CustomEntityOpenDate;
+			setting.CustomEntityCloseDate = CustomEntityCloseDate;
+			setting.Heading = Heading;
+			setting.DisplayOrder = DisplayOrder;
+		}
 	}
 }

@@ -1,6 +1,6 @@
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Business.Services;
-using CymeVik.Web.UI.Core;
+using CymeVik.Web.UI.Security;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,22 +13,22 @@ namespace CymeVik.Web.App._mvc.Core.Services
 		//
 		public int CustomerId
 		{
-			get { return Env.CustomerId; }
+			get { return CymeVikPrincipal.Current.Session.CustomerId; }
 		}
 
 		public int UserId
 		{
-			get { return Env.UserId; }
+			get { return CymeVikPrincipal.Current.UserId; }
 		}
 
 		public IEnumerable<ProjectRoles> ProjectRoles 
 		{
-			get { return CymeVik.Web.UI.Core.Env.LoginResult.ProjectRoles.Values; }
+			get { return CymeVikPrincipal.Current.SecurityContext.RoleAssignments.Where(r => r.ProjectId.HasValue).GroupBy(r => r.ProjectId.Value).Select(g => new ProjectRoles(g.Key, g)); }
 		}
 
 		public ICollection<int> ProjectIds
 		{
-			get { return CymeVik.Web.UI.Core.Env.LoginResult.ProjectRoles.Values.Select(p => p.ProjectId).ToList(); }
+			get { return ProjectRoles.Select(p => p.ProjectId).ToList(); }
 		}
 	}
 }

@@ -103,7 +103,7 @@ namespace CymeVik.Web.App._mvc.Models.Subjects
                 // A project-specific id has no meaning without a project, so a missing ProjectId
                 // is treated as a broken request and throws, rather than being shown as a field
                 // error.
-                if (ProjectId == null)
+                if (!ProjectId.HasValue)
                     throw new Exception("ProjectID is null.");
 
                 if (string.IsNullOrEmpty(ProjectSpecificId))

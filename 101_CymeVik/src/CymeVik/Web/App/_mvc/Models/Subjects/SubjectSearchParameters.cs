@@ -94,16 +94,15 @@ namespace CymeVik.Web.App._mvc.Models.Subjects
 
         /// <summary>
         /// Builds the business parameters from the signed-in user, then copies the form values onto
-        /// them. The customer, user and project roles always come from the authenticated session
+        /// them. The customer and user always come from the authenticated session
         /// and never from posted data.
         /// </summary>
         public CymeVik.Business.Subjects.SubjectSearchParameters ToBusinessModel()
         {
             var authenticatedUserServices = ServiceLocator<IAuthenticatedUserServices>.Instance;
-            var projectRoles = authenticatedUserServices.ProjectRoles;
 
             var detail = new CymeVik.Business.Subjects.SubjectSearchParameters(
-                authenticatedUserServices.CustomerId, authenticatedUserServices.UserId, projectRoles);
+                authenticatedUserServices.CustomerId, authenticatedUserServices.UserId);
 
             // Copies onto the existing detail object, so the values set by the constructor are
             // kept unless a property of the same name overwrites them.

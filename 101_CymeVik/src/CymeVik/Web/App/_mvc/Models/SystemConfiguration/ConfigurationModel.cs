@@ -6,6 +6,7 @@ using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.Core;
+using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 
 namespace CymeVik.Web.App._mvc.Models.SystemConfiguration
@@ -138,7 +139,7 @@ namespace CymeVik.Web.App._mvc.Models.SystemConfiguration
 
             // A bad address is added as an error and the remaining checks still run, so one post
             // can report several problems.
-            if (!HttpUtils.IsValidUrlSyntax(ExternalServerAddress))
+            if (!CymeVik.Common.Http.HttpUtils.IsValidUrlSyntax(ExternalServerAddress))
             {
                 string message = string.Format("The External Server Address ({0}) is not valid.", ExternalServerAddress);
 
@@ -147,7 +148,7 @@ namespace CymeVik.Web.App._mvc.Models.SystemConfiguration
             }
 
             // An administrator account skips the folder rights check entirely.
-            bool isWindowsElevated = SecurityUtils.IsWindowsAdministrator();
+            bool isWindowsElevated = CymeVikPrincipal.Current is WindowsAdminPrincipal;
             // The account must have FullControl on the folder. A folder that does not exist fails
             // this check too.
             if (!isWindowsElevated && !FileUtils.HasFileSecurity(LogDirectory, FileSystemRights.FullControl))
@@ -164,12 +165,12 @@ namespace CymeVik.Web.App._mvc.Models.SystemConfiguration
                 {
                     // Contacts the mail server during validation, so this step can be slow or fail
                     // because of the network. A non-empty return value is the error text.
-                    string smtpTestResult = ServiceLocator<ISystemServices>.Instance.TestSettings(SmtpServer,
+                    string smtpTestResult = ServiceLocator<ISystemServices>.Instance.TestSmtpSettings(SmtpServer,
                                                                                                   SmtpDomain,
                                                                                                   SmtpUsername,
                                                                                                   SmtpPassword,
                                                                                                   SmtpPort,
-                                                                                                  "someone@somewhere.com");
+                                                                                                  false);
 
                     if (!string.IsNullOrEmpty(smtpTestResult))
                     {

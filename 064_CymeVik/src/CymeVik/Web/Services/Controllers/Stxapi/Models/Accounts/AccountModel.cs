@@ -9,6 +9,7 @@ using CymeVik.Common.Core.Security;
 using CymeVik.Web.Services.Models;
 using CymeVik.Business.Security;
 using CymeVik.Business.Services.Locator;
+using UserTypeModel = CymeVik.Web.Services.Models.AccountModel.UserTypeModel;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.Models.Accounts
 {

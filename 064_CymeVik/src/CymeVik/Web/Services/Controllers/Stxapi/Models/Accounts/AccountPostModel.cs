@@ -2,6 +2,7 @@ using BusinessCustomer = CymeVik.Business.Customers.Customer;
 using CymeVik.Web.Services.Models;
 using CymeVik.Business.Security;
 using CymeVik.Business.Services.Locator;
+using UserTypeModel = CymeVik.Web.Services.Models.AccountModel.UserTypeModel;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.Models.Accounts
 {
