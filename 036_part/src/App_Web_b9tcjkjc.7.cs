@@ -62,7 +62,7 @@ public class Subjects_Controls_AttributesView : EntityUserControl<IVariablePanel
     
     public Subject Subject {
         get {
-            return DataCache.GetCachedObject<int, ProjectValue, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
+            return DataCache.GetCachedObject<int, IList<CymeVik.Common.Core.Security.UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
         }
     }
 
@@ -148,7 +148,7 @@ public class Subjects_Controls_AccountSettingsView : EntityUserControl<User> {
     private Subject GetSubject() {
         // The subject is read from the data cache, passing true as an extra argument that the
         // Subject property above does not pass.
-        return DataCache.GetCachedObject<int, ProjectValue, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData, true);
+        return DataCache.GetCachedObject<int, IList<CymeVik.Common.Core.Security.UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData, true);
     }
 }
 
@@ -198,7 +198,7 @@ public class Subjects_Controls_DataCollectionSummary : UpdateEntityUserControl<D
 
     public Subject Subject {
         get {
-            return DataCache.GetCachedObject<int, ProjectValue, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
+            return DataCache.GetCachedObject<int, IList<CymeVik.Common.Core.Security.UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
         }
     }
 
@@ -236,7 +236,7 @@ public class Subjects_Controls_DataCollectionSummary : UpdateEntityUserControl<D
                 SqlInt32 projectId = Subject.Enrollment.ProjectSubject.ProjectId;
                 // The flag passed is the negation of Checked, so a checked box and an unchecked
                 // box lead to opposite sign calls with the same change reason.
-                SubjectDataEntryManager.SignProjectSubjectVariableGroup(projectId.Value, Subject.SubjectId.Value, variableGroupId, userId, !checkBox.Checked, changeReason);
+                SubjectDataEntryManager.SignProjectSubjectVariableGroup(projectId.Value, Subject.SubjectId, variableGroupId, userId, !checkBox.Checked, changeReason);
             } else {
                 int encounterId = TypeConvert.ChangeType<int>(ids[1]);
                 EncounterDataEntryManager.SignEncounterVariableGroup(encounterId, variableGroupId, userId, !checkBox.Checked, changeReason);
@@ -657,7 +657,7 @@ public class Subjects_Controls_Attributes : UpdateEntityUserControl<Subject> {
         if (projectSubject.ProjectSpecificId != projectSpecificId && projectSubject.OriginalProjectSpecificId != projectSpecificId) {
             // The project-specific id must be unique within the project; the original reference id
             // is passed along to the manager with the id being checked.
-            if (ProjectSubjectManager.DoesProjectSpecificIdExist(projectSubject.ProjectId.Value, projectSpecificId, Entity.OriginalReferenceId)) {
+            if (ProjectSubjectManager.DoesProjectSpecificIdExist(projectSubject.ProjectId, projectSpecificId, Entity.OriginalReferenceId)) {
                 Page.Validators.Add(new FailedValidation("DuplicateProjectSpecificId", new object[] { projectSpecificId }));
                 valid = false;
             }
@@ -744,7 +744,7 @@ public class Subjects_Controls_ShowTreatment : EntityUserControl<Subject> {
         TreatementRow.DataBind();
         // Each reveal of the treatment is recorded against the user, project and subject before
         // the response is sent.
-        SubjectDataEntryManager.RecordTreatmentNameView(UserId, Entity.Enrollment.ProjectSubject.ProjectId.Value, Entity.SubjectId.Value);
+        SubjectDataEntryManager.RecordTreatmentNameView(UserId, Entity.Enrollment.ProjectSubject.ProjectId, Entity.SubjectId);
     }
 }
 

@@ -7,7 +7,6 @@ using System.Web.Profile;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Data.Xsd;
-using CymeVik.Data.Xsd.AuditLogDataSetTableAdapters;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
 using App_Code;
@@ -58,7 +57,7 @@ public class SubjectMedications_History : EntityBasePage<AuditLogDataSet.Subject
         // return the same table.
         if (_entity == null)
         {
-            var subjectCaregiversAuditLog = SubjectMedicationManager.SelectAuditInfo(EntityId.Value);
+            var subjectCaregiversAuditLog = CymeVik.Business.Subjects.SubjectMedicationManager.SelectAuditInfo(EntityId.Value).SubjectMedicationAuditLog;
             PopulateNewAdministrationRouteName(subjectCaregiversAuditLog);
             _entity = subjectCaregiversAuditLog;
         }
@@ -115,7 +114,7 @@ public class SubjectMedications_History : EntityBasePage<AuditLogDataSet.Subject
     }
 
     readonly IDictionary<string, string> _administrationRoutes =
-                ApplicationContext.ResourceProvider.GetList<string>(ResourceType.Business, "AdministrationRoute");
+                ApplicationContext.ResourceProvider.GetList<string>(ResourceType.EntityList, "AdministrationRoute");
     /// <summary>
     /// The NewAdministrationRouteId is used to obtain the description for the NewAdministrationRouteId 
     /// from the dictionary "_administrationRoutes".   

@@ -5,14 +5,12 @@ using System.Data;
 using System.Linq;
 using System.Web;
 using System.Web.Profile;
-using CymeVik.Business.FailureLog;
 using CymeVik.Business.Medications;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.FunctionInvoker;
 using CymeVik.Data.Xsd;
-using CymeVik.Data.Xsd.MedicationDataSetTableAdapters;
 using CymeVik.Web.UI.Controls;
 using CymeVik.Web.UI.Controls.Toolbar;
 using CymeVik.Web.UI.Core;
@@ -48,7 +46,7 @@ public class SubjectMedications_Update : UpdateEntityBasePage<SubjectMedication>
 
     public bool IsUpdate
     {
-        get { return EntityIdManager.IsIdForPersistedEntity(Entity.SubjectMedicationId.Value); }
+        get { return EntityIdManager.IsIdForPersistedEntity(Entity.SubjectMedicationId); }
     }
 
     protected Subject Subject
@@ -58,10 +56,9 @@ public class SubjectMedications_Update : UpdateEntityBasePage<SubjectMedication>
             // The subject id is added to the cache parameters only once, because adding an
             // existing key again would fail; a null subject id is stored as an empty int?.
             if (!DataCache.Parameters.Contains("subjectId"))
-                DataCache.Parameters.Add("subjectId", Entity.SubjectId.IsNull ? 
-                        new int?() : Entity.SubjectId.Value);
+                DataCache.Parameters.Add("subjectId", Entity.SubjectId);
 
-            return DataCache.GetCachedObject<int, ProjectValue, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
+            return DataCache.GetCachedObject<int, IList<CymeVik.Common.Core.Security.UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
         }
     }
 

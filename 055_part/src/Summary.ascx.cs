@@ -47,7 +47,7 @@ public partial class Subjects_Controls_Summary : EntityUserControl<Subject>
             // Both the enrollment state and the role check must pass. Entity.Enrollment, ProjectId
             // and the site id must be non-null here, because .Value throws otherwise.
             return enrollment.CanEnrollSubject &&
-                   AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId.Value,
+                   AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId,
                                                  UserRoleEnum.SUBJECT_MANAGEMENT);
         }
     }
@@ -61,7 +61,7 @@ public partial class Subjects_Controls_Summary : EntityUserControl<Subject>
             // Randomizing needs the RANDOMIZE role, which is separate from the SUBJECT_MANAGEMENT
             // role used by enroll and screen.
             return enrollment.CanRandomizeSubject &&
-                   AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId.Value,
+                   AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId,
                                                  UserRoleEnum.RANDOMIZE);
         }
     }
@@ -80,7 +80,7 @@ public partial class Subjects_Controls_Summary : EntityUserControl<Subject>
             var enrollment = Entity.Enrollment;
 
             return enrollment.CanScreenSubject &&
-                   AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId.Value,
+                   AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId,
                                                  UserRoleEnum.SUBJECT_MANAGEMENT);
         }
     }

@@ -26,7 +26,7 @@ public class AdverseEvents_Update : UpdateEntityBasePage<AdverseEvent>
             {
                 DataCache.Parameters.Add("subjectId", Entity.SubjectId);
             }
-            return DataCache.GetCachedObject<int, ProjectRoles, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
+            return DataCache.GetCachedObject<int, System.Collections.Generic.IList<CymeVik.Common.Core.Security.UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
 
         }
     }

@@ -137,7 +137,7 @@ public partial class Projects_Controls_Attributes : UpdateEntityUserControl<Proj
         var newStatus = (ProjectStatus)ProjectStatus.SelectedValue.ChangeType<int>();
         // Once subjects exist, Testing can only be kept or entered from NotStarted. Any other
         // original status is rejected.
-        if (project.HasSubjects && newStatus == CymeVik.Common.Core.Enums.ProjectStatus.Testing && project.StatusOriginal != CymeVik.Common.Core.Enums.ProjectStatus.NotStarted && project.StatusOriginal != CymeVik.Common.Core.Enums.ProjectStatus.Testing)
+        if (project.HasSubjects && newStatus == CymeVik.Common.Core.Enums.ProjectStatus.Test && project.StatusOriginal != CymeVik.Common.Core.Enums.ProjectStatus.NotSet && project.StatusOriginal != CymeVik.Common.Core.Enums.ProjectStatus.Test)
         {
             Page.Validators.Add(new FailedValidation("ProjectStatusCannotBeSetToTesting", totalSiteMaxEnrollment, numToCheck));
             return false;

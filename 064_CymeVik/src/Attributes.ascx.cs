@@ -13,6 +13,7 @@ using CymeVik.Common.Core;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Core;
+using OutputIntervalManager = CymeVik.Business.Managers.OutputIntervalManager;
 
 /// <summary>
 /// Upper-level user control used to maintain all the options of a data set.

@@ -15,7 +15,7 @@ public class SubjectHome_Controls_ChangePassword : UpdateEntityUserControl<CymeV
 
     protected LoginResult LoginResult
     {
-        get { return SessionManager.AuthorizationContext.LoginResult; }
+        get { return CymeVik.Web.UI.Security.CymeVikPrincipal.Current.SecurityContext.LoginResult; }
     }
 
     /// <summary>
@@ -34,7 +34,7 @@ public class SubjectHome_Controls_ChangePassword : UpdateEntityUserControl<CymeV
     {
         if (!PasswordHash.DoesPasswordMatch(Password.Text, Entity.Password))
         {
-            ControlFailedValidation.AddValidator(Password, new ValidationMessage("Password.Invalid"));
+            ControlFailedValidation.AddValidator(Password, "Password.Invalid");
             return false;
         }
 

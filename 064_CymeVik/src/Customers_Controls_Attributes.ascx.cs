@@ -97,7 +97,7 @@ public class Customers_Controls_Attributes : UpdateEntityUserControl<Customer>
             var customer = Entity;
             // The list is filled and selected only on the first load; postbacks keep the user's
             // choice.
-            ResourceListUtils.PopulateList(DefaultDateFormat, "DateFormat", ListItemSort.Code);
+            ResourceListUtils.PopulateList(DefaultDateFormat, "DateFormat", ListItemSort.Value);
             bool validFormat = false; 
             foreach (ListItem li in DefaultDateFormat.Items)
             {

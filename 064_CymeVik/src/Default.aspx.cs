@@ -18,6 +18,8 @@ using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Security;
+using OutputIntervalManager = CymeVik.Business.Managers.OutputIntervalManager;
+using DataSetUtils = CymeVik.Core.DataSetUtils;
 
 /// <summary>
 /// Lists a project's data sets, filters, medication groups and output interval groups from the data

@@ -67,7 +67,7 @@ public class SubjectHome_Controls_EncounterOverview : EntityUserControl<Interval
                 }
             }
 
-            String username = SessionManager.AuthorizationContext.LoginResult.Username;
+            String username = CymeVik.Web.UI.Security.CymeVikPrincipal.Current.SecurityContext.Username;
 
             return SubjectDataEntryTemplateUtils.ReplaceSubjectFields(showName, template, username, subject, entity.IntervalName);
         }
@@ -75,7 +75,7 @@ public class SubjectHome_Controls_EncounterOverview : EntityUserControl<Interval
 
     protected Subject Subject
     {
-        get { return DataCache.GetCachedObject<int, ProjectRoles, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData); }
+        get { return DataCache.GetCachedObject<int, IList<CymeVik.Common.Core.Security.UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData); }
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ public class SubjectHome_Controls_EncounterOverview : EntityUserControl<Interval
     {
         get
         {
-            return SessionManager.AuthorizationContext.LoginResult.UsersSubjectId.Value;
+            return CymeVik.Web.UI.Security.CymeVikPrincipal.Current.SecurityContext.SubjectId.Value;
         }
     }
 
@@ -119,7 +119,7 @@ public class SubjectHome_Controls_EncounterOverview : EntityUserControl<Interval
             dictionary.Add("Description", descriptiveEntity.Description);
         }
 
-        return PageLinks.Reports.Binary.UrlCreator(descriptiveEntity.EntityId, ReportOutputType.Pdf, true, dictionary);
+        return PageLinks.Reports.Binary.UrlCreator(descriptiveEntity.EntityId, ReportOutputType.PDF, true, dictionary);
     }
 
 

@@ -15,6 +15,7 @@ using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
+using CymeVik.Web.UI.Utils;
 
 /// <summary>
 /// Lists a subject's encounters with completion status and primary or secondary data-entry access.
@@ -51,11 +52,10 @@ public class Encounters_Controls_List : ListUserControl<EncounterDataSet.Encount
         get
         {
             var project = Project;
-            var authorizationContext = SessionManager.AuthorizationContext;
             // Either the full or the reader subject-management role at this site shows primary
             // data.
-            return authorizationContext.HasRole(SystemRole.SubjectManagement, project.ProjectId, SiteId) ||
-                   authorizationContext.HasRole(SystemRole.SubjectManagementReader, project.ProjectId, SiteId);
+            return AuthorizationUtils.HasAnyRole(project.ProjectId, SiteId, UserRole.SubjectManagement) ||
+                   AuthorizationUtils.HasAnyRole(project.ProjectId, SiteId, UserRole.SubjectManagementReader);
         }
     }
 
@@ -68,7 +68,7 @@ public class Encounters_Controls_List : ListUserControl<EncounterDataSet.Encount
             // are marked for it, and the user has the secondary role at this site.
             return project.AllowDoubleDataEntry &&
                     (SubjectAllowedDoubleDataEntry || project.DoubleDataEnterAllSubjects) &&
-                    SessionManager.AuthorizationContext.HasRole(SystemRole.SubjectManagementSecondary, project.ProjectId, SiteId);
+                    AuthorizationUtils.HasAnyRole(project.ProjectId, SiteId, UserRole.SubjectManagementSecondary);
         }
     }
 
@@ -79,12 +79,12 @@ public class Encounters_Controls_List : ListUserControl<EncounterDataSet.Encount
         // row. Keep the two in sync.
         return hasDoubleDataEnteredVariableGroup && project.AllowDoubleDataEntry &&
                 (SubjectAllowedDoubleDataEntry || project.DoubleDataEnterAllSubjects) &&
-                SessionManager.AuthorizationContext.HasRole(SystemRole.SubjectManagementSecondary, project.ProjectId, SiteId);
+                AuthorizationUtils.HasAnyRole(project.ProjectId, SiteId, UserRole.SubjectManagementSecondary);
     }
 
     protected bool HasSubjectManagementRole
     {
-        get { return SessionManager.AuthorizationContext.HasRole(SystemRole.SubjectManagement, Project.ProjectId, SiteId); }
+        get { return AuthorizationUtils.HasAnyRole(Project.ProjectId, SiteId, UserRole.SubjectManagement); }
     }
 
     public int SubjectId { get; set; }

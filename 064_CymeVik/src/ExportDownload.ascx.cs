@@ -16,6 +16,7 @@ using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Navigation;
 using CymeVik.Web.UI.Navigation.Pages;
+using Page = System.Web.UI.Page;
 
 /// <summary>
 /// This control is used to provide a number of export buttons, and also provides an export

@@ -20,6 +20,7 @@ using CymeVik.Web.UI.Controls;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core.UserControls;
+using EntityUtils = CymeVik.Common.Core.Entities.EntityUtils;
 
 #endregion
 

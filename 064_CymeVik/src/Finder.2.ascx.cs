@@ -587,7 +587,7 @@ public partial class Variables_Controls_Finder : CymeVik.Web.UI.Core.UserControl
             case VariableFinderSearchType.Medication:
 
                 {
-                    if (medGroup == (int)MedicationEntityGroup.Dose)
+                    if (medGroup == (int)MedicationEntityGroup.Dosage)
                     {
                         return Entity.FindMedicationDoses(filter, filterType).ToList();
                     }
@@ -604,7 +604,7 @@ public partial class Variables_Controls_Finder : CymeVik.Web.UI.Core.UserControl
             case VariableFinderSearchType.Dispensation:
 
                 {
-                    if (medGroup == (int)MedicationEntityGroup.Dose)
+                    if (medGroup == (int)MedicationEntityGroup.Dosage)
                     {
                         return Entity.FindMedicationGroupDoses(filter, filterType).ToList();
                     }

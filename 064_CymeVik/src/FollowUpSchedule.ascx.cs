@@ -121,7 +121,7 @@ public class SubjectHome_Controls_FollowUpSchedule : EntityUserControl<IntervalE
         var intervalId = ControlUtils.GetDataKey<int>(ActionsListView, itemRow);
 
         // The cast throws when the login is not linked to a subject.
-        var subjectId = (int)SessionManager.AuthorizationContext.LoginResult.UsersSubjectId;
+        var subjectId = (int)CymeVik.Web.UI.Security.CymeVikPrincipal.Current.SecurityContext.SubjectId;
         var encounter = new Encounter(UserId, intervalId, (int)ProjectId, subjectId);
         var holder = EncounterDataEntryManager.SelectDataForAdd(CustomerId, (int)ProjectId, null, intervalId);
         holder.EncounterDataSet = encounter.DataSet;

@@ -17,6 +17,7 @@ using CymeVik.Web.UI.Navigation;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Reports;
 using CymeVik.Business.SubjectsNS;
+using CymeVik.Web.UI.Core;
 
 public partial class SubjectHome_Controls_Home : EntityUserControl<IntervalEncounterCollection>
 {
@@ -30,10 +31,10 @@ public partial class SubjectHome_Controls_Home : EntityUserControl<IntervalEncou
         {
             string headerText =
                 ResourceContext.ResourceProvider.GetText(ResourceType.Label, 
-                    ( Subject.FirstName.IsNotNullOrEmpty() || Subject.LastName.IsNotNullOrEmpty() ) && Project.IsSubjectNameShown
+                    ( !string.IsNullOrEmpty(Subject.FirstName) || !string.IsNullOrEmpty(Subject.LastName) ) && Project.IsSubjectNameShown
                         ? "SubjectHomeOverviewTemplate" : "SubjectHomeOverviewTemplateNoName");
 
-            var userName = SessionManager.AuthorizationContext.LoginResult.Username;
+            var userName = CymeVik.Web.UI.Security.CymeVikPrincipal.Current.SecurityContext.Username;
 
             return SubjectDataEntryTemplateUtils.ReplaceSubjectFields(Project.IsSubjectNameShown, headerText, userName, Subject);
         }
@@ -41,7 +42,7 @@ public partial class SubjectHome_Controls_Home : EntityUserControl<IntervalEncou
 
     private Subject Subject
     {
-        get { return DataCache.GetCachedObject<int, ProjectRoles, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData); }
+        get { return DataCache.GetCachedObject<int, IList<CymeVik.Common.Core.Security.UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData); }
     }
 
     protected IList<IDescriptiveEntity> UniversalReports
@@ -93,11 +94,11 @@ public partial class SubjectHome_Controls_Home : EntityUserControl<IntervalEncou
         @params.Add("SubjectId", Subject.SubjectId);
         @params.Add("ProjectId", ContextManager.Current.CurrentProjectId);
         if (encounterId.HasValue) @params.Add("EncounterId", encounterId);
-        @params.Add("ReportType", ReportType.Subject);
+        @params.Add("ReportType", ReportType.SubjectReport);
         @params.Add("Name", descriptiveEntity.Name);
-        if (descriptiveEntity.Description.IsNotNullOrEmpty()) @params.Add("Description", descriptiveEntity.Description);
+        if (!string.IsNullOrEmpty(descriptiveEntity.Description)) @params.Add("Description", descriptiveEntity.Description);
 
-        return PageLinks.Reports.Binary.UrlCreator(descriptiveEntity.EntityId, ReportOutputType.Pdf, true, @params);
+        return PageLinks.Reports.Binary.UrlCreator(descriptiveEntity.EntityId, ReportOutputType.PDF, true, @params);
     }
     #endregion
 }

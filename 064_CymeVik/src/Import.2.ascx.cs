@@ -17,6 +17,7 @@ using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
+using VariableGroupManager = CymeVik.Business.Variables.VariableGroupManager;
 
 public partial class VariableGroups_Controls_Import : BaseUserControl
 {

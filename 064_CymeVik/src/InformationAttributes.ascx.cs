@@ -5,6 +5,7 @@ using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
 using Variable = CymeVik.Business.Variables.Variable;
+using VariableGroupManager = CymeVik.Business.Managers.VariableGroupManager;
 
 public partial class Variables_Controls_InformationAttributes : CymeVik.Web.UI.Core.UserControls.EntityUserControl<Variable>
 {

@@ -7,6 +7,7 @@ using CymeVik.Business.ProjectsNS;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Resources;
+using TextBox = CymeVik.Web.UI.Controls.Input.Generic.TextBox;
 
 public class Projects_Controls_JavaScriptCode : UpdateEntityUserControl<Project>
 {

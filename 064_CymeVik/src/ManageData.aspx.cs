@@ -17,6 +17,7 @@ using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Security;
+using ProjectValue = CymeVik.Core.Value.ProjectValue;
 
 public class Projects_ManageData : EntityBasePage<ProjectValue> {
     #region Fields

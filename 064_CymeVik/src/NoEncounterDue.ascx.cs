@@ -12,10 +12,10 @@ public partial class SubjectHome_Controls_NoEncounterDue : EntityUserControl<Sub
         {
             string headerText =
                 ResourceContext.ResourceProvider.GetText(ResourceType.Label,
-                    ( Entity.FirstName.IsNotNullOrEmpty() || Entity.LastName.IsNotNullOrEmpty() ) && Project.IsSubjectNameShown
+                    ( !string.IsNullOrEmpty(Entity.FirstName) || !string.IsNullOrEmpty(Entity.LastName) ) && Project.IsSubjectNameShown
                         ? "SubjectHomeOverviewTemplate" : "SubjectHomeOverviewTemplateNoName");
 
-            var userName = SessionManager.AuthorizationContext.LoginResult.Username;
+            var userName = CymeVik.Web.UI.Security.CymeVikPrincipal.Current.SecurityContext.Username;
 
             return SubjectDataEntryTemplateUtils.ReplaceSubjectFields(Project.IsSubjectNameShown, headerText, userName, Entity);
         }

@@ -286,7 +286,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
 
         // The subject is fetched only after subjectId, includeUserInfo and usersProjectRoles are
         // in parms. enrollmentStatus depends on that subject, so it is added after the fetch.
-        Subject subject = DataCache.GetCachedObject<int, ProjectRoles, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
+        Subject subject = DataCache.GetCachedObject<int, IList<CymeVik.Common.Core.Security.UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
         if (subject.Enrollment != null)
         {
             parms.Add("enrollmentStatus", subject.Enrollment.EnrollmentStatus);
@@ -303,7 +303,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
 
     protected override Subject GetEntity()
     {
-        return DataCache.GetCachedObject<int, ProjectRoles, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
+        return DataCache.GetCachedObject<int, IList<CymeVik.Common.Core.Security.UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
     }
 
 

@@ -49,7 +49,7 @@ public class Variables_Controls_PickLists : UpdateEntityUserControl<IPickListEle
         List<IPickListElement> picklists = new List<IPickListElement>();
         foreach (ListViewDataItem item in ListView.Items)
         {
-            Identity pickListElementIdentity = ListView.GetDataKey<Identity>(item);
+            Identity pickListElementIdentity = ListView.GetDataKey<Identity>(item, 0);
             TextBox pickListElementValueControl = (TextBox)item.FindControl(nameof(PickListElementValue));
 
             TextBox displayNameControl = (TextBox)item.FindControl(nameof(DisplayName));
@@ -77,7 +77,7 @@ public class Variables_Controls_PickLists : UpdateEntityUserControl<IPickListEle
         // unchanged.
         if (e.CommandName == "DeleteItem")
         {
-            Identity pickListElementIdentity = ListView.GetDataKey<Identity>(e.Item);
+            Identity pickListElementIdentity = ListView.GetDataKey<Identity>(e.Item, 0);
 
             Entity.DeletePickListElement(pickListElementIdentity);
 
@@ -113,7 +113,7 @@ public class Variables_Controls_PickLists : UpdateEntityUserControl<IPickListEle
 
         foreach (ListViewDataItem item in ListView.Items)
         {
-            Identity pickListElementIdentity = ListView.GetDataKey<Identity>(item);
+            Identity pickListElementIdentity = ListView.GetDataKey<Identity>(item, 0);
             TextBox displayOrder = (TextBox)item.FindControl(nameof(DisplayOrder));
             CheckBox isMissingValue = (CheckBox)item.FindControl(nameof(IsMissingValue));
             TextBox pickListElementValue = (TextBox)item.FindControl(nameof(PickListElementValue));

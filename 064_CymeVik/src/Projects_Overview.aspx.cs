@@ -10,7 +10,7 @@ using CymeVik.Business.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.UserNS;
-using User = CymeVik.Business.UserNS.User;
+using User = CymeVik.Business.Security.User;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;

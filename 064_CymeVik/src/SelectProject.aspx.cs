@@ -15,8 +15,8 @@ public partial class SubjectHome_SelectProject : BasePage
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        var roles = ContextManager.Current.SessionManager.AuthorizationContext.ProjectRolesDictionary.Values;
-        var projectValues = ProjectValueCache.GetValueList(roles.Select(p => p.ProjectId)).Where(p => p.AllowSubjectsToLogin);
+        var roles = CymeVik.Web.UI.Security.CymeVikPrincipal.Current.SecurityContext.GetRoleAssignments().Where(r => r.ProjectId.HasValue);
+        var projectValues = ProjectValueCache.GetValueList(roles.Select(p => p.ProjectId.Value).Distinct()).Where(p => p.AllowSubjectsToLogin);
 
         ListView.DataSource = projectValues;
         ListView.DataBind();

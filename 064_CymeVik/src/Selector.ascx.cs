@@ -33,7 +33,7 @@ public class MedicationClasses_Controls_Selector : ListUserControl<MedicationDat
                 // reading Checked throws.
                 CheckBox checkBox = (CheckBox)dataItem.FindControl(nameof(IsSelected));
 
-                int medicationClassId = ListView.GetDataKey<int>(dataItem);
+                int medicationClassId = ListView.GetDataKey<int>(dataItem, 0);
                 // Add throws on a duplicate key, so each list row must carry a distinct class ID
                 // as its data key.
                 selection.Add(medicationClassId, checkBox.Checked);

@@ -52,14 +52,14 @@ public class Intervals_Controls_VariableGroupSelector : UpdateEntityUserControl<
                 Entity.RangeTimeUnit);
         }
 
-        int variableGroupId = ListView.GetDataKey<int>(sender);
+        int variableGroupId = ListView.GetDataKey<int>(sender, 0);
         Entity.SetAllowSubjectsToEnterData(variableGroupId, checkbox.Checked);
     }
 
     protected void DisplayOrder_OnTextChanged(object sender, EventArgs e)
     {
         TextBox textbox = (TextBox) sender;
-        int variableGroupId = ListView.GetDataKey<int>(sender);
+        int variableGroupId = ListView.GetDataKey<int>(sender, 0);
 
         double displayOrder;
         // Parsed as a double, so fractional orders such as 1.5 are kept. Empty or unparsable text
@@ -79,7 +79,7 @@ public class Intervals_Controls_VariableGroupSelector : UpdateEntityUserControl<
     protected void RewardPoints_OnTextChanged(object sender, EventArgs e)
     {
         TextBox textbox = (TextBox) sender;
-        int variableGroupId = ListView.GetDataKey<int>(sender);
+        int variableGroupId = ListView.GetDataKey<int>(sender, 0);
 
         int rewardPoints;
 
@@ -194,7 +194,7 @@ public class Intervals_Controls_VariableGroupSelector : UpdateEntityUserControl<
 
         ListViewDataItem<VariableGroupLinkDataSet.VariableGroupRow> containerItem =
             (ListViewDataItem<VariableGroupLinkDataSet.VariableGroupRow>) checkBox.NamingContainer;
-        int variableGroupId = ListView.GetDataKey<int>(containerItem);
+        int variableGroupId = ListView.GetDataKey<int>(containerItem, 0);
 
         if (checkBox.Checked)
         {

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.Profile;
 using CymeVik.Common.Core;
-using CymeVik.Service;
 using CymeVik.Web.UI;
 using CymeVik.Web.UI.Controls.Standard;
 

@@ -12,14 +12,13 @@ using System.Web.Profile;
 using CymeVik.Business.UserNS;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Service;
 using CymeVik.Web.UI;
 using CymeVik.Web.UI.Controls;
-using CymeVik.Web.UI.Controls.Input.DevExpressSpecific;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Web.UI.Controls.Standard;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
+using CymeVik.Web.UI.App_Code;
 
 /// <summary>
 /// Code file for page user control: /_Page_Controls_UserAccount/Controls/RoleLists.ascx
@@ -94,7 +93,7 @@ public class Account_Controls_RoleLists : EntityUserControl<User>
         {
             // Is false when the edited user is the signed-in user, so the markup can keep people
             // from removing their own system administration role.
-            return Entity.UserId.Value != SessionManager.AuthorizationContext.UserId;
+            return Entity.UserId != UserId;
         }
     }
 
@@ -127,10 +126,10 @@ public class Account_Controls_RoleLists : EntityUserControl<User>
         // Global roles are offered only to a session user who holds system administration on some
         // project; everyone else sees only system roles.
         bool includeGlobalRole = sessionManager.AuthorizationContext.HasRoleForAnyProject(UserRoleEnum.SYSTEM_ADMINISTRATION);
-        IEnumerable<UserRoleEnum> roles = UserRoleEnum.RolesDictionary.Values.Where(r => r.IsRole && !(_ignoreRoles.Contains(r)) && (r.RoleType == RoleType.System || (includeGlobalRole && r.RoleType == RoleType.Global)));
+        IEnumerable<UserRoleEnum> roles = UserRoleEnum.RolesDictionary.Values.Where(r => r.IsRole && !(_ignoreRoles.Contains(r)) && (r.RoleType == RoleType.Customer || (includeGlobalRole && r.RoleType == RoleType.Global)));
         List<UserRoleEnum> userRoleEnums = roles.ToList();
 
-        IDictionary<int, string> roleList = ApplicationContext.ResourceProvider.GetList<int>(ResourceType.List, "UserRole");
+        IDictionary<int, string> roleList = ApplicationContext.ResourceProvider.GetList<int>(ResourceType.EntityList, "UserRole");
         List<UserRoleEnum> localizedRoles = new List<UserRoleEnum>();
         foreach (UserRoleEnum role in userRoleEnums)
         {

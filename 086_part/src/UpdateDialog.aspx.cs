@@ -11,6 +11,7 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Business.Intervals;
 using CymeVik.Web.UI.App_Code.Controls.Events;
+using CymeVik.Web.UI.Security;
 
 public partial class CalculatedVariables_UpdateDialog : PopupUpdateEntityBasePage<DataSetOutputVariableCalculated>
 {
@@ -30,8 +31,7 @@ public partial class CalculatedVariables_UpdateDialog : PopupUpdateEntityBasePag
 			if (!DataCache.Contains(SearcherCacheKey))
 			{
 				int projectId = (int) DataCache.Parameters["projectId"];
-				var project = ContextManager.Current.SessionManager.AuthorizationContext.GetProject(projectId);
-				bool canViewTreatment = project.HasRole(UserRoleEnum.VIEW_SUBJECTS_TREATMENT);
+				bool canViewTreatment = CymeVikPrincipal.Current.SecurityContext.HasPermissions(CustomerId, projectId, null, UserPermission.ViewSubjectsTreatment);
 				int? outputIntervalGroupId = null;
 				if (DataSet.OutputIntervalGroupId != null)
 					outputIntervalGroupId = DataSet.OutputIntervalGroupId.Value;
@@ -44,7 +44,7 @@ public partial class CalculatedVariables_UpdateDialog : PopupUpdateEntityBasePag
 
 	private DataSet DataSet
 	{
-		get { return DataCache.GetCachedObject<int, bool, bool, bool, DataSet>(CymeVik.Web.UI.DataLoaders.DataSetDataLoaders.DataSet); }
+		get { return DataCache.GetCachedObject<int, bool, bool, bool, bool, DataSet>(CymeVik.Web.UI.DataLoaders.DataSetDataLoaders.DataSet); }
 	}
 
 	public override bool OnCancel()
@@ -132,7 +132,7 @@ public partial class CalculatedVariables_UpdateDialog : PopupUpdateEntityBasePag
 		// with the found variable's own category.
 		DataSetExportableEntityType entityType = 0;
 		VariableGroupCategory category = VariableGroupCategory.TemporaryPlaceholderBeforeLoading;
-		if (entityGroup == MedicationEntityGroup.Dose)
+		if (entityGroup == MedicationEntityGroup.Dosage)
 			category = VariableGroupCategory.MedicationDoseEffect;
 		else if (entityGroup == MedicationEntityGroup.Exposure)
 			category = VariableGroupCategory.MedicationExposureEffect;
@@ -165,7 +165,7 @@ public partial class CalculatedVariables_UpdateDialog : PopupUpdateEntityBasePag
 		switch (e.SearchType)
 		{
 			case VariableFinderSearchType.Medication:
-				if (e.EntityGroup == MedicationEntityGroup.Dose)
+				if (e.EntityGroup == MedicationEntityGroup.Dosage)
 				{
 					// Dose lookups need an interval, so IntervalId must have a value here;
 					// exposure lookups take none.
@@ -179,7 +179,7 @@ public partial class CalculatedVariables_UpdateDialog : PopupUpdateEntityBasePag
 				type = DataSetExportableEntityType.Medication;
 				break;
 			case VariableFinderSearchType.MedicationGroup:
-				if (e.EntityGroup == MedicationEntityGroup.Dose)
+				if (e.EntityGroup == MedicationEntityGroup.Dosage)
 				{
 					tempEntity = Searcher.FindMedicationGroupDose(e.EntityId, e.IntervalId.Value);
 				}
@@ -211,7 +211,7 @@ public partial class CalculatedVariables_UpdateDialog : PopupUpdateEntityBasePag
 	{
 		DataSetExportableEntityType entityType = 0;
 		VariableGroupCategory category = VariableGroupCategory.TemporaryPlaceholderBeforeLoading;
-		if (e.EntityGroup == MedicationEntityGroup.Dose)
+		if (e.EntityGroup == MedicationEntityGroup.Dosage)
 			category = VariableGroupCategory.MedicationDoseEffect;
 		else if (e.EntityGroup == MedicationEntityGroup.Exposure)
 			category = VariableGroupCategory.MedicationExposureEffect;

@@ -9,7 +9,6 @@ public partial class Browser_NoScript
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    [DebuggerStepThrough]
     protected global::System.Web.UI.HtmlControls.HtmlGenericControl Div1;
 
     /// <summary>
@@ -19,7 +18,6 @@ public partial class Browser_NoScript
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    [DebuggerStepThrough]
     protected global::System.Web.UI.HtmlControls.HtmlGenericControl Div5;
 
     /// <summary>
@@ -29,7 +27,6 @@ public partial class Browser_NoScript
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    [DebuggerStepThrough]
     protected global::System.Web.UI.HtmlControls.HtmlGenericControl Div2;
 
     /// <summary>
@@ -39,6 +36,5 @@ public partial class Browser_NoScript
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    [DebuggerStepThrough]
     protected global::System.Web.UI.HtmlControls.HtmlGenericControl Div6;
 }

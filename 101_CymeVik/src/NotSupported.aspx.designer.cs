@@ -9,7 +9,6 @@ public partial class Browser_NotSupported
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    [DebuggerStepThrough]
     protected global::CymeVik.Web.UI.Controls.Buttons.LinkButton NavigateButton;
 
     /// <summary>
@@ -19,6 +18,5 @@ public partial class Browser_NotSupported
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    [DebuggerStepThrough]
     protected global::System.Web.UI.WebControls.CheckBox WarnAboutBrowserCheckbox;
 }
