@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Web.UI;
 using CymeVik.Business.Variables;
+using CymeVik.Business.Variables.ValueProcessor;
+using CymeVik.Common.Core;
 using CymeVik.Common.Core.DataTypes;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.CachedData;

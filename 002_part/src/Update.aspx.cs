@@ -17,7 +17,7 @@ using CymeVik.Web.UI.Utils;
 
 public partial class VariableGroups_Update : UpdateEntityBasePage<VariableGroup>
 {
-    public static readonly FunctionInvoker.Function<int, Identity, VariableGroup> DataLoader = VariableGroupsDataLoaders.GetVariableGroup;
+    public static readonly CymeVik.Common.Core.FunctionInvoker.Function<int, Identity, VariableGroup> DataLoader = VariableGroupsDataLoaders.GetVariableGroup;
 
     private const string VariableIdentityCacheName = "VariableIdentity";
 

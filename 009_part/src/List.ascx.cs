@@ -1,4 +1,3 @@
-using CymeVik.Business.Security.Authorization;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Data.Value;
 using CymeVik.Data.Xsd;

@@ -1,14 +1,8 @@
-using DIG.Common.Core.Extensions;
-using STX.DataEntry.DataSets;
-using CymeVik.Business.CalculatedFields;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Common.Resources.ILS;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.Variables;
-using CymeVik.Web.UI.Core.Pages.PopupPages;
-using STX.EC.Web.UI;
 using System.Web.UI.WebControls;
 
 using System.Web.Profile;

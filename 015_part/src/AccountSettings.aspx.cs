@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Data.SqlTypes;
 using CymeVik.Business.Subjects;
-using CymeVik.Data.Security;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Business.UserNS;
 using CymeVik.Web.UI.Core;

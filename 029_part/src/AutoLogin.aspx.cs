@@ -1,5 +1,4 @@
 using System;
-using CymeVik.Text;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Core;

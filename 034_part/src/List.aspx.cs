@@ -11,16 +11,13 @@ using System.Linq;
 using CymeVik.Business;
 using CymeVik.Business.UserNS;
 using CymeVik.Business.Security;
-using CymeVik.Business.Logging;
 using CymeVik.Common;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
-using CymeVik.Web.UI.Core.ObjectValues;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Controls;
 using CymeVik.Web.UI;
-using CymeVik.Web.UI.Core.Enums;
 using CymeVik.Web.UI.App_Code.Controls.Events;
 
 

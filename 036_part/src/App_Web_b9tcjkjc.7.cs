@@ -13,6 +13,7 @@ using CymeVik.Business.Security;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Business.UserNS;
 using CymeVik.Business.Variables;
+using CymeVik.Business.Variables.ValueProcessor;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Encryption;

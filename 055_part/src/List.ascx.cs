@@ -9,13 +9,11 @@ using CymeVik.Common.Core.Applications;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Controls.Lists;
-using CymeVik.Web.UI.Navigation.Links.PageLinks;
 using CymeVik.Web.UI.Utils;
 
 public partial class Subjects_Controls_List : CymeVik.Web.UI.Core.ListUserControl<SubjectSearchResult>
 {   
-    protected App_Code.SubjectSearchResultListView ListView;
+    protected CymeVik.Web.UI.App_Code.SubjectSearchResultListView ListView;
 
     #region Delegates
 
@@ -70,20 +68,20 @@ public partial class Subjects_Controls_List : CymeVik.Web.UI.Core.ListUserContro
         // A value of ±1 uses the singular resource text.
         if (item.DaysOverDue == 1 && item.DaysOverDue.HasValue)
         {
-            return ApplicationContext.ResourceProvider.GetText(ResourceType.Subjects, "DaysOverduePartOneDay");
+            return ApplicationContext.ResourceProvider.GetText(ResourceType.Label, "DaysOverduePartOneDay");
         }
 
         if (item.DaysOverDue == -1 && item.DaysOverDue.HasValue)
         {
-            return ApplicationContext.ResourceProvider.GetText(ResourceType.Subjects, "DaysUntilDuePartOneDay");
+            return ApplicationContext.ResourceProvider.GetText(ResourceType.Label, "DaysUntilDuePartOneDay");
         }
         if (item.DaysOverDue > 0 && item.DaysOverDue.HasValue)
         {
-            return ApplicationContext.ResourceProvider.GetText(ResourceType.Subjects, "DaysOverduePart",
+            return ApplicationContext.ResourceProvider.GetText(ResourceType.Label, "DaysOverduePart",
                                                                item.DaysOverDue);
         }
         // Zero also lands here, so it shows the due text with 0.
-        return ApplicationContext.ResourceProvider.GetText(ResourceType.Subjects, "DaysUntilDuePart",
+        return ApplicationContext.ResourceProvider.GetText(ResourceType.Label, "DaysUntilDuePart",
                                                            -1 * (item.DaysOverDue ?? null));
     }
 

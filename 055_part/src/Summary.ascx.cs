@@ -48,7 +48,7 @@ public partial class Subjects_Controls_Summary : EntityUserControl<Subject>
             // and the site id must be non-null here, because .Value throws otherwise.
             return enrollment.CanEnrollSubject &&
                    AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId,
-                                                 UserRoleEnum.SUBJECT_MANAGEMENT);
+                                                 UserRole.SubjectManagement);
         }
     }
 
@@ -62,7 +62,7 @@ public partial class Subjects_Controls_Summary : EntityUserControl<Subject>
             // role used by enroll and screen.
             return enrollment.CanRandomizeSubject &&
                    AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId,
-                                                 UserRoleEnum.RANDOMIZE);
+                                                 UserRole.Randomize);
         }
     }
 
@@ -81,7 +81,7 @@ public partial class Subjects_Controls_Summary : EntityUserControl<Subject>
 
             return enrollment.CanScreenSubject &&
                    AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId,
-                                                 UserRoleEnum.SUBJECT_MANAGEMENT);
+                                                 UserRole.SubjectManagement);
         }
     }
 

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using CymeVik.Common.Core.Exceptions.Core;
-using CymeVik.Common.Core.Helpers;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Core.UserControls;

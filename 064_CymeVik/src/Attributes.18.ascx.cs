@@ -39,7 +39,7 @@ public partial class WorkspaceReports_Controls_Attributes : UpdateEntityUserCont
             // projects, those where the user has CanAddReports, and whichever runs first fills it.
             if (!DataCache.Contains("WorkspaceProjects"))
             {
-                var projects = ProjectValueCache.GetValueList(CymeVikPrincipal.Current.SecurityContext.GetProjectIds(CustomerId, UserPermission.CanAddReports))
+                var projects = ProjectValueCache.GetValueList(CymeVikPrincipal.Current.SecurityContext.GetProjectIds(CustomerId, UserPermission.PublishReports))
                     .Cast<IEntity>().ToList();
                 DataCache.AddCachedObject("WorkspaceProjects", projects);
             }

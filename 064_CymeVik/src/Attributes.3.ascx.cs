@@ -19,7 +19,7 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Resources;
-using DropDownList = CymeVik.Web.UI.Controls.Input.Generic.DropDownList;
+using DropDownList = System.Web.UI.WebControls.DropDownList;
 
 /// <summary>
 /// Edits one data view item: name, texts, calculation method, decimals, template, and grouping by

@@ -15,7 +15,11 @@ public class SubjectHome_Controls_ChangePassword : UpdateEntityUserControl<CymeV
 
     protected LoginResult LoginResult
     {
-        get { return CymeVik.Web.UI.Security.CymeVikPrincipal.Current.SecurityContext.LoginResult; }
+        get
+        {
+            var principal = CymeVik.Web.UI.Security.CymeVikPrincipal.Current;
+            return CymeVik.Web.UI.Core.CymeVikWebApiCache.Instance.GetLoginResult(principal.Session.SessionId, principal.Session.PortalId, principal.UserId);
+        }
     }
 
     /// <summary>

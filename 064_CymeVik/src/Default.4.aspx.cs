@@ -99,7 +99,7 @@ public partial class Home_Default : BasePage, IProjectSelector
 		// The new customer is set on the session and also stored through the user services, so
 		// both agree before the redirect.
 		session.CustomerId = customerId;
-		ServiceLocator<IUserServices>.Instance.SetSelectedCustomer( session.UserId, session.SessionId, customerId );
+		ServiceLocator<IUserServices>.Instance.SetSelectedCustomer( session.UserId, session.SessionId, customerId, null );
 		#endregion
 
 		// The user preference is dropped so preferences loaded for the previous customer are not

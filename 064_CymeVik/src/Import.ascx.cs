@@ -29,7 +29,7 @@ public partial class Projects_Controls_Import : BaseUserControl
     {
         get
         {
-            return CymeVikPrincipal.Current.SecurityContext.HasPermissions(CustomerId, null, null, UserPermission.CustomerAdministration);
+            return CymeVikPrincipal.Current.SecurityContext.HasPermissions(CustomerId, null, null, UserPermission.SystemSetup);
         }
     }
 
@@ -148,7 +148,7 @@ public partial class Projects_Controls_Import : BaseUserControl
     private void PerformRawImport()
     {
         // Raw import needs SystemAdministration on top of normal page validation.
-        if (!CymeVikPrincipal.Current.SecurityContext.HasPermissions(userPermissions: UserPermission.SystemAdministration))
+        if (!CymeVikPrincipal.Current.SecurityContext.HasPermissions(permissions: UserPermission.SystemAdministration))
         {
             Page.Validators.Add(new FailedValidation("RawImportMustHaveSystemAdministrationRole"));
             return;
@@ -210,19 +210,19 @@ public partial class Projects_Controls_Import : BaseUserControl
     {
         if (error.ErrorDefinition == CymeVik.Common.Core.Errors.ErrorDefinition.General.NotAuthorized)
         {
-            return new ValidationMessage(ErrorCode.NotAuthorized);
+            return new ValidationMessage(ErrorCode.ProjectRawImportNotAuthorized);
         }
         if (error.ErrorDefinition == CymeVik.Common.Core.Errors.ErrorDefinition.ProjectImport.CodeTaken)
         {
-            return new ValidationMessage(ErrorCode.CodeTaken, (object[])error.ParameterValues);
+            return new ValidationMessage(ErrorCode.ProjectRawImportEntityCodeTaken, (object[])error.ParameterValues);
         }
         if (error.ErrorDefinition == CymeVik.Common.Core.Errors.ErrorDefinition.ProjectImport.EntityCountDifferent)
         {
-            return new ValidationMessage(ErrorCode.EntityCountDifferent, (object[])error.ParameterValues);
+            return new ValidationMessage(ErrorCode.ProjectRawImportEntityCountDifferent, (object[])error.ParameterValues);
         }
         if (error.ErrorDefinition == CymeVik.Common.Core.Errors.ErrorDefinition.ProjectImport.UniversalDataDifferent)
         {
-            return new ValidationMessage(ErrorCode.UniversalDataDifferent, (object[])error.ParameterValues);
+            return new ValidationMessage(ErrorCode.ProjectRawImportUniversalDataDifferent, (object[])error.ParameterValues);
         }
         if (error.ErrorDefinition == CymeVik.Common.Core.Errors.ErrorDefinition.ProjectImport.UserAttributesDifferent)
         {
@@ -230,16 +230,16 @@ public partial class Projects_Controls_Import : BaseUserControl
             // parameters are needed. For example, [a, b] becomes ["User", a, b].
             var parameters = error.ParameterValues;
             parameters = new object[] {"User", parameters[0], parameters[1]};
-            return new ValidationMessage(ErrorCode.UniversalDataDifferent, parameters);
+            return new ValidationMessage(ErrorCode.ProjectRawImportUniversalDataDifferent, parameters);
         }
         if (error.ErrorDefinition == CymeVik.Common.Core.Errors.ErrorDefinition.ProjectImport.MultipleMedicationClassesWithTheSameName)
         {
-            return new ValidationMessage(ErrorCode.MultipleMedicationClassesWithTheSameName, (object[])error.ParameterValues);
+            return new ValidationMessage(ErrorCode.ProjectRawImportMultipleMedicationClassesWithTheSameName, (object[])error.ParameterValues);
         }
         if (error.ErrorDefinition == CymeVik.Common.Core.Errors.ErrorDefinition.ProjectImport.EntityNotFound)
         {
-            return new ValidationMessage(ErrorCode.EntityNotFound, (object[])error.ParameterValues);
+            return new ValidationMessage(ErrorCode.ProjectRawImportEntityNotFound, (object[])error.ParameterValues);
         }
-        return new ValidationMessage(ErrorCode.UnexpectedError, error.ErrorDefinition.ErrorCode);
+        return new ValidationMessage(ErrorCode.UnhandledException, error.ErrorDefinition.ErrorCode);
     }
 }

@@ -74,7 +74,7 @@ public partial class Variables_Controls_InformationAttributes : CymeVik.Web.UI.C
                 }
                 else
                 {
-                    _variableGroupName = VariableGroupManager.GetVariableGroupName(Entity.VariableGroupIdentity);
+                    _variableGroupName = VariableGroupManager.GetVariableGroupName((CymeVik.Common.Core.DataTypes.Identity)Entity.VariableGroupIdentity);
                 }
             }
             return _variableGroupName;

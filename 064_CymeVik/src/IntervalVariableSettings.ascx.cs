@@ -224,7 +224,7 @@ public class Intervals_Controls_IntervalVariableSettings : UpdateEntityUserContr
 		}
 		if (openDate)
 		{
-			if (Entity.HistoryTrackingType != IntervalHistoryTrackingType.None)
+			if (Entity.HistoryTrackingType != HistoryTrackingType.None)
 			{
 				return false;
 			}

@@ -35,13 +35,13 @@ public partial class Projects_Controls_NotificationEmail : UpdateEntityUserContr
         // Body, From and Subject all feed one list, and each invalid variable gets its own
         // message. Validation passes only when the list stays empty.
         IList<string> templateVariablesInvalid = new List<string>();
-        EmailTemplateValidator.Validate(SubjectNotificationEmailBody.Text, EmailTemplateType.Remind, templateVariablesInvalid);
-        EmailTemplateValidator.Validate(SubjectNotificationEmailFrom.Text, EmailTemplateType.Remind, templateVariablesInvalid);
-        EmailTemplateValidator.Validate(SubjectNotificationEmailSubject.Text, EmailTemplateType.Remind, templateVariablesInvalid);
+        EmailTemplateValidator.Validate(SubjectNotificationEmailBody.Text, EmailTemplateType.EncounterDue, templateVariablesInvalid);
+        EmailTemplateValidator.Validate(SubjectNotificationEmailFrom.Text, EmailTemplateType.EncounterDue, templateVariablesInvalid);
+        EmailTemplateValidator.Validate(SubjectNotificationEmailSubject.Text, EmailTemplateType.EncounterDue, templateVariablesInvalid);
         foreach (var invalidTemplateVariable in templateVariablesInvalid)
         {
-            var validationMessage = new ValidationMessage(ErrorCode.InvalidTemplateVariable, invalidTemplateVariable,
-                EmailTemplateType.Remind.ToString());
+            var validationMessage = new ValidationMessage(ErrorCode.EmailTemplateHasInvalidTag, invalidTemplateVariable,
+                EmailTemplateType.EncounterDue.ToString());
             Page.Validators.Add(new CymeVik.Web.UI.Controls.Validators.FailedValidation(validationMessage));
         }
         return templateVariablesInvalid.Count == 0;

@@ -249,7 +249,7 @@ public partial class Workspaces_Overview : OverviewEntityBasePage
 	{
 		//load projects into drop down
 		ProjectDrop.Items.Clear();
-		List<CymeVik.Core.Value.ProjectValue> projectList = ProjectValueCache.GetValueList(CymeVikPrincipal.Current.SecurityContext.GetProjectIds(this.CustomerId, UserPermission.Update));
+		List<CymeVik.Core.Value.ProjectValue> projectList = ProjectValueCache.GetValueList(CymeVikPrincipal.Current.SecurityContext.GetProjectIds(this.CustomerId, UserPermission.DataSetManagement));
 		// Sorted with ProjectValue's own comparison, not by the text shown.
 		projectList.Sort();
 		foreach (CymeVik.Core.Value.ProjectValue project in projectList)

@@ -60,7 +60,7 @@ public partial class Variables_SelectUniversals : UpdateEntityBasePage<CymeVik.B
     /// </summary>
     private void RemoveSubjectVariableFromProject(int variableId)
     {
-        var selectedVariable = VariableFinder_GetData().FindVariable(variableId);
+        var selectedVariable = VariableFinder_GetData().FindVariable(variableId, null);
         if (selectedVariable.VariableType == VariableType.NumericCalculation)
         {
             var numericCalculation = VariableManager.SelectCurrentWithChildData(UserId, selectedVariable.EntityId);
@@ -89,14 +89,14 @@ public partial class Variables_SelectUniversals : UpdateEntityBasePage<CymeVik.B
     private void RemoveDependentVariablesWhereUsed(int dependentVariableId, int numericCalculationVariableId)
     {
         var dependentVariable = 
-            (CymeVik.Business.Variables.SearcherEntityImpl) VariableFinder_GetData().FindVariable(dependentVariableId);
+            (CymeVik.Business.Variables.SearcherEntityImpl) VariableFinder_GetData().FindVariable(dependentVariableId, null);
         if (dependentVariable == null || dependentVariable.LocalWhereUsed == null || dependentVariable.LocalWhereUsed.Count == 0)
         {
             return;
         }
 
         var usingEntity = dependentVariable.LocalWhereUsed
-            .FirstOrDefault(wu => wu.EntityId == numericCalculationVariableId && wu.EntityType == EntityType.NumericCalculation);
+            .FirstOrDefault(wu => wu.EntityId == numericCalculationVariableId && wu.EntityType == EntityType.Variable);
 
         if (usingEntity != null)
         {
@@ -110,14 +110,14 @@ public partial class Variables_SelectUniversals : UpdateEntityBasePage<CymeVik.B
     /// </summary>
     private void AddToDependentVariablesWhereUsed(int dependentVariableId, IVariable numericCalculation)
     {
-        var dependentVariable = VariableFinder_GetData().FindVariable(dependentVariableId);
+        var dependentVariable = VariableFinder_GetData().FindVariable(dependentVariableId, null);
 
         if (dependentVariable == null)
         {
             return;
         }
 
-        var usingEntity = new CymeVik.Common.Core.Entities.UsingEntity(numericCalculation.VariableId, numericCalculation.VariableName, EntityType.NumericCalculation);
+        var usingEntity = new CymeVik.Common.Core.Entities.UsingEntity(numericCalculation.VariableId, numericCalculation.VariableName, EntityType.Variable);
         // Assumes the searcher returns SearcherEntityImpl instances; any other type throws here.
         var searcherEntityImpl = (CymeVik.Business.Variables.SearcherEntityImpl) dependentVariable;
         if (searcherEntityImpl.LocalWhereUsed == null)
@@ -244,7 +244,7 @@ public partial class Variables_SelectUniversals : UpdateEntityBasePage<CymeVik.B
 
     protected bool VariableFinder_IsUnSelectable(int entityId, VariableFinderSearchType searchtype, MedicationEntityGroup entitygroup, int? intervalId)
     {
-        var foundEntity = VariableFinder_GetData().FindVariable(entityId);
+        var foundEntity = VariableFinder_GetData().FindVariable(entityId, null);
         var localWhereUsed = ((CymeVik.Business.Variables.SearcherEntityImpl) foundEntity).LocalWhereUsed;
         // True only when the variable has no data and no calculation in the project lists it as an
         // input. LocalWhereUsed is filled by List_GetData, so the result reflects the last
@@ -264,7 +264,7 @@ public partial class Variables_SelectUniversals : UpdateEntityBasePage<CymeVik.B
     /// </summary>
     protected void VariableFinder_OnItemAdded(object sender, VariableFinderItemEventArgs e)
     {
-        var collectable = VariableFinder_GetData().FindVariable(e.EntityId);
+        var collectable = VariableFinder_GetData().FindVariable(e.EntityId, null);
         if (collectable.VariableType == VariableType.NumericCalculation)
         {
             var numericCalculation = VariableManager.SelectCurrentWithChildData(UserId, collectable.EntityId);

@@ -38,4 +38,12 @@ public partial class Users_SelectWorkspaceUserDialog : PopupDialogBasePage
         Page.Validate();
         PopupSubmitContinue();
     }
+
+    /// <summary>
+    /// Users are added as they are picked (Finder_ItemAdded), so Continue has nothing left to save.
+    /// </summary>
+    protected override bool OnSubmit()
+    {
+        return true;
+    }
 }

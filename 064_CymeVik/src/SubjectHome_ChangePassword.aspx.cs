@@ -33,7 +33,7 @@ public class SubjectHome_ChangePassword : UpdateEntityBasePage<User>
         {
             if (_loginResult == null)
             {
-                _loginResult = ServiceLocator<IAuthenticationServices>.Instance.GetLoginResult(UserIdBeingManaged, true);
+                _loginResult = ServiceLocator<IAuthenticationServices>.Instance.GetLoginResult(null, UserIdBeingManaged, DateTime.Now);
             }
 
             return _loginResult;

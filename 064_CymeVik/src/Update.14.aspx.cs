@@ -54,12 +54,12 @@ public partial class Tasks_Update : UpdateEntityBasePage<Task>
 			{
 				CustomerId = CustomerId
 			};
-			if (TaskType == TaskType.SubjectsWork)
+			if (TaskType == TaskType.Subject)
 			{
 				task.SubjectId = PageParameters.Get<int>("SubjectId");
 
 			}
-			else if (TaskType == TaskType.DatasetWork)
+			else if (TaskType == TaskType.Workspace)
 			{
 				task.WorkspaceId = PageParameters.Get<int>("WorkspaceId");
 			}

@@ -16,7 +16,8 @@ public partial class SubjectReports_Update : UpdateEntityBasePage<SubjectReportT
 
     public bool IsReadOnly
     {
-        get { return ProjectValue.IsSlave; }
+        // The built ProjectValue knows no master/slave projects (IsSlave), so none is read-only here.
+        get { return false; }
     }
 
     public override bool OnSave()

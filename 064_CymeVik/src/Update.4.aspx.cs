@@ -212,7 +212,7 @@ public class Encounters_Update : DataEntryUpdateBasePage<Encounter>
         if (!ChangedValueCollection.HasAllChangeReasons)
         {
             ForceDirty();
-            ShowDialog("ready", "_changeReasonDialog");
+            ShowDialog("ready", "_changeReasonDialog", null, false);
         }
         else
         {
@@ -226,14 +226,14 @@ public class Encounters_Update : DataEntryUpdateBasePage<Encounter>
 
     public override bool OnValidate()
     {
-        // Enrollment status is recalculated only for an enrollment-type encounter interval that
+        // Enrollment status is recalculated only for a fixed screening interval that
         // determines screening status. Every other encounter gets NotSet, which is then passed to
         // PersistEncounter.
         bool result = base.OnValidate();
 
         EncounterHolder holder = EncounterHolder;
 
-        if (holder.IntervalUsageType == IntervalUsageType.Enrollment && holder.IntervalType == IntervalType.Encounter && holder.DeterminesScreeningStatus)
+        if (holder.IntervalUsageType == IntervalUsageType.Screening && holder.IntervalType == IntervalType.Fixed && holder.DeterminesScreeningStatus)
         {
             DataEntryDataSetAdapter dataEntryDataSetAdapter = (DataEntryDataSetAdapter) ItemProvider;
             VariableDataEntryDataSet dataSet = dataEntryDataSetAdapter.DataSet;
@@ -250,7 +250,7 @@ public class Encounters_Update : DataEntryUpdateBasePage<Encounter>
             List<CymeVikError> errors = new List<CymeVikError>();
             // ValidateNewStatus fills the list, and only the first error is shown. Returning here
             // skips the deadline check, so at most one of the two failures is reported.
-            ScreeningEncounterUtils.ValidateNewStatus(holder.ProjectId, enrollment.ProjectSubject.SiteId, enrollment.EnrollmentStatus, holder.GetOriginalEnrollmentStatus(), encounterDetails, _calculatedEnrollmentStatus, holder.IsForDoubleEntry, errors);
+            ScreeningEncounterUtils.ValidateNewStatus(holder.ProjectId, enrollment.ProjectSubject.SiteId, enrollment.EnrollmentStatus, holder.GetOriginalEnrollmentStatus(), encounterDetails, _calculatedEnrollmentStatus, holder.IsForDoubleEntry, errors, null);
             if (errors.Any())
             {
                 CymeVikError error = errors[0];
@@ -259,8 +259,8 @@ public class Encounters_Update : DataEntryUpdateBasePage<Encounter>
                 {
                     // Missing parameters fall back to "Unknown" and 0, so a key such as
                     // "CannotEnrollMoreSubjects.Unknown" is still built.
-                    object type = error.Parameters.ContainsKey(ErrorParameterKey.ProjectSubjectGenericCode) ? error.Parameters[ErrorParameterKey.ProjectSubjectGenericCode] : "Unknown";
-                    object count = error.Parameters.ContainsKey(ErrorParameterKey.SiteMaxMembers) ? error.Parameters[ErrorParameterKey.SiteMaxMembers] : 0;
+                    object type = error.Parameters.ContainsKey(ErrorParameterKey.LimitingEntity) ? error.Parameters[ErrorParameterKey.LimitingEntity] : "Unknown";
+                    object count = error.Parameters.ContainsKey(ErrorParameterKey.Allowed) ? error.Parameters[ErrorParameterKey.Allowed] : 0;
                     message = new ValidationMessage("CannotEnrollMoreSubjects." + type, count);
                 }
                 else
@@ -285,7 +285,7 @@ public class Encounters_Update : DataEntryUpdateBasePage<Encounter>
 
         if ((currentDate != newDate) && (newDate < DateTime.Now))
         {
-            Validators.Add(new FailedValidation(new ValidationMessage(ErrorCode.Voucher_Date_Not_In_Future, "Override Last Edit Date")));
+            Validators.Add(new FailedValidation(new ValidationMessage(ErrorCode.MustBeFutureDate, "Override Last Edit Date")));
             return false;
         }
 
@@ -383,11 +383,11 @@ public class Encounters_Update : DataEntryUpdateBasePage<Encounter>
         }
         catch (CymeVikException err)
         {
-            // A BusinessRule or Validation failure is reported as Entity_No_Longer_Exists and
+            // A Conflict or Validation failure is reported as Concurrency.EncounterDoesNotExist and
             // returns false. Every other failure is rethrown.
-            if (err.Error.ErrorDefinition.Type == ErrorType.BusinessRule || err.Error.ErrorDefinition.Type == ErrorType.Validation)
+            if (err.Error.ErrorDefinition.Type == ErrorType.Conflict || err.Error.ErrorDefinition.Type == ErrorType.Validation)
             {
-                Validators.Add(new FailedValidation(new ValidationMessage(ErrorCode.Entity_No_Longer_Exists)));
+                Validators.Add(new FailedValidation(new ValidationMessage("Concurrency.EncounterDoesNotExist")));
                 return false;
             }
             throw;

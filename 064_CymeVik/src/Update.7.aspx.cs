@@ -33,6 +33,6 @@ public partial class MedicationClasses_Update : UpdateEntityBasePage<MedicationC
 			DataCache.AddCachedObject( DataCacheKey, entity);
 		}
 
-		return DataCache.GetCachedObject( DataCacheKey, createIfMissing: true);
+		return DataCache.GetCachedObject( DataCacheKey, mustExist: true);
 	}
 }

@@ -18,6 +18,7 @@ public partial class Projects_Update : UpdateEntityBasePage<CymeVik.Business.Pro
 	protected Projects_Controls_Attributes Attributes;
 	protected Projects_Controls_NotificationEmail NotificationEmailTemplate;
 	protected Projects_Controls_WelcomeEmail WelcomeEmailTemplate;
+	protected ActivatableControlPanel ActivatableControlPanel;
 
 	#region Methods
 

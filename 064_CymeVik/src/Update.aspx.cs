@@ -143,7 +143,7 @@ public class Subjects_Update : DataEntryUpdateBasePage<Subject> {
             DataCache.AddCachedObject(loader, newSubject);
         }
         Subject subject = DataCache.GetCachedObject<int, IList<UserRoleAssignment>, int, bool, Subject>(loader);
-        if (subject.Enrollment == null || subject.Enrollment.EnrollmentStatus == EnrollmentStatus.Removed) {
+        if (subject.Enrollment == null || subject.Enrollment.EnrollmentStatus == EnrollmentStatus.NotInProject) {
             ContextManager.Current.SessionManager.PageHistory.RemoveCurrent();
             Response.Redirect(MvcPageLinks.SubjectUpdateIdentity.GetUrl(EntityId.Value));
             return null;
@@ -162,8 +162,8 @@ public class Subjects_Update : DataEntryUpdateBasePage<Subject> {
             try {
                 completionStatus = SubjectDataEntryManager.UpdateSubjectVariableData(UserId, ProjectId.Value, Entity.SubjectId, ProjectValue.AreSubjectsScreened, invalidVariableGroupIds, adapter.DataSet, documents, false);
             } catch (CymeVikException ex) {
-                if (ex.Error.ErrorDefinition.Type == ErrorType.DataConflict || ex.Error.ErrorDefinition.Type == ErrorType.Concurrency) {
-                    Validators.Add(new FailedValidation(new ValidationMessage(ErrorCode.DataEntryConcurrencyError)));
+                if (ex.Error.ErrorDefinition.Type == ErrorType.Conflict || ex.Error.ErrorDefinition.Type == ErrorType.Concurrency) {
+                    Validators.Add(new FailedValidation(new ValidationMessage(ErrorCode.DataEntryConcurrecyError)));
                     return false;
                 }
                 throw;

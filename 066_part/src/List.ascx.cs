@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Logging;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.Controls.Buttons;
 using CymeVik.Web.UI.Controls.Toolbar;
@@ -16,10 +15,8 @@ using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Utils;
-using CymeVik.Data.Xsd.VariableGroupLinkDataSetTableAdapters;
 using CymeVik.Data.Xsd;
 
-using Logger = CymeVik.Common.Core.Logging.Logger;
 
 using LinkItem = CymeVik.Data.Xsd.VariableGroupLinkDataSet.VariableGroupRow;
 using CymeVik.Web.UI.Controls.ListViews;
@@ -29,7 +26,7 @@ public partial class VariableGroups_Controls_List : ListUserControl<LinkItem>
     protected IconButton QuickEditButton;
     protected IconButton ShowImportVariableGroupsButton;
     protected RefreshButton RefreshButton;
-    protected App_Code.VariableGroupListView ListView;
+    protected CymeVik.Web.UI.App_Code.VariableGroupListView ListView;
 
     public string EntityType { get; set; }
     public VariableGroupCategory VariableGroupCategory { get; set; }

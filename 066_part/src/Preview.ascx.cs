@@ -3,7 +3,9 @@ using System.IO;
 using System.Web.UI.WebControls;
 
 using CymeVik.Business.Variables;
+using CymeVik.Business.Variables.ValueProcessor;
 using CymeVik.Common.Core.Utils;
+using CymeVik.Business.Config;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.Variables;
@@ -54,7 +56,7 @@ public partial class VariableGroups_Controls_Preview : EntityUserControl<Variabl
         pdfConverter.ScriptsEnabled = true;
         pdfConverter.ScriptsEnabledInImage = true;
 
-        string pdfTempPath = FileUtils.GetTemporaryFileName();
+        string pdfTempPath = FileUtils.GetTemporaryFileName(ApplicationContext.CymeVikDbSettings.PhysicalTempDirectory);
         // The PDF is written to a temporary file and then streamed back as Preview.pdf.
         pdfConverter.SavePdfFromHtmlStringToFile(html, pdfTempPath);
 

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Entities;
-using CymeVik.Common.Core.Isa88;
 using CymeVik.Web.UI.Controls.Buttons;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;

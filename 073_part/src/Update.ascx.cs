@@ -4,7 +4,6 @@ using ASP;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Web.UI.Controls.Validators;
-using CymeVik.Web.UI.Core.Controls.Entities;
 using CymeVik.Web.UI.Core.UserControls;
 
 public class Variables_Controls_Update : UpdateEntityUserControl<Variable>

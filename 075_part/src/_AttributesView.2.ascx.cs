@@ -1,6 +1,5 @@
 using CymeVik.Business.Randomizers;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Common.Core.Environment;
 
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using CymeVik.Business.Reports;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Web.UI.Controls.Buttons;
-using CymeVik.Web.UI.Core.CreatorClasses;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Reports;

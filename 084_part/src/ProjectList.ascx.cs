@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using App_Code;
 using CymeVik.Common.Core;
 using CymeVik.Web.UI.Controls.ListViews;
-using CymeVik.Web.UI.Controls.Dialogs;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;

@@ -16,7 +16,6 @@ using CymeVik.Business.DataSets;
 using CymeVik.Business.Workspaces;
 using CymeVik.Common.Core;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Core.Controls;
 using CymeVik.Web.UI;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Controls.ListViews;

@@ -19,7 +19,6 @@ using DataSetManager = CymeVik.Business.Managers.DataSetManager;
 using IntervalManager = CymeVik.Business.IntervalsNS.IntervalManager;
 using VariableGroupManagerV2 = CymeVik.Business.Variables.VariableGroupManager;
 using IntervalRecordManager = CymeVik.Business.IntervalsNS.IntervalRecordManager;
-using CymeVik.Business.Projecting;
 using CymeVik.Business.Managers;
 
 public partial class FindUsages_Default : Wc.EntityBasePage<IList<Entities.UsingEntityWithParent>>, IRequiresSessionState, Wc.Pages.IDoNotEnforcePageId

@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using CymeVik.Business.Randomizers;
-using CymeVik.Business.SubjectActions;
 using CymeVik.Common.Core;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Controls.Input.DataBound;
@@ -18,8 +17,8 @@ public partial class Randomizations_Controls_Attributes : UpdateEntityUserContro
 
     public override void PreValidate() {
         RandomizationMethod randomizationMethod = TypeConvert.ChangeType<RandomizationMethod>(RandomizationMethod.SelectedValue);
-        if (randomizationMethod == CymeVik.Business.Randomizers.RandomizationMethod.URN) {
-            // URN randomization uses no block sizes, so the required check on the block size box
+        if (randomizationMethod == CymeVik.Business.Randomizers.RandomizationMethod.Simple) {
+            // Simple randomization uses no block sizes, so the required check on the block size box
             // is switched off before validation runs.
             var blockSizeValidator = BlockSize.Validators.Where(v => v.GetType() == typeof(RequiredFieldValidator)).SingleOrDefault() as BaseValidator;
             blockSizeValidator.Enabled = false;
@@ -48,7 +47,7 @@ public partial class Randomizations_Controls_Attributes : UpdateEntityUserContro
 
         RandomizationConfiguration d = Entity;
         d.BlindingMethod = TypeConvert.ChangeType<BlindingMethod>(BlindingMethod.SelectedValue);
-        d.TreatmentCodeFormat = RandomizationIdFormat.Text;
+        d.RandomizationIdTemplate = RandomizationIdFormat.Text;
         d.RandomizationSeed = randomizationSeed;
         d.RandomizationMethod = TypeConvert.ChangeType<RandomizationMethod>(RandomizationMethod.SelectedValue);
         d.BlockSizeList = BlockSize.Text;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using CymeVik.Business.MedicationsNS;
 using CymeVik.Business.SubjectsNS;
-using CymeVik.Common.EventArgs;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Entities;
@@ -127,10 +126,10 @@ public class SubjectMedications_Controls_Attributes : UpdateEntityUserControl<Su
         medication.BeginDate = BeginDate.SelectedDate ?? medication.BeginDate;
         // Unlike the begin date, a cleared end date is saved as empty.
         medication.EndDate = EndDate.SelectedDate;
-        medication.MedicationDose = TypeConvert.ChangeType<double>(Dose.Text);
+        medication.Dose = TypeConvert.ChangeType<double>(Dose.Text);
         medication.TimesPerDay = TypeConvert.ChangeType<int>(TimesPerDay.Text);
         medication.AdministrationRouteId = TypeConvert.ChangeType<int>(AdministrationRoute.SelectedValue);
-        medication.SubjectMedicationNote = Notes.Text;
+        medication.Note = Notes.Text;
     }
 
     public override bool Validate()

@@ -45,7 +45,7 @@ public class SystemConfiguration_Controls_Attributes : UpdateEntityUserControl<I
 
     public DateTime NotificationNextRun
     {
-        get { return CymeVik.Web.UI.Scheduling.Scheduler.Instance.NextJobRunTime; }
+        get { return CymeVik.Business.Batch.CymeVikScheduler.Instance.NextJobRunTime; }
     }
 
     public bool ReadOnly { get; set; }
@@ -121,7 +121,7 @@ public class SystemConfiguration_Controls_Attributes : UpdateEntityUserControl<I
     protected void RunNotificationsButton_Click(object sender,
                                                 EventArgs e)
     {
-        var userNotificationEmailer = SystemUtils.CreateUserNotificationEmailer();
+        var userNotificationEmailer = new CymeVik.Business.Batch.UserNotificationEmailer(ApplicationContext.CymeVikDbSettings.ExternalServerAddress + System.Web.HttpRuntime.AppDomainAppVirtualPath);
         userNotificationEmailer.RunNotications();
         SessionManager.PageHistory.ToCurrentPage();
     }

@@ -1,9 +1,3 @@
-using CymeVik.Business.EntityManager;
-using CymeVik.Business.Enums;
-using CymeVik.Business.Project;
-using CymeVik.Common.Core.Extensions;
-using CymeVik.Data.Transaction;
-using CymeVik.Resources;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Core;
 

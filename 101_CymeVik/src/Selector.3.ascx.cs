@@ -1,9 +1,7 @@
 using System;
 using System.Web.UI.WebControls;
 
-using CymeVik.Business.EntityManager;
 using CymeVik.Business.Managers;
-using CymeVik.Business.Project;
 using CymeVik.Business.Security;
 using CymeVik.Common.Core.Exceptions;
 using CymeVik.Common.Core.Utils;

@@ -7,6 +7,7 @@ using CymeVik.Business.Security;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Business.ProjectsNS;
+using CymeVik.Web.UI.Security;
 
 namespace App_Code.Utils
 {
@@ -24,22 +25,22 @@ namespace App_Code.Utils
         /// </summary>
         public static string GetExtraInfo(this Task task, TaskType taskType)
         {
-            if (task.Type == TaskType.PROJECT)
+            if (task.Type == TaskType.Project)
             {
                 var project = ProjectCache.GetValue(task.ProjectId);
                 return string.Format("P: {0}", HttpUtility.HtmlEncode(project.ProjectName));
             }
-            else if (task.Type == TaskType.SUBJECT && taskType != TaskType.SUBJECT)
+            else if (task.Type == TaskType.Subject && taskType != TaskType.Subject)
             {
                 var project = ProjectCache.GetValue(task.ProjectId);
                 var pageLink = PageLinks.Subjects.OverviewWithProject.UrlCreator(task.SubjectId.Value).Create();
                 return string.Format("S: <a href='{0}'>{1} ({2})</a>", HttpUtility.HtmlAttributeEncode(pageLink), HttpUtility.HtmlEncode(task.ReferenceId), HttpUtility.HtmlEncode(project.ProjectName));
             }               
-            else if(task.Type == TaskType.INTERVAL && taskType != TaskType.INTERVAL)
+            else if(task.Type == TaskType.Workspace && taskType != TaskType.Workspace)
             {
                 return string.Format("W: {0}", HttpUtility.HtmlEncode(task.WorkspaceName));
             }
-            else if (task.Type == TaskType.INTERVAL && taskType == TaskType.INTERVAL)
+            else if (task.Type == TaskType.Workspace && taskType == TaskType.Workspace)
             {
                 return string.Format("P: {0}", HttpUtility.HtmlEncode(task.ProjectName));
             }
@@ -69,8 +70,8 @@ namespace App_Code.Utils
         /// </summary>
         public static string GetSecureName(this Task task, bool useShortString)
         {            
-            var project = ContextManager.Current.SessionManager.AuthorizationContext.GetProject(task.ProjectId);
-            if (project == null)
+            var principal = CymeVikPrincipal.Current;
+            if (!principal.SecurityContext.GetProjectIds(principal.Session.CustomerId).Contains(task.ProjectId))
             {
                 return NotAuthorizedValue;
             }
@@ -92,8 +93,8 @@ namespace App_Code.Utils
         /// </summary>
         public static string GetSecureDescription(this Task task, bool useShortString)
         {
-            var project = ContextManager.Current.SessionManager.AuthorizationContext.GetProject(task.ProjectId);
-            if (project == null)
+            var principal = CymeVikPrincipal.Current;
+            if (!principal.SecurityContext.GetProjectIds(principal.Session.CustomerId).Contains(task.ProjectId))
             {
                 return NotAuthorizedValue;
             }

@@ -11,6 +11,7 @@ using CymeVik.Web.Services.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Customer = CymeVik.Business.Customers.Customer;
 using SessionModel = CymeVik.Web.Services.Controllers.Stxapi.Models.SessionModel;
 
 namespace CymeVik.Web.Services

@@ -19,7 +19,7 @@ namespace CymeVik.Business.Services
              int userId,
              int? customerId,
              int? projectId,
-             SqlContext sqlContext
+             SqlContext sqlContext = null
             );
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace CymeVik.Business.Services
              int lastUpdateUserId,
              int userId,
              IEnumerable<UserRoleAssignmentForUpdate> authorizations,
-             SqlContext context
+             SqlContext context = null
             );
     }
 }

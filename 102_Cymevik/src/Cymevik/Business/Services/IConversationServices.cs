@@ -24,7 +24,7 @@ namespace CymeVik.Business.Services
         /// <summary>
         /// Removes one message; userId is checked against the message.
         /// </summary>
-        void DeleteMessage(int userId, int conversationMessageId, SqlContext context);
+        void DeleteMessage(int userId, int conversationMessageId, SqlContext context = null);
 
         Conversation GetConversation(int callingUserId, int conversationId, SqlContext context);
 

@@ -126,7 +126,7 @@ namespace CymeVik.Business.Services
              int subjectId,
              int intersectedEncounterId,
 
-             SqlContext context
+             SqlContext context = null
             );
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace CymeVik.Business.Services
         /// <summary>
         /// Records a reconciliation inside the caller's SqlContext.
         /// </summary>
-        void Reconcile(int lastUpdateUserId, CustomEntityReconciliation reconciliation, SqlContext context);
+        void Reconcile(int lastUpdateUserId, CustomEntityReconciliation reconciliation, SqlContext context = null);
 
         void DeleteReconciliation
             (

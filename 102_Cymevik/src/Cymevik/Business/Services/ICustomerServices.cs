@@ -46,7 +46,7 @@ namespace CymeVik.Business.Services
         /// <summary>
         /// Reports whether the customer has any project with anonymous data entry.
         /// </summary>
-        bool HasAnonymousDataEntryProject(int customerId, SqlContext sqlContext);
+        bool HasAnonymousDataEntryProject(int customerId, SqlContext sqlContext = null);
 
         /// <summary>
         /// Updates customer.   The variable groups are persisted.

@@ -40,7 +40,7 @@ namespace CymeVik.Business.Services
     /// </summary>
     /// <param name="intervalId">The interval id to search for.</param>
     /// <param name="context">The SqlContext context for the call.</param>
-    IList<IntervalVariableGroup> GetIntervalVariableGroups(int intervalId, SqlContext context);
+    IList<IntervalVariableGroup> GetIntervalVariableGroups(int intervalId, SqlContext context = null);
 
     /// <summary>
     /// Gets a complete list of intervals for the given project id.
@@ -49,7 +49,7 @@ namespace CymeVik.Business.Services
     /// <param name="includeVariableGroups">True to include variable groups, false to leave them out (this speeds up the call).</param>
     /// <param name="context">The SqlContext context for the call.</param>
     /// <returns>The list of intervals or empty list.</returns>
-    IList<Interval> GetList(int projectId, bool includeVariableGroups, SqlContext context);
+    IList<Interval> GetList(int projectId, bool includeVariableGroups, SqlContext context = null);
 
     /// <summary>
     /// Gets the summary of the interval.
@@ -66,7 +66,7 @@ namespace CymeVik.Business.Services
     /// <param name="projectId">The project id.</param>
     /// <param name="context">The SQLContext to operate under.</param>
     /// <returns>If an id exists, that is returned.  Null if it doesn't (this means the interval was deleted at runtime).</returns>
-    int? GetAnonymousDataEntryIntervalId(int projectId, SqlContext context);
+    int? GetAnonymousDataEntryIntervalId(int projectId, SqlContext context = null);
 
     /// <summary>
     /// Builds a new interval for the given project. It records the user who made the last update.

@@ -80,7 +80,7 @@ namespace CymeVik.Business.Services
     /// <param name="projectId">The project to validate.</param>
     /// <param name="context">The Data Access Context to operate under.</param>
     /// <returns>True if it has one or more subjects, false otherwise.</returns>
-    bool GetHasAnySubjects(int projectId, SqlContext context);
+    bool GetHasAnySubjects(int projectId, SqlContext context = null);
 
     /// <summary>
     /// Returns the ids of every project the customer owns.

@@ -41,7 +41,7 @@ namespace CymeVik.Business.Services
     /// <param name="projectSiteRoles">The project roles. (Currently only required for Managers)</param>
     /// <param name="context">The context to work under.  Pass in NULL to use the Shared context.</param>
     /// <returns>A list of subject identities.</returns>
-    PartialList<ProjectSubjectIdentity> FindProjectSubjects(int userId, int customerId, int? projectId, string query, string sortBy, bool sortReversed, int skip, int take, int? requiredRoleId, IList<UserRole> projectSiteRoles, SqlContext context);
+    PartialList<ProjectSubjectIdentity> FindProjectSubjects(int userId, int customerId, int? projectId, string query, string sortBy, bool sortReversed, int skip, int take, int? requiredRoleId, IList<UserRole> projectSiteRoles, SqlContext context = null);
 
     /// <summary>
     /// Gets a project subject.
@@ -53,7 +53,7 @@ namespace CymeVik.Business.Services
     /// <param name="includeChildData">True to load the child entities (encounters, query status list, etc.).</param>
     /// <param name="context">The context to run the query under.  Pass in NULL to run the query in shared mode.</param>
     /// <returns>A project subject entity.</returns>
-    ProjectSubject Get(int? viewerUserId, int customerId, int projectId, int subjectId, bool includeChildData, bool callerIsSubject, SqlContext context);
+    ProjectSubject Get(int? viewerUserId, int customerId, int projectId, int subjectId, bool includeChildData, bool callerIsSubject, SqlContext context = null);
 
     /// <summary>
     /// Gets a list of all subjects screened or enrolled in the given project.
@@ -131,7 +131,7 @@ namespace CymeVik.Business.Services
     /// <param name="subjectAccessibleOnly">Set to true to filter out invitation_screening projects where both no past and no future sites are currently one of the subject's valid sites.</param>
     /// <param name="sqlContext">The SqlContext to work under, or null to work under Shared mode.</param>
     /// <returns>A list of projects the subject is in.</returns>
-    IList<ProjectSubjectSummary> GetSubjectsProjects(int subjectId, bool subjectAccessibleOnly, SqlContext sqlContext);
+    IList<ProjectSubjectSummary> GetSubjectsProjects(int subjectId, bool subjectAccessibleOnly, SqlContext sqlContext = null);
 
     /// <summary>
     /// Project-level counterpart of the encounter Save. It returns errors and takes a change

@@ -46,6 +46,6 @@ namespace CymeVik.Business.Services
     /// <param name="projectId">The project id that the subject is in.</param>
     /// <param name="subjectId">The subject id.</param>
     /// <param name="context">The SqlContext to work under.  Pass in NULL to use the Shared mode.</param>
-    int GetRewardPoints(int projectId, int subjectId, SqlContext context);
+    int GetRewardPoints(int projectId, int subjectId, SqlContext context = null);
   }
 }

@@ -15,14 +15,14 @@ namespace CymeVik.Business.Services
     /// Creates a session for a user and optional/required subject.
     /// </summary>
     /// <returns>A session entity.</returns>
-    Session Create(int customerId, int userId, int? subjectId, DateTime sessionStartTime, string ipAddress, int? authorizedProjectId, int? portalId, IEnumerable<CustomerValue> customers, SqlContext context);
+    Session Create(int customerId, int userId, int? subjectId, DateTime sessionStartTime, string ipAddress, int? authorizedProjectId, int? portalId, IEnumerable<CustomerValue> customers, SqlContext context = null);
 
     /// <summary>
     /// Deletes a session by its id.
     /// </summary>
     /// <param name="sessionId">The session id to delete.</param>
     /// <param name="context">The SqlContext to work under.</param>
-    void Delete(int sessionId, SqlContext context);
+    void Delete(int sessionId, SqlContext context = null);
 
     /// <summary>
     /// Deletes all sessions from the database.
@@ -50,11 +50,11 @@ namespace CymeVik.Business.Services
     /// <param name="sessionId">The session id to update.</param>
     /// <param name="remainingSeconds">The remaining number of seconds for session timeout.</param>
     /// <param name="context">The SqlContext to work under.</param>
-    void UpdateExpiration(int sessionId, int remainingSeconds, SqlContext context);
+    void UpdateExpiration(int sessionId, int remainingSeconds, SqlContext context = null);
 
     /// <summary>
     /// Saves a newly built Session. It runs under the given SqlContext.
     /// </summary>
-    void UpdateNew(Session session, SqlContext sqlContext);
+    void UpdateNew(Session session, SqlContext sqlContext = null);
   }
 }

@@ -49,7 +49,7 @@ namespace CymeVik.Business.Services
     /// <param name="pagingParameters">The optional paging parameters.</param>
     /// <param name="context">The context to work under.  Pass in NULL to use the Shared context.</param>
     /// <returns>A list of subject identities.</returns>
-    PartialList<SubjectIdentity> FindSubjects(int userId, int customerId, string query, int? requiredRoleId, PagingParameters pagingParameters, SqlContext context);
+    PartialList<SubjectIdentity> FindSubjects(int userId, int customerId, string query, int? requiredRoleId, PagingParameters pagingParameters, SqlContext context = null);
 
     /// <summary>
     /// Searches for a set of subjects to display for Universal Subject Search or the Subject Picker.
@@ -85,7 +85,7 @@ namespace CymeVik.Business.Services
     /// <param name="subjectId">The subject Id</param>
     /// <param name="sqlContext">The SqlContext to operate under</param>
     /// <returns>A list of sites or an empty list if none exist</returns>
-    IList<ProjectSite> GetProjectSitesForSubjectId(int subjectId, SqlContext sqlContext);
+    IList<ProjectSite> GetProjectSitesForSubjectId(int subjectId, SqlContext sqlContext = null);
 
     /// <summary>
     /// Gets the projectIds and subjectIds (project link records) from the Project Specific Id.  Based on the user's permission,
@@ -158,7 +158,7 @@ namespace CymeVik.Business.Services
     /// <param name="subjectId">The subject id.</param>
     /// <param name="context">The context to query under.</param>
     /// <returns>A randomization treatment group.</returns>
-    TreatmentGroup GetSubjectTreatment(int viewingUserId, int projectId, int subjectId, SqlContext context);
+    TreatmentGroup GetSubjectTreatment(int viewingUserId, int projectId, int subjectId, SqlContext context = null);
 
     /// <summary>
     /// Removes the first/last name of the subject search results if the user preference is showing subject names is turned off and the result is not from the user's project search or from the user's no-longer-in-the-project search.

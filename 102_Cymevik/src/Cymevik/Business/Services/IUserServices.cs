@@ -35,7 +35,7 @@ namespace CymeVik.Business.Services
         /// Builds a default user of the given type for a customer; context is optional.
         /// </summary>
         CymeVik.Business.UserNS.User CreateDefaultUser(int customerId, int updatingUserId, CymeVik.Common.Core.Enums.UserType userType, CymeVik.Data.Core.SqlContext context = null);
-        void Delete(int userId, CymeVik.Data.Core.SqlContext context);
+        void Delete(int userId, CymeVik.Data.Core.SqlContext context = null);
         void DeleteFavorite(int favoritePageId);
         bool DoUsersHaveCommonProject(int userId1, int userId2, CymeVik.Data.Core.SqlContext context);
         /// <summary>
@@ -68,7 +68,7 @@ namespace CymeVik.Business.Services
         /// Null means the user has no timeout minutes of their own.
         /// </summary>
         int? GetSessionTimeoutMinutes(int userId, CymeVik.Data.Core.SqlContext sqlContext);
-        void SetSelectedCustomer(int userId, int? sessionId, int customerId, CymeVik.Data.Core.SqlContext context);
+        void SetSelectedCustomer(int userId, int? sessionId, int customerId, CymeVik.Data.Core.SqlContext context = null);
         CymeVik.Common.Core.PartialList<CymeVik.Business.Security.Contact> GetUserContacts(int customerId, int projectId, int userId, string query, string queryField, CymeVik.Common.Core.PagingParameters pagingParameters, CymeVik.Data.Core.SqlContext sqlContext = null);
         CymeVik.Common.Core.PartialList<CymeVik.Business.Security.Contact> GetSubjectContacts(int customerId, int projectId, int subjectId, string query, string queryField, CymeVik.Common.Core.PagingParameters pagingParameters, CymeVik.Data.Core.SqlContext sqlContext = null);
         /// <summary>
@@ -94,7 +94,7 @@ namespace CymeVik.Business.Services
         /// </summary>
         void Update(int lastUpdateUserId, CymeVik.Business.Security.User user, bool allowSubjectEmail, bool expirePassword, bool subjectNameRequired, int? subjectsProjectId, bool updateRoles, CymeVik.Data.Core.SqlContext context);
         void UpdateLegacy(CymeVik.Business.UserNS.User user, CymeVik.Data.Core.SqlContext context = null);
-        void UnlockAccount(int userId, CymeVik.Data.Core.SqlContext context);
+        void UnlockAccount(int userId, CymeVik.Data.Core.SqlContext context = null);
         /// <summary>
         /// isNew lets checks differ between creating and editing; a returned empty list means no
         /// errors.

@@ -6,6 +6,7 @@ namespace CymeVik.Web.Services.Models
     using CymeVik.Business.Variables;
     using CymeVik.Business.VariableGroups;
     using CymeVik.Common.Core.Enums;
+    using LayoutTemplateType = CymeVik.Business.Variables.LayoutTemplateType;
 
     /// <summary>
     /// Render-ready copy of a form group definition, taken at construction. Later changes to the
@@ -84,7 +85,7 @@ namespace CymeVik.Web.Services.Models
             
             // Template text is copied only for Custom layouts. For any other type these five
             // properties stay null, so check LayoutTemplateType before reading them.
-            if (this.LayoutTemplateType == LayoutTemplateType.Custom)
+            if (this.LayoutTemplateType == LayoutTemplateType.UserDefined)
             {
                 this.LayoutTemplate = group.LayoutTemplate;
                 this.LayoutTemplateFooter = group.LayoutTemplateFooter;

@@ -457,6 +457,8 @@ namespace CymeVik.Common.Core.Utils
             path = path.Replace("/", "\\");
             if (Regex.IsMatch(path, @"([a-zA-Z]:\\\\|\\\\\\\\()[a-zA-Z]\w*\\)"))
                 return path;
+            // Back to this platform's separator (a no-op on Windows), so Mono finds the file.
+            path = path.Replace('\\', Path.DirectorySeparatorChar);
 
             // Without an HttpContext, "~" is replaced by ApplicationPhysicalPath and other paths
             // are combined with it; with one, ASP.NET resolves the path.

@@ -12,5 +12,8 @@ namespace CymeVik.Web.UI.DataLoaders
         public static Function<int, SubjectReportTemplateDataSet> SubjectReportList = new Function<int, SubjectReportTemplateDataSet>(
             SubjectReportTemplateManager.SelectListData
         );
+
+        public static Function<int, int, int, SubjectReportTemplate> SubjectReport =
+            new Function<int, int, int, SubjectReportTemplate>(SubjectReportTemplateManager.SelectData);
     }
 }

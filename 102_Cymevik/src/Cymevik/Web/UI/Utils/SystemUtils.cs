@@ -302,6 +302,7 @@ namespace CymeVik.Web.UI.Utils
 
         private static void InitializeCommonActions(CymeVikSettings cymeVikSettings)
         {
+            ServiceFactory.Instance = new CymeVik.Web.UI.Services.DatabaseServiceLocator();
             ResourceContext.RegisterResourceProvider(new WebResourceProvider());
             ResourceContext.RegisterUrlProvider(new CymeVik.Web.UI.Navigation.CymeVikUrlProvider());
             RegisterSettings(cymeVikSettings);

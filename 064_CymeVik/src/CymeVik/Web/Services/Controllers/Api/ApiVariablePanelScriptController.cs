@@ -16,6 +16,7 @@ using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.VariablePanel;
 using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 using CymeVik.Business.Security;
+using UserRole = CymeVik.Common.Core.Enums.UserRole;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

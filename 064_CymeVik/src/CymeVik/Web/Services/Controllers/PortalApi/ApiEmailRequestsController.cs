@@ -19,6 +19,7 @@ using CymeVik.Common.Core.Errors;
 using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
 using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 using CymeVik.Web.Services.Controllers.Api.Models;
+using ApiEmailRequestModel = CymeVik.Web.Services.Controllers.PortalApi.Models.ApiEmailRequestModel;
 
 
 #endregion Namespaces

@@ -16,6 +16,7 @@ using CymeVik.Web.Services.Controllers.Stxapi.Models.Core;
 using CymeVik.Web.Services.Controllers.Stxapi.Utils;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
+using Customer = CymeVik.Business.Customers.Customer;
 
 
 namespace CymeVik.Web.Services.Controllers.Stxapi

@@ -19,6 +19,7 @@ using CymeVik.Web.Services.Models;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using AccountModel = CymeVik.Web.Services.Controllers.Stxapi.Models.Accounts.AccountModel;
 using HttpUtils = CymeVik.Common.Http.HttpUtils;
 using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 

@@ -12,6 +12,7 @@ using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Controllers.Stxapi.Models.Subjects;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
+using User = CymeVik.Business.Security.User;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
 using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 

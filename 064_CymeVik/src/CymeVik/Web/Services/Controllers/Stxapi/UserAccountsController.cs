@@ -13,6 +13,7 @@ using CymeVik.Web.Services.Models;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using AccountPatchModel = CymeVik.Web.Services.Controllers.Stxapi.Models.Accounts.AccountPatchModel;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

@@ -5,6 +5,7 @@ using CymeVik.Web.Services.Models;
 using CymeVik.Business.VariableGroups;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Business.Projects;
+using ProjectValue = CymeVik.Core.Value.ProjectValue;
 
 namespace CymeVik.Web.Services.Controllers.Api.Models
 {

@@ -1,6 +1,7 @@
 using CymeVik.Business.Subjects;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Common.Core.Enums;
+using Subject = CymeVik.Business.SubjectsNS.Subject;
 
 namespace CymeVik.Web.Services.Controllers.Api.Models
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using CymeVik.Business.Variables;
 using CymeVik.Business.VariableGroups;
 using CymeVik.Common.Core.Enums;
+using LayoutTemplateType = CymeVik.Business.Variables.LayoutTemplateType;
 
 namespace CymeVik.Web.Services.Controllers.Api.Models
 {
@@ -61,7 +62,7 @@ namespace CymeVik.Web.Services.Controllers.Api.Models
 			LayoutTemplateType = group.LayoutTemplateType;
 			// The custom template and its header and footer fields are copied only for the Custom
 			// type. For every other type they stay null, even if the source holds values.
-			if (LayoutTemplateType == LayoutTemplateType.Custom)
+			if (LayoutTemplateType == LayoutTemplateType.UserDefined)
 			{
 				LayoutTemplate = group.LayoutTemplate;
 				LayoutTemplateFooter = group.LayoutTemplateFooter;

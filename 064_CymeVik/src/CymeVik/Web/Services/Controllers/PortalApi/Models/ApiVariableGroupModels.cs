@@ -5,6 +5,7 @@ using CymeVik.Business.VariableGroups;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Web.UI.VariablePanel;
+using LayoutTemplateType = CymeVik.Business.Variables.LayoutTemplateType;
 
 namespace CymeVik.Web.Services.Controllers.PortalApi.Models
 {
@@ -96,7 +97,7 @@ namespace CymeVik.Web.Services.Controllers.PortalApi.Models
 
             // The template texts are copied only for custom layouts. For any other layout type
             // they stay null, and the client falls back to the built-in template.
-            if (LayoutTemplateType == LayoutTemplateType.Custom)
+            if (LayoutTemplateType == LayoutTemplateType.UserDefined)
             {
                 LayoutTemplate = group.LayoutTemplate;
                 LayoutTemplateFooter = group.LayoutTemplateFooter;
