@@ -88,8 +88,9 @@ public partial class VariableGroups_Update : UpdateEntityBasePage<VariableGroup>
         {
             int? projectId = PageParameters.Get<int?>("ProjectId");
             bool useVersioning = projectId.HasValue && ProjectCache.GetValue(projectId.Value).UseVersioning;
+            bool allowDoubleDataEntry = projectId.HasValue && ProjectCache.GetValue(projectId.Value).AllowDoubleDataEntry;
             VariableGroupCategory category = PageParameters.Get<VariableGroupCategory>("VariableGroupCategory");
-            DataCache.AddCachedObject(DataLoader, new VariableGroup(UserId, CustomerId, projectId, useVersioning, category));
+            DataCache.AddCachedObject(DataLoader, new VariableGroup(UserId, CustomerId, projectId, allowDoubleDataEntry, useVersioning, category));
         }
         return DataCache.GetCachedObject<int, Identity, VariableGroup>(DataLoader, true);
     }
@@ -292,8 +293,8 @@ public partial class VariableGroups_Update : UpdateEntityBasePage<VariableGroup>
         DataCache.AddCachedObject("EntityCopy", Entity.Copy());
         Variable variable = Entity.CreateNewVariable();
         // New variables start optional with layout template 0.
-        variable.RequiredType = RequiredType.Optional;
-        variable.LayoutTemplateId = 0;
+        variable.RequiredType = RequiredType.No;
+        variable.LayoutTemplateTypeId = 0;
         DataCache.ReplaceCachedObject(VariableIdentityCacheName, (int?)variable.VariableIdentity);
         VariableUpdate.Visible = true;
         VariableUpdatePanel.Update();
@@ -436,7 +437,7 @@ public partial class VariableGroups_Update : UpdateEntityBasePage<VariableGroup>
         VariableGroup variableGroup = Entity;
         if (variableGroup.Category == VariableGroupCategory.Universal)
         {
-            bool isDeathDateSet = VariableManager.HasSpecialVariableBeenSet(variableGroup.CustomerId, SqlInt32.Null, SpecialVariableType.DeathDate);
+            bool isDeathDateSet = VariableManager.HasSpecialVariableBeenSet(variableGroup.CustomerId, null, SpecialVariableType.DeathDate);
             DataCache.AddCachedObject("isDeathDateSet", isDeathDateSet);
         }
         else if (variableGroup.Category == VariableGroupCategory.Project)

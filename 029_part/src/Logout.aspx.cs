@@ -5,18 +5,16 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Navigation;
 using CymeVik.Web.UI.Navigation.Pages;
-using ST=CymeVik.Text;
 using CymeVik.Web.UI.Resources;
 using CymeVik.Business.Security;
 using CymeVik.Business.UserNS;
-using DataAccess=CymeVik.Business.UserNS.DataAccess;
 
 public partial class Account_Logout : System.Web.UI.Page
 {
     #region Event Handlers
     protected void Page_Load(Object sender, EventArgs e) 
         {
-        SecurityUtils.PerformLogout();
+        SecurityUtils.PerformLogout(true);
         PageLinks.Account.Login.UrlCreator().Redirect();
         }
     #endregion

@@ -83,7 +83,7 @@ public class Subjects_Controls_AttributesView : EntityUserControl<IVariablePanel
 /// <summary>
 /// Subjects_Controls_AccountSettingsView class.
 /// </summary>
-public class Subjects_Controls_AccountSettingsView : EntityUserControl<User> {
+public class Subjects_Controls_AccountSettingsView : EntityUserControl<global::CymeVik.Business.UserNS.User> {
     
     /// <summary>
     /// UpdateAttributesButton control.

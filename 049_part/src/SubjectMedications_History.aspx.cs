@@ -57,7 +57,7 @@ public class SubjectMedications_History : EntityBasePage<AuditLogDataSet.Subject
         // return the same table.
         if (_entity == null)
         {
-            var subjectCaregiversAuditLog = CymeVik.Business.Subjects.SubjectMedicationManager.SelectAuditInfo(EntityId.Value).SubjectMedicationAuditLog;
+            var subjectCaregiversAuditLog = SubjectMedicationManager.SelectAuditInfo(EntityId.Value);
             PopulateNewAdministrationRouteName(subjectCaregiversAuditLog);
             _entity = subjectCaregiversAuditLog;
         }

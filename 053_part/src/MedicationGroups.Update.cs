@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using CymeVik.Business.Medications;
+using CymeVik.Business.MedicationsNS;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
@@ -42,7 +42,7 @@ public partial class MedicationGroups_Update : UpdateEntityBasePage<MedicationGr
         if (!EntityId.HasValue &&
             !DataCache.Contains(function))
         {
-            MedicationGroup medicationGroup = new MedicationGroup(SessionManager.AuthorizationContext.UserId,
+            MedicationGroup medicationGroup = new MedicationGroup(UserId,
                                                          ProjectId.Value);
             DataCache.AddCachedObject(function, medicationGroup);
         }

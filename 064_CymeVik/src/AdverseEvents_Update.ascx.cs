@@ -9,6 +9,7 @@ using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
+using AdverseEventManager = CymeVik.Business.Subjects.AdverseEventManager;
 
 /// <summary>
 /// Page for creating or editing one adverse event of a subject.

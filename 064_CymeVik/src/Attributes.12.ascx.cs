@@ -50,6 +50,6 @@ public class RecodedVariables_Controls_Attributes : UpdateEntityUserControl<Data
             this.DataSet.DataSetName,
             "DataSet",
             matchedExportName,
-            DataSetExportableEntityType.DataSet);
+            DataSetExportableEntityType.Variable);
     }
 }

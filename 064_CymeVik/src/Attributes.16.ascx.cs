@@ -26,14 +26,11 @@ public class VariableGroups_Controls_Attributes : UpdateEntityUserControl<Variab
     {
         get
         {
-            // VersionedCopy always hides the checkbox and BuiltIn always shows it; any other
+            // Subject groups always show the checkbox; any other
             // category shows it only when a Project is set.
             switch (Entity.Category)
             {
-                case VariableGroupCategory.VersionedCopy:
-                    return false;
-
-                case VariableGroupCategory.BuiltIn:
+                case VariableGroupCategory.Subject:
                     return true;
             }
             return Project != null;

@@ -98,12 +98,12 @@ public class Variables_Controls_Attributes : UpdateEntityUserControl<Variable>
     {
         get
         {
-            if (VariableGroup.Category != VariableGroupCategory.Enrollment)
+            if (VariableGroup.Category != VariableGroupCategory.Subject)
             {
                 return false;
             }
 
-            // The death-date flag is offered only in Enrollment groups. It is shown while no
+            // The death-date flag is offered only in Subject groups. It is shown while no
             // variable has claimed it, or when this variable holds it.
             return !DataCache.GetCachedObject<bool>("isDeathDateSet") || Entity.IsDeathDate;
         }
@@ -113,12 +113,12 @@ public class Variables_Controls_Attributes : UpdateEntityUserControl<Variable>
     {
         get
         {
-            if (VariableGroup.Category != VariableGroupCategory.Termination)
+            if (VariableGroup.Category != VariableGroupCategory.ProjectSubject)
             {
                 return false;
             }
 
-            // The same rule applies to the discontinuation date in Termination groups.
+            // The same rule applies to the discontinuation date in ProjectSubject groups.
             return !DataCache.GetCachedObject<bool>("isDiscontinuationDateSet") || Entity.IsDiscontinuationDate;
         }
     }

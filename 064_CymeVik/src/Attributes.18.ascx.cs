@@ -144,7 +144,7 @@ public partial class WorkspaceReports_Controls_Attributes : UpdateEntityUserCont
 
     private static bool IsEntityTypeValidForReport(WorkspaceEntityType type)
     {
-        return type == WorkspaceEntityType.Report || type == WorkspaceEntityType.Variable || type == WorkspaceEntityType.VariableGroup;
+        return type == WorkspaceEntityType.Chart || type == WorkspaceEntityType.DataView || type == WorkspaceEntityType.File || type == WorkspaceEntityType.Table;
     }
 
     #endregion

@@ -200,7 +200,7 @@ public class DataViewItem_Controls_Attributes : UpdateEntityUserControl<DataView
             if (!alreadyGroupedByVariable)
             {
                 // Added only when the list is empty, so DisplayOrder is always 0 here.
-                var newGroupByVariable = new GroupByOutputVariable(GroupByType.ValuePopulate)
+                var newGroupByVariable = new GroupByOutputVariable(GroupByType.NotSet)
                 {
                     DataSetOutputVariableId = outputVariableId,
                     DisplayName = Name.Text,

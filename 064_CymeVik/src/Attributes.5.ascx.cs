@@ -84,8 +84,8 @@ public partial class Intervals_Controls_Attributes : UpdateEntityUserControl<Int
 
 		var type = GetIntervalType();
 		entity.IntervalType = type;
-		entity.HistoryTrackingType = TrackHistoryCheckBox.Checked ? HistoryTrackingType.History : HistoryTrackingType.None;
-		bool isScreening = type == CymeVik.Common.Core.Enums.IntervalType.Screening;
+		entity.HistoryTrackingType = TrackHistoryCheckBox.Checked ? HistoryTrackingType.EffectiveDate : HistoryTrackingType.None;
+		bool isScreening = entity.IntervalUsageType == CymeVik.Common.Core.Enums.IntervalUsageType.Screening;
 
 		entity.RangeAfter = RangeAfter.Text.ChangeType<int>();
 		// RangeBefore and Target fall back to 0 when the text does not convert. RangeAfter is
@@ -97,11 +97,11 @@ public partial class Intervals_Controls_Attributes : UpdateEntityUserControl<Int
 
 		entity.Background = Background.Text;
 		entity.Foreground = Foreground.Text;
-		// The Unlimited create rule is kept only for a non-baseline screening interval. This
+		// The Always create rule is kept only for a non-baseline screening interval. This
 		// matches the option being enabled only in that case on the portal options.
 		if (!isScreening || entity.IsBaseline)
 		{
-			if (base.Entity.EncounterSubjectCreateRule == SubjectEncounterRule.Unlimited)
+			if (base.Entity.EncounterSubjectCreateRule == SubjectEncounterRule.Always)
 			{
 				base.Entity.EncounterSubjectCreateRule = null;
 			}
@@ -121,7 +121,7 @@ public partial class Intervals_Controls_Attributes : UpdateEntityUserControl<Int
 	{
 		base.PreValidate();
 
-		bool isScreening = GetIntervalType() == CymeVik.Common.Core.Enums.IntervalType.Screening;
+		bool isScreening = IntervalUsageType.SelectedValue.ChangeType<CymeVik.Common.Core.Enums.IntervalUsageType>() == CymeVik.Common.Core.Enums.IntervalUsageType.Screening;
 		// The target must be greater than zero only for a non-baseline screening interval.
 		TargetGreaterThanZero.Enabled = !IsBaseline.Checked && isScreening;
 

@@ -127,7 +127,7 @@ public partial class DataViews_Controls_ComponentSelector : EntityUserControl<Da
     {
         string selectedValue = RowsDrop.SelectedValue;
         // The encounter Interval system variable is never offered as a row.
-        var exportColumnDefinitions = MetaData.Columns.Where(c => !(c.EntityId == SystemVariableEnum.Interval.IntValue && c.EntityType == DataSetExportableEntityType.Encounter));
+        var exportColumnDefinitions = MetaData.Columns.Where(c => !(c.EntityId == SystemVariableEnum.Interval.IntValue && c.EntityType == DataSetExportableEntityType.SystemVariable));
         RowsDrop.DataSource = exportColumnDefinitions;
         RowsDrop.DataValueField = DataSetOutputVariable.ClassMetadata.Instance.DataSetOutputVariableId.Name;
         RowsDrop.DataTextField = DataSetOutputVariable.ClassMetadata.Instance.DisplayName.Name;

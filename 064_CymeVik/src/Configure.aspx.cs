@@ -29,10 +29,10 @@ public partial class Randomizations_Configure : UpdateEntityBasePage<Randomizati
 	const string VariableFinderDataCacheKey = nameof(VariableFinderDataCacheKey);
 	
 	/// <summary>
-	/// Stratification factors apply only to screened projects using the minimization algorithm.
+	/// Stratification factors apply only to screened projects using permuted blocks.
 	/// </summary>
 	protected bool CanHaveStratificationFactors {
-		get { return ContextManager.Current.CurrentProject.AreSubjectsScreened && Entity.RandomizationMethod == RandomizationMethod.MinimizationAlgorithm; }
+		get { return ContextManager.Current.CurrentProject.AreSubjectsScreened && Entity.RandomizationMethod == RandomizationMethod.PermutedBlock; }
 	}
 
 	/// <summary>

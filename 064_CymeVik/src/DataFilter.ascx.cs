@@ -99,7 +99,7 @@ public class DescriptiveStatistics_Controls_DataFilter : BaseUserControl
             {
                 string referenceIdValue = referenceIdColumn == null ? "" : crossTab.GetSubjectValueForVariableAndInterval(subjectId, referenceIdColumn, -1);
 
-                if (outputVariableColumn.VariableGroupCategory != VariableGroupCategory.InstanceVariable)
+                if (outputVariableColumn.VariableGroupCategory != VariableGroupCategory.Interval)
                 {
                     string value = crossTab.GetSubjectValueForVariableAndInterval(subjectId, outputVariableColumn, -1);
                     table.Rows.Add(referenceIdValue, "", value);

@@ -102,7 +102,7 @@ public partial class DescriptiveStatistics_Default : EntityBasePage<DataSetExpor
 		    // Interval variables give one entry per interval to execute for, and others give one
 		    // entry with interval -1. For example, one interval variable over 3 intervals plus one
 		    // plain variable gives 4 rows.
-		    if (column.VariableGroupCategory == VariableGroupCategory.Intervals)
+		    if (column.VariableGroupCategory == VariableGroupCategory.Interval)
 		    {
 			    foreach (var interval in crossTab.MetaData.IntervalsToExecuteFor)
 			    {

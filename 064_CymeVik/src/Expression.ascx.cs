@@ -37,17 +37,17 @@ public class CalculatedVariables_Controls_Expression :
 
    protected UrlCreator GetInfomationIconUrlCreator(DataSetInputVariable variable)
    {
-      // Only visit and visit-event variables get a real entity id; the others pass -1 to the
+      // Only variables and system variables get a real entity id; the others pass -1 to the
       // information link.
       int entityId = ShowInfomationIcon(variable) ? variable.EntityId : -1;
 
-      return PageLinks.Variables.Information.UrlCreator(entityId);
+      return PageLinks.Variables.Information.UrlCreator(entityId, CymeVik.Web.UI.Core.ContextManager.Current.RequestParameters.Get<int?>("ProjectId"));
    }
 
    protected bool ShowInfomationIcon(DataSetInputVariable variable)
    {
-      return variable.EntityType == DataSetExportableEntityType.Visit ||
-             variable.EntityType == DataSetExportableEntityType.VisitEvent;
+      return variable.EntityType == DataSetExportableEntityType.Variable ||
+             variable.EntityType == DataSetExportableEntityType.SystemVariable;
    }
 
 

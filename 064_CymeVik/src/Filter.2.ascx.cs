@@ -61,20 +61,20 @@ public partial class Tasks_Controls_Filter : UpdateEntityUserControl<TaskFilter>
 				filter.ToDate = DateTime.Today + OneDayMinusOneSecond;
 				break;
 
-			case TaskFilterDateRangeType.Next7Days:
+			case TaskFilterDateRangeType.pm3days:
 				// A seven-day window centred on today: with today the 10th, 7th 00:00 to 13th
 				// 23:59:59.
 				filter.FromDate = DateTime.Today.AddDays(-3);
 				filter.ToDate = DateTime.Today.AddDays(3) + OneDayMinusOneSecond;
 				break;
 
-			case TaskFilterDateRangeType.Next30Days:
+			case TaskFilterDateRangeType.pm15days:
 				// With today the 20th, 5th 00:00 to 35 days later at 23:59:59.
 				filter.FromDate = DateTime.Today.AddDays(-15);
 				filter.ToDate = DateTime.Today.AddDays(15) + OneDayMinusOneSecond;
 				break;
 
-			case TaskFilterDateRangeType.FromTo:
+			case TaskFilterDateRangeType.Custom:
 				var fromDate = DateUtils.RemoveTimePortion(FromDate.SelectedDate);
 				// An empty From date becomes today and is written back so the picker shows what
 				// was used.

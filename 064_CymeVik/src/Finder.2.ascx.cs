@@ -174,8 +174,8 @@ public partial class Variables_Controls_Finder : CymeVik.Web.UI.Core.UserControl
         // The stored preference is read only when medication search is allowed. Otherwise the type
         // is forced to Information.
         var defaultSearchType = AllowMedicationSelection
-            ? ((int)UserPreference.GetValue("VariableFinder.SearchType", VariableFinderSearchType.Information)).ToString()
-            : ((int)VariableFinderSearchType.Information).ToString();
+            ? ((int)UserPreference.GetValue("VariableFinder.SearchType", VariableFinderSearchType.Variable)).ToString()
+            : ((int)VariableFinderSearchType.Variable).ToString();
 
         if (Projects != null)
         {
@@ -270,7 +270,7 @@ public partial class Variables_Controls_Finder : CymeVik.Web.UI.Core.UserControl
         // exists. Otherwise the search is always Information.
         return Project.IsMedicationInfoShown && Entity.FindMedicationDoses() != null
             ? TypeConvert.ChangeType<VariableFinderSearchType>(SearchType.SelectedValue)
-            : VariableFinderSearchType.Information;
+            : VariableFinderSearchType.Variable;
     }
 
     /// <summary>
@@ -496,18 +496,18 @@ public partial class Variables_Controls_Finder : CymeVik.Web.UI.Core.UserControl
         switch (searchType)
         {
             case VariableFinderSearchType.Medication:
-            case VariableFinderSearchType.Dispensation:
+            case VariableFinderSearchType.MedicationGroup:
                 ResourceListUtils.PopulateList(EntityGroups, "MedicationEntityGroup");
                 break;
-            case VariableFinderSearchType.Information:
+            case VariableFinderSearchType.Variable:
                 var varGroups = Entity.FindAllVariableGroups();
                 // The headers inserted below depend on groups being ordered by Category first and
                 // display order second.
                 var sort = string.Format("Category,{0}", VariableGroup.ClassMetadata.Instance.DisplayOrder.Name);
                 var varGroupsSorted = varGroups.SortCollection(sort);
-                var systemVarCount = varGroupsSorted.Count(vg => vg.Category == VariableGroupCategory.Standard);
+                var systemVarCount = varGroupsSorted.Count(vg => vg.Category == VariableGroupCategory.Subject);
                 var projectVarCount = varGroupsSorted.Count(vg => vg.Category == VariableGroupCategory.Project);
-                var encounterVarCount = varGroupsSorted.Count(vg => vg.Category == VariableGroupCategory.Encounter);
+                var encounterVarCount = varGroupsSorted.Count(vg => vg.Category == VariableGroupCategory.Interval);
 
                 foreach (var vg in varGroupsSorted)
                 {
@@ -521,7 +521,7 @@ public partial class Variables_Controls_Finder : CymeVik.Web.UI.Core.UserControl
                     // this header goes at index 5, the project header at 3 and the subject header
                     // at 0. This relies on the Category sort placing Standard, then Project, then
                     // Encounter.
-                    EntityGroups.Items.Insert(systemVarCount + projectVarCount, new ListItem("ENCOUNTER VARIABLES", (-(int)VariableGroupCategory.Encounter).ToString()));
+                    EntityGroups.Items.Insert(systemVarCount + projectVarCount, new ListItem("ENCOUNTER VARIABLES", (-(int)VariableGroupCategory.Interval).ToString()));
                 }
 
                 if (projectVarCount > 0)
@@ -531,7 +531,7 @@ public partial class Variables_Controls_Finder : CymeVik.Web.UI.Core.UserControl
 
                 if (systemVarCount > 0)
                 {
-                    EntityGroups.Items.Insert(0, new ListItem("SUBJECT VARIABLES", (-(int)VariableGroupCategory.Standard).ToString()));
+                    EntityGroups.Items.Insert(0, new ListItem("SUBJECT VARIABLES", (-(int)VariableGroupCategory.Subject).ToString()));
                 }
 
                 // Always inserted last so it becomes index 0, ahead of the subject header. Its
@@ -560,7 +560,7 @@ public partial class Variables_Controls_Finder : CymeVik.Web.UI.Core.UserControl
     private VariableFinderItemEventArgs GetEventArgs(int entityId, int? intervalId)
     {
         var searchType = GetSearchType();
-        if (searchType == VariableFinderSearchType.Information)
+        if (searchType == VariableFinderSearchType.Variable)
         {
             return new VariableFinderItemEventArgs(entityId, searchType, intervalId);
         }
@@ -601,7 +601,7 @@ public partial class Variables_Controls_Finder : CymeVik.Web.UI.Core.UserControl
                     // ends here.
                     throw new InvalidEnumValueException((MedicationEntityGroup)medGroup);
                 }
-            case VariableFinderSearchType.Dispensation:
+            case VariableFinderSearchType.MedicationGroup:
 
                 {
                     if (medGroup == (int)MedicationEntityGroup.Dosage)
@@ -616,7 +616,7 @@ public partial class Variables_Controls_Finder : CymeVik.Web.UI.Core.UserControl
 
                     throw new InvalidEnumValueException((MedicationEntityGroup)medGroup);
                 }
-            case VariableFinderSearchType.Information:
+            case VariableFinderSearchType.Variable:
                 {
                     var entityGroup = TypeConvert.ChangeType<int?>(EntityGroups.SelectedValue);
                     // Header values are negated categories. "-2" becomes category 2 and selects

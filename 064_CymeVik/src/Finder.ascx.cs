@@ -41,7 +41,7 @@ public partial class Users_Controls_Finder
 
    protected void SelectButton_Click(object sender, EventArgs e)
       {
-      var userId = ListView.GetDataKey<int>(sender);
+      var userId = ListView.GetDataKey<int>((System.Web.UI.Control)sender, 0);
       // With no subscriber the click is ignored. The user is looked up again by the row's key.
       if (ItemAdded != null)
          {

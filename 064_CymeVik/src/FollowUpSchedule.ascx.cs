@@ -34,7 +34,7 @@ public class SubjectHome_Controls_FollowUpSchedule : EntityUserControl<IntervalE
     {
         get
         {
-            return Entity.IntervalEncounterList.Any(i => i.IsIntervalFixed || i.IncludeInFollowupSchedule);
+            return Entity.IntervalEncounterList.Any(i => (i.IntervalType == CymeVik.Common.Core.Enums.IntervalType.Fixed) || i.IncludeInFollowupSchedule);
         }
     }
 
@@ -51,7 +51,7 @@ public class SubjectHome_Controls_FollowUpSchedule : EntityUserControl<IntervalE
                 var intervalType = Entity.IntervalUsageType;
                 var intervals =
                     (from i in Entity.IntervalEncounterList
-                     where !i.IsIntervalFixed && i.IntervalUsageType == intervalType && i.IntervalCreatable
+                     where !(i.IntervalType == CymeVik.Common.Core.Enums.IntervalType.Fixed) && i.IntervalUsageType == intervalType && i.SubjectCreatable
                      select i);
 
                 var list = CreateListOfUniqueIntervals(intervals);
@@ -76,9 +76,9 @@ public class SubjectHome_Controls_FollowUpSchedule : EntityUserControl<IntervalE
 
                 var intervals =
                     (from i in intervalEncounter
-                     where !i.IsIntervalFixed 
+                     where !(i.IntervalType == CymeVik.Common.Core.Enums.IntervalType.Fixed) 
                      && !i.IncludeInFollowupSchedule && i.HasEncounter &&
-                           i.Viewable
+                           i.SubjectViewable
                      select i);
 
                 var list = CreateListOfUniqueIntervals(intervals);
@@ -122,12 +122,12 @@ public class SubjectHome_Controls_FollowUpSchedule : EntityUserControl<IntervalE
 
         // The cast throws when the login is not linked to a subject.
         var subjectId = (int)CymeVik.Web.UI.Security.CymeVikPrincipal.Current.SecurityContext.SubjectId;
-        var encounter = new Encounter(UserId, intervalId, (int)ProjectId, subjectId);
-        var holder = EncounterDataEntryManager.SelectDataForAdd(CustomerId, (int)ProjectId, null, intervalId);
+        var encounter = new Encounter(intervalId, (int)ProjectId, subjectId, false);
+        var holder = EncounterDataEntryManager.SelectDataForAdd(CustomerId, (int)ProjectId, subjectId, intervalId, false);
         holder.EncounterDataSet = encounter.DataSet;
         
         // Saved before redirecting, so the index page opens on the encounter just stored.
-        EncounterManager.UpdateData(encounter);
+        EncounterManager.UpdateData(UserId, encounter);
 
         PageLinks.SubjectHome.Index.IndexUrlCreator((int)ProjectId, encounter.IntervalId, encounter.EncounterId).Redirect();
     }

@@ -17,7 +17,7 @@ public class DataViewItem_Controls_GroupByList : UpdateEntityUserControl<DataVie
     public override void DataBind()
     {
         base.DataBind();
-        ListView.DataSource = Entity.GroupBys.GetCollection(GroupByType.Output);
+        ListView.DataSource = Entity.GroupBys.GetCollection(GroupByType.NotSet);
     }
 
     protected void GroupByListView_ItemCommand(object sender, ListViewCommandEventArgs e)
@@ -33,10 +33,10 @@ public class DataViewItem_Controls_GroupByList : UpdateEntityUserControl<DataVie
         // Save runs before the add so values already entered in the form are kept before the list
         // changes.
         Save();
-        Entity.GroupBys.Add(new GroupByOutputVariable(GroupByType.Output));
-        // The data source is set again after the add so the rebind below shows the new Output
+        Entity.GroupBys.Add(new GroupByOutputVariable(GroupByType.NotSet));
+        // The data source is set again after the add so the rebind below shows the new
         // grouping.
-        ListView.DataSource = Entity.GroupBys.GetCollection(GroupByType.Output);
+        ListView.DataSource = Entity.GroupBys.GetCollection(GroupByType.NotSet);
         this.ReDataBind();
     }
 }

@@ -123,7 +123,7 @@ public partial class Projects_Controls_Import : BaseUserControl
         // UnexpectedError, with its message and stack trace joined by ";".
         try
         {
-            projectId = importer.Import(options, ImportFileUpload.FileName, fileStream);
+            projectId = (int?)importer.Import(options, ImportFileUpload.FileName, fileStream);
         }
         catch (CymeVikException ex)
         {
@@ -165,7 +165,7 @@ public partial class Projects_Controls_Import : BaseUserControl
             // different stream, so the posted input is never closed here.
             fileStreamToImport = RawExportUpgrader.Upgrade(inputFileStream, fileName);
             var importer = new RawImporter(principal.Session.CustomerId, principal.UserId, fileName, CymeVikPrincipal.Current.Session.Customer.CustomerLicense == null);
-            var importOptions = new RawImportOptions(licenseKeyJustEntered:LicenseKeyText.Text, skipUsers:SkipUsersThatExist.Checked, makeCodesUnique:MakeInstallationLevelCodesUnique.Checked);
+            var importOptions = new RawImportOptions(projectName:null, licenseKey:LicenseKeyText.Text, usernameMapping:null, usersToSkipOnImport:null, skipUsersThatExist:SkipUsersThatExist.Checked, renameConflictingInstallationLevelCodes:MakeInstallationLevelCodesUnique.Checked, matchUsernameAcrossCustomers:false);
             var results = new ProjectImportResults("", new List<CymeVik.Common.Core.Errors.CymeVikError>());
             errors = importer.Import(importOptions, fileStreamToImport, results);
         }

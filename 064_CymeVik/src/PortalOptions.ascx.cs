@@ -30,23 +30,23 @@ public partial class Intervals_Controls_PortalOptions : UpdateEntityUserControl<
 	private void Page_Load( object sender, EventArgs e )
 	{
 		var entity = Entity;
-		#region Make sure EncounterSubjectCreateRule defaults to SubjectEncounterRule.Hours
-		// This runs on every request, postbacks included, so a non-screening interval always has a
+		#region Make sure EncounterSubjectCreateRule defaults to SubjectEncounterRule.Specify
+		// This runs on every request, postbacks included, so a non-fixed interval always has a
 		// create rule before Save.
-		if (entity.IntervalType != IntervalType.Screening)
+		if (entity.IntervalType != IntervalType.Fixed)
 		{
 			if (!entity.EncounterSubjectCreateRule.HasValue)
 			{
-				entity.EncounterSubjectCreateRule = SubjectEncounterRule.Hours;
+				entity.EncounterSubjectCreateRule = SubjectEncounterRule.Specify;
 			}
 		}
-		#endregion Make sure EncounterSubjectCreateType defaults to SubjectEncounterType.Hours
+		#endregion Make sure EncounterSubjectCreateType defaults to SubjectEncounterType.Specify
 
 
 		if (!IsPostBack)
 		{
-			// If EncounterSubjectCreateRule is not set or is Hours, make sure SendEncounterDueNotification is unchecked
-			if (!entity.EncounterSubjectCreateRule.HasValue || entity.EncounterSubjectCreateRule.Value == SubjectEncounterRule.Hours)
+			// If EncounterSubjectCreateRule is not set or is Specify, make sure SendEncounterDueNotification is unchecked
+			if (!entity.EncounterSubjectCreateRule.HasValue || entity.EncounterSubjectCreateRule.Value == SubjectEncounterRule.Specify)
 			{
 				SendEncounterDueNotification.Checked = false;
 				entity.SendEncounterDueNotifications = false;
@@ -90,11 +90,11 @@ public partial class Intervals_Controls_PortalOptions : UpdateEntityUserControl<
 	{
 		base.DataBind();
 		// The rule lists are bound first so their items exist. FindByValue returns null if
-		// Unlimited is missing from the list.
+		// Always is missing from the list.
 		EncounterCreateRule.ForceDataBind();
 		EncounterEditRule.ForceDataBind();
 		EncounterViewRule.ForceDataBind();
-		EncounterCreateRule.Items.FindByValue( ( (int) SubjectEncounterRule.Unlimited ).ToString( CultureInfo.InvariantCulture ) ).Enabled = Entity.IntervalType == IntervalType.Screening && !Entity.IsBaseline;
+		EncounterCreateRule.Items.FindByValue( ( (int) SubjectEncounterRule.Always ).ToString( CultureInfo.InvariantCulture ) ).Enabled = Entity.IntervalType == IntervalType.Fixed && !Entity.IsBaseline;
 	}
 
 	public override void Save()
@@ -109,11 +109,11 @@ public partial class Intervals_Controls_PortalOptions : UpdateEntityUserControl<
 		interval.SendEncounterDueNotifications = SendEncounterDueNotification.Checked;
 
 		// The create and edit rules are saved only when the interval has variable groups for
-		// subject data entry. The create rule is saved for screening only. The view rule is always
+		// subject data entry. The create rule is saved for fixed intervals only. The view rule is always
 		// saved.
 		if (interval.IntervalVariableGroupSet.HasAnyVariableGroupsForSubjectDataEntry)
 		{
-			if (interval.IntervalType == IntervalType.Screening)
+			if (interval.IntervalType == IntervalType.Fixed)
 			{
 				interval.EncounterSubjectCreateRule = EncounterCreateRule.SelectedValue.ChangeType<SubjectEncounterRule?>();
 				interval.EncounterSubjectCreateDays = EncounterCreateDays.Text.ChangeType<int>();

@@ -55,7 +55,7 @@ public class DataViews_Controls_Preview : EntityUserControl<DataViewDefinition>
             var aggregations = new Aggregator(Entity, table).Aggregate();
 
             TableDefinition tableDefinition = new TableDefinition();
-            tableDefinition.TableLayoutType = TableLayoutType.Grid;
+            tableDefinition.TableLayoutType = TableLayoutType.DataViewPreview;
             var processor = TableLayoutProcessorManager.GetTableLayoutProcessor(tableDefinition.TableLayoutType);
             string report = "<br>" + processor.Process(aggregations, tableDefinition);
             PreviewPanel.Controls.Add(new System.Web.UI.LiteralControl(report));

@@ -33,7 +33,7 @@ public partial class Projects_SubjectMaintenance : EntityBasePage<Subject>
 
     /// <summary>
     /// Only the project of the first project role is checked. Unrandomizing needs a randomized
-    /// project, a Randomized enrollment and no follow-up encounter.
+    /// project, an Enrolled (randomized) enrollment and no follow-up encounter.
     /// </summary>
     protected bool CanUnrandomize
     {
@@ -41,7 +41,7 @@ public partial class Projects_SubjectMaintenance : EntityBasePage<Subject>
         {
             var enrollment = Entity.Enrollment;
             return ProjectValueCache.GetValue(enrollment.ProjectRoles[0].ProjectId.Value).UseRandomization &&
-                   enrollment.EnrollmentStatus == EnrollmentStatus.Randomized &&
+                   enrollment.EnrollmentStatus == EnrollmentStatus.Enrolled &&
                    !enrollment.HasFollowUpEncounter;
         }
     }

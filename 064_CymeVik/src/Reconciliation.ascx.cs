@@ -42,8 +42,8 @@ public class Intervals_Controls_Reconciliation : UpdateEntityUserControl<Interva
 		base.OnPreRender(e);
 		if (Entity != null)
 		{
-			// Intervals of type Record are never offered.
-			var intervals = ServiceLocator<IIntervalServices>.Instance.GetList(Entity.ProjectId, false, null).Where(i => i.IntervalType != IntervalType.Record);
+			// Intervals of type CustomEntity are never offered.
+			var intervals = ServiceLocator<IIntervalServices>.Instance.GetList(Entity.ProjectId, false, null).Where(i => i.IntervalType != IntervalType.CustomEntity);
 			ListView.DataSource = intervals;
 			ListView.DataBind();
 		}

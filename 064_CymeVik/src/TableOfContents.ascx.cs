@@ -40,12 +40,12 @@ public class VariableGroups_Controls_TableOfContents : EntityUserControl<IVariab
 
     /// <summary>
     /// The attributes entry is shown only when at least one group exists and none of them is an
-    /// AdministrativeSystem group. An empty list returns false.
+    /// Project group. An empty list returns false.
     /// </summary>
     protected bool ShowAttributesSystemVariableGroup()
     {
         var groups = VariableGroups;
-        return groups.Count > 0 && groups.All(e => e.VariableGroup.Category != VariableGroupCategory.AdministrativeSystem);
+        return groups.Count > 0 && groups.All(e => e.VariableGroup.Category != VariableGroupCategory.Project);
     }
 
     protected IList<PagingVariableGroup> VariableGroups
@@ -106,14 +106,14 @@ public class VariableGroups_Controls_TableOfContents : EntityUserControl<IVariab
     {
         var completionStatus = Entity.GetVariableGroupDataCompletionStatus(variableGroup.VariableGroupId);
 
-        // NoDataComplete counts as complete and IncompleteButDataChanged counts as incomplete. Any
+        // NoDataAndComplete counts as complete and NoDataAndIncomplete counts as incomplete. Any
         // other status maps to the "Unknown" resource key.
-        if (completionStatus == DataCompletionStatus.Complete || completionStatus == DataCompletionStatus.NoDataComplete)
+        if (completionStatus == DataCompletionStatus.Complete || completionStatus == DataCompletionStatus.NoDataAndComplete)
         {
             return "Complete";
         }
 
-        if (completionStatus == DataCompletionStatus.Incomplete || completionStatus == DataCompletionStatus.IncompleteButDataChanged)
+        if (completionStatus == DataCompletionStatus.Incomplete || completionStatus == DataCompletionStatus.NoDataAndIncomplete)
         {
             return "InComplete";
         }

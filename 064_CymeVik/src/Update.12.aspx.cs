@@ -50,7 +50,7 @@ public partial class WorkspaceReports_Update : UpdateEntityBasePage<ReportDefini
         {
             if(!DataCache.Contains("WorkspaceProjects"))
             {
-                var projects = ProjectValueCache.GetValueList(CymeVikPrincipal.Current.SecurityContext.GetProjectIds(CustomerId, UserPermission.CanAddReports))
+                var projects = ProjectValueCache.GetValueList(CymeVikPrincipal.Current.SecurityContext.GetProjectIds(CustomerId, UserPermission.PublishReports))
                     .Cast<IEntity>().ToList();
                 DataCache.AddCachedObject("WorkspaceProjects", projects);
             }

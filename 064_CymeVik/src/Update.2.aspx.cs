@@ -275,8 +275,8 @@ public class DataSets_Update : UpdateEntityBasePage<CymeVik.Business.DataSets.Da
             IntervalList.Save();
         }
         // At least one interval is required only when some output variable applies intervals by
-        // intersection value and the data set is not for all fixed intervals.
-        if (Entity.DataSetOutputVariableList.Any(v => v.ApplyIntervalsMethod == ApplyIntervalsMethod.IntersectionValue) && !Entity.IsForAllFixedIntervals)
+        // data set intervals and the data set is not for all fixed intervals.
+        if (Entity.DataSetOutputVariableList.Any(v => v.ApplyIntervalsMethod == ApplyIntervalsMethod.DataSetIntervals) && !Entity.IsForAllFixedIntervals)
         {
             IEnumerable<IntervalDataSet.IntervalRow> intervals = Entity.GetAllIntervalsInProject(false);
             bool anySelected = intervals.Any(i => i.IsIncluded);
@@ -325,7 +325,7 @@ public class DataSets_Update : UpdateEntityBasePage<CymeVik.Business.DataSets.Da
             // int.
             var projectId = (int)DataCache.Parameters["projectId"];
 
-            var datasetManagePermission = CymeVikPrincipal.Current.SecurityContext.HasPermissions(CustomerId, projectId, null, UserPermission.DatasetManage);
+            var datasetManagePermission = CymeVikPrincipal.Current.SecurityContext.HasPermissions(CustomerId, projectId, null, UserPermission.DataSetManagement);
             ISearcher entity = ProjectSearcherManager.DataSetSearcher(CustomerId, projectId, datasetManagePermission);
             DataCache.AddCachedObject("VariableFinderEntity", entity);
         }
@@ -346,7 +346,7 @@ public class DataSets_Update : UpdateEntityBasePage<CymeVik.Business.DataSets.Da
         // Search types not listed here add nothing, but the list is still rebound.
         switch (e.SearchType)
         {
-            case VariableFinderSearchType.Attribute:
+            case VariableFinderSearchType.Variable:
                 var attribute = Searcher.FindVariable(e.EntityId, e.IntervalId);
                 Entity.AddNormalVariable(attribute, GetDataSetExportEntityType(e.EntityId, e.SearchType), attribute.Category);
                 break;
@@ -389,7 +389,7 @@ public class DataSets_Update : UpdateEntityBasePage<CymeVik.Business.DataSets.Da
                     Entity.RemoveNormalVariable(e.EntityId, entityType, entityGroup);
                     break;
                 }
-            case VariableFinderSearchType.Attribute:
+            case VariableFinderSearchType.Variable:
                 // The event carries no category for attributes, so it is read from the variable
                 // the searcher finds.
                 var dataSetExportableEntity = Searcher.FindVariable(e.EntityId, e.IntervalId);
@@ -415,7 +415,7 @@ public class DataSets_Update : UpdateEntityBasePage<CymeVik.Business.DataSets.Da
         // Computed even for attributes, so an unknown search type still throws here.
         DataSetExportableEntityType entityType = GetDataSetExportEntityType(entityId, searchType);
         // Attributes are matched by id alone; type and category are ignored.
-        if (searchType == VariableFinderSearchType.Attribute)
+        if (searchType == VariableFinderSearchType.Variable)
         {
             var variable = Entity.GetNormalVariable(entityId);
             return variable != null;
@@ -436,14 +436,13 @@ public class DataSets_Update : UpdateEntityBasePage<CymeVik.Business.DataSets.Da
     /// </returns>
     private static VariableGroupCategory GetVariableGroupCategory(MedicationEntityGroup entityGroup)
     {
-        // DoseForm and MedicationClass share one category; any other group throws.
+        // Exposures are subject level and doses interval level; any other group throws.
         switch (entityGroup)
         {
-            case MedicationEntityGroup.DoseForm:
-            case MedicationEntityGroup.MedicationClass:
-                return VariableGroupCategory.Medications;
-            case MedicationEntityGroup.Ingredient:
-                return VariableGroupCategory.MedicationIngrediant;
+            case MedicationEntityGroup.Exposure:
+                return VariableGroupCategory.Subject;
+            case MedicationEntityGroup.Dosage:
+                return VariableGroupCategory.Interval;
         }
         throw new InvalidEnumValueException(entityGroup);
     }
@@ -464,18 +463,18 @@ public class DataSets_Update : UpdateEntityBasePage<CymeVik.Business.DataSets.Da
     {
         switch (searchType)
         {
-            case VariableFinderSearchType.Attribute:
-                // The sign of the id picks the type: -12 gives EntityAttribute, while 0 or 7 give
-                // Demographic.
+            case VariableFinderSearchType.Variable:
+                // The sign of the id picks the type: -12 gives SystemVariable, while 0 or 7 give
+                // Variable.
                 if (entityId < 0)
                 {
-                    return DataSetExportableEntityType.EntityAttribute;
+                    return DataSetExportableEntityType.SystemVariable;
                 }
-                return DataSetExportableEntityType.Demographic;
+                return DataSetExportableEntityType.Variable;
             case VariableFinderSearchType.Medication:
-                return DataSetExportableEntityType.MedicationExposure;
+                return DataSetExportableEntityType.Medication;
             case VariableFinderSearchType.MedicationGroup:
-                return DataSetExportableEntityType.MedicationGroupExposure;
+                return DataSetExportableEntityType.MedicationGroup;
         }
         throw new InvalidEnumValueException(searchType);
     }

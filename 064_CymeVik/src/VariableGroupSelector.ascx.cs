@@ -115,8 +115,8 @@ public class Intervals_Controls_VariableGroupSelector : UpdateEntityUserControl<
         // The loop writes into these rows themselves, not into copies.
         foreach(VariableGroupLinkDataSet.VariableGroupRow variableGroup in orderedVariableGroupList)
         {
-            // Only show Encounter Variable Groups on Screen and Disposition intervals.
-            if (intervalType == IntervalType.ScreeningDisposition && variableGroup.CategoryId != 3)
+            // Only show Encounter Variable Groups on custom entity intervals.
+            if (intervalType == IntervalType.CustomEntity && variableGroup.CategoryId != 3)
             {
                 continue;
             }

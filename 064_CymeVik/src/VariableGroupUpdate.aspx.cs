@@ -173,7 +173,7 @@ public partial class SubjectHome_VariableGroupUpdate : UpdateEntityBasePage<Subj
         else
         {
             ProjectSubjectManager.UpdateData(enrollment.ProjectSubject.DataSet.ProjectSubject[0]);
-            var dataCompletionStatus = SubjectDataEntryManager.UpdateSubjectVariableData(UserId, ProjectId.Value, Entity.SubjectId, ProjectValue.AreSubjectsScreened, invalidVariableGroupIds, dataSetAdapter.DataSet, dataSetAdapter.GetDocumentInfoList());
+            var dataCompletionStatus = SubjectDataEntryManager.UpdateSubjectVariableData(UserId, ProjectId.Value, Entity.SubjectId, ProjectValue.AreSubjectsScreened, invalidVariableGroupIds, dataSetAdapter.DataSet, dataSetAdapter.GetDocumentInfoList(), false);
             enrollment.ProjectSubject.DataCompletionStatus = dataCompletionStatus;
             SubjectManager.UpdateData(Subject);
         }
@@ -194,9 +194,9 @@ public partial class SubjectHome_VariableGroupUpdate : UpdateEntityBasePage<Subj
         if (IsEncounter)
         {
             var encounterHolder = EncounterHolder;
-            if ((encounterHolder.IntervalUsageType == IntervalUsageType.Recurring) && encounterHolder.IsIntervalFixed)
+            if ((encounterHolder.IntervalUsageType == IntervalUsageType.Screening) && encounterHolder.IntervalType == IntervalType.Fixed)
             {
-                // Only do screening expression calculation at encounter level if it is a fixed recurring interval	
+                // Only do screening expression calculation at encounter level if it is a fixed screening interval	
 
                 // Need to calculate the enrollment status, if it has changed, 
                 // Need to perform validation to check that the screening form is the first encounter, that each variable group in the next status has been completed,
@@ -211,9 +211,13 @@ public partial class SubjectHome_VariableGroupUpdate : UpdateEntityBasePage<Subj
 
                 var calculatedEnrollmentStatus = calculator.CalculateEnrollmentStatus();
 
-                _calculatedEnrollmentStatus = EncounterManager.AdjustNewStatus(encounterHolder, calculatedEnrollmentStatus);
+                var enrollment = Subject.Enrollment;
+                var encounterDetails = encounterHolder.GetEncounterDetails(enrollment?.HasFollowUpEncounter == true);
+                _calculatedEnrollmentStatus = ScreeningEncounterUtils.AdjustEnrollmentStatus(encounterHolder.ProjectId, encounterDetails, calculatedEnrollmentStatus);
 
-                var validationMessage = encounterHolder.ValidateNewStatusIsOkay(Subject.Enrollment, _calculatedEnrollmentStatus);
+                var errors = new List<CymeVik.Common.Core.Errors.CymeVikError>();
+                ScreeningEncounterUtils.ValidateNewStatus(encounterHolder.ProjectId, enrollment.ProjectSubject.SiteId, enrollment.EnrollmentStatus, encounterHolder.GetOriginalEnrollmentStatus(), encounterDetails, _calculatedEnrollmentStatus, encounterHolder.IsForDoubleEntry, errors, null);
+                var validationMessage = errors.Any() ? EncounterHolder.CreateInvalidStatusMessage(_calculatedEnrollmentStatus) : null;
 
                 if (validationMessage != null)
                 {
@@ -245,7 +249,7 @@ public partial class SubjectHome_VariableGroupUpdate : UpdateEntityBasePage<Subj
     protected override IDictionary GetDataCacheParameters()
     {
         var parameters = ContextManager.Current.GetGlobalParameters();
-        parameters.Add("subjectId", SessionManager.AuthorizationContext.LoginResult.UsersSubjectId.Value);
+        parameters.Add("subjectId", CymeVik.Web.UI.Security.CymeVikPrincipal.Current.SecurityContext.SubjectId.Value);
         parameters.Add("intervalId", IntervalId);
         parameters.Add("encounterId", EncounterId);
         parameters.Add("variableGroupId", VariableGroupId);
@@ -257,7 +261,7 @@ public partial class SubjectHome_VariableGroupUpdate : UpdateEntityBasePage<Subj
 
     protected override CymeVik.Business.SubjectsNS.Subject GetEntity()
     {
-        return DataCache.GetCachedObject<int, ProjectRoles, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
+        return DataCache.GetCachedObject<int, IList<CymeVik.Common.Core.Security.UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
     }
 
     #endregion
@@ -283,11 +287,11 @@ public partial class SubjectHome_VariableGroupUpdate : UpdateEntityBasePage<Subj
             if (EncounterId == null)
             {
 	            var intervalId = PageParameters.Get<int>("IntervalId");
-	            var subjectId = SessionManager.AuthorizationContext.LoginResult.UsersSubjectId.Value;
+	            var subjectId = CymeVik.Web.UI.Security.CymeVikPrincipal.Current.SecurityContext.SubjectId.Value;
 
                 DataCache.Parameters["intervalId"] = intervalId;
 
-                encounter = new Encounter(UserId, intervalId, ProjectId.Value, subjectId, false);
+                encounter = new Encounter(intervalId, ProjectId.Value, subjectId, false);
                 encounterHolder = EncounterDataEntryManager.SelectDataForAdd(CustomerId, ProjectId.Value, subjectId,  intervalId, false);
 
                 encounterHolder.EncounterDataSet = encounter.DataSet;
@@ -295,7 +299,7 @@ public partial class SubjectHome_VariableGroupUpdate : UpdateEntityBasePage<Subj
             else
             {
                 encounterHolder = EncounterDataEntryManager.SelectDataForUpdate(UserId, CustomerId, EncounterId.Value,  true, false);
-                encounter = new Encounter(UserId, encounterHolder.EncounterDataSet, false);
+                encounter = new Encounter(encounterHolder.EncounterDataSet, false);
             }
 
 

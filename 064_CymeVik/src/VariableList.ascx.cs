@@ -105,13 +105,13 @@ public partial class DataSets_Controls_VariableList : UpdateEntityUserControl<Da
     }
 
     /// <summary>
-    /// The missing-values option applies to merged variables, and to one-to-one variables whose
-    /// first input is a workspace variable of a type that can hold missing values.
+    /// The missing-values option applies to numeric-calculation-based variables, and to normal variables whose
+    /// first input is a variable of a type that can hold missing values.
     /// </summary>
     protected bool EnableMissingValuesCheckbox(DataSetOutputVariable outputVariable)
     {
-        return outputVariable.OutputVariableType == OutputVariableType.MergedVariable
-               || (outputVariable.OutputVariableType == OutputVariableType.OneToOne && outputVariable.FirstDataSetInputVariable.EntityType == DataSetExportableEntityType.WorkspaceVariable &&
+        return outputVariable.OutputVariableType == OutputVariableType.NumericCalculationBased
+               || (outputVariable.OutputVariableType == OutputVariableType.Normal && outputVariable.FirstDataSetInputVariable.EntityType == DataSetExportableEntityType.Variable &&
                    outputVariable.FirstDataSetInputVariable.VariableType.CanHaveMissingValues());
     }
 
@@ -126,7 +126,7 @@ public partial class DataSets_Controls_VariableList : UpdateEntityUserControl<Da
 
     protected bool IsCalculatedOrRecoded(DataSetOutputVariable variable)
     {
-        return variable.OutputVariableType == OutputVariableType.Calculated || variable.OutputVariableType == OutputVariableType.Recoded || variable.OutputVariableType == OutputVariableType.OneToMany;
+        return variable.OutputVariableType == OutputVariableType.Calculated || variable.OutputVariableType == OutputVariableType.Recoded || variable.OutputVariableType == OutputVariableType.CalculatedVariableWithPickList;
     }
 
     protected void ListView_ItemCommand(object sender, ListViewCommandEventArgs e)
@@ -147,17 +147,17 @@ public partial class DataSets_Controls_VariableList : UpdateEntityUserControl<Da
 
     protected bool ShowInfomationIcon(DataSetOutputVariable variable)
     {
-        // Only one-to-one and merged variables have a first input whose information page can be
+        // Only normal and numeric-calculation-based variables have a first input whose information page can be
         // linked.
-        if (variable.OutputVariableType != OutputVariableType.OneToOne
-            && variable.OutputVariableType != OutputVariableType.MergedVariable)
+        if (variable.OutputVariableType != OutputVariableType.Normal
+            && variable.OutputVariableType != OutputVariableType.NumericCalculationBased)
         {
             return false;
         }
 
         var entityType = variable.FirstDataSetInputVariable.EntityType;
 
-        return (entityType == DataSetExportableEntityType.WorkspaceVariable || entityType == DataSetExportableEntityType.StudyVariable);
+        return (entityType == DataSetExportableEntityType.Variable || entityType == DataSetExportableEntityType.SystemVariable);
     }
 
     /// <summary>

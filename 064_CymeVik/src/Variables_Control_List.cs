@@ -38,8 +38,8 @@ public class Variables_Control_List : UpdateEntityUserControl<VariableGroup>
             // These three categories are the only ones with a link in GetPageLink. Any other
             // category gets an empty link, so the find-usages control stays hidden for it.
             return Entity.Category == VariableGroupCategory.Subject ||
-                   Entity.Category == VariableGroupCategory.Registration ||
-                   Entity.Category == VariableGroupCategory.Period;
+                   Entity.Category == VariableGroupCategory.ProjectSubject ||
+                   Entity.Category == VariableGroupCategory.Interval;
         }
     }
 
@@ -48,13 +48,13 @@ public class Variables_Control_List : UpdateEntityUserControl<VariableGroup>
         switch(Entity.Category)
         {
             case VariableGroupCategory.Subject:
-                // Subject variables are linked by VariableId alone. Period and Registration
+                // Subject variables are linked by VariableId alone. Interval and ProjectSubject
                 // variables are linked by the project and VariableIdentity.
                 return PageLinks.FindUsages.Index.UniversalSubjectVariable(variable.VariableId
                         , variable.UsedByExpressionInVariableGroup, variable.UsedInLayout)
                     .Create();
-            case VariableGroupCategory.Period:
-            case VariableGroupCategory.Registration:
+            case VariableGroupCategory.Interval:
+            case VariableGroupCategory.ProjectSubject:
                 return PageLinks.FindUsages.Index.Variable(ProjectId.Value, variable.VariableIdentity
                         , variable.UsedByExpressionInVariableGroup, variable.UsedInLayout)
                     .Create();

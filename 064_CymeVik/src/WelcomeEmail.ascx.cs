@@ -37,16 +37,16 @@ public class Projects_Controls_WelcomeEmail : UpdateEntityUserControl<Project> {
 
         IList<string> errors = new List<string>();
 
-        // All three fields are checked as subject templates. Errors collect in one list so every
+        // All three fields are checked as welcome templates. Errors collect in one list so every
         // bad variable is reported, not only the first.
-        EmailTemplateValidator.Validate( this.SubjectWelcomeEmailBody.Text, EmailTemplateType.Subject, errors );
-        EmailTemplateValidator.Validate(this.SubjectWelcomeEmailFrom.Text, EmailTemplateType.Subject, errors);
-        EmailTemplateValidator.Validate(this.SubjectWelcomeEmailSubject.Text, EmailTemplateType.Subject, errors);
+        EmailTemplateValidator.Validate( this.SubjectWelcomeEmailBody.Text, EmailTemplateType.Welcome, errors );
+        EmailTemplateValidator.Validate(this.SubjectWelcomeEmailFrom.Text, EmailTemplateType.Welcome, errors);
+        EmailTemplateValidator.Validate(this.SubjectWelcomeEmailSubject.Text, EmailTemplateType.Welcome, errors);
 
         // Each error becomes a failed page validator so it shows alongside the page's other
         // validation messages.
         foreach (string error in errors) {
-            var validation = new ValidationMessage(ErrorCode.INVALID_EMAIL_VARIABLE, error, EmailTemplateType.Subject.ToString());
+            var validation = new ValidationMessage(ErrorCode.EmailTemplateHasInvalidTag, error, EmailTemplateType.Welcome.ToString());
             Page.Validators.Add(new FailedValidation(validation));
         }
 

@@ -19,6 +19,7 @@ using CymeVik.Web.UI.Controls.Standard;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.App_Code;
+using CymeVik.Web.UI.Security;
 
 /// <summary>
 /// Code file for page user control: /_Page_Controls_UserAccount/Controls/RoleLists.ascx
@@ -59,7 +60,7 @@ public class Account_Controls_RoleLists : EntityUserControl<User>
     {
         // Called from the list markup for each row to decide whether that role's box starts
         // checked.
-        UserRoleEnum role = UserRoleEnum.GetRoleFromId(roleId);
+        UserRole role = UserRole.GetSystemRole(roleId);
         return Entity.HasSystemRole(role);
     }
 
@@ -78,7 +79,7 @@ public class Account_Controls_RoleLists : EntityUserControl<User>
             // Find whether or not the role has been checked
             System.Web.UI.WebControls.CheckBox checkbox = ((System.Web.UI.WebControls.CheckBox)dataItem.FindControl("HasRole"));
             bool hasRole = checkbox.Checked;
-            UserRoleEnum role = UserRoleEnum.GetRoleFromId(roleId);
+            UserRole role = UserRole.GetSystemRole(roleId);
             Entity.SetGlobalOrSystemLevelRole(role, hasRole);
         }
     }
@@ -125,7 +126,7 @@ public class Account_Controls_RoleLists : EntityUserControl<User>
         SessionManager sessionManager = ContextManager.Current.SessionManager;
         // Global roles are offered only to a session user who holds system administration on some
         // project; everyone else sees only system roles.
-        bool includeGlobalRole = sessionManager.AuthorizationContext.HasRoleForAnyProject(UserRoleEnum.SYSTEM_ADMINISTRATION);
+        bool includeGlobalRole = CymeVikPrincipal.Current.SecurityContext.HasPermissions(permissions: UserPermission.SystemAdministration);
         IEnumerable<UserRoleEnum> roles = UserRoleEnum.RolesDictionary.Values.Where(r => r.IsRole && !(_ignoreRoles.Contains(r)) && (r.RoleType == RoleType.Customer || (includeGlobalRole && r.RoleType == RoleType.Global)));
         List<UserRoleEnum> userRoleEnums = roles.ToList();
 

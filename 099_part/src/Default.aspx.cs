@@ -7,7 +7,6 @@ using Sdm = CymeVik.Business;
 using Dal = CymeVik.Business.Data;
 using Wc = CymeVik.Web.UI.Core;
 using Common = CymeVik.Common;
-using ViewControls = CymeVik.Web.UI.Core.ViewControls;
 using Entities = CymeVik.Common.Core.Entities;
 using Enums = CymeVik.Common.Core.Enums;
 using Utils = CymeVik.Common.Core.Utils;
@@ -18,7 +17,6 @@ using VariableManagerV2 = CymeVik.Business.Variables.VariableManager;
 using DataSetManager = CymeVik.Business.Managers.DataSetManager;
 using IntervalManager = CymeVik.Business.IntervalsNS.IntervalManager;
 using VariableGroupManagerV2 = CymeVik.Business.Variables.VariableGroupManager;
-using IntervalRecordManager = CymeVik.Business.IntervalsNS.IntervalRecordManager;
 using CymeVik.Business.Managers;
 
 public partial class FindUsages_Default : Wc.EntityBasePage<IList<Entities.UsingEntityWithParent>>, IRequiresSessionState, Wc.Pages.IDoNotEnforcePageId

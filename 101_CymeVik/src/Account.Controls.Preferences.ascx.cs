@@ -5,7 +5,6 @@ using CymeVik.Common.Core.Utils;
 using CymeVik.Core.Caches;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Core.Env;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Resources;
 
@@ -39,7 +38,6 @@ public partial class Account_Controls_Preferences : BaseUserControl, IUpdateEnti
         UserPreference.Language = Language.SelectedValue;
         UserPreference.NumberOfItemsPerPage = TypeConvert.ChangeType<int>(NumberOfItemsPerPage.Text);
         UserPreference.ShowWelcomeScreen = ShowWelcomePage.Checked;
-        AuthorizationContext.LoginResult.UsersDateFormat = UserPreference.DateFormat;
     }
 
 
@@ -54,7 +52,7 @@ public partial class Account_Controls_Preferences : BaseUserControl, IUpdateEnti
         {
             // ADD THE LANGUAGE ITEMS
             ResourceListUtils.PopulateList(Language, "Language");
-            ResourceListUtils.PopulateList(PageResolution, "PageResolution", ListItemSort.ByText);
+            ResourceListUtils.PopulateList(PageResolution, "PageResolution", ListItemSort.Text);
             PageResolution.SelectedValue = UserPreference.PageResolution.Id.ToString();
 
             // MAKE SURE THE LANGUAGE PREFERENCE IS VALID
@@ -79,7 +77,7 @@ public partial class Account_Controls_Preferences : BaseUserControl, IUpdateEnti
             }
 
             // ADD THE DATE FORMAT ITEMS
-            ResourceListUtils.PopulateList(DateFormat, "DateFormat", ListItemSort.ByText);
+            ResourceListUtils.PopulateList(DateFormat, "DateFormat", ListItemSort.Text);
 
             // MAKE SURE THE USER'S DATE FORMAT IS VALID
             selected = false;

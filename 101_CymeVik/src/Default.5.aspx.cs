@@ -9,8 +9,6 @@ using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Business.MedicationsNS;
 using CymeVik.Core;
 using CymeVik.Data.Xsd;
-using CymeVik.Web.UI.Caching;
-using CymeVik.Web.UI.Caching.Core;
 using CymeVik.Web.UI.DataLoaders;
 using System.Collections;
 

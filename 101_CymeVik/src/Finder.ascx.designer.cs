@@ -25,5 +25,5 @@ public partial class Users_Controls_Finder {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::CymeVik.Web.UI.App_Code.DisplayUserListView ListView;
+    protected global::CymeVik.Web.UI.Controls.ListViews.DisplayUserListView ListView;
 }

@@ -1,5 +1,4 @@
 using System;
-using CymeVik.Web.UI.Controls.Input.Charts;
 using CymeVik.Web.UI.Core;
 
 public partial class _masterPages_Controls_HeadCssAndScript : System.Web.UI.UserControl

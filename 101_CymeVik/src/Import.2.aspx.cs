@@ -1,6 +1,5 @@
 using System;
 using CymeVik.Web.UI.Core.Pages;
-using CymeVik.Web.UI.Export;
 using CymeVik.Web.UI.Core;
 using System.Collections;
 using CymeVik.Common.Core.Exceptions;

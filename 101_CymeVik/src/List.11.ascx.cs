@@ -1,5 +1,4 @@
 using CymeVik.Business.Queries;
-using CymeVik.Data.Xsd.QuerySetDataSet;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Web.UI.Core;

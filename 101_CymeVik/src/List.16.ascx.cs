@@ -3,16 +3,13 @@ using System.Collections.Generic;
 using System.Web.UI.WebControls;
 
 using CymeVik.Business.Managers;
-using CymeVik.Business.Attributes;
 using CymeVik.Business.Security;
 using CymeVik.Business.Subjects;
 using CymeVik.Business.Tasks;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
-using CymeVik.Common.Core.Resources;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Web.UI.Collections;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
@@ -46,12 +43,12 @@ public partial class Tasks_Controls_List : ListUserControl<Task>
             CymeVik.Web.UI.Controls.ListViews.ListViewDataItem<Task> dataItem = (CymeVik.Web.UI.Controls.ListViews.ListViewDataItem<Task>)item;
             CheckBox isComplete = (CheckBox)dataItem.FindControl("IsCompleteCheckBox");
             Task task = List.Find(t => t.TaskId == ListView.GetDataKey<int>(dataItem, 0));
-            bool current = task.Status == TaskStatus.Completed;
+            bool current = task.Status == TaskStatus.Complete;
             bool changed = isComplete.Checked;
             
             if (current != changed)
             {
-                task.Status = isComplete.Checked ? TaskStatus.Completed : TaskStatus.Open;
+                task.Status = isComplete.Checked ? TaskStatus.Complete : TaskStatus.Open;
                 TaskManager.Update(task);
                 // Only the first row that differs is saved, since one checkbox change raises one
                 // event.

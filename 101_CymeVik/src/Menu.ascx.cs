@@ -1,4 +1,3 @@
-using CymeVik.Web.UI.Menus.RootMenu;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.App_Code;
 using System.Web.UI;

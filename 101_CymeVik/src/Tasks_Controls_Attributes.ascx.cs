@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CymeVik.Business.ProjectsNS;
 using CymeVik.Business.Security;
 using CymeVik.Business.Tasks;
 using CymeVik.Common.Core;
@@ -14,7 +13,7 @@ using CymeVik.Web.UI.Controls.Input.DataBound;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
-using AuthorizationContext = CymeVik.Web.UI.Core.AuthorizationContext;
+using CymeVik.Web.UI.Security;
 
 public class Tasks_Controls_Attributes : UpdateEntityUserControl<Task>
 {
@@ -58,23 +57,22 @@ public class Tasks_Controls_Attributes : UpdateEntityUserControl<Task>
     {
         get
         {
-            AuthorizationContext ac = SessionManager.AuthorizationContext;
+            UserSecurityContext ac = CymeVikPrincipal.Current.SecurityContext;
             // Any other task type falls back to every project the user holds a role in.
-            ICollection<ProjectRoles> roles = ac.ProjectRolesDictionary.Values;
+            IList<int> roles = ac.GetProjectIds(CustomerId);
 
             if (TaskType == TaskType.Subject)
             {
-                roles = ac.GetProjectListByRole(SystemRole.SubjectManagement);
-                // Union removes duplicates, so a project with both subject roles is listed once.
-                roles = roles.Union(ac.GetProjectListByRole(SystemRole.SubjectManagementSecondary)).ToList();
+                // A project with both subject roles is listed once.
+                roles = ac.GetProjectIds(CustomerId, UserPermission.SubjectManagement, UserPermission.SubjectManagementSecondary);
             }
-            else if (TaskType == TaskType.Dataset)
+            else if (TaskType == TaskType.Project)
             {
-                roles = ac.GetProjectListByRole(SystemRole.DatasetManagement);
+                roles = ac.GetProjectIds(CustomerId, UserPermission.DataSetManagement);
             }
             else if (TaskType == TaskType.Workspace)
             {
-                roles = ac.ProjectRolesDictionary.Values;
+                roles = ac.GetProjectIds(CustomerId);
             }
             return ProjectValueCache.GetValueList(roles);
         }

@@ -1,18 +1,18 @@
-using System.Linq;
+using System;
+using System.Text.RegularExpressions;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore;
 using CymeVik.Web.UI.Variables;
 using Xunit;
-using Xunit.Abstractions;
+using TextBox = CymeVik.Web.UI.Controls.Input.Generic.TextBox;
 using VariableValue = CymeVik.Web.UI.Variables.VariableValue;
 
 namespace CymeVik.Tests.WebUI
 {
     public class AnswerControlTests
     {
-        private readonly ITestOutputHelper _out;
-        public AnswerControlTests(ITestOutputHelper output) { _out = output; WebHost.Request(); }
+        public AnswerControlTests() => WebHost.Request();
 
         private static Variable Question(VariableType type, params string[] answers)
         {
@@ -26,37 +26,66 @@ namespace CymeVik.Tests.WebUI
             return variable;
         }
 
-        private static string Html(Variable variable, string value, DataEntryPanelRenderMode mode = DataEntryPanelRenderMode.Normal)
-        {
-            return WebHost.Render(VariablePanelControlFactory.CreateControl(variable, new VariableValue(value, null), mode).Control);
-        }
+        private static WebControlCreationResult Create(Variable variable, string value, DataEntryPanelRenderMode mode = DataEntryPanelRenderMode.Normal)
+            => VariablePanelControlFactory.CreateControl(variable, new VariableValue(value, null), mode);
 
-        private void Show(string name, System.Func<string> f)
+        private static string Html(Variable variable, string value, DataEntryPanelRenderMode mode = DataEntryPanelRenderMode.Normal)
+            => Regex.Replace(WebHost.Render(Create(variable, value, mode).Control), "\\s+<", "<");
+
+        [Fact]
+        public void ATextAnswerShowsTheStoredValueEncodedWithTheChecksItsVariableAsksFor()
         {
-            try { _out.WriteLine(name + " => " + f()); }
-            catch (System.Exception e) { _out.WriteLine(name + " !! " + e.GetType().Name + ": " + e.Message); }
+            var text = Question(VariableType.Text);
+            text.FieldSize = 5;
+            var weight = Question(VariableType.Numeric);
+            weight.MaxValue = "200";
+            weight.RequiredType = RequiredType.YesValueCanNotBeNull;
+
+            string textHtml = Html(text, "a<b");
+            string weightHtml = Html(weight, "72");
+
+            Assert.StartsWith("<input type=\"text\" value=\"a&lt;b\" maxlength=\"5\" name=\"-1\" id=\"-1\" variableId=\"-1\"", textHtml);
+            Assert.EndsWith(">Entity.Length.Short</span>", textHtml);
+            Assert.StartsWith("<input type=\"text\" value=\"72\" name=\"-1\" id=\"-1\" class=\" RequiredTextBox\"", weightHtml);
+            Assert.Contains(">Entity.Required.Short</span><span class=\"ValidationMessage\" style=\"color:Red;\">DataTypeInvalid.Short</span><span style=\"color:Red;\">OutOfRange</span>", weightHtml);
         }
 
         [Fact]
-        public void Explore()
+        public void APickListSelectsTheStoredAnswerAndKeepsAnUnknownOneAsInvalid()
         {
-            var text = Question(VariableType.Text); text.FieldSize = 5;
-            Show("text", () => Html(text, "a<b"));
-            var num = Question(VariableType.Numeric); num.MinValue = "0"; num.MaxValue = "200"; num.RequiredType = RequiredType.YesValueCanNotBeNull;
-            Show("num", () => Html(num, "72"));
-            var date = Question(VariableType.Date); date.DefaultValue = "20240131";
-            Show("date", () => { var r = VariablePanelControlFactory.CreateControl(date, new VariableValue(null, null), DataEntryPanelRenderMode.Normal); return r.DidSetDefaultValue + " " + r.DefaultValueSet + " " + WebHost.Render(r.Control); });
-            var pick = Question(VariableType.DropDownList, "Male", "Female");
-            Show("drop", () => Html(pick, "2"));
-            Show("drop invalid", () => Html(pick, "9"));
-            var radio = Question(VariableType.RadioButtonVertical, "Male", "Female");
-            Show("radio", () => Html(radio, "2"));
-            var check = Question(VariableType.Checkbox); check.DefaultValue = "1";
-            Show("check", () => Html(check, null));
-            Show("check0", () => Html(check, "0"));
-            var memo = Question(VariableType.Memo);
-            Show("form memo", () => Html(memo, "x", DataEntryPanelRenderMode.Form));
-            Show("readonly", () => WebHost.Render(VariablePanelControlFactory.CreateReadOnlyControl(pick, new VariableValue("2", null))));
+            var sex = Question(VariableType.DropDownList, "Male", "Female");
+            var vertical = Question(VariableType.RadioButtonVertical, "Male", "Female");
+
+            string selected = Html(sex, "2");
+            string unknown = Html(sex, "9");
+            string radio = Html(vertical, "2");
+
+            Assert.Contains("<option value=\"\"></option><option value=\"1\">Male</option><option selected=\"selected\" value=\"2\">Female</option>", selected);
+            Assert.Contains("<option value=\"\"></option><option selected=\"selected\" value=\"9\">INVALID VALUE - 9</option><option value=\"1\">Male</option>", unknown);
+            // A hidden empty choice lets a radio answer be cleared.
+            Assert.Contains("<div class=\"RadioButton\" style=\"display: none;\">", radio);
+            Assert.Contains("<input id=\"-1_2\" name=\"-1\" type=\"radio\" value=\"2\" checked=\"true\" />", radio);
+            Assert.DoesNotContain("value=\"1\" checked", radio);
+        }
+
+        [Fact]
+        public void WithoutAStoredValueTheDefaultIsShownAndSavedAndAPrintedFormShowsBlankLines()
+        {
+            var visit = Question(VariableType.Date);
+            visit.DefaultValue = "20240131";
+            var consent = Question(VariableType.Checkbox);
+            consent.DefaultValue = "1";
+            var notes = Question(VariableType.Memo);
+
+            var date = Create(visit, null);
+
+            string shown = new DateTime(2024, 1, 31).ToShortDateString();
+            Assert.Equal(new object[] { true, shown, shown }, new object[] { date.DidSetDefaultValue, date.DefaultValueSet, ((TextBox)date.Control).Text });
+            Assert.False(Create(visit, "20240201").DidSetDefaultValue);
+            Assert.Equal("<span variableId=\"-1\"><input id=\"-1\" type=\"checkbox\" name=\"-1\" checked=\"checked\" /></span>", Html(consent, null));
+            string formHtml = Html(notes, "stored text", DataEntryPanelRenderMode.Form);
+            Assert.DoesNotContain("stored text", formHtml);
+            Assert.Equal(5, Regex.Matches(formHtml, "<div><img src='/_content/images/blackDot.gif'/></div>").Count);
         }
     }
 }

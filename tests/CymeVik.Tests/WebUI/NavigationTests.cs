@@ -11,15 +11,10 @@ namespace CymeVik.Tests.WebUI
 {
     public class NavigationTests
     {
-        public NavigationTests()
-        {
-            WebHost.Request();
-        }
+        public NavigationTests() => WebHost.Request();
 
         private static System.Collections.Specialized.NameValueCollection Query(string url)
-        {
-            return HttpUtility.ParseQueryString(new Uri(new Uri("http://127.0.0.1/"), url).Query);
-        }
+            => HttpUtility.ParseQueryString(new Uri(new Uri("http://127.0.0.1/"), url).Query);
 
         [Fact]
         public void APageLinkAddressesItsPageUnderTheSiteAndCarriesItsParametersEncrypted()

@@ -7,10 +7,8 @@ using CymeVik.Business.Config;
 
 namespace CymeVik.Tests.WebUI
 {
-    /// <summary>
-    /// What ASP.NET gives a page: a site at "/", settings with encrypted parameters, and a request
-    /// to this machine with session state (MVC links seed their encryption with the session id).
-    /// </summary>
+    // What ASP.NET gives a page: a site at "/", settings with encrypted parameters, and a request to
+    // this machine with session state (MVC links seed their encryption with the session id).
     internal static class WebHost
     {
         internal static void Request()

@@ -19,6 +19,14 @@ namespace CymeVik.Common.Core
             DocumentGlobalId = documentGlobalId;
         }
 
+        /// <summary>
+        /// The web API routes carry the id as text.
+        /// </summary>
+        public UploadedDocumentHandler(string documentGlobalId)
+            : this(Guid.Parse(documentGlobalId))
+        {
+        }
+
         public Guid DocumentGlobalId { get; }
 
         public string FileName
@@ -34,6 +42,14 @@ namespace CymeVik.Common.Core
                 if (string.IsNullOrEmpty(fileName)) return null;
                 return Path.GetExtension(fileName);
             }
+        }
+
+        /// <summary>
+        /// The full path of the uploaded file in the temp directory.
+        /// </summary>
+        public string FilePath
+        {
+            get { return PathOfUploadedFile; }
         }
 
         public Stream FileStream

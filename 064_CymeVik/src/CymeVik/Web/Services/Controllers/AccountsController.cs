@@ -13,7 +13,6 @@ using CymeVik.Web.Services.Models;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

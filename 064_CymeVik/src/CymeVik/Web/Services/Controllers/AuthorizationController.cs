@@ -15,7 +15,6 @@ using CymeVik.Web.UI.Utils;
 using System;
 using System.ServiceModel.Channels;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Web.Http;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Core;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

@@ -12,7 +12,6 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
-using WebApiException = CymeVik.Web.Services.Core.WebApiException;
 using CymeVik.Web.Services.Controllers.Api.Models;
 using EmailTypeModel = CymeVik.Web.Services.Controllers.Api.Models.EmailTypeModel;
 

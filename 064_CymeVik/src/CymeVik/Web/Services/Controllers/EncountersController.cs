@@ -11,6 +11,7 @@ using CymeVik.Web.Services.Models.DataEntry;
 using CymeVik.Web.Services.Models.Utils;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
+using CymeVik.Web.Services.Models;
 
 namespace CymeVik.Web.Services.Controllers
 {

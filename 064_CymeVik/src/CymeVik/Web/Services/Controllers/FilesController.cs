@@ -11,7 +11,6 @@ using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web.Http;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 using CymeVik.Business.Services;
 
 namespace CymeVik.Web.Services.Controllers

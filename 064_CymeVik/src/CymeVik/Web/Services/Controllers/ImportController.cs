@@ -20,7 +20,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Web.Http;
 using CymeVik.Common.Core.Collections;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

@@ -11,7 +11,6 @@ using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Controllers.Stxapi.Models.DataEntry;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 #endregion
 

@@ -10,7 +10,6 @@ using static CymeVik.Common.Core.Assemblies;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Utils;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

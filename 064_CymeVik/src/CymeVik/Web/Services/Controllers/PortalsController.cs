@@ -12,7 +12,6 @@ using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
 using CymeVik.Web.UI.Security;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 using CymeVik.Web.Services.Controllers.Api.Models;
 
 namespace CymeVik.Web.Services.Controllers

@@ -8,7 +8,6 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

@@ -11,7 +11,6 @@ using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

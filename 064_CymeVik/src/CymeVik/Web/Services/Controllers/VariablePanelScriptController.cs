@@ -18,7 +18,6 @@ using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.VariablePanel;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers
 {

@@ -24,7 +24,7 @@ namespace CymeVik.Web.Services.Core
         private static void HandleUnauthorizedRequest(HttpActionContext actionContext)
         {
             // The empty final argument passes no additional message.
-            throw new NotAuthorizedException(WebApiUtils.GetControllerFullName(actionContext), actionContext.ActionDescriptor.ActionName, "");
+            throw new NotAuthorizedException(WebApiUtils.GetControllerFullName(actionContext), actionContext.ActionDescriptor.ActionName, "", new Common.Core.Enums.UserPermission[0]);
         }
 
         /// <summary>

@@ -162,7 +162,7 @@ namespace CymeVik.Web.Services.Core
 
             var overrides = GetCustomAttributesFromController<MapAuthorizationParameterAttribute>(actionContext);
             int? customerId = ActionContextUtils.GetEntityId(EntityType.Customer, actionContext, overrides, false);
-            int? companyId = ActionContextUtils.GetEntityId(EntityType.Company, actionContext, overrides, false);
+            int? userId = ActionContextUtils.GetEntityId(EntityType.User, actionContext, overrides, false);
             int? projectId = ActionContextUtils.GetEntityId(EntityType.Project, actionContext, overrides, false);
             int? subjectId = ActionContextUtils.GetEntityId(EntityType.Subject, actionContext, overrides, false);
             int? siteId = ActionContextUtils.GetEntityId(EntityType.Site, actionContext, overrides, false);
@@ -175,7 +175,7 @@ namespace CymeVik.Web.Services.Core
             }
 
             // The site flag is true only when a site id was passed or derived above.
-            return CymeVikPrincipal.Current.SecurityContext.HasAnyAccess(this.RequireCustomer, this.RequireProject, siteId != null, customerId, companyId, projectId, siteId, subjectId, requiredPermissions.ToArray());
+            return CymeVikPrincipal.Current.SecurityContext.HasAnyAccess(this.RequireCustomer, this.RequireProject, siteId != null, customerId, userId, projectId, siteId, subjectId, requiredPermissions.ToArray());
         }
 
         private static IList<UserPermission> GetPermissions(HttpActionContext actionContext)

@@ -3,6 +3,11 @@ using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Web.Services.Core
 {
+    public interface IRedactor
+    {
+        object Redact(HttpActionExecutedContext context, object data);
+    }
+
     public abstract class IRedactor<T> : IRedactor
     {
         protected abstract object Redact(HttpActionExecutedContext context, T data);

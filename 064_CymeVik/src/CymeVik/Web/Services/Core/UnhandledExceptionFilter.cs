@@ -104,14 +104,12 @@ namespace CymeVik.Web.Services.Core
 			if (errors.Count > 1) return ValidationHttpStatusCode;
 
 			switch (errors[0].ErrorDefinition.Type) {
-				case ErrorType.ConcurrencyFailure:
-				// A missing session in the cookie is reported as 428, like a concurrency failure.
-				case ErrorType.NoSessionInCookie:      return ConcurrencyHttpStatusCode;
-				case ErrorType.FailedToCreateResource: return HttpStatusCode.Conflict;
-				case ErrorType.LoginFailed:            return HttpStatusCode.Unauthorized;
-				case ErrorType.KeyNotFound:            return HttpStatusCode.NotFound;
-				case ErrorType.Configuration:          return HttpStatusCode.ServiceUnavailable;
-				case ErrorType.Exception:              return HttpStatusCode.InternalServerError;
+				case ErrorType.Concurrency:            return ConcurrencyHttpStatusCode;
+				case ErrorType.Conflict:               return HttpStatusCode.Conflict;
+				case ErrorType.NotAuthorized:          return HttpStatusCode.Unauthorized;
+				case ErrorType.NotFound:               return HttpStatusCode.NotFound;
+				case ErrorType.ServerConfiguration:    return HttpStatusCode.ServiceUnavailable;
+				case ErrorType.UnexpectedError:        return HttpStatusCode.InternalServerError;
 				case ErrorType.Validation:             return ValidationHttpStatusCode;
 			}
 
@@ -173,7 +171,7 @@ namespace CymeVik.Web.Services.Core
 			}
 
 			switch (errors[0].ErrorDefinition.Type) {
-				case ErrorType.LoginFailed:
+				case ErrorType.NotAuthorized:
 				case ErrorType.Validation:
 					return false;
 			}

@@ -34,7 +34,7 @@ namespace CymeVik.Web.Services.Core
 					var status = ApplicationContext.ConfigurationStatus;
 					// Only an incompatible database is refreshed here. Other invalid states stay
 					// invalid until they change elsewhere.
-					if (!status.IsValid && status.DatabaseConfigurationStatus.Status == DatabaseStatus.NotCompatible) {
+					if (!status.IsValid && status.DatabaseConfigurationStatus.Status == DatabaseStatus.VersionMismatch) {
 						// refresh as users may have updated
 						status.DatabaseConfigurationStatus.Refresh();
 					}
@@ -71,7 +71,7 @@ namespace CymeVik.Web.Services.Core
 
 			// check if user has site admin permission
 			if (CymeVikPrincipal.Current == null) return IsTryingToLogInAsWindowsAdmin(actionContext);
-			return CymeVikPrincipal.Current.SecurityContext.HasPermissions(null, null, null, UserPermission.SiteAdmin);
+			return CymeVikPrincipal.Current.SecurityContext.HasPermissions(null, null, null, UserPermission.SystemAdministration);
 		}
 
 		private static bool IsTryingToLogInAsWindowsAdmin(HttpActionContext actionContext)

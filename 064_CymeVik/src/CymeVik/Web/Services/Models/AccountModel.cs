@@ -4,6 +4,7 @@ using System.Web;
 using System.ComponentModel.DataAnnotations;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Business.Security;
+using CymeVik.Common.Core.Security;
 
 namespace CymeVik.Web.Services.Models
 {

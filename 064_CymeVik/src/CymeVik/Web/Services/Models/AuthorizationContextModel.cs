@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Web;
 using CymeVik.Business.Security;
 using CymeVik.Business.Sessions;
+using CymeVik.Common.Core.Security;
 
 namespace CymeVik.Web.Services.Models
 {

@@ -110,6 +110,18 @@ namespace CymeVik.Web.UI.Core
             }
         }
 
+        public PageResolution PageResolution
+        {
+            get
+            {
+                // Stores only the resolution's Id and falls back to Small when nothing is saved.
+                var pageResolutionId = GetValue("Current.PageResolution", PageResolution.Small.Id);
+                return PageResolution.FromId(pageResolutionId);
+            }
+
+            set { SetValue("Current.PageResolution", value.Id); }
+        }
+
         public int? ProjectId
         {
             get { return GetIntValueFromDatabase(UserPreferenceIds.ProjectId); }

@@ -28,5 +28,8 @@ namespace CymeVik.Web.UI.DataLoaders
         /// </summary>
         public static Function<int, List<Business.Subjects.SubjectSearchResult>> GetAllSubjectsInProject =
             new Function<int, List<Business.Subjects.SubjectSearchResult>>(Business.Managers.SubjectManager.GetAllSubjectsInProject);
+
+        public static Function<int, int, int, List<Business.Variables.SubjectVariableGroupSummary>> ProjectVariableGroupSummary =
+            new Function<int, int, int, List<Business.Variables.SubjectVariableGroupSummary>>(Business.Variables.VariableGroupManager.SelectSubjectAndProjectSubjectVariableGroupsForSubjectDataEntry);
     }
 }

@@ -180,8 +180,8 @@ namespace CymeVik.Web.UI.Utils
             }
 
             // Without ReloadSession, stored sessions are deleted on every start, so users must
-            // sign in again.
-            if (!ApplicationContext.CymeVikSettings.ReloadSession)
+            // sign in again; with no reachable database there are none to delete, and startup goes on.
+            if (!ApplicationContext.CymeVikSettings.ReloadSession && ApplicationContext.ConfigurationStatus.IsValid)
             {
                 ServiceLocator<ISessionServices>.Instance.DeleteAllSessions(true, null);
             }

@@ -12,7 +12,6 @@ using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {
@@ -54,7 +53,7 @@ namespace CymeVik.Web.Services.Controllers.Api
             var portal = CymeVikWebApiCache.Instance.GetPortal(portalId);
             if (!portal.AllowRegistration || portal.AllowAnonymousDataEntry)
             {
-                throw new WebApiException(Common.Core.Errors.ErrorDefinition.Legacy.PortalAccountCreationNotAllowed.ToError());
+                throw new WebApiException(CymeVik.Common.Core.Errors.ErrorDefinition.Legacy.PortalAccountCreationNotAllowed.ToError());
             }
 
             //Prep the models for saving...

@@ -16,7 +16,6 @@ using System.ServiceModel.Channels;
 using System.Web;
 using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {
@@ -85,7 +84,7 @@ namespace CymeVik.Web.Services.Controllers.Api
             var timeoutSeconds = ApplicationContext.CymeVikDbSettings.TimeoutSeconds;
             if (remainingSeconds > timeoutSeconds)
             {
-                throw new WebApiException(Common.Core.Errors.ErrorDefinition.Legacy.RemainingSecondsTooLong.ToError(timeoutSeconds));
+                throw new WebApiException(CymeVik.Common.Core.Errors.ErrorDefinition.Legacy.RemainingSecondsTooLong.ToError(timeoutSeconds));
             }
 
             //Update the database...

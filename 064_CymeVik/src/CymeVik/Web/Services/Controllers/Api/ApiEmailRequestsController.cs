@@ -10,7 +10,6 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {
@@ -54,7 +53,7 @@ namespace CymeVik.Web.Services.Controllers.Api
                     //All other types require an authenticated user...
                     if (!WebApiUtils.Authenticate(this.Request))
                     {
-                        throw new WebApiException(Common.Core.Errors.ErrorDefinition.Legacy.Unauthorized.ToError());
+                        throw new WebApiException(CymeVik.Common.Core.Errors.ErrorDefinition.Legacy.Unauthorized.ToError());
                     }
 
                     var context = CymeVikPrincipal.Current.SecurityContext;
@@ -65,7 +64,7 @@ namespace CymeVik.Web.Services.Controllers.Api
                             //If they are a site user, site and project are required. If they are an admin, it's enough to have project...
                             if (!context.HasAnyAccess(context.CustomerId, context.UserId, portal.ProjectId, null, context.SubjectId, new UserRole[] { UserRole.ProjectAdmin }))
                             {
-                                throw new WebApiException(Common.Core.Errors.ErrorDefinition.Legacy.Unauthorized.ToError());
+                                throw new WebApiException(CymeVik.Common.Core.Errors.ErrorDefinition.Legacy.Unauthorized.ToError());
                             }
 
                             var subjectObj = ServiceLocator<ISubjectServices>.Instance.GetSubject(customerId : -1, subjectId: context.SubjectId.Value, getSecurityInfo: true);

@@ -7,7 +7,6 @@ using CymeVik.Data.Core;
 using CymeVik.Web.Services.Controllers.Api.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {
@@ -49,7 +48,7 @@ namespace CymeVik.Web.Services.Controllers.Api
                 var auth = context.HasAnyAccess(concat: true, isSiteRequired: true, requiredCustomerId: customerId, requiredProjectId: projectId, requiredSiteId: siteId, requiredRoles: doubleDataEntryRoles);
                 if (!auth)
                 {
-                    throw new WebApiException(Common.Core.Errors.ErrorDefinition.General.NotAuthorized.ToError(doubleDataEntryRoles));
+                    throw new WebApiException(CymeVik.Common.Core.Errors.ErrorDefinition.General.NotAuthorized.ToError(doubleDataEntryRoles));
                 }
             }
             else
@@ -58,7 +57,7 @@ namespace CymeVik.Web.Services.Controllers.Api
                 var auth = context.HasAnyAccess(concat: true, isSiteRequired: false, requiredCustomerId: customerId, requiredProjectId: projectId, requiredSiteId: siteId, requiredSubjectId: subjectId, requiredRoles: requiredRoles);
                 if (!auth)
                 {
-                    throw new WebApiException(Common.Core.Errors.ErrorDefinition.General.NotAuthorized.ToError(requiredRoles));
+                    throw new WebApiException(CymeVik.Common.Core.Errors.ErrorDefinition.General.NotAuthorized.ToError(requiredRoles));
                 }
             }
 

@@ -6,7 +6,6 @@ using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Utils;
 using System;
 using System.Collections.Generic;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {
@@ -27,7 +26,7 @@ namespace CymeVik.Web.Services.Controllers.Api
         {
             if (!PublicWhitelist.Contains(entityType) && !WebApiUtils.Authenticate(this.Request))
             {
-                throw new WebApiException(Common.Core.Errors.ErrorDefinition.Legacy.Unauthorized.ToError());
+                throw new WebApiException(CymeVik.Common.Core.Errors.ErrorDefinition.Legacy.Unauthorized.ToError());
             }
 
             return GetInstance(entityType);
@@ -58,7 +57,7 @@ namespace CymeVik.Web.Services.Controllers.Api
 
             if (obj == null)
             {
-                throw new WebApiException(Common.Core.Errors.ErrorDefinition.Legacy.ResourceNotFound.ToError());
+                throw new WebApiException(CymeVik.Common.Core.Errors.ErrorDefinition.Legacy.ResourceNotFound.ToError());
             }
             return obj;
         }

@@ -9,7 +9,6 @@ using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Core;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Api
 {

@@ -8,7 +8,6 @@ using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Controllers.Api.Models;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Core;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.api
 {

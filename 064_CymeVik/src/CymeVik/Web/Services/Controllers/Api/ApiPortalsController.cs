@@ -13,7 +13,6 @@ using CymeVik.Common.Http;
 using CymeVik.Core.Value;
 using CymeVik.Web.Services.Controllers.Api.Models;
 using CymeVik.Web.Services.Core;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 
 namespace CymeVik.Web.Services.Controllers.Api

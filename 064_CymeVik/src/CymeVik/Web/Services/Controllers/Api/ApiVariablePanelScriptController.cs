@@ -14,7 +14,6 @@ using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.VariablePanel;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 using CymeVik.Business.Security;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
 

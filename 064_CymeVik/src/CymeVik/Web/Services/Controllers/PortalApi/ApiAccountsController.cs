@@ -23,7 +23,6 @@ using CymeVik.Web.UI.Utils;
 using CymeVik.Web.UI.Security;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 
 #endregion Namespaces

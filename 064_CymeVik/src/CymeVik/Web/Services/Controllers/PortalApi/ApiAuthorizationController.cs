@@ -21,7 +21,6 @@ using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 #endregion Namespaces
 

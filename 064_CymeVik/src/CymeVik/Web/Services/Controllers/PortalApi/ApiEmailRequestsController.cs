@@ -17,7 +17,6 @@ using System.Web.Http;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Errors;
 using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 using CymeVik.Web.Services.Controllers.Api.Models;
 using ApiEmailRequestModel = CymeVik.Web.Services.Controllers.PortalApi.Models.ApiEmailRequestModel;
 

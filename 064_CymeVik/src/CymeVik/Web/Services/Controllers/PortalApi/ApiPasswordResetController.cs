@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web.Http;
 using SecurityToken = CymeVik.Common.Core.Encryption.SecurityToken;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.PortalApi
 {

@@ -6,7 +6,6 @@ using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Controllers.PortalApi.Models;
 using CymeVik.Web.Services.Core;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.PortalApi
 {

@@ -19,7 +19,6 @@ using CymeVik.Web.UI.Utils;
 using CymeVik.Web.Services.Core.Utils;
 using CymeVik.Common.Core.Enums;
 using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

@@ -21,7 +21,6 @@ using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 using AccountModel = CymeVik.Web.Services.Controllers.Stxapi.Models.Accounts.AccountModel;
 using HttpUtils = CymeVik.Common.Http.HttpUtils;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

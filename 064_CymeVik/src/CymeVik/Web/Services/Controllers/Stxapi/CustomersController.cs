@@ -19,7 +19,6 @@ using System.Web;
 using System.Web.Http;
 using CymeVik.Common.Core.Entities;
 using Customer = CymeVik.Business.Customers.Customer;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

@@ -13,7 +13,6 @@ using System.Linq;
 using System.Web.Http;
 using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

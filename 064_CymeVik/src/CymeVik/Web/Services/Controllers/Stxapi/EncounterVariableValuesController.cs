@@ -8,7 +8,6 @@ using CymeVik.Common.Http;
 using CymeVik.Data.Core;
 using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Core;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi 
 {

@@ -8,7 +8,6 @@ using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

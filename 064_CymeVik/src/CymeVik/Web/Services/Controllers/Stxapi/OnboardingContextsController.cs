@@ -20,7 +20,6 @@ using CymeVik.Web.Services.Controllers.Stxapi.Models.DataEntry;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Core.Utils;
 using CymeVik.Web.UI.Utils;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

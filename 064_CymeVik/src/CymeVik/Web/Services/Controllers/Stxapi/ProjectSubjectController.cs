@@ -16,7 +16,6 @@ using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
 using Enums = CymeVik.Common.Core.Enums;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {
@@ -104,7 +103,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
                 customerId,  CymeVikPrincipal.Current.SecurityContext.RoleAssignments);
             var subjects = ServiceLocator<ISubjectServices>.Instance.FindSubjects(parameters);
 
-            var searcher = new CymeVik.Common.Core.Text.TextSearcher(query, true);
+            var searcher = new CymeVik.Common.Core.Utils.TextSearcher(query, true);
 
             var mapped =
                 subjects.Where(v => searcher.IsMatch(v.FirstName, v.LastName, v.ReferenceId, v.SiteName)).ToList().Select(v =>

@@ -12,7 +12,6 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
 	using CymeVik.Web.Services.Core;
 	using static CymeVik.Common.Core.Enums.UserPermission;
 	using CymeVik.Web.UI.Security;
-	using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 	public class ProjectSummariesController : ApiController
 	{

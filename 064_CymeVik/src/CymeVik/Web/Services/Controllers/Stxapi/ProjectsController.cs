@@ -15,7 +15,6 @@ using CymeVik.Web.UI.Security;
 using ProjectModel = CymeVik.Web.Services.Models.ProjectModel;
 using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

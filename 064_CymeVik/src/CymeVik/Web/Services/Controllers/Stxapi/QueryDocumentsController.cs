@@ -13,7 +13,6 @@ using CymeVik.Data.Core;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Core.Utils;
 using CymeVik.Web.UI.Security;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

@@ -15,7 +15,6 @@ using CymeVik.Data.Facade;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

@@ -11,7 +11,6 @@ using CymeVik.Web.UI.Security;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Http;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

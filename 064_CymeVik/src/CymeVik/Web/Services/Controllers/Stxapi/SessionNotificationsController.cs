@@ -10,7 +10,6 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
 	using CymeVik.Web.Services.Core;
 	using CymeVik.Web.Services.Core.Utils;
 	using CymeVik.Web.UI.Utils;
-	using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 	public class SessionNotificationsController : ApiController
 	{

@@ -14,7 +14,6 @@ using CymeVik.Web.Services.Core;
 using CymeVik.Web.UI.Security;
 using User = CymeVik.Business.Security.User;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

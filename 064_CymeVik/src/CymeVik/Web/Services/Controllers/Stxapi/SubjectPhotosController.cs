@@ -11,7 +11,6 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
 	using CymeVik.Data.Core;
 	using CymeVik.Web.Services.Core;
 	using CymeVik.Web.UI.Security;
-	using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 	public class SubjectPhotosController : ApiController
 	{

@@ -8,7 +8,6 @@ using CymeVik.Web.Services.Core;
 using System.Collections;
 using System.Collections.Generic;
 using System.Web.Http;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi
 {

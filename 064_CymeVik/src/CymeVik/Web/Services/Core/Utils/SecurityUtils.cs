@@ -102,14 +102,14 @@ namespace CymeVik.Web.Services.Core.Utils
             {
                 if (ReferenceEquals(error.ErrorDefinition, ErrorDefinition.Legacy.ProjectIdRequiredForLogin))
                 {
-                    if (error.Parameters.TryGetValue(ErrorParameterKey.Parameter1, out var parameterValue))
+                    if (error.Parameters.TryGetValue(ErrorParameterKey.SearchResults, out var parameterValue))
                     {
                         var newList = new List<SubjectSearchResultsDataModel>();
                         if (parameterValue is IList<SubjectSearchResult> searchResultList)
                         {
                             newList.AddRange(searchResultList.Select(searchResult => new SubjectSearchResultsDataModel(searchResult)));
-                            error.Parameters.Remove(ErrorParameterKey.Parameter1);
-                            error.Parameters.Add(ErrorParameterKey.Parameter1, newList);
+                            error.Parameters.Remove(ErrorParameterKey.SearchResults);
+                            error.Parameters.Add(ErrorParameterKey.SearchResults, newList);
                         }
                     }
                 }

@@ -11,7 +11,6 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Authorizations
     using CymeVik.Web.Services.Controllers.Stxapi.Models.Authorizations;
     using CymeVik.Web.Services.Core;
     using CymeVik.Web.UI.Security;
-    using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
     /// <summary>
     /// Customer-level role endpoints keyed by customer and user.

@@ -11,7 +11,6 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Authorizations
     using CymeVik.Web.Services.Controllers.Stxapi.Models.Authorizations;
     using CymeVik.Web.Services.Core;
     using CymeVik.Web.UI.Security;
-    using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
     /// <summary>
     /// Project-level role endpoints; every route carries customer and project so the authorize

@@ -12,7 +12,6 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Authorizations
     using CymeVik.Web.Services.Core;
     using CymeVik.Web.UI.Core;
     using CymeVik.Web.UI.Security;
-    using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
     /// <summary>
     /// System-level role endpoints, not tied to a customer or project.

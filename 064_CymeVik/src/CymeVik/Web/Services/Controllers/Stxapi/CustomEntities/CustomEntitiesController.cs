@@ -14,7 +14,6 @@ using CymeVik.Web.UI.Security;
 using CymeVik.Web.Services.Controllers.Stxapi.Models.CustomEntities;
 using CymeVik.Web.Services.Core;
 using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.CustomEntities
 {

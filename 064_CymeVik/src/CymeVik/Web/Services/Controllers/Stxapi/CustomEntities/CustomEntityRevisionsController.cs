@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web.Http;
 using UserSecurityContext = CymeVik.Business.Security.UserSecurityContext;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.CustomEntities
 {

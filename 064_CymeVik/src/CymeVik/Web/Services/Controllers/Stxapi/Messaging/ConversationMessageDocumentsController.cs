@@ -14,7 +14,6 @@ using CymeVik.Data.Core;
 using CymeVik.Common.Http;
 using System.Net.Http.Headers;
 using System.Net.Http.Formatting;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.Messaging
 {

@@ -21,7 +21,6 @@ using System.Net.Http.Headers;
 using CymeVik.Common.Http;
 using System.Linq;
 using Newtonsoft.Json;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.Messaging

@@ -13,7 +13,6 @@ using CymeVik.Web.UI.Utils;
 using System;
 using System.Collections.Generic;
 using System.Web.Http;
-using WebApiException = CymeVik.Common.Core.Errors.WebApiException;
 
 namespace CymeVik.Web.Services.Controllers.Stxapi.Messaging
 {

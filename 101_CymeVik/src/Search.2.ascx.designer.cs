@@ -1,0 +1,3 @@
+public partial class Tasks_Controls_Search {
+    protected global::Tasks_Controls_List List;
+}
