@@ -37,6 +37,8 @@ using System.Web.UI.WebControls;
 using HomePageLinks = CymeVik.Web.UI.Navigation.Pages.PageLinks.Home;
 using PageLinks = CymeVik.Web.UI.Navigation.Pages.PageLinks;
 using SubjectPageLinks = CymeVik.Web.UI.Navigation.Pages.PageLinks.Subjects;
+using AdverseEventManager = CymeVik.Business.Subjects.AdverseEventManager;
+using SubjectManager = CymeVik.Business.SubjectsNS.SubjectManager;
 
 public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
 {
@@ -96,7 +98,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
         {
             // Excluded subjects get no description even when death or discontinuation dates are
             // recorded.
-            if (Entity.Enrollment.EnrollmentStatus == EnrollmentStatus.Excluded)
+            if (Entity.Enrollment.EnrollmentStatus == EnrollmentStatus.FailedScreening)
             {
                 return "";
             }
@@ -215,7 +217,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
         get
         {
             var enrollment = Entity.Enrollment;
-            return enrollment.CanEnrollSubject && AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId, SystemRole.SubjectManagement);
+            return enrollment.CanEnrollSubject && AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId, UserRole.SubjectManagement);
         }
     }
 
@@ -224,7 +226,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
         get
         {
             var enrollment = Entity.Enrollment;
-            return enrollment.CanRandomizeSubject && AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId, SystemRole.Randomize);
+            return enrollment.CanRandomizeSubject && AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId, UserRole.Randomize);
         }
     }
 
@@ -233,7 +235,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
         get
         {
             var enrollment = Entity.Enrollment;
-            return enrollment.CanScreenSubject && AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId, SystemRole.SubjectManagement);
+            return enrollment.CanScreenSubject && AuthorizationUtils.HasAnyRole(ProjectId.Value, enrollment.ProjectSubject.SiteId, UserRole.SubjectManagement);
         }
     }
 
@@ -337,9 +339,9 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
         var subject = Entity;
         if (subject.User == null)
         {
-            // An unsaved Survey user is attached to the subject so the account settings form has
+            // An unsaved Subject user is attached to the subject so the account settings form has
             // something to bind. Later calls return this same object.
-            subject.User = new CymeVik.Business.UserNS.User(UserId, CustomerId, UserType.Survey);
+            subject.User = new CymeVik.Business.UserNS.User(UserId, CustomerId, UserType.Subject);
             subject.User.SubjectId = subject.SubjectId;
         }
 
@@ -397,7 +399,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
         // carries it across the postback from the change-reason dialog. A null here throws
         // InvalidOperationException.
         int medicationid = MedicationIdToDelete.Value;
-        SubjectMedicationManager.Delete(medicationid, UserId, ChangeReason.Text);
+        SubjectMedicationManager.Delete(medicationid, UserId, ChangeReason.Text, false);
         // The predicate reads MedicationIdToDelete from ViewState, so this line must stay before
         // the reset below, or .Value would throw.
         MedicationList_GetData().RemoveAll(m => m.SubjectMedicationId == MedicationIdToDelete.Value);
@@ -423,7 +425,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
         if (!DataCache.Contains(EncounterListCache))
         {
             int subjectId = Entity.SubjectId;
-            List<EncounterDataSet.EncounterRow> encounters = CymeVik.Business.IntervalsNS.EncounterManager.SelectListData(ProjectId.Value, subjectId);
+            List<EncounterDataSet.EncounterRow> encounters = CymeVik.Business.IntervalsNS.EncounterManager.SelectListData(ProjectId.Value, subjectId, false);
 
             DataCache.AddCachedObject(EncounterListCache, encounters);
         }
@@ -451,7 +453,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
         {
             // Without change reasons the delete is immediate with an empty reason. The row is also
             // dropped from the cached list so the rebind doesn't show it.
-            SubjectMedicationManager.Delete(entityId, UserId, "");
+            SubjectMedicationManager.Delete(entityId, UserId, "", false);
             MedicationList_GetData().RemoveAll(m => m.SubjectMedicationId == entityId);
             ReDataBind();
         }
@@ -491,7 +493,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
             return;
         }
 
-        ProjectSubjectManager.RandomizeSubject(UserId, Entity, siteId, SessionManager.AuthorizationContext.GetProjectRoles(ProjectId.Value));
+        ServiceLocator<IProjectSubjectServices>.Instance.UpdateParticipation(UserId, ProjectId.Value, Entity.SubjectId, siteId, CymeVik.Business.Subjects.ParticipationType.Enroll, null);
         SubjectPageLinks.Overview.UrlCreator(Entity.SubjectId).Redirect();
     }
 
@@ -511,16 +513,9 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
     {
         var searchType = TypeConvert.ChangeType<SubjectQuickSearchType>(SearchType.SelectedValue);
         var searchParam = StringUtils.TrimUIField(SearchParameter.Text);
-        var subjectId = ServiceLocator<ISubjectServices>.Instance.FindSubject(searchType, UserId, CustomerId, searchParam);
-        if (!subjectId.HasValue)
-        {
-            // With no single match, the search page is opened with the same type and text.
-            Response.Redirect(MvcPageLinks.SubjectSearch.GetAdHocUrl(null, searchType, searchParam));
-        }
-        else
-        {
-            SubjectPageLinks.Overview.UrlCreator(subjectId.Value).Redirect();    
-        }
+        // The search page lists the matches for the type and text; the built services hold no
+        // single-match lookup.
+        Response.Redirect(MvcPageLinks.SubjectSearch.GetAdHocUrl(null, searchType, searchParam));
     }
 
     protected SubjectReportTemplateDataSet SubjectReportTemplates_GetData()
@@ -549,7 +544,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
         SubjectSummary.ReDataBind();
         Attributes.ReDataBind();
 
-        var sites = SessionManager.AuthorizationContext.GetProjectRoles(ProjectId.Value).GetProjectSitesForRole(SystemRole.SubjectManagement);
+        var sites = CymeVikPrincipal.Current.SecurityContext.GetRoleAssignments(CustomerId, ProjectId.Value, null, UserPermission.SubjectManagement).Where(a => a.SiteId != null).GroupBy(a => a.SiteId).Select(g => g.First());
         // A user with SubjectManagement on more than one site picks the site in
         // _enrollSubjectDialog instead. This applies only while the subject isn't in the project
         // yet.
@@ -574,7 +569,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
                 // With change reasons on, both unenroll and unscreen collect the reason in
                 // _unEnrollSubjectDialog. PerformUnEnrollmentButton_Click then decides which of
                 // the two to apply.
-                if (Env.Project.UseChangeReason)
+                if (ProjectValue.UseChangeReason)
                 {
                     ShowDialog("_unEnrollSubjectDialog");
                     return;
@@ -598,7 +593,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
             }
             else if (e.UnScreened)
             {
-                if (Env.Project.UseChangeReason)
+                if (ProjectValue.UseChangeReason)
                 {
                     ShowDialog("_unEnrollSubjectDialog");
                     return;
@@ -644,10 +639,10 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
             SubjectSummary.DataBind();
 
             // Missing error parameters fall back to defaults. For example, an error without a
-            // LicenseType uses the key "CannotEnrollMoreSubjects.Unknown", and an error without
-            // SubjectAllowed passes 0 allowed subjects.
-            var type = error.Parameters.ContainsKey(ErrorParameterKey.LicenseType) ? error.Parameters[ErrorParameterKey.LicenseType] : "Unknown";
-            var subjectAllowed = error.Parameters.ContainsKey(ErrorParameterKey.SubjectAllowed) ? error.Parameters[ErrorParameterKey.SubjectAllowed] : 0;
+            // LimitingEntity uses the key "CannotEnrollMoreSubjects.Unknown", and an error without
+            // Allowed passes 0 allowed subjects.
+            var type = error.Parameters.ContainsKey(ErrorParameterKey.LimitingEntity) ? error.Parameters[ErrorParameterKey.LimitingEntity] : "Unknown";
+            var subjectAllowed = error.Parameters.ContainsKey(ErrorParameterKey.Allowed) ? error.Parameters[ErrorParameterKey.Allowed] : 0;
             var message = new ValidationMessage("CannotEnrollMoreSubjects." + type, subjectAllowed).GetErrorMessage();
             var linkUrl = SubjectPageLinks.Overview.UrlCreator(Entity.SubjectId).Create();
             // The script shows the message, then the loading indicator, then reloads this
@@ -735,7 +730,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
         {
             if (!string.IsNullOrEmpty(subject.User.EmailAddress))
             {
-                if (ProjectValue.HasSubjectPortalsOrLegacyPortal)
+                if (ProjectValue.HasPortalOrSubjectAccessible)
                 {
                     var portalService = ServiceLocator<IPortalServices>.Instance;
                     var portalId = portalService.GetPortalIdForSiteOrDefault(ProjectId.Value, subject.Enrollment.ProjectSubject.SiteId);
@@ -743,12 +738,12 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
                     // with a null portal. Otherwise the portal's own project is used.
                     if (!portalId.HasValue)
                     {
-                        ServiceLocator<IEmailServices>.Instance.SendWelcomeMessage(ProjectId.Value, null, subject, subject.User);    
+                        ServiceLocator<IEmailServices>.Instance.SendWelcomeMessage(ProjectValue, null, subject, subject.User);    
                     }
                     else
                     {
                         var portal = portalService.Get(portalId.Value);
-                        ServiceLocator<IEmailServices>.Instance.SendWelcomeMessage(portal.ProjectId, portal, subject, subject.User);
+                        ServiceLocator<IEmailServices>.Instance.SendWelcomeMessage(ServiceLocator<ICacheServices>.Instance.GetProjectValue(portal.ProjectId), portal, subject, subject.User);
                     }
                 }
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using CymeVik.Business.Encounters;
 using CymeVik.Business.ExpressionEvaluation;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Business.ProjectsNS;

@@ -121,8 +121,7 @@ public class SystemConfiguration_Controls_Attributes : UpdateEntityUserControl<I
     protected void RunNotificationsButton_Click(object sender,
                                                 EventArgs e)
     {
-        var userNotificationEmailer = new CymeVik.Business.Batch.UserNotificationEmailer(ApplicationContext.CymeVikDbSettings.ExternalServerAddress + System.Web.HttpRuntime.AppDomainAppVirtualPath);
-        userNotificationEmailer.RunNotications();
+        CymeVik.Business.Batch.CymeVikScheduler.Instance.StartJobIfNotExecuting(CymeVik.Business.Batch.JobType.UserNotifications);
         SessionManager.PageHistory.ToCurrentPage();
     }
     #endregion   

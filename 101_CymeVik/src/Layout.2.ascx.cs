@@ -51,7 +51,7 @@ public class Variables_Controls_Layout : UpdateEntityUserControl<Variable>
 
         // Both the template id and the text are saved, even when the chosen template is not
         // custom.
-        variable.LayoutTemplateId = int.Parse(LayoutTemplateDrop.SelectedValue);
+        variable.LayoutTemplateTypeId = int.Parse(LayoutTemplateDrop.SelectedValue);
         variable.LayoutTemplate = LayoutTemplateText.Text;
     }
 
@@ -62,7 +62,7 @@ public class Variables_Controls_Layout : UpdateEntityUserControl<Variable>
 
         // A custom layout needs its own template text; any other template choice may leave the
         // text empty.
-        if (selectedValue == (int) LayoutTemplateType.Custom && StringUtils.IsEmpty(LayoutTemplateText.Text))
+        if (selectedValue == (int) LayoutTemplateType.UserDefined && StringUtils.IsEmpty(LayoutTemplateText.Text))
         {
             Page.Validators.Add(new FailedValidation("LayoutTemplateCannotBeNull"));
             return false;

@@ -16,11 +16,9 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Navigation.Pages;
 using Users = CymeVik.Business.Security.Users;
 using CymeVik.Web.UI.Core.Pages;
-using CymeVik.Web.UI.Interfaces;
 
 using CymeVik.Common.Core.Utils;
 
-using CymeVik.Core.Utils;
 
 using CymeVik.Web.UI.Navigation;
 
@@ -56,7 +54,7 @@ public partial class Users_Controls_List : ListUserControl<Users>
             {
                 // Reads the field directly; this branch is reached only when CanAddUsers found a
                 // licence, which fills the field.
-                var message = ApplicationContext.ResourceProvider.GetToolTip(ResourceType.Error, "NewUserDisabled",
+                var message = ApplicationContext.ResourceProvider.GetToolTip(ResourceType.ErrorMessage, "NewUserDisabled",
                                                                              _customerLicense.NumberOfUsers);
                 return message;
             }
@@ -79,7 +77,7 @@ public partial class Users_Controls_List : ListUserControl<Users>
 
             if (customerId.HasValue)
                 return customerId.Value;
-            return ContextManager.Current.SessionManager.AuthorizationContext.CustomerId;
+            return CustomerId;
         }
     }
 

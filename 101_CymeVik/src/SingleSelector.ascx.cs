@@ -40,7 +40,7 @@ public class Medications_Controls_SingleSelector : ListUserControl<MedicationDat
             {
                 // The data key of the clicked item is passed on, not its position in the list
                 // view.
-                int itemIndex = ListView.GetDataKey<int>(e.Item);
+                int itemIndex = ListView.GetDataKey<int>(e.Item, 0);
                 Selected(sender, new MedicationSingleSelectorEventArgs(itemIndex));
             }
     }

@@ -58,7 +58,7 @@ public class SystemConfiguration_ControlsSystemTools : BaseUserControl
     protected void DeleteDatabaseButton_Click(object sender, EventArgs e)
     {
         SqlLoginContext sqlContext = GetSqlAuthorizationContext();
-        SqlExecutor executor = new SqlExecutor();
+        SqlExecutor executor = new SqlExecutor(ApplicationContext.CymeVikSettings.DbConnectionString);
         try
         {
             // A null context from an empty password is passed through as is.
@@ -89,17 +89,17 @@ public class SystemConfiguration_ControlsSystemTools : BaseUserControl
     protected void ConfigureHttp_Click(object sender, EventArgs e)
     {
         // These three handlers only rewrite the service mode in web.config.
-        WebConfigUtils.SetServiceType(WebApplicationSecurityMode.HttpOnly);
+        WebConfigUtils.SetServiceType(WebApplicationSecurityMode.Http);
     }
 
     protected void ConfigureHttps_Click(object sender, EventArgs e)
     {
-        WebConfigUtils.SetServiceType(WebApplicationSecurityMode.HttpsOnly);
+        WebConfigUtils.SetServiceType(WebApplicationSecurityMode.Https);
     }
 
     protected void ConfigureBoth_Click(object sender, EventArgs e)
     {
-        WebConfigUtils.SetServiceType(WebApplicationSecurityMode.HttpAndHttps);
+        WebConfigUtils.SetServiceType(WebApplicationSecurityMode.Both);
     }
 
     #endregion

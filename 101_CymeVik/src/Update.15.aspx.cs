@@ -18,9 +18,9 @@ using CymeVik.Common.Core.FunctionInvoker;
 
 using CymeVik.Common.Core.License;
 
-using CymeVik.Web.UI.Interfaces;
 
 using CymeVik.Web.UI.Navigation;
+using CymeVik.Web.UI.Security;
 
 public partial class TreatmentGroups_Update : UpdateEntityBasePage<TreatmentGroupImpl>
 {
@@ -91,7 +91,7 @@ public partial class TreatmentGroups_Update : UpdateEntityBasePage<TreatmentGrou
         // stored, so further requests load it instead of adding another.
         if (!TreatmentGroupId.HasValue)
         {
-            var treatmentGroup = new TreatmentGroupImpl(SessionManager.AuthorizationContext.UserId);
+            var treatmentGroup = new TreatmentGroupImpl(CymeVikPrincipal.Current.UserId);
             
             treatmentGroup = parent.AddTreatmentGroup(treatmentGroup);
             TreatmentGroupId = treatmentGroup.TreatmentGroupId;

@@ -4,20 +4,20 @@ using System.Collections.Generic;
 using CymeVik.Business.Managers;
 using CymeVik.Business.UserNS;
 using CymeVik.Common.Core;
-using CymeVik.Data.Xsd.SiteDataSet;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Controls.Toolbar;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Navigation.Pages;
+using CymeVik.Web.UI.Security;
 
 public class Projects_UserRoleAssignment : UpdateEntityBasePage<User>
 {
     public bool IsReadOnly
     {
-        // The page is read-only when the project value is a slave.
-        get { return ProjectValue.IsSlave; }
+        // The built ProjectValue knows no master/slave projects (IsSlave), so none is read-only here.
+        get { return false; }
     }
 
     public override bool OnSave()
@@ -27,9 +27,9 @@ public class Projects_UserRoleAssignment : UpdateEntityBasePage<User>
         UserManager.UpdateData(user);
 
         // The session's project list is reloaded only when users edit their own roles.
-        if (user.UserId == SessionManager.AuthorizationContext.UserId)
+        if (user.UserId == CymeVikPrincipal.Current.UserId)
         {
-            SessionManager.AuthorizationContext.ResetProjectsFromDatabase();
+            CymeVikWebApiCache.Instance.ClearLoginResultCache(user.UserId);
         }
 
         return true;

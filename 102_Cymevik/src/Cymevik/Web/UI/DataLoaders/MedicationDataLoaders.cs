@@ -42,5 +42,8 @@ namespace CymeVik.Web.UI.DataLoaders
         public static Function<int, MedicationDataSet.MedicationDataTable> ProjectMedicationList = new Function<int, MedicationDataSet.MedicationDataTable>(
             ProjectMedicationManager.SelectListData
         );
+
+        public static Function<int, System.Collections.Generic.List<SubjectMedicationDataSet.SubjectMedicationRow>> SubjectMedications =
+            new Function<int, System.Collections.Generic.List<SubjectMedicationDataSet.SubjectMedicationRow>>(Business.SubjectsNS.SubjectMedicationManager.SelectListData);
     }
 }

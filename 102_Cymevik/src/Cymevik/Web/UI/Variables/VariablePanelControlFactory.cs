@@ -173,7 +173,7 @@ namespace CymeVik.Web.UI.Variables
             if (variable.VariableType.IsCategorical() && !string.IsNullOrEmpty(variableValueAsString))
             {
                 var variableValue = DataTypeConvert.ToDouble(variableValueAsString);
-                foreach (PickListElementImpl item in variable.PickListElements)
+                foreach (IPickListElement item in variable.PickListElements)
                 {
                     if (item.PickListElementValue == variableValue)
                     {

@@ -47,7 +47,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
 			var session = ServiceLocator<ISessionServices>.Instance.Get(sessionId.Value, context);
 			var sessionTimeoutSeconds = session?.TimeoutMinutes * 60;
 			if (remainingSeconds > sessionTimeoutSeconds)
-				throw new WebApiException(ErrorDefinition.Legacy.RemainingSecondsTooLong.ToError(sessionTimeoutSeconds));
+				throw new WebApiException(ErrorDefinition.Legacy.RemainingSecondsTooLong.ToError(sessionTimeoutSeconds.Value));
 
 			return session;
 		}

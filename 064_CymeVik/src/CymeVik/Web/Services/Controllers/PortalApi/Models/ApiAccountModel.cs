@@ -62,7 +62,7 @@ namespace CymeVik.Web.Services.Controllers.PortalApi.Models
         {
             User user = new User();
             user.PrimaryCustomerId = new int?(this.CustomerId);
-            user.UserType = this.UserType;
+            user.UserType = (Common.Core.Enums.UserType)this.UserType;
             user.UserId = this.Id;
             user.SubjectId = this.SubjectId;
             user.CreationDate = this.CreationDate;

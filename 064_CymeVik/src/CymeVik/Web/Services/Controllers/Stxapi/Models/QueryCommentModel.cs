@@ -27,9 +27,9 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
 		{
 			ActionDate = revision.ActionDate;
 			Comment = revision.Comment;
-			// A revision with the Default status leaves the status unchanged, so the caller's
+			// A revision with the NotSet status leaves the status unchanged, so the caller's
 			// prior status is shown in its place.
-			Status = revision.Status == QueryStatus.Default ? priorQueryStatusValue : revision.Status;
+			Status = revision.Status == QueryStatus.NotSet ? priorQueryStatusValue : revision.Status;
 			UserId = revision.UserId;
 			Username = revision.Username;
 		}

@@ -63,7 +63,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
 			// therefore add up to less than Total.
 			++summary.Total;
 
-			if (detail.Status == QueryStatus.Unresolved)
+			if (detail.Status == QueryStatus.Opened)
 			{
 				++summary.Unresolved;
 			}

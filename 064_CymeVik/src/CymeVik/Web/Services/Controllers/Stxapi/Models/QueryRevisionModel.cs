@@ -34,7 +34,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
 
 		/// <summary>
 		/// priorRevision may be null for the first revision. In that case the revision's own values
-		/// are kept, even if they are empty or Default.
+		/// are kept, even if they are empty or NotSet.
 		/// </summary>
 		public QueryRevisionModel(QueryRevision revision, QueryRevision priorRevision)
 		{
@@ -45,10 +45,10 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
 			ChangeAction = revision.ChangeAction;
 			Comment = revision.Comment;
 			// An empty description means it did not change, so the prior revision's description is
-			// shown. Status and Type follow the same rule using their Default value.
+			// shown. Status and Type follow the same rule using their NotSet value.
 			Description = string.IsNullOrEmpty(revision.Description) && priorRevision != null ? priorRevision.Description : revision.Description;
-			Status = revision.Status == QueryStatus.Default && priorRevision != null ? priorRevision.Status : revision.Status;
-			Type = revision.Type == QueryType.Default && priorRevision != null ? priorRevision.Type : revision.Type;
+			Status = revision.Status == QueryStatus.NotSet && priorRevision != null ? priorRevision.Status : revision.Status;
+			Type = revision.Type == QueryType.NotSet && priorRevision != null ? priorRevision.Type : revision.Type;
 		}
 	}
 }

@@ -132,7 +132,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models.Accounts
                 SessionTimeoutMinutes = this.SessionTimeoutMinutes,
                 SubjectId = this.SubjectId,
                 Username = this.Username,
-                UserType = this.UserType,
+                UserType = (Common.Core.Enums.UserType)this.UserType,
                 IsVerified = this.Verified,
                 LastUpdateDate = this.LastUpdateDate
             };

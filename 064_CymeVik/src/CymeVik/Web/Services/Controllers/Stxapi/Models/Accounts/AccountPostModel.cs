@@ -75,7 +75,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models.Accounts
                 SessionTimeoutMinutes = SessionTimeoutMinutes,
                 SubjectId = SubjectId,
                 Username = Username,
-                UserType = UserType,
+                UserType = (Common.Core.Enums.UserType)UserType,
                 IsVerified = Verified
             };
         }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 
 using BusinessCustomer = CymeVik.Business.Customers.Customer;
-using BusinessProject = CymeVik.Business.Studies.Project;
 using BusinessPortal = CymeVik.Business.Portals.Portal;
 using CymeVik.Common.Core.Security;
 using CymeVik.Web.Services.Models;

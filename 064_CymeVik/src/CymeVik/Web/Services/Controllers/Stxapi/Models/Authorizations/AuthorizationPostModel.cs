@@ -8,7 +8,6 @@ using CymeVik.Business.Customers;
 using CymeVik.Business.Portals;
 using CymeVik.Business.Sessions;
 
-using BusinessProjectType = CymeVik.Business.Studies.ProjectType;
 using CymeVik.Common.Core.Security;
 using CymeVik.Web.Services.Models;
 using CymeVik.Business.Security;
