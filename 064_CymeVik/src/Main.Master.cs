@@ -10,7 +10,6 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.Security;
-using CymeVik.Web.UI.Util;
 
 public partial class _masterPages_Main : MasterPage, CymeVikMasterPage
 {

@@ -2,7 +2,8 @@ using System;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using CymeVik.Business.Security;
-using CymeVik.Business.UserNS;
+using CymeVik.Business.Services;
+using CymeVik.Business.Services.Locator;
 using CymeVik.Web.UI.Controls.Buttons;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Controls.Validators;
@@ -33,8 +34,8 @@ public partial class Account_ForgotPassword : BasePage
 
     protected void ResetPassword_Click(object sender, EventArgs e)
     {
-        LoginResult loginInfo = SecurityManager.GetLoginInformation(Username.Text, "");
-        if (loginInfo.LoginError == LoginError.InvalidUsername)
+        LoginAttempt loginInfo = ServiceLocator<IAuthenticationServices>.Instance.GetLoginAttempt(Username.Text, null, null);
+        if (loginInfo.UserLogin == null)
         {
             Page.Validators.Add(new FailedValidation("InvalidUsername")); return;
         }
@@ -42,15 +43,13 @@ public partial class Account_ForgotPassword : BasePage
         ForgotPasswordTable.Visible = false;
         RequestPasswordSuccessfulRow.Visible = false;
         // SEND EMAIL
-        int userid = loginInfo.UserId;
-        User user = UserManager.SelectSetupData(userid, null, userid);
-        if (user.IsEmailInvalidValid)
+        if (string.IsNullOrEmpty(loginInfo.UserLogin.EmailAddress))
         {
             Page.Validators.Add(new FailedValidation("EmailAddressNotSet"));
             return;
         }
         
-        EmailTemplates.SendPasswordResetEmail(user);
+        ServiceLocator<IEmailServices>.Instance.SendForgotPasswordEmail(null, null, Username.Text);
         RequestPasswordSuccessfulRow.Visible = true;
         LoginPanelInnerDiv.Visible = false;
     }

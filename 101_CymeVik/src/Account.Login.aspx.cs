@@ -1,6 +1,10 @@
 using System;
+using System.Linq;
 using System.Web;
 using CymeVik.Business.Security;
+using CymeVik.Business.Services;
+using CymeVik.Business.Services.Locator;
+using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls.Buttons;
@@ -56,20 +60,18 @@ public partial class Account_Login : BasePage, IDoNotEnforcePageId
     {
         string username = Username.Text;
         string password = Password.Text;
-        LoginResult loginResult = SecurityManager.GetLoginInformation(username, password);
-        string errorResourceKey = ErrorMessageResourceUtils.GetResourceKey(loginResult.LoginError);
-        if (errorResourceKey != null)
+        LoginAttempt loginAttempt = ServiceLocator<IAuthenticationServices>.Instance.Login(username, password, Request.ServerVariables["REMOTE_ADDR"], Guid.Empty, null, false);
+        if (loginAttempt.Errors?.Any(error => error.ErrorDefinition == ErrorDefinition.Legacy.PasswordNeedsToChange) ?? false)
         {
-            Page.Validators.Add(new FailedValidation(errorResourceKey));
-            return;
+            PageLinks.Account.ChangePassword.UrlCreator(loginAttempt.UserId.Value).Redirect();
         }
-        if (loginResult.IsPasswordExpired)
+        else if (!loginAttempt.Success)
         {
-            PageLinks.Account.ChangePassword.UrlCreator(loginResult.UserId).Redirect();
+            Page.Validators.Add(new FailedValidation(loginAttempt.Errors.Select(error => error.ToValidationMessage()).ToList()));
         }
         else
         {
-            CymeVik.Web.UI.Core.SecurityUtils.PerformLogin(loginResult);
+            CymeVik.Web.UI.Core.SecurityUtils.PerformLogin((loginAttempt.SubjectLoginResult ?? loginAttempt.LoginResult).UserType, loginAttempt.Session);
         }
     }
 
@@ -77,7 +79,7 @@ public partial class Account_Login : BasePage, IDoNotEnforcePageId
     {
         if (!IsPostBack)
         {
-            CymeVik.Web.UI.Core.SecurityUtils.PerformLogout();
+            CymeVik.Web.UI.Core.SecurityUtils.PerformLogout(true);
         }
         BrowserUtils.HandleBrowserIncompatability();
 

@@ -9,6 +9,7 @@ using CymeVik.Web.UI.Controls.Toolbar;
 using CymeVik.Web.UI.Navigation.Pages;
 using Core = CymeVik.Web.UI.Core;
 using DataLoaders = CymeVik.Web.UI.DataLoaders;
+using SubjectSearchType = CymeVik.Business.Subjects.SubjectSearchType;
 
 public partial class Subjects_Search : Core.Pages.BasePage, IProjectSelector
 {
@@ -117,7 +118,7 @@ public partial class Subjects_Search : Core.Pages.BasePage, IProjectSelector
                 case SubjectQuickSearchType.ProjectSpecificId:
                     searchParameters.ProjectSpecificId = SearchParameter;
                     break;
-                case SubjectQuickSearchType.Name:
+                case SubjectQuickSearchType.LastNameFirstName:
                     // Expects "Last,First"; text without a comma searches by last name only, and
                     // anything after a second comma is ignored.
                     var names = SearchParameter.Split(",".ToCharArray());

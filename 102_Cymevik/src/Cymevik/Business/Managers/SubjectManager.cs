@@ -102,5 +102,8 @@ namespace CymeVik.Business.Managers
         /// </summary>
         public static bool DoesProjectHaveAnySubjects(int projectId) =>
             SubjectDAO.DoesProjectHaveAnySubjects(projectId);
+
+        public static List<SubjectSearchResult> FindSubjects(SubjectSearchParameters subjectSearchParameters) =>
+            SubjectDAO.FindSubjects(subjectSearchParameters);
     }
 }

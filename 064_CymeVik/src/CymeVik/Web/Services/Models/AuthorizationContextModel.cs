@@ -39,7 +39,7 @@ namespace CymeVik.Web.Services.Models
       this.SessionId = session.SessionId;
       this.CustomerId = session.CustomerId;
       this.PortalId = session.PortalId;
-      this.ProjectId = session.ProjectId;
+      this.ProjectId = session.AuthorizedProjectId;
       this.UserId = session.UserId;
 
       this.SubjectId = result.UsersSubjectId;

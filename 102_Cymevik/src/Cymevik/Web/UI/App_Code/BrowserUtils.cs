@@ -49,6 +49,16 @@ namespace CymeVik.Web.UI.App_Code
             return result;
         }
 
+        public static void HandleBrowserIncompatability()
+        {
+            // Browsers reporting no script support are transferred to the no-script page, ending
+            // the current request.
+            if (HttpContext.Current.Request.Browser.EcmaScriptVersion.Major < 1)
+            {
+                Navigation.Pages.PageLinks.Browser.NoScript.UrlCreator().Transfer();
+            }
+        }
+
         public static bool IsChrome()
         {
             HttpRequest request = HttpContext.Current.Request;

@@ -29,6 +29,9 @@ namespace CymeVik.Web.UI.DataLoaders
         public static Function<int, List<Business.Subjects.SubjectSearchResult>> GetAllSubjectsInProject =
             new Function<int, List<Business.Subjects.SubjectSearchResult>>(Business.Managers.SubjectManager.GetAllSubjectsInProject);
 
+        public static Function<Business.Subjects.SubjectSearchParameters, List<Business.Subjects.SubjectSearchResult>> FindSubjects =
+            new Function<Business.Subjects.SubjectSearchParameters, List<Business.Subjects.SubjectSearchResult>>(Business.Managers.SubjectManager.FindSubjects);
+
         public static Function<int, int, int, List<Business.Variables.SubjectVariableGroupSummary>> ProjectVariableGroupSummary =
             new Function<int, int, int, List<Business.Variables.SubjectVariableGroupSummary>>(Business.Variables.VariableGroupManager.SelectSubjectAndProjectSubjectVariableGroupsForSubjectDataEntry);
     }

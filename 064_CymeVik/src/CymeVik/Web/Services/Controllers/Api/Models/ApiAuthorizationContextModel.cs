@@ -59,7 +59,7 @@ namespace CymeVik.Web.Services.Controllers.Api.Models
 			SessionId = session.SessionId;
 			CustomerId = session.CustomerId;
 			PortalId = session.PortalId;
-			ProjectId = session.ProjectId;
+			ProjectId = session.AuthorizedProjectId;
 			UserId = session.UserId;
 			SubjectId = result.UsersSubjectId;
 		}
