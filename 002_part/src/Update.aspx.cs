@@ -56,7 +56,7 @@ public partial class VariableGroups_Update : UpdateEntityBasePage<VariableGroup>
         return true;
     }
 
-    public void PersistChanges(VariableGroupRequirednessChanges effectiveChange)
+    public void PersistChanges(VariableGroupRequirednessChanges? effectiveChange)
     {
         VariableGroup variableGroup = Entity;
         // Checked before saving, because saving assigns a persisted id.
@@ -210,11 +210,12 @@ public partial class VariableGroups_Update : UpdateEntityBasePage<VariableGroup>
 
     protected void SaveToDatabase(bool setToUnknown)
     {
-        // Setting to unknown overrides any computed requiredness change.
-        VariableGroupRequirednessChanges effectiveChange = VariableGroupRequirednessChanges.SetToUnknown;
+        // Setting to unknown overrides any computed requiredness change; null lets the business
+        // layer work the requiredness changes out when saving.
+        VariableGroupRequirednessChanges? effectiveChange = VariableGroupRequirednessChanges.Unknown;
         if (!setToUnknown)
         {
-            effectiveChange = Entity.CalculateRequirednessChanges();
+            effectiveChange = null;
         }
         PersistChanges(effectiveChange);
     }
@@ -356,15 +357,14 @@ public partial class VariableGroups_Update : UpdateEntityBasePage<VariableGroup>
 
         VariableGroup variableGroup = Entity;
         PostPersistAction = persistAction;
-        VariableGroupRequirednessChanges changes = variableGroup.CalculateRequirednessChanges();
         // With no collected data, statuses are set to unknown without asking the user.
         if (!variableGroup.HasData)
         {
-            PersistChanges(VariableGroupRequirednessChanges.SetToUnknown);
+            PersistChanges(VariableGroupRequirednessChanges.Unknown);
         }
-        else if (!variableGroup.ShouldAskUserToSetStatusToUnknown(changes))
+        else if (!variableGroup.ShouldAskUserToSetStatusToUnknown())
         {
-            PersistChanges(changes);
+            PersistChanges(null);
         }
         else
         {
@@ -435,14 +435,14 @@ public partial class VariableGroups_Update : UpdateEntityBasePage<VariableGroup>
     private void SetIsDeathDateAndDiscontinuationSetInCache()
     {
         VariableGroup variableGroup = Entity;
-        if (variableGroup.Category == VariableGroupCategory.Universal)
+        if (variableGroup.Category == VariableGroupCategory.Subject)
         {
             bool isDeathDateSet = VariableManager.HasSpecialVariableBeenSet(variableGroup.CustomerId, null, SpecialVariableType.DeathDate);
             DataCache.AddCachedObject("isDeathDateSet", isDeathDateSet);
         }
         else if (variableGroup.Category == VariableGroupCategory.Project)
         {
-            bool isDiscontinuationDateSet = VariableManager.HasSpecialVariableBeenSet(variableGroup.CustomerId, variableGroup.ProjectId, SpecialVariableType.DiscontinuationDate);
+            bool isDiscontinuationDateSet = VariableManager.HasSpecialVariableBeenSet(variableGroup.CustomerId, variableGroup.ProjectId, SpecialVariableType.Discontinuation);
             DataCache.AddCachedObject("isDiscontinuationDateSet", isDiscontinuationDateSet);
         }
     }

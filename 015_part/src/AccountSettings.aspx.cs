@@ -1,11 +1,13 @@
 using System;
 using System.Collections;
 using System.Data.SqlTypes;
-using CymeVik.Business.Subjects;
+using CymeVik.Business.Services;
+using CymeVik.Business.Services.Locator;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Business.UserNS;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
+using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Common.Core.Enums;
 
@@ -24,7 +26,7 @@ public partial class Subjects_AccountSettings : UpdateEntityBasePage<Subject>
             // form binds the same way whether or not an account exists.
             if (entity.User == null)
             {
-				entity.User = new User(UserId, CustomerId, UserType.SUBJECT);
+				entity.User = new User(UserId, CustomerId, UserType.Subject);
 				entity.User.SubjectId = entity.SubjectId;
             }
             return entity.User;
@@ -77,11 +79,10 @@ public partial class Subjects_AccountSettings : UpdateEntityBasePage<Subject>
 
 	private void ResetFailedAttempts()
 	{
-        // Assumes the participant already has a saved account; a User created by the getter has no
-        // UserId yet and Value would throw.
-        UserManager.ResetFailedLoginAttempts(User.UserId.Value, false);
+        // Assumes the participant already has a saved account.
+        ServiceLocator<IUserServices>.Instance.UnlockAccount(User.UserId, null);
 		// Updates the in-memory copy too, so the rebind shows zero without reloading the subject.
-		User.FailedLoginAttempts = (SqlInt32)0;
+		User.FailedLoginAttempts = 0;
         ReDataBind();
     }
     #endregion

@@ -47,10 +47,10 @@ public partial class Users_List : BasePage {
         ResetPageHistory = false;
     }
     
-    public List<Users> UserList_GetData() {
+    public List<CymeVik.Business.Security.User> UserList_GetData() {
         // ToList hands each caller a new list, so sorting or filtering the result leaves the
         // cached list untouched.
-        return DataCache.GetCachedObject<int, int?, UserType, List<Users>>(CymeVik.Web.UI.DataLoaders.UsersDataLoaders.GetUserList).ToList();
+        return DataCache.GetCachedObject<int, List<CymeVik.Business.Security.User>>(CymeVik.Web.UI.DataLoaders.UsersDataLoaders.GetUsersForCustomer).ToList();
     }
     
     protected override System.Collections.IDictionary GetDataCacheParameters() {
@@ -58,7 +58,7 @@ public partial class Users_List : BasePage {
         
         // The indexer overwrites any global "customerId" instead of throwing on a duplicate key.
         parameters["customerId"] = PageParameters.Get<int>("CustomerId");
-        parameters["userType"] = UserType.Customer;
+        parameters["userType"] = UserType.Normal;
         
         return parameters;
     }
@@ -68,7 +68,7 @@ public partial class Users_List : BasePage {
         
         // The cached list would still hold the deleted user, so it is dropped first and the rebind
         // below reloads it through the loader.
-        DataCache.Remove(CymeVik.Web.UI.DataLoaders.UsersDataLoaders.GetUserList);
+        DataCache.Remove(CymeVik.Web.UI.DataLoaders.UsersDataLoaders.GetUsersForCustomer);
         
         // Must follow the cache removal; rebinding earlier would show the stale list.
         ReDataBind();

@@ -27,19 +27,19 @@ public partial class SystemAdministration_Default : BasePage
         return CymeVik.Web.UI.Core.ContextManager.Current.GetGlobalParameters();
     }
 
-    protected List<CustomerValue> CustomerList_GetData() {
-        return DataCache.GetCachedObject<List<CustomerValue>>(CustomerDataLoaders.CustomerList);
+    protected List<Customer> CustomerList_GetData() {
+        return DataCache.GetCachedObject<List<Customer>>(CustomerDataLoaders.CustomerList);
     }
 
     protected void CustomerList_DeleteItem(Int32 entityId, Object sender, EventArgs e) {
         // The customer is deleted before the cache is touched, so a failed delete leaves the
         // cached list unchanged.
         CustomerManager.DeleteCustomer(entityId);
-        List<CustomerValue> customers = DataCache.GetCachedObject<List<CustomerValue>>(CustomerDataLoaders.CustomerList);
+        List<Customer> customers = DataCache.GetCachedObject<List<Customer>>(CustomerDataLoaders.CustomerList);
         // The cached list is the same instance the page binds to, so the deleted customer is
         // removed from it directly instead of reloading; if no match exists, Find returns null and
         // Remove does nothing.
-        CustomerValue customer = customers.Find(delegate(CustomerValue c) {
+        Customer customer = customers.Find(delegate(Customer c) {
                                                     return c.CustomerId == entityId;
                                                 });
         customers.Remove(customer);
@@ -80,7 +80,7 @@ public partial class SystemAdministration_Default : BasePage
         ReDataBind();
 	}
 
-    protected List<CymeVik.Business.Security.Users> UserList_GetData() {
-        return DataCache.GetCachedObject<List <CymeVik.Business.Security.Users>>(UsersDataLoaders.GetAllUsers);
+    protected List<CymeVik.Business.Security.User> UserList_GetData() {
+        return DataCache.GetCachedObject<List <CymeVik.Business.Security.User>>(UsersDataLoaders.GetAllUsers);
     }
 }

@@ -8,9 +8,11 @@ using CymeVik.Business.ProjectsNS;
 using CymeVik.Business.Randomizers;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Common.Core.Enums;
+using CymeVik.Common.Core.Security;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
+using CymeVik.Web.UI.Security;
 
 public partial class Randomizations_Controls_RandomizeSubject : EntityUserControl<RandomizationConfiguration> {
 
@@ -26,7 +28,7 @@ public partial class Randomizations_Controls_RandomizeSubject : EntityUserContro
             if (!DataCache.Contains("DataEntryDataSet")) {
 
                 var subjectId = (int) DataCache.Parameters["subjectId"];
-                var dataSet = SubjectDataEntryManager.GetData(CustomerId, Entity.ProjectId, subjectId, true);
+                var dataSet = SubjectDataEntryManager.GetData(null, CustomerId, Entity.ProjectId, subjectId, true, false);
 
                 DataCache.AddCachedObject("DataEntryDataSet", dataSet);
 
@@ -44,7 +46,7 @@ public partial class Randomizations_Controls_RandomizeSubject : EntityUserContro
     public bool HasAllStratificationFactors {
         get {
 
-            foreach (DataRowView row in Entity.PrognosticFactors) {
+            foreach (DataRow row in Entity.StratificationFactors) {
 
                 if (!HasVariableValue(row)) {
                     return false;
@@ -65,8 +67,8 @@ public partial class Randomizations_Controls_RandomizeSubject : EntityUserContro
         }
     }
 
-    private IList<UserRoleProjectSiteDataSet.UserRoleProjectSiteRow> _sites;
-    protected IList<UserRoleProjectSiteDataSet.UserRoleProjectSiteRow> Sites {
+    private IList<UserRoleAssignment> _sites;
+    protected IList<UserRoleAssignment> Sites {
         get {
 
             //load only once
@@ -75,8 +77,8 @@ public partial class Randomizations_Controls_RandomizeSubject : EntityUserContro
                 // Requires a current project, because .Value throws when CurrentProjectId is null.
                 // The list holds only the sites where the user has the RANDOMIZE role.
                 var projectId = ContextManager.Current.CurrentProjectId.Value;
-                var project = SessionManager.AuthorizationContext.GetProject(projectId);
-                _sites = project.GetProjectSitesForRole(UserRoleEnum.RANDOMIZE);
+                _sites = CymeVikPrincipal.Current.SecurityContext.GetRoleAssignments(CustomerId, projectId, null, UserPermission.Randomize)
+                    .Where(a => a.SiteId != null).GroupBy(a => a.SiteId).Select(g => g.First()).ToList();
             }
             
             return _sites;
@@ -173,7 +175,7 @@ public partial class Randomizations_Controls_RandomizeSubject : EntityUserContro
     /// <summary>
     /// Returns true when a value row exists, even if that value is blank.
     /// </summary>
-    private bool HasVariableValue(DataRowView row) {
+    private bool HasVariableValue(DataRow row) {
 
         var variableId = (int)row["VariableId"];
         var dataSet = DataEntryDataSet;

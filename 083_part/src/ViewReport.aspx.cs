@@ -53,10 +53,10 @@ public partial class SubjectHome_ViewReport : CymeVik.Web.UI.Core.Pages.BasePage
       queryStringParameters.Add("EncounterId", PageParameters.Get<int?>("EncounterId"));
       queryStringParameters.Add("Name", PageParameters.Get<string>("Name"));
       queryStringParameters.Add("Description", PageParameters.Get<string>("Description"));
-      queryStringParameters.Add("SubjectId", SessionManager.AuthorizationContext.LoginResult.UsersSubjectId);
-      queryStringParameters.Add("ReportType", ReportType.Web);
+      queryStringParameters.Add("SubjectId", CymeVik.Web.UI.Security.CymeVikPrincipal.Current.SecurityContext.SubjectId);
+      queryStringParameters.Add("ReportType", ReportType.SubjectReport);
 
-      string reportUrl = PageLinks.Reports.Binary.UrlCreator(Entity.EntityId, ReportOutputType.HTML4, false, queryStringParameters).Create();
+      string reportUrl = PageLinks.Reports.Binary.UrlCreator(Entity.EntityId, ReportOutputType.Html, false, queryStringParameters).Create();
       return reportUrl;
     }
   }

@@ -131,11 +131,11 @@ public partial class CalculatedVariables_UpdateDialog : PopupUpdateEntityBasePag
 		// Zero and the placeholder category are fallbacks; Variable searches replace the category
 		// with the found variable's own category.
 		DataSetExportableEntityType entityType = 0;
-		VariableGroupCategory category = VariableGroupCategory.TemporaryPlaceholderBeforeLoading;
+		VariableGroupCategory category = VariableGroupCategory.NotSet;
 		if (entityGroup == MedicationEntityGroup.Dosage)
-			category = VariableGroupCategory.MedicationDoseEffect;
+			category = VariableGroupCategory.Interval; // the category ProjectSearcherImpl gives medication doses
 		else if (entityGroup == MedicationEntityGroup.Exposure)
-			category = VariableGroupCategory.MedicationExposureEffect;
+			category = VariableGroupCategory.Subject; // the category ProjectSearcherImpl gives medication exposures
 
 		switch (searchType)
 		{
@@ -210,11 +210,11 @@ public partial class CalculatedVariables_UpdateDialog : PopupUpdateEntityBasePag
 	protected void VariableFinder_ItemRemoved(object sender, VariableFinderItemEventArgs e)
 	{
 		DataSetExportableEntityType entityType = 0;
-		VariableGroupCategory category = VariableGroupCategory.TemporaryPlaceholderBeforeLoading;
+		VariableGroupCategory category = VariableGroupCategory.NotSet;
 		if (e.EntityGroup == MedicationEntityGroup.Dosage)
-			category = VariableGroupCategory.MedicationDoseEffect;
+			category = VariableGroupCategory.Interval; // the category ProjectSearcherImpl gives medication doses
 		else if (e.EntityGroup == MedicationEntityGroup.Exposure)
-			category = VariableGroupCategory.MedicationExposureEffect;
+			category = VariableGroupCategory.Subject; // the category ProjectSearcherImpl gives medication exposures
 		
 		switch (e.SearchType)
 		{

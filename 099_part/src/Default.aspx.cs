@@ -102,7 +102,7 @@ public partial class FindUsages_Default : Wc.EntityBasePage<IList<Entities.Using
                     "EntityTypeId");
                 switch (entityType)
                 {
-                    case Enums.EntityType.ChartDefinition:
+                    case Enums.EntityType.Chart:
                         int chartDefinitionId = this.PageParameters.Get<int>("ReferenceableEntity");
                         this.DataCache.AddCachedObject(FindUsagesCacheKey, WorkspaceManager.GetChartDefinitionWhereUsed(chartDefinitionId));
                         break;
@@ -114,15 +114,15 @@ public partial class FindUsages_Default : Wc.EntityBasePage<IList<Entities.Using
                         int dataSetOutputVariableId = this.PageParameters.Get<int>("DataSetOutputVariableId");
                         this.DataCache.AddCachedObject(FindUsagesCacheKey, DataSetManager.GetDataSetOutputVariableWhereUsed(dataSetOutputVariableId));
                         break;
-                    case Enums.EntityType.DataViewDefinition:
+                    case Enums.EntityType.DataView:
                         int dataViewDefinitionId = this.PageParameters.Get<int>("ReferenceableEntity");
                         this.DataCache.AddCachedObject(FindUsagesCacheKey, WorkspaceManager.GetDataViewDefinitionWhereUsed(dataViewDefinitionId));
                         break;
-                    case Enums.EntityType.DataViewItemDefinition:
+                    case Enums.EntityType.DataViewItem:
                         int dataViewItemDefinitionId = this.PageParameters.Get<int>("DataViewItemDefinitionId");
                         this.DataCache.AddCachedObject(FindUsagesCacheKey, WorkspaceManager.GetDataViewItemDefinitionWhereUsed(dataViewItemDefinitionId));
                         break;
-                    case Enums.EntityType.FileDefinition:
+                    case Enums.EntityType.File:
                         int fileDefinitionId = this.PageParameters.Get<int>("ReferenceableEntity");
                         this.DataCache.AddCachedObject(FindUsagesCacheKey, WorkspaceManager.GetFileDefinitionWhereUsed(fileDefinitionId));
                         break;
@@ -132,12 +132,12 @@ public partial class FindUsages_Default : Wc.EntityBasePage<IList<Entities.Using
                         break;
                     // An interval variable cell is looked up by the pair of interval and variable
                     // group, so both parameters must be supplied.
-                    case Enums.EntityType.IntervalVariableCell:
+                    case Enums.EntityType.IntervalVariableGroup:
                         int intervalIdForVariableCell = this.PageParameters.Get<int>("IntervalId");
                         int variableGroupId = this.PageParameters.Get<int>("VariableGroupId");
                         this.DataCache.AddCachedObject(FindUsagesCacheKey, IntervalManager.GetWhereUsed(intervalIdForVariableCell, variableGroupId));
                         break;
-                    case Enums.EntityType.TableDefinition:
+                    case Enums.EntityType.Table:
                         int tableDefinitionId = this.PageParameters.Get<int>("ReferenceableEntity");
                         this.DataCache.AddCachedObject(FindUsagesCacheKey, WorkspaceManager.GetTableDefinitionWhereUsed(tableDefinitionId));
                         break;
@@ -154,7 +154,7 @@ public partial class FindUsages_Default : Wc.EntityBasePage<IList<Entities.Using
                         int varId = this.PageParameters.Get<int>("VariableIdentity");
                         this.DataCache.AddCachedObject(FindUsagesCacheKey, VariableManagerV2.GetWhereUsed(projectId1, varId));
                         break;
-                    // Any entity type not listed above, including All, stops the page here. A
+                    // Any entity type not listed above, including UnKnown, stops the page here. A
                     // newly supported type needs its own case.
                     default :
                         throw new Exception("Call to FindUsages GetEntity with an unknown EntityType: " + entityType);
@@ -169,12 +169,12 @@ public partial class FindUsages_Default : Wc.EntityBasePage<IList<Entities.Using
 
     /// <summary>
     /// Turns an entity type name into readable text for display, with spaces before capitals and
-    /// the "Id" part uppercased by the helper. All yields an empty string, so that row shows no
+    /// the "Id" part uppercased by the helper. UnKnown yields an empty string, so that row shows no
     /// type label.
     /// </summary>
     protected string FormatType(Enums.EntityType type)
     {
-        if (type == Enums.EntityType.All)
+        if (type == Enums.EntityType.UnKnown)
         {
             return "";
         }

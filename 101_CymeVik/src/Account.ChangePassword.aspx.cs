@@ -3,6 +3,8 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using CymeVik.Business.Customers;
 using CymeVik.Business.Security;
+using CymeVik.Business.Services;
+using CymeVik.Business.Services.Locator;
 using CymeVik.Business.UserNS;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core.Caches;
@@ -11,6 +13,7 @@ using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
+using User = CymeVik.Business.UserNS.User;
 
 public partial class Account_ChangePassword : BasePage
 {
@@ -34,7 +37,7 @@ public partial class Account_ChangePassword : BasePage
         {
             if (_loginResult == null)
             {
-                _loginResult = SecurityManager.GetLoginInformation(UserIdBeingManaged);
+                _loginResult = ServiceLocator<IAuthenticationServices>.Instance.GetLoginResult(null, UserIdBeingManaged, DateTime.Now, null);
             }
             return _loginResult;
         }
@@ -47,7 +50,7 @@ public partial class Account_ChangePassword : BasePage
         {
             if (_customer == null)
             {
-                _customer = CustomerCache.GetValue(LoginResult.CustomerId);
+                _customer = CustomerCache.GetValue(LoginResult.UserLogin.SelectedCustomerId ?? LoginResult.UserLogin.PrimaryCustomerId);
             }
             return _customer;
         }
@@ -74,14 +77,18 @@ public partial class Account_ChangePassword : BasePage
             string password = Password.Text;
             user.SetAndHashPassword(password);
             UserManager.UpdateData(user);
-            CymeVik.Web.UI.Core.SecurityUtils.PerformLogin(LoginResult);
+            LoginAttempt loginAttempt = ServiceLocator<IAuthenticationServices>.Instance.Login(LoginResult.UserLogin.Username, password, Request.ServerVariables["REMOTE_ADDR"], Guid.Empty, null, false);
+            if (loginAttempt.Success)
+            {
+                CymeVik.Web.UI.Core.SecurityUtils.PerformLogin((loginAttempt.SubjectLoginResult ?? loginAttempt.LoginResult).UserType, loginAttempt.Session);
+            }
             ReDataBind();
         }
     }
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        SecurityUtils.PerformLogout();
+        SecurityUtils.PerformLogout(true);
         DateTime url_expiration = DateUtils.ParseNeutralDateTime(PageParameters.Get("ExpirationDateTime"));
         if (url_expiration < DateTime.Now)
         {

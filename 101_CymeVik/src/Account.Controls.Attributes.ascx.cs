@@ -75,14 +75,14 @@ public partial class Account_Controls_Attributes : UpdateEntityUserControl<User>
     public override void Save()
     {
         User user = Entity;
-        user.LoginName = UserName.Text;
+        user.Username = UserName.Text;
         if (UpdateNameInformation)
         {
             user.FirstName = FirstName.Text;
             user.MiddleInitial = MiddleInitial.Text;
             user.LastName = LastName.Text;
         }
-        user.Email = Email.Text;
+        user.EmailAddress = Email.Text;
         user.SetAndHashPassword(Password.Text);
         user.IsActive = Active.Checked;
         if (ExpirePassword.Checked)
@@ -106,9 +106,9 @@ public partial class Account_Controls_Attributes : UpdateEntityUserControl<User>
             return false;
         }
         string name = UserName.Text;
-        if (!StringUtils.IsEqualIgnoreCase(name, Entity.LoginName))
+        if (!StringUtils.IsEqualIgnoreCase(name, Entity.Username))
         {
-            bool exist = UserManager.DoesLoginNameExist(name);
+            bool exist = UserManager.DoesUsernameExist(name);
             if (exist)
             {
                 Page.Validators.Add(new FailedValidation("UserNameExist", UserName.Text)); return false;

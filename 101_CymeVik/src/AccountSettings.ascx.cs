@@ -27,8 +27,8 @@ public partial class SubjectHome_Controls_AccountSettings : UpdateEntityUserCont
 	public override void Save()
 	{
 		var user = Entity;
-		user.LoginName = UserName.Text;
-		user.Email = Email.Text;
+		user.Username = UserName.Text;
+		user.EmailAddress = Email.Text;
 		user.SetSendNotifications(ProjectId.Value, RecieveEncounterDueNotifications.Checked);
 	}
 }

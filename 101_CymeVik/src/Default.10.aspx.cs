@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CymeVik.Business.Sites;
+using CymeVik.Business.Services;
+using CymeVik.Business.Services.Locator;
 using CymeVik.Business.UserNS;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Core;
@@ -11,6 +12,7 @@ using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.DataLoaders;
 using System.Collections;
 using CymeVik.Business.Security;
+using User = CymeVik.Business.Security.User;
 
 public class SystemSetup_Default : BasePage
 {
@@ -19,24 +21,22 @@ public class SystemSetup_Default : BasePage
     public List<SiteDataSet.SiteTableRow> SiteList_GetData()
     {        
         return DataCache
-            .GetCachedObject<int, SiteDataSet.SiteTableDataTable>(SiteDataLoaders.SiteList)
+            .GetCachedObject<int, int?, SiteDataSet.SiteTableDataTable>(SiteDataLoaders.SiteList)
             .ToList();
     }
 
-    public List<Users> UserList_GetData()
+    public List<User> UserList_GetData()
     {
-        return DataCache.GetCachedObject<int, int?, UserType, List<Users>>(UsersDataLoaders.GetUserList);
+        return DataCache.GetCachedObject<int, List<User>>(UsersDataLoaders.GetUsersForCustomer);
     }
 
     /// <summary>
-    /// Clears projectId so the lists are loaded system-wide, and asks for system users only.
+    /// Clears projectId so the lists are loaded system-wide.
     /// </summary>
     protected override IDictionary GetDataCacheParameters()
     {
         IDictionary parameters = ContextManager.Current.GetGlobalParameters();
         parameters["projectId"] = null;
-        // Add throws if the global parameters already hold a "userType" key.
-        parameters.Add("userType", UserType.SystemUser);
         return parameters;
     }
 
@@ -53,8 +53,8 @@ public class SystemSetup_Default : BasePage
     /// </summary>
     protected void Site_DeleteItem(int entityId, object sender, EventArgs e)
     {
-        SiteManager.Delete(entityId);        
-        SiteDataSet.SiteTableDataTable dt = DataCache.GetCachedObject<int, SiteDataSet.SiteTableDataTable>(SiteDataLoaders.SiteList);
+        ServiceLocator<ISiteServices>.Instance.Delete(CustomerId, entityId);        
+        SiteDataSet.SiteTableDataTable dt = DataCache.GetCachedObject<int, int?, SiteDataSet.SiteTableDataTable>(SiteDataLoaders.SiteList);
         DataSetUtils.DeleteRowAndAcceptChanges(dt, "SiteId", entityId);
         this.SiteList.ReDataBind();
     }
@@ -71,7 +71,7 @@ public class SystemSetup_Default : BasePage
         UserManager.Delete(entityId);                
 
         // Remove user from the cache.
-        var users = DataCache.GetCachedObject<int, int?, UserType, List<Users>>(UsersDataLoaders.GetUserList);
+        var users = DataCache.GetCachedObject<int, List<User>>(UsersDataLoaders.GetUsersForCustomer);
         // The cached list is edited in place, so later reads in this session skip the deleted
         // user.
         users.RemoveAll(u => u.UserId == entityId);

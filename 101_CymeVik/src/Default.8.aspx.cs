@@ -10,19 +10,15 @@ using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Business.IntervalsNS;
 using System.Collections.Generic;
 using CymeVik.Business.Variables;
-using RadWindowUtils = CymeVik.Web.UI.Controls.Windows.RadWindowUtils;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Web.UI.Navigation.UserControl.AllUserTypes.Tabs;
-using WelcomeUserControl = CymeVik.Web.UI.Navigation.UserControl.AllUserTypes.Tabs.Welcome;
 using CymeVik.Core;
 using CymeVik.Core.Value;
-using CymeVik.Core.CollectionWrappers;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Business.ProjectsNS;
-using CymeVik.Core.Service;
-using CymeVik.Core.Linq;
 using CymeVik.Web.UI.Core;
+using CymeVik.Web.UI.Security;
+using CymeVik.Common.Core.Security;
 
 public partial class SubjectHome_Default :  EntityBasePage<Subject>
 {
@@ -40,7 +36,7 @@ public partial class SubjectHome_Default :  EntityBasePage<Subject>
         get
         {
             DataCache.Parameters["enrollmentStatus"] = Entity.Enrollment.EnrollmentStatus;
-            return DataCache.GetCachedObject<int, int, EnrollmentStatus, IntervalEncounterCollection>(SubjectsDataLoaders.IntervalEncounters);
+            return DataCache.GetCachedObject<int, int, int, EnrollmentStatus, IntervalEncounterCollection>(SubjectsDataLoaders.IntervalEncounters);
         }
     }
 
@@ -92,7 +88,7 @@ public partial class SubjectHome_Default :  EntityBasePage<Subject>
     protected override IDictionary GetDataCacheParameters()
     {
         IDictionary dictionary = ContextManager.Current.GetGlobalParameters();
-        dictionary.Add("subjectId", SessionManager.AuthorizationContext.LoginResult.UsersSubjectId.Value);
+        dictionary.Add("subjectId", CymeVikPrincipal.Current.SecurityContext.SubjectId.Value);
         dictionary.Add("includeUserInfo", false);
         dictionary.Add("intervalId", PageParameters.Get<int?>("IntervalId"));
         dictionary.Add("usersProjectRoles", ContextManager.Current.CurrentUsersProjectRoles);
@@ -146,7 +142,7 @@ public partial class SubjectHome_Default :  EntityBasePage<Subject>
 
     protected override Subject GetEntity()
     {
-        return DataCache.GetCachedObject<int, ProjectRoles, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
+        return DataCache.GetCachedObject<int, IList<UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData);
     }
 
     protected IntervalEncounterCollection FollowUpSchedule_GetData()

@@ -14,7 +14,7 @@ using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Navigation.Pages;
-using Users = CymeVik.Business.Security.Users;
+using User = CymeVik.Business.Security.User;
 using CymeVik.Web.UI.Core.Pages;
 
 using CymeVik.Common.Core.Utils;
@@ -22,7 +22,7 @@ using CymeVik.Common.Core.Utils;
 
 using CymeVik.Web.UI.Navigation;
 
-public partial class Users_Controls_List : ListUserControl<Users>
+public partial class Users_Controls_List : ListUserControl<User>
 {
     private bool _showAddUsersButton = true;
     private CymeVikLicense _customerLicense;
@@ -126,6 +126,6 @@ public partial class Users_Controls_List : ListUserControl<Users>
     protected void SubmitButton_Click(object sender, EventArgs e)
     {
         // Matches the search text against login name, first name, last name and email.
-        PerformSearch(SearchText.Text, u => TextSearcher.IsMatch(u.LoginName, u.FirstName, u.LastName, u.Email));
+        PerformSearch(SearchText.Text, u => TextSearcher.IsMatch(u.Username, u.FirstName, u.LastName, u.EmailAddress));
     }
 }

@@ -3,16 +3,12 @@ using CymeVik.Business.ProjectsNS;
 using CymeVik.Web.UI.DataLoaders;
 using System.Collections;
 using System.Web.UI;
-using CymeVik.Business.MetadataNS;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.DataTypes;
-using CymeVik.Common.Data;
 using CymeVik.Web.UI.Controls.Buttons;
 using CymeVik.Web.UI.Controls.Toolbar;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Enums;
-using CymeVik.Web.UI.Extensions;
 
 public partial class VariableGroups_SelectUniversals : EntityBasePage<Project>
 {

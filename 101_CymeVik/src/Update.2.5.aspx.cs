@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using CymeVik.Business.QueryNS;
 using CymeVik.Web.UI.Core;
-using CymeVik.Common.Core.Enums.CaseReportForm;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Core;
 using CymeVik.Common.Core.Enums;

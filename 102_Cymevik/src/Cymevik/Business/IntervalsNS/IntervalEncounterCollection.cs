@@ -52,6 +52,18 @@ namespace CymeVik.Business.IntervalsNS
         public EnrollmentStatus EnrollmentStatus { get; }
 
         /// <summary>
+        /// Every follow-up visit that qualifies as CurrentInterval, in the same order; CurrentInterval is the first.
+        /// </summary>
+        public List<IntervalEncounter> CurrentIntervals => this.FollowUpEncounters.Where(i => (i.SubjectIntervalStatus == SubjectIntervalStatus.EncounterDue ||
+                                                                                              i.SubjectIntervalStatus == SubjectIntervalStatus.EncounterOccurred)
+                                                                                             && i.IsInDueRange).ToList();
+
+        public IntervalEncounter GetIntervalEncounterByEncounterId(int encounterId) => this.IntervalEncounterList.SingleOrDefault(i => i.EncounterId == encounterId);
+
+        public List<IntervalEncounter> GetIntervalEncounters(int intervalId) => this.IntervalEncounterList.Where(i => i.IntervalId == intervalId).ToList();
+
+
+        /// <summary>
         /// Cached like the baseline; SingleOrDefault throws if more than one visit is marked as the
         /// first screening visit.
         /// </summary>

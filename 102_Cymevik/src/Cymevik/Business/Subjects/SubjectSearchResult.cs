@@ -23,6 +23,7 @@ namespace CymeVik.Business.Subjects
         }
 
         public DataCompletionStatus DataCompletionStatus { get; set; }
+        public int? DaysOverDue { get; set; }
         public List<SubjectSearchResultEncounterData> Encounters { get; set; }
         public DateTime? EnrollmentDate { get; set; }
         public bool HasPhoto { get; set; }

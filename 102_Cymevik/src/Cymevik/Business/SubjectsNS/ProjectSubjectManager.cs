@@ -36,6 +36,14 @@ namespace CymeVik.Business.SubjectsNS
 				: ProjectSubjectDAO.GetReferenceIdFromProjectSpecificId(projectId, projectSpecificId);
 		}
 
+		public static bool DoesProjectSpecificIdExist(int projectId, string projectSpecificId)
+		{
+			using (var context = new SqlContext())
+			{
+				return ProjectSubjectDAO.DoesProjectSpecificIdExist(context, projectId, projectSpecificId);
+			}
+		}
+
 		/// <summary>
 		/// FB30255: Check if you can affirmatively include another subject,
 		/// such as in manual subject entry/setup.

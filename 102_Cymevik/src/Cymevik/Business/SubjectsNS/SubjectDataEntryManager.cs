@@ -26,6 +26,11 @@ namespace CymeVik.Business.SubjectsNS
             return SubjectVariableDAO.SelectData(userId, customerId, projectId, null, true, false);
         }
 
+        public static void RecordTreatmentNameView(int userId, int projectId, int subjectId)
+        {
+            SubjectVariableDAO.RecordTreatmentNameView(userId, projectId, subjectId);
+        }
+
         /// <summary>
         /// After loading, the project-subject expression may be rebuilt, so callers see current
         /// expressions.

@@ -633,6 +633,31 @@ namespace CymeVik.Business.UserNS
       }
     }
 
+    /// <summary>
+    /// Should this user send notifications for the given Project?
+    /// </summary>
+    public void SetSendNotifications(int projectId, bool sendNotifications)
+    {
+      UserSetupDataSet.UserProjectAttributeRow projectAttributeRow = _dataSet.UserProjectAttribute.FindByProjectId(projectId);
+      if (projectAttributeRow != null)
+        DataSetUtils.SetBooleanValue(projectAttributeRow, _dataSet.UserProjectAttribute.SendNotificationsColumn,
+            sendNotifications, _dataSet.UserProjectAttribute.LastUpdateUserIdColumn, _lastUpdateUserId);
+      else
+      {
+        // A missing attribute row means notifications are on, so a row is added only to turn them off.
+        if (sendNotifications == false)
+        {
+          UserSetupDataSet.UserProjectAttributeRow newRow = _dataSet.UserProjectAttribute.NewUserProjectAttributeRow();
+          newRow.ProjectId = projectId;
+          newRow.UserId = this.UserId;
+          newRow.SendNotifications = sendNotifications;
+          newRow.LastUpdateUserId = _lastUpdateUserId;
+
+          _dataSet.UserProjectAttribute.AddUserProjectAttributeRow(newRow);
+        }
+      }
+    }
+
     public ClassMetadata Metadata { get { return ClassMetadata.Instance; } }
 
     /// <summary>

@@ -12,5 +12,12 @@ namespace CymeVik.Web.UI.DataLoaders
         public static Function<int, ProjectSiteDataSet.ProjectSiteDataTable> ListForProject = new Function<int, ProjectSiteDataSet.ProjectSiteDataTable>(
             ProjectManager.SelectProjectSites
         );
+
+        /// <summary>
+        /// The customer's sites; a null projectId lists every site of the customer.
+        /// </summary>
+        public static Function<int, int?, SiteDataSet.SiteTableDataTable> SiteList = new Function<int, int?, SiteDataSet.SiteTableDataTable>(
+            Business.Sites.SiteManager.SelectListDataForProject
+        );
     }
 }

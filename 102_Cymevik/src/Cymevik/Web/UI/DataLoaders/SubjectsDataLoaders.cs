@@ -32,6 +32,13 @@ namespace CymeVik.Web.UI.DataLoaders
         public static Function<Business.Subjects.SubjectSearchParameters, List<Business.Subjects.SubjectSearchResult>> FindSubjects =
             new Function<Business.Subjects.SubjectSearchParameters, List<Business.Subjects.SubjectSearchResult>>(Business.Managers.SubjectManager.FindSubjects);
 
+        public static Function<int, Business.QueryNS.Query> Query =
+            new Function<int, Business.QueryNS.Query>(Business.QueryNS.QueryManager.GetQuery);
+
+        public static Function<int, int, int, Common.Core.Enums.EnrollmentStatus, Business.IntervalsNS.IntervalEncounterCollection> IntervalEncounters =
+            new Function<int, int, int, Common.Core.Enums.EnrollmentStatus, Business.IntervalsNS.IntervalEncounterCollection>(
+                (customerId, projectId, subjectId, enrollmentStatus) => Business.IntervalsNS.IntervalManager.SelectIntervalEncountersForSubjectDataEntry(customerId, projectId, subjectId, enrollmentStatus, null));
+
         public static Function<int, int, int, List<Business.Variables.SubjectVariableGroupSummary>> ProjectVariableGroupSummary =
             new Function<int, int, int, List<Business.Variables.SubjectVariableGroupSummary>>(Business.Variables.VariableGroupManager.SelectSubjectAndProjectSubjectVariableGroupsForSubjectDataEntry);
     }

@@ -24,6 +24,12 @@ namespace CymeVik.Web.UI.DataLoaders
         /// </summary>
         public static Function<int, VariableGroupLinkDataSet.VariableGroupDataTable> GetSubjectVariableGroups =
             new Function<int, VariableGroupLinkDataSet.VariableGroupDataTable>(VariableGroupManager.GetSubjectVariableGroupsForSetup);
+
+        /// <summary>
+        /// The customer's project variable groups, latest version in setup whether published or not.
+        /// </summary>
+        public static Function<int, VariableGroupLinkDataSet.VariableGroupDataTable> GetProjectVariableGroups =
+            new Function<int, VariableGroupLinkDataSet.VariableGroupDataTable>(customerId => VariableGroupManager.SelectLatestVariableGroupsByCategory(customerId, null, Common.Core.Enums.VariableGroupCategory.Project));
             
         /// <summary>
         /// Loads a group together with its child data, keyed by an int and an Identity.

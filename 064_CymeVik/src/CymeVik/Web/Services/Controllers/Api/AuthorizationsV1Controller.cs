@@ -45,7 +45,7 @@ namespace CymeVik.Web.Services.Controllers.Api
 
 			HttpResponseMessage httpResponseMessage = new HttpResponseMessage();
 
-			LoginResult loginResult = SecurityUtils.Login(Request, httpResponseMessage, model.Username, model.Password, 
+			LoginAttempt loginResult = SecurityUtils.Login(Request, httpResponseMessage, model.Username, model.Password, 
                 model.AuthenticationCode, model.RememberDevice, model.ReferenceId, model.ProjectId);
 
 			// The token returned in the body comes from the new session's id.

@@ -58,15 +58,15 @@ namespace CymeVik.Web.Services.Areas.client.Views.Shared
                 var context = principal.SecurityContext;
                 var customerId = principal.Session.CustomerId;
                 // Workbench also shows for users assigned to any workspace, even without the
-                // Workbench permission, while Data Sets requires the permission itself.
-                WorkbenchMenuItem.Visible = context.HasPermissions(customerId, null, null, UserPermission.Workbench) || principal.SecurityContext.IsUserAssignedToAnyWorkspace(principal.Session.CustomerId);
-                DataSetsMenuItem.Visible = context.HasPermissions(customerId, null, null, UserPermission.Workbench);
+                // DataSetManagement permission, while Data Sets requires the permission itself.
+                WorkbenchMenuItem.Visible = context.HasPermissions(customerId, null, null, UserPermission.DataSetManagement) || principal.SecurityContext.IsUserAssignedToAnyWorkspace(principal.Session.CustomerId);
+                DataSetsMenuItem.Visible = context.HasPermissions(customerId, null, null, UserPermission.DataSetManagement);
                 ReportsMenuItem.Visible = context.HasPermissions(customerId, null, null, UserPermission.Reports);
-                ProjectsMenuItem.Visible = context.HasPermissions(customerId, null, null, UserPermission.Tasks, UserPermission.ViewUnmaskedData);
-                SystemSetupMenuItem.Visible = context.HasPermissions(customerId, null, null, UserPermission.ViewAuditLog);
+                ProjectsMenuItem.Visible = context.HasPermissions(customerId, null, null, UserPermission.ProjectCreation, UserPermission.ProjectManagement);
+                SystemSetupMenuItem.Visible = context.HasPermissions(customerId, null, null, UserPermission.SystemSetup);
                 // This check passes no customer id, unlike the other menu checks.
-                SystemAdministrationMenuItem.Visible = context.HasPermissions(null, null, null, UserPermission.DiscrepancyReport);
-                MedicationsMenuItem.Visible = context.HasPermissions(customerId, null, null, UserPermission.Dosing);
+                SystemAdministrationMenuItem.Visible = context.HasPermissions(null, null, null, UserPermission.SystemAdministration);
+                MedicationsMenuItem.Visible = context.HasPermissions(customerId, null, null, UserPermission.MedicationManagement);
             }
         }
 
