@@ -8,6 +8,10 @@ using System.Web.UI.HtmlControls;
 using System.Web.SessionState;
 using System.Web.Profile;
 using System.Web.Routing;
+using System.Web.Http;
+using CymeVik.Web.Services;
+using CymeVik.Web.Services.Core;
+using CymeVik.Web.UI.Core.Mvc;
 using CymeVik.Web.UI.Utils;
 namespace ASP
 {
@@ -36,6 +40,13 @@ namespace ASP
         private void Application_Start(object sender, EventArgs e)
         {
             SystemUtils.Initialize();
+            // The MVC areas, routes and filters, then the REST API's attribute routes under "stxapi".
+            MvcUtils.RegisterMvc(typeof(global::Resources.Page));
+            GlobalConfiguration.Configure(config =>
+            {
+                FilterConfig.RegisterWebApiFilters(config.Filters);
+                config.MapHttpAttributeRoutes(new CustomDirectRouteProvider());
+            });
         }
 
 

@@ -7,15 +7,11 @@ using CymeVik.Business.Intervals;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Core.Value;
-using CymeVik.Resource.Enumeration;
-using CymeVik.Resource.Web;
-using CymeVik.Resource.Web.ConfigKeys;
 using CymeVik.Web.UI.Controls.Input.DataBound;
 using CymeVik.Web.UI.Controls.Input.Generic;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.Value;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Utils;
 
@@ -125,12 +121,13 @@ public class OutputIntervals_Controls_Attributes : UpdateEntityUserControl<Outpu
         // Baseline values are zeroed to match what Save stores for a baseline.
         tempInterval.TimeUnitsFromBaseline = tempInterval.IsBaseline ?
                                                 0 : TypeConvert.ChangeType<int>(this.TimeUnitsFromBaseline.Text, 0);
-        tempInterval.TargetTimeUnit = TypeConvert.ChangeType<IntervalTimeUnit>(this.FromBaselineTimeUnit.SelectedValue);
-        tempInterval.RangeBefore = tempInterval.IsBaseline ?
+        tempInterval.FromBaselineTimeUnit = this.FromBaselineTimeUnit.SelectedValue;
+        tempInterval.MaxTimeUnitsBeforeInterval = tempInterval.IsBaseline ?
                                         0 : TypeConvert.ChangeType<int>(this.MaxTimeUnitsBeforeInterval.Text, 0);
-        tempInterval.RangeAfter = tempInterval.IsBaseline ?
+        tempInterval.MaxTimeUnitsAfterInterval = tempInterval.IsBaseline ?
                                         0 : TypeConvert.ChangeType<int>(this.MaxTimeUnitsAfterInterval.Text);
-        tempInterval.RangeTimeUnit = TypeConvert.ChangeType<IntervalTimeUnit>(this.BeforeAfterTimeUnit.SelectedValue);
+        tempInterval.MaxBeforeAfterTimeUnit = this.BeforeAfterTimeUnit.SelectedValue;
+        tempInterval.AlignValues();
 
         // A non-empty result is the name of the conflicting interval. The failure is shown with
         // that name, and base validation is skipped.

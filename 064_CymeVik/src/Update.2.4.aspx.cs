@@ -10,9 +10,8 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Business.Intervals;
 using CymeVik.Business.Managers;
-using CymeVik.Web.UI.UserAttribute.Controls;
 using CymeVik.Web.App.OutputIntervalGroups.Controls;
-using CymeVik.Business.IntervalsNS;
+using OutputIntervalManager = CymeVik.Business.Managers.OutputIntervalManager;
 
 /// <summary>
 /// Update Page for the OutputIntervalGroup entity.
@@ -114,7 +113,7 @@ public class OutputIntervalGroups_Update : UpdateEntityBasePage<OutputIntervalGr
 
 
     private const string IntervalIdCacheName = "IntervalId";
-    protected IInterval IntervalAttributes_GetData()
+    protected OutputInterval IntervalAttributes_GetData()
     {
         // A missing or null cached id means no interval is selected, and the attributes control
         // gets null.

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Xml.Linq;
 using CymeVik.Business.Batch;
 using CymeVik.Business.Config;
-using CymeVik.Business.Controllers.SubjectNotifications;
 using CymeVik.Business.Customers;
 using CymeVik.Business.Reports;
 using CymeVik.Business.Security;
@@ -18,11 +17,12 @@ using CymeVik.Business.UserNS;
 using CymeVik.Web.UI.Controls;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.WebForms.Input;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Utils;
+using Customer = CymeVik.Business.Customers.Customer;
+using User = CymeVik.Business.Security.User;
 
    public partial class SystemAdministration_Default
       : CymeVik.Web.UI.Core.Pages.BasePage

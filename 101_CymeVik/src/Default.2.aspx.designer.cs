@@ -38,7 +38,8 @@ public partial class SystemAdministration_Default
 
     protected global::Users_Controls_List UserList;
 
-    protected global::Sessions_Controls_List SessionList;
+    // Sessions_Controls_List is left out of the build (reason in the site csproj, S5 section).
+    protected global::System.Web.UI.UserControl SessionList;
 
     protected global::SubjectNotifications_Controls_Search NotificationLogSearch;
 
