@@ -1,1 +1,0 @@
-<%@ WebService Language="C#" Class="CymeVik.Web.App.UIServices, CymeVik.Web" %>
