@@ -1,7 +1,7 @@
 using System.Web.UI;
 using CymeVik.Web.UI.Controls.ListViews;
-using TypedListView = CymeVik.Web.UI.Controls.ListViews.TableListView<ChangedValue>;
-using TypedDataItem = CymeVik.Web.UI.Controls.ListViews.ListViewDataItem<ChangedValue>;
+using TypedListView = CymeVik.Web.UI.Controls.ListViews.TableListView<CymeVik.Web.UI.App_Code.ChangedValue>;
+using TypedDataItem = CymeVik.Web.UI.Controls.ListViews.ListViewDataItem<CymeVik.Web.UI.App_Code.ChangedValue>;
 
 namespace App_Code
 {

@@ -8,6 +8,7 @@ using Telerik.Web.UI;
 using System.Drawing.Text;
 using CymeVik.Common.Core;
 using System.Collections.Specialized;
+using FontInfo = CymeVik.Business.Workspaces.FontInfo;
 
 namespace App_Code
 {

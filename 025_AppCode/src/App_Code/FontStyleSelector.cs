@@ -97,7 +97,7 @@ namespace App_Code
 
             // innerHtml must hold a {0} placeholder; the localized letter is put inside the bold,
             // italic or underline tag.
-            string span = String.Format(innerHtml, ApplicationContext.ResourceProvider.GetText(ResourceType.None, letterResourceKey));
+            string span = String.Format(innerHtml, ApplicationContext.ResourceProvider.GetText(ResourceType.Label, letterResourceKey));
 
             #region Create the check box
             CheckBox checkBox = new CheckBox();

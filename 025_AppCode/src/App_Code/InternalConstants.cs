@@ -1,4 +1,3 @@
-using CymeVik.Core.Helpers;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common;
 using System.Collections.Generic;

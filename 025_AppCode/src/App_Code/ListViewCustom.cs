@@ -1,4 +1,3 @@
-using CymeVik.Core.List;
 using CymeVik.Web.UI.Controls.ListViews;
 using CymeVik.Common;
 using CymeVik.Common.Core.Entities;
@@ -16,15 +15,10 @@ using CymeVik.Data.Xsd;
 using System.Web;
 using CymeVik.Business.DataSets;
 using CymeVik.Web.UI.Core.SessionManagement;
-using CymeVik.Business.Common;
 using Telerik.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
 using CymeVik.Web.UI.Controls;
-using CymeVik.Common.Core.Extensions;
-using CymeVik.Web.UI.Helpers;
-using CymeVik.Common.Core.Proxies.RandomizerService;
-using CymeVik.Business.Workspaces.Details;
 
 namespace App_Code
 {
@@ -242,25 +236,6 @@ namespace App_Code
         #region ItemTemplate
 
         [TemplateContainer(typeof(ListViewDataItem<RecodedVariableValue>))]
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public override ITemplate ItemTemplate
-        {
-            set
-            {
-                base.ItemTemplate = value;
-            }
-        }
-        #endregion
-    }
-
-    /// <summary>
-    /// Table list of session state details.
-    /// </summary>
-    public class SessionListView : TableListView<SessionStateDetails>
-    {
-        #region ItemTemplate
-
-        [TemplateContainer(typeof(ListViewDataItem<SessionStateDetails>))]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public override ITemplate ItemTemplate
         {

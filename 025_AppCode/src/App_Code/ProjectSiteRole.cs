@@ -1,5 +1,4 @@
 using CymeVik.Common.Core.Enums;
-using CymeVik.Core.List;
 using CymeVik.Data.Xsd;
 
 namespace App_Code {

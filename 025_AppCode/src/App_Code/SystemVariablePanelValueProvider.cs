@@ -6,9 +6,8 @@ using CymeVik.Business.SubjectsNS;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
-using CymeVik.Data.Sql.BusinessDao.Xsd;
 using CymeVik.Data.Xsd;
-using CymeVik.Web.UI.Variables;
+using CymeVik.Business.Variables.ValueProcessor;
 
 namespace App_Code
 {
@@ -103,7 +102,7 @@ namespace App_Code
             }
             if (variableId == SystemVariableEnum.ScreeningDate.IntValue)
             {
-                if (!Subject.Enrollment.ProjectSubject.ScreeningDate.IsNull)
+                if (Subject.Enrollment.ProjectSubject.ScreeningDate.HasValue)
                 {
                     // ToShortDateString follows the current thread culture, so the text depends on
                     // the request's culture.
@@ -116,7 +115,7 @@ namespace App_Code
             }
             if (variableId == SystemVariableEnum.EnrollmentDate.IntValue)
             {
-                if (!Subject.Enrollment.ProjectSubject.EnrollmentDate.IsNull)
+                if (Subject.Enrollment.ProjectSubject.EnrollmentDate.HasValue)
                 {
                     return Subject.Enrollment.ProjectSubject.EnrollmentDate.Value.ToShortDateString();
                 }
@@ -171,7 +170,7 @@ namespace App_Code
                         throw new Exception("SiteName was not found: " + variableValue);
                     }
                     int siteId = siteRow.SiteId;
-                    Subject.Enrollment.ProjectSubject.SetSiteId(siteId, Subject.Enrollment.ProjectValue);
+                    Subject.Enrollment.ProjectSubject.SetSiteId(siteId, Subject.Enrollment.ProjectRoles);
                     return;
                 }
                 if (variableId == SystemVariableEnum.FirstName.IntValue)

@@ -10,6 +10,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using CymeVik.Common.Core;
 using FileUpload = CymeVik.Web.UI.Controls.Input.Generic.FileUpload;
+using VariableValue = CymeVik.Web.UI.Variables.VariableValue;
 
 namespace App_Code.Controls.DataEntryPanelCore
 {
@@ -104,7 +105,7 @@ namespace App_Code.Controls.DataEntryPanelCore
             }
             else
             {
-                var control = VariablePanelControlFactory.CreateControl(variable, Value);
+                var control = VariablePanelControlFactory.CreateControl(variable, Value, CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore.DataEntryPanelRenderMode.Normal);
                 _webControl = control.Control;
                 // A default value chosen by the factory is saved at once so the stored value
                 // matches what is displayed.
@@ -127,7 +128,7 @@ namespace App_Code.Controls.DataEntryPanelCore
             AddValueChangedHandler();
             _webControl.Attributes["variableId"] = variable.VariableId.ToString();
             var w = AnswerControlWidth;
-            if (VariablePanelContext.Variable.VariableType == VariableType.DATE)
+            if (VariablePanelContext.Variable.VariableType == VariableType.Date)
             {
                 
                 string newWidth;
@@ -223,7 +224,7 @@ namespace App_Code.Controls.DataEntryPanelCore
             else if (WebControl is FileUpload)
                 {
                 var upload = (FileUpload)WebControl;
-                BinaryDocumentInfo document = upload.DocumentInfo;
+                var document = upload.DocumentInfo;
                 document.VariableId = VariablePanelContext.VariableId;
                 DisplayContext.ItemProvider.SetVariableDocumentValue(document);
             }

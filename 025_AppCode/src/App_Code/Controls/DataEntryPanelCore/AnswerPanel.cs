@@ -1,7 +1,6 @@
 using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using CymeVik.Core.Resources;
 using CymeVik.Web.UI.Utils;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
@@ -22,7 +21,7 @@ namespace App_Code.Controls.DataEntryPanelCore
 
       var variable = VariablePanelContext.Variable;
       var existingValue = DisplayContext.ItemProvider.GetVariableValue( variable.VariableId, variable.VariableType );
-      int? documentId = variable.VariableType == VariableType.DOCUMENT ? DisplayContext.ItemProvider.GetDocumentId( variable.VariableId ) : ( int? ) null;
+      int? documentId = variable.VariableType == VariableType.Document ? DisplayContext.ItemProvider.GetDocumentId( variable.VariableId ) : ( int? ) null;
       var value = new CymeVik.Web.UI.Variables.VariableValue( existingValue, documentId );
       var control = new AnswerControl( this, value );
       Controls.Add( control );

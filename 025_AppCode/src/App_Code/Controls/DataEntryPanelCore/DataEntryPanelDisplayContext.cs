@@ -1,6 +1,6 @@
 using CymeVik.Core.Entities;
 using CymeVik.Core.Value;
-using CymeVik.Web.UI.Variables;
+using CymeVik.Business.Variables.ValueProcessor;
 
 namespace App_Code.Controls.DataEntryPanelCore
 {

@@ -1,5 +1,3 @@
-using CymeVik.Business.DataEntryPanels;
-using CymeVik.Business.DataEntryPanels.Controls;
 using CymeVik.Business.Variables;
 using CymeVik.Common;
 using CymeVik.Core.Value;
@@ -7,8 +5,7 @@ using CymeVik.Data;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI;
 using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.Forms;
-using CymeVik.Web.UI.Variables;
+using CymeVik.Business.Variables.ValueProcessor;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;

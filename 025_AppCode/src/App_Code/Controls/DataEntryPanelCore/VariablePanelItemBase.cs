@@ -1,4 +1,4 @@
-using CymeVik.Web.UI.Variables;
+using CymeVik.Business.Variables.ValueProcessor;
 
 namespace App_Code.Controls.DataEntryPanelCore
 {

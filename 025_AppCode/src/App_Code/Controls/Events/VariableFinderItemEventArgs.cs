@@ -1,4 +1,5 @@
 using System;
+using CymeVik.Web.UI.App_Code.Controls.Events;
 
 namespace App_Code.Controls.Events
 {

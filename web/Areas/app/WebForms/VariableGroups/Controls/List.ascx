@@ -1,5 +1,5 @@
 <%@ Control Language="C#" Inherits="VariableGroups_Controls_List" %>
-<%@ Register TagPrefix="lv" Namespace="App_Code" Assembly="CymeVik.Web" %>
+<%@ Register TagPrefix="lv" Namespace="CymeVik.Web.UI.App_Code" Assembly="CymeVik.Web.UI" %>
 <div class="toolbar">
     <stxButton:IconButton ID="QuickEditButton" runat="server" />
     <stxButton:IconButton ID="ShowImportVariableGroupsButton" runat="server" />
