@@ -13,7 +13,10 @@ namespace CymeVik.Web.App._mvc.Controllers
 	{
 		public ActionResult List(int? customerId)
 		{
-			var users = ServiceLocator<IUserServices>.Instance.GetForCustomer(customerId.Value).Where(u => u.UserType == UserType.Normal).ToList();
+			// Without a customer, every user in the system is listed.
+			var users = (customerId.HasValue
+				? ServiceLocator<IUserServices>.Instance.GetForCustomer(customerId.Value)
+				: CymeVik.Business.Data.Dao.Security.UsersDAO.GetAllUsersInSystem()).Where(u => u.UserType == UserType.Normal).ToList();
 			return PartialView(users);
 		}
 	}
