@@ -1,6 +1,5 @@
 using System;
 
-using CymeVik.Common.Core.Interfaces;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.DataLoaders;

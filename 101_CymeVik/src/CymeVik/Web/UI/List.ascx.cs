@@ -1,4 +1,3 @@
-using CymeVik.Common.Core.Interfaces;
 using CymeVik.Data.Xsd;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.DataLoaders;

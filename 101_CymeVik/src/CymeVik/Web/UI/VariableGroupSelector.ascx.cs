@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web.UI.WebControls;
 
 using CymeVik.Core.Value;
@@ -38,7 +39,7 @@ namespace CymeVik.Web.UI
 			var checkBox = (CheckBox) sender;
 			if (!checkBox.Enabled) return;
 
-			var variableGroupId = ListView.GetDataKey<int>(sender);
+			var variableGroupId = ListView.GetDataKey<int>(sender, 0);
 			Entity.SetAllowSubjectsToEnterData(variableGroupId, checkBox.Checked);
 		}
 
@@ -50,7 +51,7 @@ namespace CymeVik.Web.UI
         {
             var latestPublishedVariableGroups = 
                 DataCache.GetCachedObject<int, int, VariableGroupLinkDataSet.VariableGroupDataTable>(VariableGroupsDataLoaders.
-                        GetLatestPublishedIntervalVariableGroups);
+                        GetLatestPublishedDataEntryVariableGroups);
 
             var interval = Entity;
             var result = new List<VariableGroupLinkDataSet.VariableGroupRow>(latestPublishedVariableGroups.Count);
@@ -75,12 +76,13 @@ namespace CymeVik.Web.UI
 
 			var listViewItem = (ListViewDataItem<VariableGroupLinkDataSet.VariableGroupRow>) checkBox.NamingContainer;
 
-			var variableGroupId = ListView.GetDataKey<int>(listViewItem);
+			var variableGroupId = ListView.GetDataKey<int>(listViewItem, 0);
 
             // Checked adds the group to the interval and unchecked deletes it.
             if (checkBox.Checked)
             {
-				Entity.AddVariableGroup(variableGroupId);
+				Entity.AddVariableGroup(variableGroupId, DataCache.GetCachedObject<int, int, VariableGroupLinkDataSet.VariableGroupDataTable>(
+					VariableGroupsDataLoaders.GetLatestPublishedDataEntryVariableGroups).Single(vg => vg.VariableGroupId == variableGroupId).CategoryId);
             }
 
             if (!checkBox.Checked)
