@@ -2,12 +2,12 @@
 <!DOCTYPE html>
 <html>
 <head runat="server">
-    <title>CymeVik</title>
-    <meta http-equiv="refresh" content="0; url=<%# ResolveUrl("~/Areas/app/WebForms/Account/Login.aspx") %>" />
+    <title></title>
+    <meta http-equiv="refresh" content="0; url=<%# ResolveUrl("~/ui/login") %>" />
 </head>
 <body>
     <form id="Form1" runat="server">
-        <a href="<%# ResolveUrl("~/Areas/app/WebForms/Account/Login.aspx") %>">CymeVik</a>
+        <a href="<%# ResolveUrl("~/ui/login") %>"><asp:Literal runat="server" Text="<%$ Resources:Page, Account_Login_LoginButton %>" /></a>
     </form>
 </body>
 </html>

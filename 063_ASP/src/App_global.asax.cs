@@ -40,6 +40,9 @@ namespace ASP
         private void Application_Start(object sender, EventArgs e)
         {
             SystemUtils.Initialize();
+            // The sign-in and sign-out addresses the code names (PageLinks.Account.Login/Logout) serve the site's own pages.
+            RouteTable.Routes.MapPageRoute("Login", "ui/login", "~/Areas/app/WebForms/Account/Login.aspx");
+            RouteTable.Routes.MapPageRoute("Logout", "ui/logout", "~/Areas/app/WebForms/Account/Logout.aspx");
             // The MVC areas, routes and filters, then the REST API's attribute routes under "stxapi".
             MvcUtils.RegisterMvc(typeof(global::Resources.Page));
             GlobalConfiguration.Configure(config =>

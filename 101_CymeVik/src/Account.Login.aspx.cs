@@ -58,6 +58,10 @@ public partial class Account_Login : BasePage, IDoNotEnforcePageId
 
     protected void LoginButton_Click(object sender, EventArgs e)
     {
+        if (!Page.IsValid)
+        {
+            return;
+        }
         string username = Username.Text;
         string password = Password.Text;
         LoginAttempt loginAttempt = ServiceLocator<IAuthenticationServices>.Instance.Login(username, password, Request.ServerVariables["REMOTE_ADDR"], Guid.Empty, null, false);

@@ -1,23 +1,28 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Threading;
+using System.Xml.Linq;
 using Xunit;
 
 namespace CymeVik.Tests.Host
 {
     /// <summary>
     /// Starts the site with the README's command (web/serve: fastcgi-mono-server4 behind nginx on 127.0.0.1)
-    /// and requests it as a browser would, with no SQL Server running.
+    /// and requests it as a browser would, signed out, with no SQL Server running.
     /// </summary>
     public class SiteHostTests
     {
         private const int Port = 8197;
+        private const string BrowserUserAgent = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0 Safari/537.36";
 
         [Fact]
-        public void SiteStartsAndAnswersWithTheStatusCodesTheCodeSets()
+        public void SignedOutUserSignsInAndOutAndSeesTheErrorPages()
         {
             string web = FindWebRoot();
             var serve = Process.Start(new ProcessStartInfo("setsid", $"bash \"{Path.Combine(web, "serve")}\" {Port}")
@@ -28,23 +33,49 @@ namespace CymeVik.Tests.Host
             });
             try
             {
-                using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { Timeout = TimeSpan.FromMinutes(3) })
+                var cookies = new CookieContainer();
+                using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = cookies }) { Timeout = TimeSpan.FromMinutes(3) })
                 {
+                    client.DefaultRequestHeaders.UserAgent.ParseAdd(BrowserUserAgent);
+
                     var browserPage = Get(client, "/Areas/app/WebForms/Browser/Information.aspx");
                     Assert.Equal(HttpStatusCode.OK, browserPage.StatusCode);
-                    string html = browserPage.Content.ReadAsStringAsync().Result;
-                    Assert.Contains("<title>", html);
-                    Assert.Contains("Cookies: False", html);
+                    Assert.Contains(BrowserUserAgent, Html(browserPage));
 
-                    // A signed-out user asking for a secured page is sent to the sign-in address the code names.
+                    // A secured page sends a signed-out user to the sign-in address the code names, which serves the sign-in page.
                     var setup = Get(client, "/Areas/app/WebForms/SystemSetup/Default.aspx");
                     Assert.Equal(HttpStatusCode.Found, setup.StatusCode);
                     Assert.EndsWith("/ui/login", setup.Headers.Location.ToString());
+                    var login = Get(client, "/ui/login");
+                    Assert.Equal(HttpStatusCode.OK, login.StatusCode);
+                    string form = Html(login);
+                    Assert.Contains(Resource("Labels", "Username.Text"), form);
+                    Assert.Contains("name=\"ctl00$MC$Username\"", form);
 
-                    // An unknown address is an unhandled error: SystemUtils.HandleError sends it to the default error page.
+                    // An empty user name fails the page's own validation: no sign-in is tried, the form comes back with the message.
+                    var empty = Post(client, "/ui/login", form, "", "secret");
+                    Assert.Equal(HttpStatusCode.OK, empty.StatusCode);
+                    Assert.Contains(Resource("ErrorMessages", "Entity.Required"), Html(empty));
+
+                    // A sign-in reaches the database, which is not there: the error page shows the error kept in the session.
+                    var signIn = Post(client, "/ui/login", form, "alice", "secret");
+                    Assert.Equal(HttpStatusCode.Found, signIn.StatusCode);
+                    Assert.Contains("/Errors/DefaultErrorPage.aspx", signIn.Headers.Location.ToString());
+                    var errorPage = Get(client, PathOf(signIn));
+                    Assert.Equal(HttpStatusCode.OK, errorPage.StatusCode);
+                    Assert.Contains(Resource("ErrorMessages", "UnexpectedError"), Html(errorPage));
+
+                    var logout = Get(client, "/ui/logout");
+                    Assert.Equal(HttpStatusCode.Found, logout.StatusCode);
+                    Assert.EndsWith("/ui/login", logout.Headers.Location.ToString());
+
+                    // An unknown address goes through SystemUtils.HandleError to the default error page, which renders.
                     var unknown = Get(client, "/no/such/page.aspx");
                     Assert.Equal(HttpStatusCode.Found, unknown.StatusCode);
                     Assert.Contains("/Errors/DefaultErrorPage.aspx", unknown.Headers.Location.ToString());
+                    var unknownError = Get(client, PathOf(unknown));
+                    Assert.Equal(HttpStatusCode.OK, unknownError.StatusCode);
+                    Assert.Contains(Resource("Pages", "errors.defaulterrorpage.Text"), Html(unknownError));
                 }
             }
             finally
@@ -52,6 +83,29 @@ namespace CymeVik.Tests.Host
                 Process.Start("kill", $"-TERM -- -{serve.Id}").WaitForExit();
                 serve.WaitForExit(10000);
             }
+        }
+
+        private static string PathOf(HttpResponseMessage redirect) =>
+            redirect.Headers.Location.IsAbsoluteUri ? redirect.Headers.Location.PathAndQuery : redirect.Headers.Location.OriginalString;
+
+        private static string Html(HttpResponseMessage response) => response.Content.ReadAsStringAsync().Result;
+
+        /// <summary>Posts the sign-in form back with its hidden fields, a user name and a password, through its button.</summary>
+        private static HttpResponseMessage Post(HttpClient client, string path, string form, string username, string password)
+        {
+            var fields = Regex.Matches(form, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\"")
+                .Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
+            fields["ctl00$MC$Username"] = username;
+            fields["ctl00$MC$Password"] = password;
+            fields["ctl00$MC$LoginButton"] = Resource("Page", "Account_Login_LoginButton");
+            return client.PostAsync($"http://127.0.0.1:{Port}{path}", new FormUrlEncodedContent(fields)).Result;
+        }
+
+        /// <summary>A text of the site's global resources (build/App_GlobalResources), as the pages show it.</summary>
+        private static string Resource(string resourceClass, string key)
+        {
+            string file = Path.Combine(FindWebRoot(), "..", "build", "App_GlobalResources", "Resources", resourceClass + ".resx");
+            return XDocument.Load(file).Root.Elements("data").Single(d => (string)d.Attribute("name") == key).Element("value").Value;
         }
 
         private static HttpResponseMessage Get(HttpClient client, string path)

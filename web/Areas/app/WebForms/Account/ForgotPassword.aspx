@@ -19,5 +19,5 @@
             <td><asp:Literal runat="server" Text="<%$ Resources:Labels, RequestPasswordSuccessful.Text %>" /></td>
         </tr>
     </table>
-    <stxButton:LinkButton ID="ReturnToLoginPageLink" runat="server" Text="<%$ Resources:Page, Account_Shared_ReturnToLoginPage %>" NavigateUrl="Login.aspx" />
+    <stxButton:LinkButton ID="ReturnToLoginPageLink" runat="server" Text="<%$ Resources:Page, Account_Shared_ReturnToLoginPage %>" NavigateUrl='<%# ResolveUrl("~/ui/login") %>' />
 </asp:Content>

@@ -5,7 +5,7 @@
     <table>
         <tr>
             <td><asp:Literal runat="server" Text="<%$ Resources:Labels, Username.Text %>" /></td>
-            <td><stxInput:TextBox ID="Username" runat="server" /></td>
+            <td><stxInput:TextBox ID="Username" runat="server" Required="true" /></td>
         </tr>
         <tr>
             <td><asp:Literal runat="server" Text="<%$ Resources:Labels, Password.Text %>" /></td>
@@ -15,7 +15,7 @@
             <td></td>
             <td>
                 <asp:Button ID="LoginButton" runat="server" Text="<%$ Resources:Page, Account_Login_LoginButton %>" OnClick="LoginButton_Click" />
-                <stxButton:LinkButton ID="ForgotPasswordLink" runat="server" Text="<%$ Resources:Page, Account_Login_ForgotUsernameOrPassword %>" NavigateUrl="ForgotPassword.aspx" />
+                <stxButton:LinkButton ID="ForgotPasswordLink" runat="server" Text="<%$ Resources:Page, Account_Login_ForgotUsernameOrPassword %>" NavigateUrl='<%# ResolveUrl("~/Areas/app/WebForms/Account/ForgotPassword.aspx") %>' />
             </td>
         </tr>
     </table>

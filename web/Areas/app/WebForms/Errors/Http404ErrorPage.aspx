@@ -1,4 +1,2 @@
 <%@ Page Language="C#" MasterPageFile="~/Areas/app/WebForms/_masterPages/Main.Master" Inherits="Errors_Http404ErrorPage" %>
-<asp:Content ContentPlaceHolderID="MC" runat="server">
-    <p>The page you asked for was not found.</p>
-</asp:Content>
+<asp:Content ContentPlaceHolderID="MC" runat="server" />

@@ -1,5 +1,6 @@
 using System;
 using System.Web;
+using System.Web.Caching;
 using System.Web.SessionState;
 using CymeVik.Business.Config;
 using CymeVik.Business.Portals;
@@ -9,6 +10,7 @@ using CymeVik.Business.Sessions;
 using static CymeVik.Common.Core.Loggers;
 using CymeVik.Data.Core;
 using CymeVik.Web.Services.Core.Utils;
+using CymeVik.Web.UI.Core.SessionManagement;
 using CymeVik.Web.UI.HttpModules;
 using CymeVik.Web.UI.Utils;
 
@@ -20,6 +22,7 @@ namespace CymeVik.Web.Services.Core
     public sealed class CymeVikSessionStateModule : IHttpModule
     {
         private static readonly object ThisClassesLock = new object();
+        private const string SignedOutSessionKey = "CymeVikSignedOutSession:";
 
         private volatile bool _isInitialized;
 
@@ -60,7 +63,11 @@ namespace CymeVik.Web.Services.Core
             if (sessionId == null)
             {
                 var session = CreateSessionForCustomPortalAnonymousDataEntry();
-                if (session == null) return;
+                if (session == null)
+                {
+                    AddSignedOutSessionToContext(context);
+                    return;
+                }
                 sessionId = session.SessionId;
             }
             
@@ -104,6 +111,27 @@ namespace CymeVik.Web.Services.Core
             SecurityUtils.SetAuthCookieOnAspxPageThatWillBeDeleted(session.SessionId);
 
             return session;
+        }
+
+        /// <summary>
+        /// A signed-out request (the sign-in page, the error pages and the error handling read Session) keeps its
+        /// items under ASP.NET's session cookie, in the application cache, as long as a signed-in session lives.
+        /// </summary>
+        private static void AddSignedOutSessionToContext(HttpContext context)
+        {
+            var idManager = CymeVikSessionIdManager.Instance;
+            idManager.InitializeRequest(context);
+            var id = idManager.GetSessionId(context);
+            var items = id == null ? null : HttpRuntime.Cache[SignedOutSessionKey + id] as SessionStateItemCollection;
+            var timeoutMinutes = ApplicationContext.CymeVikSettings.OrphanedSessionTimeoutMinutes * 2 + 1;
+            if (items == null)
+            {
+                id = idManager.CreateSessionId(context);
+                idManager.SaveSessionId(context, id, out _);
+                items = new SessionStateItemCollection();
+                HttpRuntime.Cache.Insert(SignedOutSessionKey + id, items, null, Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(timeoutMinutes));
+            }
+            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer(id, items, null, timeoutMinutes, false, HttpCookieMode.UseCookies, SessionStateMode.Custom, false));
         }
 
         private void OnReleaseRequestState(object source, EventArgs args)

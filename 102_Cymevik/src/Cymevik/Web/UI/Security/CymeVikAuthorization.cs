@@ -127,6 +127,7 @@ namespace CymeVik.Web.UI.Security
 			_config.Exclude("~/app/Preference/.*");
 			_config.Exclude("~/app/VariablePanel/.*");
 			_config.Exclude("~/Areas/app/Scripts/.*");
+			_config.Exclude("~/Areas/app/WebForms/Account/ForgotPassword.aspx");
 			_config.Exclude("~/Areas/app/WebForms/blank.htm");
 			_config.Exclude("~/Areas/app/WebForms/BookmarkOutOfDate.aspx");
 			_config.Exclude("~/Areas/app/WebForms/Browser/.*");

@@ -1,3 +1,3 @@
 <%@ Control Language="C#" Inherits="Errors_Controls_CouldNotSendEmail" %>
-<p>The e-mail could not be sent: <%# Exception == null ? "" : Server.HtmlEncode(Exception.Message) %></p>
+<p><%# Exception == null ? "" : Server.HtmlEncode(Exception.Message) %></p>
 <asp:Button runat="server" Text="<%$ Resources:Labels, Back.Text %>" OnClick="BackButton_Click" />

@@ -1,3 +1,3 @@
 <%@ Control Language="C#" Inherits="Errors_Controls_NoSmtpServer" %>
-<p>No SMTP server is configured: <%# Server.HtmlEncode(CymeVik.Business.Config.ApplicationContext.CymeVikDbSettings.SmtpConfig.Server ?? "") %></p>
+<p><%# Server.HtmlEncode(CymeVik.Business.Config.ApplicationContext.CymeVikDbSettings.SmtpConfig.Server ?? "") %></p>
 <asp:Button runat="server" Text="<%$ Resources:Labels, Back.Text %>" OnClick="BackButton_Click" />

@@ -14,7 +14,7 @@ namespace CymeVik.Web.UI.Core.SessionManagement
 
         private static readonly CymeVikSessionIdManager _instance = new CymeVikSessionIdManager();
 
-        internal static CymeVikSessionIdManager Instance
+        public static CymeVikSessionIdManager Instance
         {
             get { return _instance; }
         }

@@ -269,9 +269,14 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 		//---------------------------------------------------------------------
 		private void CreateValidators()
 		{
+			// DataBind and CreateChildControls both call this: a validator already added stays, since
+			// adding it again removes it first, which on Mono also takes it out of Page.Validators.
 			foreach(BaseValidator bv in Validators)
 			{
-				Controls.Add(bv);
+				if(!Controls.Contains(bv))
+				{
+					Controls.Add(bv);
+				}
 			}
 		}
 		#endregion
