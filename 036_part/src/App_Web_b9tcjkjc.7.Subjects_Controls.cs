@@ -533,7 +533,7 @@ public class Subjects_Controls_Attributes : UpdateEntityUserControl<Subject> {
 /// <summary>
 /// Subjects_Controls_Mru class.
 /// </summary>
-public class Subjects_Controls_Mru : ListUserControl<string> {
+public class Subjects_Controls_Mru : ListUserControl<UserPreference.SubjectMruObject> {
     
     /// <summary>
     /// ListView control.

@@ -108,7 +108,7 @@ public class Customers_Controls_Attributes : UpdateEntityUserControl<Customer>
                     break;
                 }
             }
-            ReferenceIdGenerationRuleDrop.SelectedValue = Entity.ReferenceIdGenerationRule.ToString();
+            ReferenceIdGenerationRuleDrop.SelectedValue = ((int)Entity.ReferenceIdGenerationRule).ToString();
 
             // A stored format that matches no list item is reported. A null format means none is
             // set and is not an error.

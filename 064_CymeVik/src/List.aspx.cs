@@ -44,7 +44,7 @@ public class Projects_Default : BasePage {
         }
     }
 
-    public IList<ProjectDataSet.ProjectRow> GetData_Projects() {
+    public List<ProjectDataSet.ProjectRow> GetData_Projects() {
         return DataCache.GetCachedObject<int, int, bool, ProjectDataSet.ProjectDataTable>( ProjectDataLoaders.ProjectList )
             .ToList();
     }

@@ -45,7 +45,7 @@ public partial class VariableGroups_Controls_Preview : EntityUserControl<Variabl
 
         // Renders the preview page into a string inside this request; the true flag keeps the
         // current form and query values.
-        Server.Execute("~/VariableGroups/DataEntryPreviewPage.aspx", stingWriter, true);
+        Server.Execute("~/Areas/app/WebForms/VariableGroups/DataEntryPreviewPage.aspx", stingWriter, true);
 
         string html = stingWriter.GetStringBuilder().ToString();
 

@@ -13,7 +13,7 @@ using CymeVik.Business.Security;
 using CymeVik.Web.UI.Navigation;
 using CymeVik.Web.UI.Navigation.Pages;
 
-public partial class Users_Controls_ProjectList : EntityUserControl<List<Users>>
+public partial class Users_Controls_ProjectList : EntityUserControl<List<User>>
 {
     public event ListUserControlCommandHandler Delete;
 

@@ -18,7 +18,7 @@ using CymeVik.Web.UI.Core.UserControls;
 /// </summary>
 public class Sites_Controls_Selector : ListUserControl<SiteDataSet.SiteTableRow>, IUpdateEntityUserControl
 {
-    protected SiteListView ListView;
+    protected SiteListViewOld ListView;
     protected CheckBox IsSelected;
 
     #region Events

@@ -13,75 +13,110 @@ using Xunit;
 namespace CymeVik.Tests.Host
 {
     /// <summary>
-    /// Starts the site with the README's command (web/serve: fastcgi-mono-server4 behind nginx on 127.0.0.1)
-    /// and requests it as a browser would, signed out, with no SQL Server running.
+    /// The site started once for the host tests with the README's command (web/serve: fastcgi-mono-server4 behind
+    /// nginx on 127.0.0.1), with no SQL Server running; stopped when the tests are done.
     /// </summary>
-    public class SiteHostTests
+    public sealed class SiteServer : IDisposable
     {
-        private const int Port = 8197;
-        private const string BrowserUserAgent = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0 Safari/537.36";
+        private readonly Process _serve;
 
-        [Fact]
-        public void SignedOutUserSignsInAndOutAndSeesTheErrorPages()
+        public SiteServer()
         {
-            string web = FindWebRoot();
-            var serve = Process.Start(new ProcessStartInfo("setsid", $"bash \"{Path.Combine(web, "serve")}\" {Port}")
+            _serve = Process.Start(new ProcessStartInfo("setsid", $"bash \"{Path.Combine(SiteHostTests.FindWebRoot(), "serve")}\" {SiteHostTests.Port}")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             });
-            try
+        }
+
+        public void Dispose()
+        {
+            Process.Start("kill", $"-TERM -- -{_serve.Id}").WaitForExit();
+            _serve.WaitForExit(10000);
+        }
+    }
+
+    /// <summary>
+    /// Requests the site as a browser would, signed out.
+    /// </summary>
+    public class SiteHostTests : IClassFixture<SiteServer>
+    {
+        internal const int Port = 8197;
+        private const string BrowserUserAgent = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0 Safari/537.36";
+
+        [Fact]
+        public void SignedOutUserSignsInAndOutAndSeesTheErrorPages()
+        {
+            var cookies = new CookieContainer();
+            using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = cookies }) { Timeout = TimeSpan.FromMinutes(3) })
             {
-                var cookies = new CookieContainer();
-                using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = cookies }) { Timeout = TimeSpan.FromMinutes(3) })
-                {
-                    client.DefaultRequestHeaders.UserAgent.ParseAdd(BrowserUserAgent);
+                client.DefaultRequestHeaders.UserAgent.ParseAdd(BrowserUserAgent);
 
-                    var browserPage = Get(client, "/Areas/app/WebForms/Browser/Information.aspx");
-                    Assert.Equal(HttpStatusCode.OK, browserPage.StatusCode);
-                    Assert.Contains(BrowserUserAgent, Html(browserPage));
+                var browserPage = Get(client, "/Areas/app/WebForms/Browser/Information.aspx");
+                Assert.Equal(HttpStatusCode.OK, browserPage.StatusCode);
+                Assert.Contains(BrowserUserAgent, Html(browserPage));
 
-                    // A secured page sends a signed-out user to the sign-in address the code names, which serves the sign-in page.
-                    var setup = Get(client, "/Areas/app/WebForms/SystemSetup/Default.aspx");
-                    Assert.Equal(HttpStatusCode.Found, setup.StatusCode);
-                    Assert.EndsWith("/ui/login", setup.Headers.Location.ToString());
-                    var login = Get(client, "/ui/login");
-                    Assert.Equal(HttpStatusCode.OK, login.StatusCode);
-                    string form = Html(login);
-                    Assert.Contains(Resource("Labels", "Username.Text"), form);
-                    Assert.Contains("name=\"ctl00$MC$Username\"", form);
+                // A secured page sends a signed-out user to the sign-in address the code names, which serves the sign-in page.
+                var setup = Get(client, "/Areas/app/WebForms/SystemSetup/Default.aspx");
+                Assert.Equal(HttpStatusCode.Found, setup.StatusCode);
+                Assert.EndsWith("/ui/login", setup.Headers.Location.ToString());
+                var login = Get(client, "/ui/login");
+                Assert.Equal(HttpStatusCode.OK, login.StatusCode);
+                string form = Html(login);
+                Assert.Contains(Resource("Labels", "Username.Text"), form);
+                Assert.Contains("name=\"ctl00$MC$Username\"", form);
 
-                    // An empty user name fails the page's own validation: no sign-in is tried, the form comes back with the message.
-                    var empty = Post(client, "/ui/login", form, "", "secret");
-                    Assert.Equal(HttpStatusCode.OK, empty.StatusCode);
-                    Assert.Contains(Resource("ErrorMessages", "Entity.Required"), Html(empty));
+                // An empty user name fails the page's own validation: no sign-in is tried, the form comes back with the message.
+                var empty = Post(client, "/ui/login", form, "", "secret");
+                Assert.Equal(HttpStatusCode.OK, empty.StatusCode);
+                Assert.Contains(Resource("ErrorMessages", "Entity.Required"), Html(empty));
 
-                    // A sign-in reaches the database, which is not there: the error page shows the error kept in the session.
-                    var signIn = Post(client, "/ui/login", form, "alice", "secret");
-                    Assert.Equal(HttpStatusCode.Found, signIn.StatusCode);
-                    Assert.Contains("/Errors/DefaultErrorPage.aspx", signIn.Headers.Location.ToString());
-                    var errorPage = Get(client, PathOf(signIn));
-                    Assert.Equal(HttpStatusCode.OK, errorPage.StatusCode);
-                    Assert.Contains(Resource("ErrorMessages", "UnexpectedError"), Html(errorPage));
+                // A sign-in reaches the database, which is not there: the error page shows the error kept in the session.
+                var signIn = Post(client, "/ui/login", form, "alice", "secret");
+                Assert.Equal(HttpStatusCode.Found, signIn.StatusCode);
+                Assert.Contains("/Errors/DefaultErrorPage.aspx", signIn.Headers.Location.ToString());
+                var errorPage = Get(client, PathOf(signIn));
+                Assert.Equal(HttpStatusCode.OK, errorPage.StatusCode);
+                Assert.Contains(Resource("ErrorMessages", "UnexpectedError"), Html(errorPage));
 
-                    var logout = Get(client, "/ui/logout");
-                    Assert.Equal(HttpStatusCode.Found, logout.StatusCode);
-                    Assert.EndsWith("/ui/login", logout.Headers.Location.ToString());
+                var logout = Get(client, "/ui/logout");
+                Assert.Equal(HttpStatusCode.Found, logout.StatusCode);
+                Assert.EndsWith("/ui/login", logout.Headers.Location.ToString());
 
-                    // An unknown address goes through SystemUtils.HandleError to the default error page, which renders.
-                    var unknown = Get(client, "/no/such/page.aspx");
-                    Assert.Equal(HttpStatusCode.Found, unknown.StatusCode);
-                    Assert.Contains("/Errors/DefaultErrorPage.aspx", unknown.Headers.Location.ToString());
-                    var unknownError = Get(client, PathOf(unknown));
-                    Assert.Equal(HttpStatusCode.OK, unknownError.StatusCode);
-                    Assert.Contains(Resource("Pages", "errors.defaulterrorpage.Text"), Html(unknownError));
-                }
+                // An unknown address goes through SystemUtils.HandleError to the default error page, which renders.
+                var unknown = Get(client, "/no/such/page.aspx");
+                Assert.Equal(HttpStatusCode.Found, unknown.StatusCode);
+                Assert.Contains("/Errors/DefaultErrorPage.aspx", unknown.Headers.Location.ToString());
+                var unknownError = Get(client, PathOf(unknown));
+                Assert.Equal(HttpStatusCode.OK, unknownError.StatusCode);
+                Assert.Contains(Resource("Pages", "errors.defaulterrorpage.Text"), Html(unknownError));
             }
-            finally
+        }
+
+        /// <summary>
+        /// Every page's markup compiles with its code-behind (ASP.NET compiles a page before the sign-in check runs):
+        /// a secured page answers the sign-in redirect, a page the sign-in check leaves open renders.
+        /// </summary>
+        [Fact]
+        public void EveryPageCompilesAndAnswersSignedOut()
+        {
+            string web = FindWebRoot();
+            using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = new CookieContainer() }) { Timeout = TimeSpan.FromMinutes(5) })
             {
-                Process.Start("kill", $"-TERM -- -{serve.Id}").WaitForExit();
-                serve.WaitForExit(10000);
+                client.DefaultRequestHeaders.UserAgent.ParseAdd(BrowserUserAgent);
+                var failures = new List<string>();
+                foreach (string file in Directory.GetFiles(web, "*.aspx", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+                {
+                    string path = file.Substring(web.Length).Replace('\\', '/');
+                    if (path.StartsWith("/bin/", StringComparison.Ordinal))
+                        continue;
+                    var response = Get(client, path);
+                    bool signInRedirect = response.StatusCode == HttpStatusCode.Found && response.Headers.Location.ToString().EndsWith("/ui/login", StringComparison.Ordinal);
+                    if (!signInRedirect && response.StatusCode != HttpStatusCode.OK)
+                        failures.Add($"{path}: {(int)response.StatusCode} {response.Headers.Location}");
+                }
+                Assert.Empty(failures);
             }
         }
 
@@ -126,7 +161,7 @@ namespace CymeVik.Tests.Host
             }
         }
 
-        private static string FindWebRoot()
+        internal static string FindWebRoot()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (dir != null && !File.Exists(Path.Combine(dir.FullName, "web", "serve")))

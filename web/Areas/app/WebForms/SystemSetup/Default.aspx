@@ -5,10 +5,10 @@
 <asp:Content ContentPlaceHolderID="PageTitleContent" runat="server"><asp:Literal runat="server" Text="<%$ Resources:Pages, systemsetup.default.Text %>" /></asp:Content>
 <asp:Content ContentPlaceHolderID="MC" runat="server">
     <stx:NavigationPanel ID="NavigationPanel" runat="server">
-        <stxButton:ActivationButton ID="SubjectVariablesButton" runat="server" ControlID="SubjectVariableGroupList" />
-        <stxButton:ActivationButton ID="ProjectVariablesButton" runat="server" ControlID="ProjectVariableGroupList" />
-        <stxButton:ActivationButton ID="SitesButton" runat="server" ControlID="SiteList" />
-        <stxButton:ActivationButton ID="UsersButton" runat="server" ControlID="UserList" />
+        <stxButton:ActivationButton ID="SubjectVariablesButton" runat="server" ResourceKey="SubjectVariableGroupList" ControlID="SubjectVariableGroupList" />
+        <stxButton:ActivationButton ID="ProjectVariablesButton" runat="server" ResourceKey="ProjectVariableGroupList" ControlID="ProjectVariableGroupList" />
+        <stxButton:ActivationButton ID="SitesButton" runat="server" ResourceKey="SiteList" ControlID="SiteList" />
+        <stxButton:ActivationButton ID="UsersButton" runat="server" ResourceKey="UserList" ControlID="UserList" />
     </stx:NavigationPanel>
     <stxPanel:ActivatableControlPanel ID="ActivatableControlPanel" runat="server">
         <ContentTemplate>

@@ -2,7 +2,7 @@
 <%@ Register TagPrefix="setup" TagName="ConfigurationOverview" Src="~/Areas/app/WebForms/SystemSetup/Controls/ConfigurationOverview.ascx" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title>Server configuration</title></head>
+<head runat="server"><title></title></head>
 <body>
     <form id="form1" runat="server">
         <setup:ConfigurationOverview runat="server" />

@@ -3,7 +3,7 @@
     <legend><asp:Literal runat="server" Text="<%$ Resources:Labels, DatabaseCredentials.Text %>" /></legend>
     <asp:RadioButtonList ID="AccountType" runat="server">
         <asp:ListItem Value="Windows" Text="<%$ Resources:Labels, WindowsAuthentication.Text %>" />
-        <asp:ListItem Value="Sql" Text="SQL Server" Selected="True" />
+        <asp:ListItem Value="Sql" Selected="True" />
     </asp:RadioButtonList>
     <table>
         <tr>

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="DataViewItem_Controls_Filter" %>

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="DataViews_Controls_Preview" %>
+<asp:Panel ID="PreviewPanel" runat="server" />

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="Encounters_Controls_Update" %>

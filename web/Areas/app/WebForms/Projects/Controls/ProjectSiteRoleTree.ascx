@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="Projects_Controls_ProjectSiteRoleTree" %>
+<telerik:RadTreeView ID="TreeView" runat="server" CheckBoxes="true" />

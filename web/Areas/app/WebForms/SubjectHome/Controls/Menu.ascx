@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="SubjectHome_Controls_Menu" %>

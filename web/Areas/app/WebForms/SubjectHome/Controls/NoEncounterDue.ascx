@@ -1,0 +1,3 @@
+<%@ Control Language="C#" Inherits="SubjectHome_Controls_NoEncounterDue" %>
+<p><%# Introduction %></p>
+<p><asp:Literal runat="server" Text="<%$ Resources:Labels, SubjectHomeNoEncountersDue.Text %>" /></p>

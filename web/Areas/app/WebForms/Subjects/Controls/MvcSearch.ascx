@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="CymeVik.Web.App.Subjects.Controls.MvcSearch" %>

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="Subjects_Controls_TimelineInterval" %>

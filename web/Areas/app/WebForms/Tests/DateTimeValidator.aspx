@@ -1,0 +1,9 @@
+<%@ Page Language="C#" Inherits="Tests_DateTimeValidator" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"></head>
+<body>
+    <form runat="server">
+    </form>
+</body>
+</html>

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="Tests_VariablePanel" %>
+<%# GetCode() %>

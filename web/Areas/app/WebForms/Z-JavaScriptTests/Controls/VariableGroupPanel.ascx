@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="Z_JavaScriptTests_Controls_VariableGroupPanel" %>
