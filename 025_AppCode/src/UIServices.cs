@@ -2,10 +2,11 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.Services;
-using CymeVik.Web.UI.Core.SessionManagement;
+using CymeVik.Business.Services;
+using CymeVik.Business.Services.Locator;
+using CymeVik.Web.UI.Security;
 using System.Web.UI.WebControls;
 using CymeVik.Business.Projects;
-using CymeVik.Common.Core.Pagination;
 using System.Web.Script.Serialization;
 using System.Web.Services.Protocols;
 using System.Web.Script.Services;
@@ -23,8 +24,11 @@ public class UIServices : System.Web.Services.WebService
     [WebMethod(EnableSession = true)]
     public string RenewSession(int remainingSeconds)
     {
-        var expirationTime = DateTime.Now.AddSeconds(remainingSeconds);
-        CymeVikSessionStateModule.Instance.SetLogoutTime(expirationTime); //extend the session
+        CymeVikPrincipal principal = CymeVikPrincipal.Current;
+        if (principal?.Session != null)
+        {
+            ServiceLocator<ISessionServices>.Instance.UpdateExpiration(principal.Session.SessionId, remainingSeconds, null); //extend the session
+        }
 
         return null;
     }

@@ -9,11 +9,11 @@ using CymeVik.Web.UI.Controls.Toolbar;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.DataLoaders;
+using CymeVik.Web.UI.Security;
 using CymeVik.Common.Core;
 using CymeVik.Web.UI.Variables;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Web.UI.App_Code.Notifications;
 
 public class Queries_UpdateQueryDialog : UpdateEntityBasePage<Query>, IDoNotEnforcePageId
 {
@@ -50,44 +50,43 @@ public class Queries_UpdateQueryDialog : UpdateEntityBasePage<Query>, IDoNotEnfo
 
 
     /// <summary>
-    /// A new history entry with status New is added on every save, and the query is added to the
-    /// shared adapter; nothing is written to the database here.
+    /// A new history entry with status Opened is added on every save, and the query is saved
+    /// through QueryManager.
     /// </summary>
     public override bool OnSave()
     {
         Entity.QueryName = Name.Text;
         Entity.Description = Description.Text;
-        Entity.AddHistory(QueryStatus.New, QueryReason.None, "");
+        Entity.AddHistory(QueryStatus.Opened, QueryReason.NotSet, "");
 
-		var adapter = Env.Cache.GetCachedObject<DataEntryDataSetAdapter>("DataEntryDataSetAdapter");
-		adapter.Queries.Add(Entity);
+		QueryManager.Update(Entity);
 
 		return true;
     }
 
 	protected override IDictionary GetDataCacheParameters()
 	{
-		return Env.Context.GetGlobalParameters();
+		return ContextManager.Current.GetGlobalParameters();
 	}
 
 	protected override Query GetEntity()
 	{
 	    // A VariableId parameter starts a new query, with an encounter when one is cached;
 	    // otherwise the query is loaded by QueryId.
-	    if (!Env.Cache.Contains(CacheKey))
+	    if (!DataCache.Contains(CacheKey))
 	    {
             var variableId = TypeConvert.ChangeType<int?>(Request.Params["VariableId"]);
 
             Query query;
 
 	        // The cast throws if the cache parameters hold no projectId.
-	        var projectId = (int)Env.Cache.Parameters["projectId"];
+	        var projectId = (int)DataCache.Parameters["projectId"];
 
 	        if (variableId != null)
 	        {
 	            query = EncounterId == null 
-                            ? new Query(Env.UserId, projectId, SubjectId, variableId.Value) 
-                            : new Query(Env.UserId, projectId, SubjectId, EncounterId.Value, variableId.Value);
+                            ? new Query(CymeVikPrincipal.Current.UserId, projectId, SubjectId, variableId.Value) 
+                            : new Query(CymeVikPrincipal.Current.UserId, projectId, SubjectId, EncounterId.Value, variableId.Value);
 
 	        }
 	        else
@@ -96,9 +95,9 @@ public class Queries_UpdateQueryDialog : UpdateEntityBasePage<Query>, IDoNotEnfo
                 query = QueryManager.GetQuery(queryId);
 	        }
 
-	        Env.Cache.AddCachedObject(CacheKey, query);
+	        DataCache.AddCachedObject(CacheKey, query);
 	    }
 
-	    return Env.Cache.GetCachedObject<Query>(CacheKey);
+	    return DataCache.GetCachedObject<Query>(CacheKey);
 	}
 }

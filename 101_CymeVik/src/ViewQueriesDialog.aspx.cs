@@ -19,13 +19,17 @@ public class Queries_ViewQueriesDialog : BasePage, IDoNotEnforcePageId
 	}
 
 	/// <summary>
-	/// Returns only the queries in the shared adapter that belong to the requested variable.
+	/// Returns only the subject's open queries (the encounter's, when one is cached) that belong to
+	/// the requested variable.
 	/// </summary>
 	protected IList<Query> QueryList_GetData()
 	{
-		var adapter = Env.Cache.GetCachedObject<DataEntryDataSetAdapter>("DataEntryDataSetAdapter");
+		var projectId = (int)DataCache.Parameters["projectId"];
+		var subjectId = DataCache.GetCachedObject(SubjectsDataLoaders.SubjectWithProjectData).SubjectId;
 
-		var queries = adapter.Queries;
+		var queries = DataCache.Contains(EncounterDataLoaders.EncounterHolder)
+			? QueryManager.GetOpenEncounterQueries(projectId, subjectId, DataCache.GetCachedObject(EncounterDataLoaders.EncounterHolder).EncounterId.Value)
+			: QueryManager.GetOpenProjectSubjectQueries(projectId, subjectId);
 
 		var variableId = DataTypeConvert.ToInt(Request.Params["VariableId"]);
 
@@ -34,6 +38,6 @@ public class Queries_ViewQueriesDialog : BasePage, IDoNotEnforcePageId
 
 	protected override IDictionary GetDataCacheParameters()
 	{
-		return Env.Context.GetGlobalParameters();
+		return ContextManager.Current.GetGlobalParameters();
 	}
 }
