@@ -10,10 +10,13 @@ using System.Web.UI.WebControls;
 using CymeVik.Business.IntervalsNS;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Business.Security;
+using CymeVik.Business.Services;
+using CymeVik.Business.Services.Locator;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Business.UserNS;
 using CymeVik.Business.Variables;
 using CymeVik.Business.Variables.ValueProcessor;
+using CymeVik.Business.VariableGroups;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.Encryption;
@@ -83,11 +86,12 @@ public class Subjects_Controls_DataCollectionSummary : UpdateEntityUserControl<D
     public int SubjectId { get; set; }
 
     public override bool Validate() {
-        LoginResult loginResult = SessionManager.AuthorizationContext.LoginResult;
+        var principal = CymeVik.Web.UI.Security.CymeVikPrincipal.Current;
+        LoginResult loginResult = CymeVikWebApiCache.Instance.GetLoginResult(principal.Session.SessionId, principal.Session.PortalId, principal.UserId);
         // The typed password is hashed and compared with the hash held from login, so signing or
         // unsigning needs the current user's password again; on mismatch the base validation is
         // skipped and nothing is saved.
-        if (loginResult.HashedPassword != EncryptionUtils.HashPassword(ChangeReason.Password)) {
+        if (!PasswordHash.DoesPasswordMatch(ChangeReason.Password, loginResult.UserLogin.HashedPassword)) {
             Page.Validators.Add(new FailedValidation("InvalidPassword", new object[0]));
             return false;
         }
@@ -114,12 +118,29 @@ public class Subjects_Controls_DataCollectionSummary : UpdateEntityUserControl<D
                 SqlInt32 projectId = Subject.Enrollment.ProjectSubject.ProjectId;
                 // The flag passed is the negation of Checked, so a checked box and an unchecked
                 // box lead to opposite sign calls with the same change reason.
-                SubjectDataEntryManager.SignProjectSubjectVariableGroup(projectId.Value, Subject.SubjectId, variableGroupId, userId, !checkBox.Checked, changeReason);
+                IProjectSubjectServices projectSubjectServices = ServiceLocator<IProjectSubjectServices>.Instance;
+                projectSubjectServices.SignOrUnSignVariableGroupStatuses(userId, projectId.Value, Subject.SubjectId, changeReason,
+                    GetStatusesToSign(projectSubjectServices.GetVariableGroupStatuses(projectId.Value, Subject.SubjectId, null), variableGroupId, checkBox.Checked), null);
             } else {
                 int encounterId = TypeConvert.ChangeType<int>(ids[1]);
-                EncounterDataEntryManager.SignEncounterVariableGroup(encounterId, variableGroupId, userId, !checkBox.Checked, changeReason);
+                int projectId = Subject.Enrollment.ProjectSubject.ProjectId;
+                int intervalId = Entity.IntervalEncounterCollection.GetIntervalEncounterByEncounterId(encounterId).IntervalId;
+                IEncounterServices encounterServices = ServiceLocator<IEncounterServices>.Instance;
+                encounterServices.SignOrUnSignVariableGroupStatuses(userId, projectId, Subject.SubjectId, encounterId, changeReason,
+                    GetStatusesToSign(encounterServices.GetVariableGroupStatuses(projectId, intervalId, Subject.SubjectId, encounterId, null), variableGroupId, checkBox.Checked), null);
             }
         }
+    }
+
+    /// <summary>
+    /// The stored statuses of the group, each set to the signed state the check box asks for.
+    /// </summary>
+    private static IList<DataEntryVariableGroupStatus> GetStatusesToSign(IEnumerable<DataEntryVariableGroupStatus> statuses, int variableGroupId, bool isSigned) {
+        List<DataEntryVariableGroupStatus> statusesToSign = statuses.Where(status => status.VariableGroupId == variableGroupId).ToList();
+        foreach (DataEntryVariableGroupStatus status in statusesToSign) {
+            status.IsSigned = isSigned;
+        }
+        return statusesToSign;
     }
 
     private void Page_Load(object sender, EventArgs e) {
@@ -177,8 +198,8 @@ public class Subjects_Controls_DataCollectionSummary : UpdateEntityUserControl<D
         }
         // Removing a signature requires the UNSIGNING role and adding one requires SIGNING, both
         // checked for the current project and the subject's site.
-        UserRoleEnum requiredRole = signed ? UserRoleEnum.UNSIGNING : UserRoleEnum.SIGNING;
-        return SessionManager.AuthorizationContext.HasRole(requiredRole, ContextManager.Current.CurrentProjectId, Subject.Enrollment.ProjectSubject.SiteId.Value);
+        CymeVik.Common.Core.Enums.UserRole requiredRole = signed ? CymeVik.Common.Core.Enums.UserRole.Unsigning : CymeVik.Common.Core.Enums.UserRole.Signing;
+        return AuthorizationUtils.HasAnyRole(ContextManager.Current.CurrentProjectId, Subject.Enrollment.ProjectSubject.SiteId, requiredRole);
     }
 
     protected System.Web.Profile.DefaultProfile Profile {

@@ -70,8 +70,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
     protected CymeVik.Web.UI.Controls.Buttons.LinkButton RandomizeSubjectButton;
     protected CymeVik.Web.UI.Controls.Buttons.LinkButton EnrollSubjectButton;
     protected CymeVik.Web.UI.Core.UserControls.ActivatableControlPanel ActivatableControlPanel;
-    // Subjects_Controls_Dashboard is left out of the build (reason in the site csproj, S6 section).
-    protected CymeVik.Web.UI.Core.UserControls.ActivatableControl Dashboard;
+    protected Subjects_Controls_Dashboard Dashboard;
     protected Subjects_Controls_AttributesView Attributes;
     protected SubjectMedications_Control_List MedicationList;
     protected Subjects_Controls_AccountSettingsView AccountSettings;

@@ -78,8 +78,8 @@ public class Subjects_Controls_Timeline : EntityUserControl<DataCollectionSummar
 	#region Protected Methods
 
 	/// <summary>
-	/// An existing encounter can always be opened. A new one needs an allowed interval status, an
-	/// allowed enrolment status and, for most intervals, an earlier encounter.
+	/// An existing encounter can always be opened. A new one follows the interval rules of the
+	/// built data entry for the subject's enrolment status.
 	/// </summary>
 	protected bool CanCreateEncounter(IntervalEncounter encounter)
 	{
@@ -91,59 +91,7 @@ public class Subjects_Controls_Timeline : EntityUserControl<DataCollectionSummar
 			return true;
 		}
 
-		// Interval status must be Encounter Due, Encounter Missed, Encounter Not Due, Deceased, or Discontinued.  
-		if (!(encounter.SubjectIntervalStatus == SubjectIntervalStatus.EncounterDue || 
-			  encounter.SubjectIntervalStatus == SubjectIntervalStatus.EncounterMissed || 
-				encounter.SubjectIntervalStatus == SubjectIntervalStatus.EncounterNotDue || 
-				encounter.SubjectIntervalStatus == SubjectIntervalStatus.Deceased || 
-				encounter.SubjectIntervalStatus == SubjectIntervalStatus.Discontinued))
-		{
-			return false;
-		}
-
-		// Retrieve the collection of intervals (which knows about each intervals encounter)
-		var summary = Entity;
-		EnrollmentStatus enrollmentStatus = summary.IntervalEncounterCollection.EnrollmentStatus;
-
-
-		// Any other enrolment status blocks new encounters.
-		switch (enrollmentStatus)
-		{
-			case EnrollmentStatus.Active:
-			case EnrollmentStatus.SystemDiscontinued:
-			case EnrollmentStatus.Discontinued:
-			case EnrollmentStatus.Completion:
-				break;
-			default:
-				return false;
-		}
-
-		// Only in state Completion can we enter the end of study encounter
-		if (enrollmentStatus == EnrollmentStatus.Completion)
-		{
-			// && binds tighter than ||, so this matches a baseline row, a fixed baseline interval,
-			// or a non-fixed end-of-study interval.
-			if (encounter.IsBaseline || encounter.IsIntervalFixed && encounter.IntervalUsageType == IntervalUsageType.Baseline || !encounter.IsIntervalFixed && encounter.IntervalUsageType == IntervalUsageType.EndOfStudy)
-			{
-				return true;
-			}
-
-			// If the baseline encounter has an encounter, it is ok to enable this encounter
-			IntervalEncounter baselineEncounter = summary.IntervalEncounterCollection.BaselineEncounter;
-			// In Completion, other intervals open only once the baseline encounter exists.
-			return baselineEncounter != null && baselineEncounter.HasEncounter;
-		}
-			// Allow the first encounter to be entered if it isn't the end of study encounter.
-		else if (encounter.IsFirstScreeningInterval || (!encounter.IsIntervalFixed && encounter.IntervalUsageType != IntervalUsageType.EndOfStudy))
-		{				
-			return true;
-		}
-
-		// Is there a fixed screening in the list & does it have an encounter
-		IntervalEncounter screeningEncounter = summary.IntervalEncounterCollection.FirstScreeningEncounter;
-		// Outside Completion, a remaining interval opens only if it is baseline and the first
-		// screening encounter exists.
-		return screeningEncounter != null && screeningEncounter.HasEncounter && encounter.IntervalUsageType == IntervalUsageType.Baseline;
+		return IntervalEncounterCollectionHelper.CanCreateEncounter(Entity.IntervalEncounterCollection.EnrollmentStatus, encounter);
 	}
 
 	#endregion

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Business.Variables;
@@ -25,7 +26,7 @@ public partial class VariableGroups_Sign : UpdateEntityBasePage<DataCollectionSu
     {
         // Reads the subject through the same cache parameters that GetDataCacheParameters sets up
         // for the summary.
-        get { return DataCache.GetCachedObject<int, ProjectRoles, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData); }
+        get { return DataCache.GetCachedObject<int, IList<CymeVik.Common.Core.Security.UserRoleAssignment>, int, bool, Subject>(SubjectsDataLoaders.SubjectWithProjectData); }
     }
 
     #endregion Properties 
@@ -44,9 +45,9 @@ public partial class VariableGroups_Sign : UpdateEntityBasePage<DataCollectionSu
         provider.Add("subjectId", subjectId);
         provider.Add("includeUserInfo", false);
         provider.Add("usersProjectRoles", ContextManager.Current.CurrentUsersProjectRoles);
-        // All enrollment statuses are included, so a subject is found whatever its enrollment
-        // state.
-        provider.Add("enrollmentStatus", EnrollmentStatus.All);
+        // No enrollment status narrows the summary (only Enrolled leaves unscheduled visits out),
+        // so every visit is included whatever the subject's enrollment state.
+        provider.Add("enrollmentStatus", EnrollmentStatus.NotSet);
         return provider;
     }
 

@@ -58,6 +58,56 @@ namespace CymeVik.Business.Variables
             return encounterVariableGroupRow == null ? DataCompletionStatus.NotSet : (DataCompletionStatus)encounterVariableGroupRow.DataCompletionStatusId;
         }
 
+        public DataCompletionStatus GetProjectSubjectDataCompletionStatus(int variableGroupId)
+        {
+            VariableGroupStatusDataSet.ProjectSubjectVariableGroupRow projectSubjectVariableGroupRow = FindProjectSubjectVariableGroup(variableGroupId);
+            // A group without a status row for the subject reports NotSet, as for encounters.
+            return projectSubjectVariableGroupRow == null ? DataCompletionStatus.NotSet : (DataCompletionStatus)projectSubjectVariableGroupRow.DataCompletionStatusId;
+        }
+
+        public bool IsProjectSubjectVariableGroupSignable(int variableGroupId)
+        {
+            return IsSignable(GetProjectSubjectDataCompletionStatus(variableGroupId));
+        }
+
+        public bool IsProjectSubjectVariableGroupSigned(int variableGroupId)
+        {
+            VariableGroupStatusDataSet.ProjectSubjectVariableGroupRow projectSubjectVariableGroupRow = FindProjectSubjectVariableGroup(variableGroupId);
+            return projectSubjectVariableGroupRow != null && projectSubjectVariableGroupRow.IsSigned;
+        }
+
+        public bool IsEncounterVariableGroupSignable(int encounterId, int variableGroupId)
+        {
+            return IsSignable(GetEncounterDataCompletionStatus(encounterId, variableGroupId));
+        }
+
+        public bool IsEncounterVariableGroupSigned(int encounterId, int variableGroupId)
+        {
+            VariableGroupStatusDataSet.EncounterVariableGroupRow encounterVariableGroupRow = _statusDataSet.EncounterVariableGroup.FindByEncounterIdVariableGroupId(encounterId, variableGroupId);
+            return encounterVariableGroupRow != null && encounterVariableGroupRow.IsSigned;
+        }
+
+        /// <summary>
+        /// A group can be signed once its data is complete, with or without values (the two
+        /// statuses the encounter status counts as complete); a group without a status row cannot.
+        /// </summary>
+        private static bool IsSignable(DataCompletionStatus status)
+        {
+            return status == DataCompletionStatus.Complete || status == DataCompletionStatus.NoDataAndComplete;
+        }
+
+        private VariableGroupStatusDataSet.ProjectSubjectVariableGroupRow FindProjectSubjectVariableGroup(int variableGroupId)
+        {
+            foreach (VariableGroupStatusDataSet.ProjectSubjectVariableGroupRow row in _statusDataSet.ProjectSubjectVariableGroup)
+            {
+                if (row.VariableGroupId == variableGroupId)
+                {
+                    return row;
+                }
+            }
+            return null;
+        }
+
         /// <summary>
         /// Collects each variable group id once with its name. Project-level groups come first by
         /// category and display order, then encounter groups by display order. The first name seen

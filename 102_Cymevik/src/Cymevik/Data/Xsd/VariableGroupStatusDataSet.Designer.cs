@@ -43,9 +43,31 @@ namespace CymeVik.Data.Xsd {
             
             private global::System.Data.DataColumn columnDisplayOrder;
             
+            private global::System.Data.DataColumn columnDataCompletionStatusId;
+            
+            private global::System.Data.DataColumn columnIsSigned;
+            
             public ProjectSubjectVariableGroupDataTable() {
                 this.TableName = "ProjectSubjectVariableGroup";
                 this.InitClass();
+            }
+            
+            public global::System.Data.DataColumn VariableGroupIdColumn {
+                get {
+                    return this.columnVariableGroupId;
+                }
+            }
+            
+            public global::System.Data.DataColumn DataCompletionStatusIdColumn {
+                get {
+                    return this.columnDataCompletionStatusId;
+                }
+            }
+            
+            public global::System.Data.DataColumn IsSignedColumn {
+                get {
+                    return this.columnIsSigned;
+                }
             }
             
             private void InitClass() {
@@ -57,6 +79,10 @@ namespace CymeVik.Data.Xsd {
                 base.Columns.Add(this.columnCategoryId);
                 this.columnDisplayOrder = new global::System.Data.DataColumn("DisplayOrder", typeof(int), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnDisplayOrder);
+                this.columnDataCompletionStatusId = new global::System.Data.DataColumn("DataCompletionStatusId", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnDataCompletionStatusId);
+                this.columnIsSigned = new global::System.Data.DataColumn("IsSigned", typeof(bool), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnIsSigned);
             }
             
             protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
@@ -76,6 +102,33 @@ namespace CymeVik.Data.Xsd {
                     base(rb) {
                 this.tableProjectSubjectVariableGroup = ((ProjectSubjectVariableGroupDataTable)(this.Table));
             }
+            
+            public int VariableGroupId {
+                get {
+                    return ((int)(this[this.tableProjectSubjectVariableGroup.VariableGroupIdColumn]));
+                }
+                set {
+                    this[this.tableProjectSubjectVariableGroup.VariableGroupIdColumn] = value;
+                }
+            }
+            
+            public int DataCompletionStatusId {
+                get {
+                    return ((int)(this[this.tableProjectSubjectVariableGroup.DataCompletionStatusIdColumn]));
+                }
+                set {
+                    this[this.tableProjectSubjectVariableGroup.DataCompletionStatusIdColumn] = value;
+                }
+            }
+            
+            public bool IsSigned {
+                get {
+                    return ((bool)(this[this.tableProjectSubjectVariableGroup.IsSignedColumn]));
+                }
+                set {
+                    this[this.tableProjectSubjectVariableGroup.IsSignedColumn] = value;
+                }
+            }
         }
         
         public partial class EncounterVariableGroupDataTable : global::System.Data.TypedTableBase<EncounterVariableGroupRow> {
@@ -89,6 +142,8 @@ namespace CymeVik.Data.Xsd {
             private global::System.Data.DataColumn columnEncounterId;
             
             private global::System.Data.DataColumn columnVariableGroupId;
+            
+            private global::System.Data.DataColumn columnIsSigned;
             
             public EncounterVariableGroupDataTable() {
                 this.TableName = "EncounterVariableGroup";
@@ -113,6 +168,12 @@ namespace CymeVik.Data.Xsd {
                 }
             }
             
+            public global::System.Data.DataColumn IsSignedColumn {
+                get {
+                    return this.columnIsSigned;
+                }
+            }
+            
             public EncounterVariableGroupRow FindByEncounterIdVariableGroupId(int EncounterId, int VariableGroupId) {
                 return ((EncounterVariableGroupRow)(this.Rows.Find(new object[] {
                             EncounterId, VariableGroupId})));
@@ -129,6 +190,8 @@ namespace CymeVik.Data.Xsd {
                 base.Columns.Add(this.columnEncounterId);
                 this.columnVariableGroupId = new global::System.Data.DataColumn("VariableGroupId", typeof(int), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnVariableGroupId);
+                this.columnIsSigned = new global::System.Data.DataColumn("IsSigned", typeof(bool), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnIsSigned);
                 this.Constraints.Add(new global::System.Data.UniqueConstraint("EncounterVariableGroupKey1", new global::System.Data.DataColumn[] {
                                 this.columnEncounterId, this.columnVariableGroupId}, true));
                 this.columnEncounterId.AllowDBNull = false;
@@ -182,6 +245,15 @@ namespace CymeVik.Data.Xsd {
                 }
                 set {
                     this[this.tableEncounterVariableGroup.VariableGroupIdColumn] = value;
+                }
+            }
+            
+            public bool IsSigned {
+                get {
+                    return ((bool)(this[this.tableEncounterVariableGroup.IsSignedColumn]));
+                }
+                set {
+                    this[this.tableEncounterVariableGroup.IsSignedColumn] = value;
                 }
             }
         }

@@ -41,5 +41,51 @@ namespace CymeVik.Web.UI.DataLoaders
 
         public static Function<int, int, int, List<Business.Variables.SubjectVariableGroupSummary>> ProjectVariableGroupSummary =
             new Function<int, int, int, List<Business.Variables.SubjectVariableGroupSummary>>(Business.Variables.VariableGroupManager.SelectSubjectAndProjectSubjectVariableGroupsForSubjectDataEntry);
+
+        public static Function<int, int, int, Common.Core.Enums.EnrollmentStatus, Business.Variables.DataCollectionSummary> DataCollectionSummary =
+            new Function<int, int, int, Common.Core.Enums.EnrollmentStatus, Business.Variables.DataCollectionSummary>(
+                (customerId, projectId, subjectId, enrollmentStatus) => CreateDataCollectionSummary(
+                    Business.IntervalsNS.IntervalManager.SelectIntervalEncountersForSubjectDataEntry(customerId, projectId, subjectId, enrollmentStatus, null),
+                    Business.Variables.VariableGroupManager.SelectSubjectAndProjectSubjectVariableGroupsForSubjectDataEntry(customerId, projectId, subjectId)));
+
+        /// <summary>
+        /// The summary over the subject's visits: the subject and project-subject groups with their
+        /// statuses, and the groups of each visit that has an encounter, keyed by that encounter.
+        /// </summary>
+        public static Business.Variables.DataCollectionSummary CreateDataCollectionSummary(Business.IntervalsNS.IntervalEncounterCollection intervalEncounters,
+                                                                                           IEnumerable<Business.Variables.SubjectVariableGroupSummary> variableGroups)
+        {
+            var statusDataSet = new Data.Xsd.VariableGroupStatusDataSet();
+            foreach (Business.Variables.SubjectVariableGroupSummary variableGroup in variableGroups)
+            {
+                var row = (Data.Xsd.VariableGroupStatusDataSet.ProjectSubjectVariableGroupRow)statusDataSet.ProjectSubjectVariableGroup.NewRow();
+                row.VariableGroupId = variableGroup.VariableGroupId;
+                row["VariableGroupName"] = variableGroup.VariableGroupName;
+                row["CategoryId"] = (int)variableGroup.Category;
+                row["DisplayOrder"] = variableGroup.DisplayOrder;
+                row.DataCompletionStatusId = (int)variableGroup.DataCompletionStatus;
+                row.IsSigned = variableGroup.IsSigned;
+                statusDataSet.ProjectSubjectVariableGroup.Rows.Add(row);
+            }
+            foreach (Business.IntervalsNS.IntervalEncounter intervalEncounter in intervalEncounters.IntervalEncounterList)
+            {
+                if (intervalEncounter.EncounterId == null)
+                {
+                    continue;
+                }
+                foreach (Business.IntervalsNS.SubjectIntervalVariableGroupSummary variableGroup in intervalEncounter.IntervalVariableGroups)
+                {
+                    var row = (Data.Xsd.VariableGroupStatusDataSet.EncounterVariableGroupRow)statusDataSet.EncounterVariableGroup.NewRow();
+                    row.EncounterId = intervalEncounter.EncounterId.Value;
+                    row.VariableGroupId = variableGroup.VariableGroupId;
+                    row["VariableGroupName"] = variableGroup.VariableGroupName;
+                    row["DisplayOrder"] = variableGroup.DisplayOrder;
+                    row.DataCompletionStatusId = (int)variableGroup.DataCompletionStatus;
+                    row.IsSigned = variableGroup.IsSigned;
+                    statusDataSet.EncounterVariableGroup.Rows.Add(row);
+                }
+            }
+            return new Business.Variables.DataCollectionSummary(intervalEncounters, statusDataSet);
+        }
     }
 }
