@@ -31,6 +31,15 @@ namespace CymeVik.Business.Variables
         }
 
         /// <summary>
+        /// Each variable group id once, with its name, in the order described at
+        /// InitializeAllVariableGroupIds: the rows of the signing screen.
+        /// </summary>
+        public IDictionary AllVariableGroupIds
+        {
+            get { return _allVariableGroupIds; }
+        }
+
+        /// <summary>
         /// Only intervals that have an encounter are returned; fixedOnly further limits them to
         /// fixed intervals.
         /// </summary>

@@ -5,6 +5,7 @@
 <%@ Register TagPrefix="subjects" TagName="AttributesView" Src="~/Areas/app/WebForms/Subjects/Controls/AttributesView.ascx" %>
 <%@ Register TagPrefix="subjects" TagName="AccountSettingsView" Src="~/Areas/app/WebForms/Subjects/Controls/AccountSettingsView.ascx" %>
 <%@ Register TagPrefix="subjects" TagName="EnrollSubject" Src="~/Areas/app/WebForms/Subjects/Controls/EnrollSubject.ascx" %>
+<%@ Register TagPrefix="subjects" TagName="Dashboard" Src="~/Areas/app/WebForms/Subjects/Controls/Dashboard.ascx" %>
 <%@ Register TagPrefix="subjectMedications" TagName="List" Src="~/Areas/app/WebForms/SubjectMedications/Controls/List.ascx" %>
 <%@ Register TagPrefix="adverseEvents" TagName="List" Src="~/Areas/app/WebForms/AdverseEvents/Controls/List.ascx" %>
 <%@ Register TagPrefix="encounters" TagName="MaintenanceList" Src="~/Areas/app/WebForms/Encounters/Controls/MaintenanceList.ascx" %>
@@ -44,7 +45,7 @@
             </stx:NavigationPanel>
             <stxPanel:ActivatableControlPanel ID="ActivatableControlPanel" runat="server" ActivatedPanelPreferenceId="SubjectOverview" OnCanActivate="ActivatableControlPanel_CanActivate">
                 <ContentTemplate>
-                    <stxPanel:ActivatableControl ID="Dashboard" runat="server" />
+                    <subjects:Dashboard ID="Dashboard" runat="server" OnGetData="GetEntity" />
                     <subjects:AttributesView ID="Attributes" runat="server" OnGetData="Attributes_GetData" />
                     <subjectMedications:List ID="MedicationList" runat="server" OnGetData="MedicationList_GetData" OnDelete="MedicationList_DeleteItem" />
                     <subjects:AccountSettingsView ID="AccountSettings" runat="server" OnGetData="AccountSettings_GetData" OnSendWelcomeMessageProcessed="AccountSettings_SendWelcomeMessageProcessed" />
