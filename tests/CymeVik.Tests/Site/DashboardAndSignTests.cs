@@ -43,6 +43,22 @@ namespace CymeVik.Tests.Site
         }
 
         [Fact]
+        public void TimelineOpensExistingEncountersAndOffersNewOnesByTheBuiltIntervalRules()
+        {
+            var control = Markup.Parse(new Subjects_Controls_Timeline());
+            DataCollectionSummary summary = LoadSummary();
+            control.GetData += () => summary;
+            var canCreate = typeof(Subjects_Controls_Timeline).GetMethod("CanCreateEncounter", BindingFlags.Instance | BindingFlags.NonPublic);
+            var visited = new IntervalEncounter(3, 341) { EncounterCreateDate = DateTime.Today, IntervalType = IntervalType.Fixed };
+            var due = new IntervalEncounter(4, null) { IntervalType = IntervalType.Fixed, IntervalUsageType = IntervalUsageType.FollowUpInterval, SubjectIntervalStatus = SubjectIntervalStatus.EncounterDue };
+            var screening = new IntervalEncounter(5, null) { IntervalType = IntervalType.Fixed, IntervalUsageType = IntervalUsageType.Screening, SubjectIntervalStatus = SubjectIntervalStatus.EncounterDue };
+
+            Assert.True((bool)canCreate.Invoke(control, new object[] { visited }));
+            Assert.True((bool)canCreate.Invoke(control, new object[] { due }));
+            Assert.False((bool)canCreate.Invoke(control, new object[] { screening }));
+        }
+
+        [Fact]
         public void SignPageOffersOnlyCompleteGroupsForSigning()
         {
             var control = Markup.Parse(new Subjects_Controls_DataCollectionSummary());
