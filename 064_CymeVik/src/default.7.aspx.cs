@@ -69,6 +69,11 @@ using User = CymeVik.Business.Security.User;
         PageLinks.Account.Logout.UrlCreator().Redirect();
         }
       
+      protected List<CymeVik.Business.Sessions.Session> SessionList_GetData()
+         {
+         return ServiceLocator<CymeVik.Business.Services.ISessionServices>.Instance.GetList();
+         }
+
       protected List<User> UserList_GetData()
          {
          return DataCache.GetCachedObject<List<User>>(UsersDataLoaders.GetAllUsers);

@@ -3,21 +3,21 @@ using System.Collections;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Utils;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
+using CymeVikSettings = CymeVik.Business.Config.CymeVikSettings;
 
-public partial class SystemConfiguration_Update : UpdateEntityBasePage<ICymeVikSettings>
+public partial class SystemConfiguration_Update : UpdateEntityBasePage<CymeVikSettings>
 {
     #region Data Binding Implementation
 
     /// <summary>
-    /// Same save order as the wizard: save settings, register scheduled jobs, then refresh the
-    /// configuration status.
+    /// Same save order as the wizard: save settings, then refresh the configuration status
+    /// (the scheduler rebuilds its jobs itself when the settings change).
     /// </summary>
     public override Boolean OnSave()
     {
 
         ApplicationContext.CymeVikSettings.Save();
-
-        SystemUtils.RegisterScheduledJobs();
 
         ApplicationContext.ConfigurationStatus.Refresh();
 
@@ -32,7 +32,7 @@ public partial class SystemConfiguration_Update : UpdateEntityBasePage<ICymeVikS
     /// <summary>
     /// Edits the shared system-wide settings object, not a per-user copy.
     /// </summary>
-    protected override ICymeVikSettings GetEntity()
+    protected override CymeVikSettings GetEntity()
     {
         return ApplicationContext.CymeVikSettings;
     }

@@ -3,8 +3,10 @@ using System.Collections;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Utils;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
+using CymeVikSettings = CymeVik.Business.Config.CymeVikSettings;
 
-public partial class SystemConfiguration_Wizard : UpdateEntityBasePage<ICymeVikSettings>
+public partial class SystemConfiguration_Wizard : UpdateEntityBasePage<CymeVikSettings>
 {
     #region Construction
 
@@ -22,15 +24,13 @@ public partial class SystemConfiguration_Wizard : UpdateEntityBasePage<ICymeVikS
     #region Data Binding Implementation
 
     /// <summary>
-    /// Order matters: settings are saved first so job registration and the status refresh read the
-    /// new values.
+    /// Order matters: settings are saved first so the status refresh reads the new values (the
+    /// scheduler rebuilds its jobs itself when the settings change).
     /// </summary>
     public override Boolean OnSave()
     {
 
         ApplicationContext.CymeVikSettings.Save();
-
-        SystemUtils.RegisterScheduledJobs();
 
         ApplicationContext.ConfigurationStatus.Refresh();
 
@@ -42,13 +42,13 @@ public partial class SystemConfiguration_Wizard : UpdateEntityBasePage<ICymeVikS
         return ContextManager.Current.GetGlobalParameters();
     }
 
-    protected override ICymeVikSettings GetEntity()
+    protected override CymeVikSettings GetEntity()
     {
         return ApplicationContext.CymeVikSettings;
     }
     #endregion
 
-    protected ICymeVikSettings Configuration_GetData()
+    protected CymeVikSettings Configuration_GetData()
     {
         return ApplicationContext.CymeVikSettings;
     }    
@@ -68,7 +68,7 @@ public partial class SystemConfiguration_Wizard : UpdateEntityBasePage<ICymeVikS
     /// </summary>
     protected void RestartApplicationButton_Click(Object sender, EventArgs e)
     {
-        ApplicationContext.RestartApplication();
+        SystemUtils.RestartApplication();
 
         CymeVik.Web.UI.Navigation.Pages.PageLinks.Account.Logout.UrlCreator().Redirect();
     }

@@ -38,8 +38,7 @@ public partial class SystemAdministration_Default
 
     protected global::Users_Controls_List UserList;
 
-    // Sessions_Controls_List is left out of the build (reason in the site csproj, S5 section).
-    protected global::System.Web.UI.UserControl SessionList;
+    protected global::Sessions_Controls_List SessionList;
 
     protected global::SubjectNotifications_Controls_Search NotificationLogSearch;
 

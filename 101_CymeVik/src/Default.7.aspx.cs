@@ -4,7 +4,9 @@ using System.Collections.Generic;
 using CymeVik.Web.UI.Controls;
 using CymeVik.Web.UI.Core.Pages;
 using CymeVik.Web.UI.Core.UserControls;
-using CymeVik.Web.UI.Core.SessionManagement;
+using CymeVik.Business.Services;
+using CymeVik.Business.Services.Locator;
+using CymeVik.Business.Sessions;
 
 public partial class Sessions_Default : BasePage
 {
@@ -18,16 +20,11 @@ public partial class Sessions_Default : BasePage
 	}
 
 	/// <summary>
-	/// Reads live sessions from the module registered as "Session"; the cast throws if that module
-	/// is of another type.
+	/// Reads the live sessions from the session store (the database), as the system summary lists them.
 	/// </summary>
-	protected List<SessionStateDetails> SessionList_GetData()
+	protected List<Session> SessionList_GetData()
 	{
-		var module = Context.ApplicationInstance.Modules["Session"];
-		var sessionModule = (CymeVikSessionStateModule)module;
-
-		// Copied into a new list so the list control works on its own copy.
-		return new List<SessionStateDetails>(sessionModule.GetSessionDetailsList());
+		return ServiceLocator<ISessionServices>.Instance.GetList();
 	}
 
 	protected override IDictionary GetDataCacheParameters()

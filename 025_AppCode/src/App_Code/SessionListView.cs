@@ -1,19 +1,19 @@
 using System.Web.UI;
 using CymeVik.Web.UI.Controls.ListViews;
-using CymeVik.Web.UI.Core.SessionManagement;
+using CymeVik.Business.Sessions;
 
 namespace App_Code
 {
-    // Moved unchanged from ListViewCustom.cs (built): SessionStateDetails is left out of CymeVik.Web.UI, so this list view stays out of the build.
+    // Moved from ListViewCustom.cs (built): it lists the stored sessions (Business.Sessions.Session), as the Sessions_Controls_List binds them.
 
     /// <summary>
     /// Table list of session state details.
     /// </summary>
-    public class SessionListView : TableListView<SessionStateDetails>
+    public class SessionListView : TableListView<Session>
     {
         #region ItemTemplate
 
-        [TemplateContainer(typeof(ListViewDataItem<SessionStateDetails>))]
+        [TemplateContainer(typeof(ListViewDataItem<Session>))]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public override ITemplate ItemTemplate
         {

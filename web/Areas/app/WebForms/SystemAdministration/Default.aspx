@@ -6,6 +6,7 @@
 <%@ Register TagPrefix="customers" TagName="List" Src="~/Areas/app/WebForms/Customers/Controls/List.ascx" %>
 <%@ Register TagPrefix="users" TagName="List" Src="~/Areas/app/WebForms/Users/Controls/List.ascx" %>
 <%@ Register TagPrefix="subjectNotifications" TagName="Search" Src="~/Areas/app/WebForms/SubjectNotifications/Controls/Search.ascx" %>
+<%@ Register TagPrefix="sessions" TagName="List" Src="~/Areas/app/WebForms/Sessions/Controls/List.ascx" %>
 <asp:Content ContentPlaceHolderID="PageTitleContent" runat="server"><asp:Literal runat="server" Text="<%$ Resources:Pages, systemadministration.default.Text %>" /></asp:Content>
 <asp:Content ContentPlaceHolderID="ToolbarContent" runat="server">
     <stxToolbar:ToolbarImageButton ID="LockApplicationButton" runat="server" ResourceKey="LockApplication" />
@@ -32,7 +33,7 @@
             <systemConfiguration:Attributes ID="Configuration" runat="server" />
             <customers:List ID="CustomerList" runat="server" OnGetData="CustomerList_GetData" OnDelete="CustomerList_DeleteItem" />
             <users:List ID="UserList" runat="server" OnGetData="UserList_GetData" OnDelete="UserList_Delete" />
-            <stxPanel:ActivatableControl ID="SessionList" runat="server" />
+            <sessions:List ID="SessionList" runat="server" OnGetData="SessionList_GetData" />
             <subjectNotifications:Search ID="NotificationLogSearch" runat="server" />
             <systemConfiguration:BatchLog ID="BatchLog" runat="server" OnGetData="BatchLog_GetData" />
             <systemConfiguration:SystemTools ID="SystemTools" runat="server" />

@@ -4,10 +4,8 @@ using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Business.UserNS;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Web.UI.Caching;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.DataLoaders;
-using CymeVik.Web.UI.Navigation.Core;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Security;
 using System;
@@ -80,7 +78,7 @@ namespace CymeVik.Web.App.Account
 
         protected Boolean IsCurrentUser
         {
-            get { return Entity.UserId == this.SessionManager.AuthorizationContext.UserId; }
+            get { return Entity.UserId == CymeVikPrincipal.Current.UserId; }
         }
 
         #endregion Properties
@@ -99,16 +97,14 @@ namespace CymeVik.Web.App.Account
             // The address verification email goes only to users who are newly created and active.
             if (isNew && user.IsActive)
             {
-                ServiceLocator<IEmailServices>.Instance.SendEmailAddressVerificationEmail(null, user, null, null);
+                ServiceLocator<IEmailServices>.Instance.SendEmailAddressVerificationEmail(null, null, user, null);
             }
 
             // When the account being edited is the signed-in user's own, the session's username,
-            // roles and AbVersion are refreshed to match the saved record.
+            // roles and AbVersion are refreshed to match the saved record: the cached login result is dropped and read again.
             if (IsCurrentUser)
             {
-                this.SessionManager.AuthorizationContext.Username = user.Username;
-                this.SessionManager.AuthorizationContext.ResetSystemRolesFromDatabase();
-                ContextManager.Current.SessionManager.AuthorizationContext.LoginResult.UserLogin.AbVersion = user.AbVersion;
+                CymeVikWebApiCache.Instance.ClearLoginResultCache(user.UserId);
             }
 
             return true;
@@ -187,7 +183,7 @@ namespace CymeVik.Web.App.Account
 
         protected void ResetPassword_Click(Object sender, EventArgs e)
         {
-            ServiceLocator<IEmailServices>.Instance.SendForgotPasswordEmail(null, this.Entity.Username);
+            ServiceLocator<IEmailServices>.Instance.SendForgotPasswordEmail(null, null, this.Entity.Username);
 
             ContextManager.Current.SessionManager.PageHistory.ToPreviousPage();
         }
@@ -206,11 +202,11 @@ namespace CymeVik.Web.App.Account
                     // A missing IsMyAccount parameter counts as false.
                     if (isMyAccount == null || !isMyAccount.Value)
                     {
-                        PageLinks.Account.Update.UrlCreator(Entity.CustomerId, Entity.UserId).Redirect();
+                        PageLinks.Account.Update.UrlCreator(Entity.PrimaryCustomer, Entity.UserId).Redirect();
                     }
                     else
                     {
-                        PageLinks.Account.MyAccount.UrlCreator(Entity.CustomerId, Entity.UserId).Redirect();
+                        PageLinks.Account.MyAccount.UrlCreator(Entity.PrimaryCustomer, Entity.UserId).Redirect();
                     }
                 }
             }
@@ -225,11 +221,11 @@ namespace CymeVik.Web.App.Account
         {
             var function = UsersDataLoaders.SelectUser;
 
-            // For a new entity, a Passport user is built for the requested customer and cached, so
+            // For a new entity, a Normal user is built for the requested customer and cached, so
             // the read below returns it.
             if (IsNewEntity(function))
             {
-                var newUser = new User(SessionManager.AuthorizationContext.UserId, CustomerIdRequestParameter, UserType.Passport);
+                var newUser = new User(CymeVikPrincipal.Current.UserId, CustomerIdRequestParameter, UserType.Normal);
                 DataCache.AddCachedObject(function, newUser);
             }
 
