@@ -29,14 +29,9 @@ public class Encounters_Controls_List : ListUserControl<EncounterDataSet.Encount
     {
         get
         {
-            var enrollment = (EnrollmentStatus)DataCache.Parameters["enrollmentStatus"];
-            // A deceased subject is offered no intervals for new encounters. The enrollmentStatus
-            // parameter must be present, because unboxing a missing value throws.
-            if (enrollment == EnrollmentStatus.Deceased)
-            {
-                return new List<IntervalValue>();
-            }
-            return DataCache.GetCachedObject<int, int, EnrollmentStatus, List<IntervalValue>>(IntervalDataLoaders.ListForNewEncounter);
+            // No interval in which the subject is deceased is offered for a new encounter: the
+            // loader leaves out the intervals whose SubjectIntervalStatus is Deceased.
+            return DataCache.GetCachedObject<int, int, int, EnrollmentStatus, List<IntervalValue>>(IntervalDataLoaders.ListForNewEncounter);
         }
     }
 
@@ -96,17 +91,17 @@ public class Encounters_Controls_List : ListUserControl<EncounterDataSet.Encount
 
     protected string GetCompletionStatusLabel(DataCompletionStatus status)
     {
-        // Complete and CompleteAndOnTime show "Yes", NoDataEntered shows "Unknown", and Incomplete
-        // and Late show "No". Any other value throws. GetRowCssClass must cover the same values.
+        // Complete and NoDataAndComplete show "Yes", Unknown shows "Unknown", and Incomplete
+        // and NoDataAndIncomplete show "No". Any other value throws. GetRowCssClass must cover the same values.
         switch (status)
         {
             case DataCompletionStatus.Complete:
-            case DataCompletionStatus.CompleteAndOnTime:
+            case DataCompletionStatus.NoDataAndComplete:
                 return ResourceContext.ResourceProvider.GetText(ResourceType.Label, "Yes");
-            case DataCompletionStatus.NoDataEntered:
+            case DataCompletionStatus.Unknown:
                 return ResourceContext.ResourceProvider.GetText(ResourceType.Label, "Unknown");
             case DataCompletionStatus.Incomplete:
-            case DataCompletionStatus.Late:
+            case DataCompletionStatus.NoDataAndIncomplete:
                 return ResourceContext.ResourceProvider.GetText(ResourceType.Label, "No");
 
             default:
@@ -121,12 +116,12 @@ public class Encounters_Controls_List : ListUserControl<EncounterDataSet.Encount
         switch (status)
         {
             case DataCompletionStatus.Complete:
-            case DataCompletionStatus.CompleteAndOnTime:
+            case DataCompletionStatus.NoDataAndComplete:
                 return "";
-            case DataCompletionStatus.NoDataEntered:
+            case DataCompletionStatus.Unknown:
                 return "urgentRow";
             case DataCompletionStatus.Incomplete:
-            case DataCompletionStatus.Late:
+            case DataCompletionStatus.NoDataAndIncomplete:
                 return "highlightRow";
 
             default:

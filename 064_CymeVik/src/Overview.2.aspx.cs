@@ -77,8 +77,7 @@ public class Subjects_Overview : EntityBasePage<Subject>, IProjectSelector
     protected Subjects_Controls_AccountSettingsView AccountSettings;
     protected Tasks_Controls_Search TaskSearch;
     protected AdverseEvents_Controls_List AdverseEventList;
-    // Encounters_Controls_List is left out of the build (reason in the site csproj, S3 section).
-    protected System.Web.UI.UserControl EncounterList;
+    protected Encounters_Controls_List EncounterList;
     protected Reports_Controls_SubjectReports SubjectReportTemplates;
     protected System.Web.UI.UpdatePanel ChangeReasonUpdatePanel;
     protected System.Web.UI.WebControls.Panel ChangeReasonPanel;

@@ -32,6 +32,54 @@ namespace CymeVik.Business.SubjectsNS
         }
 
         /// <summary>
+        /// Selects the audit log of a subject medication: its revisions (dbo.SubjectMedicationAuditLog).
+        /// </summary>
+        /// <param name="subjectMedicationId">The subject medication id.</param>
+        /// <returns>One row for each revision.</returns>
+        public static AuditLogDataSet.SubjectMedicationAuditLogDataTable SelectAuditInfo(int subjectMedicationId)
+        {
+            return SelectAuditInfo(Data.Dao.Subjects.SubjectMedicationDAO.GetRevisions(subjectMedicationId));
+        }
+
+        /// <summary>
+        /// Fills the audit log table from the revisions, the action taken as its name (Added, Modified, Deleted).
+        /// </summary>
+        /// <param name="revisions">The revisions of one subject medication.</param>
+        /// <returns>One row for each revision.</returns>
+        public static AuditLogDataSet.SubjectMedicationAuditLogDataTable SelectAuditInfo(IEnumerable<Subjects.SubjectMedicationRevision> revisions)
+        {
+            var table = new AuditLogDataSet.SubjectMedicationAuditLogDataTable();
+            foreach (var revision in revisions)
+            {
+                var row = (AuditLogDataSet.SubjectMedicationAuditLogRow)table.NewRow();
+                switch (CymeVik.Common.Core.Utils.ChangeActionUtils.Convert(revision.ActionTaken))
+                {
+                    case CymeVik.Common.Core.Enums.ChangeAction.Insert: row.ActionTaken = "Added"; break;
+                    case CymeVik.Common.Core.Enums.ChangeAction.Update: row.ActionTaken = "Modified"; break;
+                    case CymeVik.Common.Core.Enums.ChangeAction.Delete: row.ActionTaken = "Deleted"; break;
+                    default: row.ActionTaken = revision.ActionTaken; break;
+                }
+                row["ActionDate"] = revision.ActionDate;
+                row["Username"] = (object)revision.Username ?? DBNull.Value;
+                row["OldBeginDate"] = (object)revision.OldBeginDate ?? DBNull.Value;
+                row["NewBeginDate"] = (object)revision.NewBeginDate ?? DBNull.Value;
+                row["OldEndDate"] = (object)revision.OldEndDate ?? DBNull.Value;
+                row["NewEndDate"] = (object)revision.NewEndDate ?? DBNull.Value;
+                row["OldDose"] = (object)revision.OldDose ?? DBNull.Value;
+                row["NewDose"] = (object)revision.NewDose ?? DBNull.Value;
+                row["OldTimesPerDay"] = (object)revision.OldTimesPerDay ?? DBNull.Value;
+                row["NewTimesPerDay"] = (object)revision.NewTimesPerDay ?? DBNull.Value;
+                row["OldAdministrationRouteId"] = (object)revision.OldAdministrationRouteId ?? DBNull.Value;
+                row["NewAdministrationRouteId"] = (object)revision.NewAdministrationRouteId ?? DBNull.Value;
+                row["OldNote"] = (object)revision.OldNote ?? DBNull.Value;
+                row["NewNote"] = (object)revision.NewNote ?? DBNull.Value;
+                row["ChangeReason"] = (object)revision.ChangeReason ?? DBNull.Value;
+                table.Rows.Add(row);
+            }
+            return table;
+        }
+
+        /// <summary>
         /// Loads the data as a typed dataset.
         /// </summary>
         /// <param name="userId">Current user.</param>

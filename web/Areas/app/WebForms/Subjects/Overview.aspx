@@ -7,7 +7,7 @@
 <%@ Register TagPrefix="subjects" TagName="EnrollSubject" Src="~/Areas/app/WebForms/Subjects/Controls/EnrollSubject.ascx" %>
 <%@ Register TagPrefix="subjectMedications" TagName="List" Src="~/Areas/app/WebForms/SubjectMedications/Controls/List.ascx" %>
 <%@ Register TagPrefix="adverseEvents" TagName="List" Src="~/Areas/app/WebForms/AdverseEvents/Controls/List.ascx" %>
-<%@ Register TagPrefix="encounters" TagName="MaintenanceList" Src="~/Areas/app/WebForms/Encounters/Controls/MaintenanceList.ascx" %>
+<%@ Register TagPrefix="encounters" TagName="List" Src="~/Areas/app/WebForms/Encounters/Controls/List.ascx" %>
 <%@ Register TagPrefix="randomizations" TagName="RandomizeSubject" Src="~/Areas/app/WebForms/Randomizations/Controls/RandomizeSubject.ascx" %>
 <%@ Register TagPrefix="tasks" TagName="Search" Src="~/Areas/app/WebForms/Tasks/Controls/Search.ascx" %>
 <%@ Register TagPrefix="reports" TagName="SubjectReports" Src="~/Areas/app/WebForms/Reports/Controls/SubjectReports.ascx" %>
@@ -50,7 +50,7 @@
                     <subjects:AccountSettingsView ID="AccountSettings" runat="server" OnGetData="AccountSettings_GetData" OnSendWelcomeMessageProcessed="AccountSettings_SendWelcomeMessageProcessed" />
                     <tasks:Search ID="TaskSearch" runat="server" />
                     <adverseEvents:List ID="AdverseEventList" runat="server" OnGetParentData="GetEntity" OnGetData="AdverseEventList_GetData" OnDelete="AdverseEventList_DeleteItem" />
-                    <encounters:MaintenanceList ID="EncounterList" runat="server" OnGetData="EncounterList_GetData" />
+                    <encounters:List ID="EncounterList" runat="server" OnGetData="EncounterList_GetData" />
                     <reports:SubjectReports ID="SubjectReportTemplates" runat="server" OnGetData="SubjectReportTemplates_GetData" />
                 </ContentTemplate>
             </stxPanel:ActivatableControlPanel>
