@@ -22,7 +22,7 @@ public partial class Tests_VariablePanelTest : System.Web.UI.Page
 
         for (int i = 0; i < numVariableGroups; i++)
         {
-            VariableGroup variableGroup = new VariableGroup(1, 1, null, false, VariableGroupCategory.IMPORT);
+            VariableGroup variableGroup = new VariableGroup(1, 1, null, false, false, VariableGroupCategory.Subject);
             list.Add(variableGroup);
             variableGroup.VariableGroupName = "VG" + i;
 
@@ -30,14 +30,14 @@ public partial class Tests_VariablePanelTest : System.Web.UI.Page
             {
                 Variable variable = variableGroup.CreateNewVariable();
                 variable.VariableName = "v" + j;
-                variable.VariableType = VariableType.NUMERIC;
+                variable.VariableType = VariableType.Numeric;
                 variable.DefaultValue = j.ToString();
 
                 // Even indexes become three-item drop-down lists; odd multiples of 3 (3, 9, 15...)
                 // get two identical missing values, so duplicates reach the builder.
                 if (j % 2 == 0)
                 {
-                    variable.VariableType = VariableType.DROP_DOWN_LIST;
+                    variable.VariableType = VariableType.DropDownList;
                     variable.CreateNewPickListElement(1, "One");
                     variable.CreateNewPickListElement(2, "Two");
                     variable.CreateNewPickListElement(3, "Three");

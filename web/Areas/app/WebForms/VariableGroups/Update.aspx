@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Areas/app/WebForms/_masterPages/Main.Master" Inherits="VariableGroups_Update" %>
+<%@ Page Language="C#" MasterPageFile="~/Areas/app/WebForms/_masterPages/Main.Master" Inherits="CymeVik.Web.Services.Areas.app.WebForms.VariableGroups.Update" %>
 <%@ Register TagPrefix="variableGroups" TagName="Versioner" Src="~/Areas/app/WebForms/VariableGroups/Controls/Versioner.ascx" %>
 <%@ Register TagPrefix="variableGroups" TagName="Attributes" Src="~/Areas/app/WebForms/VariableGroups/Controls/Attributes.ascx" %>
 <%@ Register TagPrefix="variableGroups" TagName="Dependencies" Src="~/Areas/app/WebForms/VariableGroups/Controls/Dependencies.ascx" %>
@@ -6,7 +6,7 @@
 <%@ Register TagPrefix="variableGroups" TagName="Preview" Src="~/Areas/app/WebForms/VariableGroups/Controls/Preview.ascx" %>
 <%@ Register TagPrefix="variables" TagName="List" Src="~/Areas/app/WebForms/Variables/Control/List.ascx" %>
 <%@ Register TagPrefix="variables" TagName="Update" Src="~/Areas/app/WebForms/Variables/Controls/Update.ascx" %>
-<%@ Reference Control="~/Areas/app/WebForms/Variables/Controls/CopyVariables.ascx" %>
+<%@ Register TagPrefix="variables" TagName="CopyVariables" Src="~/Areas/app/WebForms/Variables/Controls/CopyVariables.ascx" %>
 <%@ Reference Control="~/Areas/app/WebForms/VariableGroups/Controls/SignChangeReason.ascx" %>
 <asp:Content ContentPlaceHolderID="PageTitleContent" runat="server"><asp:Literal runat="server" Text="<%$ Resources:Pages, variablegroups.update.Text %>" /></asp:Content>
 <asp:Content ContentPlaceHolderID="ToolbarContent" runat="server">
@@ -27,6 +27,7 @@
     <stx:NavigationPanel ID="NavigationPanel" runat="server">
         <stxButton:ActivationButton ID="AttributesButton" runat="server" ResourceKey="VariableGroupAttributes" ControlID="Attributes" />
         <stxButton:ActivationButton ID="VariableListButton" runat="server" ResourceKey="VariableList" ControlID="VariableList" />
+        <stxButton:ActivationButton ID="CopyVariablesButton" runat="server" ResourceKey="CopyVariables" ControlID="CopyVariables" Visible="<%# !IsUniversalVariableGroup %>" />
         <stxButton:ActivationButton ID="LayoutButton" runat="server" ResourceKey="VariableGroupLayout" ControlID="Layout" />
         <stxButton:ActivationButton ID="DependenciesButton" runat="server" ResourceKey="VariableGroupDependencies" ControlID="Dependencies" />
         <stxButton:ActivationButton ID="PreviewButton" runat="server" ResourceKey="VariableGroupPreview" ControlID="Preview" />
@@ -35,6 +36,7 @@
         <ContentTemplate>
             <variableGroups:Attributes ID="Attributes" runat="server" OnGetData="GetEntity" />
             <variables:List ID="VariableList" runat="server" OnGetData="GetEntity" OnItemCommand="VariableList_ItemCommand" OnNewItem="VariableList_NewItem" OnCopy="VariableList_CopyItem" OnDelete="VariableList_DeleteItem" />
+            <variables:CopyVariables ID="CopyVariables" runat="server" OnGetData="GetEntity" Visible="<%# !IsUniversalVariableGroup %>" />
             <variableGroups:Layout ID="Layout" runat="server" OnGetData="GetEntity" />
             <variableGroups:Dependencies ID="Dependencies" runat="server" OnGetData="GetEntity" />
             <variableGroups:Preview ID="Preview" runat="server" OnGetData="GetEntity" />

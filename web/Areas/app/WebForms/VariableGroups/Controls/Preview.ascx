@@ -1,4 +1,4 @@
-<%@ Control Language="C#" Inherits="VariableGroups_Controls_Preview" %>
+<%@ Control Language="C#" Inherits="CymeVik.Web.App.VariableGroups.Controls.Preview" %>
 <%@ Register TagPrefix="dep" Namespace="CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore" Assembly="CymeVik.Web.UI" %>
 <asp:CheckBox ID="PerformValidation" runat="server" Text="<%$ Resources:Labels, PerformValidation.Text %>" OnCheckedChanged="PerformValidation_CheckedChanged" />
 <asp:CheckBox ID="ShowActionsMenuCheckBox" runat="server" Text="<%$ Resources:Labels, ShowActionsMenu.Text %>" />
@@ -6,4 +6,4 @@
 <telerik:RadDatePicker ID="EncounterDateText" runat="server" />
 <stxButton:IconButton runat="server" ResourceKey="PdfExport" OnClick="PDF_Click" />
 <stxInput:ValidationSummary ID="ValidationSummary1" runat="server" />
-<dep:DataEntryPanel ID="DataEntryPanel" runat="server" DisplayContext-ItemProvider='<%# Adapter %>' DisplayContext-Preview="true" />
+<dep:DataEntryPanel ID="DataEntryPanel" runat="server" DisplayContext-ItemProvider='<%# Provider %>' DisplayContext-Preview="true" />

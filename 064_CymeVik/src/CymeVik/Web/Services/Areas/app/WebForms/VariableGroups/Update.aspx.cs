@@ -21,6 +21,7 @@ using CymeVik.Common.Core.DataTypes;
 using CymeVik.Common.Core.FunctionInvoker;
 using CymeVik.Common.Core;
 using CymeVik.Core.Caches;
+using LinkButton = System.Web.UI.WebControls.LinkButton;
 
 namespace CymeVik.Web.Services.Areas.app.WebForms.VariableGroups
 {
@@ -73,7 +74,7 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.VariableGroups
             }
         }
 
-        protected bool IsUniversalVariableGroup => Entity.Category == VariableGroupCategory.Universal;
+        protected bool IsUniversalVariableGroup => Entity.Category == VariableGroupCategory.Subject;
 
         /// <summary>
         /// Change reasons apply only when the project has both change reasons and versioning
@@ -126,9 +127,9 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.VariableGroups
 
             var isAdding = !EntityIdManager.IsIdForPersistedEntity(entity.VariableGroupId);
 
-            // Null means no forced requiredness change; ForceUnknown is passed only when the user
+            // Null means no forced requiredness change; Unknown is passed only when the user
             // or the no-data rule asked for it.
-            var settingToUnknownFromUi = forceCompletionStatusAsUnknown ? VariableGroupRequirednessChanges.ForceUnknown : (VariableGroupRequirednessChanges?)null;
+            var settingToUnknownFromUi = forceCompletionStatusAsUnknown ? VariableGroupRequirednessChanges.Unknown : (VariableGroupRequirednessChanges?)null;
             var newEntity = VariableGroupManager.UpdateDataAndRecreateVariableGroup(entity, settingToUnknownFromUi);
 
             // The manager returns a new object, so the cache must point to it. Otherwise later
@@ -392,7 +393,7 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.VariableGroups
             DataCache.AddCachedObject("EntityCopy", Entity.Copy());
 
             var newVariable = Entity.CreateNewVariable();
-            newVariable.RequiredType = RequiredType.Optional;
+            newVariable.RequiredType = RequiredType.No;
             // The new variable starts as optional with layout template type 0 until the user edits
             // it in the dialog.
             newVariable.LayoutTemplateTypeId = 0;
@@ -556,14 +557,14 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.VariableGroups
 
             // Universal groups check the customer-wide death date; discontinuation groups check
             // the project's discontinuation date.
-            if (entity.Category == VariableGroupCategory.Universal)
+            if (entity.Category == VariableGroupCategory.Subject)
             {
                 var isDeathDateSet = Business.Variables.VariableManager.HasSpecialVariableBeenSet(entity.CustomerId, null, SpecialVariableType.DeathDate);
                 DataCache.AddCachedObject("isDeathDateSet", isDeathDateSet);
             }
-            else if (entity.Category == VariableGroupCategory.Discontinuation)
+            else if (entity.Category == VariableGroupCategory.Project)
             {
-                var isDiscontinuationDateSet = Business.Variables.VariableManager.HasSpecialVariableBeenSet(entity.CustomerId, entity.ProjectId, SpecialVariableType.DiscontinuationDate);
+                var isDiscontinuationDateSet = Business.Variables.VariableManager.HasSpecialVariableBeenSet(entity.CustomerId, entity.ProjectId, SpecialVariableType.Discontinuation);
                 DataCache.AddCachedObject("isDiscontinuationDateSet", isDiscontinuationDateSet);
             }
         }

@@ -187,20 +187,20 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.SubjectHome.Controls
 
                 if (encounterHolder.HasEncounter && !EncounterHolder.IsEditable)
                 {
-                    var message = new ValidationMessage(ErrorCode.CannotEditExistingInterval, EncounterHolder.IntervalName);
+                    var message = new ValidationMessage(ErrorCode.IntervalIsNotEditable, EncounterHolder.IntervalName);
                     Page.Validators.Add(new FailedValidation(message));
                     return false;
                 }
 
                 if (!encounterHolder.HasEncounter && !EncounterHolder.IsCreatable)
                 {
-                    var message = new ValidationMessage(ErrorCode.CannotCreateExistingInterval, EncounterHolder.IntervalName);
+                    var message = new ValidationMessage(ErrorCode.IntervalIsNotCreatable, EncounterHolder.IntervalName);
                     Page.Validators.Add(new FailedValidation(message));
                     return false;
                 }
                 
                 if (encounterHolder.IntervalUsageType == IntervalUsageType.Screening &&
-                    encounterHolder.IntervalType == IntervalType.Core)
+                    encounterHolder.IntervalType == IntervalType.Fixed)
                 {
                     VariableDataEntryDataSet dataSet = DataSetAdapter.DataSet;
 
@@ -216,7 +216,7 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.SubjectHome.Controls
                     _calculatedEnrollmentStatus = ScreeningEncounterUtils.AdjustEnrollmentStatus(encounterHolder.ProjectId, encounterDetails, _calculatedEnrollmentStatus);
                     
                     // If the subject is anonymous, everything is good to go, else...
-                    if (SubjectId.HasValue && Subject.Enrollment.EnrollmentStatus != EnrollmentStatus.NotYetScreened)
+                    if (SubjectId.HasValue && Subject.Enrollment.EnrollmentStatus != EnrollmentStatus.NotInProject)
                     {
                         var errors = new List<CymeVikError>();
                         
@@ -229,7 +229,7 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.SubjectHome.Controls
                             encounterDetails,
                             _calculatedEnrollmentStatus, 
                             encounterHolder.IsForDoubleEntry, 
-                            errors);
+                            errors, null);
 
                         if (errors.Any())
                         {
@@ -238,8 +238,8 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.SubjectHome.Controls
 
                             if (first.ErrorDefinition == ErrorDefinition.Legacy.EnrollmentFull)
                             {
-                                object location = first.Parameters.ContainsKey(ErrorParameterKey.Location) ? first.Parameters[ErrorParameterKey.Location] : "Unknown";
-                                object max = first.Parameters.ContainsKey(ErrorParameterKey.Max) ? first.Parameters[ErrorParameterKey.Max] : 0;
+                                object location = first.Parameters.ContainsKey(ErrorParameterKey.LimitingEntity) ? first.Parameters[ErrorParameterKey.LimitingEntity] : "Unknown";
+                                object max = first.Parameters.ContainsKey(ErrorParameterKey.Allowed) ? first.Parameters[ErrorParameterKey.Allowed] : 0;
                                 
                                 message = new ValidationMessage($"CannotEnrollMoreSubjects.{location}", max);
                             }
@@ -288,7 +288,7 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.SubjectHome.Controls
 
                 AddHiddenField("EnrollmentStatusId", ((int)subject.Enrollment.EnrollmentStatus).ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
-            else if (Subject.Enrollment.EnrollmentStatus == EnrollmentStatus.NotYetScreened)
+            else if (Subject.Enrollment.EnrollmentStatus == EnrollmentStatus.NotInProject)
             {
                 if (Portal == null)
                 {
@@ -297,7 +297,7 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.SubjectHome.Controls
 
                 ServiceLocator<IEncounterServices>.Instance.AddEncounterForSubjectNotInProject(ProjectValue, SiteId, Portal, Subject, EncounterHolder, invalidVariableGroupIds, _calculatedEnrollmentStatus, DataSetAdapter.GetDocumentInfoList());
 
-                User user = ServiceLocator<IUserServices>.Instance.Get(Subject.User.UserId);
+                User user = ServiceLocator<IUserServices>.Instance.Get(Subject.User.UserId, false);
                 string ip = Request.ServerVariables["REMOTE_ADDR"];
                 LoginAttempt loginAttempt = ServiceLocator<IAuthenticationServices>.Instance.GetLoginAttempt(user.Username, ip, Portal);
 
@@ -396,14 +396,14 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.SubjectHome.Controls
 
                     DataCache.Parameters["intervalId"] = intervalId;
 
-                    encounter = new Encounter(intervalId, ProjectId, subjectId);
-                    encounterHolder = EncounterDataEntryManager.SelectDataForAdd(ProjectValue.CustomerId, ProjectId, subjectId, intervalId);
+                    encounter = new Encounter(intervalId, ProjectId, subjectId, false);
+                    encounterHolder = EncounterDataEntryManager.SelectDataForAdd(ProjectValue.CustomerId, ProjectId, subjectId, intervalId, false);
                     encounterHolder.EncounterDataSet = encounter.DataSet;
                 }
                 else
                 {
-                    encounterHolder = EncounterDataEntryManager.SelectDataForUpdate(userId, ProjectValue.CustomerId, EncounterId.Value);
-                    encounter = new Encounter(encounterHolder.EncounterDataSet);
+                    encounterHolder = EncounterDataEntryManager.SelectDataForUpdate(userId, ProjectValue.CustomerId, EncounterId.Value, true, false);
+                    encounter = new Encounter(encounterHolder.EncounterDataSet, false);
                 }
 
                 DataCache.Parameters["projectId"] = encounter.ProjectId;
@@ -441,7 +441,7 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.SubjectHome.Controls
             {
                 if (Portal?.AllowAnonymousDataEntry != true)
                 {
-                    Page.Validators.Add(new FailedValidation(new ValidationMessage(ErrorCode.DataEntryForPortalNotAvailable, Array.Empty<object>())));
+                    Page.Validators.Add(new FailedValidation(new ValidationMessage(ErrorCode.PortalAnonymousSurveysNotEnabled, Array.Empty<object>())));
                 }
             }
         }
@@ -470,8 +470,8 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.SubjectHome.Controls
             CymeVikError error = ServiceLocator<IProjectServices>.Instance.CanScreenOrEnrollSubject(ProjectId, SiteId, willBeScreened, isInProject);
             if (error != null)
             {
-                object location = error.Parameters.ContainsKey(ErrorParameterKey.Location) ? error.Parameters[ErrorParameterKey.Location] : "Unknown";
-                object max = error.Parameters.ContainsKey(ErrorParameterKey.Max) ? error.Parameters[ErrorParameterKey.Max] : 0;
+                object location = error.Parameters.ContainsKey(ErrorParameterKey.LimitingEntity) ? error.Parameters[ErrorParameterKey.LimitingEntity] : "Unknown";
+                object max = error.Parameters.ContainsKey(ErrorParameterKey.Allowed) ? error.Parameters[ErrorParameterKey.Allowed] : 0;
                 
                 return new ValidationMessage($"CannotEnrollMoreSubjects.{location}", max);
             }
