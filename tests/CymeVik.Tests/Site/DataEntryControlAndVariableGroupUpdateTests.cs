@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Web.UI;
+using CymeVik.Business.IntervalsNS;
+using CymeVik.Business.UserNS;
+using CymeVik.Business.Variables;
+using CymeVik.Common.Core.Enums;
+using CymeVik.Data.Xsd;
+using CymeVik.Tests.WebUI;
+using CymeVik.Web.UI.Core;
+using CymeVik.Web.UI.Core.UserControls;
+using Xunit;
+using DataEntryControl = CymeVik.Web.Services.Areas.app.WebForms.SubjectHome.Controls.DataEntry;
+using DataEntryPanel = CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore.DataEntryPanel;
+using VariableGroupUpdatePage = CymeVik.Web.Services.Areas.app.WebForms.VariableGroups.Update;
+
+namespace CymeVik.Tests.Site
+{
+    public class DataEntryControlAndVariableGroupUpdateTests
+    {
+        private static void Set(object target, string name, object value)
+        {
+            var type = target.GetType();
+            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null && type.GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+                type = type.BaseType;
+            var field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+            if (field != null)
+                field.SetValue(target, value);
+            else
+                type.GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        [Fact]
+        public void DataEntryRefusesANewEncounterOfAnIntervalTheSubjectMayNotCreate()
+        {
+            WebHost.Request();
+            var control = new DataEntryControl { Page = new System.Web.UI.Page() };
+            Set(control, "DataEntryPanel", new DataEntryPanel());
+            Set(control, "IsEncounter", true);
+            var holder = new EncounterHolder(7, new EncounterDataSet(), new VariableDataEntryDataSet()) { IntervalName = "Week 1" };
+            control.DataCache.AddCachedObject("EncounterHolder", holder);
+
+            Assert.False(control.OnValidate());
+            Assert.Equal("ErrorMessage_IntervalIsNotCreatable", ((IValidator)Assert.Single(control.Page.Validators)).ErrorMessage);
+        }
+
+        [Theory]
+        [InlineData(VariableGroupCategory.Subject, "Attributes")]
+        [InlineData(VariableGroupCategory.ProjectSubject, "CopyVariables")]
+        public void UpdateOpensTheCopyVariablesTabOnlyForGroupsThatAreNotUniversal(VariableGroupCategory category, string openedTab)
+        {
+            WebHost.Request();
+            // The page's base class is an MVC ViewPage, which this assembly does not reference: it is reached by reflection.
+            var page = (Control)Activator.CreateInstance(typeof(VariableGroupUpdatePage));
+            Set(page, "Attributes", new VariableGroups_Controls_Attributes { ID = "Attributes" });
+            Set(page, "CopyVariables", new CymeVik.Web.App.Variables.Controls.CopyVariables { ID = "CopyVariables" });
+            Set(page, "ActivatableControlPanel", new ActivatableControlPanel { ActivatedPanelPreferenceId = "VariableGroupUpdate" });
+            var session = ContextManager.Current.SessionManager;
+            session.DataCache.AddCachedObject(typeof(VariableGroupUpdatePage).GetField("DataLoader").GetValue(null), new VariableGroup(1, 1, null, false, false, category));
+            session.UserPreference = new UserPreference(new UserPreferences(1, 1, new Dictionary<string, UserPreferenceValue>()));
+            session.UserPreference.SetValue("VariableGroupUpdate", "CopyVariables");
+
+            typeof(Control).GetMethod("OnDataBinding", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { EventArgs.Empty });
+
+            Assert.Equal(openedTab, session.UserPreference.GetValue("VariableGroupUpdate", ""));
+        }
+
+        private class VariablePanelTestPage : Tests_VariablePanelTest
+        {
+            internal string Code => GetCode();
+        }
+
+        [Fact]
+        public void VariablePanelTestBuildsTheScriptOfAHundredGroupsOfPickListAndNumericVariables()
+        {
+            string code = new VariablePanelTestPage().Code;
+
+            Assert.Contains("'VG99'", code);
+            Assert.Contains("Three", code);
+        }
+    }
+}
