@@ -162,7 +162,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
                         return Redirect(loginAttempt.SubjectLoginResult.UserType.GetLoginRedirectUrlCreator().Create());
                     }
 
-                    if (loginAttempt.UserType == UserType.SchoolStudent)
+                    if (loginAttempt.UserType == UserType.Subject)
                     {
                         return Redirect(loginAttempt.LoginResult.UserType.GetLoginRedirectUrlCreator().Create());
                     }

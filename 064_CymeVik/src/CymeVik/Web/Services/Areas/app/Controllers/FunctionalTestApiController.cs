@@ -104,19 +104,19 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
         /// <summary>
         /// Returns a comma-delimited list of email IDs filtered according to the given parameters
         /// </summary>
-        public string GetEmailIds(string username = null, string subject = null, EmailTemplateType type = EmailTemplateType.None, 
-            EmailStatus status = EmailStatus.None, DateTime? earliestCreateDate = null, DateTime? latestCreateDate = null)
+        public string GetEmailIds(string username = null, string subject = null, EmailTemplateType type = EmailTemplateType.NotSet, 
+            EmailStatus status = EmailStatus.NotSet, DateTime? earliestCreateDate = null, DateTime? latestCreateDate = null)
         {
             var emailService = ServiceLocator<IEmailServices>.Instance;
 
-            var emails = emailService.GetEmails(username, status, earliestCreateDate, latestCreateDate);
+            var emails = emailService.GetEmails(null, username, status, earliestCreateDate, latestCreateDate);
 
             if (!string.IsNullOrEmpty(subject))
             {
                 emails = emails.Where(v => v.Subject == subject).ToList();
             }
 
-            if (type != EmailTemplateType.None)
+            if (type != EmailTemplateType.NotSet)
             {
                 emails = emails.Where(v => v.TemplateType == type).ToList();
             }

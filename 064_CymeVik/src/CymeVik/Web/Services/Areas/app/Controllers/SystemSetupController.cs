@@ -18,7 +18,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 
         public ActionResult UserList(string sortColumn)
         {
-            List<Users> users = ServiceLocator<IUserServices>.Instance.GetUsers(100, null, UserType.Internal);
+            List<Users> users = ServiceLocator<IUserServices>.Instance.GetUsers(100, null, UserType.Normal);
             return PartialView(users);
         }
     }

@@ -33,7 +33,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
             ProjectId = projectId;
             SomeIntValue = 22;
             SomeValue = "SomeValue";
-            UserType = UserType.External;
+            UserType = UserType.Normal;
             VariableType = VariableType.Text;
             UserId = userId;
         }

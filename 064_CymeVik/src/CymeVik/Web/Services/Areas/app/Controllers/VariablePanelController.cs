@@ -68,9 +68,9 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
         protected void VerifyCompositeKey(int customerId, int projectId, int? intervalId = null)
         {
             IDictionary<string, int?> entityIds = CollectionUtils.CreateCaseInsensitiveDictionary<int?>();
-            entityIds.Add(EntityType.CustomerDto + "Id", customerId);
-            entityIds.Add(EntityType.ProjectDto + "Id", projectId);
-            if (intervalId != null) entityIds.Add(EntityType.IntervalDto + "Id", intervalId.Value);
+            entityIds.Add(EntityType.Customer + "Id", customerId);
+            entityIds.Add(EntityType.Project + "Id", projectId);
+            if (intervalId != null) entityIds.Add(EntityType.Interval + "Id", intervalId.Value);
             
             string errors = ServiceLocator<IEntityServices>.Instance.IsCompositeKeyValid(entityIds, true, false);
 
