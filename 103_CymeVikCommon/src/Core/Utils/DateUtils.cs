@@ -174,6 +174,21 @@ namespace CymeVik.Common.Core.Utils
         }
 
         /// <summary>
+        /// Convert a neutral date into a culture sensitive date; null when the date is not a neutral date.
+        /// </summary>
+        public static string ConvertNeutralDateToCurrentCultureNullIfFail(string date)
+        {
+            try
+            {
+                return ConvertNeutralDateToCurrentCulture(date);
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Convert a culture sensitive date into a neutral date.
         /// </summary>
         public static string ConvertCurrentCultureDateToNeutral(string date)

@@ -25,7 +25,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
     {
         public ActionResult ChangePassword(int userId, bool weakSecurity = false)
         {
-            var user = ServiceLocator<IUserServices>.Instance.Get(userId);
+            var user = ServiceLocator<IUserServices>.Instance.Get(userId, false);
             var model = new ChangePasswordModel();
             model.UserId = userId;
             model.Username = user.Username;
@@ -49,7 +49,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
                 }
                 else
                 {
-                    var userRecord = ServiceLocator<IAuthenticationServices>.Instance.GetUserLogin(userId: model.UserId, null, true);
+                    var userRecord = ServiceLocator<IAuthenticationServices>.Instance.GetUserLogin(userId: model.UserId, null, true, null);
 
                     if (userRecord == null)
                     {
@@ -120,7 +120,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 
         public ActionResult Unlock(string p)
         {
-            var token = new SecurityToken(p, SecurityTokenType.Unlock);
+            var token = new ExpiringSecurityToken(p, SecurityTokenType.UnlockAccount);
 
             if (!token.Valid)
             {
@@ -159,12 +159,12 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
                 {
                     if (loginAttempt.SubjectLoginResult != null) // Is admin and user impersonation requested
                     {
-                        return Redirect(loginAttempt.SubjectLoginResult.UserType.GetLoginRedirectUrlCreator().Create());
+                        return Redirect(SecurityUtils.GetLoginRedirectUrlCreator(loginAttempt.SubjectLoginResult.UserType).Create());
                     }
 
                     if (loginAttempt.UserType == UserType.Subject)
                     {
-                        return Redirect(loginAttempt.LoginResult.UserType.GetLoginRedirectUrlCreator().Create());
+                        return Redirect(SecurityUtils.GetLoginRedirectUrlCreator(loginAttempt.LoginResult.UserType).Create());
                     }
                     
                     if (ApplicationContext.ConfigurationStatus.GetLoginWarnings().Count > 0)
@@ -172,7 +172,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
                         return RedirectToAction("LoginWarning", "System");
                     }
                     
-                    return Redirect(loginAttempt.LoginResult.UserType.GetLoginRedirectUrlCreator().Create());
+                    return Redirect(SecurityUtils.GetLoginRedirectUrlCreator(loginAttempt.LoginResult.UserType).Create());
                 }
 
                 // Handle password change
@@ -221,7 +221,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 
         public ActionResult ResendVerificationEmail(int userId)
         {
-            var user = ServiceLocator<IUserServices>.Instance.Get(userId);
+            var user = ServiceLocator<IUserServices>.Instance.Get(userId, false);
 
             if (user != null && user.IsActive && !string.IsNullOrEmpty(user.EmailAddress))
             {
@@ -242,7 +242,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
                 return View("ResetPasswordLinkExpired");
             }
 
-            var user = ServiceLocator<IUserServices>.Instance.Get(token.UserId);
+            var user = ServiceLocator<IUserServices>.Instance.Get(token.UserId, false);
             var model = new ChangePasswordModel();
             model.UserId = token.UserId;
             model.Username = user.Username;
@@ -253,7 +253,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
         public ActionResult Update(int userId)
         {
             var model = new UpdateAccountModel();
-            var user = ServiceLocator<IUserServices>.Instance.Get(userId);
+            var user = ServiceLocator<IUserServices>.Instance.Get(userId, false);
             model.UserId = user.UserId;
             model.Username = user.Username;
             model.FirstName = user.FirstName;
@@ -291,7 +291,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
             }
 
             var id = token.UserId;
-            var userRecord = ServiceLocator<IAuthenticationServices>.Instance.GetUserLogin(userId: id, null, true);
+            var userRecord = ServiceLocator<IAuthenticationServices>.Instance.GetUserLogin(userId: id, null, true, null);
 
             if (userRecord == null)
             {
@@ -315,7 +315,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
                 if (!isPasswordExpired)
                 {
                     ServiceLocator<IUserServices>.Instance.VerifyEmailAddress(id);
-                    Session session = ServiceLocator<ISessionServices>.Instance.Create(customerId, id, userRecord.SubjectId, DateTime.Now, ipAddress);
+                    Session session = ServiceLocator<ISessionServices>.Instance.Create(customerId, id, userRecord.SubjectId, DateTime.Now, ipAddress, null, null, null);
                     SecurityUtils.PerformLogin(loginResult.UserType, session, false);
                 }
             }
@@ -336,7 +336,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 
                 if (iMsgs.Count == 0)
                 {
-                    var userRecord = ServiceLocator<IUserServices>.Instance.Get(model.UserId);
+                    var userRecord = ServiceLocator<IUserServices>.Instance.Get(model.UserId, false);
 
                     if (userRecord == null)
                     {
@@ -349,9 +349,9 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 
                     // Verify email, perform login
                     ServiceLocator<IUserServices>.Instance.VerifyEmailAddress(model.UserId);
-                    Session session = ServiceLocator<ISessionServices>.Instance.Create(customerId, model.UserId, userRecord.SubjectId, DateTime.Now, ipAddress);
+                    Session session = ServiceLocator<ISessionServices>.Instance.Create(customerId, model.UserId, userRecord.SubjectId, DateTime.Now, ipAddress, null, null, null);
                     SecurityUtils.PerformLogin(userRecord.UserType, session, false);
-                    return Redirect(userRecord.UserType.GetLoginRedirectUrlCreator().Create());
+                    return Redirect(SecurityUtils.GetLoginRedirectUrlCreator(userRecord.UserType).Create());
                 }
                 else
                 {

@@ -20,15 +20,15 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 {
     public class FunctionalTestApiController : Controller
     {
-        public string AddRoleToUser(string username, CymeVik.Common.Core.Enums.UserRole role)
+        public string AddRoleToUser(string username, CymeVik.Common.Core.Enums.UserPermission role)
         {
             var userService = ServiceLocator<IUserServices>.Instance;
 
-            var user = userService.Get(username);
+            var user = userService.Get(username, false);
 
             var setupUser = userService.GetSetupUser(user.UserId, null, user.UserId);
 
-            setupUser.SetGlobalOrSystemLevelRole(Common.Core.Enums.SystemRole.GetSystemRole(role), true);
+            setupUser.SetGlobalOrSystemLevelRole(Common.Core.Enums.UserRole.GetSystemRole((int)role), true);
 
             userService.UpdateLegacy(setupUser);
 
@@ -37,10 +37,10 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 
         public string AddSite(string name, string code)
         {
-            var admin = ServiceLocator<IUserServices>.Instance.Get("admin");
+            var admin = ServiceLocator<IUserServices>.Instance.Get("admin", false);
 
             var site = new CymeVik.Business.Security.Site();
-            site.CustomerId = admin.CustomerId.Value;
+            site.CustomerId = admin.PrimaryCustomerId.Value;
             site.SiteName = name;
             site.SiteCode = code;
 
@@ -63,8 +63,8 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 
             CymeVikSystemDAO.SaveCymeVikDbSettings(ApplicationContext.CymeVikSettings.DbConnectionString, ApplicationContext.CymeVikDbSettings);
 
-            var adminUser = ServiceLocator<IAuthenticationServices>.Instance.GetUserLogin(null, "admin", false);
-            ServiceLocator<IUserServices>.Instance.ChangePassword(adminUser.UserId, adminUser.UserId, newPassword);
+            var adminUser = ServiceLocator<IAuthenticationServices>.Instance.GetUserLogin(null, "admin", false, null);
+            ServiceLocator<IUserServices>.Instance.ChangePassword(adminUser.UserId, adminUser.UserId, newPassword, null);
 
             var loginContext = new LoginContext(adminUsername, adminPassword);
             var windowsIdentity = WindowsIdentity.GetCurrent();
@@ -201,7 +201,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
             {
                 var portal = ServiceLocator<IPortalServices>.Instance.Get(request.PortalId.Value, false, null);
 
-                ServiceLocator<IBatchServices>.Instance.AddPendingEmailAndLogNotification(portal, request);
+                ServiceLocator<IBatchServices>.Instance.AddPendingEmailAndLogNotification(ServiceLocator<ICacheServices>.Instance.GetProjectValue(request.ProjectId), portal, request);
             }
 
             return "success";
@@ -320,7 +320,7 @@ AND SubjectId = (SELECT SubjectId FROM dbo.Subject WHERE ReferenceId = '{2}')
 
         private static void SetInitialCatalog(string databaseName)
         {
-            var scsb = new SqlServerConnectionStringManagers(ApplicationContext.CymeVikSettings.DbConnectionString);
+            var scsb = new SqlServerConnectionStringManager(ApplicationContext.CymeVikSettings.DbConnectionString);
 
             scsb.InitialCatalog = databaseName;
 

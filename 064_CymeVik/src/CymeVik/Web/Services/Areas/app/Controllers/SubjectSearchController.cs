@@ -106,10 +106,10 @@ namespace CymeVik.Web.Services.Areas.app.Controllers {
                 //there was control that is initalizing filterByVariableValIsDate so it had true value.
                 //So for date variables we need to init filterByVariableValIsDate the same as doing in IndexModel.cs.
                 if (searchParams.FilterByVariableId != null
-                    && searchParams.FilterOperator != SearchFilterOperator.IsBlank && searchParams.FilterOperator != SearchFilterOperator.IsNotBlank
-                    && ServiceLocator<IVariableServices>.Instance.GetVariableType(searchParams.FilterByVariableId.Value) == VariableType.Date) {
+                    && searchParams.FilterOperator != SearchFilterOperator.IsNull && searchParams.FilterOperator != SearchFilterOperator.IsNotNull
+                    && ServiceLocator<IVariableServices>.Instance.GetVariableType(searchParams.FilterByVariableId.Value, null) == VariableType.Date) {
                         try { searchParams.FilterByValue = DateUtils.ConvertCurrentCultureDateToNeutral(searchParams.FilterByValue); } catch (Exception ex){
-                            throw new HandledException(ex, ErrorCode.InvalidDateFieldValue, searchParams.FilterByValue);
+                            throw new HandledException(ex, ErrorCode.InvalidDate, searchParams.FilterByValue);
                     }
                 }
                 

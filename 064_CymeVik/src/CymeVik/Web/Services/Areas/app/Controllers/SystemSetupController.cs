@@ -18,7 +18,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 
         public ActionResult UserList(string sortColumn)
         {
-            List<Users> users = ServiceLocator<IUserServices>.Instance.GetUsers(100, null, UserType.Normal);
+            IList<User> users = ServiceLocator<IUserServices>.Instance.GetForCustomer(100);
             return PartialView(users);
         }
     }
