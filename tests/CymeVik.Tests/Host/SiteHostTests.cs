@@ -95,6 +95,32 @@ namespace CymeVik.Tests.Host
         }
 
         /// <summary>
+        /// The account pages the sign-in check leaves open render for a signed-out user: the password-reset address of the
+        /// e-mails without a valid link shows that the link has expired; the change-password form posted back without a new
+        /// password comes back with its message (its first showing reads the user from the database).
+        /// </summary>
+        [Fact]
+        public void SignedOutUserSeesTheResetAndChangePasswordPages()
+        {
+            using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = new CookieContainer() }) { Timeout = TimeSpan.FromMinutes(3) })
+            {
+                client.DefaultRequestHeaders.UserAgent.ParseAdd(BrowserUserAgent);
+
+                var reset = Get(client, "/app/Account/ResetPassword");
+                Assert.Equal(HttpStatusCode.OK, reset.StatusCode);
+                Assert.Contains(WebUtility.HtmlEncode(Resource("Page", "Account_ResetPasswordLinkExpired_Message")), Html(reset));
+
+                var change = client.PostAsync($"http://127.0.0.1:{Port}/app/Account/ChangePassword", new FormUrlEncodedContent(new Dictionary<string, string>
+                    { ["UserId"] = "1", ["Username"] = "alice", ["NewPassword"] = "", ["ConfirmPassword"] = "" })).Result;
+                Assert.Equal(HttpStatusCode.OK, change.StatusCode);
+                string page = Html(change);
+                Assert.Contains(Resource("Page", "Account_ChangePassword_Title"), page);
+                Assert.Contains("name=\"NewPassword\"", page);
+                Assert.Contains("field-validation-error", page);
+            }
+        }
+
+        /// <summary>
         /// Every page's markup compiles with its code-behind (ASP.NET compiles a page before the sign-in check runs):
         /// a secured page answers the sign-in redirect, a page the sign-in check leaves open renders.
         /// </summary>
