@@ -1,4 +1,5 @@
 using CymeVik.Business.Portals;
+using CymeVik.Common.Core.Validation;
 using CymeVik.Data.Core;
 using System.Collections.Generic;
 using System.IO;
@@ -61,6 +62,12 @@ namespace CymeVik.Business.Services
     /// </summary>
     /// <param name="projectId">The project id to search for.</param>
     List<Portal> GetList(int projectId);
+
+    /// <summary>
+    /// Imports a portal file into a project as a new portal with the given site, code and name.
+    /// </summary>
+    /// <returns>The import's errors; none when the portal was imported.</returns>
+    IList<ValidationMessage> Import(int customerId, int userId, int projectId, int siteId, string code, string newName, Stream stream, string fileName);
 
     /// <summary>
     /// Gets the portal associated with the site.

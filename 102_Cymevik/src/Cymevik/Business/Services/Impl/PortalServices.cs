@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 using NLog;
 
@@ -9,6 +10,7 @@ using CymeVik.Business.ImportExport.Portals;
 using CymeVik.Business.Portals;
 using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Utils;
+using CymeVik.Common.Core.Validation;
 using CymeVik.Core.Caches;
 using CymeVik.Data.Core;
 
@@ -73,6 +75,12 @@ namespace CymeVik.Business.Services.Impl
             // at the position where the export left it.
             portalExporter.Export(fileStream);
             return fileStream;
+        }
+
+        public IList<ValidationMessage> Import(int customerId, int userId, int projectId, int siteId, string code, string newName, Stream stream, string fileName)
+        {
+            var importer = new PortalImporter(customerId, userId, projectId, null, new PortalImportValue { Code = code, Name = newName, SiteId = siteId });
+            return importer.Run(fileName, stream, false).Errors.Select(v => v.ToValidationMessage()).ToList();
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ using CymeVik.Business.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Encryption;
+using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Common.Core.Validation;
@@ -25,11 +26,12 @@ using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.Mvc;
 using CymeVik.Web.UI.Core.Mvc.Extensions;
 using CymeVik.Web.UI.Core.Mvc.Model;
+using CymeVik.Web.UI.Security;
 using UserRole = CymeVik.Common.Core.Enums.UserRole;
 
 namespace CymeVik.Web.Services.Areas.app.Controllers
 {
-    [CymeVikAuthorize(UserRole.SystemAdministrator)]
+    [CymeVikAuthorize(UserPermission.SystemAdministration)]
     public class PortalController : ControllerBase
     {
         private readonly IPortalPageServices _portalPageServices = ServiceLocator<IPortalPageServices>.Instance;
@@ -78,7 +80,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
             if (ModelState.IsValid)
             {
                 HttpPostedFileBase importFile = model.ImportFile;
-                IList<ValidationMessage> validationMessages = _portalServices.Import(Env.CustomerId, Env.UserId, model.ProjectId, model.SiteIdInt, model.Code, model.NewName, importFile.InputStream, importFile.FileName);
+                IList<ValidationMessage> validationMessages = _portalServices.Import(CymeVikPrincipal.Current.Session.CustomerId, CymeVikPrincipal.Current.UserId, model.ProjectId, model.SiteIdInt, model.Code, model.NewName, importFile.InputStream, importFile.FileName);
                 if (validationMessages.Count == 0)
                 {
                     return Redirect(GetLocalRedirectUrl(model.UrlReferrer) ?? Url.Content("~/"));
@@ -108,8 +110,8 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
             model.PortalId= portal.PortalId;
             model.PreferredUrlType= portal.PreferredUrlType;
             model.ProjectId = portal.ProjectId;
-            model.EmailTemplates= templates.SortCollection(v => v.Name);
-            model.Pages= list.SortCollection(v => v.Name);
+            model.EmailTemplates= templates.SortCollection("Name");
+            model.Pages= list.SortCollection("Name");
             model.SendEncounterDueNotifications= portal.SendEncounterDueNotifications;
             model.Site= ServiceLocator<ISiteServices>.Instance.Get(portal.SiteId);
             model.UserType= portal.UserType;
@@ -228,18 +230,16 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
             if (ShouldUpdateModel(model))
             {
                 var validator = new PortalPageValidator();
-                IList<ValidationMessage> messages = validator.ValidatePage(model.Page);
+                IList<CymeVikError> messages = validator.ValidatePage(model.Page);
                 if (messages.Count == 0)
                 {
                     PortalPage page = model.Page;
                     if (!model.Page.IsInsert())
                     {
                         page = _portalPageServices.Get(model.Page.PortalPageId, false, true);
-                        page.BrowserTypeId = model.Page.BrowserTypeId;
                         page.Code= model.Page.Code;
                         page.Description= model.Page.Description;
                         page.Template = model.Page.Template;
-                        page.Authentication= model.Page.Authentication;
                         page.Name= model.Page.Name;
                         page.PageType = model.Page.PageType;
                         page.ParentPortalPageId= model.Page.ParentPortalPageId;

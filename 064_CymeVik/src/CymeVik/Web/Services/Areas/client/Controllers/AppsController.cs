@@ -31,15 +31,15 @@ namespace CymeVik.Web.Services.Areas.client.Controllers
         {
             ContextManager.Current.SessionManager.PageHistory.AddCurrent();
             ViewBag.PageInfo = new PageInfo(Request.ApplicationPath, Request.Url.AbsolutePath);
-            ViewBag.HelpFileMapEntry = ApplicationUIContext.HelpUrlMap.GetHelpFileMapEntry(ViewBag.PageInfo.Id, HelpSection.Content);
+            ViewBag.HelpFileMapEntry = ApplicationUIContext.HelpUrlMap.GetHelpFileMapEntry(ViewBag.PageInfo.Id, HelpSection.Help);
             // The page title text is HTML-encoded before it reaches the view.
             ViewBag.Title = System.Web.Security.AntiXss.AntiXssEncoder.HtmlEncode(ResourceAccessors.Page.GetText(ViewBag.PageInfo.HelpId), false);
             return View();
         }
         /// <summary>
-        /// Access requires the DashboardSummary permission.
+        /// Access requires a signed-in user, as every ~/client page.
         /// </summary>
-        [CymeVikAuthorize(UserPermission.DashboardSummary)]
+        [CymeVikAuthorize(UserPermission.AuthenticatedUser)]
         public ActionResult Legacy2(string pathInfo)
         {
             // Reads the token from the raw Cookie request header, parsed as a parameter
@@ -58,7 +58,7 @@ namespace CymeVik.Web.Services.Areas.client.Controllers
                 ContextManager.Current.SessionManager.PageHistory.AddCurrent();
             }
             ViewBag.PageInfo = new PageInfo(Request.ApplicationPath, Request.Url.AbsolutePath);
-            ViewBag.HelpFileMapEntry = ApplicationUIContext.HelpUrlMap.GetHelpFileMapEntry(ViewBag.PageInfo.Id, HelpSection.Content);
+            ViewBag.HelpFileMapEntry = ApplicationUIContext.HelpUrlMap.GetHelpFileMapEntry(ViewBag.PageInfo.Id, HelpSection.Help);
             ViewBag.Title = System.Web.Security.AntiXss.AntiXssEncoder.HtmlEncode(ResourceAccessors.Page.GetText(ViewBag.PageInfo.HelpId),false);
             return View();
         }

@@ -8,10 +8,10 @@ namespace CymeVik.Web.Services.Areas.client.Controllers
 	public class EncounterController : Controller
 	{
 		// GET: /Update/
-        [CymeVik.Web.Services.Core.CymeVikAuthorize(new UserRole[] { UserRole.DataEntry, UserRole.DataEntrySite, UserRole.DataEntrySubject })]
+        [CymeVik.Web.Services.Core.CymeVikAuthorize(UserPermission.AuthenticatedUser)]
 		public ActionResult Update()
 		{
-			// The view gets no model; only the three data entry roles reach it.
+			// The view gets no model; any signed-in user reaches it.
 			return View();
 		}
 	}

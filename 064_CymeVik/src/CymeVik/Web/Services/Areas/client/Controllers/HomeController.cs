@@ -5,10 +5,10 @@ namespace CymeVik.Web.Services.Areas.client.Controllers
 	public class HomeController : Controller
 	{
 		// GET: /Index/
-        [CymeVik.Web.Services.Core.CymeVikAuthorize(CymeVik.Common.Core.Enums.UserRole.Users)]
+        [CymeVik.Web.Services.Core.CymeVikAuthorize(CymeVik.Common.Core.Enums.UserPermission.AuthenticatedUser)]
         public ActionResult Index()
 		{
-			// Any user holding the Users role gets this view without a model.
+			// Any signed-in user gets this view without a model.
 			return View();
 		}
 	}

@@ -8,10 +8,10 @@ namespace CymeVik.Web.Services.Areas.client.Controllers
 	public class SiteController : Controller
 	{
 		// GET: /Update/
-		[CymeVik.Web.Services.Core.CymeVikAuthorize(UserRole.Site)]
+		[CymeVik.Web.Services.Core.CymeVikAuthorize(UserPermission.SystemAdministration)]
 		public ActionResult Update()
 		{
-			// Only the Site role reaches this view, which is rendered without a model.
+			// Only system administrators reach this view, which is rendered without a model.
 			return View();
 		}
 	}

@@ -12,9 +12,10 @@ using CymeVik.Web.UI.Core.Mvc.ActionFilters;
 using CymeVik.Web.UI.CustomPortal;
 using CymeVik.Web.UI.HttpModules;
 using CymeVik.Web.UI.Utils;
+using CymeVik.Web.Services.Areas.portal.Controllers;
 using SystemUtils = CymeVik.Web.UI.Utils.SystemUtils;
 
-namespace CymeVik.Web.Services.Areas.portal.Controllers
+namespace CymeVik.Web.Services.Areas.app.Controllers
 {
 	public class CustomPortalController : Controller
 	{
@@ -35,9 +36,9 @@ namespace CymeVik.Web.Services.Areas.portal.Controllers
 				throw new CustomPortalException(requestModel.Error, e, portal, null);
 			}
 
-			if (portalPage.PageType == PortalPageType.UpdateEmail)
+			if (portalPage.PageType == PortalPageType.ResendVerificationEmail)
 			{
-				var user = ServiceLocator<IUserServices>.Instance.Get(requestModel.UserId.Value);
+				var user = ServiceLocator<IUserServices>.Instance.Get(requestModel.UserId.Value, false);
 				if (user != null && user.IsActive && !string.IsNullOrEmpty(user.EmailAddress))
 				{
 					ServiceLocator<IEmailServices>.Instance.SendEmailAddressVerificationEmail(null, portal, user);
@@ -60,7 +61,7 @@ namespace CymeVik.Web.Services.Areas.portal.Controllers
 			var securityToken = VerifySpecialParameters(portal, portalPage);
 			if (securityToken != null)
 			{
-				pageModel.Executer.User = ServiceLocator<IUserServices>.Instance.Get(securityToken.UserId);
+				pageModel.Executer.User = ServiceLocator<IUserServices>.Instance.Get(securityToken.UserId, false);
 			}
 
 
@@ -92,12 +93,12 @@ namespace CymeVik.Web.Services.Areas.portal.Controllers
 			var portalPagePath = requestModel.PagePath;
 
 			var portal = GetPortal(requestModel.PortalId);
-			var portalPage = PortalPageServices.GetByPath(portal.PortalId, portalPagePath);
+			var portalPage = PortalPageServices.GetByPath(portal.PortalId, portalPagePath, true);
 
 			var securityToken = VerifySpecialParameters(portal, portalPage);
 
 			var userId = securityToken.UserId;
-			var user = ServiceLocator<IUserServices>.Instance.Get(userId);
+			var user = ServiceLocator<IUserServices>.Instance.Get(userId, false);
 
 			if (user == null)
 				throw new Exception("This account no longer exits");
@@ -114,7 +115,7 @@ namespace CymeVik.Web.Services.Areas.portal.Controllers
 			    if (page == null)
 			        throw new Exception("Could not find portal page of type: " + PortalPageType.ChangePassword);
 
-			    var token = new ExpiringSecurityToken(securityToken.UserId, SecurityTokenType.PasswordChange, DateTime.Now.AddMinutes(5));
+			    var token = new ExpiringSecurityToken(securityToken.UserId, SecurityTokenType.SetVerifiedEmailAccountPassword, DateTime.Now.AddMinutes(5));
 
                 var changePasswordUrl = PortalPageFunctionExecuter.CreateUrl(Request.ApplicationPath, portal, page.Path, requestModel.UrlMatchMethod, $"p={token.Token}", false);
 
@@ -222,7 +223,7 @@ namespace CymeVik.Web.Services.Areas.portal.Controllers
 			if (portalPage != null && portalPage.PortalId == portalId && portalPage.Path == pagePath)
 				return portalPage;
 
-			return PortalPageServices.GetByPath(portalId, pagePath);
+			return PortalPageServices.GetByPath(portalId, pagePath, true);
 		}
 
 		private string GetRedirectUrl(Portal portal, string pagePath, PortalUrlType matchMethod, string queryString = "")
@@ -243,25 +244,25 @@ namespace CymeVik.Web.Services.Areas.portal.Controllers
 
 		private SecurityToken VerifySpecialParameters(Portal portal, PortalPage page)
 		{
-			string token = Request[ MvcRequestParameter.SecurityToken.ToString() ];
+			string token = Request[ MvcRequestParameter.P.ToString() ];
 			if (string.IsNullOrEmpty(token))
 				return null;
 
 
-			var tokenType = SecurityTokenType.General;
+			var tokenType = SecurityTokenType.None;
 			switch (page.PageType)
 			{
-				case PortalPageType.RequestPasswordChange:
-					tokenType = SecurityTokenType.PasswordRequest;
+				case PortalPageType.ResetPassword:
+					tokenType = SecurityTokenType.ResetPassword;
 					break;
 				case PortalPageType.ChangePassword:
-					tokenType = SecurityTokenType.PasswordChange;
+					tokenType = SecurityTokenType.SetVerifiedEmailAccountPassword;
 					break;
 				case PortalPageType.VerifyEmail:
-					tokenType = SecurityTokenType.EmailVerification;
+					tokenType = SecurityTokenType.VerifyEmailAddress;
 					break;
-				case PortalPageType.SignUp:
-					tokenType = SecurityTokenType.SignUp;
+				case PortalPageType.UnlockAccount:
+					tokenType = SecurityTokenType.UnlockAccount;
 					break;
 			}
 

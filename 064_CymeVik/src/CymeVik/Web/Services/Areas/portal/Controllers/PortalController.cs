@@ -9,10 +9,10 @@ namespace CymeVik.Web.Services.Areas.portal.Controllers
 	public class PortalController : Controller
 	{
 		// GET: /Import/
-        [CymeVik.Web.Services.Core.CymeVikAuthorize(UserRole.Import)]
+        [CymeVik.Web.Services.Core.CymeVikAuthorize(UserPermission.ProjectManagement)]
 		public ActionResult Import()
 		{
-			// Import page for the Import role only; the view receives no model.
+			// Import page for project managers only; the view receives no model.
 			return View();
 		}
 	}
