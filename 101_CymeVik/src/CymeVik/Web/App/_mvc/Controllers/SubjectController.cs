@@ -5,6 +5,7 @@ using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.App._mvc.Core;
 using CymeVik.Web.App._mvc.Models.Subjects;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 
@@ -26,18 +27,18 @@ namespace CymeVik.Web.App._mvc.Controllers
 				if (model.IsReferenceIdSearch)
 				{
 					int customerId = ServiceLocator<IAuthenticatedUserServices>.Instance.CustomerId;
-					subjectId = ServiceLocator<ISubjectServices>.Instance.GetSubjectIdFromReferenceId(customerId, model.ReferenceId);
+					subjectId = ServiceLocator<ISubjectServices>.Instance.GetSubjectIdFromReferenceId(customerId, model.ReferenceId, null);
 				}
 				else if (model.IsProjectSpecificIdSearch)
 				{
-					subjectId = ServiceLocator<ISubjectServices>.Instance.GetSubjectIdFromProjectSpecificId((int) model.ProjectId.Value, model.ProjectSpecificId);
+					subjectId = ServiceLocator<ISubjectServices>.Instance.GetProjectIdSubjectIdListFromProjectSpecificId(ServiceLocator<IAuthenticatedUserServices>.Instance.UserId, (int) model.ProjectId.Value, model.ProjectSpecificId).Select(p => (int?) p.SubjectId).FirstOrDefault();
 				}
 
 				if (!string.IsNullOrEmpty(model.Command))
 				{
 					if (subjectId == null)
 					{
-						ControllerUtils.AddModelError(ModelState, CymeVik.Business.Services.Impl.ResourceKey.NO_SUBJECT_EXISTS_WITH_REFERENCE_ID, model.ReferenceId);
+						ControllerUtils.AddModelError(ModelState, CymeVik.Business.Services.Impl.ResourceKey.Subject_QuickSearch_SubjectNotFound, model.ReferenceId);
 					}
 					else
 					{
@@ -58,7 +59,7 @@ namespace CymeVik.Web.App._mvc.Controllers
 
 		public PartialViewResult RecentSubjects()
 		{
-			List<string> subjectMru = ServiceLocator<IUserPreferenceServices>.Instance.SubjectMru;
+			List<string> subjectMru = ContextManager.Current.SessionManager.UserPreference.SubjectMru.Select(s => s.ReferenceId).ToList();
 			RecentSubjectsModel model = new RecentSubjectsModel(subjectMru);
 
 			return PartialView("_RecentSubjects", model);
@@ -75,7 +76,7 @@ namespace CymeVik.Web.App._mvc.Controllers
 
 		public PartialViewResult Search()
 		{
-			CymeVik.Business.Subjects.SubjectSearchParameters subjectFilter = ServiceLocator<IUserPreferenceServices>.Instance.SubjectFilter;
+			CymeVik.Business.Subjects.SubjectSearchParameters subjectFilter = ServiceLocator<IUserPreferenceServices>.Instance.GetSubjectFilter(ContextManager.Current.SessionManager.UserPreference.ProjectId);
 			SubjectSearchParameters parameters = SubjectSearchParameters.FromBusinessModel(subjectFilter);
 
 			return PartialView("_Search", parameters);
@@ -84,7 +85,7 @@ namespace CymeVik.Web.App._mvc.Controllers
 		public JsonResult SearchForProjectSpecificIdAutoComplete(int projectId, string term)
 		{
 			var authenticatedUserServices = ServiceLocator<IAuthenticatedUserServices>.Instance;
-			var subjectResults = ServiceLocator<ISubjectServices>.Instance.SearchForProjectSpecificId(projectId, term);
+			var subjectResults = ServiceLocator<IProjectSubjectServices>.Instance.GetProjectSpecificIdAutocomplete(authenticatedUserServices.UserId, projectId, term);
 			return Json(subjectResults, JsonRequestBehavior.AllowGet);
 		}
 
@@ -92,7 +93,7 @@ namespace CymeVik.Web.App._mvc.Controllers
 		{
 			var authenticatedUserServices = ServiceLocator<IAuthenticatedUserServices>.Instance;
 			var projectRoles = authenticatedUserServices.ProjectRoles;
-			var subjectResults = ServiceLocator<ISubjectServices>.Instance.SearchForReferenceId(authenticatedUserServices.CustomerId, term);
+			var subjectResults = ServiceLocator<ISubjectServices>.Instance.GetReferenceIdAutocomplete(authenticatedUserServices.UserId, authenticatedUserServices.CustomerId, null, term);
 
 			return Json(subjectResults, JsonRequestBehavior.AllowGet);
 		}
@@ -128,10 +129,9 @@ namespace CymeVik.Web.App._mvc.Controllers
 			}
 
 			CymeVik.Business.Subjects.SubjectSearchParameters subjectSearchParameters = parameters.ToBusinessModel();	
-			ServiceLocator<IUserPreferenceServices>.Instance.SubjectFilter = subjectSearchParameters;
+			ServiceLocator<IUserPreferenceServices>.Instance.SetSubjectFilter(subjectSearchParameters);
 			ContextManager.Current.SessionManager.UserPreference.Preferences.PersistChanges();
 
-			subjectSearchParameters.PrepareWildcardFilters();
 			List<CymeVik.Business.Subjects.SubjectSearchResult> results = ServiceLocator<ISubjectServices>.Instance.FindSubjects(subjectSearchParameters); 
 
 			var modelResults = CymeVik.Common.Core.PropertyMapper.MapList<CymeVik.Business.Subjects.SubjectSearchResult, CymeVik.Web.App._mvc.Models.Subjects.SubjectSearchResult>(results);

@@ -15,7 +15,8 @@ namespace CymeVik.Web.App._mvc.Controllers
 	{
 		public ActionResult DeleteDatabase(SqlLoginContext loginContext)
 		{
-			SqlExecutor executor = new SqlExecutor();
+			var windowsAdmin = SecurityUtils.GetWindowsAdministratorCredentialsLoginContext();
+			SqlExecutor executor = new SqlExecutor(ApplicationContext.CymeVikSettings.DbConnectionString);
 
 			try
 			{
@@ -30,7 +31,7 @@ namespace CymeVik.Web.App._mvc.Controllers
 			SqlConnection.ClearAllPools();
 			SystemUtils.ReloadConfiguration();
 
-			SecurityUtils.AuthorizeSuperUser();
+			SecurityUtils.PerformWindowsAdminLogin(windowsAdmin.Username, windowsAdmin.Password);
 
 			return null;
 		}

@@ -20,6 +20,16 @@ namespace CymeVik.Web.App._mvc.Models
 		[Display(Name="Save")]
 		Save = 4,
 		[Display(Name="Save and Return")]
-		SaveAndReturn = 5
+		SaveAndReturn = 5,
+		[Display(Name="Delete")]
+		Delete = 6,
+		[Display(Name="Update")]
+		Update = 7,
+		[Display(Name="Copy")]
+		Copy = 8,
+		[Display(Name="Add")]
+		Add = 9,
+		[Display(Name="Import")]
+		Import = 10
 	}
 }

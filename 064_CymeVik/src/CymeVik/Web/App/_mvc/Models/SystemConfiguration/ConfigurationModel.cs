@@ -1,9 +1,9 @@
 namespace CymeVik.Web.App._mvc.Models.SystemConfiguration
 {
-	using System;
-	using System.Collections.Generic;
-	using System.ComponentModel.DataAnnotations;
-	using System.IO;
+	using global::System;
+	using global::System.Collections.Generic;
+	using global::System.ComponentModel.DataAnnotations;
+	using global::System.IO;
 	using Common.Core.Constants;
 	using Common.Core.Utils;
 	using Web.UI.Core.Mvc.Extensions;
@@ -61,13 +61,8 @@ namespace CymeVik.Web.App._mvc.Models.SystemConfiguration
 			SmtpUsername = settings.SmtpConfig.Username;
 			SmtpEnableSsl = settings.SmtpConfig.EnableSsl;
 			SystemAdministratorEmailAddress = settings.SystemAdministratorEmailAddress;
-			TangoApiKey = settings.TangoApiKey;
 			TangoApiUrl = settings.TangoApiUrl;
-			TangoPlatform = settings.TangoPlatform;
-			TangoTestApiKey = settings.TangoTestApiKey;
 			TangoTestApiUrl = settings.TangoTestApiUrl;
-			TangoTestGroupId = settings.TangoTestGroupId;
-			TangoTestPlatform = settings.TangoTestPlatform;
 			UserNotificationsEnabled = settings.UserNotificationsEnabled;
 		}
 
@@ -91,13 +86,8 @@ namespace CymeVik.Web.App._mvc.Models.SystemConfiguration
 			settings.SmtpConfig.Username = SmtpUsername;
 			settings.SmtpConfig.EnableSsl = SmtpEnableSsl;
 			settings.SystemAdministratorEmailAddress = SystemAdministratorEmailAddress;
-			settings.TangoApiKey = TangoApiKey;
 			settings.TangoApiUrl = TangoApiUrl;
-			settings.TangoPlatform = TangoPlatform;
-			settings.TangoTestApiKey = TangoTestApiKey;
 			settings.TangoTestApiUrl = TangoTestApiUrl;
-			settings.TangoTestGroupId = TangoTestGroupId;
-			settings.TangoTestPlatform = TangoTestPlatform;
 			settings.UserNotificationsEnabled = UserNotificationsEnabled;
 		}
 
@@ -108,12 +98,12 @@ namespace CymeVik.Web.App._mvc.Models.SystemConfiguration
 
 			if (HostName.Contains("://"))
 			{
-				errors.AddErrorMessage(helper.PropertyName(t => t.HostName), ErrorCode.SystemConfiguration_HostNameCannotIncludeProtocol, HostName);
+				errors.AddErrorMessage(helper.PropertyName(t => t.HostName), ErrorCode.InvalidHostName, HostName);
 			}
 			
 			if (PortalHostName.Contains("://"))
 			{
-				errors.AddErrorMessage(helper.PropertyName(t => t.PortalHostName), ErrorCode.SystemConfiguration_HostNameCannotIncludeProtocol, PortalHostName);
+				errors.AddErrorMessage(helper.PropertyName(t => t.PortalHostName), ErrorCode.InvalidHostName, PortalHostName);
 			}
 
 			// The SMTP test is skipped when invalid settings are ignored. Otherwise it runs when a
@@ -127,7 +117,7 @@ namespace CymeVik.Web.App._mvc.Models.SystemConfiguration
 
 					if (!String.IsNullOrEmpty(error))
 					{
-						errors.AddErrorMessage(helper.PropertyName(t => t.SmtpServer), ErrorCode.SystemConfiguration_SmtpTestFailed, error);
+						errors.AddErrorMessage(helper.PropertyName(t => t.SmtpServer), ErrorCode.InvalidSmtpConfiguration, error);
 					}
 				}
 			}
@@ -138,11 +128,11 @@ namespace CymeVik.Web.App._mvc.Models.SystemConfiguration
 			{
 				if (!Directory.Exists(RemoteDocumentPath))
 				{
-					errors.AddErrorMessage(helper.PropertyName(t => t.RemoteDocumentPath), ErrorCode.SystemConfiguration_RemoteDocumentPathDoesNotExist, RemoteDocumentPath);
+					errors.AddErrorMessage(helper.PropertyName(t => t.RemoteDocumentPath), ErrorCode.RemoteDocumentsDirectoryDoesNotExist, RemoteDocumentPath);
 				}
 				else if (!FileUtils.IsDirectoryWritable(RemoteDocumentPath))
 				{
-					errors.AddErrorMessage(helper.PropertyName(t => t.RemoteDocumentPath), ErrorCode.SystemConfiguration_RemoteDocumentPathReadOnly, RemoteDocumentPath);
+					errors.AddErrorMessage(helper.PropertyName(t => t.RemoteDocumentPath), ErrorCode.RemoteDocumentsDirectoryNotWritable, RemoteDocumentPath);
 				}
 			}
 

@@ -1,7 +1,5 @@
 using CymeVik.Business.Config;
 using CymeVik.Common.Core.Applications;
-using CymeVik.Common.Core.Extensions;
-using CymeVik.Web.Resources;
 using System;
 using System.Web;
 
@@ -52,7 +50,7 @@ namespace CymeVik.Web.App._mvc.Models.SystemConfiguration
 
             // The directories come from database-backed settings, so they stay null when the
             // connection failed rather than being read.
-            if (DatabaseStatus != DatabaseStatus.ConnectionFailed)
+            if (DatabaseStatus != DatabaseStatus.CannotConnect)
             {
                 LogDirectory = dbSettings.PhysicalLogDirectory;
                 TempDirectory = dbSettings.PhysicalTempDirectory;

@@ -1,6 +1,5 @@
 using CymeVik.Business.Batch;
 using CymeVik.Business.Config;
-using CymeVik.Business.Config.ApplicationContext;
 using CymeVik.Business.Data.Dao.Security;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
@@ -137,9 +136,6 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
                      ApplicationContext.ConfigurationStatus.Refresh();
                 }
 
-                //Start the scheduler if it was stopped because of an invalid database. (New jobs need to be added to database the job activation console will automatically start the scheduler)
-                CymeVikScheduler.Instance.StartJobIfNotExecuting(JobType.SubjectDataWarehouseJob);
-                CymeVikScheduler.Instance.StartJobIfNotExecuting(JobType.DownloadFilterJob);
             }
             return this.View( model );
         }
