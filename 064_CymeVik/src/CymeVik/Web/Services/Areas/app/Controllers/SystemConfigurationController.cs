@@ -135,7 +135,6 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
                 if ( CymeVikPrincipal.Current is WindowsAdminPrincipal ) {
                      ApplicationContext.ConfigurationStatus.Refresh();
                 }
-
             }
             return this.View( model );
         }
