@@ -40,11 +40,12 @@ namespace ASP
         private void Application_Start(object sender, EventArgs e)
         {
             SystemUtils.Initialize();
-            // The sign-in and sign-out addresses the code names (PageLinks.Account.Login/Logout) serve the site's own pages.
-            RouteTable.Routes.MapPageRoute("Login", "ui/login", "~/Areas/app/WebForms/Account/Login.aspx");
-            RouteTable.Routes.MapPageRoute("Logout", "ui/logout", "~/Areas/app/WebForms/Account/Logout.aspx");
             // The MVC areas, routes and filters, then the REST API's attribute routes under "stxapi".
             MvcUtils.RegisterMvc(typeof(global::Resources.Page));
+            // The sign-in and sign-out addresses the code names (PageLinks.Account.Login/Logout) serve the site's own pages; mapped after
+            // the MVC routes, as a route with no parameters takes any values when a view builds a link (Url.Action gave /ui/login?action=...).
+            RouteTable.Routes.MapPageRoute("Login", "ui/login", "~/Areas/app/WebForms/Account/Login.aspx");
+            RouteTable.Routes.MapPageRoute("Logout", "ui/logout", "~/Areas/app/WebForms/Account/Logout.aspx");
             GlobalConfiguration.Configure(config =>
             {
                 FilterConfig.RegisterWebApiFilters(config.Filters);

@@ -8,6 +8,7 @@ using System;
 using System.Data.SqlClient;
 using System.Web;
 using System.Web.Mvc;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 
 namespace CymeVik.Web.App._mvc.Controllers
 {
