@@ -8,6 +8,7 @@ using System;
 using System.Data.SqlClient;
 using System.Web;
 using System.Web.Mvc;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 
 namespace CymeVik.Web.App._mvc.Controllers
 {
@@ -15,7 +16,8 @@ namespace CymeVik.Web.App._mvc.Controllers
 	{
 		public ActionResult DeleteDatabase(SqlLoginContext loginContext)
 		{
-			SqlExecutor executor = new SqlExecutor();
+			var windowsAdmin = SecurityUtils.GetWindowsAdministratorCredentialsLoginContext();
+			SqlExecutor executor = new SqlExecutor(ApplicationContext.CymeVikSettings.DbConnectionString);
 
 			try
 			{
@@ -30,7 +32,7 @@ namespace CymeVik.Web.App._mvc.Controllers
 			SqlConnection.ClearAllPools();
 			SystemUtils.ReloadConfiguration();
 
-			SecurityUtils.AuthorizeSuperUser();
+			SecurityUtils.PerformWindowsAdminLogin(windowsAdmin.Username, windowsAdmin.Password);
 
 			return null;
 		}
