@@ -61,6 +61,10 @@ namespace CymeVik.Tests.Host
                 var setup = Get(client, "/Areas/app/WebForms/SystemSetup/Default.aspx");
                 Assert.Equal(HttpStatusCode.Found, setup.StatusCode);
                 Assert.EndsWith("/ui/login", setup.Headers.Location.ToString());
+                // So does the site's own mvc route, which reaches no area controller.
+                var mvc = Get(client, "/mvc/SystemAdministration/Index.aspx");
+                Assert.Equal(HttpStatusCode.Found, mvc.StatusCode);
+                Assert.EndsWith("/ui/login", mvc.Headers.Location.ToString());
                 var login = Get(client, "/ui/login");
                 Assert.Equal(HttpStatusCode.OK, login.StatusCode);
                 string form = Html(login);
@@ -139,7 +143,10 @@ namespace CymeVik.Tests.Host
                         continue;
                     var response = Get(client, path);
                     bool signInRedirect = response.StatusCode == HttpStatusCode.Found && response.Headers.Location.ToString().EndsWith("/ui/login", StringComparison.Ordinal);
-                    if (!signInRedirect && response.StatusCode != HttpStatusCode.OK)
+                    // The anonymous data-entry page refuses a request that names no portal, project and site.
+                    bool refused = path == "/Areas/app/WebForms/SubjectHome/DataEntry.aspx" && response.StatusCode == HttpStatusCode.Found
+                        && response.Headers.Location.ToString().Contains("/Errors/DefaultErrorPage.aspx");
+                    if (!signInRedirect && !refused && response.StatusCode != HttpStatusCode.OK)
                         failures.Add($"{path}: {(int)response.StatusCode} {response.Headers.Location}");
                 }
                 Assert.Empty(failures);

@@ -111,7 +111,7 @@ namespace CymeVik.Tests.Site
         [Theory]
         [InlineData("~/mvc/System/Back.aspx", typeof(Web.App._mvc.Controllers.SystemController))]
         [InlineData("~/app/System/Summary", typeof(Web.Services.Areas.app.Controllers.SystemController))]
-        [InlineData("~/mvc/Prototype/Index.aspx", typeof(Web.Services.Areas.app.Controllers.PrototypeController))]
+        [InlineData("~/mvc/SystemConfiguration/Wizard.aspx", null)] // an area controller answers only under its area's URL rules
         public void EachUrlOfTheTwoSystemControllersReachesOneController(string url, Type controller)
         {
             var routeData = SiteRoutes().GetRouteData(new Context(url));

@@ -151,10 +151,12 @@ namespace CymeVik.Web.UI.Security
 			_config.SecurePath("~/legacy");
 			_config.SecurePath("~/legacy/.*");
 			_config.SecurePath("~/Areas/app/.*");
+			_config.SecurePath("~/mvc/.*");
 
 
 			// These URLs need a signed-in user but no particular role.
 			AddUrl("~/Areas/app/WebForms/WebServices");
+			AddUrl("~/mvc/");
 			AddUrl("~/client/.*");
 			AddUrl("~/beta");
 			AddUrl("~/beta/.*");

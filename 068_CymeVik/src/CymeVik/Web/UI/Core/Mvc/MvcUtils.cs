@@ -57,8 +57,8 @@ namespace CymeVik.Web.UI.Core.Mvc
              "Default", // Route name
              "mvc/{controller}/{action}.aspx/{id}", // URL with parameters
              new { controller = "Home", action = "Index", id = UrlParameter.Optional }, // Parameter defaults
-             new[] { "CymeVik.Web.App._mvc.Controllers" } // A name held there and in an area (System) means the site's own; any other still falls back to every namespace
-         );
+             new[] { "CymeVik.Web.App._mvc.Controllers" } // The site's own controllers: the areas' (System, SystemConfiguration …) answer under their area's URL rules
+         ).DataTokens["UseNamespaceFallback"] = false;
     }
   }
 }
