@@ -5,7 +5,8 @@ using CymeVik.Common.Core.Db;
 using CymeVik.Web.UI.Controls.Validators;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.UserControls;
-using ApplicationContext = CymeVik.Common.Core.Applications.ApplicationContext;
+using CymeVik.Web.UI.Utils;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 using TextBox = CymeVik.Web.UI.Controls.Input.Generic.TextBox;
 
 public class SystemConfiguration_ControlsSystemTools : BaseUserControl
@@ -74,7 +75,7 @@ public class SystemConfiguration_ControlsSystemTools : BaseUserControl
             // Security is always unset, even when SetSecurity itself threw.
             executor.UnsetSecurity();
         }
-        ApplicationContext.RestartApplication();
+        SystemUtils.RestartApplication();
         ReDataBind();
     }
 

@@ -3,6 +3,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Web.UI.Core.UserControls;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 
 public class SystemConfiguration_Controls_WizardSummary : BaseUserControl
 {
@@ -13,7 +14,7 @@ public class SystemConfiguration_Controls_WizardSummary : BaseUserControl
     /// <summary>
     /// Reports whether the configured log folder exists on this server, for the summary display.
     /// </summary>
-    protected bool DoesLogDirectoryExist                                { get { var logDirectory = ApplicationContext.CymeVikDbSettings.LogDirectory; return (Directory.Exists(logDirectory)); } }
+    protected bool DoesLogDirectoryExist                                { get { var logDirectory = ApplicationContext.CymeVikDbSettings.PhysicalLogDirectory; return (Directory.Exists(logDirectory)); } }
 
     #endregion
 

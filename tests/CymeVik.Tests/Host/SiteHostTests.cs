@@ -100,8 +100,9 @@ namespace CymeVik.Tests.Host
 
         /// <summary>
         /// The account pages the sign-in check leaves open render for a signed-out user: the password-reset address of the
-        /// e-mails without a valid link shows that the link has expired; the change-password form posted back without a new
-        /// password comes back with its message (its first showing reads the user from the database).
+        /// e-mails without a valid link shows that the link has expired; the change-password address without a user id shows the
+        /// error of its action; the change-password form posted back without a new password comes back with its message (its
+        /// first showing reads the user from the database).
         /// </summary>
         [Fact]
         public void SignedOutUserSeesTheResetAndChangePasswordPages()
@@ -109,6 +110,12 @@ namespace CymeVik.Tests.Host
             using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = new CookieContainer() }) { Timeout = TimeSpan.FromMinutes(3) })
             {
                 client.DefaultRequestHeaders.UserAgent.ParseAdd(BrowserUserAgent);
+
+                // Without a user id the action throws; MVC's error filter renders the Error view with the exception's message.
+                var noUser = Get(client, "/app/Account/ChangePassword");
+                Assert.Equal(HttpStatusCode.InternalServerError, noUser.StatusCode);
+                Assert.Contains(Resource("ErrorMessages", "UnexpectedError"), Html(noUser));
+                Assert.Contains(WebUtility.HtmlEncode("null entry for parameter 'userId'"), Html(noUser));
 
                 var reset = Get(client, "/app/Account/ResetPassword");
                 Assert.Equal(HttpStatusCode.OK, reset.StatusCode);

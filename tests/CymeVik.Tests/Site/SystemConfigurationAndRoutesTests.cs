@@ -6,12 +6,15 @@ using System.Reflection;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
+using CymeVik.Business.Config;
+using CymeVik.Common.Core.Applications;
 using CymeVik.Tests.WebUI;
 using CymeVik.Web.App._mvc.Models;
 using CymeVik.Web.App._mvc.Models.Subjects;
 using CymeVik.Web.App._mvc.Models.SystemConfiguration;
 using CymeVik.Web.Services.Areas.app;
 using CymeVik.Web.UI.Core.Mvc;
+using CymeVik.Web.UI.Utils;
 using Xunit;
 
 namespace CymeVik.Tests.Site
@@ -66,6 +69,19 @@ namespace CymeVik.Tests.Site
             Assert.Contains("RemoteDocumentsDirectoryDoesNotExist", Assert.Single(results).ErrorMessage);
             var none = Configuration("cymevik.example");
             Assert.True(Validator.TryValidateObject(none, new ValidationContext(none), new List<ValidationResult>(), true));
+        }
+
+        [Fact]
+        public void SummaryPanelReportsTheStatusTheStartRegisteredWhenTheDatabaseCannotBeReached()
+        {
+            var panel = Markup.Parse(new SystemConfiguration_Controls_WizardSummary());
+            // The start's registration of the settings and the status, the settings pointing at a port of this machine where no SQL Server listens.
+            typeof(SystemUtils).GetMethod("RegisterSettings", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[]
+                { new CymeVikSettings { DbConnectionString = "data source=127.0.0.1,1;initial catalog=CymeVik;user id=cymevik;password=x;connect timeout=2" } });
+            object Read(string property) => typeof(SystemConfiguration_Controls_WizardSummary).GetProperty(property, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+
+            Assert.Equal(DatabaseStatus.ServerInaccessible, ((IDatabaseConfigurationStatus)Read("DatabaseConfigurationStatus")).Status);
+            Assert.False((bool)Read("DoesLogDirectoryExist"));
         }
 
         private class Request : HttpRequestBase

@@ -8,6 +8,7 @@ using CymeVik.Web.App._mvc.Models.DatabaseConfiguration;
 using CymeVik.Web.UI.Core.Mvc.ActionFilters;
 using CymeVik.Web.UI.Navigation.Pages;
 using CymeVik.Web.UI.Utils;
+using ApplicationContext = CymeVik.Business.Config.ApplicationContext;
 
 namespace CymeVik.Web.App._mvc.Controllers
 {
@@ -129,7 +130,7 @@ namespace CymeVik.Web.App._mvc.Controllers
         {
             //Restart application and redirect
             //to the logout page.
-            ApplicationContext.RestartApplication();
+            SystemUtils.RestartApplication();
             PageLinks.Account.Logout.UrlCreator().Redirect();
             return null;
         }

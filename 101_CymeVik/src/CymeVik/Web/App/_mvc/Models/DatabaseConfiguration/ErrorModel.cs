@@ -1,3 +1,4 @@
+using CymeVik.Business.Config;
 using CymeVik.Common.Core.Applications;
 
 namespace CymeVik.Web.App._mvc.Models.DatabaseConfiguration
@@ -8,10 +9,10 @@ namespace CymeVik.Web.App._mvc.Models.DatabaseConfiguration
     /// </summary>
     public class ErrorModel
     {
-        public ICymeVikSettings Settings { get; private set; }
+        public CymeVikSettings Settings { get; private set; }
         public IDatabaseConfigurationStatus Status { get; private set; }
 
-        public ErrorModel(ICymeVikSettings settings, IDatabaseConfigurationStatus status)
+        public ErrorModel(CymeVikSettings settings, IDatabaseConfigurationStatus status)
         {
             Settings = settings;
             Status = status;

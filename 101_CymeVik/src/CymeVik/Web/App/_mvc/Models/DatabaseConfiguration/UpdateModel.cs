@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using CymeVik.Common.Core.Applications;
+using CymeVik.Business.Config;
 
 namespace CymeVik.Web.App._mvc.Models.DatabaseConfiguration
 {
@@ -25,7 +25,7 @@ namespace CymeVik.Web.App._mvc.Models.DatabaseConfiguration
         /// Prefills the form with the connection string currently in settings. The settings
         /// argument must not be null.
         /// </summary>
-        public UpdateModel(ICymeVikSettings settings)
+        public UpdateModel(CymeVikSettings settings)
         {
             ConnectionString = settings.DbConnectionString;
         }
