@@ -132,6 +132,35 @@ namespace CymeVik.Tests.Host
         }
 
         /// <summary>
+        /// The forgot-password form, asked for as a browser does: with the page's stylesheet (the handler joins the placeholder
+        /// files) and the favicon (a plain 404 from the web server, which runs no error page and keeps the page id in the session),
+        /// then posted back with a user name: the request reaches the database, which is not there.
+        /// </summary>
+        [Fact]
+        public void SignedOutUserAsksForAPasswordResetAsABrowserDoes()
+        {
+            using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = new CookieContainer() }) { Timeout = TimeSpan.FromMinutes(3) })
+            {
+                client.DefaultRequestHeaders.UserAgent.ParseAdd(BrowserUserAgent);
+                const string path = "/Areas/app/WebForms/Account/ForgotPassword.aspx";
+                var page = Get(client, path);
+                Assert.Equal(HttpStatusCode.OK, page.StatusCode);
+
+                var css = Get(client, "/StxResource.axd?ResourceType=css");
+                Assert.Equal(HttpStatusCode.OK, css.StatusCode);
+                Assert.Equal("text/css", css.Content.Headers.ContentType.MediaType);
+                var favicon = Get(client, "/favicon.ico");
+                Assert.Equal(HttpStatusCode.NotFound, favicon.StatusCode);
+                Assert.Null(favicon.Headers.Location);
+
+                var reset = Post(client, path, Html(page), new Dictionary<string, string>
+                    { ["ctl00$MC$Username"] = "alice", ["ctl00$MC$ResetPasswordButton"] = Resource("Labels", "ResetPassword.Text") });
+                Assert.Equal(HttpStatusCode.Found, reset.StatusCode);
+                Assert.Contains("/Errors/DefaultErrorPage.aspx", reset.Headers.Location.ToString());
+            }
+        }
+
+        /// <summary>
         /// Every page's markup compiles with its code-behind (ASP.NET compiles a page before the sign-in check runs):
         /// a secured page answers the sign-in redirect, a page the sign-in check leaves open renders.
         /// </summary>
@@ -166,13 +195,17 @@ namespace CymeVik.Tests.Host
         private static string Html(HttpResponseMessage response) => response.Content.ReadAsStringAsync().Result;
 
         /// <summary>Posts the sign-in form back with its hidden fields, a user name and a password, through its button.</summary>
-        private static HttpResponseMessage Post(HttpClient client, string path, string form, string username, string password)
+        private static HttpResponseMessage Post(HttpClient client, string path, string form, string username, string password) =>
+            Post(client, path, form, new Dictionary<string, string>
+                { ["ctl00$MC$Username"] = username, ["ctl00$MC$Password"] = password, ["ctl00$MC$LoginButton"] = Resource("Page", "Account_Login_LoginButton") });
+
+        /// <summary>Posts a form back with its hidden fields and the given ones.</summary>
+        private static HttpResponseMessage Post(HttpClient client, string path, string form, IDictionary<string, string> values)
         {
             var fields = Regex.Matches(form, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\"")
                 .Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
-            fields["ctl00$MC$Username"] = username;
-            fields["ctl00$MC$Password"] = password;
-            fields["ctl00$MC$LoginButton"] = Resource("Page", "Account_Login_LoginButton");
+            foreach (var value in values)
+                fields[value.Key] = value.Value;
             return client.PostAsync($"http://127.0.0.1:{Port}{path}", new FormUrlEncodedContent(fields)).Result;
         }
 
