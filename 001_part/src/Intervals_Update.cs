@@ -204,10 +204,10 @@ public class Intervals_Update : UpdateEntityBasePage<Interval>, IRequiresSession
         // variable group completion status to unknown.
         bool setVariableGroupCompletionStatusToUnknown = CymeVik.Common.Core.TypeConvert.ChangeType<bool>(this.SetToUnknownRadioList.SelectedValue);
 
-        SaveToDatabase(setVariableGroupCompletionStatusToUnknown);
+        bool saved = SaveToDatabase(setVariableGroupCompletionStatusToUnknown);
 
         // If the attempted save was triggered by "SaveAndReturn", navigate back to previously viewed page
-        if (PostPersistAction == "SaveAndReturn")
+        if (saved && PostPersistAction == "SaveAndReturn")
         {
             SessionManager.PageHistory.ToPreviousPage();
         }
