@@ -55,7 +55,7 @@ public partial class Tasks_Controls_Filter : UpdateEntityUserControl<TaskFilter>
                 taskFilter.FromDate = DateTime.Today.AddDays(-3);
                 // Covers seven whole days: three before today, today, and three after, ending at
                 // 23:59:59 on the last of them.
-                taskFilter.ToDate = DateTime.Today.AddDays(2) + OneDayMinusOneSecond;
+                taskFilter.ToDate = DateTime.Today.AddDays(3) + OneDayMinusOneSecond;
                 break;
             case TaskFilterDateRangeType.AllRange:
                 taskFilter.FromDate = DateTime.Today.AddDays(-15);
