@@ -118,6 +118,10 @@ public partial class DataViews_Update : UpdateEntityBasePage<DataViewDefinition>
         // The new data set id is stored before the design is cleared so later loads use the new
         // data set, and the workspace metadata is dropped so it is reloaded for it.
         DataCache.Parameters["dataSetId"] = entity.DataSetId;
+        if (EntityIdManager.IsIdForPersistedEntity(entity.DataSetId)) {
+            int projectId = DataSetManager.GetProjectIdFromDataSet(entity.DataSetId);
+            DataCache.Parameters["projectRoles"] = SessionManager.AuthorizationContext.GetProject(projectId);
+        }
         entity.Clear();
         DataCache.Remove(DataSetDataLoaders.MetaDataForWorkspace);
     }
