@@ -16,10 +16,10 @@ public partial class Core_FlashViewer : System.Web.UI.Page
 
         if (!String.IsNullOrEmpty(FlashFile) && !FlashFile.StartsWith("http:") && !FlashFile.StartsWith("https:"))
         {
-            string flashFile = Request.ApplicationPath + FlashFile;
+            string flashFile = Request.ApplicationPath.TrimEnd('/') + FlashFile;
             if (!FlashFile.StartsWith("/"))
             {
-                flashFile = Request.ApplicationPath + "/" + FlashFile;
+                flashFile = Request.ApplicationPath.TrimEnd('/') + "/" + FlashFile;
             }
 
             // check physical path
