@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Web;
 using System.Web.UI;
@@ -49,7 +50,7 @@ public partial class Projects_SelectMedications : UpdateEntityBasePage<Project>
         {
             var projectMedication = Entity.ProjectMedication.FindByMedicationId(customerMedication.MedicationId);
 
-            if (projectMedication != null)
+            if (projectMedication != null && projectMedication.RowState != DataRowState.Deleted)
             {
                 customerMedication.IsSelected = true;
                 // HasData is copied only for selected rows; unselected rows keep whatever value
