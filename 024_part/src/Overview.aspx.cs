@@ -265,8 +265,7 @@ public partial class Workspaces_Overview : OverviewEntityBasePage
 
         list.RemoveAll(t => t.WorkspaceId == this.EntityId && t.ProjectId == projectId);
 
-        // The rebind is on the data set list, not the project list.
-        this.DataSetList.ReDataBind();
+        this.ProjectList.ReDataBind();
     }
 
     protected new List<WorkspaceProject> Project_GetData()
