@@ -35,9 +35,9 @@ public partial class Workspaces_Update : UpdateEntityBasePage<Workspace>
     protected override IDictionary GetDataCacheParameters()
     {
         var result = ContextManager.Current.GetGlobalParameters();
-        // Add throws if the global parameters already hold "workspaceId"; the Overview page uses
-        // the indexer for this key.
-        result.Add("workspaceId", this.EntityId);
+        // The indexer sets "workspaceId" even if the global parameters already hold it, as the
+        // Overview page does for this key.
+        result["workspaceId"] = this.EntityId;
         return result;
     }
     #endregion
