@@ -30,6 +30,7 @@ namespace App_Code.Controls.DataEntryPanelCore
 
       if( ! string.IsNullOrEmpty( suffix ) )
       {
+        suffix = System.Web.HttpUtility.HtmlEncode( suffix );
         suffix = suffix.Replace( "\r\n", "<br />" );
         suffix = suffix.Replace( "\n", "<br />" );
         Controls.Add( new LiteralControl( suffix ) );
