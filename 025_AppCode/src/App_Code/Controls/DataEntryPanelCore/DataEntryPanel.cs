@@ -321,12 +321,16 @@ namespace App_Code.Controls.DataEntryPanelCore
         }
 
         /// <summary>
-        /// The posted list replaces the provider's list; if nothing or an empty string was posted,
-        /// the list is cleared and the control keeps its old value.
+        /// The posted list replaces the provider's list; if nothing was posted, both are left as they
+        /// are; if an empty string was posted, the list is cleared and the control keeps its old value.
         /// </summary>
         private void AddValuesFromRequest(HtmlInputControl control, bool isVariableGroup)
         {
             string value = Page.Request.Params[control.UniqueID];
+            if (value == null)
+            {
+                return;
+            }
             if (isVariableGroup)
             {
                 foreach (var vgId in ItemProvider.GetNotCollectedVariableGroupIds())
