@@ -132,9 +132,9 @@ namespace App_Code.Controls.DataEntryPanelCore
             radioButton.GroupName = variable.Variable.VariableId.ToString();
             radioButton.CheckedChanged += RadioButton_CheckedChanged;
 
-            // The current value and the default can both match, so with a default set, two buttons
-            // in one group may render as checked.
-            if (value.HasValue && id == value.Value || defaultValue.HasValue && id == defaultValue.Value)
+            // The default applies only when there is no current value, so at most one button
+            // in a group renders as checked.
+            if (value.HasValue ? id == value.Value : defaultValue.HasValue && id == defaultValue.Value)
             {
                 radioButton.Checked = true;
             }
