@@ -27,7 +27,7 @@ namespace App_Code.Controls.DataEntryPanelCore
     {
       base.DataBind();
 
-      string requiredFieldIndicator = VariablePanelContext.Variable.RequiredType == RequiredType.Required ? "<div class='RequiredFieldIndicator'>&nbsp;</div>" : "<div class='RequiredFieldIndicator'>*</div>";
+      string requiredFieldIndicator = VariablePanelContext.Variable.RequiredType == RequiredType.Required ? "<div class='RequiredFieldIndicator'>*</div>" : "<div class='RequiredFieldIndicator'>&nbsp;</div>";
       Controls.Clear();
       StringBuilderExt template = new StringBuilderExt(VariablePanelContext.CustomLayoutTemplate);
       UserDefinedVariablePanelLayoutAdjuster.Process(VariablePanelContext, template);
