@@ -106,7 +106,7 @@ namespace App_Code
 
             panel.Controls.Add(checkBox);
             panel.Controls.Add(new LiteralControl(span));
-            panel.Attributes["onclick"] = "$(this).toggleClass('Selected');var checkBox = $('checked', this);checkBox.attr('checked', !checkBox.attr('checked'));";
+            panel.Attributes["onclick"] = "$(this).toggleClass('Selected');var checkBox = $('input:checkbox', this);checkBox.attr('checked', !checkBox.attr('checked'));";
 
             #endregion
 
