@@ -105,10 +105,15 @@ namespace App_Code.Utils
       // return the PDF as an attachment
       ResponseUtils.WriteFileToResponse( response, fileName, pdfFilePath, true );
 
-      response.Flush();
-      response.End();
-
-      File.Delete( pdfFilePath );
+      try
+      {
+        response.Flush();
+        response.End();
+      }
+      finally
+      {
+        File.Delete( pdfFilePath );
+      }
     }
   }
 }
