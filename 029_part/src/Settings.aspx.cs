@@ -46,7 +46,7 @@ public partial class Account_Settings : UpdateEntityBasePage<User>
 
 	protected bool IsCurrentUser
 	{
-		get { return Entity.UserId.Value == SessionManager.AuthorizationContext.UserId; }
+		get { return Entity.UserId.HasValue && Entity.UserId.Value == SessionManager.AuthorizationContext.UserId; }
 	}
 
 	#region UpdateEntityBasePage Members
