@@ -12,11 +12,13 @@ public partial class Tests_VariablePanel : System.Web.UI.UserControl
     protected string GetCode()
     {
         var builder = new StringBuilder();
-        // Groups are joined with no separator between them; for example, group 3 is named "VG3"
+        // Each group is enclosed in braces and groups are separated by commas; for example, group 3 is named "VG3"
         // and has an empty variables list.
         for( Int32 i = 0; i < 100; ++i )
         {
-            builder.AppendFormat( VariableGroup, i, "VG" + i, "" );
+            if( i > 0 )
+                builder.Append( ",\r\n" );
+            builder.Append( "{ " ).AppendFormat( VariableGroup, i, "VG" + i, "" ).Append( " }" );
         }
         return builder.ToString();
     }
