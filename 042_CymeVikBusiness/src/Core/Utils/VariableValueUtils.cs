@@ -9,7 +9,7 @@ namespace CymeVik.Business.Core.Utils
     {
         /// <summary>
         /// An empty or null string always gives null, whatever the type. Numbers are parsed with
-        /// the current culture, unlike GetValueAsString below, which uses the invariant culture.
+        /// the invariant culture, like GetValueAsString below.
         /// </summary>
         public static object GetValueAsType(VariableType variableType, string value)
         {
@@ -24,7 +24,7 @@ namespace CymeVik.Business.Core.Utils
             }
             if (variableType.HasNumericValue())
             {
-                return Double.Parse(value);
+                return Double.Parse(value, CultureInfo.InvariantCulture);
             }
             return value;
         }
