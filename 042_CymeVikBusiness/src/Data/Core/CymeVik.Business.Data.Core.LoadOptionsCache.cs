@@ -135,9 +135,12 @@ namespace CymeVik.Business.Data.Core
         private static DataLoadOptions GetLoadOptions(string key)
         {
             DataLoadOptions loadOptions;
-            // Reads do not take the lock, so a lookup may run while Add is writing to the
+            // Reads take the same lock as Add, so a lookup never runs while Add is writing to the
             // dictionary. A missing key yields null.
-            _loadOptions.TryGetValue(key, out loadOptions);
+            lock (_loadOptions)
+            {
+                _loadOptions.TryGetValue(key, out loadOptions);
+            }
 
             return loadOptions;
         }
