@@ -181,7 +181,7 @@ namespace CymeVik.Business.Data.Dao.Portals {
 				CompiledQueryCache.Compile((PortalDataContext context, int projectId) =>
 							from p in context.Portals
 							join pp in context.PortalPages on p.PortalId equals pp.PortalId
-							where p.ProjectId == projectId && (string.IsNullOrWhiteSpace(pp.Path) || pp.Path == "__n/a")
+							where p.ProjectId == projectId && (pp.Path == null || pp.Path.Trim() == "" || pp.Path == "__n/a")
 							select new PortalPageBrokenReferencesDisplay {
 								// PageName takes the label of the first system value of the page
 								// type; a page type with no system values yields a null label
@@ -199,7 +199,7 @@ namespace CymeVik.Business.Data.Dao.Portals {
 				CompiledQueryCache.Compile((PortalDataContext context, int portalId) =>
 							from p in context.Portals
 							join pp in context.PortalPages on p.PortalId equals pp.PortalId
-							where (string.IsNullOrWhiteSpace(pp.Path) || pp.Path == "__n/a") && p.PortalId == portalId
+							where (pp.Path == null || pp.Path.Trim() == "" || pp.Path == "__n/a") && p.PortalId == portalId
 							select new PortalPageBrokenReferencesDisplay {
 								PortalId = p.PortalId,
 								PortalName = p.Name,
