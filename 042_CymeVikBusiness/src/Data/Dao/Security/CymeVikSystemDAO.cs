@@ -168,9 +168,9 @@ namespace CymeVik.Business.Data.Dao.Security
 						}
 						else
 						{
-							// The comparison ignores case, so a value that differs only in letter
-							// case is not written back.
-							if (StringUtils.IsEqualIgnoreCase(setting.Value, value))
+							// The comparison is case-sensitive, so a value that differs only in letter
+							// case is written back.
+							if (string.Equals(setting.Value, value, StringComparison.Ordinal))
 							{
 								// Setting has not changed
 								continue;
