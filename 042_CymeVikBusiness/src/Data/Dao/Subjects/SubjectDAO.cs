@@ -416,10 +416,10 @@ namespace CymeVik.Business.Data.Dao.Subjects
                     select projectData;
             internal static readonly Expression<Func<SubjectDataContext, int, string, int?>> FindByProjectSpecificId =
                 (SubjectDataContext context, int projectId, string projectSpecificId) =>
-                    context.SubjectProject.Where(w => w.ProjectId == projectId && w.ProjectSpecificId.ToLower() == projectSpecificId.ToLower()).Select( s => s.Subject.SubjectId ).SingleOrDefault();
+                    context.SubjectProject.Where(w => w.ProjectId == projectId && w.ProjectSpecificId.ToLower() == projectSpecificId.ToLower()).Select( s => (int?)s.Subject.SubjectId ).SingleOrDefault();
             internal static readonly Expression<Func<SubjectDataContext, int, string, int?>> FindByReferenceId =
                 (SubjectDataContext context, int customerId, string referenceId) =>
-                    context.Subject.Where(w => w.CustomerId == customerId && w.ReferenceId.ToLower() == referenceId.ToLower()).Select( s => s.SubjectId).SingleOrDefault();
+                    context.Subject.Where(w => w.CustomerId == customerId && w.ReferenceId.ToLower() == referenceId.ToLower()).Select( s => (int?)s.SubjectId).SingleOrDefault();
             internal static readonly Expression<Func<SubjectDataContext, int, string>> FindBySubjectId =
                 (SubjectDataContext context, int subjectId) =>
                     context.Subject.Where(w => w.SubjectId == subjectId).Select(s => s.ReferenceId).Single();
