@@ -54,11 +54,15 @@ namespace CymeVik.Business.Data.Dao.Workspaces
             {
                 context.LoadOptions = GetLoadOptions("GetEntity", 0);
                 FileDefinition obj = CompiledQueryExecutor.Execute(context, LinqQuery.GetByKey, fileDefinitionId);
+                if (obj == null)
+                {
+                    return null;
+                }
                 // Loads only the Document row's id and file name, not its content; null when the
                 // definition has no attached document.
                 var info = CompiledQueryExecutor.Execute(context, LinqQuery.GetDocumentInfo, fileDefinitionId);
-                // GetByKey returns null for an unknown id, so this assignment throws
-                // NullReferenceException when no file definition matches.
+                // GetByKey returns null for an unknown id, in which case null is returned above
+                // before this assignment.
                 obj.BinaryDocumentInfo = info;
                 return obj;
             }
