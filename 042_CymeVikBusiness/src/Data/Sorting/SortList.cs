@@ -72,13 +72,12 @@ namespace CymeVik.Business.Data.Sorting
         {}
 
         /// <summary>
-        /// This sets the field directly, so _currentSortExpression is not filled in; a reverse sort
-        /// before SortExpression is assigned starts from that unset value.
+        /// This assigns through SortExpression, so _currentSortExpression is filled in as well.
         /// </summary>
         public SortList(List<T> list, string sortExpression)
             : base(list)
         {
-            this._sortExpression = sortExpression;
+            this.SortExpression = sortExpression;
         }
 
         public void RemoveAll(Predicate<T> predicate)
