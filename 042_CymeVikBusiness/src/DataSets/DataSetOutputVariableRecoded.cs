@@ -37,8 +37,11 @@ namespace CymeVik.Business.DataSets {
     }
     public int VariableId {
       get {
-        // Throws for system variables, which have only SystemVariableId set.
-        return OutputVariable.DataSetInputVariableList[0].VariableId.Value;
+        // System variables have only SystemVariableId set, so that id is used for them.
+        var inputVariable = OutputVariable.DataSetInputVariableList[0];
+        return inputVariable.VariableId.HasValue
+          ? inputVariable.VariableId.Value
+          : (int)inputVariable.SystemVariableId;
       }
     }
 
