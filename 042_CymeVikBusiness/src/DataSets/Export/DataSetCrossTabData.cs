@@ -176,7 +176,7 @@ namespace CymeVik.Business.DataSets.Export
             SubjectDataValue dummyRow;
             SubjectData.TryGetValue(new SubjectDataValue(subjectId, entityId, entityType, intervalIdToUse), out dummyRow);
 
-            string variableValue = GetValueFromSubjectData(dummyRow, intervalId, variableType, entityType);
+            string variableValue = GetValueFromSubjectData(dummyRow, intervalIdToUse, variableType, entityType);
 
             // Missing-value blanking applies only when the caller asks for it; values still come
             // back as raw codes here, and turning them into labels happens separately in
