@@ -49,9 +49,9 @@ namespace CymeVik.Business.DataSets.Export.Exporter
                         {
                             value = StringUtils.GetShortString(maxAllowedFieldSize, value);
                         }
-                        // Collapses CRLF line breaks so a record stays on one CSV line. Quoting
+                        // Collapses line breaks so a record stays on one CSV line. Quoting
                         // happens after truncation so the added quotes are not cut off.
-                        value = value.Replace("\r\n", " ");
+                        value = value.Replace("\r\n", " ").Replace("\r", " ").Replace("\n", " ");
                         value = QuoteIfContainsDelimiter(value);
                         builder.Append(value).Append(Delimiter);
                     }
