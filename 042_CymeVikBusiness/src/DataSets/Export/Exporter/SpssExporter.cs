@@ -31,7 +31,10 @@ namespace CymeVik.Business.DataSets.Export.Exporter
 			int fileHandle;
 
 			string outputFile = FileUtils.GetTemporaryFileName();
-			SpssDll.spssOpenWrite(outputFile, out fileHandle);
+			if (SpssDll.spssOpenWrite(outputFile, out fileHandle) != 0)
+			{
+				throw new Exception("Could not open SPSS output file: " + outputFile);
+			}
 
 			try
 			{
