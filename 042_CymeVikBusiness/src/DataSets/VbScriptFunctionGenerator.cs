@@ -47,7 +47,12 @@ namespace CymeVik.Business.DataSets
                 }
                 // Only the first emitted branch may begin with If. Every later branch, including
                 // those from other recoded values, must be ElseIf.
-                isFirstIf = false;
+                isFirstIf = isFirstIf && conditionalBlock.Length == 0;
+            }
+
+            if ( isFirstIf )
+            {
+                return functionName + " = V1";
             }
 
             // The closing Else returns the original value for inputs not covered by any branch.
@@ -88,11 +93,11 @@ namespace CymeVik.Business.DataSets
                 {
                     // BeginValue and EndValue are both inclusive. Each range of one recoded value
                     // becomes its own branch assigning the same member.
-                    conditionalBlock += "\r\n\tIf V1 >= " + value.BeginValue + " AND V1 <=" + value.EndValue + " Then" + "\r\n\t\t" + functionName + " = " + recodedVariableValue.RecodedVariableValueMember;
+                    conditionalBlock += "\r\n\tIf V1 >= " + System.Convert.ToString( value.BeginValue, System.Globalization.CultureInfo.InvariantCulture ) + " AND V1 <=" + System.Convert.ToString( value.EndValue, System.Globalization.CultureInfo.InvariantCulture ) + " Then" + "\r\n\t\t" + functionName + " = " + recodedVariableValue.RecodedVariableValueMember;
                 }
                 else
                 {
-                    conditionalBlock += "\r\n\tElseIf V1 >= " + value.BeginValue + " AND V1 <=" + value.EndValue + " Then" + "\r\n\t\t" + functionName + " = " + recodedVariableValue.RecodedVariableValueMember;
+                    conditionalBlock += "\r\n\tElseIf V1 >= " + System.Convert.ToString( value.BeginValue, System.Globalization.CultureInfo.InvariantCulture ) + " AND V1 <=" + System.Convert.ToString( value.EndValue, System.Globalization.CultureInfo.InvariantCulture ) + " Then" + "\r\n\t\t" + functionName + " = " + recodedVariableValue.RecodedVariableValueMember;
                 }
                 isFirstIf = false;
             }
