@@ -1056,33 +1056,27 @@ namespace CymeVik.Business.ImportExport.Portals
             }
 
             var emailTemplatesNode = (XmlElement)portalNode["emailTemplates"];
-            if (emailTemplatesNode == null)
-            {
-                return false;
-            }
-
-            XmlNodeList templateNodes = emailTemplatesNode.SelectNodes("emailTemplate");
-            if (templateNodes == null)
-            {
-                return false;
-            }
+            XmlNodeList templateNodes = emailTemplatesNode != null ? emailTemplatesNode.SelectNodes("emailTemplate") : null;
 
             var templateTypes = new HashSet<EmailTemplateType>();
-            foreach (XmlElement templateNode in templateNodes)
+            if (templateNodes != null)
             {
-                ImportAction importAction = GetImportActionFromElement(templateNode);
-                switch (importAction)
+                foreach (XmlElement templateNode in templateNodes)
                 {
-                    case ImportAction.Add:
-                    case ImportAction.AddOrUpdate:
-                    case ImportAction.AddOrUpdateOverride:
-                        break;
-                    default:
-                        continue;
-                }
+                    ImportAction importAction = GetImportActionFromElement(templateNode);
+                    switch (importAction)
+                    {
+                        case ImportAction.Add:
+                        case ImportAction.AddOrUpdate:
+                        case ImportAction.AddOrUpdateOverride:
+                            break;
+                        default:
+                            continue;
+                    }
 
-                EmailTemplateType existingTemplateType = IdConverter.GetEmailTemplateTypeFromText(XmlUtils.GetAttr(templateNode, "type"));
-                templateTypes.Add(existingTemplateType);
+                    EmailTemplateType existingTemplateType = IdConverter.GetEmailTemplateTypeFromText(XmlUtils.GetAttr(templateNode, "type"));
+                    templateTypes.Add(existingTemplateType);
+                }
             }
 
             bool missingTemplates = false;
