@@ -464,7 +464,7 @@ namespace CymeVik.Business.ImportExport.Pre33.ImportExportVersioning
             // Memo variables get a fixed 8 lines. Other types are left empty.
             if (variableType == VariableType.Text)
             {
-                var length = _isProject ? variable.GetAttribute("Length") : variable.GetAttribute("FieldSize");
+                var length = _isProject ? variable.GetAttribute("Length") : variable["FieldSize"].InnerText;
 
                 // Text lines are computed as one line per 80 characters of length, plus one. For
                 // example, length 200 gives 200/80+1 = 3 lines, and an empty length counts as 1,
