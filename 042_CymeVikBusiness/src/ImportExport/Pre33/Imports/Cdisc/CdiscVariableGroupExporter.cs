@@ -74,9 +74,8 @@ namespace CymeVik.Business.ImportExport.Pre33.Imports.Cdisc
             SetAttribute(itemGroupDefExtNode, "AllowOtherProjectsToCopy", variableGroup.AllowOtherProjectsToCopy);
             SetAttribute(itemGroupDefExtNode, "AllowSubjectsToEnterData", variableGroup.AllowSubjectsToEnterData);
             SetAttribute(itemGroupDefExtNode, "IsActive", variableGroup.IsActive);
-            // This attribute is filled from IsActive, so on import it always equals the IsActive
-            // value.
-            SetAttribute(itemGroupDefExtNode, "IsElectronicSignatureRequired", variableGroup.IsActive);
+            // This attribute is filled from the group's electronic-signature setting.
+            SetAttribute(itemGroupDefExtNode, "IsElectronicSignatureRequired", variableGroup.IsElectronicSignatureRequired);
             SetAttribute(itemGroupDefExtNode, "IsPublished", variableGroup.IsPublished);
             SetAttribute(itemGroupDefExtNode, "CssClass", variableGroup.CssClass);
             SetAttribute(itemGroupDefExtNode, "DefaultAnswerWidth", variableGroup.DefaultAnswerWidth);
