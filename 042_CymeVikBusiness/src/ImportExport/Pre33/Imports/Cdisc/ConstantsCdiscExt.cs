@@ -13,9 +13,9 @@ namespace CymeVik.Business.ImportExport.Pre33.Imports.Cdisc
         /// </summary>
         public const string CodeListItemExt = "CodeListItem";
         /// <summary>
-        /// hh is a 12-hour clock with no AM/PM marker, so 13:00 and 01:00 format the same.
+        /// HH is a 24-hour clock, so 13:00 and 01:00 format differently.
         /// </summary>
-        public const string DatetimeFormat = "yyyy-MM-ddThh:mm:ss";
+        public const string DatetimeFormat = "yyyy-MM-ddTHH:mm:ss";
         public const string FormRefExt = "FormRefExt";
         public const string ItemGroupDefExt = "ItemGroupDefExt";
         public const string ItemDefExt = "ItemDefExt";
