@@ -2,6 +2,7 @@ using CymeVik.Business.ImportExport.Common;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Utils;
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace CymeVik.Business.ImportExport.Pre33
@@ -128,8 +129,8 @@ namespace CymeVik.Business.ImportExport.Pre33
                 SetAttribute(pickListElementNode, "DisplayOrder", pickListElement.DisplayOrder);
                 SetAttribute(pickListElementNode, "DisplayName", pickListElement.DisplayName);
                 SetAttribute(pickListElementNode, "DataEntryOverride", pickListElement.DataEntryOverride);
-                // The overloads call ToString with no culture, so decimal separators follow the
-                // current culture. For example, 1.5 can become "1,5".
+                // The double overload formats with the invariant culture, so decimal separators do
+                // not follow the current culture. For example, 1.5 stays "1.5".
                 SetAttribute(pickListElementNode, "VariablePickListElementValue", pickListElement.PickListElementValue);
                 SetAttribute(pickListElementNode, "IsMissingValue", pickListElement.IsMissingValue);
             }
@@ -159,7 +160,7 @@ namespace CymeVik.Business.ImportExport.Pre33
 
         private static void SetAttribute(XmlElement node, string name, double value)
         {
-            node.SetAttribute(name, value.ToString());
+            node.SetAttribute(name, value.ToString(CultureInfo.InvariantCulture));
         }
 
         private static void SetAttribute(XmlElement node, string name, bool value)
@@ -190,7 +191,7 @@ namespace CymeVik.Business.ImportExport.Pre33
             }
             else
             {
-                CreateElement(document, node, name, value.ToString());
+                CreateElement(document, node, name, value.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
