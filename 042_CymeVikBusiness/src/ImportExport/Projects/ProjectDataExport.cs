@@ -151,7 +151,7 @@ namespace CymeVik.Business.ImportExport.Projects {
                 return;
             }
 
-            var randomizationConfiguration = RandomizationManager.SelectData(_userId, _projectId);
+            var randomizationConfiguration = RandomizationManager.SelectData(_userId, project.ProjectId ?? _projectId);
 
             var node = document.CreateNewElement(projectNode, "randomization");
 
