@@ -130,9 +130,13 @@ namespace CymeVik.Business.ImportExport.Projects
             {
                 string exportName = factorElement.GetAttribute("variableCode");
                 // Looked up within this project, so the variables must already have been imported.
-                // The first match is taken unchecked; an unknown code throws on the index instead
-                // of adding an error.
+                // The first match is taken; an unknown code is reported and skipped.
                 VariableDataSet dataSet = VariableManager.SelectCurrentByExportName(_options.CustomerId, projectId, exportName, true, true, false);
+                if (dataSet.Variable.Count == 0)
+                {
+                    _errors.Add(new ValidationMessage("VariableNotFound", new[] { exportName }));
+                    continue;
+                }
                 VariableDataSet.VariableRow row = dataSet.Variable[0];
 
                 configuration.AddStratificationFactor(row.VariableId, row.VariableName, (VariableGroupCategory)row.CategoryId);
@@ -213,7 +217,7 @@ namespace CymeVik.Business.ImportExport.Projects
             if (assignedVariables == null)
                 return;
 
-            foreach (System.Xml.XmlNode assignedVariable in assignedVariables)
+            foreach (System.Xml.XmlElement assignedVariable in assignedVariables)
             {
                 string code = assignedVariable.GetAttribute("code");
 
