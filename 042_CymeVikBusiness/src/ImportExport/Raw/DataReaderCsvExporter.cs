@@ -45,6 +45,8 @@ namespace CymeVik.Business.ImportExport.Raw
 				for( int i = 0; i < numberOfFields; i++ )
 				{
 					string value = ReadValue(sqlReader, i);
+					if( !string.IsNullOrEmpty(value) )
+						value = FixEnumIfNecessary(sqlReader, i, value);
 						
 					WriteDataValue(value, i);
 				}
