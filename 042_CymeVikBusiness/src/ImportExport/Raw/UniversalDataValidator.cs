@@ -350,8 +350,7 @@ namespace CymeVik.Business.ImportExport.Raw
                     //we are starting a new loop for a different subject, confirm that we found them all for the last subject before clearing things out for the next subject
                     if (subjectId.HasValue && dataValid && hasSubjectMedications && idx != subjectMedications.Count)
                     {
-                        AddCountMismatchError(SubjectMedication, Subject, lastReferenceId);
-                        continue;
+                        AddCountMismatchError(SubjectMedication, Subject, _subjectIdToReferenceId[subjectId.Value]);
                     }
 
                     subjectMedications = getSubjectMedications(id);
