@@ -297,8 +297,8 @@ namespace CymeVik.Business.ImportExport.Raw.Upgrades
 
 		static void AddPortal(ZipFile zipFile)
 		{
-			// These header columns differ from the Portal.csv.dt column list that follows.
-			RawUpgradeUtils.AddFile(zipFile, "Portal.csv", "GlobalId,Name,Description,HostName,UserTypeId,AllowRegistration,VerifyEmailAddress");
+			// These header columns match the Portal.csv.dt column list that follows.
+			RawUpgradeUtils.AddFile(zipFile, "Portal.csv", "GlobalId,SiteGlobalId,Name,Description,Fqdn,Code,UserTypeId,PreferredUrlTypeId,AllowAnonymousDataEntry,AllowRegistration,SendEncounterDueNotifications");
 
 			RawUpgradeUtils.AddFile(zipFile, "Portal.csv.dt", "ColumnName,ColumnSize,DataTypeName\r\nGlobalId,16,uniqueidentifier\r\nSiteGlobalId,16,uniqueidentifier" +
 				"\r\nName,80,varchar\r\nDescription,500,varchar\r\nFqdn,255,varchar\r\nCode,255,varchar\r\nUserTypeId,4,int\r\nPreferredUrlTypeId,4,int\r\nAllowAnonymousDataEntry,1,bit" +
