@@ -71,8 +71,8 @@ namespace CymeVik.Business.ImportExport.Raw.Upgrades
 
         /// <summary>
         /// Returns the earliest screening date over all subjects, falling back to enrollment date
-        /// per row; null when there are no subjects. For example, screening dates of 5 March and 2
-        /// March give 2 March.
+        /// per row; null when no subject has either date. For example, screening dates of 5 March
+        /// and 2 March give 2 March.
         /// </summary>
         private static DateTime? GetStartDate(ZipFile zipFile)
         {
@@ -86,7 +86,13 @@ namespace CymeVik.Business.ImportExport.Raw.Upgrades
                     string screeningDateValue = reader["ScreeningDate"];
                     string enrollmentDateValue = reader["EnrollmentDate"];
 
-                    DateTime date = TypeConvert.ChangeType<DateTime>(String.IsNullOrEmpty(screeningDateValue) ? enrollmentDateValue : screeningDateValue);
+                    string dateValue = String.IsNullOrEmpty(screeningDateValue) ? enrollmentDateValue : screeningDateValue;
+                    if (String.IsNullOrEmpty(dateValue))
+                    {
+                        continue;
+                    }
+
+                    DateTime date = TypeConvert.ChangeType<DateTime>(dateValue);
 
                     if(!startDate.HasValue)
                     {
