@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using SpreadsheetGear;
@@ -166,7 +167,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Export
             // on text that is not numeric.
             if (variableType == VariableType.Checkbox || variableType == VariableType.Numeric || variableType.IsCategorical())
             {
-                values.SetNumber(rowIndex, columnIndex, double.Parse(value));
+                values.SetNumber(rowIndex, columnIndex, double.Parse(value, CultureInfo.InvariantCulture));
             }
             else if (variableType == VariableType.Date)
             {
