@@ -313,8 +313,8 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
                }
             }
 
-			// encounter date is null and we don't have specific errors to see but post validation will catch it 
-            if(encounterDate == null)
+			// encounter date is given but could not be read and we don't have specific errors to see but post validation will catch it 
+            if(encounterDate == null && !IsEncounterDateNull(row))
                continue;
 
             // ---- Check there are no multiple records with the same subject and interval in the same worksheet.
