@@ -388,7 +388,10 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
 				if (val != user.IsActive)
 				{
 					subjectDataChanged = true;
-					user.IsActive = val;
+					if (persistData)
+					{
+						user.IsActive = val;
+					}
 					stats.Updated++;
 				}
 			}
@@ -444,8 +447,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
 				subjectDataChanged = true;
 
 			// Writes happen only on a real run with at least one change; a dry run leaves the user
-			// untouched except for IsActive, which is set in memory above even when persistData is
-			// false.
+			// untouched.
 			if (persistData && subjectDataChanged)
 			{
 				// With SetEmailAsVerified the account is marked verified and keeps whatever
