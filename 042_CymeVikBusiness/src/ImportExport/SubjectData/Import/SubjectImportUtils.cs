@@ -165,11 +165,11 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
 
         /// <summary>
         /// Accepts 1/Y/YES and 0/N/NO in any case, and anything else gives null. A missing column
-        /// or a null cell makes GetValueFromColumn return null, so ToUpper throws here.
+        /// or a null cell makes GetValueFromColumn return null, and this also gives null.
         /// </summary>
         internal static bool? GetYesNoValue(SubjectImportSystemColumn column, DataRow subjectRow)
         {
-            string isStringValue = GetValueFromColumn(column, subjectRow).ToUpper();
+            string isStringValue = (GetValueFromColumn(column, subjectRow) ?? string.Empty).ToUpper();
 
             if (isStringValue == "1" || isStringValue == "Y" || isStringValue == "YES")
             {
