@@ -75,7 +75,7 @@ namespace CymeVik.Business.ImportExport.Triggers
                                   ConditionValue = DataDictionaryUtils.GetValue<string>(row, "Condition Value")
                               };
             var variableGroupString = DataDictionaryUtils.GetValue<string>(row, "Variable Group Name");
-            // The group name is trimmed only for this lookup. Two groups sharing a name make
+            // The group name is trimmed for this lookup. Two groups sharing a name make
             // SingleOrDefault throw.
             var variableGroup = variableGroups.SingleOrDefault(v => v.VariableGroupName == variableGroupString.Trim());
             if (variableGroup == null)
@@ -96,9 +96,9 @@ namespace CymeVik.Business.ImportExport.Triggers
                 Errors.Add(ErrorDefinition.ProjectImport.TriggerInvalidConditionVariableCode.ToError(variableGroupString, trigger.ConditionVariableCode));
                 return null;
             }
-            // The untrimmed name is stored, so a name with surrounding spaces will not match in
+            // The matched group's name is stored, so it will match in
             // WriteTriggersToVariableGroupsExpressions.
-            trigger.VariableGroupName = variableGroupString;
+            trigger.VariableGroupName = variableGroup.VariableGroupName;
             return trigger;
         }
     }
