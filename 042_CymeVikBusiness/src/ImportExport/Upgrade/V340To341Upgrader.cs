@@ -52,14 +52,14 @@ namespace CymeVik.Business.ImportExport.Upgrade
                 return;
             }
 
-            XmlElement subjectReportNode = projectNode["report"];
+            XmlElement subjectReportNode = reportsNode["report"];
             if (subjectReportNode == null)
             {
                 return;
             }
 
             // Adds an empty script element, as CDATA, to the report element found under the
-            // project node.
+            // reports node.
             XmlUtils.CreateElementAndAddCData(document, subjectReportNode, "script", "");
             
             XmlElement footerNode = projectNode["footer"];
