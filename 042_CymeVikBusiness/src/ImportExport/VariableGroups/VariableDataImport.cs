@@ -37,7 +37,8 @@ namespace CymeVik.Business.ImportExport.VariableGroups
                 // The code is checked before SetAttributes assigns it. A non-null result counts as
                 // a clash, and each new question is checked against the questions already in the
                 // group, including earlier ones from this same import.
-                if (variableGroup.IsDataExportNameUnique(dataExportName, new Identity()) != null)
+                bool isDuplicate = variableGroup.IsDataExportNameUnique(dataExportName, new Identity()) != null;
+                if (isDuplicate && !allowVariableCodesToChange)
                 {
                     variablesWithDuplicateCodes.Add(variable);
                 }
@@ -45,13 +46,17 @@ namespace CymeVik.Business.ImportExport.VariableGroups
                 // The code must be set before SetNumericCalculation runs, because that step passes
                 // variable.DataExportName into the expression.
                 SetAttributes(variable, allowDoubleDataEntryOverride, isDeathDateSet, isDiscontinuationDateSet, variableNode);
+                if (isDuplicate && allowVariableCodesToChange)
+                {
+                    variable.DataExportName = variableGroup.GetVariableExportNameForCopy(variable.DataExportName);
+                }
                 SetNumericCalculation(variableGroup, variable, variableNode);
                 SetLayout(variable, variableNode);
                 SetPickLists(variable, variableNode);
                 SetMissingValues(variable, variableNode);
             }
-            // Duplicates are handled only after every question has been built. Renamed codes
-            // therefore do not reach expressions that were already created from the old code.
+            // Clashing codes that may change are renamed before each expression is built. Other
+            // clashes are reported only after every question has been built.
             HandleDuplicates(variableGroup, allowVariableCodesToChange, variablesWithDuplicateCodes);
         }
 
