@@ -103,7 +103,7 @@ namespace CymeVik.Business.ImportExport.VariableGroups
                     double value = csvReader[0].ChangeType<double>();
                     // Any text other than "yes" (in any case) means the element is not a missing
                     // value.
-                    var missing = csvReader[1].ToLower() == "yes";
+                    var missing = csvReader[1].Trim().ToLower() == "yes";
                     string name = csvReader[2].Trim();
 
                     IPickListElement pickListElement = variable.CreateNewPickListElement(value, name);
