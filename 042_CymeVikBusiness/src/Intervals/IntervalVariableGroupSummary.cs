@@ -61,7 +61,8 @@ namespace CymeVik.Business.Intervals
         /// </summary>
         public bool Equals(IntervalVariableGroupSummary other)
         {
-            return this.IntervalId == other.IntervalId
+            return other != null
+                && this.IntervalId == other.IntervalId
                 && this.EncounterId == other.EncounterId
                 && this.VariableGroupId == other.VariableGroupId
                 && this.Revision == other.Revision;
