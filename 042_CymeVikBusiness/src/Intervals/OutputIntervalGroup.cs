@@ -71,7 +71,7 @@ namespace CymeVik.Business.Intervals
                 return false;
 
             DeletedOutputIntervalGroupIntervalList.Remove(deletedGroupInterval);
-            DeletedOutputIntervalGroupIntervalList.Add(deletedGroupInterval);
+            OutputIntervalGroupIntervalList.Add(deletedGroupInterval);
 
             return true;
         }
