@@ -274,6 +274,10 @@ namespace CymeVik.Business.Portals
                 // and no page reference is created for it.
                 if (page == null)
                 {
+                    if (PortalPageBrokenReferenceList.Any(v => string.Equals(v.ReferencedPortalPageCode, code, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        continue;
+                    }
                     PortalPageBrokenReference portalPageBrokenReference = new PortalPageBrokenReference();
                     portalPageBrokenReference.ReferencedPortalPageCode = code;
                     PortalPageBrokenReferenceList.Add(portalPageBrokenReference);
