@@ -158,7 +158,7 @@ namespace CymeVik.Business.Portals
 		public override string ToString()
 		{
 			var sb = new StringBuilder();
-			foreach (var parameter in Parameters)
+			foreach (var parameter in Parameters ?? Enumerable.Empty<PortalPageFunctionParameter>())
 			{
 				if (parameter.Value == null)
 				{
@@ -171,13 +171,13 @@ namespace CymeVik.Business.Portals
 				}
 				sb.Append(parameter.Value);
 			}
-			if (ParameterDictionary.Count > 0)
+			if (ParameterDictionary != null && ParameterDictionary.Count > 0)
 			{
 				sb.Insert(0, "(");
 			}
 			sb.Insert(0, Name);
 			sb.Insert(0, "#");
-			if (ParameterDictionary.Count > 0)
+			if (ParameterDictionary != null && ParameterDictionary.Count > 0)
 			{
 				sb.Append(")");
 			}
