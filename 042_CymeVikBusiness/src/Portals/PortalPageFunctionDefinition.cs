@@ -46,7 +46,7 @@ namespace CymeVik.Business.Portals
 
 			var nonFixedEncountersFunction = ValidFunctions[PortalPageFunctionName.NonFixedEncounters];
 			nonFixedEncountersFunction.Parameters.Add(PortalPageFunctionParameterDefinition.Create<string>(PortalPageFunctionParameterName.TargetPageName, true, false, null));
-			nonFixedEncountersFunction.Parameters.Add(PortalPageFunctionParameterDefinition.Create<int>(PortalPageFunctionParameterName.MaxMostRecent, false, false, false));
+			nonFixedEncountersFunction.Parameters.Add(PortalPageFunctionParameterDefinition.Create<int>(PortalPageFunctionParameterName.MaxMostRecent, false, false, null));
 
 			// PortalPageFunctionExecuter reads the PageCode parameter of Url to build the link.
 			ValidFunctions[PortalPageFunctionName.Include].Parameters.Add(PortalPageFunctionParameterDefinition.Create<string>(PortalPageFunctionParameterName.PageCode, true, true, null));
