@@ -87,7 +87,7 @@ namespace CymeVik.Business.Portals
 		{
 			// On user portals the name functions come from the logged-in User rather than the
 			// subject. They are matched on the lowercased Name before Definition is read.
-			if (Portal.UserType == PortalUserType.User)
+			if (Portal != null && Portal.UserType == PortalUserType.User)
 			{
 				switch (function.Name.ToLower())
 				{
@@ -166,7 +166,7 @@ namespace CymeVik.Business.Portals
 				case PortalPageFunctionName.ProjectName:
 					return Project.ProjectName;
 				case PortalPageFunctionName.ReferenceId:
-					return Subject.ReferenceId;
+					return Subject == null ? "" : Subject.ReferenceId;
 				case PortalPageFunctionName.ShowNameInformation:
 					return Project.IsSubjectNameShown.ToString(CultureInfo.InvariantCulture).ToLower();
 				case PortalPageFunctionName.Username:
