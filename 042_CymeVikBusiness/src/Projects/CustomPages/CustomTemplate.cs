@@ -84,10 +84,10 @@ namespace CymeVik.Business.Projects.CustomPages
       var scriptAdditions = new StringBuilder();
 
       // Each match is replaced in turn, so a tag that occurs twice is listed twice and adds a
-      // duplicate script line; Replace is plain text, so "@Age" also hits the start of "@Ages".
+      // duplicate script line; a tag is replaced only where no letter or digit follows it.
       foreach (var tag in tags)
       {
-        Html = Html.Replace("@" + tag, "<span class='StxInlineReplace" + tag + "'></span>");
+        Html = Regex.Replace(Html, "@" + tag + "(?![a-zA-Z0-9])", "<span class='StxInlineReplace" + tag + "'></span>");
         // For tag Age this emits $('.StxInlineReplaceAge').html(Age); which assumes a script
         // variable with the same name as the tag.
         scriptAdditions.AppendFormat("$('.StxInlineReplace{0}').html({0});", tag);
@@ -154,12 +154,12 @@ namespace CymeVik.Business.Projects.CustomPages
       // code is used as a regex pattern without escaping, so regex characters in it change the
       // match; matching ignores case.
       replaced = Regex.Replace(
-          replaced, "#" + code + "\\b",
+          replaced, "#" + code + "#",
           replaceValue, RegexOptions.IgnoreCase);
-      // The first pass strips "#Code" and leaves a trailing "#" in "#Code#", so this pass handles
-      // only "#Code#" followed by a word character, as in "#Code#x".
+      // The first pass replaces the delimited form "#Code#" whole, so this pass handles the
+      // bare "#Code" form.
       replaced = Regex.Replace(
-          replaced, "#" + code + "#\\b",
+          replaced, "#" + code + "\\b",
           replaceValue, RegexOptions.IgnoreCase);
 
       return replaced;
