@@ -144,12 +144,12 @@ namespace CymeVik.Business.Projects {
 
 		/// <summary>
 		/// A null intervalId matches any interval. For a variable expanded over several intervals
-		/// SingleOrDefault then throws, since more than one entity matches.
+		/// the first matching entity is then returned.
 		/// </summary>
 		public ISearcherEntity FindVariable(int variableId, int? intervalId) {
 			if (Variables != null) {
 				return
-					Variables.Where(v => v.EntityId == variableId && ((!intervalId.HasValue) || v.IntervalId == intervalId)).SingleOrDefault();
+					Variables.Where(v => v.EntityId == variableId && ((!intervalId.HasValue) || v.IntervalId == intervalId)).FirstOrDefault();
 			}
 			return null;
 		}
