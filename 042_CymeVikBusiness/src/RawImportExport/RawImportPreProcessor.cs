@@ -44,7 +44,7 @@ namespace CymeVik.Business.RawImportExport
 
                     while (zipEntry != null)
                     {
-                        string fileName = Path.Combine(tempFolder, zipEntry.Name);
+                        string fileName = Path.Combine(tempFolder, Path.GetFileName(zipEntry.Name));
 
                         FileUtils.WriteStreamToFile(fileName, zipInputStream);
 
@@ -82,7 +82,7 @@ namespace CymeVik.Business.RawImportExport
 
                 if (!guids.ContainsKey(field))
                 {
-                    guids[field] = Guid.NewGuid().ToString();
+                    guids[field] = string.IsNullOrEmpty(field) ? field : Guid.NewGuid().ToString();
                 }
             }
         }
