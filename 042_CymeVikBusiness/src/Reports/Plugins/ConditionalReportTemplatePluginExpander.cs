@@ -85,7 +85,7 @@ namespace CymeVik.Business.Reports.Plugins
                 {
                     style += "display: none;";
                 }
-                var conditionScript = ExpandCodesInConditionExpression(condition.condition);
+                var conditionScript = ExpandCodesInConditionExpression(condition.condition) ?? "false";
                 // Braces are doubled because AppendFormat treats them as format markers.
                 result.AppendFormat("if ({0}) {{ style += ';{1}'; }}", conditionScript, style);
             }
@@ -106,7 +106,7 @@ namespace CymeVik.Business.Reports.Plugins
                 {
                     continue;
                 }
-                sb.AppendFormat(" {0}=\"{1}\"", name, attributes[name].Replace("\"", "\\\""));
+                sb.AppendFormat(" {0}=\"{1}\"", name, attributes[name].Replace("\"", "\\\"").Replace("'", "\\'"));
             }
 
             return "Output.Write('&lt;" + tag + sb + " style=\"' + style + '\"&gt;');%>" +
