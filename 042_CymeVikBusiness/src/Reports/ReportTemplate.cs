@@ -233,6 +233,7 @@ namespace CymeVik.Business.Reports
 			var copy = new ReportTemplate();
 			copy.CustomerId = CustomerId;
 			copy.ProjectId = ProjectId;
+			copy.Type = Type;
 			copy.AvailableToSubjects = AvailableToSubjects;
 			copy.Description = Description;
 			copy.Name = Name;
