@@ -76,9 +76,9 @@ namespace CymeVik.Business.Reports.Utils
                 code = AddLineNumbersToCodeInTemplate(component, code);
                 _result.Append(htmlContent).Append(code);
 
-                // Math.Min keeps the search start within the string when the last block ends the
-                // template.
-                scriptStartIndex = template.IndexOf("<%", Math.Min(template.Length, _lastScriptEndIndex + 1), StringComparison.Ordinal);
+                // The search resumes right after the block, so an adjacent block is found; Math.Max
+                // moves it past an unclosed block, and Math.Min keeps it within the string.
+                scriptStartIndex = template.IndexOf("<%", Math.Min(template.Length, Math.Max(_lastScriptEndIndex, scriptStartIndex + 1)), StringComparison.Ordinal);
             }
 
             var html = template.Substring(_lastScriptEndIndex, template.Length - _lastScriptEndIndex);
