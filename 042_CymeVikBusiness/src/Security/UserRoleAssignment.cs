@@ -63,11 +63,11 @@ namespace CymeVik.Common.Core.Security
 		public override int GetHashCode()
 		{
 			int hash = 17;
-			hash = 37 * hash + CustomerId ?? 0;
-			hash = 37 * hash + ProjectId ?? 0;
+			hash = 37 * hash + (CustomerId ?? 0);
+			hash = 37 * hash + (ProjectId ?? 0);
 			hash = 37 * hash + Role.RoleId;
-			hash = 37 * hash + SiteId ?? 0;
-			hash = 37 * hash + SubjectId ?? 0;
+			hash = 37 * hash + (SiteId ?? 0);
+			hash = 37 * hash + (SubjectId ?? 0);
 			return hash;
 		}
 
