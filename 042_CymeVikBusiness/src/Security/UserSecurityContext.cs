@@ -258,9 +258,9 @@ namespace CymeVik.Business.Security
 
         public bool HasAccessToCustomer(int customerId)
         {
-            // Order matters: PrimaryCustomerId throws when there is no login, so AllCustomerAccess
-            // must short-circuit first for login-less contexts.
-            return AllCustomerAccess || PrimaryCustomerId == customerId ||
+            // PrimaryCustomerId throws when there is no login, so it is only read when a
+            // UserLogin is present; login-less contexts fall through to the role assignments.
+            return AllCustomerAccess || (LoginResult?.UserLogin != null && PrimaryCustomerId == customerId) ||
                    RoleAssignments.Any(v => v.CustomerId == customerId && !IsExpired(v.ExpirationDate)) ||
                    IsUserAssignedToAnyWorkspace(customerId);
         }
