@@ -22,9 +22,14 @@ namespace CymeVik.Business.Services.Impl {
 			// Login name comes from the application's own connection string, not from
 			// loginContext.
 			var login = loginManager.LoginName;
-			// Security set here is never unset in this method, unlike GrantDatabasePermission.
-			executor.SetSecurity(loginContext);
-			executor.CreateDatabaseLogin(login);
+			// Security set here is unset in finally, as in GrantDatabasePermission.
+			try {
+				executor.SetSecurity(loginContext);
+				executor.CreateDatabaseLogin(login);
+			}
+			finally {
+				executor.UnsetSecurity();
+			}
 		}
 
 		public Exception GetError() {
@@ -52,9 +57,14 @@ namespace CymeVik.Business.Services.Impl {
 		public void GrantExecutorRole(SqlLoginContext loginContext) {
 			var executor = new SqlExecutor();
 			var loginManager = new SqlServerConnectionStringManager(executor.ConnectionString);
-			executor.SetSecurity(loginContext);
-			executor.CreateDatabaseUser(loginManager.LoginName);
-			executor.GrantRole(loginManager.LoginName, "cymevik_executor");
+			try {
+				executor.SetSecurity(loginContext);
+				executor.CreateDatabaseUser(loginManager.LoginName);
+				executor.GrantRole(loginManager.LoginName, "cymevik_executor");
+			}
+			finally {
+				executor.UnsetSecurity();
+			}
 		}
 
 		public void InitializeDatabase(SqlLoginContext loginContext) {
