@@ -16,7 +16,7 @@ namespace CymeVik.Business.Services.Impl
     {
         public void Delete(int lastUpdateUserId, int queryId, SqlContext sqlContext = null)
         {
-            QueryDAO.Delete(lastUpdateUserId, queryId);
+            QueryDAO.Delete(lastUpdateUserId, queryId, sqlContext);
         }
 
         public Query Get(int queryId, SqlContext sqlContext = null)
