@@ -220,9 +220,9 @@ namespace CymeVik.Business.Services.Utils
                 }
                 else if (alias.VariableId.HasValue)
                 {
-                    // Keyed by identity while the alias holds a variable id, so the lookup is
-                    // meaningful only when both match.
-                    var variable = variableDictionary[alias.VariableId.Value];
+                    // The dictionary is keyed by identity while the alias holds a variable id, so
+                    // the variable is found by its variable id.
+                    var variable = variableDictionary.Values.Single(v => v.VariableId == alias.VariableId.Value);
                     variable.NumericCalculation.Aliases.Add(alias);
                 }
             }
