@@ -23,7 +23,7 @@ namespace CymeVik.Business.Subjects
 
         public bool Equals(ProjectSubjectVariableGroupSummary other)
         {
-            return VariableGroupId == other.VariableGroupId &&
+            return other != null && VariableGroupId == other.VariableGroupId &&
                 Revision == other.Revision && ProjectId == other.ProjectId && SubjectId == other.SubjectId;
         }
 
@@ -31,7 +31,7 @@ namespace CymeVik.Business.Subjects
 
         public override bool Equals(object obj)
         {
-            return Equals((ProjectSubjectVariableGroupSummary)obj);
+            return Equals(obj as ProjectSubjectVariableGroupSummary);
         }
 
         /// <summary>
