@@ -15,10 +15,9 @@ namespace CymeVik.Business.Subjects
         {
             SubjectId = subjectId;
             ReferenceId = referenceId;
-            // Names appear when the project allows them, or when the caller's setting to show
-            // names for subjects outside any project is on, and that setting applies even when the
-            // subject is in a project whose flag is false.
-            if (projectShowsNames == true || showNamesForSubjectsNotInAnyProject)
+            // Names appear when the project allows them, or when the subject is outside any project
+            // and the caller's setting to show names for such subjects is on.
+            if (projectShowsNames == true || (!projectId.HasValue && showNamesForSubjectsNotInAnyProject))
             {
                 FirstName = firstName;
                 LastName = lastName;
@@ -36,7 +35,7 @@ namespace CymeVik.Business.Subjects
         {
             SubjectId = subjectId;
             ReferenceId = referenceId;
-            if (projectShowsNames == true || showNamesForSubjectsNotInAnyProject)
+            if (projectShowsNames == true || (!projectId.HasValue && showNamesForSubjectsNotInAnyProject))
             {
                 FirstName = firstName;
                 LastName = lastName;
