@@ -87,7 +87,7 @@ namespace CymeVik.Business.TestScenarios
 
         public void CreateBaseline(string name, string variableGroupName, bool enteredBySubject = false, System.Action<Interval> additionalConfigurationAction = null)
         {
-            CreateInterval(name, 0, variableGroupName, true, interval =>
+            CreateInterval(name, 0, variableGroupName, enteredBySubject, interval =>
             {
                 interval.IsBaseline = true;
 
