@@ -143,12 +143,12 @@ namespace CymeVik.Business.VariableGroups
 
                 if (VariableType.HasNumericValue())
                 {
-                    var currentNumericValue = Double.Parse(Value, NumberStyles.Float);
-                    var newNumericValue = Double.Parse(newVariableValue.Value, NumberStyles.Float);
+                    var currentNumericValue = String.IsNullOrEmpty(Value) ? (Double?)null : Double.Parse(Value, NumberStyles.Float, CultureInfo.InvariantCulture);
+                    var newNumericValue = Double.Parse(newVariableValue.Value, NumberStyles.Float, CultureInfo.InvariantCulture);
 
                     // Numbers within 0.0001 count as equal. For example, 2.50001 over 2.5 is no
                     // change, while 2.5002 is a change.
-                    if (Math.Abs(currentNumericValue - newNumericValue) > 0.0001)
+                    if (currentNumericValue == null || Math.Abs(currentNumericValue.Value - newNumericValue) > 0.0001)
                     {
                         Modified = true;
                         // Stored in invariant form, so the saved text does not depend on the
