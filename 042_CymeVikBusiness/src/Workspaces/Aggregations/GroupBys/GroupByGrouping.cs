@@ -137,9 +137,13 @@ namespace CymeVik.Business.Workspaces.Aggregations.GroupBys
 
             _valueList.Insert(index, value);
             _valueDictionary.Add(value.OutputVariable.DataSetOutputVariableId, value);
-            // The hash is combined in call order, not list position. Inserting a value anywhere
-            // but the end can make equal groupings hash differently.
-            _hashCode = (37*_hashCode) + value.GetHashCode();
+            // The hash is rebuilt over the list in position order, so it matches a grouping built
+            // by appending the same values.
+            _hashCode = 17;
+            foreach (var listValue in _valueList)
+            {
+                _hashCode = (37*_hashCode) + listValue.GetHashCode();
+            }
 
             SetIntervalIdIfOutputVariableIsInterval(value);
         }
