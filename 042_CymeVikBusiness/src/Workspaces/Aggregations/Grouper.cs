@@ -58,6 +58,7 @@ namespace CymeVik.Business.Workspaces.Aggregations
 
             foreach (GroupByOutputVariable variableToDerivedFrom in newGroupingVariables)
             {
+                expandedSubjectGroupings = new List<GroupByGrouping>();
                 ExecutableGroupByOutputVariable variable = ExecutableGroupByOutputVariable.Create(_exportMetaData, variableToDerivedFrom);
                 IList<GroupByOutputVariableValue> variableValuesBeingAddedFor = CreateGroupByOutputVariableValues(variable);
                 List<ExecutableGroupByOutputVariable> outputVariableList = new List<ExecutableGroupByOutputVariable> { variable };
@@ -105,6 +106,7 @@ namespace CymeVik.Business.Workspaces.Aggregations
                         }
                     }
                 }
+                existingSubjectGroupings = expandedSubjectGroupings;
             }
             return expandedSubjectGroupings;
         }
