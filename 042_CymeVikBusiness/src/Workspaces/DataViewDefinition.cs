@@ -501,8 +501,11 @@ namespace CymeVik.Business.Workspaces
 			// found by GetItem.
 			entity.DataViewItemDefinitionId = EntityIdManager.GetNextIdIfNecessary(entity.DataViewItemDefinitionId);
 			// New items go after the existing ones; e.g. with display orders 1 and 2 the next is
-			// whatever NextDisplayOrder yields from those.
-			entity.DisplayOrder = Items.NextDisplayOrder;
+			// whatever NextDisplayOrder yields from those. Stored items keep their saved order.
+			if (entity.IsInsert())
+			{
+				entity.DisplayOrder = Items.NextDisplayOrder;
+			}
 			Items.Add(entity);
 		}
 
