@@ -46,9 +46,9 @@ namespace CymeVik.Business.Workspaces {
 			int binIndex = 0;
 			foreach (double value in _values)
 			{
-				// Advances until a bin accepts the value; a value no bin accepts runs past the
-				// last bin and throws.
-				for (double valueToCompare = value; !bins[binIndex].IsInRange(valueToCompare); binIndex++) {}
+				// Advances until a bin accepts the value; a value no bin accepts goes into the
+				// last bin.
+				for (double valueToCompare = value; binIndex < bins.Count - 1 && !bins[binIndex].IsInRange(valueToCompare); binIndex++) {}
 
 				bins[binIndex].Value += 1;
 			}
