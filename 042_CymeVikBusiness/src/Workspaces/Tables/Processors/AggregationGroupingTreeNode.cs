@@ -76,8 +76,8 @@ namespace CymeVik.Business.Workspaces.Tables.Processors
 		{
 			get
 			{
-				// Starts at -1 so the root and its direct children both count 0, a grandchild
-				// counts 1. This matches the index into grouping values used by FindNode.
+				// Starts at -1 so the root counts -1, its direct children 0 and a grandchild 1.
+				// This matches the index into grouping values used by FindNode.
 				var count = -1;
 				for (var item = _parent; item != null; item = item.Parent)
 				{
@@ -119,7 +119,7 @@ namespace CymeVik.Business.Workspaces.Tables.Processors
 			{
 				// The item group node goes in just before the first grouping value whose variable
 				// is among the item's group-bys; every later value hangs below it.
-				if (IsItemLevelGrouping(dataViewItemDefinition, groupByOutputVariableValue))
+				if (!hasItemGroup && IsItemLevelGrouping(dataViewItemDefinition, groupByOutputVariableValue))
 				{
 					var itemVariable = new ExecutableGroupByOutputVariable(dataViewItemDefinition.DataViewItemDefinitionId, CymeVik.Common.Core.Enums.DataSetExportableEntityType.DataSet, CymeVik.Common.Core.Enums.VariableGroupCategory.BUILT_IN, false, dataViewItemDefinition.DataViewItemDefinitionId, dataViewItemDefinition.DisplayName);
 					var itemValue = new GroupByOutputVariableValue(itemVariable, null, null, null, null, dataViewItemDefinition.DisplayName);
@@ -144,13 +144,13 @@ namespace CymeVik.Business.Workspaces.Tables.Processors
 		public AggregationGroupingTreeNode FindNode(GroupByGrouping grouping)
 		{
 			// Matching is by reference, so a grouping built from copies of the values finds
-			// nothing. The root has no grouping value and ParentCount 0, so called on the root it
-			// compares null with the first value and returns null.
-			if (ParentCount > grouping.Values.Count || !ReferenceEquals(GroupingValue, grouping.Values[ParentCount]))
+			// nothing. The root has no grouping value and ParentCount -1, so it is not compared
+			// and the search goes on into its children.
+			if (ParentCount >= 0 && (ParentCount >= grouping.Values.Count || !ReferenceEquals(GroupingValue, grouping.Values[ParentCount])))
 			{
 				return null;
 			}
-			if (ParentCount == grouping.Values.Count)
+			if (ParentCount == grouping.Values.Count - 1)
 			{
 				return this;
 			}
