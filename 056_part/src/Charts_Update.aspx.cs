@@ -137,9 +137,12 @@ public partial class Charts_Update : UpdateEntityBasePage<ChartDefinition>
 
         DataCache.ReplaceCachedObject(ChartDefinitionCopyCacheKey, copy);
 
-        // The item joins the chart's list before the dialog is shown, so it is part of the entity
+        // A new item joins the chart's list before the dialog is shown, so it is part of the entity
         // while it is being edited.
-        entity.ChartItemDefinitionList.Add(chartItem);
+        if (!isUpdate)
+        {
+            entity.ChartItemDefinitionList.Add(chartItem);
+        }
 
         DataCache.ReplaceCachedObject(ChartItemDefinitionCacheKey, chartItem);
 
