@@ -169,7 +169,7 @@ public class Account_Controls_Attributes : UpdateEntityUserControl<User>
     {
         User user = Entity;
         // Nothing is sent for an inactive user or one with no username.
-        if (user.IsActive && !string.IsNullOrEmpty(user.UserName))
+        if (user.IsActive && !string.IsNullOrEmpty(user.Username))
         {
             /*if subject send verification email with portal base url */
             if (Entity.SubjectId.HasValue && ProjectId.HasValue)
