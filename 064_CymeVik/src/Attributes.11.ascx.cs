@@ -40,6 +40,12 @@ public partial class Randomizations_Controls_Attributes : UpdateEntityUserContro
         }
         else
         {
+            var blockValidator = (BaseValidator)this.BlockSize.Validators.SingleOrDefault(v =>
+                                      v.GetType() == typeof(RequiredFieldValidator));
+
+            if(blockValidator != null)
+                blockValidator.Enabled = true;
+
             Entity.BlockSizeList = BlockSize.Text;
         }
         base.PreValidate();
