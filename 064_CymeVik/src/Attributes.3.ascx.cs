@@ -259,16 +259,18 @@ public class DataViewItem_Controls_Attributes : UpdateEntityUserControl<DataView
         var columnDefinition = MetaData.GetColumnDefinitionByOutputVariableId(Entity.DataSetOutputVariableId);
         DataRowView[] pickLists = MetaData.GetPickListViewForColumn(columnDefinition);
         // Recoded values are checked first, so a number present in both columns is stored as a
-        // recoded value id. Only one property is set; the other is left as it was.
+        // recoded value id. Only one property is set; the other is cleared.
         if (pickLists.Any(p => p["RecodedVariableValueId"] != DBNull.Value && (int)p["RecodedVariableValueId"] == result))
         {
             itemDefinition.RecodedVariableValueId = result;
+            itemDefinition.VariablePickListElementId = null;
             return;
         }
 
         if (pickLists.Any(p => p["VariablePickListElementId"] != DBNull.Value && (int)p["VariablePickListElementId"] == result))
         {
             itemDefinition.VariablePickListElementId = result;
+            itemDefinition.RecodedVariableValueId = null;
         }
         else
         {
