@@ -154,7 +154,8 @@ public class Charts_Update : UpdateEntityBasePage<ChartDefinition>
 
         DataCache.ReplaceCachedObject(ChartDefinitionCopyCacheKey, chartClone);
 
-        chart.ChartItemDefinitionList.Add(chartItem);
+        if (!isUpdate)
+            chart.ChartItemDefinitionList.Add(chartItem);
 
         // ChartItemUpdate_GetData reads the dialog's item from this key. Replacing it keeps an
         // earlier dialog's item from being reused.
