@@ -400,11 +400,16 @@ $@"
 
 			new PdfCreator(null).CreateLegacy(tempFileName, pdfDocument);
 
-			response.WriteFileToResponse(fileName, tempFileName, true);
-			response.Flush();
-			response.End();
-
-			File.Delete(tempFileName);
+			try
+			{
+				response.WriteFileToResponse(fileName, tempFileName, true);
+				response.Flush();
+				response.End();
+			}
+			finally
+			{
+				File.Delete(tempFileName);
+			}
 		}
 	}
 }
