@@ -877,7 +877,7 @@ namespace CymeVik.Web.App.SubjectHome
 			bool isAuthenticated = PortalAuthenticationCookie.FromCurrentRequest().Authenticated;
 
 			// If the PortalPage requires authentication, stop further processing here
-            if (PortalPage.Authentication == PortalPageAuthentication.Required)
+            if (PortalPage.EffectiveAuthentication == PortalPageAuthentication.Required)
 			{
 				if (!isAuthenticated)
 				{
