@@ -37,6 +37,8 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
         private readonly IPortalPageServices _portalPageServices = ServiceLocator<IPortalPageServices>.Instance;
         private readonly IPortalServices _portalServices = ServiceLocator<IPortalServices>.Instance;
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeletePage(int portalId, int portalPageId)
         {
             _portalPageServices.Delete(portalPageId);
