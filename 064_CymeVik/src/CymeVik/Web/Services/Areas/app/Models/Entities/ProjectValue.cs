@@ -16,7 +16,7 @@ namespace CymeVik.Web.Services.Areas.app.Models.Entities {
 
 		public ProjectValue(Value.ProjectValue value) {
 			CustomerId                       = value.CustomerId;
-			ProjectId                        = value.CustomerId;
+			ProjectId                        = value.ProjectId;
 			AllowDoubleDataEntry             = value.AllowDoubleDataEntry;
 			AnonymousDataEntry               = value.AnonymousDataEntry;
 			AllowRewardRedemption            = value.AllowRewardRedemption;
