@@ -242,15 +242,24 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.VariableGroups
 
         protected void ConfirmStatusChangeButton_Click(object sender, EventArgs e)
         {
-            // One confirm button serves both the status dialog and the change reason dialog. Only
-            // the two save actions go through PersistChanges; every other stored command is
-            // treated as a versioning command that needs the entered change reason.
-            if (PostPersistAction == "SaveAndReturn" || PostPersistAction == "SaveAndContinue")
+            // One confirm button serves both the status dialog and the change reason dialog. The
+            // two save actions, and a Publish confirmed from the status dialog, go through
+            // PersistChanges; every other stored command is treated as a versioning command that
+            // needs the entered change reason.
+            if (PostPersistAction == "SaveAndReturn" || PostPersistAction == "SaveAndContinue"
+                || (PostPersistAction == "Publish" && ConfirmStatusChangePanel.Visible))
             {
                 // The radio list values are parsed as bool; true forces the completion status to
                 // Unknown.
                 var setStatusToUnknown = TypeConvert.ChangeType<bool>(SetToUnknownRadioList.SelectedValue);
+                ConfirmStatusChangePanel.Visible = false;
+                ConfirmStatusChangeUpdatePanel.Update();
                 PersistChanges(setStatusToUnknown);
+
+                if (PostPersistAction == "Publish")
+                {
+                    HandleChangeReasonVersioningAndReload("Publish");
+                }
 
                 if (PostPersistAction == "SaveAndReturn")
                 {
