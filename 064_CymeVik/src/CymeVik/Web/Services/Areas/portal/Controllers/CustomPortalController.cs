@@ -95,7 +95,8 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 			var portal = GetPortal(requestModel.PortalId);
 			var portalPage = PortalPageServices.GetByPath(portal.PortalId, portalPagePath, true);
 
-			var securityToken = VerifySpecialParameters(portal, portalPage);
+			// A page path that does not resolve still carries a verify-email token; the null page falls back below.
+			var securityToken = VerifySpecialParameters(portal, portalPage ?? new PortalPage { PageType = PortalPageType.VerifyEmail });
 
 			var userId = securityToken.UserId;
 			var user = ServiceLocator<IUserServices>.Instance.Get(userId, false);
@@ -250,7 +251,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 
 
 			var tokenType = SecurityTokenType.None;
-			switch (page.PageType)
+			switch (page?.PageType)
 			{
 				case PortalPageType.ResetPassword:
 					tokenType = SecurityTokenType.ResetPassword;
