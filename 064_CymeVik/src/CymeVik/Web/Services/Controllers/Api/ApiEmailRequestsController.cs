@@ -23,7 +23,7 @@ namespace CymeVik.Web.Services.Controllers.Api
         [System.Web.Http.Route("portals/{portalId:int}/emailrequests")]
         public void Post(ApiEmailRequestModel model)
         {
-            Portal portal = model.PortalId == null ? null : CymeVikWebApiCache.Instance.GetPortal(model.PortalId.Value);
+            Portal portal = CymeVikWebApiCache.Instance.GetPortal(System.Convert.ToInt32(this.ControllerContext.RouteData.Values["portalId"]));
 
             switch (model.EmailType)
             {
@@ -62,7 +62,7 @@ namespace CymeVik.Web.Services.Controllers.Api
                         case ApiEmailTypeModel.Welcome:
 
                             //If they are a site user, site and project are required. If they are an admin, it's enough to have project...
-                            if (!context.HasAnyAccess(context.CustomerId, context.UserId, portal.ProjectId, null, context.SubjectId, new UserRole[] { UserRole.ProjectAdmin }))
+                            if (portal == null || !context.HasAnyAccess(context.CustomerId, context.UserId, portal.ProjectId, null, context.SubjectId, new UserRole[] { UserRole.ProjectAdmin }))
                             {
                                 throw new WebApiException(CymeVik.Common.Core.Errors.ErrorDefinition.Legacy.Unauthorized.ToError());
                             }

@@ -36,9 +36,8 @@ namespace CymeVik.Web.Services.Controllers.PortalApi
 		[Route("portals/{portalId:int}/emailrequests")]
 		public void Post(ApiEmailRequestModel model)
 		{
-			// Without a portal id, both portal and project are null and passed as such to the
-			// e-mail service.
-			Portal portal = model.PortalId == null ? null : CymeVikWebApiCache.Instance.GetPortal(model.PortalId.Value);
+			// The portal is the one named by the route's portal id.
+			Portal portal = CymeVikWebApiCache.Instance.GetPortal(System.Convert.ToInt32(this.ControllerContext.RouteData.Values["portalId"]));
 			var project = portal == null ? null : ServiceLocator<ICacheServices>.Instance.GetProjectValue(portal.ProjectId);
 
 			switch (model.EmailType)
