@@ -19,6 +19,9 @@ namespace CymeVik.Web.Services.Controllers.api
         public ApiPasswordResetModel Get(int customerId, int projectId, int portalId, string token)
         {
             var expiringToken = new ExpiringSecurityToken(token, SecurityTokenType.PasswordReset);
+            if (expiringToken.Valid == false) {
+                throw new WebApiException(CymeVik.Common.Core.Errors.ErrorDefinition.Legacy.InvalidToken.ToError());
+            }
             User user = ServiceLocator<IUserServices>.Instance.Get(expiringToken.UserId);
             CymeVik.Business.Portals.Portal portal = CymeVikWebApiCache.Instance.GetPortal(portalId);
 
