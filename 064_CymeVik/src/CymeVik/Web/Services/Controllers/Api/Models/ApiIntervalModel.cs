@@ -82,7 +82,7 @@ namespace CymeVik.Web.Services.Controllers.Api.Models
 			RangeBefore = interval.RangeBefore;
 			RangeAfter = interval.RangeAfter;
 			IncludeInFollowupSchedule = interval.IncludeInFollowupSchedule;
-			Screening = interval.IntervalUsageType == IntervalUsageType.ObjectiveAssessment;
+			Screening = interval.IntervalUsageType == IntervalUsageType.Screening;
 			SubjectDataEntryInstructionTemplate = interval.SubjectDataEntryInstructionTemplate;
 			CreateDays= interval.EncounterSubjectCreateDays;
 			this.CreateRule = interval.EncounterSubjectCreateRule;
