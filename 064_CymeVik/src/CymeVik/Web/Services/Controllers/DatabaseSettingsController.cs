@@ -50,6 +50,7 @@ namespace CymeVik.Web.Services.Controllers
             var testSettings = dbSettings.CreateCopy();
             var needTest = !model.IgnoreInvalidSmtpSettings &&
                            (!dbSettings.SmtpConfig.AreSettingsValid || model.IsAnySmtpSettingDifferent(testSettings));
+            model.UpdateBusinessObject(testSettings);
             var errors = ServiceLocator<IDatabaseServices>.Instance.ValidateSettings(testSettings, needTest);
             if (errors.Count > 0)
             {
