@@ -96,9 +96,9 @@ namespace CymeVik.Web.Services.Controllers
                                              .Where(i => i.IntervalType == IntervalType.Persistent || i.IntervalType == IntervalType.Recurring)
                                              .ToList();
 
-            // Max throws on an empty sequence, so a project with no persistent or recurring
-            // intervals makes this action fail.
-            var lastUpdateDate = intervalList.Max(i => i.LastUpdateDate);
+            // An empty list falls back to the default date, so a project with no persistent or
+            // recurring intervals gets an empty list.
+            var lastUpdateDate = intervalList.Select(i => i.LastUpdateDate).DefaultIfEmpty().Max();
             var etag = new ETagResponseMessage<System.Collections.Generic.IEnumerable<IntervalModel>>(Request, 
                 lastUpdateDate);
 
