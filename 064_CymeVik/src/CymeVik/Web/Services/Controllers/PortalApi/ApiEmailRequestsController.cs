@@ -85,7 +85,7 @@ namespace CymeVik.Web.Services.Controllers.PortalApi
 					{
 						// The caller must have subject portal access for the portal's project and
 						// their own subject.
-						if (!securityContext.HasAnyAccess(true, true, false, CymeVikPrincipal.Current.Session.CustomerId, securityContext.UserId, portal.ProjectId, null, securityContext.SubjectId,
+						if (portal == null || !securityContext.HasAnyAccess(true, true, false, CymeVikPrincipal.Current.Session.CustomerId, securityContext.UserId, portal.ProjectId, null, securityContext.SubjectId,
 														new UserPermission[] { UserPermission.SubjectPortalAccess }))
 							throw new WebApiException(ErrorDefinition.Legacy.Unauthorized.ToError());
 
