@@ -24,6 +24,8 @@ namespace CymeVik.Web.Services.Controllers.PortalApi
         public ApiPasswordResetModel Get(int customerId, int projectId, int portalId, string token)
         {
             ExpiringSecurityToken securityToken = new ExpiringSecurityToken(token, new SecurityTokenType[] { SecurityTokenType.PWResetRequest });
+            if (!securityToken.Valid)
+                throw new WebApiException(ErrorDefinition.Legacy.InvalidToken.ToError((string) null));
             User user = ServiceLocator<IUserServices>.Instance.Get(securityToken.UserId, false, (CymeVik.Data.Core.SqlContext) null);
             Portal portal = CymeVikWebApiCache.Instance.GetPortal(portalId);
             LoginAttempt loginAttempt = ServiceLocator<IAuthenticationServices>.Instance.GetLoginAttempt(user.Username, null, portal);
