@@ -35,7 +35,7 @@ namespace CymeVik.Web.Services.Controllers.PortalApi.Models
                 EncounterDate = Date,
                 IntervalId = IntervalId,
                 LastUpdateDate = LastUpdateDate,
-                VariableGroupStatuses = FormData.VariableGroupStatuses.Select(s => s.ToBusinessObject(projectId, subjectId, encounterId)).ToList()
+                VariableGroupStatuses = FormData?.VariableGroupStatuses?.Select(s => s.ToBusinessObject(projectId, subjectId, encounterId)).ToList()
             };
         }
 
