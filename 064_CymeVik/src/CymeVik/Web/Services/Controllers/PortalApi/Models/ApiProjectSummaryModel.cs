@@ -66,7 +66,7 @@ namespace CymeVik.Web.Services.Controllers.PortalApi.Models
             UseScreening = project.AreSubjectsScreened;
             UseDoubleDataEnterForAllSubjects = project.DoubleDataEnterAllSubjects;
             UseAdverseEvents = project.IsAdverseEventInfoShown;
-            IsInProduction = project.Status != ProjectStatus.Active;
+            IsInProduction = project.Status == ProjectStatus.Active;
             UseMedications = project.IsMedicationInfoShown;
             CanUpdateProjectSpecificId = project.IsProjectSpecificIdEditAllowed;
             CanExportProjectSpecificId = project.IsProjectSpecificIdExportAllowed;
