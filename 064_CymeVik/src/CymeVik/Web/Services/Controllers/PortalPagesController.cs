@@ -38,7 +38,7 @@ namespace CymeVik.Web.Services.Controllers
             var portalPages = ServiceLocator<IPortalPageServices>.Instance.GetList(portalId, false, parentsOnly == true && parentsOnly == true);
             if (!summaryType.HasValue || summaryType.Value == EntitySummaryType.Normal)
             {
-                throw new Exception("Unexpected EntitySummaryType: " + summaryType);
+                return System.Linq.Enumerable.Select(portalPages, v => new PortalPageModel(v));
             }
             return System.Linq.Enumerable.Select(portalPages, v => new PortalPageSummaryModel(v));
         }
