@@ -28,8 +28,8 @@ namespace CymeVik.Web.Services.Controllers
         [Route("customers/{customerId:int}/sites/{siteId:int}")]
         public void Delete(int customerId, int siteId)
         {
-            // The customer id is passed along with the site id, unlike Get, which looks the site
-            // up by id alone.
+            // The customer id is passed along with the site id, and Get likewise checks that the
+            // site belongs to the customer.
             ServiceLocator<ISiteServices>.Instance.Delete(customerId, siteId);
         }
 
@@ -40,6 +40,9 @@ namespace CymeVik.Web.Services.Controllers
         [Route("customers/{customerId:int}/sites/{siteId:int}")]
         public SiteModel Get(int customerId, int siteId)
         {
+            if (!ServiceLocator<ISiteServices>.Instance.GetSites(customerId).Any(s => s.SiteId == siteId))
+                throw new NotAuthorizedException(this.GetFullName(), this.GetActionName(), "Not in customer", UserPermission.CustomerAdministrator);
+
             var site = ServiceLocator<ISiteServices>.Instance.Get(siteId);
             return new SiteModel(site);
         }
