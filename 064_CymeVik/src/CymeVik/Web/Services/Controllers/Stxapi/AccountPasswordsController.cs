@@ -130,9 +130,9 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
 
             using (var context = new SqlContext(true))
             {
-                // MFA is required only when the caller is anonymous and has no valid reset token.
-                // A logged-in user, or anyone with a valid token, goes straight to the change.
-                if (!isAuthenticated && !isAuthTokenValid)
+                // MFA is required unless the caller is logged in as this same account or has a valid reset token.
+                // The logged-in owner of the account, or anyone with a valid token, goes straight to the change.
+                if (!isAuthTokenValid && !(isAuthenticated && CymeVikPrincipal.Current != null && CymeVikPrincipal.Current.UserId == userId))
                 {
                     // Runs before the change inside the same context, so a failed code stops the
                     // change from ever being attempted.
