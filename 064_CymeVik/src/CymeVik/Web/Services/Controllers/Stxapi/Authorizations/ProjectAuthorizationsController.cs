@@ -58,12 +58,12 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Authorizations
             // sees all of it.
             if (securityContext.UserId != userId)
             {
-                assignments = assignments.Where(a => securityContext.HasPermissions(a.CustomerId, a.ProjectId, null, UserPermission.Administrator) || securityContext.HasPermissions(a.CustomerId, null, null, UserPermission.Authorizations));
+                assignments = assignments.Where(a => (!customerId.HasValue || a.CustomerId == customerId) && (securityContext.HasPermissions(a.CustomerId, a.ProjectId, null, UserPermission.Administrator) || securityContext.HasPermissions(a.CustomerId, null, null, UserPermission.Authorizations)));
             }
             else
             {
-                // The customer filter applies only when callers view themselves; for other users
-                // the route's customerId is not used to filter.
+                // The route's customerId, when given, limits the list to that customer for
+                // callers viewing themselves as well as for other users.
                 if (customerId.HasValue)
                 {
                     assignments = assignments.Where(a => a.CustomerId == customerId);
