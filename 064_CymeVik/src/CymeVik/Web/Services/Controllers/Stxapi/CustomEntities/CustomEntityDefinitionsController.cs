@@ -50,11 +50,11 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.CustomEntities
             // types in the project are dropped.
             List<Interval> customEntityDefinitions = ServiceLocator<IIntervalServices>.Instance.GetList(projectId, true).Where(i => i.IntervalType == IntervalType.CustomEntity).ToList();
 
-            // The newest update across all definitions serves as the list tag. With no definitions
-            // the tag is MinValue, so an empty list still gets a stable tag.
+            // The newest update across all definitions, with the number of definitions, serves as
+            // the list tag. With no definitions the date is MinValue, so an empty list still gets a stable tag.
             DateTime etag = customEntityDefinitions.Count == 0 ? DateTime.MinValue : customEntityDefinitions.Max(i => i.LastUpdateDate);
 
-            ETagResponseMessage<IEnumerable<CustomEntityDefinitionModel>> response = new ETagResponseMessage<IEnumerable<CustomEntityDefinitionModel>>(Request, etag);
+            ETagResponseMessage<IEnumerable<CustomEntityDefinitionModel>> response = new ETagResponseMessage<IEnumerable<CustomEntityDefinitionModel>>(Request, etag, customEntityDefinitions.Count);
             if (response.Expired)
             {
                 IEnumerable<CustomEntityDefinitionModel> data = customEntityDefinitions.Select(i => new CustomEntityDefinitionModel(i));
