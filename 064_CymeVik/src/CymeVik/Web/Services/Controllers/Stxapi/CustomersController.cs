@@ -84,7 +84,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
 
             var roleAssignmentCustomerIds = isSubject ? Array.Empty<int>() : notCensoredCustomerIds;
 
-            return CreateCensoredResult(!hasAllCustomerAccess, isSubject, customers, roleAssignmentCustomerIds);
+            return CreateCensoredResult(!ignoreSubject, isSubject, customers, roleAssignmentCustomerIds);
         }
 
         [CymeVikAuthorize(UserPermission.EditCustomers)]
