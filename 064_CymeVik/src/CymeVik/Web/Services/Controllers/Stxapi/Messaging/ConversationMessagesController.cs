@@ -56,10 +56,10 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Messaging
                     conversationId,
                     context);
 
-                // Statistics are fetched for the user id passed twice, not for conversationId.
+                // Statistics are fetched for this user in conversationId.
                 var stats = ServiceLocator<IConversationServices>.Instance.GetMessageModifiedStatisticsForConversation(
                     userId,
-                    userId,
+                    conversationId,
                     context);
 
                 // The ETag comes from the latest update time and the count, so a deletion changes
