@@ -153,7 +153,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Messaging
 		{
 			// validation
 
-			ValidateCompositeKey(model.CustomerId, model.ProjectId, model.Id);
+			ValidateCompositeKey(model.CustomerId, model.ProjectId, conversationId);
 
 			// The conversationId from the route, not the body, sets the id of the saved entity.
 			Conversation entityToCreate = model.ToBusinessObject(conversationId);
