@@ -43,8 +43,13 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Messaging
                 throw new WebApiException(ErrorDefinition.Conversation.MessageWithNoContent.ToError());
             }
 
-            // The other user is whichever entry is not the sender. If both entries carry the
-            // sender's id, this picks the sender again.
+            // The sender must be exactly one of the two entries.
+            if (users.Count(u => u.UserId == sendingUserId) != 1)
+            {
+                throw new Exception("The sending user must be exactly one of the two users in a new conversation");
+            }
+
+            // The other user is whichever entry is not the sender.
             int otherUserId = users[0].UserId != sendingUserId ? users[0].UserId : users[1].UserId;
 
             int? receivingSubjectId = ServiceLocator<IUserServices>.Instance.GetSubjectIdFromUserId(otherUserId, context);
