@@ -186,13 +186,13 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
             // other than None; otherwise TreatmentGroup stays null.
             if (projectSubject.TreatmentGroupId.HasValue && blindingMethod != BlindingMethod.None)
             {
-                // NoneShared exposes the display name; every other allowed method exposes the
-                // treatment name. The id is returned in both cases.
+                // NoneShared exposes the treatment name; every other allowed method exposes the
+                // display name. The id is returned in both cases.
                 TreatmentGroup = blindingMethod == BlindingMethod.NoneShared
                     ? new IdNameModel(projectSubject.TreatmentGroupId.Value, 
-                        projectSubject.TreatmentGroup.DisplayName)
+                        projectSubject.TreatmentGroup.TreatmentName)
                     : new IdNameModel(projectSubject.TreatmentGroupId.Value, 
-                        projectSubject.TreatmentGroup.TreatmentName);
+                        projectSubject.TreatmentGroup.DisplayName);
             }
             
             LastUpdateDate = projectSubject.LastUpdateDate;
