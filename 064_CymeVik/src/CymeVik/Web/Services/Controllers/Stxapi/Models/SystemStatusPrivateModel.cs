@@ -188,13 +188,16 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
         public class ProcessDataModel
         {
 	        /// <summary>
-	        /// Reads runStatistic directly, so the caller must pass a run-time record.
+	        /// Leaves the last-run values unset when runStatistic is null, such as for a job that has never run.
 	        /// </summary>
 	        public ProcessDataModel(JobLastRunTime runStatistic, DateTime? nextRunTime)
 	        {
-		        LastRun = runStatistic.LastRunTime;
-		        LastSuccessfulRun = runStatistic.LastSuccessfulRunTime;
-		        LastRunDurationSeconds = runStatistic.Duration;
+		        if (runStatistic != null)
+		        {
+			        LastRun = runStatistic.LastRunTime;
+			        LastSuccessfulRun = runStatistic.LastSuccessfulRunTime;
+			        LastRunDurationSeconds = runStatistic.Duration;
+		        }
 		        NextRun = nextRunTime;
 	        }
 
