@@ -39,7 +39,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
             DataEntryEncounter encounter = null;
             User user = null;
         
-            SqlContext context = new SqlContext(readOnly: true);
+            SqlContext context = new SqlContext(readOnly: false);
             try
             {
                 Validate(project, model, context);
