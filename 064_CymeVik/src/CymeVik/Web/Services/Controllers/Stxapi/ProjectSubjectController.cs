@@ -59,14 +59,15 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
             }
             else if (patchModel.Operation == Enums.PatchOperation.Replace)
             {
+                var storedSiteId = (int)ServiceLocator<IProjectSubjectServices>.Instance.Get(null, customerId, projectId, subjectId, false, false).SiteId;
                 if (variableGroupStatusOnly)
                 {
-                    PatchSigningAndUnSigning(securityContext, customerId, projectId, patchModel.Model.SiteId, subjectId, patchModel.ChangeReason,
+                    PatchSigningAndUnSigning(securityContext, customerId, projectId, storedSiteId, subjectId, patchModel.ChangeReason,
                                              patchModel.Model.VariableGroupStatuses);
                 }
                 else
                 {
-                    return PatchUpdate(securityContext, customerId, projectId, patchModel.Model.SiteId, subjectId, allowIncomplete, variableGroupId, patchModel);
+                    return PatchUpdate(securityContext, customerId, projectId, storedSiteId, subjectId, allowIncomplete, variableGroupId, patchModel);
                 }
             }
             return null;
