@@ -31,6 +31,9 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
             using (var context = new SqlContext(false))
             {
                 Query query = ServiceLocator<IQueryServices>.Instance.Get(queryId, context);
+                var routeValues = ControllerContext.RouteData.Values;
+                if (query != null && (query.ProjectId != Convert.ToInt32(routeValues["projectId"]) || query.SubjectId != Convert.ToInt32(routeValues["subjectId"])))
+                    throw new NotAuthorizedException(this.GetFullName(), this.GetActionName(), "", UserPermission.ManageSubjectQueries, UserPermission.ViewSubjects, UserPermission.ViewDataCollection);
                 IList<QueryVariableValueRevision> revisions = ServiceLocator<IQueryServices>.Instance.GetVariableValueRevisions(queryId, context);
                 return new QueryModel(query, revisions);
             }
