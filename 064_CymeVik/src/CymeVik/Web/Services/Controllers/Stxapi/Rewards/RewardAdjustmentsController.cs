@@ -13,7 +13,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Rewards
     /// </summary>
     public class RewardAdjustmentsController : ApiController
     {
-        [CymeVikAuthorize(UserPermission.RewardsWrite, UserPermission.Subject, UserPermission.RewardsRead)]
+        [CymeVikAuthorize(UserPermission.RewardsWrite)]
         [Route("customers/{customerId:int}/projects/{projectId:int}/subjects/{subjectId:int}/rewards/adjustments")]
         public void Post(int projectId, int subjectId, RewardAdjustmentModel model)
         {
