@@ -38,9 +38,10 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
                 .Where(i => i.IntervalId == intervalId).ToList();
             if (hasSubjectPortalSecurityContext)
             {
-                // Portal callers only see intervals that carry at least one variable group, so an
-                // interval without groups returns null for them.
-                intervalEncounters = intervalEncounters.Where(ie => ie.IntervalVariableGroups.Any()).ToList();
+                // Portal callers only see intervals that carry at least one variable group and some
+                // subject view, create or edit right, so any other interval returns null for them.
+                intervalEncounters = intervalEncounters.Where(ie => ie.IntervalVariableGroups.Any() &&
+                    (ie.SubjectViewable || ie.SubjectCreatable || ie.SubjectEditable)).ToList();
             }
             if (intervalEncounters.Count == 0)
             {
@@ -82,7 +83,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
             if (hasSubjectPortalSecurityContext)
             {
                 // Portal callers also need some subject view, create or edit right on the
-                // encounter, which the single-item Get does not check.
+                // encounter, as the single-item Get also checks.
                 intervalEncounters = intervalEncounters.Where(ie => ie.IntervalVariableGroups.Any() &&
                     (ie.SubjectViewable || ie.SubjectCreatable || ie.SubjectEditable));
             }
