@@ -47,7 +47,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
         {
             IUserServices userServices = ServiceLocator<IUserServices>.Instance;
             int? userId = userServices.GetUserIdFromSubjectId(subjectId);
-            if (! userId.HasValue)
+            if (! userId.HasValue || userServices.Get(projectId, subjectId) == null)
             {
                 throw new WebApiException(ErrorDefinition.General.KeyNotFound.ToError(string.Format("SubjectId: {0}", subjectId)));
             }
