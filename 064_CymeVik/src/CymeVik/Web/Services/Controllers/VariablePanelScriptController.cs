@@ -43,8 +43,8 @@ namespace CymeVik.Web.Services.Controllers
             // These system variables aren't included as part of the variables in the projects, we just need them.
             scriptGenerator.AddVariableValue(SystemVariableEnum.ReferenceId.SystemVariableId, subject.ReferenceId);
             scriptGenerator.AddVariableValue(SystemVariableEnum.FirstName.SystemVariableId, subject.FirstName);
-            scriptGenerator.AddVariableValue(SystemVariableEnum.MiddleInitial.SystemVariableId, subject.FirstName);
-            scriptGenerator.AddVariableValue(SystemVariableEnum.LastName.SystemVariableId, subject.FirstName);
+            scriptGenerator.AddVariableValue(SystemVariableEnum.MiddleInitial.SystemVariableId, subject.MiddleInitial);
+            scriptGenerator.AddVariableValue(SystemVariableEnum.LastName.SystemVariableId, subject.LastName);
 
             if (subject.Enrollment != null)
             {
