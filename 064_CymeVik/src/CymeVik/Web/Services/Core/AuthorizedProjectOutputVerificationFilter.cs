@@ -69,7 +69,7 @@ namespace CymeVik.Web.Services.Core
 
         private static void ThrowIfProjectIdValueUnauthorized(int projectId, PropertyInfo property, Type type, object content)
         {
-            object val = property.GetValue(content);
+            object val = content == null ? null : property.GetValue(content);
             // Only int values are compared; a null int?, or any other type, is skipped.
             if (val is int someId)
             {
