@@ -150,11 +150,12 @@ namespace CymeVik.Web.Services.Core
                 else if (isPostWithModel && pair.Value?.GetType().IsClass == true)
                 {
                     keyValuesFromUrl.CustomerId = (int?)GetPropertyValue(pair.Value, "CustomerId")
-                                                  ?? (int?)GetPropertyValue(pair.Value, "PrimaryCustomerId");
-                    keyValuesFromUrl.ProjectId = (int?)GetPropertyValue(pair.Value, "ProjectId");
-                    keyValuesFromUrl.SiteId = (int?)GetPropertyValue(pair.Value, "SiteId");
-                    keyValuesFromUrl.SubjectId = (int?)GetPropertyValue(pair.Value, "SubjectId");
-                    keyValuesFromUrl.UserId = (int?)GetPropertyValue(pair.Value, "UserId");
+                                                  ?? (int?)GetPropertyValue(pair.Value, "PrimaryCustomerId")
+                                                  ?? keyValuesFromUrl.CustomerId;
+                    keyValuesFromUrl.ProjectId = (int?)GetPropertyValue(pair.Value, "ProjectId") ?? keyValuesFromUrl.ProjectId;
+                    keyValuesFromUrl.SiteId = (int?)GetPropertyValue(pair.Value, "SiteId") ?? keyValuesFromUrl.SiteId;
+                    keyValuesFromUrl.SubjectId = (int?)GetPropertyValue(pair.Value, "SubjectId") ?? keyValuesFromUrl.SubjectId;
+                    keyValuesFromUrl.UserId = (int?)GetPropertyValue(pair.Value, "UserId") ?? keyValuesFromUrl.UserId;
                 }
             }
             AddModelValuesToSignificantEntityKey(keyValuesFromUrl, dictionary);
@@ -222,7 +223,7 @@ namespace CymeVik.Web.Services.Core
                     }
                     // defaults in the constructor have fileId and documentId to null, so they always exist
                     // don't add them to the dictionary if null, since they should be ignored
-                    if (name == "fileId" || name == "documentId")
+                    if ((name == "fileId" || name == "documentId") && c.Value == null)
                     {
                         continue;
                     }
