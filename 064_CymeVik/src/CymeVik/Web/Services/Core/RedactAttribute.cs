@@ -15,6 +15,10 @@ namespace CymeVik.Web.Services.Core
 
         public override void OnActionExecuted(HttpActionExecutedContext context)
         {
+            if (context.Response == null)
+            {
+                return;
+            }
             var content = context.Response.Content as System.Net.Http.ObjectContent;
             if (content != null)
             {
