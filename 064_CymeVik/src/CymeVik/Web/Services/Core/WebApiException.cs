@@ -69,6 +69,10 @@ namespace CymeVik.Web.Services.Core
 
 			switch (errorMessage)
 			{
+				case ErrorMessage.PasswordVerificationFailed:
+					code = WebApiErrorCode.InvalidUpdatedPassword;
+					break;
+
 				case ErrorMessage.InvalidLogin:
 					code = WebApiErrorCode.InvalidLogin;
 					key = WebApiErrorDetailKey.UserName;
