@@ -109,6 +109,7 @@ namespace CymeVik.Web.Services.Models
 				ReferenceIdGenerationRule = ReferenceIdGenerationRule,
 				ReferenceIdTemplate = ReferenceIdTemplate,
 				TemplatePrefixList = TemplatePrefixList,
+				ThemeCss = ThemeCss,
 				DaysPasswordIsValid = DaysPasswordIsValid,
 				MinimumPasswordLength = MinimumPasswordLength,
 				PasswordNonRepeatCount = PasswordNonRepeatCount,
