@@ -161,8 +161,8 @@ namespace CymeVik.Web.Services.Models
 
             object value = ReflectionUtils.GetPropertyValue(this, name);
 
-            // A string property that is null makes ToString throw here.
-            return value.ToString();
+            // A string property that is null yields null here.
+            return value?.ToString();
         }
 
         /// <summary>
@@ -182,9 +182,9 @@ namespace CymeVik.Web.Services.Models
             VerifyPropertyExists(name);
 
             // The int properties need their text parsed before assignment; text that does not
-            // parse raises an InvalidValue error. NewMessageNotificationMinutes is not listed
-            // here, so it falls through to the string branch.
+            // parse raises an InvalidValue error.
             if (string.Equals(name, nameof(SmtpPort), StringComparison.InvariantCultureIgnoreCase) ||
+                string.Equals(name, nameof(NewMessageNotificationMinutes), StringComparison.InvariantCultureIgnoreCase) ||
                 string.Equals(name, nameof(RewardPointsPerDollar), StringComparison.InvariantCultureIgnoreCase))
             {
                 ReflectionUtils.SetPropertyValue(this, name, ParseInt(name, value));
