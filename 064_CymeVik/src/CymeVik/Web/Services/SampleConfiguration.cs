@@ -10,6 +10,7 @@ using CymeVik.Web.Services.Models;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Customer = CymeVik.Business.Customers.Customer;
 using SessionModel = CymeVik.Web.Services.Controllers.Stxapi.Models.SessionModel;
@@ -92,12 +93,12 @@ namespace CymeVik.Web.Services
 
 		private void CreateScheduledEncounters()
 		{
-			// DateTime.Parse uses the current culture. Under a day-first culture "11/24/2013"
-			// fails to parse and the constructor throws.
-			var expectedDateRange = new IntervalTargetDateRanges(DateTime.Parse("11/10/2013"),
-				DateTime.Parse("11/24/2013"), DateTime.Parse("11/17/2013"));
+			// DateTime.Parse uses the invariant culture, so these month-first dates parse the same
+			// under any server culture.
+			var expectedDateRange = new IntervalTargetDateRanges(DateTime.Parse("11/10/2013", CultureInfo.InvariantCulture),
+				DateTime.Parse("11/24/2013", CultureInfo.InvariantCulture), DateTime.Parse("11/17/2013", CultureInfo.InvariantCulture));
 			var intervalEncounter = new IntervalEncounter(100, 200) {
-				EncounterDate = DateTime.Parse("11/17/2013"),
+				EncounterDate = DateTime.Parse("11/17/2013", CultureInfo.InvariantCulture),
 				ExpectedDateRange = expectedDateRange
 			};
 			var apiScheduledEncounterModel = new ApiScheduledEncounterModel(100, 200, 400, intervalEncounter,
