@@ -227,7 +227,8 @@ public class VariableDetailsFilterBuilder
 
         if (!statistics.StandardDeviation.HasValue) return "1=2"; //We had a situation where we don't have any data (for all subjects) and that will mean that we didn't calculate data
 
-        double deviations = double.Parse(value);
+        double deviations;
+        if (!double.TryParse(value, out deviations)) return null;
 
         double diff = statistics.StandardDeviation.Value * deviations;
         double meanValue = statistics.Mean.Value;
