@@ -145,14 +145,14 @@ public partial class DataViews_Controls_DesignTable : UpdateEntityUserControl<Da
 					last = grouping.Values[i];
 					colspan = 0;
 				}
-				else if (j == groupings.Count - 1)
-				{
-					// At the last grouping, colspan + 2 counts the open run plus this cell.
-					builder.AppendFormat("<td colspan='{0}'>{1}</td>", colspan + 2, HttpUtility.HtmlEncode(StringUtils.GetShortString(10, groupings[j].Values[i].DisplayValue)));
-				}
 				else
 				{
 					colspan++;
+				}
+				if (j == groupings.Count - 1)
+				{
+					// At the last grouping, colspan + 1 counts the cells of the open run.
+					builder.AppendFormat("<td colspan='{0}'>{1}</td>", colspan + 1, HttpUtility.HtmlEncode(StringUtils.GetShortString(10, last.DisplayValue)));
 				}
 			}
 			builder.AppendFormat("</tr>");
