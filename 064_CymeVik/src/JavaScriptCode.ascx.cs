@@ -20,6 +20,6 @@ public class Projects_Controls_JavaScriptCode : UpdateEntityUserControl<Project>
     /// </summary>
     public override void Save()
     {
-        Entity.DataEntryScript = ((TextBox)DataEntryScript).Text;
+        Entity.DataEntryScript = ((System.Web.UI.WebControls.TextBox)DataEntryScript).Text;
     }
 }
