@@ -24,7 +24,7 @@ public partial class _masterPages_PopupPage : MasterPage
 
 	#region Control event handlers
 	/// <summary>
-	/// Only the outer exception's stack trace is appended, unlike the main layout, which walks the
+	/// Only the outer exception's stack trace is appended, and only when debugging is enabled, unlike the main layout, which walks the
 	/// inner exceptions. ExtraInfo follows the message with no separator.
 	/// </summary>
 	protected void ScriptManager_AsyncPostBackError(object sender, AsyncPostBackErrorEventArgs e)
@@ -37,7 +37,8 @@ public partial class _masterPages_PopupPage : MasterPage
 		{
 			ScriptManager.AsyncPostBackErrorMessage = e.Exception.Message;
 		}
-		ScriptManager.AsyncPostBackErrorMessage += "\r\n\r\n" + e.Exception.StackTrace;
+		if (Context.IsDebuggingEnabled)
+			ScriptManager.AsyncPostBackErrorMessage += "\r\n\r\n" + e.Exception.StackTrace;
 	}
 	#endregion
 }
