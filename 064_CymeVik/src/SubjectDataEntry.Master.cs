@@ -72,7 +72,7 @@ public partial class _masterPages_SubjectDataEntry : MasterPage
 	}
 
 	/// <summary>
-	/// Only the outer exception's stack trace is appended. ExtraInfo follows the message with no
+	/// When debugging is enabled, only the outer exception's stack trace is appended. ExtraInfo follows the message with no
 	/// separator.
 	/// </summary>
 	protected void ScriptManager_AsyncPostBackError(object sender, AsyncPostBackErrorEventArgs e)
@@ -85,7 +85,8 @@ public partial class _masterPages_SubjectDataEntry : MasterPage
 		{
 			ScriptManager.AsyncPostBackErrorMessage = e.Exception.Message;
 		}
-		ScriptManager.AsyncPostBackErrorMessage += "\r\n\r\n" + e.Exception.StackTrace;
+		if (Context.IsDebuggingEnabled)
+			ScriptManager.AsyncPostBackErrorMessage += "\r\n\r\n" + e.Exception.StackTrace;
 	}
 	#endregion
 }
