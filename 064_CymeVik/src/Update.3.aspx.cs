@@ -126,6 +126,12 @@ public class DataViews_Update : UpdateEntityBasePage<DataViewDefinition>
         DataViewDefinition dataViewDefinition = this.Entity;
 
         DataCache.Parameters["dataSetId"] = dataViewDefinition.DataSetId;
+        if (EntityIdManager.IsIdForPersistedEntity(dataViewDefinition.DataSetId))
+        {
+            int projectId = DataSetManager.GetProjectIdFromDataSet(dataViewDefinition.DataSetId);
+            DataCache.Parameters["projectRoles"] =
+                CymeVikPrincipal.Current.SecurityContext.GetRoleAssignments(CustomerId, projectId).ToList();
+        }
         dataViewDefinition.Clear();
         DataCache.Remove(DataSetDataLoaders.MetaDataForWorkspace);
     }
