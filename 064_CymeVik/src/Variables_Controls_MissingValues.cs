@@ -126,6 +126,7 @@ public class Variables_Controls_MissingValues : UpdateEntityUserControl<Variable
     {
         if (e.CommandName == "DeleteItem")
         {
+            Save();
             int missingValueId = ListView.GetDataKey<int>(e.Item, 0);
             Entity.DeleteMissingValue(missingValueId);
             ListView.DataSource = Entity.MissingValues;
