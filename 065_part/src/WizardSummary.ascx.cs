@@ -49,10 +49,13 @@ public partial class SystemConfiguration_Controls_WizardSummary: BaseUserControl
 		if (validationResult == null) {				
 			string directory = ApplicationContext.CymeVikSettings.LogDirectory;
 			// CreateDirectory also creates missing parents and does nothing if the folder exists.
-			Directory.CreateDirectory (directory);
-			// Unimpersonate is skipped if CreateDirectory throws, leaving the thread
-			// impersonating.
-			impersonationHelper.Unimpersonate ();
+			try {
+				Directory.CreateDirectory (directory);
+			}
+			finally {
+				// Unimpersonate runs even if CreateDirectory throws.
+				impersonationHelper.Unimpersonate ();
+			}
 			ApplicationContext.ConfigurationStatus.Refresh ();
 			ReDataBind ();
 		}
@@ -92,6 +95,7 @@ public partial class SystemConfiguration_Controls_WizardSummary: BaseUserControl
 		ImpersonationHelper impersonationHelper = new ImpersonationHelper(Username.Text, Password.Text);			
 		string validationResult = impersonationHelper.Impersonate ();
 		if (validationResult == null) {			
+			try {
 			// Perform the directory operation
 			if (!ApplicationContext.ConfigurationStatus.LogDirectoryWritable)
 				FileUtils.GrantFileSecurity (identity, ApplicationContext.CymeVikSettings.LogDirectory, FileSystemRights.FullControl, AccessControlType.Allow);		
@@ -109,8 +113,10 @@ public partial class SystemConfiguration_Controls_WizardSummary: BaseUserControl
 				string webConfig = HttpContext.Current.Server.MapPath ("~/web.config");			
 				FileUtils.GrantFileSecurity (identity, webConfig, FileSystemRights.FullControl, AccessControlType.Allow);
 			}			
-
-			impersonationHelper.Unimpersonate ();
+			}
+			finally {
+				impersonationHelper.Unimpersonate ();
+			}
 			ApplicationContext.ConfigurationStatus.Refresh ();
 			ReDataBind ();
 		}
@@ -222,11 +228,14 @@ public partial class SystemConfiguration_Controls_WizardSummary: BaseUserControl
 		string validationResult = impersonationHelper.Impersonate ();
 		if (validationResult == null) {
 			// Each type is added only if not already registered, so repeat clicks are harmless.
-			IisUtils.AddIfNotRegistered (".xap", "application/x-silverlight-app");
-			IisUtils.AddIfNotRegistered (".xaml", "application/xaml+xml");
-			IisUtils.AddIfNotRegistered (".xbap", "application/x-ms-xbap");
-
-			impersonationHelper.Unimpersonate ();
+			try {
+				IisUtils.AddIfNotRegistered (".xap", "application/x-silverlight-app");
+				IisUtils.AddIfNotRegistered (".xaml", "application/xaml+xml");
+				IisUtils.AddIfNotRegistered (".xbap", "application/x-ms-xbap");
+			}
+			finally {
+				impersonationHelper.Unimpersonate ();
+			}
 			ApplicationContext.ConfigurationStatus.Refresh ();
 			ReDataBind ();
 		}
