@@ -38,6 +38,7 @@ namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
 
 			if (!String.IsNullOrEmpty(suffix))
 			{
+				suffix = System.Web.HttpUtility.HtmlEncode(suffix);
 				// CRLF is replaced before LF so each line break becomes exactly one <br />.
 				suffix = suffix.Replace("\r\n", "<br />");
 				suffix = suffix.Replace("\n", "<br />");
