@@ -294,6 +294,10 @@ namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
             }
 
             string value = Page.Request.Params[control.UniqueID];
+            if (value == null)
+            {
+                return;
+            }
 
             // Remove any current NotCollecteds since form field keeps track of everything
             if (isVariableGroup)
@@ -332,15 +336,15 @@ namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
                         ItemProvider.AddNotCollectedVariable(id);
                     }
                 }
+            }
 
-                if (isVariableGroup)
-                {
-                    control.Value = StringUtils.GetDelimitedString(ItemProvider.GetNotCollectedVariableGroupIds(), ",");
-                }
-                else
-                {
-                    control.Value = StringUtils.GetDelimitedString(ItemProvider.GetNotCollectedVariableIds(), ",");
-                }
+            if (isVariableGroup)
+            {
+                control.Value = StringUtils.GetDelimitedString(ItemProvider.GetNotCollectedVariableGroupIds(), ",");
+            }
+            else
+            {
+                control.Value = StringUtils.GetDelimitedString(ItemProvider.GetNotCollectedVariableIds(), ",");
             }
         }
 
