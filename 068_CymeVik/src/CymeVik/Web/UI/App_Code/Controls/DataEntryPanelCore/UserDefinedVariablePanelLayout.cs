@@ -63,8 +63,8 @@ namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
 
             var index = layout.IndexOf("<Answer>");
             // Only the first <Answer> gets a control; an index of 0, meaning a template that
-            // starts with the tag, falls to the plain-literal branch.
-            if (index > 0)
+            // starts with the tag, also gets one.
+            if (index >= 0)
             {
                 var width = DataEntryPanelUtils.GetAnswerAttributeValue(layoutString, "width");
                 var height = DataEntryPanelUtils.GetAnswerAttributeValue(layoutString, "height");
