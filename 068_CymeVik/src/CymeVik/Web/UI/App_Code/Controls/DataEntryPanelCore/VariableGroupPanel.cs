@@ -122,7 +122,7 @@ namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
 				variables.RemoveAll(v => explicitLayoutPanel.RenderedVariables.Select(rv => rv.VariableId).Contains(v.Variable.VariableId));
 
 				// If some variables were rendered by Explicit Layout panel, then we need to re-calculate sequence numbers.
-				if (explicitLayoutPanel.RenderedVariables.Count < variables.Count)
+				if (explicitLayoutPanel.RenderedVariables.Count > 0)
 				{
 					// Numbering carries on from the last number the explicit layout panel used, so
 					// the two parts form one sequence.
