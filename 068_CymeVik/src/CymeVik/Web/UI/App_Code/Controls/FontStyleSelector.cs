@@ -132,7 +132,7 @@ namespace CymeVik.Web.UI.App_Code.Controls
 			letterPanel.Controls.Add(checkBox);
 			letterPanel.Controls.Add(new LiteralControl(html));
 
-			letterPanel.Attributes["onclick"] = "$(this).toggleClass('Selected');var checkBox = $('checked', this);checkBox.attr('checked', !checkBox.attr('checked'));";
+			letterPanel.Attributes["onclick"] = "$(this).toggleClass('Selected');var checkBox = $('input:checkbox', this);checkBox.attr('checked', !checkBox.attr('checked'));";
 			
 			cell.Controls.Add(letterPanel);
 			row.Cells.Add(cell);
