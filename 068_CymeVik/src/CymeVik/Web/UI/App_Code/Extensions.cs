@@ -115,7 +115,7 @@ namespace CymeVik.Web.UI.App_Code
             string s = RemoveTags(value);
             string s2 = GetShortString(s, maxLength);
 
-            return value.Replace(s, s2);
+            return s.Length == 0 ? value : value.Replace(s, s2);
         }
         #endregion
         #endregion
