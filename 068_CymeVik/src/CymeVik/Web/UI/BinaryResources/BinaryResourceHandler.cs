@@ -61,9 +61,10 @@ namespace CymeVik.Web.UI.BinaryResources
             }
             catch (Exception ex)
             {
-                //If there's a problem we just return the stack trace in a Txt file.
+                //If there's a problem we just return a generic error message in a Txt file.
                 FileStream stream = FileUtils.GetTemporaryFileStream();
-                string stackTrace = ExceptionUtils.FormatStackTraceForDisplay(ex);
+                System.Diagnostics.Trace.TraceError(ExceptionUtils.FormatStackTraceForDisplay(ex));
+                string stackTrace = "An error occurred while generating the requested resource.";
                 var stackTraceBytes = Encoding.ASCII.GetBytes(stackTrace.ToCharArray());
                 stream.Write(stackTraceBytes, 0, stackTraceBytes.Length);
 
