@@ -14,7 +14,7 @@ namespace CymeVik.Web.UI.Controls.Buttons
         {
 			set
 			{
-				Text = EntityUtils.ShortenedName(value);
+				Text = System.Web.HttpUtility.HtmlEncode(EntityUtils.ShortenedName(value));
 				ToolTip = value;
 			}
 		}
