@@ -138,9 +138,9 @@ namespace CymeVik.Web.UI.Controls.Buttons
             }
 
             int i = Text.IndexOf("&");
-            if (i >= 0)
+            if (i >= 0 && i < Text.Length - 1)
             {
-                string[] split = Text.Split("&".ToCharArray());
+                string[] split = Text.Split("&".ToCharArray(), 2);
                 AccessKey = split[1][0].ToString();
                 Text = split[0];
                 Text += "<u>";
