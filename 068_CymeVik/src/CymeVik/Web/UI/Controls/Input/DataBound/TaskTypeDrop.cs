@@ -14,8 +14,8 @@ namespace CymeVik.Web.UI.Controls.Input.DataBound
         public bool IncludeWorkspace { get; set; }
 
         /// <summary>
-        /// Runs whenever child controls are created, so items are added to any existing Items, not
-        /// substituted for them.
+        /// Runs whenever child controls are created; a task type already in Items (for example
+        /// restored from view state) is not added again.
         /// </summary>
         protected override void CreateChildControls()
         {
@@ -39,7 +39,11 @@ namespace CymeVik.Web.UI.Controls.Input.DataBound
         {
             // The display text is the enum name and the value is its integer, for example
             // "Project" and its number.
-            Items.Add(new ListItem(taskType.ToString(), ((int)taskType).ToString()));
+            string value = ((int)taskType).ToString();
+            if (Items.FindByValue(value) == null)
+            {
+                Items.Add(new ListItem(taskType.ToString(), value));
+            }
         }
     }
 }
