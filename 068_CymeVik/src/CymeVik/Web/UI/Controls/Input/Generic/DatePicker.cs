@@ -52,10 +52,9 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
         {
             base.CreateChildControls();
 
-            // Here an explicit Required of false does not override metadata that marks the field
-            // required, unlike the check in Render.
-            var required = Required.HasValue && Required.Value
-                           || (Metadata != null && Metadata.IsRequired);
+            // An explicit Required value overrides the metadata, matching the check in Render.
+            var required = Required.HasValue ? Required.Value
+                           : (Metadata != null && Metadata.IsRequired);
             if (required)
             {
                 var resourceKey = LabelResourceKey ?? (Metadata != null ? Metadata.Name : "");
