@@ -129,11 +129,16 @@ namespace CymeVik.Web.UI.Controls.Input.Generic {
         }
 
         /// <summary>
-        /// New validators are added after rebinding, but the ones added earlier are not removed
+        /// New validators are added after rebinding, and the ones added earlier are removed
         /// from Controls.
         /// </summary>
         public override void DataBind() {
             base.DataBind();
+            if (_validators != null) {
+                foreach (var validator in _validators) {
+                    Controls.Remove((Control)validator);
+                }
+            }
             _validators = null;
             CreateValidators(Controls);
         }
