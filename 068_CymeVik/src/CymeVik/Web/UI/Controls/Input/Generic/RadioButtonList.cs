@@ -89,6 +89,13 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
                 return;
             }
 
+            if (_validators != null)
+            {
+                foreach (System.Web.UI.IValidator validator in _validators)
+                {
+                    Controls.Remove((Control)validator);
+                }
+            }
             _validators = null;
             CreateValidators();
             Resources.ResourceListUtils.PopulateList(this, ListResourceKey);
