@@ -148,6 +148,13 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 			base.DataBind();
 
 			// always re-create the validators on databind since we can't be sure the state hasn't changed.
+			if (_validators != null)
+				foreach (var validator in _validators)
+				{
+					Controls.Remove((Control) validator);
+					if (Page != null)
+						Page.Validators.Remove(validator);
+				}
 			_validators = null;
 			CreateValidators();
 		}
