@@ -22,8 +22,7 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 
 			// Required wins when set; otherwise the metadata decides. The validator is created
 			// only in that case.
-			if ((Required.HasValue && Required.Value) ||
-				(Metadata != null && Metadata.IsRequired))
+			if (Required ?? (Metadata != null && Metadata.IsRequired))
 			{
 				// The label resource key is preferred, then the metadata name, otherwise an empty
 				// id.
