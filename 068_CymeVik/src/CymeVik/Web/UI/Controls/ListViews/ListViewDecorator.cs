@@ -79,10 +79,10 @@ namespace CymeVik.Web.UI.Controls.ListViews
 
 		public event EventHandler<ListViewItemEventArgs> ItemDataBound
 		{
-			// Unlike ItemCommand, these accessors do not call EnsureChildControls, so they throw
-			// if used before the inner list view has been created.
-			add { _listView.ItemDataBound += value; }
-			remove { _listView.ItemDataBound -= value; }
+			// Like ItemCommand, these accessors call EnsureChildControls so the inner list view
+			// exists before a handler is attached to it.
+			add { EnsureChildControls(); _listView.ItemDataBound += value; }
+			remove { EnsureChildControls(); _listView.ItemDataBound -= value; }
 		}
 
 		public virtual ITemplate GroupTemplate
@@ -106,10 +106,9 @@ namespace CymeVik.Web.UI.Controls.ListViews
 
 		public override object DataSource
 		{
-			// No EnsureChildControls here either; setting DataSource before the child controls
-			// exist throws a NullReferenceException.
-			get { return _listView.DataSource; }
-			set { _listView.DataSource = value; }
+			// EnsureChildControls creates the inner list view before DataSource is read or set.
+			get { EnsureChildControls(); return _listView.DataSource; }
+			set { EnsureChildControls(); _listView.DataSource = value; }
 		}
 
 		/// <summary>
