@@ -43,7 +43,7 @@ namespace CymeVik.Web.UI.Controls.ListViews
         private static bool IsDataSetType
         {
             // DataRow collections need the row-aware sort path.
-            get { return typeof(T).IsSubclassOf(typeof(DataRow)); }
+            get { return typeof(DataRow).IsAssignableFrom(typeof(T)); }
         }
 
         protected override void CreateChildControls()
