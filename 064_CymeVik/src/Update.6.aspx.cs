@@ -203,10 +203,10 @@ public class Intervals_Update : UpdateEntityBasePage<Interval>
     {
         // The selected radio value decides whether all completion statuses are set to unknown.
         var setToUnknown = TypeConvert.ChangeType<bool>(SetToUnknownRadioList.SelectedValue);
-        SaveToDatabase(setToUnknown);
+        bool saved = SaveToDatabase(setToUnknown);
 
         // SaveAndContinue stays on the page. Only SaveAndReturn navigates back after confirmation.
-        if (PostPersistAction == "SaveAndReturn")
+        if (saved && PostPersistAction == "SaveAndReturn")
         {
             SessionManager.PageHistory.ToPreviousPage();
         }
