@@ -18,10 +18,10 @@ public partial class Core_FlashViewer : System.Web.UI.Page
 
 		if ( !FlashFile.StartsWith( "http:" ) && !FlashFile.StartsWith( "https:" ) )
 		{
-			string flashPath = Request.ApplicationPath + FlashFile;
+			string flashPath = Request.ApplicationPath.TrimEnd( '/' ) + FlashFile;
 			if ( !FlashFile.StartsWith( "/" ) )
 			{
-				flashPath = Request.ApplicationPath + "/" + FlashFile;
+				flashPath = Request.ApplicationPath.TrimEnd( '/' ) + "/" + FlashFile;
 			}
 
 			string physicalFlashPath = Request.MapPath( flashPath ); 
