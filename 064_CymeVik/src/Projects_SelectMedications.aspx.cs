@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using CymeVik.Business.ProjectsNS;
 using CymeVik.Data.Xsd;
@@ -36,7 +37,7 @@ public partial class Projects_SelectMedications : UpdateEntityBasePage<Medicatio
             row.IsSelected = false;
             MedicationDataSet.MedicationRow projectMedication = Entity.FindByMedicationId(row.MedicationId);
 
-            if (projectMedication != null)
+            if (projectMedication != null && projectMedication.RowState != DataRowState.Deleted)
             {
                 row.IsSelected = true;
                 row.HasData = projectMedication.HasData;
