@@ -383,6 +383,8 @@ namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
 
 			// Get the list of not collected ids from the control.
 			var notCollectedIds = Page.Request.Params[control.UniqueID];
+			if (notCollectedIds == null)
+				return;
 
 			// Remove the previous not collected ids.
 			if (isVariableGroup)
