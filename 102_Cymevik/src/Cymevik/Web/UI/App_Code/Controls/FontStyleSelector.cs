@@ -120,7 +120,7 @@ namespace CymeVik.Web.UI.App_Code.Controls
             var checkBox = new CheckBox { ID = checkBoxId, Checked = isChecked };
             checkPanel.Controls.Add(checkBox);
             checkPanel.Controls.Add(new LiteralControl(letter));
-            checkPanel.Attributes["onclick"] = "$(this).toggleClass('Selected');var checkBox = $('checked', this);checkBox.attr('checked', !checkBox.attr('checked'));";
+            checkPanel.Attributes["onclick"] = "$(this).toggleClass('Selected');var checkBox = $('input:checkbox', this);checkBox.attr('checked', !checkBox.attr('checked'));";
             cell.Controls.Add(checkPanel);
             row.Cells.Add(cell);
             return checkPanel;
