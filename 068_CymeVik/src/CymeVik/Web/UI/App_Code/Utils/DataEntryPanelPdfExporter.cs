@@ -65,10 +65,15 @@ namespace CymeVik.Web.UI.App_Code.Utils
 
             ResponseUtils.WriteFileToResponse(response, fileName, file, true);
 
-            response.Flush();
-            response.End();
-
-            File.Delete(file);
+            try
+            {
+                response.Flush();
+                response.End();
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         #endregion
