@@ -62,12 +62,16 @@ public partial class VariableGroups_Controls_Preview : EntityUserControl<Variabl
 
         ResponseUtils.WriteFileToResponse(Response, "Preview.pdf", pdfTempPath, true);
 
-        Response.Flush();
-        // Response.End aborts the thread, so the delete below may not run and the temporary file
-        // can be left behind.
-        Response.End();
-
-        File.Delete(pdfTempPath);
+        // Response.End aborts the thread, so the temporary file is deleted in finally.
+        try
+        {
+            Response.Flush();
+            Response.End();
+        }
+        finally
+        {
+            File.Delete(pdfTempPath);
+        }
     }
 
     protected void PerformValidation_CheckedChanged(object sender, EventArgs e)
