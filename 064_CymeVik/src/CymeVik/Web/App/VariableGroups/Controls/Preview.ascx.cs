@@ -80,11 +80,16 @@ namespace CymeVik.Web.App.VariableGroups.Controls
             // Sent to the browser as "Preview.pdf".
             ResponseUtils.WriteFileToResponse(Response, "Preview.pdf", filename, true);
 
-            Response.Flush();
-            Response.End();
-
-            // delete the temporary PDF file
-            File.Delete(filename);
+            try
+            {
+                Response.Flush();
+                Response.End();
+            }
+            finally
+            {
+                // delete the temporary PDF file
+                File.Delete(filename);
+            }
         }
 
         /// <summary>
