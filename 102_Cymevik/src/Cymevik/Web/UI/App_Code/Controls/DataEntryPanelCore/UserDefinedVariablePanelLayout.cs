@@ -65,9 +65,9 @@ namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
 
 			int idx = layout.IndexOf("<Answer>");
 
-			// A tag at index 0 falls through to the else branch, as does a missing tag, so the
-			// layout is shown without an answer control.
-			if (idx > 0)
+			// A missing tag falls through to the else branch, so the layout is shown without an
+			// answer control; a tag at index 0 still gets one.
+			if (idx >= 0)
 			{
 				string width = DataEntryPanelUtils.GetAnswerAttributeValue(layoutWithoutChange, "width");
 				string height = DataEntryPanelUtils.GetAnswerAttributeValue(layoutWithoutChange, "height");
