@@ -122,7 +122,7 @@ namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
 
 				// Remaining variables are numbered on from the last number used in the explicit
 				// layout.
-				if (explicitLayoutPanel.RenderedVariables.Count < variablePanelVariables.Count)
+				if (explicitLayoutPanel.RenderedVariables.Count > 0)
 				{
 					int seqNumber = explicitLayoutPanel.SequenceNumber;
 					foreach (VariablePanelVariable variablePanelVariable in variablePanelVariables)
