@@ -26,6 +26,8 @@ public partial class Randomizations_Controls_Attributes : UpdateEntityUserContro
         else {
             // Other methods copy the block sizes onto the entity before base validation, so
             // entity-level checks see the typed list rather than the stored one.
+            var blockSizeValidator = BlockSize.Validators.Where(v => v.GetType() == typeof(RequiredFieldValidator)).SingleOrDefault() as BaseValidator;
+            if (blockSizeValidator != null) blockSizeValidator.Enabled = true;
             Entity.BlockSizeList = BlockSize.Text;
         }
 		base.PreValidate();
