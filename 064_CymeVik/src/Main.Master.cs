@@ -82,22 +82,24 @@ public partial class _masterPages_Main : MasterPage, CymeVikMasterPage
 
 	#region Control event handlers
 	/// <summary>
-	/// The message carries the formatted trace and any ExtraInfo. Then the raw stack trace of every
-	/// exception in the inner chain follows, outermost first, each after a blank line.
+	/// The message carries any ExtraInfo. Only when debugging is enabled, it also carries the formatted
+	/// trace, and the raw stack trace of every exception in the inner chain follows, outermost first,
+	/// each after a blank line.
 	/// </summary>
 	protected void ScriptManager_AsyncPostBackError(object sender, AsyncPostBackErrorEventArgs e)
 	{
+		string stackTrace = Context.IsDebuggingEnabled ? ExceptionUtils.FormatStackTraceForDisplay(e.Exception) : "";
 		if (e.Exception.Data["ExtraInfo"] != null)
 		{
-			ScriptManager.AsyncPostBackErrorMessage = e.Exception.Message + ExceptionUtils.FormatStackTraceForDisplay(e.Exception) + e.Exception.Data["ExtraInfo"];
+			ScriptManager.AsyncPostBackErrorMessage = e.Exception.Message + stackTrace + e.Exception.Data["ExtraInfo"];
 		}
 		else
 		{
-			ScriptManager.AsyncPostBackErrorMessage = e.Exception.Message + ExceptionUtils.FormatStackTraceForDisplay(e.Exception);
+			ScriptManager.AsyncPostBackErrorMessage = e.Exception.Message + stackTrace;
 		}
 
-		// Append the stacktrace(s) to the error message.
-		Exception ex = e.Exception;
+		// Append the stacktrace(s) to the error message when debugging is enabled.
+		Exception ex = Context.IsDebuggingEnabled ? e.Exception : null;
 		while (ex != null)
 		{
 			ScriptManager.AsyncPostBackErrorMessage += "\r\n\r\n" + ex.StackTrace;
