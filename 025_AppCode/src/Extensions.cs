@@ -44,6 +44,6 @@ public static class Extensions
   {
     var emptyString = value.RemoveTags();
     var shortString = emptyString.GetShortString( maxLength );
-    return value.Replace( emptyString, shortString );
+    return emptyString.Length == 0 ? value : value.Replace( emptyString, shortString );
   }
 }
