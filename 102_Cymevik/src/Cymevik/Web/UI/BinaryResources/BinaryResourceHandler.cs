@@ -70,8 +70,9 @@ namespace CymeVik.Web.UI.BinaryResources
             }
             catch (Exception ex)
             {
-                var trace = ExceptionUtils.FormatStackTraceForDisplay(ex);
-                var memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(trace.ToCharArray()));
+                System.Diagnostics.Trace.TraceError(ExceptionUtils.FormatStackTraceForDisplay(ex));
+                var message = "An error occurred while generating the requested resource.";
+                var memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(message.ToCharArray()));
 
                 ResponseUtils.WriteStreamToResponse(response, "Error.txt", memoryStream, true);
             }
