@@ -107,11 +107,11 @@ namespace CymeVik.Web.UI.Controls.Buttons {
                 return;
             }
 
-            // Only the first ampersand counts, and it must be followed by a character or this
-            // throws. Example: "Sa&ve" gives key "v" and text "Sa<u>v</u>e"; any text after a
-            // second ampersand is dropped.
-            if (Text.IndexOf('&') >= 0) {
-                string[] textParts = Text.Split('&');
+            // Only the first ampersand counts, and only when a character follows it. Example:
+            // "Sa&ve" gives key "v" and text "Sa<u>v</u>e"; later ampersands are kept as text.
+            var i = Text.IndexOf('&');
+            if (i >= 0 && i < Text.Length - 1) {
+                string[] textParts = Text.Split(new[] { '&' }, 2);
                 AccessKey = textParts[1][0].ToString();
                 Text = textParts[0];
                 Text = Text + "<u>";
