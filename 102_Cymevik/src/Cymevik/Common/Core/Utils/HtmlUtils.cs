@@ -38,14 +38,15 @@ namespace CymeVik.Common.Core.Utils
         }
 
         /// <summary>
-        /// Underlines the character after the first '&amp;'; a trailing '&amp;' throws and any text
-        /// after a second '&amp;' is dropped.
+        /// Underlines the character after the first '&amp;'; a trailing '&amp;' is left as it is and
+        /// later '&amp;'s are kept as text.
         /// </summary>
         public static string HandleAccessKey(string text)
         {
-            if (text.Contains('&'.ToString()))
+            var i = text.IndexOf('&');
+            if (i >= 0 && i < text.Length - 1)
             {
-                var accessKeyPosition = text.Split('&');
+                var accessKeyPosition = text.Split(new[] { '&' }, 2);
                 var accessKey = accessKeyPosition[1][0].ToString();
                 text = accessKeyPosition[0];
                 text += "<u>";
