@@ -71,9 +71,8 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
         {
             base.CreateChildControls();
 
-            // Unlike Render, Required == false does not override metadata that requires the field,
-            // so a validator can still be made.
-            if (Required == true || (Metadata != null && Metadata.IsRequired))
+            // As in Render, an explicit Required value overrides the metadata.
+            if (Required ?? (Metadata != null && Metadata.IsRequired))
             {
                 string key = LabelResourceKey ?? (Metadata != null ? Metadata.Name : "");
                 string localizedEntityName = ResourceContext.ResourceProvider.GetText(ResourceType.Label, key);
