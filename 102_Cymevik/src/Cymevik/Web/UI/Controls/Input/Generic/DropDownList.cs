@@ -167,7 +167,14 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
         public override void DataBind()
         {
             base.DataBind();
-            // New validators are added on every bind while the old ones stay in Controls.
+            // The old validators are taken out of Controls before new ones are added.
+            if (_validators != null)
+            {
+                foreach (BaseValidator validator in _validators)
+                {
+                    this.Controls.Remove(validator);
+                }
+            }
             _validators = null;
             this.CreateValidators(this.Controls);
         }
