@@ -130,6 +130,13 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 		public void ForceDataBind()
 		{
 			// Items are cleared before repopulating so rebinding never duplicates entries.
+			if(_validators != null)
+			{
+				foreach(BaseValidator bv in _validators)
+				{
+					this.Controls.Remove(bv);
+				}
+			}
 			_validators = null;
 
 			Items.Clear();
