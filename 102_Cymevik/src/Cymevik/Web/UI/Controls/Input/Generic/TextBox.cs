@@ -199,7 +199,15 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 		{
 			base.DataBind();
 
-			// Rebuilds validators so settings changed before binding take effect.
+			// Rebuilds validators so settings changed before binding take effect; the old ones are
+			// taken out of Controls first.
+			if(_validators != null)
+			{
+				foreach(BaseValidator bv in _validators)
+				{
+					Controls.Remove(bv);
+				}
+			}
 			_validators = null;
 			CreateValidators();
 		}
