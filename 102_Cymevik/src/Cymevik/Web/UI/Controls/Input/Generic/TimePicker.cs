@@ -47,9 +47,8 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 		{
 			base.CreateChildControls();
 
-			// Required is true if either source says so here, but the styling in Render lets an
-			// explicit false override metadata.
-			if(Required == true || (Metadata != null && Metadata.IsRequired))
+			// As in Render, an explicit Required value overrides the metadata.
+			if(Required ?? (Metadata != null && Metadata.IsRequired))
             {
 				// With neither key nor metadata, the label is looked up with an empty key.
 				string resourceKey = LabelResourceKey ?? (Metadata != null ? Metadata.Name : "");
