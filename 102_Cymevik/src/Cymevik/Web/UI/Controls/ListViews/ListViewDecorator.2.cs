@@ -39,11 +39,10 @@ namespace CymeVik.Web.UI.Controls.ListViews
 
         public event EventHandler <ListViewItemEventArgs> ItemDataBound
         {
-            // Unlike ItemCommand this does not call EnsureChildControls, so it only works once
-            // child controls have been created.
-            add { _listView.ItemDataBound += value; }
+            // Like ItemCommand, this forces the inner list to exist before a handler is attached.
+            add { EnsureChildControls(); _listView.ItemDataBound += value; }
 
-            remove { _listView.ItemDataBound -= value; }
+            remove { EnsureChildControls(); _listView.ItemDataBound -= value; }
         }
 
         #endregion
@@ -70,13 +69,12 @@ namespace CymeVik.Web.UI.Controls.ListViews
         }
 
         /// <summary>
-        /// Reads and writes go straight to the inner list with no EnsureChildControls, so this
-        /// works only after the inner list exists.
+        /// Reads and writes go to the inner list, which EnsureChildControls creates first.
         /// </summary>
         public override object DataSource
         {
-            get { return _listView.DataSource; }
-            set { _listView.DataSource = value; }
+            get { EnsureChildControls(); return _listView.DataSource; }
+            set { EnsureChildControls(); _listView.DataSource = value; }
         }
 
         public override ListView ListView
