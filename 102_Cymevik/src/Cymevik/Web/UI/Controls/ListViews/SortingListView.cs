@@ -57,7 +57,7 @@ namespace CymeVik.Web.UI.Controls.ListViews
         {
             // Rows from DataTables are sorted through a path for DataRows instead of the general
             // collection sort.
-            get { return typeof (T).IsSubclassOf(typeof (DataRow)); }
+            get { return typeof (DataRow).IsAssignableFrom(typeof (T)); }
         }
 
         #endregion
