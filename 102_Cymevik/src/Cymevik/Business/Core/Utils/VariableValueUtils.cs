@@ -32,10 +32,9 @@ namespace CymeVik.Business.Core.Utils
             }
             else if (variableType.HasNumericValue())
             {
-                // Uses the current culture, whereas GetValueAsString writes numbers in invariant
-                // culture; "1.5" written on one side can fail to parse under a comma-decimal
-                // culture.
-                return double.Parse(value);
+                // Uses the invariant culture, like GetValueAsString, so a stored "1.5" reads back
+                // the same under a comma-decimal culture.
+                return double.Parse(value, CultureInfo.InvariantCulture);
             }
             else
             {
@@ -70,7 +69,7 @@ namespace CymeVik.Business.Core.Utils
             }
             else if (variableType.HasNumericValue())
             {
-                return double.Parse(value);
+                return double.Parse(value, CultureInfo.InvariantCulture);
             }
             else
             {
