@@ -194,8 +194,8 @@ namespace CymeVik.Business.Data.Dao.Security
                         }
                         else
                         {
-                            // If the item exists but the value hasn't changed, do nothing
-                            if (dbSetting.Value.IsEqualIgnoreCase(value))
+                            // If the item exists but the value hasn't changed (case-sensitive), do nothing
+                            if (string.Equals(dbSetting.Value, value, StringComparison.Ordinal))
                             {
                                 continue;
                             }
