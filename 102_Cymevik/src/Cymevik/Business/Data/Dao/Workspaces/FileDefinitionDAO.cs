@@ -322,6 +322,9 @@ public static FileDefinition GetEntity(int fileDefinitionId)
 	{
 		context.LoadOptions = FileDefinitionDAO.GetLoadOptions("GetEntity",0);
 		FileDefinition dest = CompiledQueryExecutor.Execute(context,LinqQuery.GetByKey,fileDefinitionId);
+		if (dest == null) {
+			return null;
+		}
 		DataEntryDocument doc = CompiledQueryExecutor.Execute(context,LinqQuery.GetDocumentInfo,fileDefinitionId);
 		// Assumes a Document row exists; GetDocumentInfo returns null when none matches, and this
 		// line then throws a NullReferenceException.
