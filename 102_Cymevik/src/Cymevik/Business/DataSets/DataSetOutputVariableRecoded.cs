@@ -84,8 +84,8 @@ namespace CymeVik.Business.DataSets
 
         public int VariableId
         {
-            // A system variable has no VariableId, so this returns 0 for one.
-            get { return OutputVariable.DataSetInputVariableList[0].VariableId.GetValueOrDefault(); }
+            // A system variable has only SystemVariableId set, so that id is used for one.
+            get { return OutputVariable.DataSetInputVariableList[0].VariableId ?? OutputVariable.DataSetInputVariableList[0].SystemVariableId.GetValueOrDefault(); }
         }
 
         public VariableType VariableType
