@@ -23,7 +23,9 @@ namespace CymeVik.Business.DataSets.Export.Exporter {
 			// Data goes to a temporary file and is closed before it is reopened as a stream, so
 			// the module never shares the file with .NET.
 			string tempSavFileName = FileUtils.GetTemporaryFileName(ApplicationContext.CymeVikDbSettings.PhysicalTempDirectory, "");
-			SpssDll.spssOpenWrite(tempSavFileName, out spssFileIndex);
+			if (SpssDll.spssOpenWrite(tempSavFileName, out spssFileIndex) != SpssReturnCodeEnum.SPSS_OK) {
+				throw new Exception("Could not open SPSS output file: " + tempSavFileName);
+			}
 
 			try {
 				AddSpssVariables(data, spssFileIndex);
