@@ -43,8 +43,14 @@ namespace CymeVik.Business.DataSets
                     conditions += CreateIdConditionalBlockForPickList(recodedVariable, recodedVariableValue, isElseIf);
                 }
                 // isElseIf is passed by value, so the callee's own switch is lost. Setting it here
-                // makes every later value's first test continue the chain with "else".
-                isElseIf = true;
+                // once a test has been written makes every later value's first test continue the
+                // chain with "else"; a value with no elements writes none.
+                isElseIf = conditions.Length > 0;
+            }
+
+            if (conditions.Length == 0)
+            {
+                return "V1";
             }
 
             // The closing else returns V1 unchanged for any value no condition matched.
@@ -84,7 +90,7 @@ namespace CymeVik.Business.DataSets
 
                 // Both ends of the range are inclusive. When ranges overlap, the earlier range
                 // wins because the tests form one if/else chain.
-                idConditions += string.Format("{0}if (V1 >= {1} && V1 <= {2}) {{ return {3}; }}", elseIfKeyword,
+                idConditions += string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}if (V1 >= {1} && V1 <= {2}) {{ return {3}; }}", elseIfKeyword,
                                                      element.BeginValue,
                                                      element.EndValue,
                                                      recodedVariableValue.PickListElementValue);
