@@ -28,14 +28,15 @@ namespace CymeVik.Business.IntervalsNS
         /// </summary>
         public bool Equals(SubjectIntervalVariableGroupSummary other)
         {
-            return this.IntervalId == other.IntervalId
+            return other != null
+                   && this.IntervalId == other.IntervalId
                    && this.VariableGroupId == other.VariableGroupId
                    && this.Revision == other.Revision
                    && this.EncounterId.GetValueOrDefault() == other.EncounterId.GetValueOrDefault();
         }
 
         /// <summary>
-        /// Throws InvalidCastException for other types and NullReferenceException for null.
+        /// Throws InvalidCastException for other types; null compares unequal.
         /// </summary>
         public override bool Equals(object other) { return this.Equals((SubjectIntervalVariableGroupSummary)other); }
 
