@@ -159,6 +159,8 @@ namespace CymeVik.Business.Portals
 				PortalPage page = services.GetByCode(this.PortalId, code, false, context);
 				if (page == null)
 				{
+					if (this.PortalPageBrokenReferenceList.Any(v => string.Equals(v.ReferencedPortalPageCode, code, StringComparison.OrdinalIgnoreCase)))
+						continue;
 					var brokenReference = new PortalPageBrokenReference()
 					{
 						ReferencedPortalPageCode = code,
