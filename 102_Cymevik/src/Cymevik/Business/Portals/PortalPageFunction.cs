@@ -187,7 +187,7 @@ namespace CymeVik.Business.Portals
         public override string ToString()
         {
             var stringer = new StringBuilder();
-            foreach (var parameter in Parameters)
+            foreach (var parameter in Parameters ?? new List<PortalPageFunctionParameter>())
             {
                 // Output stops at the first unset value, so later parameters are not written even
                 // if they are set.
@@ -203,13 +203,13 @@ namespace CymeVik.Business.Portals
             }
             // Parentheses are written only when the definition has parameters. A function with
             // none is written as #Name.
-            if (ParameterDictionary.Count > 0)
+            if (ParameterDictionary != null && ParameterDictionary.Count > 0)
             {
                 stringer.Insert(0, "(");
             }
             stringer.Insert(0, Name);
             stringer.Insert(0, "#");
-            if (ParameterDictionary.Count > 0)
+            if (ParameterDictionary != null && ParameterDictionary.Count > 0)
             {
                 stringer.Append(")");
             }
@@ -219,7 +219,7 @@ namespace CymeVik.Business.Portals
         private void InitializeParameters(PortalPageFunctionDefinition functionDefinition)
         {
             // This checks the property rather than the argument. With no definition the
-            // collections stay null, and ToString and Validate must not be reached.
+            // collections stay null, which ToString and Validate allow for.
             if (Definition != null)
             {
                 Parameters = new List<PortalPageFunctionParameter>();
