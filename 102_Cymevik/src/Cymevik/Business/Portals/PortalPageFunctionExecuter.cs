@@ -106,7 +106,7 @@ namespace CymeVik.Business.Portals
         {
             // For user portals these three names return the user's details before the subject
             // cases below are checked. That would throw if User is null.
-            if (Portal.UserType == PortalUserType.User)
+            if (Portal != null && Portal.UserType == PortalUserType.User)
             {
                 switch (function.Name.ToLower())
                 {
@@ -261,8 +261,8 @@ namespace CymeVik.Business.Portals
 
                 case PortalPageFunctionName.ReferenceId:
 
-                    // Unlike the name cases, this does not guard against a missing subject.
-                    return Subject.ReferenceId;
+                    // Like the name cases, a missing subject gives empty text.
+                    return Subject == null ? "" : Subject.ReferenceId;
 
                 case PortalPageFunctionName.ShowNameInformation:
 
