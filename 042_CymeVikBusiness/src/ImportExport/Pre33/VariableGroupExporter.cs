@@ -51,8 +51,7 @@ namespace CymeVik.Business.ImportExport.Pre33
             CreateElement(document, variableGroupNode, "AllowDoubleDataEntry", _variableGroup.AllowDoubleDataEntry);
             CreateElement(document, variableGroupNode, "AllowOtherProjectsToCopy", _variableGroup.AllowOtherProjectsToCopy);
             CreateElement(document, variableGroupNode, "IsActive", _variableGroup.IsActive);
-            // This element is filled from IsActive, so both always carry the same value.
-            CreateElement(document, variableGroupNode, "IsElectronicSignatureRequired", _variableGroup.IsActive);
+            CreateElement(document, variableGroupNode, "IsElectronicSignatureRequired", _variableGroup.IsElectronicSignatureRequired);
 
             VariableExpression expression = _variableGroup.VariableGroupExpression;
             // An empty element is still written when the group has no expression, so every element
