@@ -1032,35 +1032,28 @@ namespace CymeVik.Business.ImportExport.Portals
                 return false;
             }
 
-            // A file with no emailTemplates element is accepted here without errors. The
-            // required-template check only applies when the element is present.
+            // A file with no emailTemplates element has no templates, so every required type is
+            // reported missing.
             var templatesNode = (XmlElement)portalNode["emailTemplates"];
-            if (templatesNode == null)
-            {
-                return false;
-            }
-
-            XmlNodeList templateNodes = templatesNode.SelectNodes("emailTemplate");
-
-            if (templateNodes == null)
-            {
-                return false;
-            }
+            XmlNodeList templateNodes = templatesNode != null ? templatesNode.SelectNodes("emailTemplate") : null;
 
             // Only templates that would be added count. For example, a Welcome template marked
             // Update or None is reported as missing.
             var emailNodeTypes = new HashSet<EmailTemplateType>();
             // foreach imported email template
-            foreach (XmlElement templateNode in templateNodes)
+            if (templateNodes != null)
             {
-                ImportAction templateImportAction = GetImportActionFromElement(templateNode);
-                if (templateImportAction == ImportAction.Add || templateImportAction == ImportAction.AddOrUpdate ||
-                    templateImportAction == ImportAction.AddOrUpdateOverride)
+                foreach (XmlElement templateNode in templateNodes)
                 {
-                    //then we can consider this to be an imported default.
-                    //make a note of it in our list
-                    var emailTemplate = IdConverter.GetEmailTemplateTypeFromText(XmlUtils.GetAttr(templateNode, "type"));
-                    emailNodeTypes.Add(emailTemplate);
+                    ImportAction templateImportAction = GetImportActionFromElement(templateNode);
+                    if (templateImportAction == ImportAction.Add || templateImportAction == ImportAction.AddOrUpdate ||
+                        templateImportAction == ImportAction.AddOrUpdateOverride)
+                    {
+                        //then we can consider this to be an imported default.
+                        //make a note of it in our list
+                        var emailTemplate = IdConverter.GetEmailTemplateTypeFromText(XmlUtils.GetAttr(templateNode, "type"));
+                        emailNodeTypes.Add(emailTemplate);
+                    }
                 }
             }
 
