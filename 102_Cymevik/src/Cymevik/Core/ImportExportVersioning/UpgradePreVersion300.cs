@@ -443,7 +443,7 @@ namespace CymeVik.Core.ImportExportVersioning
             VariableType variableType = GetVariableType(variable, variableExt);
             if (variableType == VariableType.Text)
             {
-                string fieldSizeString = _isProject ? variable.GetAttribute("Length") : variable.GetAttribute("FieldSize");
+                string fieldSizeString = _isProject ? variable.GetAttribute("Length") : variable["FieldSize"].InnerText;
                 int fieldSize = string.IsNullOrEmpty(fieldSizeString) ? 1 : int.Parse(fieldSizeString);
                 // One line is allowed per 80 characters, plus one. Size 79 gives 1 line, 80 gives
                 // 2, 200 gives 3. An empty size counts as 1, which gives 1 line.
