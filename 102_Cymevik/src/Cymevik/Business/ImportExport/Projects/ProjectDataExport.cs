@@ -169,7 +169,7 @@ namespace CymeVik.Business.ImportExport.Projects
         private void AddRandomizationNode(Project project, XmlDocument document, XmlElement projectNode)
         {
             if (!project.UseRandomization) return;
-            var randomizationConfiguration = RandomizationManager.SelectData(_userId, _projectId);
+            var randomizationConfiguration = RandomizationManager.SelectData(_userId, project.ProjectId ?? _projectId);
             var randomizationNode = XmlUtils.CreateElement(document, projectNode, "randomization");
 
             // Attributes come first, then treatment groups, then stratification factors. Each
