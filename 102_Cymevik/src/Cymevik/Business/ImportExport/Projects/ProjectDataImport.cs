@@ -135,8 +135,13 @@ namespace CymeVik.Business.ImportExport.Projects
             {
                 var variableCode = stratificationFactorNode.GetAttribute("variableCode");
                 var variableDataSet = VariableManager.SelectCurrentByExportName(_options.CustomerId, projectId, variableCode, true, true, false);
-                // Takes the first matching row without a check, so a variable code that no longer
-                // resolves fails here with an exception rather than a validation message.
+                // Takes the first matching row; a variable code that no longer resolves is
+                // recorded as a VariableNotFound error and skipped.
+                if (variableDataSet.Variable.Count == 0)
+                {
+                    _errors.Add(new ValidationMessage("VariableNotFound", variableCode));
+                    continue;
+                }
                 var variableRow = variableDataSet.Variable[0];
                 configuration.AddStratificationFactor(variableRow.VariableId, variableRow.VariableName, (VariableGroupCategory)variableRow.CategoryId);
             }
