@@ -44,6 +44,10 @@ namespace CymeVik.Business.ImportExport.Raw
                 for (var i = 0; i < fieldCount; i++)
                 {
                     var value = ReadValue(sqlReader, i);
+                    if (!string.IsNullOrEmpty(value))
+                    {
+                        value = FixEnumIfNecessary(sqlReader, i, value);
+                    }
                     WriteDataValue(value, i);
                 }
                 CsvWriter.WriteLine();
