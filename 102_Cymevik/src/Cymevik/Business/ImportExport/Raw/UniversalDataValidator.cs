@@ -393,8 +393,7 @@ namespace CymeVik.Business.ImportExport.Raw
                     // mismatch.
                     if (lastSubjectId != null && foundAllMatches && subjectMedicationData_NotNullAndCountNot0 && totalMatches != subjectMedicationData.Count)
                     {
-                        AddCountMismatchError(SubjectMedication, Subject, currentLineReferenceId);
-                        continue;
+                        AddCountMismatchError(SubjectMedication, Subject, SubjectIdToReferenceId[lastSubjectId.Value]);
                     }
 
                     // moving on to new subject
