@@ -360,7 +360,7 @@ namespace CymeVik.Business.ImportExport.Raw.Upgrades
 
         private static void AddPortal(ZipFile zipFile)
         {
-            RawUpgradeUtils.AddFile(zipFile, "Portal.csv", "GlobalId,Name,Description,HostName,UserTypeId,AllowRegistration,VerifyEmailAddress");
+            RawUpgradeUtils.AddFile(zipFile, "Portal.csv", "GlobalId,SiteGlobalId,Name,Description,Fqdn,Code,UserTypeId,PreferredUrlTypeId,AllowAnonymousDataEntry,AllowRegistration,SendEncounterDueNotifications");
             RawUpgradeUtils.AddFile(zipFile, "Portal.csv.dt", "ColumnName,ColumnSize,DataTypeName"
                 + "\r\nGlobalId,16,uniqueidentifier"
                 + "\r\nSiteGlobalId,16,uniqueidentifier"
