@@ -51,7 +51,7 @@ namespace CymeVik.Business.ImportExport.Raw.Upgrades {
 
         /// <summary>
         /// Returns the earliest start date across all subjects, or null when ProjectSubject.csv has
-        /// no data rows.
+        /// no data rows with a date.
         /// </summary>
         private static DateTime? GetStartDate(ZipFile zipFile) {
             DateTime? startDate = null;
@@ -61,8 +61,13 @@ namespace CymeVik.Business.ImportExport.Raw.Upgrades {
                     string screeningDateAsString = reader["ScreeningDate"];
                     string enrollmentDateAsString = reader["EnrollmentDate"];
 
-                    // If the screening date is not available, use the enrollment date
-                    var currentStartDate = TypeConvert.ChangeType<DateTime>(String.IsNullOrEmpty(screeningDateAsString) ? enrollmentDateAsString : screeningDateAsString);
+                    // If the screening date is not available, use the enrollment date; a subject
+                    // with neither is skipped
+                    string startDateAsString = String.IsNullOrEmpty(screeningDateAsString) ? enrollmentDateAsString : screeningDateAsString;
+                    if (String.IsNullOrEmpty(startDateAsString)) {
+                        continue;
+                    }
+                    var currentStartDate = TypeConvert.ChangeType<DateTime>(startDateAsString);
                     // The first row seeds the minimum, and later rows replace it only when they
                     // are strictly earlier.
                     if (!startDate.HasValue) {
