@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using CymeVik.Business.Data.Dao.Subjects;
@@ -158,9 +159,8 @@ namespace CymeVik.Business.ImportExport.SubjectData.Export
             rowIndex++;
             if (variableType == VariableType.Checkbox || variableType == VariableType.Numeric || variableType.IsCategorical())
             {
-                // Double.Parse uses the current culture, so stored numbers must match it or this
-                // throws.
-                values.SetNumber(rowIndex, columnIndex, Double.Parse(value));
+                // Stored numbers are culture-neutral, so they are parsed with the invariant culture.
+                values.SetNumber(rowIndex, columnIndex, Double.Parse(value, CultureInfo.InvariantCulture));
             }
             else if (variableType == VariableType.Date)
             {
