@@ -370,11 +370,11 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
                             }
                         }
 
-                        // Rows without a date stop here, so uniqueness and value checks run only
-                        // on dated rows.
-                        if (encounterDate == null)
+                        // A date that is given but could not be read stops the row here. Rows
+                        // allowed without a date still get the uniqueness and value checks.
+                        if (encounterDate == null && !IsEncounterDateNull(subjectRow))
                         {
-                            continue; // Don't validate value for this missing date. Was caught by validations above
+                            continue; // Don't validate value for this unreadable date. Was caught by validations above
                         }
 
                         if (isFixedInterval)
