@@ -114,7 +114,7 @@ namespace CymeVik.Business.ImportExport.Triggers
                 return null;
             }
 
-            trigger.VariableGroupName = variableGroupString;
+            trigger.VariableGroupName = variableGroup.VariableGroupName;
             return trigger;
         }
 
