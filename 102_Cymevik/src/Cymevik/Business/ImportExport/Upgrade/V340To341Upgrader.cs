@@ -40,7 +40,7 @@ namespace CymeVik.Business.ImportExport.Upgrade
                 return;
             }
 
-            var subjectReportNode = projectNode["report"];
+            var subjectReportNode = projectNode["reports"]["report"];
             if (subjectReportNode == null)
             {
                 return;
