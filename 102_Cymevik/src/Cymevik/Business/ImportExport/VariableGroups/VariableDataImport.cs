@@ -97,8 +97,8 @@ namespace CymeVik.Business.ImportExport.VariableGroups
                 return;
             }
 
-            // Duplicates are collected first and handled after the loop, so the whole group is
-            // read before any code is renamed or an error is thrown.
+            // A clashing code that may change is renamed as soon as its field is read. Other
+            // clashes are collected and reported after the loop, once the whole group is read.
             IList<Variable> variablesWithDuplicateCodes = new List<Variable>();
 
             foreach (XmlElement variableNode in variablesNode)
@@ -110,12 +110,17 @@ namespace CymeVik.Business.ImportExport.VariableGroups
                 // the incoming code against the fields already in the group.
                 var existingVariable = variableGroup.IsDataExportNameUnique(code, default(Identity));
 
-                if (existingVariable != null)
+                if (existingVariable != null && !allowVariableCodesToChange)
                 {
                     variablesWithDuplicateCodes.Add(variable);
                 }
 
                 SetAttributes(variable, allowDoubleDataEntryOverride, isDeathDateSet, isDiscontinuationDateSet, variableNode);
+                // Renamed before SetNumericCalculation, so the expression is built with the new code.
+                if (existingVariable != null && allowVariableCodesToChange)
+                {
+                    HandleDuplicates(variableGroup, true, new[] { variable });
+                }
                 SetNumericCalculation(variableGroup, variable, variableNode);
                 SetLayout(variable, variableNode);
                 SetPickLists(variable, variableNode);
@@ -233,8 +238,8 @@ namespace CymeVik.Business.ImportExport.VariableGroups
                 return;
             }
 
-            // Passes the field's current code. If duplicate handling renames the code later, the
-            // expression was still built with the original code.
+            // Passes the field's current code, which duplicate handling has already renamed if
+            // needed.
             var variableExpression = ImportExportUtils.CreateVariableExpressionFromXml(variableGroup.VariableAliasProvider, variable.Code, numericCalculationNode);
 
             variable.VariableExpression = variableExpression;
