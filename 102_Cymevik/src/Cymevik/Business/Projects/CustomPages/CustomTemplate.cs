@@ -37,9 +37,9 @@ namespace CymeVik.Business.Projects.CustomPages {
 			var javaScriptTags = GetJavaScriptTags(this.Html);
 			var html2Script = new StringBuilder();
 			foreach (var javaScriptTag in javaScriptTags) {
-				// Replace is plain text and case-sensitive, so "@Name" also rewrites the start of
-				// "@NameFull"; the regex match itself is case-insensitive.
-				this.Html = this.Html.Replace("@" + javaScriptTag, "<span class='StxInlineReplace" + javaScriptTag + "'></span>");
+				// A tag is replaced only where no letter or digit follows it, so "@Name" leaves
+				// "@NameFull" alone.
+				this.Html = Regex.Replace(this.Html, "@" + javaScriptTag + "(?![a-zA-Z0-9])", "<span class='StxInlineReplace" + javaScriptTag + "'></span>");
 
 				// Each tag is emitted as a bare JavaScript identifier, so a global of that name
 				// must exist when the page loads.
