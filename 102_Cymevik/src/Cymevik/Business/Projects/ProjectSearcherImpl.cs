@@ -150,10 +150,9 @@ namespace CymeVik.Business.Projects
         {
             if (Variables != null)
             {
-                // SingleOrDefault throws if more than one entry matches. Interval-expanded
-                // variables share the same EntityId, so a caller needs to pass an interval id for
-                // them.
-                return Variables.SingleOrDefault(
+                // Interval-expanded variables share the same EntityId, so without an interval id
+                // the first matching entry is returned.
+                return Variables.FirstOrDefault(
                     v => v.EntityId == variableId &&
                          (!intervalId.HasValue || v.IntervalId == intervalId.Value));
             }
