@@ -64,7 +64,7 @@ namespace CymeVik.Business.Reports.Plugins
 				if (!string.IsNullOrEmpty(condition.color)) style += "color: " + condition.color + ";";
                 if (!condition.visible) style += "display: none;";
 
-                var expandedConditionExpression = ExpandCodesInConditionExpression(condition.condition);
+                var expandedConditionExpression = ExpandCodesInConditionExpression(condition.condition) ?? "false";
 
 				result.AppendFormat("if ({0}) {{ style += ';{1}'; }}", expandedConditionExpression, style);
 			}
@@ -79,7 +79,7 @@ namespace CymeVik.Business.Reports.Plugins
 				// Style and conditions are left out because style is written from the script
 				// variable built earlier.
 				if (key.ToLower() == "style" || key.ToLower() == "conditions") continue;
-				attributeString.AppendFormat(" {0}=\"{1}\"", key, attributes[key].Replace("\"", "\\\""));
+				attributeString.AppendFormat(" {0}=\"{1}\"", key, attributes[key].Replace("\"", "\\\"").Replace("'", "\\'"));
 			}
 			// Closes the script block around the contents so that nested template text and script
 			// keep working, then reopens it for the closing tag.
