@@ -204,13 +204,14 @@ namespace CymeVik.Business.Reports {
         }
 
         /// <summary>
-        /// Id, Type and LastUpdateDate are not copied, so the copy is new and is inserted when
+        /// Id and LastUpdateDate are not copied, so the copy is new and is inserted when
         /// saved. Template.Copy throws if Template is null.
         /// </summary>
         public ReportTemplate Copy() {
             return new ReportTemplate {
                 CustomerId = CustomerId,
                 ProjectId = ProjectId,
+                Type = Type,
                 AvailableToSubjects = AvailableToSubjects,
                 Description = Description,
                 Name = Name,
