@@ -77,10 +77,11 @@ namespace CymeVik.Business.Reports.Utils
                 _result.Append(html);
                 _result.Append(script);
 
-                // The search resumes one character past the last block, capped at the length so
-                // IndexOf does not go out of range.
+                // The search resumes right after the last block, so an adjacent block is found,
+                // and past an unclosed one; it is capped at the length so IndexOf does not go out
+                // of range.
                 startIndex = template.IndexOf("<%",
-                                              Math.Min(template.Length, _lastScriptEndIndex + 1),
+                                              Math.Min(template.Length, Math.Max(_lastScriptEndIndex, startIndex + 1)),
                                               StringComparison.Ordinal);
             }
 
