@@ -224,10 +224,9 @@ namespace CymeVik.Business.Security
 		/// </summary>
 		public bool HasAccessToCustomer(int customerId)
 		{
-			// PrimaryCustomerId throws when there is no LoginResult or UserLogin, so contexts
-			// built without a LoginResult can only get past this through AllCustomerAccess or a
-			// matching role.
-			return AllCustomerAccess || PrimaryCustomerId == customerId || RoleAssignments.Any(v => v.CustomerId == customerId && !IsExpired(v.ExpirationDate))
+			// PrimaryCustomerId throws when there is no LoginResult or UserLogin, so it is only read
+			// when a UserLogin is present; other contexts fall through to the role assignments.
+			return AllCustomerAccess || (LoginResult?.UserLogin != null && PrimaryCustomerId == customerId) || RoleAssignments.Any(v => v.CustomerId == customerId && !IsExpired(v.ExpirationDate))
                 || IsUserAssignedToAnyWorkspace(customerId);
 		}
 
