@@ -49,8 +49,15 @@ namespace CymeVik.Business.Services.Impl
             var sqlExecutor = new SqlExecutor(ApplicationContext.CymeVikSettings.DbConnectionString);
             var context = new SqlConnectionStringBuilder(sqlExecutor.ConnectionString);
 
-            sqlExecutor.SetSecurity(loginContext);
-            sqlExecutor.CreateDatabaseLogin(context.UserID, context.Password);
+            try
+            {
+                sqlExecutor.SetSecurity(loginContext);
+                sqlExecutor.CreateDatabaseLogin(context.UserID, context.Password);
+            }
+            finally
+            {
+                sqlExecutor.UnsetSecurity();
+            }
         }
 
         public void DeleteDatabase(SqlLoginContext loginContext)
@@ -128,9 +135,16 @@ namespace CymeVik.Business.Services.Impl
             var sqlExecutor = new SqlExecutor(ApplicationContext.CymeVikSettings.DbConnectionString);
             var context = new SqlConnectionStringBuilder(sqlExecutor.ConnectionString);
 
-            sqlExecutor.SetSecurity(loginContext);
-            sqlExecutor.CreateDatabaseUser(context.UserID);
-            sqlExecutor.GrantRole(context.UserID, "cymevik_executor");
+            try
+            {
+                sqlExecutor.SetSecurity(loginContext);
+                sqlExecutor.CreateDatabaseUser(context.UserID);
+                sqlExecutor.GrantRole(context.UserID, "cymevik_executor");
+            }
+            finally
+            {
+                sqlExecutor.UnsetSecurity();
+            }
         }
 
         public bool IsFinishedProcessing()
