@@ -18,9 +18,7 @@ namespace CymeVik.Business.Services.Impl
 
     public void Delete(int lastUpdateUserId, int queryId, SqlContext sqlContext = null)
     {
-      // The sqlContext argument is not passed on here; the delete always runs with a null context
-      // rather than inside the caller's context.
-      QueryDAO.Delete(lastUpdateUserId, queryId, null);
+      QueryDAO.Delete(lastUpdateUserId, queryId, sqlContext);
     }
 
     public Query Get(int queryId, SqlContext sqlContext = null)
