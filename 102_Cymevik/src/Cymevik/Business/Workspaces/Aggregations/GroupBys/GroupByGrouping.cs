@@ -119,11 +119,15 @@ namespace CymeVik.Business.Workspaces.Aggregations.GroupBys
             {
                 HasNullValue = true;
             }
-            // The hash is still mixed as if appended, so after an insert in the middle two Equal
-            // groupings can hash differently.
+            // The hash is rebuilt over the list in position order, so it matches a grouping built
+            // by appending the same values.
             _valueList.Insert(index, value);
             _valueDictionary.Add(value.OutputVariable.DataSetOutputVariableId, value);
-            _hashCode = 37*_hashCode + value.GetHashCode();
+            _hashCode = 17;
+            foreach (var listValue in _valueList)
+            {
+                _hashCode = 37*_hashCode + listValue.GetHashCode();
+            }
             SetIntervalIdIfOutputVariableIsInterval(value);
         }
 
