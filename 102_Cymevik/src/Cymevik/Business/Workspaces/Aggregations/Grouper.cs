@@ -56,6 +56,7 @@ namespace CymeVik.Business.Workspaces.Aggregations {
             // A vastly simplified dataset has no intervals in subject groupings, only system variable intervals.
             bool hasIntervals = existingSubjectGroupings[0].IntervalId != -1;
             foreach (GroupByOutputVariable newGroupByOutputVariable in newGroupingVariables) {
+                expandedGroups = new List<GroupByGrouping>();
                 // Instantiate new variable	
                 ExecutableGroupByOutputVariable executableOutputVariable = ExecutableGroupByOutputVariable.Create(_exportMetaData, newGroupByOutputVariable);
                 IList<GroupByOutputVariableValue> newGroupingVariableValues = CreateGroupByOutputVariableValues(executableOutputVariable);
@@ -96,6 +97,7 @@ namespace CymeVik.Business.Workspaces.Aggregations {
                         }
                     }
                 }
+                existingSubjectGroupings = expandedGroups;
             }
             return expandedGroups;
         }
