@@ -56,8 +56,9 @@ namespace CymeVik.Business.Workspaces
             foreach (var value in _values)
             {
                 // Values are sorted, so bins are walked once from left to right; a value equal to
-                // a shared edge goes to the lower bin, because IsInRange includes both ends.
-                while (!bins[idx].IsInRange(value))
+                // a shared edge goes to the lower bin, because IsInRange includes both ends. A value
+                // that rounding leaves above the last bin goes into the last bin.
+                while (idx < bins.Count - 1 && !bins[idx].IsInRange(value))
                 {
                     ++idx;
                 }
