@@ -161,8 +161,9 @@ namespace CymeVik.Business.Workspaces.Tables.Processors
             foreach (var groupingValue in grouping.Values)
             {
                 // When a grouping value belongs to the item's own group-bys, a data view item node
-                // is inserted just above it, so item-level values nest under the item name.
-                if (IsItemLevelGrouping(dataViewItemDefinition, groupingValue))
+                // is inserted just above the first such value, so item-level values nest under the
+                // item name.
+                if (!createdDataViewItemGroup && IsItemLevelGrouping(dataViewItemDefinition, groupingValue))
                 {
                     var dataViewItemValue = new GroupByOutputVariableValue(
                         new ExecutableGroupByOutputVariable(dataViewItemDefinition.DataViewItemDefinitionId,
@@ -204,19 +205,19 @@ namespace CymeVik.Business.Workspaces.Tables.Processors
         {
             // ParentCount doubles as the index into grouping.Values, so a node deeper than the
             // grouping can never match.
-            if (ParentCount > grouping.Values.Count)
+            if (ParentCount >= grouping.Values.Count)
             {
                 return null;
             }
 
-            // Reference comparison, unlike FindChild which uses Equals; called on the root,
-            // ParentCount is -1 and indexing Values with it throws.
-            if (GroupingValue != grouping.Values[ParentCount])
+            // Reference comparison, unlike FindChild which uses Equals; the root, whose
+            // ParentCount is -1, is not compared and the search goes on into its children.
+            if (ParentCount >= 0 && GroupingValue != grouping.Values[ParentCount])
             {
                 return null;
             }
 
-            if (ParentCount == grouping.Values.Count)
+            if (ParentCount == grouping.Values.Count - 1)
             {
                 return this;
             }
