@@ -22,7 +22,7 @@ namespace CymeVik.Web.Services.Controllers
 		[CymeVik.Web.Services.Core.CymeVikAuthorize(false, false)]
 		public void Post(EmailRequestModel model)
 		{
-			// Portal stays null when no PortalId is sent; Welcome dereferences it and needs one.
+			// Portal stays null when no PortalId is sent; Welcome needs one and is refused without it.
 			var portal = model.PortalId != null ? CymeVikWebApiCache.Instance.GetPortal(model.PortalId.Value) : null;
 
 			// The first four types run without the authentication check in the default branch.
@@ -61,7 +61,7 @@ namespace CymeVik.Web.Services.Controllers
 					switch (model.EmailType)
 					{
 						case EmailTypeModel.Welcome:
-							if (!context.HasAnyAccess(context.CustomerId, context.UserId, portal.ProjectId, null, context.SubjectId, UserRole.SubjectAccounts))
+							if (portal == null || !context.HasAnyAccess(context.CustomerId, context.UserId, portal.ProjectId, null, context.SubjectId, UserRole.SubjectAccounts))
 								throw new WebApiException(WebApiErrorCode.Unauthorized);
 							// Needs a subject in the security context; Value throws when SubjectId
 							// is null.
