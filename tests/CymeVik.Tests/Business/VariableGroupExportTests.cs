@@ -76,6 +76,13 @@ namespace CymeVik.Tests.Business
                 .Select(i => i.GetAttribute("id") + ":" + i.GetAttribute("intervalUsageType") + ":" + i.GetAttribute("type")));
             Assert.Equal(new[] { "VID1", "VID2", "VID3" }, upgraded.SelectNodes("//variable/@id").Cast<XmlAttribute>().Select(a => a.Value));
 
+            // From 3.40 the project's report gets a script and the footer loses its text alignment.
+            var v340 = new XmlDocument();
+            v340.LoadXml("<cymeVik type='Project' version='340'><project><reports><report/></reports><footer horizontalTextAlignment='Left'/></project></cymeVik>");
+            upgraded = new Upgrader().Upgrade(new ProjectImportOptions(), new ExportFileDataSource(v340)).XmlDocument;
+            Assert.NotNull(upgraded.SelectSingleNode("//project/reports/report/script"));
+            Assert.False(((XmlElement)upgraded.SelectSingleNode("//project/footer")).HasAttribute("horizontalTextAlignment"));
+
             var old = new XmlDocument();
             old.LoadXml("<cymeVik type='Project' CymeVikVersion='310'><project/></cymeVik>");
             Assert.Contains("no longer supported", Assert.Throws<Exception>(() => new Upgrader().Upgrade(new ProjectImportOptions(), new ExportFileDataSource(old))).Message);

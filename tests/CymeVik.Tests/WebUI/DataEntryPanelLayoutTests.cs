@@ -80,5 +80,19 @@ namespace CymeVik.Tests.WebUI
                 + "<div class='RequiredFieldIndicator'>*</div></td></tr></table> | 1:note end</span>", WebHost.Render(panel));
             Assert.Equal(new[] { "WEIGHT", "NOTE" }, panel.RenderedVariables.Select(v => v.Code));
         }
+
+        [Fact]
+        public void AVariablesOwnLayoutThatStartsWithTheAnswerGetsTheAnswerControl()
+        {
+            var group = new VariableGroup(1, 1, 5, false, false, VariableGroupCategory.Interval) { Layout = "[[#WEIGHT]]" };
+            Question(group, "WEIGHT", 1, LayoutTemplateType.UserDefined).LayoutTemplate = "<Answer> kg";
+            var panel = new VariableGroupExplicitLayoutPanel(Preview(group), group, new PreviewVariablePanelItemProvider(group).GetVariableGroupVariables(group), false);
+
+            panel.DataBind();
+            string html = WebHost.Render(panel);
+
+            Assert.Matches("<input [^>]*type=\"text\"", html);
+            Assert.DoesNotContain("Answer", html);
+        }
     }
 }
