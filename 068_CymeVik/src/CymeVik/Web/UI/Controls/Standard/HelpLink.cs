@@ -23,7 +23,7 @@ namespace CymeVik.Web.UI.Controls.Standard
 
 		protected override void RenderContents(HtmlTextWriter writer)
 		{
-			var img = new Image();
+			var img = new System.Web.UI.WebControls.Image();
 			img.ImageUrl = ApplicationContext.ResourceProvider.GetImage(ResourceType.Image, "Help", ImageResolution);
 			img.ToolTip = ApplicationContext.ResourceProvider.GetToolTip(ResourceType.Help, ResourceKey, ImageResolution);
 			img.Attributes["border"] = "0";
