@@ -48,9 +48,9 @@ namespace CymeVik.Web.UI.Controls.Standard
             {
                 ToolTip = ApplicationContext.ResourceProvider.GetToolTip(ResourceType, ResourceKey);
             }
-            // The empty tooltip serves as the format string here, so the entity name is only
+            // The tooltip serves as the format string here, so the entity name is only
             // inserted when the format text holds a placeholder.
-            if (string.IsNullOrEmpty(ToolTip) && !string.IsNullOrEmpty(EntityResourceKey))
+            if (!string.IsNullOrEmpty(ToolTip) && !string.IsNullOrEmpty(EntityResourceKey))
             {
                 var entityName = ApplicationContext.ResourceProvider
                                     .GetText(ResourceType.Entity, EntityResourceKey);
