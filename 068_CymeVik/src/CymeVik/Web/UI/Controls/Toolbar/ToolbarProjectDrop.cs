@@ -24,8 +24,8 @@ namespace CymeVik.Web.UI.Controls.Toolbar
 
         public event EventHandler ProjectChanged
         {
-            add { _dropDownList.ProjectChanged += value;  }
-            remove { _dropDownList.ProjectChanged -= value; }
+            add { EnsureChildControls(); _dropDownList.ProjectChanged += value;  }
+            remove { EnsureChildControls(); _dropDownList.ProjectChanged -= value; }
         }
 
         public bool AllowAll
