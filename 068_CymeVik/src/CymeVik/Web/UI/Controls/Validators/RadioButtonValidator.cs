@@ -32,13 +32,15 @@ namespace CymeVik.Web.UI.Controls.Validators
 
 		protected override void OnPreRender(EventArgs e)
 		{
-			// The link ID is fixed, so two validators on one page add two header links with the
-			// same ID.
+			// The link ID is fixed, so the header link is added only once per page.
+			if (Page.Header.FindControl("cssLinkID") == null)
+			{
 			var link = new HtmlGenericControl("link"); link.ID = "cssLinkID";
 			link.Attributes.Add("href", Page.ClientScript.GetWebResourceUrl(typeof(RadioButtonValidator), "RadioButtonValidator.RadioButtonValidatorStyleSheet.css"));
 			link.Attributes.Add("rel", "stylesheet");
 			link.Attributes.Add("type", "text/css");
 			Page.Header.Controls.Add(link);
+			}
 
 			string jsLibrary = Page.ClientScript.GetWebResourceUrl(typeof(RadioButtonValidator), "RadioButtonValidator.RadioButtonValidatorClientSideFile.js");
 			Page.ClientScript.RegisterClientScriptInclude("JSFile", jsLibrary);
