@@ -12,8 +12,8 @@ namespace CymeVik.Web.UI.Controls.Validators
 
         public string OriginalHashedPassword
         {
-            get { return (string)ViewState["OriginalPassword"]; }
-            set { ViewState["OriginalPassword"] = value; }
+            get { return (string)Context.Session["OriginalPassword_" + UniqueID]; }
+            set { Context.Session["OriginalPassword_" + UniqueID] = value; }
         }
 
         public int CustomerId
