@@ -60,7 +60,7 @@ namespace CymeVik.Web.UI.Core
             string[] parts = typeName.Split("_".ToCharArray());
             string filePageName = parts[parts.Length - 2];
             string folderBase = UrlBase.Replace("/" + filePageName, "");
-            string folderName = parts[parts.Length - 3];
+            string folderName = parts.Length > 2 ? parts[parts.Length - 3] : String.Empty;
 
             _folderName = folderBase + "/" + folderName;
             _pageName = folderBase + "/" + filePageName;
