@@ -324,12 +324,16 @@ namespace CymeVik.Web.UI.Core
             if (role.RoleType == RoleType.Site && projectId.HasValue && siteId.HasValue)
             {
                 var projectRoles = GetProjectRoles(projectId.Value);
+                if (projectRoles == null)
+                {
+                    return false;
+                }
                 // The secondary entry role counts only on projects that allow double data entry,
                 // whatever the site rows say.
                 if (role == SystemRole.SubjectManagementSecondary)
                 {
-                    // projectRoles is null when the user has no roles on this project, and this
-                    // line then throws.
+                    // projectRoles is not null here, as a user with no roles on this project has
+                    // already been refused.
                     ProjectValue project = ProjectValueCache.GetValue(projectRoles.ProjectId);
                     if(!project.AllowDoubleDataEntry)
                         return false;
