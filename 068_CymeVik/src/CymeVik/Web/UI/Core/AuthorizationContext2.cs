@@ -176,7 +176,7 @@ namespace CymeVik.Web.UI.Core
 
         private static bool HasProjectRole(UserRoleEnum role, ProjectValue project)
         {
-            return project.HasRole(role) || (role == UserRoleEnum.SUBJECT_MANAGEMENT && project.HasRole(UserRoleEnum.SUBJECT_MANAGEMENT_SECONDARY));
+            return project != null && (project.HasRole(role) || (role == UserRoleEnum.SUBJECT_MANAGEMENT && project.HasRole(UserRoleEnum.SUBJECT_MANAGEMENT_SECONDARY)));
         }
 
         private ProjectValue RefreshProjectFromDatabase(int projectId)
