@@ -20,6 +20,7 @@ namespace CymeVik.Web.UI.Core
         private XmlElement _appSettingsNode;
         private FileSystemWatcher _configFileWatcher;
         private string _originalTempDirectory;
+        private readonly object _syncRoot = new object();
         private Timer _reloadTimer;
         private readonly string _settingsFile;
         private string _tempDirectory;
@@ -76,7 +77,11 @@ namespace CymeVik.Web.UI.Core
 
                 return _tempDirectory;
             }
-            set { _tempDirectory = value; }
+            set
+            {
+                _tempDirectory = value;
+                _originalTempDirectory = value;
+            }
         }
 
         public int TimeoutMinutes { get; set; }
@@ -133,28 +138,30 @@ namespace CymeVik.Web.UI.Core
 
         public void Save()
         {
-            SetSetting("DbConnectionString", DbConnectionString);
-            SetSetting("ExternalServerAddress", ExternalServerAddress);
-            SetSetting("LogDirectory", LogDirectory);
-            SetSetting("LongQueryTimeoutSeconds", LongQueryTimeoutSeconds);
-            SetSetting("ResetPasswordValidHours", ResetPasswordValidHours);
-            SetSetting("Mail.SmtpServer", SmtpConfig.Server);
-            SetSetting("Mail.Domain", SmtpConfig.Domain);
-            SetSetting("Mail.Username", SmtpConfig.Username);
-            SetSetting("Mail.Password", SmtpConfig.Password);
-            SetSetting("Mail.Port", SmtpConfig.Port);
-            SetSetting("Mail.Settings.Valid", SmtpConfig.AreSettingsValid);
-            SetSetting("ResetPasswordFromEmailAddress", ResetPasswordFromEmailAddress);
-            SetSetting("SendErrorsToGalriNex", SendErrorsToGalriNex);
-            SetSetting("TempDirectory", _originalTempDirectory);
-            SetSetting("TimeoutMinutes", TimeoutMinutes);
-            SetSetting("UserNotification.Enabled", UserNotificationsEnabled);
-            SetSetting("UserNotification.StartTime", _userNotificationStartTimeString);
-            SetSetting("UserNotification.Interval", GetUserNotificationIntervalString());
-            // This uses the field directly, so it relies on Document having already loaded the
-            // file during LoadSettings. Saving also triggers the file watcher, which reloads these
-            // same settings.
-            _xmlDocument.Save(_settingsFile);
+            lock (_syncRoot)
+            {
+                SetSetting("DbConnectionString", DbConnectionString);
+                SetSetting("ExternalServerAddress", ExternalServerAddress);
+                SetSetting("LogDirectory", LogDirectory);
+                SetSetting("LongQueryTimeoutSeconds", LongQueryTimeoutSeconds);
+                SetSetting("ResetPasswordValidHours", ResetPasswordValidHours);
+                SetSetting("Mail.SmtpServer", SmtpConfig.Server);
+                SetSetting("Mail.Domain", SmtpConfig.Domain);
+                SetSetting("Mail.Username", SmtpConfig.Username);
+                SetSetting("Mail.Password", SmtpConfig.Password);
+                SetSetting("Mail.Port", SmtpConfig.Port);
+                SetSetting("Mail.Settings.Valid", SmtpConfig.AreSettingsValid);
+                SetSetting("ResetPasswordFromEmailAddress", ResetPasswordFromEmailAddress);
+                SetSetting("SendErrorsToGalriNex", SendErrorsToGalriNex);
+                SetSetting("TempDirectory", _originalTempDirectory);
+                SetSetting("TimeoutMinutes", TimeoutMinutes);
+                SetSetting("UserNotification.Enabled", UserNotificationsEnabled);
+                SetSetting("UserNotification.StartTime", _userNotificationStartTimeString);
+                SetSetting("UserNotification.Interval", GetUserNotificationIntervalString());
+                // This goes through Document, which loads the file if no document is cached.
+                // Saving also triggers the file watcher, which reloads these same settings.
+                Document.Save(_settingsFile);
+            }
         }
 
         private XmlElement AddSetting(string name, string value)
@@ -276,14 +283,17 @@ namespace CymeVik.Web.UI.Core
         {
             // The cached document and node are dropped so that LoadSettings re-reads the file. A
             // failed reload is swallowed and keeps the values already loaded.
-            _reloadTimer = null;
-            _xmlDocument = null;
-            _appSettingsNode = null;
-            try
+            lock (_syncRoot)
             {
-                LoadSettings();
+                _reloadTimer = null;
+                _xmlDocument = null;
+                _appSettingsNode = null;
+                try
+                {
+                    LoadSettings();
+                }
+                catch {}
             }
-            catch {}
         }
 
         private void SetSetting(string name, int value)
