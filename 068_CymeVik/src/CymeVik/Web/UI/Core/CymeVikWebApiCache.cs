@@ -39,11 +39,12 @@ namespace CymeVik.Web.UI.Core
 				loginResult = ServiceLocator<IAuthenticationServices>.Instance.GetLoginResult(portal, userId);
 			}
 
-			if (loginResult != null)
+			var session = loginResult == null ? null : GetSession(sessionId);
+			if (session != null)
 			{
-				// Caches the result together with its session; this throws if the session id no
+				// Caches the result together with its session; nothing is cached if the session id no
 				// longer loads a session.
-				SetLoginResult(GetSession(sessionId), loginResult);
+				SetLoginResult(session, loginResult);
 			}
 
 			return loginResult;
