@@ -60,7 +60,11 @@ namespace CymeVik.Web.UI.Core
 				{
 					return VersionNotSet;
 				}
-				SqlConnection conn;
+				if (_version != null)
+				{
+					return _version;
+				}
+				SqlConnection conn = null;
 				string result;
 				try
 				{
@@ -75,6 +79,13 @@ namespace CymeVik.Web.UI.Core
 				{
 					result = VersionNotSet;
 
+				}
+				finally
+				{
+					if (conn != null)
+					{
+						conn.Dispose();
+					}
 				}
 				return result;
 			}
