@@ -40,10 +40,11 @@ namespace CymeVik.Web.UI.Core.Iis.Impl
                 vDir.Properties["AccessRead"][0] = true;
                 vDir.Properties["AccessScript"][0] = true;
                 vDir.Properties["Path"][0] = physicalPath;
+                vDir.CommitChanges();
                 // Mode 2 with a pool name makes the application pooled in that pool; createPool
                 // asks IIS to create the pool if it is absent.
                 vDir.Invoke("AppCreate3", new object[] { 2, applicationPoolName, createPool });
-                // Nothing is written to the metabase until this commit on the parent entry.
+                // Commits any remaining changes on the parent entry.
                 site.CommitChanges();
             }
         }
