@@ -20,9 +20,9 @@ namespace CymeVik.Web.UI.Core.Mvc.ActionFilters
 
       filterContext.Controller.ViewBag.Title = Env.GetPageTitleResource(filterContext.Controller.ViewBag.PageInfo.HelpId + "_name");
 
-      // Culture and date formats are only set up here for anonymous requests; authenticated
+      // Culture and date formats are only set up here for authenticated requests; anonymous
       // requests keep whatever culture the thread already has.
-      if (!filterContext.HttpContext.Request.IsAuthenticated)
+      if (filterContext.HttpContext.Request.IsAuthenticated)
       {
         var pref = Env.SessionManager.UserPreference;
         filterContext.Controller.ViewBag.UserPreferences = pref;
