@@ -25,8 +25,8 @@ namespace CymeVik.Web.UI.Core.Mvc {
         }
 
         var message = new {
-          message = e.Message,
-          stackTrace = e.StackTrace
+          message = hEx != null ? e.Message : "An unexpected error occurred.",
+          stackTrace = string.Empty
         };
 
         response.Write(JsonUtilsOld.CreateJson(message));
