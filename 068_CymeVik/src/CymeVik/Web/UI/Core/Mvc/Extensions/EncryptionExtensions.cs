@@ -137,6 +137,7 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
             // strings can be compared for selection.
             value = isEncryptedParameters ? EncryptionUtils.EncryptModelParameter(salt, value) : value;
 
+            selectListItems = new List<SelectListItem>(selectListItems);
             foreach (SelectListItem item in selectListItems)
             {
                 // Each SelectListItem passed in is changed in place, so a list reused across calls
