@@ -51,9 +51,8 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
         public static MvcForm BeginFormCPH(this HtmlHelper helper, string actionName, string controllerName, FormMethod method, object htmlAttributes = null)
         {
             var form = new CymeVikRouteValueDictionary(htmlAttributes);            
-            // Add rather than set, so a "class" in htmlAttributes may clash with the class added
-            // here.
-            form.Add("class", "consumeParentHeight");
+            // A "class" in htmlAttributes is kept and the class added here is appended to it.
+            form["class"] = form.ContainsKey("class") ? form["class"] + " consumeParentHeight" : "consumeParentHeight";
 
             MvcForm newForm = helper.BeginForm(actionName, controllerName, method, form);
             FormModelBase model = helper.ViewData.Model as FormModelBase;
