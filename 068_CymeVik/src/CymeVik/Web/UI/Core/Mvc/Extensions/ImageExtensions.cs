@@ -132,9 +132,8 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
             var linkBuilder = new TagBuilder("a");
             linkBuilder.MergeAttributes(htmlAttributeDictionary);
 
-            // The text is HTML-encoded here and SetInnerText encodes it again, so InnerHtml holds
-            // the text encoded twice.
-            linkBuilder.SetInnerText(!string.IsNullOrEmpty(text) ? HttpUtility.HtmlEncode(text) : string.Empty);
+            // SetInnerText HTML-encodes the text, so InnerHtml holds the text encoded once.
+            linkBuilder.SetInnerText(!string.IsNullOrEmpty(text) ? text : string.Empty);
 
             escapedLinkText = linkBuilder.InnerHtml;
 
