@@ -44,9 +44,9 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions {
 
     public static void AddValidationMessage(this ModelStateDictionary modelState, CymeVikError error, string key = null) {
       if (error.ValidationMessage == null) {
-        AddValidationMessage(modelState, new ValidationMessage(ErrorCode.UndefinedValidationError, error.ErrorDefinition.ErrorCode), null);
+        AddValidationMessage(modelState, new ValidationMessage(ErrorCode.UndefinedValidationError, error.ErrorDefinition.ErrorCode), key);
       } else {
-        AddValidationMessage(modelState, error.ValidationMessage, null);
+        AddValidationMessage(modelState, error.ValidationMessage, key);
       }
     }
 
