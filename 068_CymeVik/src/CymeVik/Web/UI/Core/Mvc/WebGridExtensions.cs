@@ -29,14 +29,13 @@ namespace CymeVik.Web.UI.Core.Mvc
                 // defaults to Ascending. A direction passed by the caller takes precedence.
                 sortDirection = sortDirection ?? ContextManager.Current.SessionManager.UserPreference.GetValue<SortDirection>(preferenceId + ".SortDirection", SortDirection.Ascending);
             }
-			else
-			{
-				rowsPerPage = 10;
-			}
-            rowsPerPage = 10;
 			var grid = new WebGrid(source, columnNames, defaultSort, (int)rowsPerPage, canPage, canSort, ajaxUpdateContainerId,
 			                       ajaxUpdateCallback, fieldNamePrefix, pageFieldName, selectionFieldName,
 			                       sortFieldName, sortDirectionFieldName);
+            if (sortDirection.HasValue && HttpContext.Current.Request.QueryString[grid.SortDirectionFieldName] == null)
+            {
+                grid.SortDirection = sortDirection.Value;
+            }
             return grid;
 		}
 
