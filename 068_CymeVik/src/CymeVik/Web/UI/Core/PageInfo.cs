@@ -57,7 +57,7 @@ namespace CymeVik.Web.UI.Core
 			int startOfAppPath = filePath.IndexOf(request.ApplicationPath, 0, StringComparison.CurrentCultureIgnoreCase);
 
 			// The +1 skips the slash after the application path.
-			filePath = filePath.Substring(startOfAppPath + request.ApplicationPath.Length + 1);
+			filePath = filePath.Substring(startOfAppPath + request.ApplicationPath.TrimEnd('/').Length + 1);
 
 			_nameSpace = FileUtils.RemoveExtension(filePath);
 
@@ -67,13 +67,16 @@ namespace CymeVik.Web.UI.Core
 
 			int pos = _nameSpace.LastIndexOf('.');
 
-			// When there is no dot, _name is never assigned and the default check below throws on
-			// null.
+			// When there is no dot, the whole path is used as the name.
 			if(pos > 0)
 			{
 				_name = _nameSpace.Substring(pos+1);
 
 				_nameSpace = _nameSpace.Substring(0, pos);
+			}
+			else
+			{
+				_name = _nameSpace;
 			}
 			
 			// For pages named default, the name of the folder is used instead. For example,
