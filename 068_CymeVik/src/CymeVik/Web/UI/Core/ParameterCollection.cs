@@ -111,7 +111,7 @@ namespace CymeVik.Common.Core
                 if (!StringUtils.IsEmpty(parameter))
                 {
                     string[] keyValue = parameter.Split('=');
-                    string value = keyValue[1].Replace("+", " ").Replace("%2c", ",").Replace("%2f", "/").Replace("%3a", ":");
+                    string value = HttpUtility.UrlDecode(keyValue[1]);
                     _parameters.Add(keyValue[0], value);
                 }
             }
