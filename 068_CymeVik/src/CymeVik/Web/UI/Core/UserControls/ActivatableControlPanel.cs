@@ -86,7 +86,7 @@ namespace CymeVik.Web.UI.Core.UserControls
         {
             string activateId = "";
             ActivatableControl activeControl = GetActiveControl();
-            if (CanActivateControl(activeControl))
+            if (activeControl != null && CanActivateControl(activeControl))
             {
                 activateId = activeControl.ID;
             }
