@@ -180,11 +180,10 @@ namespace CymeVik.Web.UI.Core
             T returnValue;
             if (type == typeof(DateTime?) || type == typeof(DateTime))
             {
-                // A missing nullable date returns null rather than defaultValue, so a non-null
-                // default passed for DateTime? only applies when the text fails to parse.
+                // A missing nullable date returns defaultValue.
                 if (prefValue == null && type == typeof(DateTime?))
                 {
-                    return default(T);
+                    return defaultValue;
                 }
                 try
                 {
