@@ -51,19 +51,20 @@ namespace CymeVik.Web.UI.Core
       {
         if(_xmlDocument == null)
         {
-          _xmlDocument = new XmlDocument();
+          var document = new XmlDocument();
           // No resolver, so external DTDs and entities in the file are not fetched.
-          _xmlDocument.XmlResolver = null;
+          document.XmlResolver = null;
           if(File.Exists(_settingsFile))
           {
-            _xmlDocument.Load(_settingsFile);
+            document.Load(_settingsFile);
           }
           else
           {
             // A missing file yields an empty appSettings section; nothing is written until Save is
             // called.
-            _xmlDocument.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings/></configuration>");
+            document.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings/></configuration>");
           }
+          _xmlDocument = document;
         }
 
         return _xmlDocument;
