@@ -28,12 +28,12 @@ namespace CymeVik.Web.UI.CustomPortal
 		{
 			helper.ReplaceLabelAndValidationMessage(template, fieldName);
 			var controlFieldName = ExpressionHelper.GetExpressionText(fieldName) + "Control";
-			// Password inputs are rendered empty by MVC, but ReplaceValue still writes the model's
-			// value into the plain fieldName placeholder.
+			// Password inputs are rendered empty by MVC, and the plain fieldName placeholder is
+			// cleared rather than filled with the model's value.
 			var input = helper.Password(fieldName);
 			template.ReplaceVariableCode(controlFieldName, input == null ? "" : input.ToString());
 
-			ReplaceValue(helper, template, fieldName);
+			template.ReplaceVariableCode(fieldName, "");
 		}
 
 		private static void ReplaceLabelAndValidationMessage<TModel>(this HtmlHelper<TModel> helper, CustomTemplate template, string fieldName)
