@@ -33,6 +33,7 @@ namespace CymeVik.Web.UI.CustomPortal
 		{
 			var cookie = PortalAuthenticationCookie.Create(attempt);
 			cookie.Save();
+			HttpContext.Current.Session.Remove(SessionManager.AuthorizationContextKey);
 			// Creating the session context and setting the timeout right after the cookie keeps
 			// them in step.
 			UpdateLogoutTime(cookie, attempt.SubjectLoginResult.UserLogin.UserEmailAddress);
