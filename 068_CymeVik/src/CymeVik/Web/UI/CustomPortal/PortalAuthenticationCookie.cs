@@ -93,11 +93,19 @@ namespace CymeVik.Web.UI.CustomPortal
 
         private static FormsAuthenticationTicket GetTicket(string cookieValue)
         {
-            var ticket = FormsAuthentication.Decrypt(cookieValue);
+            FormsAuthenticationTicket ticket;
+            try
+            {
+                ticket = FormsAuthentication.Decrypt(cookieValue);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
             
-            // Decrypt can return null or throw for a tampered or malformed value; that case is not
-            // handled here.
-            if (ticket.Expired)
+            // Decrypt can return null or throw for a tampered or malformed value; that case is
+            // treated as no ticket.
+            if (ticket == null || ticket.Expired)
             {
                 return null;
             }
