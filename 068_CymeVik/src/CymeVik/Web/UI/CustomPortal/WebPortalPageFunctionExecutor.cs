@@ -150,7 +150,7 @@ namespace CymeVik.Web.UI.CustomPortal {
 					// skipped when there is no encounter.
 					if (Encounter != null) {
 						sb.AppendLine(string.Format(ScriptTemplate,
-							UrlUtils.Combine(ApplicationPath, "app/VariablePanel/IntervalExpressionScript?customerIdRaw=" + customerId + "&projectIdRaw=" + projectId + "&intervalIdRaw=" + IntervalId)));
+							UrlUtils.Combine(ApplicationPath, "app/VariablePanel/IntervalExpressionScript?customerIdRaw=" + customerId + "&projectIdRaw=" + projectId + "&intervalIdRaw=" + Encounter.IntervalId)));
 					}
 
 					string variableGroupScriptUrl = string.Format("app/VariablePanel/VariableGroupScript?projectIdRaw={0}&variableGroupIdentities={1}&externalVariableGroupIds={2}",
