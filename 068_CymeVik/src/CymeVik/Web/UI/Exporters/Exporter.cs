@@ -101,11 +101,13 @@ namespace CymeVik.Web.UI.Exporters
         }
 
         /// <summary>
-        /// Builds the password-protected SAS zip. The data-definition options are not applied here,
-        /// unlike ExportToFile.
+        /// Builds the password-protected SAS zip. The data-definition options are applied here,
+        /// as in ExportToFile.
         /// </summary>
         internal FileStream ExportToFileForSasZip(string password)
         {
+            _metaData.ExportOptions.UseExportName = true;
+            _metaData.ExportOptions.ShowTextForCategoricalVariables = false;
             var exportData = DataSetManager.GetExportCrossTabData(
                 _userId, _metaData, _projectRoles, _filterId, UserRoleEnum.DATASET_MANAGEMENT);
             var exporter = new SasZipExporter(DataSetName, password);
