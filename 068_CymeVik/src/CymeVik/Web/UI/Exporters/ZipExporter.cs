@@ -54,6 +54,7 @@ namespace CymeVik.Web.UI.Exporters
 				{
 					ZipUtils.AddFileToZip(zipOut, dataSetFile, _exporter.FileName);
 				}
+				dataSetFile.Dispose();
 
 				return FileUtils.MakeTemporary(zipFileName);
 			}
