@@ -231,6 +231,8 @@ namespace CymeVik.Web.UI.Reports
 				if ( prevRef != referenceId )
 				{
 					prevRef = referenceId;
+					prevDate = DateTime.MinValue;
+					prevGroup = "";
 					AddReferenceIdRow(builder, referenceId);
 				}
 				if ( prevDate != encounterDate )
