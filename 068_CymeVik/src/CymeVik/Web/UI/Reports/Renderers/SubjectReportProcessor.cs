@@ -45,9 +45,9 @@ namespace CymeVik.Web.UI.Reports.Renderers
 
         public void Reset()
         {
-            // Only the HTML is cleared. The PDF stream is kept, so Render still returns early and
-            // the HTML render then returns null after Reset.
+            // Both the HTML and the PDF stream are cleared, so the next Render runs the template again.
             _html = null;
+            _pdfStream = null;
         }
 
         Stream IReportPdfRenderer.Render()
@@ -64,7 +64,7 @@ namespace CymeVik.Web.UI.Reports.Renderers
 
         private void Render()
         {
-            // The PDF stream marks a finished render, so the template is only run once.
+            // The PDF stream marks a finished render, so the template is only run once until Reset.
             if (_pdfStream != null)
             {
                 return;
