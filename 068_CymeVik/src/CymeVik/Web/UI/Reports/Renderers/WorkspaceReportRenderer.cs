@@ -79,12 +79,13 @@ namespace CymeVik.Web.UI.Reports.Renderers
         }
 
         /// <summary>
-        /// Clears only the HTML. The PDF stream and HTML stream stay cached, so a later Render
-        /// returns early and the HTML is not rebuilt.
+        /// Clears the HTML, the PDF stream and the HTML stream, so a later Render rebuilds them.
         /// </summary>
         public void Reset()
         {
             _html = null;
+            _pdfStream = null;
+            _htmlStream = null;
         }
 
         Stream IReportExcelRenderer.Render()
@@ -110,7 +111,7 @@ namespace CymeVik.Web.UI.Reports.Renderers
         }
 
         /// <summary>
-        /// Runs at most once per instance, guarded by the PDF stream. Both the HTML and the PDF are
+        /// Runs at most once until Reset, guarded by the PDF stream. Both the HTML and the PDF are
         /// produced in the same pass.
         /// </summary>
         private void Render()
