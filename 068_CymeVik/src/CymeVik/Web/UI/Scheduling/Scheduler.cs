@@ -64,14 +64,19 @@ namespace CymeVik.Web.UI.Scheduling
                 return;
 
             // Due jobs run on every registration, including the one triggered by AddJob.
-            HeartBeat();
+            try
+            {
+                HeartBeat();
+            }
+            finally
+            {
+                TimeSpan intervalTime = TimeSpan.FromMilliseconds(GetInterval());
 
-            TimeSpan intervalTime = TimeSpan.FromMilliseconds(GetInterval());
-
-            // A sliding expiration equal to the time until the next due job; when it expires,
-            // OnCacheRemoved runs the jobs and registers again.
-            HttpRuntime.Cache.Add(key, "dummyValue", null, DateTime.MaxValue, intervalTime, CacheItemPriority.Normal,
-                                  OnCacheRemoved);
+                // A sliding expiration equal to the time until the next due job; when it expires,
+                // OnCacheRemoved runs the jobs and registers again.
+                HttpRuntime.Cache.Add(key, "dummyValue", null, DateTime.MaxValue, intervalTime, CacheItemPriority.Normal,
+                                      OnCacheRemoved);
+            }
         }
 
         private double GetInterval()
@@ -115,9 +120,14 @@ namespace CymeVik.Web.UI.Scheduling
         private void OnCacheRemoved(string key, object value, CacheItemRemovedReason reason)
         {
             // Register also calls HeartBeat, so due jobs get two chances to run on each expiry.
-            HeartBeat();
-
-            Register();
+            try
+            {
+                HeartBeat();
+            }
+            finally
+            {
+                Register();
+            }
         }
     }
 }
