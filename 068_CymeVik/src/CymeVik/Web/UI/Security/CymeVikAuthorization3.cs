@@ -40,7 +40,7 @@ namespace CymeVik.Web.UI.Security
             PublicUrls.Add( "/favicon.ico" );
 
             // accessible via the visual studio browser link  
-            PublicUrls.Add( "__browserLink/requestData/*" );
+            PublicUrls.Add( "/__browserLink/requestData/*" );
 
             // URLs required to render the login page
             PublicUrls.Add( "/_content" );
@@ -197,7 +197,7 @@ namespace CymeVik.Web.UI.Security
 
         public static bool IsPublicUrl(string url)
         {
-            return PublicUrls.Any(publicUrl => Regex.IsMatch(url,publicUrl, RegexOptions.IgnoreCase));
+            return PublicUrls.Any(publicUrl => Regex.IsMatch(url, "^" + publicUrl, RegexOptions.IgnoreCase));
         }
 
         private static void AddAllUsersOrSubjectsUrl(string url) {
@@ -219,7 +219,7 @@ namespace CymeVik.Web.UI.Security
 
         private static bool IsAllUsersOrSubjectsUrl(string url)
         {
-            return AllUsersOrSubjectsUrls.Any(allUsersOrSubjectsUrl => Regex.IsMatch(url, allUsersOrSubjectsUrl, RegexOptions.IgnoreCase));
+            return AllUsersOrSubjectsUrls.Any(allUsersOrSubjectsUrl => Regex.IsMatch(url, "^" + allUsersOrSubjectsUrl, RegexOptions.IgnoreCase));
         }
 
         private static bool IsAuthorizedCustom(string url, CymeVikPrincipal user) 
