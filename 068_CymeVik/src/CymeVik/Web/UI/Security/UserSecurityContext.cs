@@ -118,7 +118,7 @@ namespace CymeVik.Web.UI.Security
         private bool HasAccess(bool requireProject, bool requireSite, UserRole role, int? customerId = null, int? projectId = null, int? siteId = null, int? subjectId = null)
         {
             // check for super user login - Project Manager 
-            if (role == UserRole.ProjectManager && customerId.HasValue && projectId.HasValue && RoleAssignments.Any(v => v.CustomerId == customerId && v.ProjectId == projectId))
+            if (role == UserRole.ProjectManager && customerId.HasValue && projectId.HasValue && RoleAssignments.Any(v => v.Role == role && v.CustomerId == customerId && v.ProjectId == projectId))
             {
                 return true;
             }
@@ -154,12 +154,12 @@ namespace CymeVik.Web.UI.Security
         private readonly IList<string> _inSecureUrls = new List<string>();
 
         public InsecureUrls() {
-            Add( "/Account/Login.aspx" );
-            Add( "/Errors" );
-            _inSecureUrls.Add(@".*[.]css");
-            _inSecureUrls.Add(@".*[.]js");
-            _inSecureUrls.Add(@".*/Login.aspx");
-            _inSecureUrls.Add(@".*WebResource[.]axd");
+            Add( @"^[^?]*/Account/Login[.]aspx(?:\?.*)?$" );
+            Add( @"^[^?]*/Errors" );
+            _inSecureUrls.Add(@"^[^?]*[.]css(?:\?.*)?$");
+            _inSecureUrls.Add(@"^[^?]*[.]js(?:\?.*)?$");
+            _inSecureUrls.Add(@"^[^?]*/Login[.]aspx(?:\?.*)?$");
+            _inSecureUrls.Add(@"^[^?]*WebResource[.]axd(?:\?.*)?$");
         }
 
         public bool IsInsecureUrl( string url ) {
