@@ -21,9 +21,10 @@ namespace CymeVik.Web.UI.Utils {
 			req.KeepAlive = false;
 			req.Method = "HEAD";
 			try {
-				var response = (HttpWebResponse) req.GetResponse();
-				if (response.StatusCode == HttpStatusCode.OK) {
-					return true;
+				using (var response = (HttpWebResponse) req.GetResponse()) {
+					if (response.StatusCode == HttpStatusCode.OK) {
+						return true;
+					}
 				}
 			}
 			catch (Exception) {
