@@ -130,9 +130,9 @@ namespace CymeVik.Web.UI.Utils
             // Check if the content should be forced to an attachment,
             // otherwise the browser may try to display it inline.
             if (forceAttachment)
-                response.AddHeader("Content-Disposition", "attachment; filename=" + fileName);
+                response.AddHeader("Content-Disposition", "attachment; filename=\"" + fileName + "\"");
             else
-                response.AddHeader("Content-Disposition", "filename=" + fileName);
+                response.AddHeader("Content-Disposition", "filename=\"" + fileName + "\"");
 
             // The length comes from the whole stream, so it assumes Read delivers every byte
             // before the end.
@@ -149,7 +149,9 @@ namespace CymeVik.Web.UI.Utils
                     // Chunks are 8040 bytes. After a short read the buffer shrinks to that size
                     // and stays small, so later reads are capped by it. A 20000-byte stream goes
                     // out as 8040 + 8040 + 3920.
-                    bytesRead = stream.Read(byteBuffer, 0, 8040);
+                    bytesRead = stream.Read(byteBuffer, 0, byteBuffer.Length);
+                    if (bytesRead == 0)
+                        return;
                     if (bytesRead < 8040)
                     {
                         System.Array.Resize(ref byteBuffer, bytesRead);
@@ -198,8 +200,10 @@ namespace CymeVik.Web.UI.Utils
                     break;
             }
 
-            // This header is added after the body has already been flushed.
-            response.AddHeader("Content-Length", totalBytesRead.ToString());
+            // The length is only known after the body has been flushed, so the header is added
+            // only when nothing was sent.
+            if (totalBytesRead == 0)
+                response.AddHeader("Content-Length", totalBytesRead.ToString());
         }
 
         private ResponseUtils()
