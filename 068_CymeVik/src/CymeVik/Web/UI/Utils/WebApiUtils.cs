@@ -57,8 +57,7 @@ namespace CymeVik.Web.UI.Utils
 				var cookieString = values.FirstOrDefault();
 				if (StringUtils.GetOccurrenceCount(cookieString, "X-Authorization") > 1)
 				{
-					Logger.Warn("{0} authorization cookie was found multiple times.  Cookie: {1}", "X-Authorization",
-						cookieString);
+					Logger.Warn("{0} authorization cookie was found multiple times.", "X-Authorization");
 				}
 
 				var cookies = new ParameterCollection(cookieString, false);
@@ -69,7 +68,7 @@ namespace CymeVik.Web.UI.Utils
 					//replace any spaces with plus characters since some clients will do this in place of + characters.
 					xAuth = xAuth.Replace(" ", "+");
 				}
-                Thread.CurrentPrincipal = GetPrincipal(xAuth);
+                Thread.CurrentPrincipal = string.IsNullOrEmpty(xAuth) ? null : GetPrincipal(xAuth);
 			}
 
 			return Thread.CurrentPrincipal is CymeVikPrincipal;
@@ -114,7 +113,15 @@ namespace CymeVik.Web.UI.Utils
         /// <returns>the valid <see cref="CymeVikPrincipal"/> if the given authorization is valid -- otherwise null.</returns>
         public static CymeVikPrincipal GetPrincipal(string authorization)
         {
-            var sessionId = GetSessionIdFromAuthorizationToken(authorization);
+            int sessionId;
+            try
+            {
+                sessionId = GetSessionIdFromAuthorizationToken(authorization);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
 
             if (sessionId == 0)
             {
