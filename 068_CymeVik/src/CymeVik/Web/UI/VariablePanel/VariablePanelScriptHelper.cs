@@ -110,10 +110,10 @@ namespace CymeVik.Web.UI.VariablePanel
                 includedVariableGroups.Clear();
             }
 
-            // Empty lists add no URL. ProjectId.Value is read without a check here, so a provider
-            // with no ProjectId throws when any group ids remain.
+            // Empty lists add no URL. A provider with no ProjectId passes 0, which the handler
+            // only uses for its change date.
             if (includedVariableGroups.Count > 0 || externalVariableGroups.Count > 0) {
-                ret.Add(variableGroupUrls.VariableGroupUrlCreator(Provider.ProjectId.Value, includedVariableGroups, externalVariableGroups).Create());
+                ret.Add(variableGroupUrls.VariableGroupUrlCreator(Provider.ProjectId.GetValueOrDefault(), includedVariableGroups, externalVariableGroups).Create());
             }
 
             return ret;
