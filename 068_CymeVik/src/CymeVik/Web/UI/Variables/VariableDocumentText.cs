@@ -43,12 +43,16 @@ namespace CymeVik.Web.UI.Variables
         /// <value>The navigate URL.</value>
         public string NavigateUrl
         {
-            get { return _hyperlink.NavigateUrl; }
+            get
+            {
+                EnsureChildControls();
+                return _hyperlink.NavigateUrl;
+            }
             set
             {
                 // The hyperlink is created in CreateChildControls; this ensures it exists before
-                // assigning. The getter has no such guard and throws if the children have not been
-                // created yet.
+                // assigning. The getter uses the same guard so it can be read before the children
+                // have been created.
                 EnsureChildControls();
 
                 _hyperlink.NavigateUrl = value;
@@ -113,12 +117,16 @@ namespace CymeVik.Web.UI.Variables
                 _deleteButton.Visible = false;
                 _spacerControl.Visible = false;
                 _hyperlink.Visible = false;
+                _input.Visible = true;
             }
             else
             {
                 // Deleting a file should not be blocked by other validators on the form.
                 _deleteButton.CausesValidation = false;
                 _input.Visible = false;
+                _deleteButton.Visible = true;
+                _spacerControl.Visible = true;
+                _hyperlink.Visible = true;
                 _hyperlink.Text = _text;
             }
         }
