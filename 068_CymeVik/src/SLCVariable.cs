@@ -106,6 +106,7 @@ public class SLCVariable : INotifyPropertyChanged
         variable.Description = Description;
         variable.DataEntryPrompt = DataEntryPrompt;
         variable.DataExportName = DataExportName;
+        variable.VariableType = CymeVik.Common.Core.Enums.VariableType.GetByInt((int)VariableType);
         variable.DefaultValue = string.IsNullOrEmpty(DefaultValue)
             ? null
             : (variable.VariableType == CymeVik.Common.Core.Enums.VariableType.Date
