@@ -157,15 +157,15 @@ public partial class DataViews_Controls_DesignTable : EntityUserControl<DataView
                     priorColumnGroupByValue = grouping.Values[valueIndex];
                     columns = 0;
                 }
-                else if (index == groupings.Count - 1)
-                {
-                    builder.AppendFormat("<td colspan='{0}'>{1}</td>", columns + 2,
-                                         HttpUtility.HtmlEncode(StringUtils.GetShortString(10,
-                                                                    groupings[index].Values[valueIndex].DisplayValue)));
-                }
                 else
                 {
                     columns++;
+                }
+                if (index == groupings.Count - 1)
+                {
+                    builder.AppendFormat("<td colspan='{0}'>{1}</td>", columns + 1,
+                                         HttpUtility.HtmlEncode(StringUtils.GetShortString(10,
+                                                                    priorColumnGroupByValue.DisplayValue)));
                 }
             }
             builder.AppendFormat("</tr>");
