@@ -143,7 +143,7 @@ public partial class Randomizations_Controls_RandomizeSubject : EntityUserContro
         var variableRow = dataSet.VariableValue.FindByVariableId(variableId);
 
         var variableValue = "";
-        if (variableRow != null) {
+        if (variableRow != null && !variableRow.IsVariableValueNull() && !string.IsNullOrWhiteSpace(variableRow.VariableValue)) {
             variableValue = variableRow.VariableValue;
 
             //prognostic factor can only be picklist
