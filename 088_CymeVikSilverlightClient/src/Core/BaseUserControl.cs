@@ -55,7 +55,7 @@ namespace CymeVik.Silverlight.Client.Core
             var type = parent.GetType();
             var property = type.GetProperty(propertyName);
             var result = property.GetValue(parent, null);
-            return  result.ToString() == value.ToString();
+            return  result.ToString() != value.ToString();
         }
 
         /// <summary>
