@@ -169,6 +169,10 @@ namespace CymeVik.Silverlight.Client.Upload
 
 		private void DeleteDocument_Completed(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
 		{
+			if (e.Error != null || e.Cancelled)
+			{
+				return;
+			}
 			_fileInfo = null;
 			DeleteButton.Visibility = Visibility.Collapsed;
 			FileDownloadButton.Visibility = Visibility.Collapsed;
@@ -230,6 +234,10 @@ namespace CymeVik.Silverlight.Client.Upload
 
 		private void GetDocumentInfo_Completed(object sender, GetDocumentInfoCompletedEventArgs e)
 		{
+			if (e.Error != null || e.Cancelled)
+			{
+				return;
+			}
 			_documentInfo = e.Result;
 			SetupControl();
 		}
