@@ -157,6 +157,11 @@ namespace CymeVik.Silverlight.Client.Upload
             }
             catch (Exception exception)
             {
+                if (_fileStream != null)
+                {
+                    _fileStream.Close();
+                }
+                RemoveHandlers();
                 OnError(exception);
             }
         }
@@ -207,7 +212,14 @@ namespace CymeVik.Silverlight.Client.Upload
             // Closing here assumes StartUploadHandle_Completed opened the stream before any block
             // was sent.
             _fileStream.Close();
-            if (Complete != null)
+            if (BaseUserControl.HandleError(e))
+            {
+                if (Cancelled != null)
+                {
+                    Cancelled(this, EventArgs.Empty);
+                }
+            }
+            else if (Complete != null)
             {
                 Complete(this, EventArgs.Empty);
             }
