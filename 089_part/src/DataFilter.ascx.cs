@@ -146,7 +146,7 @@ public partial class DescriptiveStatistics_Controls_DataFilter : BaseUserControl
 
         if (varName != null)
         {
-            var name = varName.Replace("." + Statistics.IntervalId, "");
+            var name = Statistics.IntervalId == null ? varName : varName.Replace("." + Statistics.IntervalId, "");
             name = name.Replace("#" + column.DataExportName, Statistics.VariableName);
             ActualFilterLabel.Text = name;
         }
