@@ -114,6 +114,7 @@ public partial class Variables_Controls_MissingValues : UpdateEntityUserControl<
         if (e.CommandName == "DeleteItem")
         {
             var id = ListView.GetDataKey<int>(e.Item, 0);
+            Save();//Save any changes user made to the labels/values before the delete re-binds the list and loses text changes
             // The list is rebound from the entity after the delete so the removed row disappears
             // in this same response.
             Entity.DeleteMissingValue(id);
