@@ -186,6 +186,7 @@ public partial class Variables_Controls_PickLists : UpdateEntityUserControl<IPic
             int pl = ListView.GetDataKey<int>(e.Item, 0);
             // The list is rebound straight away so the deleted row drops out of ListView.Items
             // before Save or Validate read them.
+            Save();
             Entity.DeletePickListElement(pl);
             ListView.DataSource = Entity.PickListElements;
             ListView.DataBind();
