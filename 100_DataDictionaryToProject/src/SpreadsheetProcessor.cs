@@ -255,8 +255,8 @@ namespace DataDictionaryToProject
                 // variable groups
                 var variableGroupStrings = GetValue<string>(row, "Variable Groups");
 
-                // An empty or missing "Variable Groups" cell gives null, and Split then throws.
-                var variableGroupStringArray = variableGroupStrings.Split(",".ToCharArray());
+                // An empty or missing "Variable Groups" cell gives null, and the interval then has no groups.
+                var variableGroupStringArray = string.IsNullOrEmpty(variableGroupStrings) ? new string[0] : variableGroupStrings.Split(",".ToCharArray());
                 foreach (var variableGroupString in variableGroupStringArray)
                 {
                     var variableGroup = variableGroups.SingleOrDefault(v => v.VariableGroupName == variableGroupString.Trim());
@@ -277,9 +277,8 @@ namespace DataDictionaryToProject
 
 
         /// <summary>
-        /// Row 0 is read as column headers. Returns null when there are no data rows. Every column
-        /// index is recorded even when its header cell is null and no DataColumn is added, so
-        /// indexes after such a gap no longer line up with table columns.
+        /// Row 0 is read as column headers. Returns null when there are no data rows. Only column
+        /// indexes with a header cell are recorded, so they line up with table columns.
         /// </summary>
         public static DataTable CreateTable(DataSet dataSet, IWorksheet sheet, IList<int> columnsToProcess)
         {
@@ -295,10 +294,10 @@ namespace DataDictionaryToProject
             for (var columnNumber = 0; columnNumber < range.ColumnCount; columnNumber++)
             {
                 var nameCell = values[0, columnNumber];
-                columnsToProcess.Add(columnNumber);
 
                 if (nameCell != null)
                 {
+                    columnsToProcess.Add(columnNumber);
                     var column = new DataColumn(nameCell.Text, typeof(string));
                     table.Columns.Add(column);
                 }
