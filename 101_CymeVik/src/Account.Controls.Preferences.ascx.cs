@@ -90,7 +90,7 @@ public partial class Account_Controls_Preferences : BaseUserControl, IUpdateEnti
                     break;
                 }
             }
-            if (!selected && UserPreference.DateFormat != null)
+            if (!selected && !string.IsNullOrEmpty(UserPreference.DateFormat))
             {
                 Page.Validators.Add(new FailedValidation("InvalidDateFormat", UserPreference.DateFormat
                 ));
