@@ -353,8 +353,8 @@ namespace CymeVik.Web.App.VariableGroups
 		}
 
 		/// <summary>
-		/// Choosing "set to unknown" keeps effectiveChange at NoChange; otherwise the computed
-		/// requiredness changes are applied.
+		/// Choosing "set to unknown" applies the computed requiredness changes; otherwise
+		/// effectiveChange stays at NoChange.
 		/// </summary>
 		protected void SaveToDatabase(bool setToUnknown)
 		{
@@ -363,7 +363,7 @@ namespace CymeVik.Web.App.VariableGroups
 
 			//Depending on the setToUnknown selection we would need to set fields in variables to unknown OR
 			//ask the user to retry with the correct selection
-			if (!setToUnknown)
+			if (setToUnknown)
 			{
 				effectiveChange = Entity.CalculateRequirednessChanges();
 			}
