@@ -112,16 +112,18 @@ namespace CymeVik.Web.App._masterPages
 			//CR: Log error to website logs...
 			LogFactory.GetErrorLogger().Log(e.Exception);
 
+			string stackTrace = Context.IsDebuggingEnabled ? ExceptionUtils.FormatStackTraceForDisplay(e.Exception) : "";
 			if (e.Exception.Data["ExtraInfo"] != null)
 			{
-				ScriptManager.AsyncPostBackErrorMessage = e.Exception.Message + ExceptionUtils.FormatStackTraceForDisplay(e.Exception) + e.Exception.Data["ExtraInfo"];
+				ScriptManager.AsyncPostBackErrorMessage = e.Exception.Message + stackTrace + e.Exception.Data["ExtraInfo"];
 			}
 			else
 			{
-				ScriptManager.AsyncPostBackErrorMessage = e.Exception.Message + ExceptionUtils.FormatStackTraceForDisplay(e.Exception);
+				ScriptManager.AsyncPostBackErrorMessage = e.Exception.Message + stackTrace;
 			}
 
-			ScriptManager.AsyncPostBackErrorMessage += "\r\n\r\n" + e.Exception.StackTrace;
+			if (Context.IsDebuggingEnabled)
+				ScriptManager.AsyncPostBackErrorMessage += "\r\n\r\n" + e.Exception.StackTrace;
 		}
 	}
 }
