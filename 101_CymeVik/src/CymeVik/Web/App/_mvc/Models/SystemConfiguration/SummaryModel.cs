@@ -24,7 +24,7 @@ namespace CymeVik.Web.App._mvc.Models.SystemConfiguration
         /// <value><c>true</c> if this instance has write permission errors; otherwise, <c>false</c>.</value>
         public bool HasWritePermissionErrors
         {
-            get { return ConfigurationStatus.LogDirectoryWritable && ConfigurationStatus.TempDirectoryWritable;}
+            get { return !(ConfigurationStatus.LogDirectoryWritable && ConfigurationStatus.TempDirectoryWritable);}
         }
 
         public bool DoesLogDirectoryExist
