@@ -279,9 +279,13 @@ public class VariableDetailsFilterBuilder
             return "1=2";
         }
 
-        // double.Parse uses the current culture and throws on text that is not a number. For
-        // example, mean 50, SD 10 and multiplier 1.5 give low 35 and high 65.
-        double multiplier = double.Parse(value);
+        // The multiplier is read in the current culture; text that is not a number gives no
+        // filter. For example, mean 50, SD 10 and multiplier 1.5 give low 35 and high 65.
+        double multiplier;
+        if (!double.TryParse(value, out multiplier))
+        {
+            return null;
+        }
         double stdDev = (double)statistics.StandardDeviation * multiplier;
         double mean = (double)statistics.Average;
 
