@@ -65,7 +65,7 @@ public class Errors_Controls_DefaultHandler : BaseErrorHandler
             _errorMessage = ApplicationContext.ResourceProvider.GetErrorMessage(ResourceType.Message, "UnexpectedError");
         }
         // The trace text contains HTML line breaks, so it is meant to be rendered without
-        // encoding.
-        _stackTrace = exceptionToDisplay.Message + "<br><br> Details: " + ExceptionUtils.FormatStackTraceForHtml(exceptionToDisplay);
+        // encoding; the message text is therefore encoded here.
+        _stackTrace = System.Web.HttpUtility.HtmlEncode(exceptionToDisplay.Message) + "<br><br> Details: " + ExceptionUtils.FormatStackTraceForHtml(exceptionToDisplay);
     }
 }
