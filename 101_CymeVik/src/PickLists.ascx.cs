@@ -232,13 +232,14 @@ public class Variables_Controls_PickLists : UpdateEntityUserControl<IPickListEle
     }
 
     /// <summary>
-    /// Deleting removes the element from the entity directly, without saving other rows first.
+    /// Saves the current rows first, then removes the element from the entity.
     /// </summary>
     private void ListView_ItemCommand(object sender, ListViewCommandEventArgs e)
     {
         if (e.CommandName == "DeleteItem")
         {
             int pickListElementId = ListView.GetDataKey<int>(e.Item, 0);
+            this.Save();
             this.Entity.DeletePickListElement(pickListElementId);
 
             ListView.DataSource = this.Entity.PickListElements;
