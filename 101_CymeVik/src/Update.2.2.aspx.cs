@@ -363,6 +363,13 @@ public class Encounters_Update : DataEntryUpdateBasePage<Encounter>
 
         var adapter = new DataEntryDataSetAdapter(UserId, encounter.ProjectId, encounter.SubjectId, encounter.EncounterId, dataSet, externalDependentVariableValues);
 
+        if (encounter.EncounterId.HasValue)
+        {
+            adapter.Queries = QueryManager.GetOpenEncounterQueries(encounter.ProjectId, encounter.SubjectId, encounter.EncounterId.Value);
+        }
+        adapter.Expressions.Add("ScreeningExpression", EncounterHolder.ScreeningExpression);
+        adapter.Expressions.Add("IntervalExpression", EncounterHolder.VariableGroupSetExpression);
+
         DataCache.ReplaceCachedObject("DataEntryDataSetAdapter", adapter);
         DataCache.ReplaceCachedObject("VariablePanelPreviewAdapter", adapter);
 
