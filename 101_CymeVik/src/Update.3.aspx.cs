@@ -168,7 +168,8 @@ public partial class Charts_Update : UpdateEntityBasePage<ChartDefinition>
 		var copy = chart.Clone();
 		DataCache.ReplaceCachedObject( ChartDefinitionCopyCacheKey, copy );
 
-		chart.ChartItemDefinitionList.Add( chartItem );
+		if ( !isUpdate )
+			chart.ChartItemDefinitionList.Add( chartItem );
 		DataCache.ReplaceCachedObject( ChartItemDefinitionCacheKey, chartItem );
 		ChartItemUpdate.IsUpdate = isUpdate;
 		ChartItemUpdate.ReDataBind();
