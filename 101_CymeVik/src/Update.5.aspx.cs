@@ -135,9 +135,9 @@ public class DataViews_Update : UpdateEntityBasePage<DataViewDefinition>
     protected void Attributes_DataSetChanged(object sender, EventArgs e)
     {
         DataViewDefinition entity = Entity;
-        // Storing the new id here means GetEntity sees no change and skips the roles lookup, so
-        // "projectRoles" still holds the roles of the previous data set's project.
-        DataCache.Parameters["dataSetId"] = entity.DataSetId;
+        // Dropping the stored id here makes GetEntity look up the roles of the new data set's
+        // project on its next call.
+        DataCache.Parameters.Remove("dataSetId");
         // The old columns and rows refer to the previous data set, so they are cleared and its
         // cached metadata dropped.
         entity.Clear();
