@@ -335,10 +335,10 @@ public class SubjectHome_VariableGroupUpdate : UpdateEntityBasePage<Subject>
             int? encounterId = EncounterId;
             if (encounterId == null)
             {
-                // New encounter: interval and subject come from the query string and the interval
-                // is pushed into the cache parameters for later loaders.
+                // New encounter: interval comes from the query string, subject from the logged-in
+                // user, and the interval is pushed into the cache parameters for later loaders.
                 intervalId = PageParameters.Get<int>("IntervalId");
-                subjectId = PageParameters.Get<int>("SubjectId");
+                subjectId = SessionManager.AuthorizationContext.LoginResult.UsersSubjectId.Value;
 
                 DataCache.Parameters["intervalId"] = intervalId;
 
