@@ -214,14 +214,15 @@ namespace CymeVik.Business.Batch
 
         private static HashSet<EmailTemplateTag> GetAllowedTags(EmailTemplateType type)
         {
-            // A template type with no case here, such as one whose allow-list set is built but not
-            // mapped, makes validation throw instead of reporting errors.
+            // A template type with no case here makes validation throw instead of reporting errors.
             switch (type)
             {
                 case EmailTemplateType.DeviceAuthenticationCode     : return DeviceAuthenticationAllowedTags    ;
                 case EmailTemplateType.EncounterDue                 : return EncounterDueAllowedTags            ;
                 case EmailTemplateType.ForgotPassword               : return ForgotPasswordAllowedTags          ;
                 case EmailTemplateType.ForgotUsername               : return ForgotUsernameAllowedTags          ;
+                case EmailTemplateType.NewConversation              : return NewConversationOrMessageAllowedTags;
+                case EmailTemplateType.NewMessage                   : return NewConversationOrMessageAllowedTags;
                 case EmailTemplateType.SchedulerNotRunning          : return SchedulerNotRunningAllowedTags     ;
                 case EmailTemplateType.TangoBalanceAlert:            return TangoBalanceAlertAllowedTags          ;
                 case EmailTemplateType.UnlockAccount:                return UnlockAccountAllowedTags              ;
