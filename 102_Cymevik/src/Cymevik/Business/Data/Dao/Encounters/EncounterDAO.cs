@@ -259,13 +259,6 @@ namespace CymeVik.Business.Data.Dao.Encounters
         /// <returns>The resulting error, naming the conflicting interval and its encounter date, or null if there is no error.</returns>
         public static CymeVikError ValidateEncounterDateChange(DataEntryEncounter encounter, bool isNewEncounter, IntervalType intervalType, SqlContext context)
         {
-            // New encounters skip the neighbour check entirely and always come back valid, so the
-            // IsNewEncounter bit sent below is always false when the procedure runs.
-            if (isNewEncounter)
-            {
-                return null;
-            }
-
             var command = SqlUtil.CreateSqlCommand("dbo.EncounterDateValidation");
 
             command.Parameters.Add(SqlUtil.CreateIntParam("ProjectId", encounter.ProjectId));
