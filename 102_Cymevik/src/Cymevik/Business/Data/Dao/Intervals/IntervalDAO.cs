@@ -447,9 +447,8 @@ namespace CymeVik.Business.Data.Dao.Intervals
         }
 
         /// <summary>
-        /// Unlike the two loaders above, Single is used here. Every variable group returned for the
-        /// project must belong to exactly one interval in the list, otherwise an
-        /// InvalidOperationException is raised.
+        /// This works the same way as the two loaders above: variable groups whose interval is not
+        /// in the list are skipped.
         /// </summary>
         private static void AddIntervalVariableGroups(Int32 projectId, IList<CymeVik.Business.Intervals.Interval> intervals, SqlContext context)
         {
@@ -458,7 +457,8 @@ namespace CymeVik.Business.Data.Dao.Intervals
             var variableSettings = IntervalVariableGroupDAO.GetProjectList(projectId, context);
             foreach (var variableGroup in variableSettings)
             {
-                var interval = intervals.Single(i => i.IntervalId == variableGroup.IntervalId);
+                var interval = intervals.SingleOrDefault(i => i.IntervalId == variableGroup.IntervalId);
+                if (interval == null) continue;
                 if( interval.VariableGroups == null)
                 {
                     interval.VariableGroups = new List<IntervalVariableGroup>();
@@ -619,7 +619,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
                         where
                             interval.ProjectId == projectId
                             && interval.ForAnonymousDataEntry
-                        select interval.IntervalId
+                        select (Int32?)interval.IntervalId
                     )
                     .SingleOrDefault();
         }
