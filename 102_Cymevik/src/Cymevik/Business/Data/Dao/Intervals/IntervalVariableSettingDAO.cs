@@ -165,9 +165,8 @@ namespace CymeVik.Business.Data.Dao.Intervals
 		}
 
 		/// <summary>
-		/// Throws on the first broken rule. Each setting is only compared with entries whose
-		/// IntervalVariableSettingId differs from its own, so two entries that share an id are
-		/// never counted against each other.
+		/// Throws on the first broken rule. Each setting is only compared with the other entries
+		/// in the list, never with itself.
 		/// </summary>
 		private static void Validate(IList<IntervalVariableSetting> settings)
 		{
@@ -180,19 +179,19 @@ namespace CymeVik.Business.Data.Dao.Intervals
 				}
 
 				//Two settings cannot be set to the same variable
-				if (settings.Any(s => s.VariableIdMerged == setting.VariableIdMerged && s.IntervalVariableSettingId != setting.IntervalVariableSettingId))
+				if (settings.Any(s => s.VariableIdMerged == setting.VariableIdMerged && !ReferenceEquals(s, setting)))
 				{
 					throw new Exception(string.Format("Variable {0} has been added twice", setting.VariableId));
 				}
 
 				//There can only be one open date field...
-				if (setting.CustomEntityOpenDate && settings.Any(s => s.CustomEntityOpenDate && s.IntervalVariableSettingId != setting.IntervalVariableSettingId))
+				if (setting.CustomEntityOpenDate && settings.Any(s => s.CustomEntityOpenDate && !ReferenceEquals(s, setting)))
 				{
 					throw new Exception("There are two variables set as the open date");
 				}
 
 				//...and one close date field
-				if (setting.CustomEntityCloseDate && settings.Any(s => s.CustomEntityCloseDate && s.IntervalVariableSettingId != setting.IntervalVariableSettingId))
+				if (setting.CustomEntityCloseDate && settings.Any(s => s.CustomEntityCloseDate && !ReferenceEquals(s, setting)))
 				{
 					throw new Exception("There are two variables set as the close date");
 				}
