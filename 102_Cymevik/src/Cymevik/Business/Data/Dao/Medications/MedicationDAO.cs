@@ -32,9 +32,14 @@ namespace CymeVik.Business.Data.Dao.Medications
                 return;
 
             // Loads with int.MaxValue as depth, but GetDefaultLoadOptions turns any positive depth
-            // into 0, so no related rows are loaded. The lookup runs outside the caller's
-            // transaction, because GetByKey takes no SqlContext.
-            Medication entity = GetByKey(medicationId, int.MaxValue);
+            // into 0, so no related rows are loaded. The lookup runs inside the caller's
+            // transaction when a SqlContext is provided.
+            Medication entity;
+            using (MedicationDataContext selectContext = GetDataContextForSelect(context))
+            {
+                selectContext.LoadOptions = GetLoadOptions("GetByKey", int.MaxValue);
+                entity = CompiledQueryExecutor.Execute(selectContext, LinqQuery.GetByKey, medicationId);
+            }
 
             // A key with no matching row is not treated as an error; the delete silently does
             // nothing.
