@@ -38,9 +38,14 @@ namespace CymeVik.Business.Data.Dao.Security
                 return;
             }
 
-            // The lookup opens its own read-only data context outside the caller's transaction, so
-            // it cannot see rows inserted but not yet committed in that transaction.
-            var entity = GetByKey(attribute, int.MaxValue);
+            // The lookup runs on the caller's connection and transaction when one is passed, so
+            // it sees rows inserted but not yet committed in that transaction.
+            CymeVikSystem entity;
+            using (var selectCtx = GetDataContextForSelect(context))
+            {
+                selectCtx.LoadOptions = GetLoadOptions("GetByKey", int.MaxValue);
+                entity = selectCtx.Execute(LinqQuery.GetByKey, attribute);
+            }
             if (entity == null)
             {
                 return;
