@@ -89,9 +89,9 @@ namespace CymeVik.Business.Data.Dao.Subjects
             // always returns false.
             if (DeleteCustom(subjectId, context)) return;
 
-            // int.MaxValue asks for the deepest load. GetDefaultLoadOptions clamps any positive
-            // depth to 0, so this uses the same cached options as depth 0.
-            var entity = SubjectDAO.GetByKey(subjectId, int.MaxValue);
+            // The lookup runs on the caller's connection and transaction when one is given, so it
+            // sees rows written earlier in that transaction.
+            var entity = SubjectDAO.Get(subjectId, context);
 
             // An ID with no stored subject is a silent no-op.
             if (entity == null)
