@@ -55,7 +55,7 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
                 GetUniversalSubjectVariableGroupsQuery =
                     (db, customerId) =>
                         from vg in db.VariableGroup
-                        join cvg in db.CurrentVariableGroup on vg.VariableGroupId equals cvg.VariableGroupId
+                        join cvg in db.CurrentVariableGroup on (int?) vg.VariableGroupIdentity equals cvg.VariableGroupIdentity
                         where vg.CustomerId == customerId && vg.CategoryId == 1
                         select (IVariableGroup) new VariableGroupImpl(vg.VariableGroupId,
                             (Common.Core.DataTypes.Identity) vg.VariableGroupIdentity, vg.VariableGroupName,
