@@ -28,7 +28,7 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
             
             // int.MaxValue is only a depth request; GetDefaultLoadOptions folds any positive depth
             // to 0, so this loads the same as any other positive value.
-            VariableGroup entity = GetByKey(variableGroupIdentity, int.MaxValue);
+            VariableGroup entity = GetByKeyInContext(variableGroupIdentity, int.MaxValue, context);
             // A missing key is a silent no-op, so deleting twice or deleting an unknown identity
             // raises nothing.
             if( entity == null)
@@ -200,6 +200,15 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
 				db.LoadOptions = GetLoadOptions("GetByKey", childDepth);
 				// SingleOrDefault returns null when no row matches and throws if more than one
 				// shares the identity.
+				return CompiledQueryExecutor.Execute<VariableGroupDataContext , int , VariableGroup>( db , LinqQuery.GetByKey , variableGroupIdentity);
+			}
+        }
+
+        private static VariableGroup GetByKeyInContext( int variableGroupIdentity, int childDepth, SqlContext context)
+        {
+			using (var db = GetDataContextForSelect(context))
+			{
+				db.LoadOptions = GetLoadOptions("GetByKey", childDepth);
 				return CompiledQueryExecutor.Execute<VariableGroupDataContext , int , VariableGroup>( db , LinqQuery.GetByKey , variableGroupIdentity);
 			}
         }
