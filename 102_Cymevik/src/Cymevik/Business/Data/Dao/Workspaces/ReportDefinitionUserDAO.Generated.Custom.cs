@@ -29,9 +29,14 @@ namespace CymeVik.Business.Data.Dao.Workspaces {
                 return;
             }
 
-            // Loads through a separate select context outside the transaction below, so the row
-            // can change between this read and the delete.
-            var entity = GetByKey(reportDefinitionId, userId, int.MaxValue);
+            // Loads through a select context on any caller-supplied connection and transaction, so
+            // rows written earlier in that transaction are visible here.
+            ReportDefinitionUser entity;
+            using (var lookupContext = GetDataContextForSelect(context))
+            {
+                lookupContext.LoadOptions = GetLoadOptions("GetByKey", int.MaxValue);
+                entity = CompiledQueryExecutor.Execute(lookupContext, LinqQuery.GetByKey, reportDefinitionId, userId);
+            }
             if (entity == null)
             {
                 return;
