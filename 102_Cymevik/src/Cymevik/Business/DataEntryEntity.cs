@@ -148,7 +148,7 @@ namespace CymeVik.Business {
             expressionRow.SetStringValue(dataSet.VariableGroupSetExpression.ExecutableExpressionColumn, expression.ExecutableExpression);
             expressionRow.SetStringValue(dataSet.VariableGroupSetExpression.ExecutableUserDefinedFunctionsColumn, expression.ExecutableUserDefinedFunctions);
             // Delete all existing rows first, even if unmodified, and then repopulate
-            foreach (VariableDataEntryDataSet.VariableGroupSetExpressionAliasRow row in dataSet.VariableGroupSetExpressionAlias) {
+            foreach (VariableDataEntryDataSet.VariableGroupSetExpressionAliasRow row in dataSet.VariableGroupSetExpressionAlias.Select()) {
                 row.Delete();
             }
             // The alias rows are rebuilt from the expression's dependent variables, so the stored
@@ -174,7 +174,7 @@ namespace CymeVik.Business {
             expressionRow.SetStringValue(dataSet.ScreeningExpression.ExecutableExpressionColumn, expression.ExecutableExpression);
             expressionRow.SetStringValue(dataSet.ScreeningExpression.ExecutableUserDefinedFunctionsColumn, expression.ExecutableUserDefinedFunctions);
             // Delete all existing rows first, even if unmodified, and then repopulate
-            foreach(VariableDataEntryDataSet.ScreeningExpressionAliasRow row in dataSet.ScreeningExpressionAlias) {
+            foreach(VariableDataEntryDataSet.ScreeningExpressionAliasRow row in dataSet.ScreeningExpressionAlias.Select()) {
                 row.Delete();
             }
             // The alias rows are rebuilt from the expression's dependent variables so they match
