@@ -483,7 +483,7 @@ namespace CymeVik.Business.DataSet
 						newRow["CategoryId"] = inputRow == null ? (int) VariableGroupCategory.STUDY : inputRow.CategoryId;
 						// A display name stored on the output row takes priority over the input
 						// row's name.
-						newRow["DisplayName"] = row.IsDisplayNameNull() ? inputRow.DisplayName : row.DisplayName;
+						newRow["DisplayName"] = row.IsDisplayNameNull() ? (inputRow == null ? string.Empty : inputRow.DisplayName) : row.DisplayName;
 
 						dataSetVariablesDT.Rows.Add(newRow);
 					}
