@@ -152,7 +152,9 @@ namespace CymeVik.Business.DataSet
             // Standard interval-overlap test: [begin,end] overlaps an existing element when that
             // element starts at or before end and ends at or after begin. With existing 1..5, the
             // range 5..9 counts as overlapping and 6..9 does not.
-            string filter = "DataSetOutputVariableId=" + DataSetOutputVariableId + " AND BeginValue<=" + endValue + " AND EndValue>=" + beginValue;
+            string filter = "DataSetOutputVariableId=" + DataSetOutputVariableId
+                + " AND BeginValue<=" + endValue.ToString(System.Globalization.CultureInfo.InvariantCulture)
+                + " AND EndValue>=" + beginValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
             RecodedVariableValueElementRow[] recodedValues = (RecodedVariableValueElementRow[])_dataSetObject.DataSetDataSet.RecodedVariableValueElement.Select(filter);
             if (recodedValues.Length > 0)
@@ -515,9 +517,9 @@ namespace CymeVik.Business.DataSet
                 if (_variableObject == null)
                 {
                     DataSetDataSet.DataSetInputVariableRow[] inputVariableRows = _dataSetObject.GetCurrentInputVariableRows(DataSetOutputVariableId.Value);
-                    // Only VariableId is read. For a system-variable input, that column is not
-                    // what the constructor filled in.
-                    int variableId = inputVariableRows[0].VariableId;
+                    // A system-variable input has SystemVariableId set instead of VariableId, as
+                    // the constructor fills in exactly one of them.
+                    int variableId = inputVariableRows[0].IsVariableIdNull() ? inputVariableRows[0].SystemVariableId : inputVariableRows[0].VariableId;
                     PopulateVariableObject(variableId);
                 }
                 return _variableObject;
