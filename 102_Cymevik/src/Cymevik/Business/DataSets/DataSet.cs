@@ -159,6 +159,8 @@ namespace CymeVik.Business.DataSets
 			// MemberwiseClone shares the collections and caches with the source, so each of them
 			// is replaced below before the copy is changed.
 			DataSet clonedObject = (DataSet)this.MemberwiseClone();
+			// The interval table is loaded again on demand and marked from the copy's own intervals.
+			clonedObject._allIntervalsInProject = null;
 			// The deleted lists are copied so that each copy can later record its own removals.
 			clonedObject._deletedDataSetIntervalList = new List<DataSetInterval>(this._deletedDataSetIntervalList);
 			clonedObject.CreateNewDataSetIntervalList();
