@@ -487,9 +487,9 @@ namespace CymeVik.Business.DataSets
         }
 
         /// <summary>
-        /// Builds the business entity from this record's values. VariableTypeId and IsExportable
-        /// must both have values, because Nullable&lt;T&gt;.Value throws InvalidOperationException
-        /// when it is empty.
+        /// Builds the business entity from this record's values. VariableTypeId must have a value,
+        /// because Nullable&lt;T&gt;.Value throws InvalidOperationException when it is empty. An
+        /// empty IsExportable is read as true, the entity's default.
         /// </summary>
         public DataSetInputVariable CreateDataSetInputVariable()
         {
@@ -506,7 +506,7 @@ namespace CymeVik.Business.DataSets
                 DisplayName = DisplayName,
                 IntervalId = IntervalId,
                 IntervalName = IntervalName,
-                IsExportable = IsExportable.Value,
+                IsExportable = IsExportable ?? true,
                 IsInCalculation = IsInCalculation,
                 MedicationGroupId = MedicationGroupId,
                 MedicationId = MedicationId,
