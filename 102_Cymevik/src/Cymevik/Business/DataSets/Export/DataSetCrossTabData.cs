@@ -171,7 +171,7 @@ namespace CymeVik.Business.DataSets.Export
                 return GetSystemVariableValue(subjectId, entityId, dataIntervalId);
             string variableValue;
             SubjectData.TryGetValue(new SubjectDataKey(subjectId, entityId, entityType, dataIntervalId), out variableValue);
-            string formattedValue = FormatSubjectDataValue(variableValue, intervalId, variableType, entityType);
+            string formattedValue = FormatSubjectDataValue(variableValue, dataIntervalId, variableType, entityType);
             // With missing values excluded, a stored missing-value code becomes an empty cell
             // instead of being exported as data.
             if (!includeMissingValues)
