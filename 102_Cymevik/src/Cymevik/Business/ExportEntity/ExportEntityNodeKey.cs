@@ -67,9 +67,9 @@ namespace CymeVik.Business.ExportEntity
 				intervalId = SqlInt32.Parse(parts[4]);
 			}
 
-			// IsGroupingNode is not read back, so a parsed key always has it false even if the
-			// string said True.
-			return new ExportEntityNodeKey(entityId, entityType, category, intervalId);
+			// IsGroupingNode is read back from the fourth field when present, and is false otherwise.
+			bool isGroupingNode = parts.Length > 3 && bool.Parse(parts[3]);
+			return new ExportEntityNodeKey(entityId, entityType, category, isGroupingNode, intervalId);
 		}
 
 		public ExportEntityNodeKey(int entityId, EntityType entityType, VariableGroupCategory category)
@@ -77,6 +77,13 @@ namespace CymeVik.Business.ExportEntity
 			_entityId = entityId;
 			_entityType = entityType;
 			_category = category;
+		}
+
+		private ExportEntityNodeKey(int entityId, EntityType entityType, VariableGroupCategory category,
+			bool isGroupingNode, SqlInt32 intervalId)
+			: this(entityId, entityType, category, isGroupingNode)
+		{
+			_intervalId = intervalId;
 		}
 
 		public ExportEntityNodeKey(int entityId, EntityType entityType, VariableGroupCategory category, SqlInt32 intervalId)
