@@ -76,7 +76,7 @@ namespace CymeVik.Business.ExpressionEvaluation
 
 				// Only the first branch opens with If; every later branch must be ElseIf so the
 				// single End If closes the whole chain.
-				isFirstIf = false;
+				isFirstIf = isFirstIf && conditionScript.Length == 0;
 			}
 
 			// Values matching no branch fall through to V1 unchanged.
