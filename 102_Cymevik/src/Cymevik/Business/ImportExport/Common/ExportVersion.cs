@@ -32,7 +32,7 @@ namespace CymeVik.Business.ImportExport.Common
         public static readonly ExportVersion V344 = new ExportVersion(344, "344");
         public static readonly ExportVersion V345 = new ExportVersion(345, "345");
 
-        public static readonly ExportVersion V346 = new ExportVersion(345, "346");
+        public static readonly ExportVersion V346 = new ExportVersion(346, "346");
 
         /// <summary>
         /// Whenever a new version is hit, this will need to be updated
