@@ -92,7 +92,7 @@ namespace CymeVik.Business.ImportExport.DataDictionary
             // The cast assumes the cell holds text; a non-string, non-null cell value throws here.
             if (valueAsObject == System.DBNull.Value || ((string)valueAsObject) == "")
             {
-                return default(T);
+                return defaultValue;
             }
 
             valueAsObject = valueAsObject.ToString().Trim();
