@@ -503,7 +503,7 @@ namespace CymeVik.Business.ImportExport.Portals
                 throw new Exception("Portal Import File cannot contain more than one portal tag");
             }
 
-            return node.FirstChild;
+            return portalNodes[0].FirstChild;
         }
 
         /// <summary>
