@@ -104,7 +104,7 @@ namespace CymeVik.Business.ImportExport.Projects
                     {
                         var warning = new ValidationMessage("SiteDoesNotExist", siteCode);
                         _warnings.Add(warning);
-                        return;
+                        continue;
                     }
 
                     user.SetProjectSiteRole(role, _projectId, site.SiteId, true);
