@@ -279,7 +279,7 @@ namespace CymeVik.Business.ImportExport.Raw.Upgrades
 			RawUpgradeUtils.AddFile(
 				zipFile,
 				"Filter.csv.dt",
-				"ColumnName,ColumnSize,DataTypeName\r\nFilterGlobalId,16,uniqueidentifier\r\nIntervalGlobalId,16,uniqueidentifier\r\nOutputIntervalGlobalId,16,uniqueidentifier\r\nMedicationGlobalId,16,uniqueidentifier\r\nMedicationGroupGlobalId,16,uniqueidentifier\r\nCurrentVariableGlobalId,16,uniqueidentifier\r\nCategoryId,4,int\r\nDataSetVariableAlias,5,varchar\r\nSystemVariableId,4,int");
+				"ColumnName,ColumnSize,DataTypeName\r\nGlobalId,16,uniqueidentifier\r\nOutputIntervalGroupGlobalId,16,uniqueidentifier\r\nIsForSubjectVariablesOnly,1,bit\r\nFilterName,80,varchar\r\nDescription,500,varchar\r\nRawWhereClause,2147483647,varchar\r\nWhereClause,2147483647,varchar");
 		}
 
 		private static void OutputInterval(ICSharpCode.SharpZipLib.Zip.ZipFile zipFile)
