@@ -230,12 +230,12 @@ DisplayOrder,4,int
             RawUpgradeUtils.AddColumnDefinition(zipFile, "Interval.csv.dt", "Closable", "1", "bit");
             RawUpgradeUtils.AddColumnOfData(zipFile, "Interval.csv", "Closable", "0");
 
-            // The definition name has a trailing space while the data column name does not. Same
+            // The definition name matches the data column name. Same
             // for Foreground.
-            RawUpgradeUtils.AddColumnDefinition(zipFile, "Interval.csv.dt", "Background ", "80", "varchar");
+            RawUpgradeUtils.AddColumnDefinition(zipFile, "Interval.csv.dt", "Background", "80", "varchar");
             RawUpgradeUtils.AddColumnOfData(zipFile, "Interval.csv", "Background", "");
 
-            RawUpgradeUtils.AddColumnDefinition(zipFile, "Interval.csv.dt", "Foreground ", "80", "varchar");
+            RawUpgradeUtils.AddColumnDefinition(zipFile, "Interval.csv.dt", "Foreground", "80", "varchar");
             RawUpgradeUtils.AddColumnOfData(zipFile, "Interval.csv", "Foreground", "");
         }
 
