@@ -88,7 +88,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Export
         {
             // Matching is case-insensitive, because Excel rejects sheet names that differ only in
             // case.
-            HashSet<string> sheetNames = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase);
+            HashSet<string> sheetNames = new HashSet<string>(SheetDefinitions.Select(d => d.SheetName), System.StringComparer.OrdinalIgnoreCase);
             foreach (IntervalDataSet.IntervalRow intervalRow in intervalTable)
             {
                 var intervalId = intervalRow.IntervalId;
