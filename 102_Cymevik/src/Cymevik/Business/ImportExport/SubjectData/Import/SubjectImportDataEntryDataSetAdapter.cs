@@ -273,7 +273,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
             if (StringUtils.IsEmpty(valueStr)) return;
 
             // Choice values are matched as doubles, so "1" and "1.0" find the same choice.
-            var value = double.Parse(valueStr, NumberStyles.Float);
+            var value = double.Parse(valueStr, NumberStyles.Float, CultureInfo.InvariantCulture);
             var pickListRow = variableDataSet.VariablePickListElement.FindByVariableIdVariablePickListElementValue(variableId, value);
 
             if (pickListRow != null)
@@ -297,7 +297,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
 
             if (StringUtils.IsEmpty(valueStr)) return;
 
-            var value = double.Parse(valueStr, NumberStyles.Float);
+            var value = double.Parse(valueStr, NumberStyles.Float, CultureInfo.InvariantCulture);
             var pickListRow = variableDataSet.VariablePickListElement.FindByVariableIdVariablePickListElementValue(variableId, value);
 
             if (pickListRow != null)
