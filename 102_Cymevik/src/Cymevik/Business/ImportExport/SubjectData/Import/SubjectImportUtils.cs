@@ -192,7 +192,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import {
                 }
 
                 var valueObj = ConvertVariableValueToType(variable.VariableType, variableValue);
-                if (currentVariableValue.Value != valueObj) {
+                if (!Object.Equals(currentVariableValue.Value, valueObj)) {
                     result.ValueUpdated = true;
                     currentVariableValue.Value = valueObj;
                 }
@@ -333,7 +333,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import {
         }
 
         internal static Boolean? GetYesNoValue(SubjectImportSystemColumn column, DataRow subjectRow) {
-            var value = GetValueFromColumn(column, subjectRow).ToUpper();
+            var value = GetValueFromColumn(column, subjectRow)?.ToUpper();
             // Matching is case-insensitive after ToUpper. Any other text gives null rather than
             // false.
             if (value == "1" || value == "Y" || value == "YES")
