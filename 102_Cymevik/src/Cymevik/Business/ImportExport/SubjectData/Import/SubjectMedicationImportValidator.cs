@@ -63,15 +63,15 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
 					int? medicationId =
 						_medicationImporter.ValidateTradeNameAndGetMedicationId(referenceId, subjectMedicationRow, actionPlan);
 
-					SetErrorIfRequiredFieldMissing(SubjectImportSystemColumn.BeginDate, subjectMedicationRow, actionPlan);
-					SetErrorIfRequiredFieldMissing(SubjectImportSystemColumn.MedicationDose, subjectMedicationRow, actionPlan);
-					SetErrorIfRequiredFieldMissing(SubjectImportSystemColumn.TimesPerDay, subjectMedicationRow, actionPlan);
+					bool requiredPresent = SetErrorIfRequiredFieldMissing(SubjectImportSystemColumn.BeginDate, subjectMedicationRow, actionPlan);
+					requiredPresent &= SetErrorIfRequiredFieldMissing(SubjectImportSystemColumn.MedicationDose, subjectMedicationRow, actionPlan);
+					requiredPresent &= SetErrorIfRequiredFieldMissing(SubjectImportSystemColumn.TimesPerDay, subjectMedicationRow, actionPlan);
 
 					ValidateEndDateAfterBeginDate(referenceId, subjectMedicationRow, actionPlan);
 
 					// Statistics are gathered only for rows whose column values passed. Their
 					// numbers are safe to parse there.
-					if (ValidateVariableValues(subjectMedicationRow, referenceId, _importMappings, actionPlan))
+					if (ValidateVariableValues(subjectMedicationRow, referenceId, _importMappings, actionPlan) && requiredPresent)
 					{
 						AddToDetailedStatistics(subjectMedicationRow, referenceId, medicationId, actionPlan);
 					}
