@@ -58,7 +58,15 @@ namespace CymeVik.Business.Imports.Cdisc
 
             var importer = new CdiscImporter(document, options);
 
-            importer.ImportOdm();
+            try
+            {
+                importer.ImportOdm();
+            }
+            catch
+            {
+                importer.Rollback();
+                throw;
+            }
 
             return importer;
         }
