@@ -73,9 +73,12 @@ namespace CymeVik.Business.Imports.Cdisc
             interval.IsBaseline = GetNodeAttributeBoolean(studyEventDefExt, "IsBaseline", false);
             interval.IsIntervalFixed = GetNodeAttributeBoolean(studyEventDefExt, "IsIntervalFixed", false);
             interval.MaxBeforeAfterTimeUnit = GetNodeAttributeString(studyEventDefExt, "MaxBeforeAfterTimeUnit");
-            interval.MaxTimeUnitsAfterInterval = GetNodeAttributeNullableInt(studyEventDefExt, "MaxSTimeUnitesAfterInterval").Value;
-            interval.MaxTimeUnitsBeforeInterval = GetNodeAttributeNullableInt(studyEventDefExt, "MaxSTimeUnitesBeforeInterval").Value;
-            interval.TimeUnitsFromBaseline = GetNodeAttributeNullableInt(studyEventDefExt, "TimeUnitsFromBaseline").Value;
+            int? maxTimeUnitsAfterInterval = GetNodeAttributeNullableInt(studyEventDefExt, "MaxSTimeUnitesAfterInterval");
+            if (maxTimeUnitsAfterInterval.HasValue) interval.MaxTimeUnitsAfterInterval = maxTimeUnitsAfterInterval.Value;
+            int? maxTimeUnitsBeforeInterval = GetNodeAttributeNullableInt(studyEventDefExt, "MaxSTimeUnitesBeforeInterval");
+            if (maxTimeUnitsBeforeInterval.HasValue) interval.MaxTimeUnitsBeforeInterval = maxTimeUnitsBeforeInterval.Value;
+            int? timeUnitsFromBaseline = GetNodeAttributeNullableInt(studyEventDefExt, "TimeUnitsFromBaseline");
+            if (timeUnitsFromBaseline.HasValue) interval.TimeUnitsFromBaseline = timeUnitsFromBaseline.Value;
             string subjectDataEntryInstructionTemplate = GetNodeTextString(studyEventDefExt, "SubjectDataEntryInstructionTemplate");
             if (!string.IsNullOrEmpty(subjectDataEntryInstructionTemplate))
             {
