@@ -88,10 +88,12 @@ namespace CymeVik.Business.Imports.Cdisc
 
             project.DataEntryCss = GetNodeTextString(elm, "DataEntryCss");
             project.DataEntryScript = GetNodeTextString(elm, "DataEntryScript");
-            project.SubjectWelcomeEmailBody = GetNodeTextString(elm, "SubjectNotificationBody");
-            project.SubjectWelcomeEmailFrom = GetNodeTextString(elm, "SubjectNotificationFrom");
-            project.SubjectWelcomeEmailSubject = GetNodeTextString(elm, "SubjectNotificationSubject");
-            project.SubjectWelcomeEmailTo = GetNodeTextString(elm, "SubjectNotificationTo");
+            // The exporters write the notification settings first and the welcome settings second,
+            // under the same element names, so the welcome settings are read from the last ones.
+            project.SubjectWelcomeEmailBody = GetNodeTextString(elm, "SubjectNotificationBody[last()]");
+            project.SubjectWelcomeEmailFrom = GetNodeTextString(elm, "SubjectNotificationFrom[last()]");
+            project.SubjectWelcomeEmailSubject = GetNodeTextString(elm, "SubjectNotificationSubject[last()]");
+            project.SubjectWelcomeEmailTo = GetNodeTextString(elm, "SubjectNotificationTo[last()]");
             project.SubjectNotificationEmailBody = GetNodeTextString(elm, "SubjectNotificationBody");
             project.SubjectNotificationEmailFrom = GetNodeTextString(elm, "SubjectNotificationFrom");
             project.SubjectNotificationEmailSubject = GetNodeTextString(elm, "SubjectNotificationSubject");
