@@ -8,7 +8,7 @@ namespace CymeVik.Business.Imports.Cdisc
     {
         public const string CODE_LIST_EXT = "CodeListExt";
         public const string CODE_LIST_ITEM_EXT = "CodeListItem";
-        public const string DATETIME_FORMAT = "yyyy-MM-ddThh:mm:ss";
+        public const string DATETIME_FORMAT = "yyyy-MM-ddTHH:mm:ss";
         public const string FORM_REF_EXT = "FormRefExt";
         public const string ITEM_GROUP_DEF_EXT = "ItemGroupDefExt";
         public const string ITEM_DEF_EXT = "ItemDefExt";
