@@ -66,9 +66,11 @@ namespace CymeVik.Business.Imports.Medications
 
         public IList<ValidationMessage> Import()
         {
-            // The validator's result is discarded, so this check only sees errors added to the
-            // importer's own list.
-            Validate();
+            // The validator's messages are added to the importer's own list before this check.
+            foreach (ValidationMessage message in Validate())
+            {
+                _errors.Add(message);
+            }
             if (_errors.Count != 0)
             {
                 return _errors;
