@@ -174,8 +174,8 @@ namespace CymeVik.Business.Imports.ProjectImport
 			variable.IncludeMissingValuesForExpression = dataStore.GetAttribute("includeMissingValuesForExpression", variable.IncludeMissingValuesForExpression);
 			variable.DisplayRequiredFieldIndicator = dataStore.GetAttribute("displayRequiredFieldIndicator", variable.DisplayRequiredFieldIndicator);
 			variable.IndentLevel = dataStore.GetAttribute("indentLevel", variable.IndentLevel);
-			// The "numbered" attribute is written straight into NotNumbered, with no inversion.
-			variable.NotNumbered = dataStore.GetAttribute("numbered", variable.NotNumbered);
+			// The "numbered" attribute is inverted into NotNumbered.
+			variable.NotNumbered = !dataStore.GetAttribute("numbered", !variable.NotNumbered);
 			variable.NumberOfTextLines = dataStore.GetAttribute<Int32?>("numberOfTextLines", variable.NumberOfTextLines);
 			variable.PromptWidth = dataStore.GetAttribute<Int32?>("promptWidth", variable.PromptWidth);
 			variable.AnswerWidth = dataStore.GetAttribute<Int32?>("answerWidth", variable.AnswerWidth);
@@ -280,14 +280,14 @@ namespace CymeVik.Business.Imports.ProjectImport
 
 			// These defaults apply only when an attribute is absent. The notification subject
 			// reuses the welcome wording.
-			project.SubjectWelcomeEmailTo = welcomeEmailElement.GetAttribute("to", "(%FirstName% %LastName%) %EmailAddress%");
-			project.SubjectWelcomeEmailFrom = welcomeEmailElement.GetAttribute("from", "(Study Coordinator) studyCoordinator@mydomain.com");
-			project.SubjectWelcomeEmailSubject = welcomeEmailElement.GetAttribute("subject", "Welcome to the %ProjectNameForSubjects% project.");
+			project.SubjectWelcomeEmailTo = welcomeEmailElement.ToDataStore().GetAttribute("to", "(%FirstName% %LastName%) %EmailAddress%");
+			project.SubjectWelcomeEmailFrom = welcomeEmailElement.ToDataStore().GetAttribute("from", "(Study Coordinator) studyCoordinator@mydomain.com");
+			project.SubjectWelcomeEmailSubject = welcomeEmailElement.ToDataStore().GetAttribute("subject", "Welcome to the %ProjectNameForSubjects% project.");
 			project.SubjectWelcomeEmailBody = welcomeEmailElement.InnerText;
 
-			project.SubjectNotificationEmailTo = subjectNotificationEmailElement.GetAttribute("to", "(%FirstName% %LastName%) %EmailAddress%");
-			project.SubjectNotificationEmailFrom = subjectNotificationEmailElement.GetAttribute("from", "(Study Coordinator) studyCoordinator@mydomain.com");
-			project.SubjectNotificationEmailSubject = subjectNotificationEmailElement.GetAttribute("subject", "Welcome to the %ProjectNameForSubjects% project.");
+			project.SubjectNotificationEmailTo = subjectNotificationEmailElement.ToDataStore().GetAttribute("to", "(%FirstName% %LastName%) %EmailAddress%");
+			project.SubjectNotificationEmailFrom = subjectNotificationEmailElement.ToDataStore().GetAttribute("from", "(Study Coordinator) studyCoordinator@mydomain.com");
+			project.SubjectNotificationEmailSubject = subjectNotificationEmailElement.ToDataStore().GetAttribute("subject", "Welcome to the %ProjectNameForSubjects% project.");
 			project.SubjectNotificationEmailBody = subjectNotificationEmailElement.InnerText;
 		}
 
