@@ -255,7 +255,7 @@ namespace CymeVik.Business.Imports.SubjectData
             }
 
             string value = SubjectImportUtils.GetValueFromColumn(SubjectImportSystemColumn.Email, subjectRow);
-            bool result = System.Text.RegularExpressions.Regex.IsMatch(value, "^[ ]*[a-zA-Z0-9._%-]+@[a-zA-Z0-9._%-]+\\.[a-zA-Z]{2,4}[ ]*$");
+            bool result = System.Text.RegularExpressions.Regex.IsMatch(value, "^[ ]*[a-zA-Z0-9._%+-]+@[a-zA-Z0-9._%-]+\\.[a-zA-Z]{2,}[ ]*$");
 
             if (!result)
             {
