@@ -79,16 +79,16 @@ namespace CymeVik.Business.Imports.SubjectData
 					int? medicationId = _medicationImporter.ValidateTradeNameAndGetMedicationId(
 						referenceId, dataRow, actionPlan);
 
-					SetErrorIfRequiredFieldMissing(SubjectImportSystemColumn.BeginDate, dataRow, actionPlan);
-					SetErrorIfRequiredFieldMissing(SubjectImportSystemColumn.MedicationDose, dataRow, actionPlan);
-					SetErrorIfRequiredFieldMissing(SubjectImportSystemColumn.TimesPerDay, dataRow, actionPlan);
+					bool hasRequiredFields = SetErrorIfRequiredFieldMissing(SubjectImportSystemColumn.BeginDate, dataRow, actionPlan);
+					hasRequiredFields &= SetErrorIfRequiredFieldMissing(SubjectImportSystemColumn.MedicationDose, dataRow, actionPlan);
+					hasRequiredFields &= SetErrorIfRequiredFieldMissing(SubjectImportSystemColumn.TimesPerDay, dataRow, actionPlan);
 					ValidateEndDateAfterBeginDate(referenceId, dataRow, actionPlan);
 
-					// Only rows whose optional values all validate feed the duplicate and
+					// Only rows whose required fields are present and whose values all validate feed the duplicate and
 					// new-medication statistics. Required-field and date-order errors are still
 					// recorded either way.
 					bool isValid = ValidateVariableValues(dataRow, referenceId, _importMappings, actionPlan);
-					if (isValid)
+					if (isValid && hasRequiredFields)
 					{
 						AddToDetailedStatistics(dataRow, referenceId, medicationId, actionPlan);
 					}
@@ -115,9 +115,8 @@ namespace CymeVik.Business.Imports.SubjectData
 				SubjectImportSystemColumn.AdministrationRoute, dataRow);
 			int? administrationRouteId =
 				_medicationImporter.ConvertAdministrationRouteNameToId(administrationRouteName);
-			// .Value assumes BeginDate parsed to a date. Begin date is required, but a missing one
-			// only records an error and does not stop this call, so a null here throws
-			// InvalidOperationException.
+			// .Value assumes BeginDate parsed to a date. Begin date is required, and a missing one
+			// records an error and keeps the caller from making this call.
 			DateTime beginDate = SubjectImportUtils.GetDateValue(SubjectImportSystemColumn.BeginDate,
 				dataRow).Value;
 			DateTime? endDate = SubjectImportUtils.GetDateValue(SubjectImportSystemColumn.EndDate,
@@ -126,8 +125,8 @@ namespace CymeVik.Business.Imports.SubjectData
 				dataRow);
 			// Int32.Parse and Double.Parse are reached only after ValidateVariableValues reported
 			// the row valid, and that check covers TimesPerDay and MedicationDose only when they
-			// are non-blank. A blank required field adds an error but leaves isValid true, so a
-			// blank value can reach these parses.
+			// are non-blank. A blank required field adds an error and keeps the caller from
+			// making this call, so a blank value does not reach these parses.
 			int timesPerDay = Int32.Parse(timesPerDayString);
 			string medicationDoseString = SubjectImportUtils.GetValueFromColumn(SubjectImportSystemColumn.MedicationDose,
 				dataRow);
