@@ -18,6 +18,7 @@ namespace CymeVik.Business.Intervals
 		public EncounterHolder(EncounterDataSet _encounterDataSet, VariableDataEntryDataSet dataEntryDataSet)
 			: base(_encounterDataSet.Encounter.Count > 0 && _encounterDataSet.Encounter[0].CanUpgrade, dataEntryDataSet)
 		{
+			this._encounterDataSet = _encounterDataSet;
 		}
 
 		#region Overrides
