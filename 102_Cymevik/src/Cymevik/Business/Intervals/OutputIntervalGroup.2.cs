@@ -62,7 +62,10 @@ namespace CymeVik.Business.Intervals
 			// A group already cloned in this pass is returned as is, so cycles or shared
 			// references between entities end with one copy each rather than endless recursion.
 			if (state.CopiedEntities.TryGetValue(this, out var copiedEntity))
+			{
+				state.HasCloneOriginalIdValue = originalHasCloneOriginalIdValue;
 				return copiedEntity as OutputIntervalGroup;
+			}
 
 			var clone = new OutputIntervalGroup() {
 				IntervalGroupName = IntervalGroupName,
