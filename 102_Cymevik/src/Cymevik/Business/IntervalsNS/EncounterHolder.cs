@@ -28,7 +28,7 @@ namespace CymeVik.Business.IntervalsNS
             : base(((encounterDataSet.Encounter.Count > 0) && encounterDataSet.Encounter[0].CanUpgrade), dataEntryDataSet)
         {
             _intervalId = intervalId;
-
+            _encounterDataSet = encounterDataSet;
         }
 
         #endregion
