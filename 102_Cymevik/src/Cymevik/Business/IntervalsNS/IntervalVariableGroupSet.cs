@@ -49,7 +49,9 @@ namespace CymeVik.Business.IntervalsNS
             var ids = new List<int>();
             foreach (VariableGroupLinkDataSet.VariableGroupRow row in _dataTable)
             {
-                ids.Add(row.VariableGroupId);
+                ids.Add(row.RowState == DataRowState.Deleted
+                    ? (int) row[_dataTable.VariableGroupIdColumn, DataRowVersion.Original]
+                    : row.VariableGroupId);
             }
             return ids;
         }
@@ -155,7 +157,8 @@ namespace CymeVik.Business.IntervalsNS
                 // numbers.
                 if (vg.RowState != DataRowState.Deleted && vg.RowState != DataRowState.Detached)
                 {
-                    var unModified = vg.RowState == DataRowState.Unchanged && vg.DisplayOrder == i + 1;
+                    var unModified = vg.RowState == DataRowState.Unchanged && vg.DisplayOrder == i + 1
+                        && !vg.IsIntervalDisplayOrderNull() && vg.IntervalDisplayOrder == i + 1;
                     vg.DisplayOrder = i + 1;
                     vg.IntervalDisplayOrder = i + 1;
                     if (unModified)
@@ -214,7 +217,7 @@ namespace CymeVik.Business.IntervalsNS
             }
 
             // Keep the interval variable group display order unchanged if it hasn't been modified. 
-            var isIntervalOrderModified1 = Math.Abs(GetIntervalDisplayOrder(row1) - GetDisplayOrder(row1)) < 0.0001;
+            var isIntervalOrderModified1 = Math.Abs(GetIntervalDisplayOrder(row1) - GetDisplayOrder(row1)) > 0.0001;
             var isIntervalOrderModified2 = Math.Abs(GetIntervalDisplayOrder(row2) - GetDisplayOrder(row2)) > 0.0001;
             if (!isIntervalOrderModified1 && isIntervalOrderModified2)
             {
