@@ -257,7 +257,8 @@ namespace CymeVik.Business.IntervalsNS
 			// too, and only the first match is returned.
 			var overlappingInterval =
 				_dataSet.OutputInterval
-				.Where(i => i.OutputIntervalId != thisOutputIntervalId &&
+				.Where(i => i.RowState != DataRowState.Deleted &&
+					i.OutputIntervalId != thisOutputIntervalId &&
 					(i.SecondsFromBaseline - i.MaxSecondsBeforeInterval) <= latestTime &&
 					!((i.SecondsFromBaseline + i.MaxSecondsAfterInterval) < earliestTime))
 				.FirstOrDefault();
@@ -293,7 +294,7 @@ namespace CymeVik.Business.IntervalsNS
 			// A null IsBaseline is treated as not baseline.
 			var existing =
 				_dataSet.OutputInterval
-				.Where(i => (!i.IsIsBaselineNull() && i.IsBaseline))
+				.Where(i => (i.RowState != DataRowState.Deleted && !i.IsIsBaselineNull() && i.IsBaseline))
 				.Any();
 
 			return existing;
@@ -322,6 +323,10 @@ namespace CymeVik.Business.IntervalsNS
 			for (int i = 0; i < dataSet.OutputInterval.Count; i++)
 			{
 				OutputIntervalDataSet.OutputIntervalRow dataRow = dataSet.OutputInterval[i];
+				if (dataRow.RowState == DataRowState.Deleted)
+				{
+					continue;
+				}
 				int id = dataRow.OutputIntervalId;
 				OutputInterval outputInterval = new OutputInterval(_userId, id, dataSet);
 				// Throws on a duplicate OutputIntervalId in the data set.
