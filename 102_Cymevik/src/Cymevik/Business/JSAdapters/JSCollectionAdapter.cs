@@ -76,8 +76,8 @@ namespace CymeVik.Business.JSAdapters
 
 		/// <summary>
 		/// Existing adapters are applied first, then new objects are added, then removed entities
-		/// are taken out of the original list. Running apply() twice adds the new objects again,
-		/// because the new and removed lists are never cleared.
+		/// are taken out of the original list. The new and removed lists are cleared afterwards,
+		/// so running apply() again does not repeat these changes.
 		/// </summary>
 		public override void apply()
 		{
@@ -104,6 +104,9 @@ namespace CymeVik.Business.JSAdapters
 			{
 				OriginalList.Remove(adapter.Entity);
 			}
+
+			NewEntities.Clear();
+			RemovedEntities.Clear();
 		}			
 		
 		protected override object SetAt(int index, object value)
@@ -120,7 +123,7 @@ namespace CymeVik.Business.JSAdapters
 				// if we are reupdating a new entity, then remove it.
 				NewEntities.Remove((DynamicObject)existing);
 			}
-			else if (existing != null)
+			else if (existing is TAdapter)
 			{
 				RemovedEntities.Add((TAdapter)existing);
 			}
