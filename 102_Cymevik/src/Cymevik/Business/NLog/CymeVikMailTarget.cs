@@ -34,6 +34,7 @@ namespace CymeVik.Business.NLog
             this.Body = "${message}${newline}";
             this.Subject = "Message from NLog on ${machinename}";
             this.Encoding = System.Text.Encoding.UTF8;
+            this.Enabled = "true";
         }
         /// <summary>
         /// Gets or sets the From address.
@@ -331,21 +332,21 @@ namespace CymeVik.Business.NLog
             // A non-empty configured error address replaces the configured To list entirely.
             if(!string.IsNullOrEmpty(ApplicationContext.CymeVikSettings.ErrorEmailAddress))
                 to = ApplicationContext.CymeVikSettings.ErrorEmailAddress;
-            // Addresses are separated by semicolons; an empty entry, such as from a trailing ";",
-            // makes Add throw and the whole batch fails.
-            foreach (var address in to.Split(';'))
+            // Addresses are separated by semicolons; empty entries, such as from a trailing ";",
+            // are skipped.
+            foreach (var address in to.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 msg.To.Add(address);
             }
 
             if (this.Bcc != null)
-                foreach (var address in this.Bcc.Render(logEvent).Split(';'))
+                foreach (var address in this.Bcc.Render(logEvent).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     msg.Bcc.Add(address);
                 }
 
             if (this.CC != null)
-                foreach (var address in this.CC.Render(logEvent).Split(';'))
+                foreach (var address in this.CC.Render(logEvent).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     msg.CC.Add(address);
                 }
