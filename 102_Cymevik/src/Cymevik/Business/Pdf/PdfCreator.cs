@@ -170,10 +170,8 @@ namespace CymeVik.Business.Pdf
             // is 48 × 36 inches at 72 points per inch. The orientation is also set below.
             if (layout.PageSize == CymeVik.Business.Reports.PageSize.Poster4X3)
             {
-                // Width and height in points
-                _pdfConverter.PdfDocumentOptions.PdfPageSize = layout.PageOrientation == CymeVik.Business.Reports.PageOrientation.Landscape 
-                    ? new PdfPageSize(3456, 2592)
-                    : new PdfPageSize(2592, 3456);
+                // Width and height in points, given in portrait; a landscape orientation swaps them
+                _pdfConverter.PdfDocumentOptions.PdfPageSize = new PdfPageSize(2592, 3456);
             }
             else
             {
