@@ -48,7 +48,7 @@ namespace CymeVik.Business.Pdf {
             string headerHtml = Document.Header.Html ?? "";
             int headerHeightPoints = GetPoints(Document.Header.Height);
             string amazon = ResourceContext.UrlProvider.GetApplicationPathWithIpAddressUrl();
-            var headerHtmlElement = new HtmlToPdfElement(0, 0, 0, _pdfConverter.PdfHeaderOptions.HeaderHeight, headerHtml, amazon, 1024, 0);
+            var headerHtmlElement = new HtmlToPdfElement(0, 0, 0, headerHeightPoints, headerHtml, amazon, 1024, 0);
             headerHtmlElement.FitHeight = true;
             headerHtmlElement.EmbedFonts = true;
             _pdfConverter.PdfHeaderOptions.AddElement(headerHtmlElement);
