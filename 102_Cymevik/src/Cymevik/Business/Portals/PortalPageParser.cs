@@ -69,8 +69,8 @@ namespace CymeVik.Business.Portals
                     }
                 }
 
-                // _currentLineNumber and _currentLineIndex are never reset between calls, so line
-                // and column numbers carry over from an earlier parse on the same instance.
+                // _currentLineNumber and _currentLineIndex are reset at the start of each call, so
+                // line and column numbers always refer to the current text.
                 SetLineIndexProperties(charactersInMatch, c);
             }
 
@@ -81,6 +81,8 @@ namespace CymeVik.Business.Portals
         {
             _commentEndValue = null;
             _isInComment = false;
+            _currentLineNumber = 0;
+            _currentLineIndex = 0;
             _result = new StringBuilder(text.Length);
             _textBeingProcesssed = text;
         }
@@ -131,9 +133,12 @@ namespace CymeVik.Business.Portals
             for (; i < _textBeingProcesssed.Length; i++)
             {
                 var c = _textBeingProcesssed[i];
-                IncrementLineNumberIfNewLine(c);
 
-                if (!IsValidCharacter(i, isInReadLiteralParentheses, isInFunctionCallParentheses))
+                if (IsValidCharacter(i, isInReadLiteralParentheses, isInFunctionCallParentheses))
+                {
+                    IncrementLineNumberIfNewLine(c);
+                }
+                else
                 {
                     if (i == indexOfPound + 1 && c == '#') // "##" not valid at beginning
                     {
