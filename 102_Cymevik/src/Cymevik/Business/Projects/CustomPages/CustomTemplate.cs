@@ -38,8 +38,9 @@ namespace CymeVik.Business.Projects.CustomPages {
 			var html2Script = new StringBuilder();
 			foreach (var javaScriptTag in javaScriptTags) {
 				// A tag is replaced only where no letter or digit follows it, so "@Name" leaves
-				// "@NameFull" alone.
-				this.Html = Regex.Replace(this.Html, "@" + javaScriptTag + "(?![a-zA-Z0-9])", "<span class='StxInlineReplace" + javaScriptTag + "'></span>");
+				// "@NameFull" alone, and only where no word character precedes it, so an e-mail
+				// address such as "info@Name.org" is left alone.
+				this.Html = Regex.Replace(this.Html, @"(?<!\w)@" + javaScriptTag + "(?![a-zA-Z0-9])", "<span class='StxInlineReplace" + javaScriptTag + "'></span>");
 
 				// Each tag is emitted as a bare JavaScript identifier, so a global of that name
 				// must exist when the page loads.
@@ -54,7 +55,7 @@ namespace CymeVik.Business.Projects.CustomPages {
 		}
 
 		public static IEnumerable<string> GetJavaScriptTags(string input) {
-			var regexp = @"@[a-zA-Z][a-zA-Z0-9]*";
+			var regexp = @"(?<!\w)@[a-zA-Z][a-zA-Z0-9]*";
 			var matches = Regex.Matches(input, regexp, RegexOptions.IgnoreCase);
 			var retval = new List<string>();
 			foreach (var item in matches) {
