@@ -166,11 +166,11 @@ namespace CymeVik.Business.Projects
 				if(requiredType == RequiredType.RequiredValidated || 
 					requiredType == RequiredType.RequiredInvalidated)
 				{
-					// A required variable counts as incomplete when exactly one value row exists
-					// for it; no row, or several rows, are not reported.
+					// A required variable counts as incomplete when no value row exists
+					// for it.
 					string expr = "VariableId=" + variableRow.VariableId;
 					DataRow[] values = _project.ProjectCustomVariable.VariableValue.Select(expr);
-					if(values.Length == 1)
+					if(values.Length == 0)
 					{
 						_incompleteProjectVariables.Add(variableRow);
 					}					
