@@ -364,9 +364,9 @@ namespace CymeVik.Business.Projects
             foreach (UserRoleProjectSiteDataSet.UserRoleProjectSiteRow userRoleProjectSiteRow in this._userRoleProjectSiteDataSet.UserRoleProjectSite)
             {
                 // Unlike the other lookups, ANY_PROJECT_ROLE is not treated as a wildcard here,
-                // and SiteId is read without a null check on the matching row.
+                // and a matching row with no site gives int.MinValue.
                 if (UserRoleEnum.GetRoleFromId(userRoleProjectSiteRow.RoleId) == role)
-                    return userRoleProjectSiteRow.SiteId;
+                    return userRoleProjectSiteRow.IsSiteIdNull() ? int.MinValue : userRoleProjectSiteRow.SiteId;
             }
             // int.MinValue signals that no row holds the role, the same value used for rows
             // without a site.
