@@ -198,7 +198,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
 					{
 						// Text that cannot be converted to the variable's type is treated as less
 						// than the stored value, so it can match only "<>", "!=", ">" and ">=".
-						valueCompareResult = -1;
+						valueCompareResult = 1;
 					}
 					else
 					{
