@@ -125,7 +125,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
 
         public System.DateTime StartDateDate
         {
-            get { return _startDate.Value; }
+            get { return _startDate.IsNull ? System.DateTime.MinValue : _startDate.Value; }
         }
 
         public virtual object TimesPerDay
