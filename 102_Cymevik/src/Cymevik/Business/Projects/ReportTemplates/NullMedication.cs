@@ -5,7 +5,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
     public class NullMedication : Medication
     {
         public NullMedication() : base("", "", "", SqlDateTime.Null, 
-            SqlDateTime.Null, -1M, "", int.MinValue, SqlInt32.Null)
+            SqlDateTime.Null, decimal.MinValue, "", int.MinValue, SqlInt32.Null)
         {
             // intentionally empty
         }
