@@ -69,31 +69,40 @@ namespace CymeVik.Business.Projects.ReportTemplates
             // gvv reads from this field, so it must be set before any script in this set runs.
             _currentVariableValues = dependentVariableValues;
 
-            // For each, evaluate the Js.
-            foreach (DictionaryEntry entry in dependentVariableValues)
+            // The pass is repeated, at most once per value and until a pass changes nothing, so a
+            // calculation that reads another calculation sees its worked-out value whatever the
+            // enumeration order.
+            bool changed = true;
+            for (int pass = 0; changed && pass < dependentVariableValues.Count; pass++)
             {
-                VariableValue value = (VariableValue)entry.Value;
-                if (value.VariableType == VariableType.NumericCalculation)
+                changed = false;
+
+                // For each, evaluate the Js.
+                foreach (DictionaryEntry entry in dependentVariableValues)
                 {
-                    // We know we need to do the calc
-                    int varid = (int)entry.Key;
+                    VariableValue value = (VariableValue)entry.Value;
+                    if (value.VariableType == VariableType.NumericCalculation)
+                    {
+                        // We know we need to do the calc
+                        int varid = (int)entry.Key;
 
-                    CymeVik.Business.Variables.Variable variable = GetVariable(varid);
-                    string js = variable.ExecutableExpression;
-                    string udfs = variable.ExecutableUserDefinedFunctions;
+                        CymeVik.Business.Variables.Variable variable = GetVariable(varid);
+                        string js = variable.ExecutableExpression;
+                        string udfs = variable.ExecutableUserDefinedFunctions;
 
-                    // Every occurrence of the text "gvv" is rewritten, including inside names or
-                    // strings that merely contain it.
-                    js = js.Replace("gvv", "evaluator.gvv"); // replace existing calls to gvv(...)
-                    udfs = udfs == null ? null : udfs.Replace("gvv", "evaluator.gvv");
+                        // Every occurrence of the text "gvv" is rewritten, including inside names or
+                        // strings that merely contain it.
+                        js = js.Replace("gvv", "evaluator.gvv"); // replace existing calls to gvv(...)
+                        udfs = udfs == null ? null : udfs.Replace("gvv", "evaluator.gvv");
 
-                    ScriptEvaluator eval = new ScriptEvaluator(ScriptLanguage.JavaScript, js, udfs);
-                    eval.AddObject("evaluator", this);
+                        ScriptEvaluator eval = new ScriptEvaluator(ScriptLanguage.JavaScript, js, udfs);
+                        eval.AddObject("evaluator", this);
 
-                    string result = eval.Evaluate();
-                    // Later calculations in the same loop see this result through gvv, so the
-                    // outcome depends on dictionary enumeration order.
-                    value.Value = result;
+                        string result = eval.Evaluate();
+                        if (result != value.Value)
+                            changed = true;
+                        value.Value = result;
+                    }
                 }
             }
         }
