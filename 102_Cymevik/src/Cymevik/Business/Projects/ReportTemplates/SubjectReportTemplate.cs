@@ -287,7 +287,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
 		/// </summary>
 		public void ResetAliasRows()
 		{
-            if (IsExecutableTemplateNull)
+            if (IsExecutableTemplateNull || _expression == null)
             {
                 SetExecutableTemplate(RawTemplate);
             }
@@ -324,7 +324,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
 		{
 			string template = Template;
 			// A template with neither tag has no expressions and is valid.
-			if (template.IndexOf("<%") == -1 && template.IndexOf("%>") == -1)
+			if (template == null || (template.IndexOf("<%") == -1 && template.IndexOf("%>") == -1))
             {
                 // no expressions to test
                 return CollectionUtils.EMPTY_READONLY_ILIST;
@@ -342,7 +342,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
 			}
 
 			//let's be sure the executable template has been created correctly
-            if (IsExecutableTemplateNull)
+            if (IsExecutableTemplateNull || _expression == null)
             {
                 SetExecutableTemplate(RawTemplate);
             }
@@ -499,7 +499,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
         {
 			// Delete only marks rows; they stay in the table until the dataset is saved or
 			// accepted.
-			foreach (SubjectReportTemplateDataSet.SubjectReportTemplateAliasRow row in _dataSet.SubjectReportTemplateAlias)
+			foreach (SubjectReportTemplateDataSet.SubjectReportTemplateAliasRow row in _dataSet.SubjectReportTemplateAlias.Select())
 			{
 				row.Delete();
 			}
@@ -507,7 +507,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
 
         private void DeleteAllIntervalVariableGroupRows()
         {
-			foreach (SubjectReportTemplateDataSet.SubjectReportTemplateIntervalVariableGroupRow row in _dataSet.SubjectReportTemplateIntervalVariableGroup)
+			foreach (SubjectReportTemplateDataSet.SubjectReportTemplateIntervalVariableGroupRow row in _dataSet.SubjectReportTemplateIntervalVariableGroup.Select())
 			{
 				row.Delete();
 			}
