@@ -82,8 +82,8 @@ namespace CymeVik.Business.Projects.ReportTemplates
 
 		public string Value
 		{
-			// A missing value reads as empty, while CompareTo and the parsing properties still see
-			// the stored text.
+			// A missing value reads as empty, while the parsing properties still see the stored
+			// text.
 			get { return IsMissingValue ? "" : _value; }
 			set { _value = value; }
 		}
@@ -95,10 +95,10 @@ namespace CymeVik.Business.Projects.ReportTemplates
 				return 1;
 			}
 			VariableValue comparisonVariableValue = (VariableValue) compareObject;
-			// Emptiness is checked on the raw stored text here, but on the other value's Value
-			// property, which reads as empty when that value is missing.
-			bool currentVariableValueIsNull = StringUtils.IsEmpty(_value);
-			bool comparisonVariableValueIsNull = StringUtils.IsEmpty(comparisonVariableValue.Value);
+			// Emptiness is checked the same way on both sides, so a value flagged as missing
+			// counts as empty on either side.
+			bool currentVariableValueIsNull = this.IsNull;
+			bool comparisonVariableValueIsNull = comparisonVariableValue.IsNull;
 			if (currentVariableValueIsNull)
 			{
 				if (comparisonVariableValueIsNull)
