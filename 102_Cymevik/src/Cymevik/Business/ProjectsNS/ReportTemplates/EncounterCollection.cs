@@ -149,9 +149,19 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
                 return double.NaN;
             }
 
-            // The divisor counts only non-null values, while Sum gives up on any null value, so
-            // the two stay consistent only when Sum succeeds.
-            var count = this.GetCount(variableId);
+            // The divisor counts only the values that Sum added, skipping those flagged as not
+            // part of the encounter.
+            var count = 0;
+            foreach (Encounter encounter in this._encounters)
+            {
+                ReportVariable vv;
+                encounter.Variables.TryGetValue(variableId, out vv);
+                if (vv.value.IsPartOfEncounter)
+                {
+                    count++;
+                }
+            }
+
             return sum / count;
         }
 
@@ -281,9 +291,9 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
         /// <summary />
         public Encounter GetEncounter(int index)
         {
-            // A negative index other than -1 still reaches the indexer and throws; -1, which is
-            // what IndexOf returns when nothing is found, is treated the same way.
-            if (index >= this._encounters.Count)
+            // A negative index, including -1, which is what IndexOf returns when nothing is
+            // found, gives an empty encounter as well.
+            if (index < 0 || index >= this._encounters.Count)
             {
                 return Encounter.Null;
             }
@@ -751,9 +761,14 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
         public Encounter Offset(DateTime encounterDate, int offset)
         {
             // The offset counts positions in list order, not in date order. A date that isn't
-            // found gives an index of -1, so an offset of 1 then returns the first encounter in
-            // the list.
-            return this.GetEncounter(this.IndexOf(encounterDate) + offset);
+            // found gives an empty encounter.
+            var index = this.IndexOf(encounterDate);
+            if (index < 0)
+            {
+                return Encounter.Null;
+            }
+
+            return this.GetEncounter(index + offset);
         }
 
         /// <summary>
