@@ -142,7 +142,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
                 //added to fix Edgecase scenarios where date= starteDate,  because we are truncating the time off it
                 //then it incorrectly sorts.
 
-                if (medication.StartDateDate <= date)
+                if (medication.StartDateDate < date.AddDays(1))
                 {
                     // Both ends are inclusive and no end date means still current; a medication
                     // ending on 3/1 counts on 3/1 but only if its time part is midnight or later.
