@@ -60,18 +60,30 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
         private void ProcessVariables(IDictionary<int, ReportVariable> variables)
         {
             var provider = new ReportVariableProvider(variables);
-            // Values are set in dictionary order, so a calculation that reads another calculation
-            // may see that value before it has been worked out.
+            // Values are set in dictionary order, so the pass is repeated, at most once per calculation
+            // and until a pass changes nothing, to let a calculation that reads a later calculation see
+            // that value once it has been worked out.
+            var calculationCount = 0;
             foreach (var kv in variables)
             {
-                var variableId = kv.Key;
-                var vv = kv.Value.value;
-                if (vv.VariableType == VariableType.NumericCalculation)
+                if (kv.Value.value.VariableType == VariableType.NumericCalculation) calculationCount++;
+            }
+            for (var pass = 0; pass < calculationCount; pass++)
+            {
+                var changed = false;
+                foreach (var kv in variables)
                 {
-                    var v = this.GetVariable(variableId);
-                    var value = EvaluateNumericCalculation(v, provider);
-                    vv.SetValue(value);
+                    var variableId = kv.Key;
+                    var vv = kv.Value.value;
+                    if (vv.VariableType == VariableType.NumericCalculation)
+                    {
+                        var v = this.GetVariable(variableId);
+                        var value = EvaluateNumericCalculation(v, provider);
+                        if (value != vv.ToString()) changed = true;
+                        vv.SetValue(value);
+                    }
                 }
+                if (!changed) break;
             }
         }
 
