@@ -23,6 +23,10 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
         public object gvv(int variableId)
         {
             VariableValue variableValue = (VariableValue)_currentVariableValues[variableId];
+            if (variableValue == null)
+            {
+                return double.NaN;
+            }
             if (variableValue.VariableType.HasNumericValue())
             {
                 return StringUtils.IsEmpty(variableValue.Value) ? double.NaN : variableValue.NumericValue;
