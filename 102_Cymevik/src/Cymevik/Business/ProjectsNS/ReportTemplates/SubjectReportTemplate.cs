@@ -494,6 +494,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 					// after the alias rows.
 					DeleteAllIntervalVariableGroupRows();
 					SetIntervalVariableGroupRows();
+					_hasTemplateThatCanUseVariablesChanged = false;
 				}
 			}
 
