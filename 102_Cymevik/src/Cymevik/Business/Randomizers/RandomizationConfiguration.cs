@@ -367,7 +367,12 @@ namespace CymeVik.Business.Randomizers
       {
          // Rows marked deleted are not filtered out, so a deleted group's code still counts as
          // taken.
-         var other = _dataSet.TreatmentGroup.Where(tg => tg.TreatmentCode == code && tg.TreatmentGroupId != treatmentCodeId).FirstOrDefault();
+         var other = _dataSet.TreatmentGroup.Where(tg =>
+         {
+            var version = tg.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default;
+            return Equals(tg[_dataSet.TreatmentGroup.TreatmentCodeColumn, version], code)
+               && !Equals(tg[_dataSet.TreatmentGroup.TreatmentGroupIdColumn, version], treatmentCodeId);
+         }).FirstOrDefault();
          return other == null;
       }
       #endregion Validation
