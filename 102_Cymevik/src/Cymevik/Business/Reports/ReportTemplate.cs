@@ -70,8 +70,8 @@ namespace CymeVik.Business.Reports {
         private PageLayout _layout = new PageLayout();
 
         /// <summary>
-        /// Built lazily from the current Script and Template; Template's setter clears it, but
-        /// Script's does not, so a script change made after first use is not seen here.
+        /// Built lazily from the current Script and Template; the setters of both clear it, so it
+        /// is rebuilt after either changes.
         /// </summary>
         public ReportTemplateExecutableContent ExecutableTemplate {
             get {
@@ -159,6 +159,8 @@ namespace CymeVik.Business.Reports {
                 if (_script != value) {
                     _isModified = true;
                     _script = value;
+                    ExecutableTemplate = null;
+                    References = null;
                 }
             }
         }
