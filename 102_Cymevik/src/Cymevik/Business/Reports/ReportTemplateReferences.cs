@@ -162,12 +162,13 @@ namespace CymeVik.Business.Reports {
         }
 
         private void SetCommonIntervalIds(VariableAliasProvider aliasProvider) {
+            bool isFirstGroup = true;
             foreach (List<int> intervalIds in GetIntervalsByVariableGroup(aliasProvider).Values) {
-                // The first group's list seeds the set and each later one narrows it. If an
-                // intersection comes out empty, the next group restarts the set from its own list,
-                // so the result is not always the intersection of all groups.
-                if (CommonIntervalIds.Count == 0) {
+                // The first group's list seeds the set and each later one narrows it, so the
+                // result is the intersection of all groups.
+                if (isFirstGroup) {
                     CommonIntervalIds.AddRange(intervalIds);
+                    isFirstGroup = false;
                 } else {
                     CommonIntervalIds = CollectionUtils.FindCommonElements(CommonIntervalIds, new List<int>(intervalIds));
                 }
