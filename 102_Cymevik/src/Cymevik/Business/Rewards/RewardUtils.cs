@@ -35,7 +35,7 @@ namespace CymeVik.Business.Rewards
         /// dollars gives 250.5, which becomes 251.
         /// </summary>
         public static int ConvertDollarsToPoints(int pointsPerDollar, double dollars) =>
-            (int)Math.Ceiling(pointsPerDollar * dollars);
+            (int)Math.Ceiling(pointsPerDollar * (decimal)dollars);
 
         /// <summary>
         /// An explicit override takes precedence. Without one, the study's status decides. This
