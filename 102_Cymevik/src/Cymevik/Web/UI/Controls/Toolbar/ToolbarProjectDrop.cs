@@ -22,13 +22,12 @@ namespace CymeVik.Web.UI.Controls.Toolbar
         }
 
         /// <summary>
-        /// This forwards to the inner drop-down without EnsureChildControls, so subscribing before
-        /// the children exist throws a null reference.
+        /// This forwards to the inner drop-down, creating the children first if needed.
         /// </summary>
         public event EventHandler ProjectChanged
         {
-            add { _dropDownList.ProjectChanged += value; }
-            remove { _dropDownList.ProjectChanged -= value; }
+            add { EnsureChildControls(); _dropDownList.ProjectChanged += value; }
+            remove { EnsureChildControls(); _dropDownList.ProjectChanged -= value; }
         }
 
 	    public bool AllowAll
