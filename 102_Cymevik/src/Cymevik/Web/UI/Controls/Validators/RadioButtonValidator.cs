@@ -36,7 +36,8 @@ namespace CymeVik.Web.UI.Controls.Validators
             htmlGenericControl.Attributes.Add("rel", "stylesheet");
             htmlGenericControl.Attributes.Add("type", "text/css");
 
-            Page.Header.Controls.Add(htmlGenericControl);
+            if (Page.Header.FindControl("cssLinkID") == null)
+                Page.Header.Controls.Add(htmlGenericControl);
 
             //
             // Register the JavaScript File
