@@ -11,13 +11,12 @@ namespace CymeVik.Web.UI.Controls.Validators
 	public class UserPasswordValidator : BaseValidator
 	{
 		/// <summary>
-		/// The ViewState key is "OriginalPassword" even though the property is named for the hashed
-		/// value; keep both in step when renaming.
+		/// Kept in the session rather than ViewState, so the hash is not sent to the browser.
 		/// </summary>
 		public string OriginalHashedPassword
 		{
-			get { return (string)ViewState["OriginalPassword"]; }
-			set { ViewState["OriginalPassword"] = value; }
+			get { return (string)Context.Session["OriginalPassword_" + UniqueID]; }
+			set { Context.Session["OriginalPassword_" + UniqueID] = value; }
 		}
 
 		/// <summary>
