@@ -49,11 +49,10 @@ namespace CymeVik.Web.UI.Core
 
             // gets the folder name --- not quite working as expected, because of other post backs sometimes
             var filePathArray = _type.Name.Split('_');
-            // Assumes the type name has at least three underscore-separated parts; fewer would
-            // index out of range.
+            // A page in the application root has only two parts, and then has no folder name.
             var pageFileName = filePathArray[filePathArray.Length - 2];
             var baseUrlBase = UrlBase.Replace("/" + pageFileName, "");
-            var folderName = filePathArray[filePathArray.Length - 3];
+            var folderName = filePathArray.Length > 2 ? filePathArray[filePathArray.Length - 3] : String.Empty;
             _folderName = baseUrlBase + "/" + folderName; // this is really folder.aspx 
             _pageName = baseUrlBase + "/" + pageFileName;
 
