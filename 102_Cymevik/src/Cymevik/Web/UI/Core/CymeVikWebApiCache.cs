@@ -41,7 +41,7 @@ namespace CymeVik.Web.UI.Core
             var session = GetSession(sessionId);
             // With no cached session, the current time is used as the session start time.
             result = ServiceLocator<IAuthenticationServices>.Instance.GetLoginResult(portal, userId, session?.StartTime??System.DateTime.Now);
-            if (result != null)
+            if (result != null && session != null)
             {
                 SetLoginResult(session, result);
             }
