@@ -39,10 +39,14 @@ namespace CymeVik.Web.UI.Core
                 {
                     return VersionNotSet;
                 }
+                if (_version != null)
+                {
+                    return _version;
+                }
 
                 try
                 {
-                    var connection = SqlExecutor.GetConnection(ApplicationContext.CymeVikSettings.DbConnectionString, false);
+                    using var connection = SqlExecutor.GetConnection(ApplicationContext.CymeVikSettings.DbConnectionString, false);
                     return _version ?? (_version = CymeVikSystemDAO.GetDatabaseVersion(connection));
                 }
                 catch
