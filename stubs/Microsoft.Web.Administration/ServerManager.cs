@@ -18,6 +18,11 @@ namespace Microsoft.Web.Administration
         public SiteCollection Sites { get; private set; }
 
         public ApplicationPoolCollection ApplicationPools { get; private set; }
+
+        // Everything is kept in memory, so there is nothing further to write.
+        public void CommitChanges()
+        {
+        }
     }
 
     public class ApplicationPoolCollection : IEnumerable<ApplicationPool>
