@@ -21,6 +21,7 @@ namespace CymeVik.Web.UI.Core.Iis.Impl
         public void CreateWebSite(string name, string physicalPath, int port)
         {
             _serverManager.Sites.Add(name, physicalPath, port);
+            _serverManager.CommitChanges();
         }
 
         public IIisApplicationPool CreateApplicationPool(string name)
