@@ -109,13 +109,14 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
             originalModelValue = encryptParameters ? EncryptionUtils.EncryptModelParameter(salt, originalModelValue, null) : originalModelValue; 
             
             //Encrypt all the select list items
+            selectListItems = new List<SelectListItem>(selectListItems);
             foreach (var item in selectListItems)
             {
                 // This changes the caller's items in place, so the same list should not be
                 // rendered twice.
                 item.Value = encryptParameters ? EncryptionUtils.EncryptModelParameter(salt, item.Value, null) : item.Value;
 
-                //If this item is selected, mark it that way.  I didn't want to have to convert the input to a list and ToList is somewhat expensive.
+                //If this item is selected, mark it that way.
                 if (item.Value == originalModelValue)
                 {
                     item.Selected = true;
