@@ -57,9 +57,8 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
         public static MvcForm BeginFormCPH(this HtmlHelper helper, string actionName, string controllerName, FormMethod method, object htmlAttributes = null)
         {
             CymeVikRouteValueDictionary htmlAttributeDictionary = new CymeVikRouteValueDictionary(htmlAttributes);
-            // Add is used rather than an indexer set. Whether a caller-supplied "class" is kept,
-            // merged or rejected depends on CymeVikRouteValueDictionary.Add.
-            htmlAttributeDictionary.Add("class", "consumeParentHeight");
+            // A "class" in htmlAttributes is kept and the class added here is appended to it.
+            htmlAttributeDictionary["class"] = htmlAttributeDictionary.ContainsKey("class") ? htmlAttributeDictionary["class"] + " consumeParentHeight" : "consumeParentHeight";
             MvcForm de = helper.BeginForm(actionName, controllerName, method, htmlAttributeDictionary);
             FormModelBase model = helper.ViewData.Model as FormModelBase;
             if (model != null)
