@@ -162,9 +162,8 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
             var linkBuilder = new TagBuilder("a");
             linkBuilder.MergeAttributes(htmlAttributeDictionary);
 
-            // SetInnerText encodes again after HtmlEncode, so with escapeText true the text is
-            // double-encoded. For example, "&" becomes "&amp;amp;".
-            linkBuilder.SetInnerText(!string.IsNullOrEmpty(text) ? HttpUtility.HtmlEncode(text) : string.Empty);
+            // SetInnerText HTML-encodes the text, so with escapeText true it is encoded once.
+            linkBuilder.SetInnerText(!string.IsNullOrEmpty(text) ? text : string.Empty);
             returnText = linkBuilder.InnerHtml;
             // The img tag is written even when imageUrl is empty, giving an img with an empty src.
             return MvcHtmlString.Create(linkBuilder.ToString(TagRenderMode.StartTag) + imageBuilder// The image tag w/ src (if its available)
