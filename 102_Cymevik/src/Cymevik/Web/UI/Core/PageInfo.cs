@@ -157,12 +157,15 @@ namespace CymeVik.Web.UI.Core
 
             //Get the name of the Page File (should be the last part of the namespace)
             var i = _nameSpace.LastIndexOf('.');
-            // i > 0 excludes a leading dot. A path with no folder leaves _name unset, and the
-            // "default" check below then throws on null.
+            // i > 0 excludes a leading dot. A path with no folder uses the whole path as the name.
             if (i > 0)
             {
                 _name = _nameSpace.Substring(i + 1);
                 _nameSpace = _nameSpace.Substring(0, i);
+            }
+            else
+            {
+                _name = _nameSpace;
             }
             //We want the Title of the previous directory as the page name if is the Default.aspx
             if (_name.ToLower() == "default")
