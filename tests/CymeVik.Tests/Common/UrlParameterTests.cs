@@ -12,12 +12,14 @@ namespace CymeVik.Tests.Common
             var parameters = new ParameterCollection(false);
             parameters.Add(MvcRequestParameter.ProjectId, 42);
             parameters.Add("Name", "a b,c/d");
+            parameters.Add("Note", "50% & more");
             parameters.Add("Missing", null);
 
             var read = new ParameterCollection(parameters.ToEncryptedString(), false);
 
             Assert.Equal(42, read.Get<int>("ProjectId"));
             Assert.Equal("a b,c/d", read.Get<string>("Name"));
+            Assert.Equal("50% & more", read.Get<string>("Note"));
             Assert.Null(read.Get<int?>("Missing"));
             Assert.Equal(7, read.Get("Other", 7));
         }
