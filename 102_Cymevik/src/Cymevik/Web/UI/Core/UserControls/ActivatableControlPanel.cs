@@ -86,7 +86,7 @@ namespace CymeVik.Web.UI.Core.UserControls
 
 			ActivatableControl activeControl = GetActiveControl();
 
-			if (CanActivateControl(activeControl))
+			if (activeControl != null && CanActivateControl(activeControl))
 				controlId = activeControl.ID;
 			else
 			{
