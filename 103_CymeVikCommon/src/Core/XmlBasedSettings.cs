@@ -79,16 +79,17 @@ namespace CymeVik.Common.Core
             {
                 if (_xmlDocument == null)
                 {
-                    _xmlDocument = new XmlDocument();
+                    var document = new XmlDocument();
                     if (File.Exists(_settingsFile))
                     {
-                        _xmlDocument.Load(_settingsFile);
+                        document.Load(_settingsFile);
                     }
                     else
                     {
-                        _xmlDocument.LoadXml(
+                        document.LoadXml(
                            "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings/></configuration>");
                     }
+                    _xmlDocument = document;
                 }
                 return _xmlDocument;
             }
