@@ -33,7 +33,8 @@ namespace CymeVik.Web.UI.CustomPortal
         }
 
         /// <summary>
-        /// Same as ReplaceTextBox, but renders a password input.
+        /// Same as ReplaceTextBox, but renders a password input and clears the raw value
+        /// placeholder rather than writing the model's value into it.
         /// </summary>
         public static void ReplacePassword<TModel>(this HtmlHelper<TModel> helper, CustomTemplate template, string fieldName)
         {
@@ -44,7 +45,7 @@ namespace CymeVik.Web.UI.CustomPortal
 
             template.ReplaceVariableCode(tag, value == null ? "" : value.ToString());
 
-            ReplaceValue(helper, template, fieldName);
+            template.ReplaceVariableCode(fieldName, "");
         }
 
         private static void ReplaceLabelAndValidationMessage<TModel>(this HtmlHelper<TModel> helper, CustomTemplate template, string fieldName)
