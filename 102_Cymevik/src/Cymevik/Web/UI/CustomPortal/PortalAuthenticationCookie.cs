@@ -142,7 +142,17 @@ namespace CymeVik.Web.UI.CustomPortal
 
         private static FormsAuthenticationTicket GetTicket(string cookieValue)
         {
-            var ticket = FormsAuthentication.Decrypt(cookieValue);
+            FormsAuthenticationTicket ticket;
+            try
+            {
+                ticket = FormsAuthentication.Decrypt(cookieValue);
+            }
+            catch (Exception)
+            {
+                // A malformed or altered value counts as no ticket.
+                return null;
+            }
+
             if (ticket == null || ticket.Expired)
             {
                 return null;
