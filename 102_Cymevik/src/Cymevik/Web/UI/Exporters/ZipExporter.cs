@@ -52,6 +52,7 @@ namespace CymeVik.Web.UI.Exporters
             {
                 ZipUtils.AddFileToZip(zipOutputStream, fileStream, _exporter.FileName);
             }
+            fileStream.Dispose();
 
             return FileUtils.MakeTemporary(zipFileName);
         }
