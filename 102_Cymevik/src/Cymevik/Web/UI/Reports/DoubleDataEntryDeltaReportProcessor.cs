@@ -194,6 +194,7 @@ namespace CymeVik.Web.UI.Reports
 
 				if (referenceIdPrevious != referenceId) {
 					referenceIdPrevious = referenceId;
+					variableGroupPrevious = "";
 					AddReferenceIdRow(builder, referenceId);
 				}
 				if (encounterIdPrevious != encounterId) {
