@@ -39,6 +39,7 @@ namespace CymeVik.Tests.WebUI
             Assert.Equal(new NoParameterPageLink("Admin/Users/List.aspx", "~").Url, link.Url);
             Assert.Equal("Admin.Users.List2", link.PageId);
             Assert.Equal("/Admin/Users/List.aspx", link.UrlCreator().Create());
+            Assert.Equal("Default", new CymeVik.Web.UI.Core.PageInfo("/", "/Default.aspx").Name);
         }
 
         [Fact]
