@@ -177,11 +177,12 @@ namespace CymeVik.Web.UI.Utils
 
 			try
 			{
-				var response = (HttpWebResponse)request.GetResponse();
-
-				if (response.StatusCode == HttpStatusCode.OK)
+				using (var response = (HttpWebResponse)request.GetResponse())
 				{
-					return true;
+					if (response.StatusCode == HttpStatusCode.OK)
+					{
+						return true;
+					}
 				}
 			}
 			catch (Exception)
