@@ -116,17 +116,17 @@ namespace CymeVik.Web.UI.Utils
             // Unbuffered output sends each chunk as it is flushed instead of holding the whole
             // file in memory.
             response.BufferOutput = false;
-            // Commas are removed because they would split the unquoted filename in the
-            // Content-Disposition header.
+            // Commas are removed, and the filename is quoted so spaces and semicolons do not
+            // split it in the Content-Disposition header.
             fileName = fileName.Replace(",", "");
 
             if (forceAttachment)
             {
-                response.AddHeader("Content-Disposition", "attachment; filename=" + fileName);
+                response.AddHeader("Content-Disposition", "attachment; filename=\"" + fileName + "\"");
             }
             else
             {
-                response.AddHeader("Content-Disposition", "filename=" + fileName);
+                response.AddHeader("Content-Disposition", "filename=\"" + fileName + "\"");
             }
 
             response.AddHeader("Content-Length", stream.Length.ToString(CultureInfo.InvariantCulture));
@@ -143,9 +143,13 @@ namespace CymeVik.Web.UI.Utils
                     break;
                 }
 
-                int read = stream.Read(packBytes, 0, packSize);
+                int read = stream.Read(packBytes, 0, packBytes.Length);
+                if (read == 0)
+                {
+                    break;
+                }
 
-                // The buffer shrinks to the final short read so BinaryWrite sends only valid
+                // The buffer shrinks to a short read so BinaryWrite sends only valid
                 // bytes. It never grows back.
                 if (read < packSize)
                 {
@@ -191,8 +195,12 @@ namespace CymeVik.Web.UI.Utils
                 read = stream.Read(packBytes, 0, packBytes.Length);
             }
 
-            // Added after the body has been flushed, when headers are normally already sent.
-            response.AddHeader("Content-Length", totalBytesRead.ToString());
+            // Headers are sent with the first flushed chunk, so the length is added only when
+            // nothing was sent.
+            if (totalBytesRead == 0)
+            {
+                response.AddHeader("Content-Length", totalBytesRead.ToString());
+            }
         }
 
         #endregion Public Static Methods
