@@ -31,7 +31,11 @@ namespace CymeVik.Web.UI.Variables
 
 		public string NavigateUrl
 		{
-			get { return _hyperlink.NavigateUrl; }
+			get
+			{
+				EnsureChildControls();
+				return _hyperlink.NavigateUrl;
+			}
 			set
 			{
 				// Children are created first so the URL is not lost on a hyperlink that doesn't
@@ -86,12 +90,16 @@ namespace CymeVik.Web.UI.Variables
 				_deleteButton.Visible = false;
 				_spacerControl.Visible = false;
 				_hyperlink.Visible = false;
+				_input.Visible = true;
 			}
 			else
 			{
 				// Deleting a file does not trigger page validation.
 				_deleteButton.CausesValidation = false;
 				_input.Visible = false;
+				_deleteButton.Visible = true;
+				_spacerControl.Visible = true;
+				_hyperlink.Visible = true;
 				_hyperlink.Text = _text;
 			}
 		}
