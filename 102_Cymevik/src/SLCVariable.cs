@@ -130,6 +130,7 @@ public class SLCVariable : System.ComponentModel.INotifyPropertyChanged
 		variable.Description = Description;
 		variable.DataEntryPrompt = DataEntryPrompt;
 		variable.DataExportName = DataExportName;
+		variable.VariableType = CymeVik.Common.Core.Enums.VariableType.GetByInt((int) this.VariableType);
 		variable.DefaultValue = string.IsNullOrEmpty(DefaultValue) ? null : variable.VariableType == CymeVik.Common.Core.Enums.VariableType.Date ? DateUtils.ConvertCurrentCultureDateToNeutral(DefaultValue) : DefaultValue;
 		variable.Description = Description;
 		variable.DisplayOrderNew = DisplayOrder;
