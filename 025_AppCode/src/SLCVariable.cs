@@ -128,8 +128,9 @@ public class SLCVariable : INotifyPropertyChanged
     variable.Description = Description;
     variable.DataEntryPrompt = DataEntryPrompt;
     variable.DataExportName = DataExportName;
+    variable.VariableType = CymeVik.Common.Core.Enums.VariableType.GetByInt((int)VariableType);
     // An empty value is stored as null and not as an empty string, and the DATE check uses the
-    // type already on the variable before it is overwritten further down.
+    // new type assigned above.
     variable.DefaultValue = string.IsNullOrEmpty(DefaultValue) ? null :
       variable.VariableType == CymeVik.Common.Core.Enums.VariableType.DATE ? DateUtils.ConvertCurrentCultureDateToNeutral(DefaultValue) : DefaultValue;
     variable.Description = Description;
