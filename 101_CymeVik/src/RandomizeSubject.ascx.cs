@@ -107,7 +107,7 @@ public partial class Randomizations_Controls_RandomizeSubject : EntityUserContro
         VariableDataEntryDataSet dataEntryDateSet = DataEntryDataSet;	// Because computing it takes too long and we would have to store this many times
         VariableDataEntryDataSet.VariableValueRow value = dataEntryDateSet.VariableValue.FindByVariableId(variableId);
         string displayValue = "";
-        if (value != null) {
+        if (value != null && !value.IsVariableValueNull() && !string.IsNullOrWhiteSpace(value.VariableValue)) {
             displayValue = value.VariableValue;
             displayValue = dataEntryDateSet.VariablePickListElement.FindByVariableIdVariablePickListElementValue(variableId, double.Parse(displayValue)).DisplayName;
         }
