@@ -132,7 +132,7 @@ public class Randomizations_Controls_RandomizeSubject : EntityUserControl<Random
 
         string valueString = "";
 
-        if (valueRow != null)
+        if (valueRow != null && !valueRow.IsVariableValueNull() && !string.IsNullOrWhiteSpace(valueRow.VariableValue))
         {
             valueString = valueRow.VariableValue;
 
