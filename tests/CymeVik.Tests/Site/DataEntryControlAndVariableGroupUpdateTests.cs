@@ -79,5 +79,18 @@ namespace CymeVik.Tests.Site
             Assert.Contains("'VG99'", code);
             Assert.Contains("Three", code);
         }
+
+        [Fact]
+        public void QuickEditTurningATextVariableIntoADateStoresItsDefaultInTheNeutralFormat()
+        {
+            Variable variable = new VariableGroup(1, 1, 5, false, false, VariableGroupCategory.Interval).CreateNewVariable();
+            variable.VariableType = VariableType.Text;
+            variable.DisplayOrder = 1;
+            var edited = new SLCVariable(variable) { VariableType = SLCVariableType.Date, DefaultValue = new DateTime(2020, 12, 31).ToShortDateString() };
+
+            edited.CopyTo(variable);
+
+            Assert.Equal("20201231", variable.DefaultValue);
+        }
     }
 }
