@@ -130,6 +130,7 @@ public class Variables_Controls_MissingValues : UpdateEntityUserControl<Variable
     {
         if (e.CommandName == "DeleteItem")
         {
+            Save();
             int missingValueId = ListView.GetDataKey<int>(e.Item, 0);
             Entity.DeleteMissingValue(missingValueId);
 
