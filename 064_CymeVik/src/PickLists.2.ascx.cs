@@ -77,6 +77,7 @@ public class Variables_Controls_PickLists : UpdateEntityUserControl<IPickListEle
         // unchanged.
         if (e.CommandName == "DeleteItem")
         {
+            Save();
             Identity pickListElementIdentity = ListView.GetDataKey<Identity>(e.Item, 0);
 
             Entity.DeletePickListElement(pickListElementIdentity);
