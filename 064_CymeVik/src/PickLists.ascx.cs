@@ -174,6 +174,7 @@ public partial class CalculatedVariables_Controls_PickLists : UpdateEntityUserCo
     {
         if (e.CommandName == "DeleteItem")
         {
+            Save();
             var pickListId = ListView.GetDataKey<int>(e.Item, 0);
             Entity.DeletePickListElement((Identity)pickListId);
             // Rebinding the ListView directly leaves _hasBeenDataBound false, so OnPreRender still
