@@ -102,9 +102,9 @@ public class Account_Controls_Preferences : BaseUserControl, IUpdateEntityUserCo
                     break;
                 }
             }
-            // A null format is not reported. Any other value, empty included, must match an item's
+            // A null or empty (default) format is not reported. Any other value must match an item's
             // text or it raises InvalidDateFormat.
-            if(!dateFormatsExist && UserPreference.DateFormat != null)
+            if(!dateFormatsExist && !string.IsNullOrEmpty(UserPreference.DateFormat))
             {
                 Page.Validators.Add(new FailedValidation("InvalidDateFormat", UserPreference.DateFormat));
             }
