@@ -76,7 +76,8 @@ namespace CymeVik.Web.App._masterPages
 				ScriptManager.AsyncPostBackErrorMessage = e.Exception.Message;
 			}
 
-			ScriptManager.AsyncPostBackErrorMessage += "\r\n\r\n" + e.Exception.StackTrace;
+			if (Context.IsDebuggingEnabled)
+				ScriptManager.AsyncPostBackErrorMessage += "\r\n\r\n" + e.Exception.StackTrace;
 		}
 	}
 }
