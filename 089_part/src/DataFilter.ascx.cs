@@ -235,7 +235,11 @@ public class VariableDetailsFilterBuilder
             return "1=2";
         }
 
-        var standardDeviationFromMean = double.Parse(value);
+        double standardDeviationFromMean;
+        if (!double.TryParse(value, out standardDeviationFromMean))
+        {
+            return null;
+        }
         var partFromMean = statistics.StandardDeviation.Value*standardDeviationFromMean;
         var mean = statistics.Average.Value;
 
