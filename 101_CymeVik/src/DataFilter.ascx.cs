@@ -187,7 +187,7 @@ public class DescriptiveStatistics_Controls_DataFilter : BaseUserControl
         {
             // Removes the ".intervalId" suffix and swaps the variable code for its name, so
             // "#AGE.5>=3" shows as "Name>=3".
-            string filterStringToShow = filterString.Replace("." + Statistics.IntervalId, "");
+            string filterStringToShow = Statistics.IntervalId == null ? filterString : filterString.Replace("." + Statistics.IntervalId, "");
             filterStringToShow = filterStringToShow.Replace("#"+column.DataExportName, Statistics.VariableName);
             ActualFilterLabel.Text = filterStringToShow;
         }
