@@ -340,6 +340,9 @@ public class Encounters_Update : DataEntryUpdateBasePage<Encounter>, System.Web.
                 dataset,
                 externalVariableValues);
 
+        itemProvider.Expressions.Add("ScreeningExpression", EncounterHolder.ScreeningExpression);
+        itemProvider.Expressions.Add("IntervalExpression", EncounterHolder.VariableGroupSetExpression);
+
         DataCache.ReplaceCachedObject("DataEntryDataSetAdapter", itemProvider);
         DataCache.ReplaceCachedObject("VariablePanelPreviewAdapter", itemProvider);
         TableOfContents.ClearPagingVariableGroupCache();
