@@ -265,7 +265,7 @@ public partial class SubjectHome_VariableGroupUpdate : UpdateEntityBasePage<Subj
       if (!EncounterId.HasValue)
       {
         int intervalId = PageParameters.Get<int>("IntervalId");
-        int subjectId = PageParameters.Get<int>("SubjectId");
+        int subjectId = SessionManager.AuthorizationContext.LoginResult.UsersSubjectId.Value;
 
         DataCache.Parameters["intervalId"] = intervalId;
 
