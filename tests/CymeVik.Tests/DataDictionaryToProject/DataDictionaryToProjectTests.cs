@@ -85,6 +85,21 @@ namespace CymeVik.Tests.DataDictionaryToProject
         }
 
         [Fact]
+        public void IntervalsWithoutTheVariableGroupsColumnAreWrittenWithNoGroups()
+        {
+            var input = DataDictionaryWorkbook.Write(_directory, "Variable Groups");
+            var output = Path.Combine(_directory, "project.xml");
+
+            var printed = DataDictionaryWorkbook.Run("-i", input, "-o", output);
+
+            Assert.DoesNotContain("ERROR", printed);
+            var doc = new XmlDocument();
+            doc.Load(output);
+            Assert.Equal(2, doc.SelectNodes("//interval").Count);
+            Assert.Empty(doc.SelectNodes("//interval/variableGroups/variableGroup").Cast<XmlNode>());
+        }
+
+        [Fact]
         public void AWorkbookWithoutTheTypeColumnIsReportedAndNothingIsWritten()
         {
             var input = DataDictionaryWorkbook.Write(_directory, "Type");
