@@ -52,10 +52,15 @@ namespace CymeVik.Business.Data.Dao.Workspaces
             };
 
 
-            // The row is read on a separate select context with tracking off, so it reaches the
-            // update context detached and can be attached there. Int32.MaxValue as depth is
-            // clamped to 0 by GetDefaultLoadOptions.
-            var entity = GetByKey(reportDefinitionId, userId, Int32.MaxValue);
+            // The row is read on a select context with tracking off, on the caller's connection and
+            // transaction when one is passed, so it reaches the update context detached and can be
+            // attached there. Int32.MaxValue as depth is clamped to 0 by GetDefaultLoadOptions.
+            ReportDefinitionUser entity;
+            using (var lookupContext = GetDataContextForSelect(context))
+            {
+                lookupContext.LoadOptions = GetLoadOptions("GetByKey", Int32.MaxValue);
+                entity = CompiledQueryExecutor.Execute(lookupContext, LinqQuery.GetByKey, reportDefinitionId, userId);
+            }
             if (entity == null) return ;
 
             List<PersistenceBase> deletedEntities = new List<PersistenceBase>();
