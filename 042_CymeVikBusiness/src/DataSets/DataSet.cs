@@ -676,6 +676,8 @@ namespace CymeVik.Business.DataSets
 		public DataSet Clone()
 		{
 			DataSet clone = (DataSet)this.MemberwiseClone();
+			// The interval table is loaded again on demand and marked from the clone's own intervals.
+			clone._allIntervalsInProject = null;
 			clone._deletedDataSetIntervalList = new List<DataSetInterval>(this._deletedDataSetIntervalList);
 			clone.CreateNewDataSetIntervalList();
 			foreach (DataSetInterval dataSetInterval in this.DataSetIntervalList)
