@@ -32,8 +32,8 @@ namespace CymeVik.Business.DataSets
             entity.IntervalId = this.IntervalId;
             entity.IntervalName = this.IntervalName;
             // IsExportable is nullable in the row, but the entity takes a plain bool, so a null
-            // value here throws InvalidOperationException instead of defaulting to false.
-            entity.IsExportable = this.IsExportable.Value;
+            // value keeps the entity's default of true.
+            entity.IsExportable = this.IsExportable ?? true;
             entity.IsInCalculation = this.IsInCalculation;
             entity.MedicationGroupId = this.MedicationGroupId;
             entity.MedicationId = this.MedicationId;
