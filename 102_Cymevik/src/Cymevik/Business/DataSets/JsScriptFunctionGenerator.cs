@@ -24,10 +24,10 @@ namespace CymeVik.Business.DataSets
         private static string CreateConditions(
             DataSetOutputVariableRecoded recodedVariable)
         {
-            // With no recoded values, the body is the bare expression V1 rather than an if chain.
+            // With no recoded values, the body simply returns V1 rather than an if chain.
             if (recodedVariable.OutputVariable.RecodedVariableValueList.Count == 0)
             {
-                return "V1";
+                return "return V1;";
             }
 
             string conditions = "";
@@ -50,7 +50,7 @@ namespace CymeVik.Business.DataSets
 
             if (conditions.Length == 0)
             {
-                return "V1";
+                return "return V1;";
             }
 
             // The closing else returns V1 unchanged for any value no condition matched.
