@@ -75,5 +75,15 @@ namespace CymeVik.Tests.Business
             Assert.Null(ScriptEvaluator.ValidateExpressionThatUsesVariableDeclarations(ScriptLanguage.JavaScript, types, "VISIT.getFullYear() - AGE", ""));
             Assert.NotNull(ScriptEvaluator.ValidateExpressionThatUsesVariableDeclarations(ScriptLanguage.JavaScript, types, "VISIT.noSuchMethod()", ""));
         }
+
+        [Fact]
+        public void ARecodedVariableWithNoRecodedValuesKeepsTheOriginalValue()
+        {
+            var recoded = (CymeVik.Business.DataSets.DataSetOutputVariableRecoded)System.Activator.CreateInstance(typeof(CymeVik.Business.DataSets.DataSetOutputVariableRecoded),
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new object[] { new CymeVik.Business.DataSets.DataSetOutputVariable(), 1, false }, null);
+            string script = CymeVik.Business.DataSets.JsScriptFunctionGenerator.GenerateRecodedVariableScript("recode", recoded);
+
+            Assert.Equal("7", Evaluate("recode()", script, new Dictionary<string, string> { { "V1", "7" } }, new Dictionary<string, VariableType> { { "V1", VariableType.Numeric } }));
+        }
     }
 }
