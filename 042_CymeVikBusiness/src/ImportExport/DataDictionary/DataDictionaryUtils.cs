@@ -101,8 +101,8 @@ namespace CymeVik.Business.ImportExport.DataDictionary
         }
 
         /// <summary>
-        /// A missing column returns defaultValue, but an empty or null cell returns default(T),
-        /// ignoring defaultValue. Values are trimmed before conversion.
+        /// A missing column or an empty or null cell returns defaultValue. Values are trimmed
+        /// before conversion.
         /// </summary>
         public static T GetValue<T>(this DataRow row, string columnName, T defaultValue = default(T))
         {
@@ -114,7 +114,7 @@ namespace CymeVik.Business.ImportExport.DataDictionary
             // The cast throws if a non-null cell holds a non-string value.
             if (val == DBNull.Value || (string)val == "")
             {
-                return default(T); // null for all reference types
+                return defaultValue;
             }
             val = val.ToString().Trim();
             if (typeof(T) == typeof(string))
