@@ -99,8 +99,7 @@ namespace DataDictionaryToProject
                         variable.MinValue = GetValue<String>(row, "Min Value", "");
                         variable.MaxValue = GetValue<String>(row, "Max Value", "");
                         variable.DefaultValue = GetValue<String>(row, "Default Value", "");
-                        // A missing "Length" column gives 0, but an empty cell in an existing
-                        // column gives null.
+                        // A missing "Length" column or an empty cell gives 0.
                         variable.FieldSize = GetValue<int?>(row, "Length", 0);
                         variable.RequiredType = GetValue<RequiredType>(row, "Required", RequiredType.No);
                         variable.IsActive = GetValue<bool>(row, "Active", true);
@@ -312,12 +311,11 @@ namespace DataDictionaryToProject
 
 
         /// <summary>
-        /// The default is used only when the column is absent; an empty cell still gives
-        /// default(T).
+        /// The default is used when the column is absent or the cell is empty.
         /// </summary>
         private T GetValue<T>(DataRow row, string columnName, T defaultValue)
         {
-            if (!row.Table.Columns.Contains(columnName))
+            if (!row.Table.Columns.Contains(columnName) || row[columnName] == DBNull.Value || row[columnName].Equals(""))
                 return defaultValue;
 
             return GetValue<T>(row, columnName);
