@@ -519,7 +519,7 @@ namespace CymeVik.Business.ImportExport.Portals
                 throw new Exception("Portal Import File cannot contain more than one portal tag");
             }
 
-            return portalNode.FirstChild;
+            return portalNodes[0].FirstChild;
         }
 
         /// <summary>
