@@ -74,12 +74,11 @@ namespace CymeVik.Business.ImportExport.Projects
                 {
                     var code = roleNode.GetAttribute("siteCode");
                     Site site = ServiceLocator<ISiteServices>.Instance.GetByCode(_options.CustomerId, code);
-                    // A missing site stops the rest of this user's roles, not just this one; roles
-                    // added earlier are still saved by ImportUser.
+                    // A missing site skips only this role; the user's other roles are still added.
                     if (site == null) {
                         var message = new ValidationMessage("SiteDoesNotExist", code);
                         _warnings.Add(message);
-                        return;
+                        continue;
                     }
                     user.SetProjectSiteRole(SystemRole.GetSystemRole(role), _projectId, site.SiteId, true);
                 }
