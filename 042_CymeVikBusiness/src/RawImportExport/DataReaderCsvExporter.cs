@@ -50,6 +50,10 @@ namespace CymeVik.Business.RawImportExport
                 for (int i = 0; i < fieldCount; i++)
                 {
                     string value = ReadValue(reader, i);
+                    if (!String.IsNullOrEmpty(value))
+                    {
+                        value = FixEnumIfNecessary(reader, i, value);
+                    }
                     WriteDataValue(value, i);
                 }
                 _csvWriter.WriteLine();
@@ -76,7 +80,6 @@ namespace CymeVik.Business.RawImportExport
 
         private string FixEnumIfNecessary(IDataReader reader, int columnNumber, string value)
         {
-            // Not called by Write, so registered enum conversions have no effect on the output.
             // Parse throws on non-numeric text.
             string fieldName = reader.GetName(columnNumber);
             if (!_enumConversions.ContainsKey(fieldName))
