@@ -421,7 +421,8 @@ namespace CymeVik.Business.ImportExport.Raw
                     continue;
                 }
                 var currentMedicationGlobalId = new Guid(reader["MedicationGlobalId"]);
-                var medicationId = MedicationGlobalIdToMedicationId[currentMedicationGlobalId];
+                int medicationId;
+                var medicationMatched = MedicationGlobalIdToMedicationId.TryGetValue(currentMedicationGlobalId, out medicationId);
                 var beginDate = DateUtils.ParseNeutralDateTime(reader["BeginDate"]);
                 var endDateString = reader["EndDate"];
                 DateTime? endDate;
@@ -436,6 +437,7 @@ namespace CymeVik.Business.ImportExport.Raw
                 // A line matches an existing row when medication and begin date are equal and the
                 // end dates agree. Both must be empty, or both set and equal.
                 var subjectMedicationMatch = subjectMedicationData.FirstOrDefault(s =>
+                    medicationMatched &&
                     s.MedicationId == medicationId &&
                     s.BeginDate == beginDate &&
                     (s.IsEndDateNull() ? endDate == null : 
