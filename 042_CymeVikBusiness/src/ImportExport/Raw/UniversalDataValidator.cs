@@ -370,15 +370,15 @@ namespace CymeVik.Business.ImportExport.Raw
                     continue;
 
                 var medicationGlobalId = new Guid(reader["MedicationGlobalId"]);
-                // Throws if the medication was not matched by trade name, so a subject medication
-                // referencing a new medication stops validation.
-                int medicationId = _medicationGlobalIdToMedicationId[medicationGlobalId];
+                // A medication not matched by trade name has no id, so its line matches no row.
+                int medicationId;
+                bool medicationMatched = _medicationGlobalIdToMedicationId.TryGetValue(medicationGlobalId, out medicationId);
                 DateTime beginDate = DateUtils.ParseNeutralDateTime(reader["BeginDate"]);
                 string endDateString = reader["EndDate"];
                 DateTime? endDate = string.IsNullOrEmpty(endDateString) ? (DateTime?)null : DateUtils.ParseNeutralDateTime(endDateString);
                 // A row matches on medication, begin date and end date, where a null end date only
                 // matches a null end date and a set one must be equal.
-                SubjectMedicationDataSet.SubjectMedicationRow row = subjectMedications.FirstOrDefault(s => s.MedicationId == medicationId && s.BeginDate == beginDate && ((!s.IsEndDateNull() && endDate != null && s.EndDate == endDate.GetValueOrDefault()) || (s.IsEndDateNull() && endDate == null)));
+                SubjectMedicationDataSet.SubjectMedicationRow row = subjectMedications.FirstOrDefault(s => medicationMatched && s.MedicationId == medicationId && s.BeginDate == beginDate && ((!s.IsEndDateNull() && endDate != null && s.EndDate == endDate.GetValueOrDefault()) || (s.IsEndDateNull() && endDate == null)));
                 if (row == null)
                 {
                     AddNotFoundError(SubjectMedication, beginDate.ToShortDateString(), "ReferenceId", lastReferenceId);
