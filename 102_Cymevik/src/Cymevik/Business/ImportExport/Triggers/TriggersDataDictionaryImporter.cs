@@ -62,8 +62,7 @@ namespace CymeVik.Business.ImportExport.Triggers
 
             foreach (var variableGroup in variableGroups)
             {
-                // Matching is by exact name, and the name was saved untrimmed in CreateTrigger, so
-                // a name with surrounding spaces passes validation but matches no group here.
+                // Matching is by exact name; CreateTrigger saves the name of the group it matched.
                 var relevantTriggers = triggers.Where(v => v.VariableGroupName == variableGroup.VariableGroupName).ToList();
                 string expression = relevantTriggers.Aggregate("function main() {\r\n\tif(!VALIDATING) {\r\n", (current, variableGroupTrigger) => current + ("\t\t" + variableGroupTrigger.GetExpressionCode()));
                 expression += "\r\n\t}\r\n}";
