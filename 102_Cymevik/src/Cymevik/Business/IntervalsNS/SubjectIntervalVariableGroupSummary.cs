@@ -36,9 +36,9 @@ namespace CymeVik.Business.IntervalsNS
         }
 
         /// <summary>
-        /// Throws InvalidCastException for other types; null compares unequal.
+        /// Returns false for null and for other types.
         /// </summary>
-        public override bool Equals(object other) { return this.Equals((SubjectIntervalVariableGroupSummary)other); }
+        public override bool Equals(object other) { return this.Equals(other as SubjectIntervalVariableGroupSummary); }
 
         /// <summary>
         /// Uses the same fields as Equals, with a null encounter hashed as 0, so equal summaries
