@@ -88,6 +88,8 @@ namespace CymeVik.Business.JSAdapters
 			{
 				OriginalList.Remove(deletedEntity.Entity);
 			}
+			NewEntities.Clear();
+			RemovedEntities.Clear();
 		}
 
 		protected override object SetAt(int index, object value)
@@ -101,10 +103,8 @@ namespace CymeVik.Business.JSAdapters
 			{
 				NewEntities.Remove((DynamicObject)originalItemEntry);
 			}
-			else if (originalItemEntry != null)
+			else if (originalItemEntry is TAdapter)
 			{
-				// Throws InvalidCastException if the slot holds anything other than a TAdapter or
-				// a pending new entry.
 				RemovedEntities.Add((TAdapter)originalItemEntry);
 			}
 			NewEntities.Add((DynamicObject)value);
