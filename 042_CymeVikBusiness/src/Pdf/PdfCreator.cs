@@ -173,10 +173,9 @@ namespace CymeVik.Business.Pdf
         {
             _pdfConverter.PdfDocumentOptions.AvoidImageBreak = true;
 
-            // Custom size in points. The two numbers swap so that landscape comes out wider than
-            // it is tall.
+            // Custom size in points, given in portrait; a landscape orientation swaps them.
             if (layout.PageSize == PageSize.ModelWallA4X) {
-                _pdfConverter.PdfDocumentOptions.PdfPageSize = (layout.PageOrientation == PageOrientation.Landscape) ? new PdfPageSize(3456, 2592) : new PdfPageSize(2592, 3456);
+                _pdfConverter.PdfDocumentOptions.PdfPageSize = new PdfPageSize(2592, 3456);
             } 
             else {
                 _pdfConverter.PdfDocumentOptions.PdfPageSize = ConvertEnum(layout.PageSize);
