@@ -62,7 +62,7 @@ namespace CymeVik.Business.Pdf {
             int rightMarginPoints = GetPoints(Document.Options.MarginRight);
             _pdfConverter.PdfDocumentOptions.AvoidImageBreak = true;
             if (Document.Options.PageSize == PageSize.Poster4X3) {
-                _pdfConverter.PdfDocumentOptions.PdfPageSize = (Document.Options.PageOrientation == Reports.PageOrientation.Landscape) ? new PdfPageSize(48 * 72, 36 * 72) : new PdfPageSize(36 * 72, 48 * 72);
+                _pdfConverter.PdfDocumentOptions.PdfPageSize = new PdfPageSize(36 * 72, 48 * 72);
             } else
                 _pdfConverter.PdfDocumentOptions.PdfPageSize = ConvertEnum(Document.Options.PageSize);
             _pdfConverter.PdfDocumentOptions.PdfPageOrientation = ConvertEnum(Document.Options.PageOrientation);
