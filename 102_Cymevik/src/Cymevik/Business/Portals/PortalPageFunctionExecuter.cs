@@ -278,7 +278,7 @@ namespace CymeVik.Business.Portals
                         return Username;
                     }
                     // An explicitly set Username takes priority over the loaded user's name.
-                    return User.Username;
+                    return User != null ? User.Username : "";
 
                 case PortalPageFunctionName.Url:
 
@@ -309,7 +309,7 @@ namespace CymeVik.Business.Portals
                         case PortalPageType.ChangePassword:
                             // The user id is sent encrypted so these pages know which account to
                             // act on.
-                            queryString = "userId=" +
+                            queryString = User == null ? "" : "userId=" +
                                           EncryptionUtils.EncryptModelParameter("userId", User.UserId);
                             break;
                         default:
