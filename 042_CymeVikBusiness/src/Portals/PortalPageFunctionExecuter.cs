@@ -188,9 +188,8 @@ namespace CymeVik.Business.Portals
 					{
 						case PortalPageType.ChangePassword:
 						case PortalPageType.ResendVerificationEmail:
-							// These page types carry the encrypted user id, so User must be set
-							// when linking to them.
-							queryString = "userId=" + EncryptionUtils.EncryptModelParameter("userId", User.UserId);
+							// These page types carry the encrypted user id when a user is loaded.
+							queryString = User == null ? "" : "userId=" + EncryptionUtils.EncryptModelParameter("userId", User.UserId);
 							break;
 						case PortalPageType.Error:
 							queryString = "error=Invalid page code: " + pageCode;
