@@ -79,6 +79,8 @@ namespace CymeVik.Business.Portals
         {
             this._commentEndValue = null;
             this._isInComment = false;
+            this._currentLineNumber = 0;
+            this._currentLineIndex = 0;
             this._result = new StringBuilder(text.Length);
             this._textBeingProcesssed = text;
         }
@@ -139,13 +141,12 @@ namespace CymeVik.Business.Portals
             {
                 char character = this._textBeingProcesssed[index];
 
-                // Newlines scanned here advance the line count, since the main loop jumps past the
-                // match.
-                this.IncrementLineNumberIfNewLine(character);
-
                 if (this.IsValidCharacter(index, isInReadLiteralParentheses, isInFunctionCallParentheses) ||
                     index == indexOfPound + 1 && character == '#')
                 {
+                    // Newlines inside the match advance the line count here, since the main loop
+                    // jumps past the match.
+                    this.IncrementLineNumberIfNewLine(character);
                 }
                 else if (!isInReadLiteralParentheses && character == '(' && this._textBeingProcesssed[index - 1] == '#')
                 {
