@@ -258,7 +258,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
             else
             {
                 var value = SubjectImportUtils.GetValueFromColumn(SubjectImportSystemColumn.Email, subjectRow);
-                bool matched = System.Text.RegularExpressions.Regex.IsMatch(value, @"^[ ]*[a-zA-Z0-9._%-]+@[a-zA-Z0-9._%-]+\.[a-zA-Z]{2,4}[ ]*$");
+                bool matched = System.Text.RegularExpressions.Regex.IsMatch(value, @"^[ ]*[a-zA-Z0-9._%+-]+@[a-zA-Z0-9._%-]+\.[a-zA-Z]{2,}[ ]*$");
 
                 if (!matched)
                 {
