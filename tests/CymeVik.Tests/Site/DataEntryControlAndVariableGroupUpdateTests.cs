@@ -45,6 +45,15 @@ namespace CymeVik.Tests.Site
             Assert.Equal("ErrorMessage_IntervalIsNotCreatable", ((IValidator)Assert.Single(control.Page.Validators)).ErrorMessage);
         }
 
+        [Fact]
+        public void ANewEncounterHolderHasNoEncounterIdAndCannotUpgrade()
+        {
+            var holder = new EncounterHolder(7, new EncounterDataSet(), new VariableDataEntryDataSet());
+
+            Assert.Null(holder.EncounterId);
+            Assert.False(holder.CanUpgrade);
+        }
+
         [Theory]
         [InlineData(VariableGroupCategory.Subject, "Attributes")]
         [InlineData(VariableGroupCategory.ProjectSubject, "CopyVariables")]
