@@ -87,7 +87,7 @@ namespace CymeVik.Business.Projects.CustomPages
       // duplicate script line; a tag is replaced only where no letter or digit follows it.
       foreach (var tag in tags)
       {
-        Html = Regex.Replace(Html, "@" + tag + "(?![a-zA-Z0-9])", "<span class='StxInlineReplace" + tag + "'></span>");
+        Html = Regex.Replace(Html, @"(?<!\w)@" + tag + "(?![a-zA-Z0-9])", "<span class='StxInlineReplace" + tag + "'></span>");
         // For tag Age this emits $('.StxInlineReplaceAge').html(Age); which assumes a script
         // variable with the same name as the tag.
         scriptAdditions.AppendFormat("$('.StxInlineReplace{0}').html({0});", tag);
@@ -112,8 +112,8 @@ namespace CymeVik.Business.Projects.CustomPages
     public static IEnumerable<String> GetJavaScriptTags(String input)
     {
       // A tag starts with a letter after @ and runs through letters and digits, so "@a1b" yields
-      // "a1b"; an e-mail address in the HTML also matches.
-      var matches = Regex.Matches(input, "@[a-zA-Z][a-zA-Z0-9]*", RegexOptions.IgnoreCase);
+      // "a1b"; an @ after a word character, as in an e-mail address, does not match.
+      var matches = Regex.Matches(input, @"(?<!\w)@[a-zA-Z][a-zA-Z0-9]*", RegexOptions.IgnoreCase);
 
       var tags = new List<String>();
 
