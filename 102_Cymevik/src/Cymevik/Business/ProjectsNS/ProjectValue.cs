@@ -59,9 +59,9 @@ namespace CymeVik.Business.ProjectsNS
 			foreach (UserRoleProjectSiteDataSet.UserRoleProjectSiteRow row in _userRoleProjectSiteDataSet.UserRoleProjectSite)
 			{
 				UserRoleEnum rowRole = UserRoleEnum.GetRoleFromId(row.RoleId);
-				// A matching row with a null SiteId throws here, from the typed row's accessor.
+				// A matching row with a null SiteId gives int.MinValue, as for rows without a site.
 				if (rowRole == role)
-					return row.SiteId;
+					return row.IsSiteIdNull() ? int.MinValue : row.SiteId;
 			}
 			// No match returns int.MinValue, not null, which is the same value that HasRoleAndSite
 			// uses for a missing site.
