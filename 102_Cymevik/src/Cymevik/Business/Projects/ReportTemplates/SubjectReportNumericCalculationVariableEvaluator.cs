@@ -25,6 +25,9 @@ namespace CymeVik.Business.Projects.ReportTemplates
         public object gvv(int variableId)
         {
             VariableValue value = (VariableValue)_currentVariableValues[variableId];
+            if (value == null)
+                return Double.NaN;
+
             if (value.VariableType.HasNumericValue())
             {
                 if (StringUtils.IsEmpty(value.Value))
