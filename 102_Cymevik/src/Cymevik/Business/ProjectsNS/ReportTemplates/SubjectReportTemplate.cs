@@ -504,7 +504,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 				string content = this.Template;
 				// A template with no script tags has no aliases or script to check, so it is
 				// reported valid with no messages.
-				if(content.IndexOf("<%", StringComparison.Ordinal) == -1 && content.IndexOf("%>", StringComparison.Ordinal) == -1)
+				if(content == null || (content.IndexOf("<%", StringComparison.Ordinal) == -1 && content.IndexOf("%>", StringComparison.Ordinal) == -1))
 					return errors;
 
 				// Unmatched script tags stop validation here, because building the expression from
@@ -677,13 +677,13 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 
 			private void DeleteAllAliasRows()
 			{
-				foreach(SubjectReportTemplateDataSet.SubjectReportTemplateAliasRow aliasRow in _dataSet.SubjectReportTemplateAlias)
+				foreach(SubjectReportTemplateDataSet.SubjectReportTemplateAliasRow aliasRow in _dataSet.SubjectReportTemplateAlias.Select())
 					aliasRow.Delete();
 			}
 
 			private void DeleteAllIntervalVariableGroupRows()
 			{
-				foreach(SubjectReportTemplateDataSet.SubjectReportTemplateIntervalVariableGroupRow intervalVariableGroupRow in _dataSet.SubjectReportTemplateIntervalVariableGroup)
+				foreach(SubjectReportTemplateDataSet.SubjectReportTemplateIntervalVariableGroupRow intervalVariableGroupRow in _dataSet.SubjectReportTemplateIntervalVariableGroup.Select())
 					intervalVariableGroupRow.Delete();
 			}
 
