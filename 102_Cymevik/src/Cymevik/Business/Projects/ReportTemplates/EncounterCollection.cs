@@ -884,9 +884,15 @@ namespace CymeVik.Business.Projects.ReportTemplates
 		public Encounter Offset(DateTime encounterDate, int offset)
 		{
 			// Steps by list position, not by date. Example: encounter at index 2 with offset -1
-			// gives index 1. A date not found gives -1 plus the offset, and an index outside the
-			// list gives Encounter.NULL.
-			return GetEncounter(IndexOf(encounterDate) + offset);
+			// gives index 1. A date not found, or an index outside the list, gives
+			// Encounter.NULL.
+			int index = IndexOf(encounterDate);
+			if (index < 0)
+			{
+				return Encounter.NULL;
+			}
+
+			return GetEncounter(index + offset);
 		}
 
 
