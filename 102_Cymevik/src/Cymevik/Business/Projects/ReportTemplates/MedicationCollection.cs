@@ -123,7 +123,9 @@ namespace CymeVik.Business.Projects.ReportTemplates
             
             foreach (Medication medication in _medications)
             {
-                if (medication.StartDateDate <= date)
+                // Compared with the start of the next day, so a medication that starts later on
+                // the given day is still included.
+                if (medication.StartDateDate < date.AddDays(1))
                 {
                     // A null end date means the medication is still being taken.
                     if (medication.EndDateDate.IsNull || (medication.EndDateDate.Value >= date))
