@@ -90,7 +90,7 @@ namespace CymeVik.Business.Reports.Plugins
 		private static string ConstructReplacementText(string tagName, IDictionary<string, string> attributes, string contents)
 		{
 			attributes = RemoveDataSpecifier(attributes);
-			var style = attributes.ContainsKey("style") ? attributes["style"] : "";
+			var style = attributes.ContainsKey("style") ? attributes["style"].Replace("'", "\\'") : "";
             var conditionsScript = GetConditions(attributes);
             var script = GetTagScript(attributes, tagName, contents);
             return "<%var style = '" + style + "';" +
