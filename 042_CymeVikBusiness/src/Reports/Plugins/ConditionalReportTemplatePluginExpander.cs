@@ -117,7 +117,7 @@ namespace CymeVik.Business.Reports.Plugins
         private static string ConstructReplacementText(string tagName, IDictionary<string, string> attributes, string contents)
         {
             attributes = RemoveDataSpecifier(attributes);
-            var style = attributes.ContainsKey("style") ? attributes["style"] : "";
+            var style = attributes.ContainsKey("style") ? attributes["style"].Replace("'", "\\'") : "";
             var result = "<%var style = '" + style + "';" + GetConditions(attributes) + GetTagScript(attributes, tagName, contents) + "%>";
             return result;
         }
