@@ -70,8 +70,8 @@ namespace CymeVik.Business.Reports
 
 		public ReportTemplateExecutableContent ExecutableTemplate
 		{
-			// Built once from the current customer, project, script and template. The Template
-			// setter clears it.
+			// Built once from the current customer, project, script and template. The Script and
+			// Template setters clear it.
 			get { return _executableTemplate ?? (_executableTemplate = new ReportTemplateExecutableContent(CustomerId, ProjectId, Script, Template)); }
 			set
 			{
@@ -177,6 +177,8 @@ namespace CymeVik.Business.Reports
 				{
 					_isModified = true;
 					_script = value;
+					ExecutableTemplate = null;
+					References = null;
 				}
 			}
 		}
