@@ -1,3 +1,6 @@
+using System;
+using System.Collections;
+using CymeVik.Business.ProjectsNS.ReportTemplates;
 using CymeVik.Business.Rewards;
 using Xunit;
 
@@ -11,5 +14,13 @@ namespace CymeVik.Tests.Business
             Assert.Equal(110, RewardUtils.ConvertDollarsToPoints(100, 1.10));
         }
 
+        [Fact]
+        public void AMedicationStartedInTheMorningIsCurrentOnItsStartDay()
+        {
+            var start = new DateTime(2020, 3, 5, 9, 30, 0);
+            var medications = new MedicationCollection(new ArrayList { new Medication("A", "a", "", "", start, null, 1, "mg", 1, null, "") });
+
+            Assert.Equal(1, medications.MedicationsAsOf(new DateTime(2020, 3, 5, 15, 0, 0)).Count);
+        }
     }
 }
