@@ -40,12 +40,11 @@ namespace CymeVik.Business.Rewards.Tango
 			// Captured by the lambda below, which numbers the credentials 0, 1, 2 in list order.
 			var index = 0;
 
-			// Deferred: the numbers are assigned only when Credentials is enumerated, and a second
-			// enumeration carries on counting from where the first stopped.
+			// Materialised once here, so every enumeration of Credentials sees the same numbers.
 			IEnumerable<RewardCardCredential> credentials = Reward.CredentialList.Select(credential =>
 			{
 				return credential.ToBusinessObject(rewardTransactionId, index++);
-			});
+			}).ToList();
 
 			rewardCardTransaction.Credentials = credentials;
 
