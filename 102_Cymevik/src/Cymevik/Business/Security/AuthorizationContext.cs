@@ -291,13 +291,13 @@ namespace CymeVik.Business.Security
 		{
 			ProjectValue updatedProject =
 				ProjectManager.GetProjectValueForUser(CustomerId, UserId, projectId);
-			// The entry is written before the null check, so a lost project is stored as null in
-			// the cached list before the exception.
-			Projects[projectId] = updatedProject;
+			// A lost project is removed from the cached list before the exception.
 			if (updatedProject == null)
 			{
+				Projects.Remove(projectId);
 				throw new CymeVikException(ExceptionErrorType.Concurrency, "You no longer have access to this project");
 			}
+			Projects[projectId] = updatedProject;
 			return updatedProject;
 		}
 
@@ -306,7 +306,7 @@ namespace CymeVik.Business.Security
 			string appPath  = HttpContext.Current.Request.ApplicationPath;
 			// The extra 1 skips the slash after the application path, e.g. "/APP/ADMIN/X" with
 			// "/App" gives "ADMIN/X".
-			int startOfAppPath = appPath.Length + 1;
+			int startOfAppPath = appPath.TrimEnd('/').Length + 1;
 			return url.Substring(startOfAppPath);
 		}
 
