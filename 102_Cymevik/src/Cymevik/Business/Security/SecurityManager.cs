@@ -44,7 +44,7 @@ namespace CymeVik.Business.Security
 			UserLogin userInfo = UserManager.GetUserCustomer(userId, null, true);
 
 			// Set Login result properties
-			LoginResult loginResult = new LoginResult(userInfo.LoginName, userInfo, userInfo.HashedPassword);
+			LoginResult loginResult = new LoginResult(userInfo == null ? null : userInfo.LoginName, userInfo, userInfo == null ? null : userInfo.HashedPassword);
 
 			if (loginResult.LoginError == LoginError.Success)
 			{
