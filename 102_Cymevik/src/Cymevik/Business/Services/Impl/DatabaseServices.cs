@@ -226,7 +226,8 @@ namespace CymeVik.Business.Services.Impl
                     smtpConfig.Port,
                     smtpConfig.EnableSsl);
 
-                errors.Add(ErrorDefinition.SystemConfiguration.InvalidSmtpConfiguration.ToError(errorMessage));
+                if (!string.IsNullOrEmpty(errorMessage))
+                    errors.Add(ErrorDefinition.SystemConfiguration.InvalidSmtpConfiguration.ToError(errorMessage));
             }
 
             return errors;
