@@ -216,7 +216,7 @@ namespace CymeVik.Business.Services.Impl
 
 		public DataEntryEncounter GetEncounter(int? viewerUserId, int customerId, int projectId, int subjectId, int encounterId, int? customEntityRevisionId, bool callerIsSubject)
 		{
-			return GetEncounterInternal(viewerUserId, customerId, projectId, subjectId, encounterId, null, callerIsSubject);
+			return GetEncounterInternal(viewerUserId, customerId, projectId, subjectId, encounterId, customEntityRevisionId, callerIsSubject);
 		}
 
 		public IList<DisplayVariableValue> GetEncounterDisplayVariableValues(int projectId, int subjectId, int? intersectedEncounterId, SqlContext context)
