@@ -62,8 +62,8 @@ namespace CymeVik.Business.Services.Impl
                 return null;
             }
 
-            // The portal is loaded again by ID without the caller's context.
-            return Get(portalId.Value);
+            // The portal is loaded again by ID within the caller's context.
+            return Get(portalId.Value, false, context);
         }
 
         public Stream Export(int portalId)
@@ -71,8 +71,7 @@ namespace CymeVik.Business.Services.Impl
             var portalExporter = new PortalExporter(portalId);
             // The caller owns the returned temporary file stream and must dispose it.
             var fileStream = FileUtils.GetTemporaryFileStream(ApplicationContext.CymeVikDbSettings.PhysicalTempDirectory);
-            // Unlike the data dictionary export, the stream is not rewound here, so it is returned
-            // at the position where the export left it.
+            // PortalExporter.Export rewinds the stream, so it is returned at its beginning.
             portalExporter.Export(fileStream);
             return fileStream;
         }
