@@ -842,8 +842,13 @@ namespace CymeVik.Business.Services.Impl
             }
 
             var effectiveScreeningStatus = EncounterDAO.GetEffectiveScreeningEnrollmentStatus(project.ProjectId, subjectId, context);
-            // Unlike Unenroll, an expression-derived Enrolled status is not rejected here and is
-            // written back as is.
+            // As in Unenroll, an expression-derived Enrolled status is refused, since it would
+            // leave an enrolled subject with no randomization.
+            if (effectiveScreeningStatus == EnrollmentStatus.Enrolled)
+            {
+                throw new WebApiException(ErrorDefinition.Subject.SubjectEnrolledByExpression.ToError());
+            }
+
             if (!IsInProject(effectiveScreeningStatus))
             {
                 effectiveScreeningStatus = EnrollmentStatus.InScreening;
