@@ -142,7 +142,7 @@ namespace CymeVik.Business.Services.Impl
                 if (HttpStatusCode.Unauthorized == he.StatusCode)
                 {
                     return ErrorDefinition.General.InvalidParameterValue.ToError(
-                        "Platform or API Key", platform + "/" + apiKey);
+                        "Platform or API Key", platform);
                 }
                 return ErrorDefinition.General.UnhandledException.ToError(he);
             }
