@@ -378,8 +378,8 @@ namespace CymeVik.Business.Services.Utils
         }
 
         /// <summary>
-        /// This throws instead of returning null when the id does not resolve. A null return means
-        /// only that no id was given.
+        /// Returns null when no id was given or when the id does not resolve to an encounter of
+        /// the subject.
         /// </summary>
         private static DataEntryEncounter GetCreatedOnEncounter(int projectId, int subjectId, int? createdOnEncounterId, SqlContext context)
         {
@@ -390,7 +390,7 @@ namespace CymeVik.Business.Services.Utils
                 var createdOnEncounter = EncounterDAO.Get(projectId, subjectId, createdOnEncounterId.Value, context);
                 if (createdOnEncounter == null)
                 {
-                    throw new Exception("Cannot find encounter for CreatedOnEncounterId: " + createdOnEncounterId);
+                    return null;
                 }
                 return createdOnEncounter;
             }
