@@ -24,11 +24,14 @@ namespace CymeVik.Business.Subjects
             _userId = userId;
             _dataSet = adverseEventDataSet;
             
-            // With zero or several rows no row is picked, and the properties then work on no row
-            // at all.
+            // With zero or several rows no row can be picked, so the data set is refused.
             if (adverseEventDataSet.AdverseEvent.Count == 1)
             {
                 _thisRow = adverseEventDataSet.AdverseEvent[0];
+            }
+            else
+            {
+                throw new ArgumentException("The data set must hold exactly one adverse event row.", "adverseEventDataSet");
             }
 		}
 
