@@ -283,14 +283,14 @@ namespace CymeVik.Business.SubjectsNS
         {
             int? siteId = null;
 
-            if(ProjectRoles.Any(r => r.Role == UserRole.SubjectManagement))
+            if(ProjectRoles.Any(r => r.Role == UserRole.SubjectManagement && r.SiteId != null))
             {
                 siteId = GetFirstSiteForRole(UserRole.SubjectManagement);
             }
 
             if (siteId == null) // if the user has only randomize role
             {
-                if (ProjectRoles.Any(r => r.Role == UserRole.Randomize))
+                if (ProjectRoles.Any(r => r.Role == UserRole.Randomize && r.SiteId != null))
                 {
                     siteId = GetFirstSiteForRole(UserRole.Randomize);
                 }
@@ -305,9 +305,8 @@ namespace CymeVik.Business.SubjectsNS
 
         private int GetFirstSiteForRole(UserRole role)
         {
-            // First() throws when the user holds the role only with null sites; a
-            // SubjectManagement role with no site throws here instead of falling through to
-            // Randomize.
+            // First() throws when the user holds the role only with null sites; callers check
+            // for a role with a site before calling.
             return _projectRoles.Where(r => r.Role == role && r.SiteId != null).Select(r => r.SiteId.Value).First();
         }
     }
