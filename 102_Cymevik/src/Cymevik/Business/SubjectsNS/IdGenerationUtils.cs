@@ -48,7 +48,8 @@ namespace CymeVik.Business.SubjectsNS
       // Any "{name:fmt}" tag becomes "{0:fmt}" so string.Format puts the sequence number there,
       // whatever the name.
       records = SubjectIdRegex.Replace(records, "{0:$2}");
-      // Tags without a ":" format are left unreplaced, so string.Format sees them as they are.
+      // Tags without a ":" format become "{0}", so string.Format puts the plain sequence number there.
+      records = Regex.Replace(records, "{[^{}:;]*}", "{0}");
       records = string.Format(records, subjectsSequenceNumber);
 
       return records;
