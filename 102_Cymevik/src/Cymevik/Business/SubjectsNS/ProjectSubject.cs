@@ -492,9 +492,8 @@ namespace CymeVik.Business.SubjectsNS
         }
 
         /// <summary>
-        /// Built once from the joined code and name columns, then cached. Later changes to
-        /// TreatmentGroupId do not clear the cache, so the getter keeps returning the first group
-        /// it built.
+        /// Built once from the joined code and name columns, then cached. Assigning through the
+        /// setter replaces the cache; other changes to TreatmentGroupId do not clear it.
         /// </summary>
         public ITreatmentGroup TreatmentGroup
         {
@@ -526,6 +525,7 @@ namespace CymeVik.Business.SubjectsNS
                     val,
                     _dataSet.ProjectSubject.LastUpdateUserIdColumn,
                     _userId);
+                _treatmentGroup = value;
             }
         }
 
