@@ -451,8 +451,8 @@ namespace CymeVik.Business.SubjectsNS
 		{
 			get
 			{
-				// The group is built once and cached. The setter below does not clear the cache,
-				// so after a set this getter keeps returning the earlier group.
+				// The group is built once and cached. The setter below replaces the cache with the
+				// group it writes, so after a set this getter returns that group.
 				if (_treatmentGroup != null)
 					return _treatmentGroup;
 
@@ -483,6 +483,7 @@ namespace CymeVik.Business.SubjectsNS
 				// code and name columns are left as they are.
 				DataSetUtils.SetIntValue(_thisRow, _dataSet.ProjectSubject.TreatmentGroupIdColumn, id,
 					_dataSet.ProjectSubject.LastUpdateUserIdColumn, _userId);
+				_treatmentGroup = value;
 			}
 		}
 
