@@ -330,6 +330,12 @@ namespace CymeVik.Business.Variables
                 }
             }
 
+            if (_isInSetValue)
+            {
+                _isInSetValue = false;
+                _expressionBuilder.Append(")");
+            }
+
             return _expressionBuilder.ToString();
         }
 
@@ -411,7 +417,8 @@ namespace CymeVik.Business.Variables
         /// </summary>
         private int ProcessDotAndPound(int indexOfDot)
         {
-            string alias = GetAlias(indexOfDot + 1);
+            int indexOfPound = GetNextNonWhiteSpaceIndex(indexOfDot);
+            string alias = GetAlias(indexOfPound);
 
             if (alias.Length == 0)
             {
@@ -420,16 +427,17 @@ namespace CymeVik.Business.Variables
                 return indexOfDot + 1;
             }
 
-            int indexAtEndOfAlias = indexOfDot + 1 + alias.Length;
+            int indexAtEndOfAlias = indexOfPound + alias.Length;
+
+            if (IsAliasWithId(indexAtEndOfAlias))
+            {
+                _expressionBuilder.Append('.');
+                return ProcessAliasWithId(alias, indexAtEndOfAlias);
+            }
 
             if (IsMethodCalledOnAlias(indexAtEndOfAlias))
             {
                 return ProcessDotPoundWithMethodCall(alias, indexAtEndOfAlias);
-            }
-
-            if (IsAliasWithId(indexAtEndOfAlias))
-            {
-                return ProcessAliasWithId(alias, indexAtEndOfAlias);
             }
 
             return ProcessDotPoundWithOutMethodCall(alias, indexAtEndOfAlias);
