@@ -558,7 +558,10 @@ namespace CymeVik.Business.Variables.ValueProcessor
 
                 // Stored values are returned raw, so dates are in neutral form, not converted to
                 // the current culture.
-                variableValues.Add(variableValueRow.VariableId, !variableValueRow.IsMemoNull() ? variableValueRow.Memo : variableValueRow.VariableValue);
+                if (!variableValues.ContainsKey(variableValueRow.VariableId))
+                {
+                    variableValues.Add(variableValueRow.VariableId, !variableValueRow.IsMemoNull() ? variableValueRow.Memo : variableValueRow.VariableValue);
+                }
             }
 
             return variableValues;
