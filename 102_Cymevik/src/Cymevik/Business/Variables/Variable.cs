@@ -1008,7 +1008,7 @@ namespace CymeVik.Business.Variables
         {
             // Id and type are read before the row is deleted, because a deleted row's current
             // values can no longer be read through its typed properties.
-            int variableIdentity = this.VariableId;
+            int variableIdentity = (int) this.VariableIdentity;
             VariableType varType = this.VariableType;
 
             if (this._thisRow != null && this._thisRow.RowState != DataRowState.Detached)
