@@ -181,13 +181,13 @@ namespace CymeVik.Business.Variables
 
 		/// <summary>
 		/// Throws if Expression or UserDefinedFunctions is null, as on instances built from an
-		/// executable expression, or if the prefix was left null.
+		/// executable expression.
 		/// </summary>
 		public override int GetHashCode()
 		{
 			return Expression.GetHashCode()
 				^ UserDefinedFunctions.GetHashCode()
-				^ _uniquePrefix.GetHashCode();
+				^ (_uniquePrefix?.GetHashCode() ?? 0);
 		}
 
 		public bool HasInvalidAliasSubstitutions => _allInvalidAliases.Count > 0;
@@ -312,6 +312,10 @@ namespace CymeVik.Business.Variables
 
 					VariableExpression dependentVariableExpression = ConsolidateExpressions(dependentVariable.VariableExpression,
 						numericCalculationVariables, ++infiniteLoopGuard);
+					if (dependentVariableExpression == null)
+					{
+						return null;
+					}
 					// The dependent's alias is replaced by its parenthesised body so operator
 					// precedence holds; matches followed by a dot are left alone.
 					string consolidatedExpression = NumericCalculationUtils.ReplaceExportNameWithStringIgnoreIfFollowedByDot(expression.PrependedExpression,
