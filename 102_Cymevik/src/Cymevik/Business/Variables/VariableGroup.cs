@@ -1022,10 +1022,10 @@ namespace CymeVik.Business.Variables
             if ((dataChange & DataRecordChange.None) != 0) return currentRequirednessChange;
 
             // The checks are exclusive and tested in the order Insert, Delete, Update. An insert
-            // returns InsertRequired alone, not combined with currentRequirednessChange.
+            // adds InsertRequired to currentRequirednessChange.
             if ((dataChange & DataRecordChange.Insert) != 0)
             {
-                if (isActive && isRequired) return VariableGroupRequirednessChanges.InsertRequired;
+                if (isActive && isRequired) return currentRequirednessChange | VariableGroupRequirednessChanges.InsertRequired;
             }
             else if ((dataChange & DataRecordChange.Delete) != 0)
             {
@@ -1369,6 +1369,7 @@ namespace CymeVik.Business.Variables
             {
                 foreach (Variable dv in VariableGroupExpression.DependentVariables.Values)
                 {
+                    if (dv == null) continue;
                     if(IsRequiredType(dv.RequiredTypeId) && dv.IsActive) return true;
 
                     // A dependent variable also counts if it was required and active before the
