@@ -72,10 +72,9 @@ namespace CymeVik.Business.Variables
 
         public override bool Equals(object obj)
         {
-            // The cast throws for null or for an object that is not an IVariableGroup, rather than
-            // returning false.
-            var varGrp = (IVariableGroup)obj;
-            return VariableGroupId == varGrp.VariableGroupId;
+            // Null or an object that is not an IVariableGroup is never equal.
+            var varGrp = obj as IVariableGroup;
+            return varGrp != null && VariableGroupId == varGrp.VariableGroupId;
         }
 
         public override int GetHashCode()
