@@ -1,3 +1,4 @@
+using System.Data;
 using System.Xml;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core.ImportExportVersioning;
@@ -29,6 +30,8 @@ namespace CymeVik.Business.Variables
         {
             foreach (VariableGroupLinkDataSet.VariableGroupRow variableGroupDataRow in _variableGroups)
             {
+                if (variableGroupDataRow.RowState == DataRowState.Deleted)
+                    continue;
                 // Reloads each group with its child data so the full group is written, not just
                 // the row's fields.
                 var variableGroup = VariableGroupManager.SelectWithChildData(-1, variableGroupDataRow.VariableGroupIdentity);
