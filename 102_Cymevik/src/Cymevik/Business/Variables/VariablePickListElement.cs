@@ -76,7 +76,7 @@ namespace CymeVik.Business.Variables
             row.DisplayName = displayName;
             row.DisplayOrder = displayOrder;
             row.IsMissingValue = false;
-            // The text column is kept in step with IsMissingValue and is not updated by its
+            // The text column is kept in step with IsMissingValue and is also updated by its
             // setter.
             row.IsMissingValueText = "No";
             row.LastUpdateUserId = userId;
@@ -220,8 +220,14 @@ namespace CymeVik.Business.Variables
         {
             get => DataSetUtils.GetBooleanValue(_thisRow, _dataTable.IsMissingValueColumn);
 
-            set => DataSetUtils.SetBooleanValue(_thisRow, _dataTable.IsMissingValueColumn, value,
-                _dataTable.LastUpdateUserIdColumn, _userId);
+            set
+            {
+                if (DataSetUtils.SetBooleanValue(_thisRow, _dataTable.IsMissingValueColumn, value,
+                    _dataTable.LastUpdateUserIdColumn, _userId))
+                {
+                    _thisRow.IsMissingValueText = value ? "Yes" : "No";
+                }
+            }
         }
 
         public string GlobalId
