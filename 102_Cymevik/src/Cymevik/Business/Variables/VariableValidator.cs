@@ -528,7 +528,16 @@ namespace CymeVik.Business.Variables
             }
 
             // draftVariable.FieldSize will be null if this is the initial creation
-            var length2 = int.Parse(length);
+            int length2;
+            if (!int.TryParse(length, out length2))
+            {
+                errors.Add(ErrorDefinition.Entity.Required.ToError(
+                    new ErrorDetailEntity(EntityType.Variable, variableName),
+                    "FieldSize",
+                    new ErrorDetailEntity(EntityType.VariableGroup, variableGroupName)
+                ));
+                return errors;
+            }
             // A variable that already has data may only keep or grow its text length, for example
             // 20 to 30 but not 30 to 20. A null FieldSize makes the lifted comparison false, so
             // nothing is reported then.
