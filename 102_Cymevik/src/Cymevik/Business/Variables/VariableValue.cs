@@ -94,7 +94,7 @@ namespace CymeVik.Business.Variables
 
             var compareValue = (VariableValue)compareObject;
 
-            bool emptyValue = StringUtils.IsEmpty(_value);
+            bool emptyValue = StringUtils.IsEmpty(Value);
             bool otherEmptyValue = StringUtils.IsEmpty(compareValue.Value);
 
             if (emptyValue)
@@ -127,7 +127,7 @@ namespace CymeVik.Business.Variables
             if (ReferenceEquals(other, null))
                 return false;
 
-            var valueIsEmpty = StringUtils.IsEmpty(_value);
+            var valueIsEmpty = StringUtils.IsEmpty(Value);
             var otherValueIsEmpty = StringUtils.IsEmpty(other.Value);
 
             if (valueIsEmpty)
