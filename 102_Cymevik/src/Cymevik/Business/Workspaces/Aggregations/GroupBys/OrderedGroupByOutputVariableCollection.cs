@@ -125,8 +125,9 @@ namespace CymeVik.Business.Workspaces.Aggregations.GroupBys
 
         public bool Remove(GroupByOutputVariable item)
         {
-            // A type with no list yet throws KeyNotFoundException instead of returning false.
-            return _groupBys[item.GroupByType].Remove(item);
+            // A type with no list yet returns false.
+            OrderableCollection<GroupByOutputVariable> collection;
+            return _groupBys.TryGetValue(item.GroupByType, out collection) && collection.Remove(item);
         }
     }
 }
