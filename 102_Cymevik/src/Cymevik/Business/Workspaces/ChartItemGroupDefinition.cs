@@ -58,8 +58,10 @@ namespace CymeVik.Business.Workspaces
 
 			foreach (ChartItemGroupValue groupValue in ChartItemGroupValueList)
 			{
-				// The dictionary indexer throws KeyNotFoundException when a stored variable id is
-				// absent from the grouping, even when the counts match.
+				// A stored variable id that is absent from the grouping means no match, even when
+				// the counts match.
+				if (!grouping.ValueDictionary.ContainsKey(groupValue.DataSetOutputVariableId))
+					return false;
 				var value = grouping.ValueDictionary[groupValue.DataSetOutputVariableId];
 				// Stored values are strings, so the grouping value is compared through ToString; a
 				// value whose text changes with culture or format will not match.
