@@ -187,9 +187,9 @@ namespace CymeVik.Business.Workspaces {
 
 		string IPdfHeader.Html
 		{
-			// Header HTML handed to PDF output is the escaped editing form, not the raw stored
-			// template.
-			get { return HeaderTemplateForEditing; }
+			// Header HTML handed to PDF output is the raw stored template, not the escaped editing
+			// form.
+			get { return HeaderTemplate; }
 		}
 
 		string IPdfHeader.HtmlTemplate
