@@ -238,7 +238,7 @@ namespace CymeVik.Business.Workspaces.Tables {
             for (int i = 0; i < valueHeaderCount; i++) {
                 headerEntries.Add(itemDefinition.EffectiveHeader);
             }
-            if (valueHeaderCount == 0) {
+            if (valueHeaderCount == 0 && itemDefinition != null) {
                 // No outputvars... use template
                 headerEntries.Add(itemDefinition.EffectiveTemplate);
             }
