@@ -170,7 +170,7 @@ namespace CymeVik.Business.Workspaces.Utils
         public double? Variance => Count < 2 ? (double?)null : Round(CalculateSumsOf(2) / (Count - 1));
 
         /// <summary>
-        /// Values are turned into invariant-culture strings so they go through the same parsing and
+        /// Values are turned into current-culture strings so they go through the same parsing and
         /// skipping as string input.
         /// </summary>
         public DescriptiveStatistics(double[] values)
@@ -178,7 +178,7 @@ namespace CymeVik.Business.Workspaces.Utils
             var valuesAsStrings = new List<string>();
             foreach (var value in values)
             {
-                valuesAsStrings.Add(value.ToString(CultureInfo.InvariantCulture));
+                valuesAsStrings.Add(value.ToString(CultureInfo.CurrentCulture));
             }
             Initialize(valuesAsStrings);
         }
@@ -271,9 +271,8 @@ namespace CymeVik.Business.Workspaces.Utils
                 double value;
                 try
                 {
-                    // Double.Parse uses the current culture, while the double[] constructor
-                    // formats with the invariant culture, so the two can disagree under cultures
-                    // with a comma decimal separator.
+                    // Double.Parse uses the current culture, as does the double[] constructor
+                    // when it formats its values, so the two agree under any culture.
                     value = Double.Parse(data);
                 }
                 catch (Exception)
