@@ -65,7 +65,14 @@ namespace CymeVik.Common.Core.Applications
 
             // The dictionary is replaced whole rather than filled in place, so readers never see
             // it half built.
-            _helpUrlMap = CreateDictionary();
+            try
+            {
+                _helpUrlMap = CreateDictionary();
+            }
+            catch (Exception)
+            {
+                _helpUrlMap = new Dictionary<string, HelpFileMapEntry>(StringComparer.OrdinalIgnoreCase);
+            }
             IsReady = true;
         }
 
