@@ -259,8 +259,11 @@ namespace CymeVik.Common.Core.DataTypes
 
 		public override bool Equals(object obj)
 		{
-			// The unboxing cast throws for null or for any non-Identity object instead of
-			// returning false.
+			// Null or any non-Identity object is never equal.
+			if (!(obj is Identity))
+			{
+				return false;
+			}
 			var other = (Identity)obj;
 			return this == other;
 		}
