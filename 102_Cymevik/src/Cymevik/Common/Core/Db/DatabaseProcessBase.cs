@@ -92,8 +92,8 @@ namespace CymeVik.Common.Core.Db
 
     private string GetDatabaseConnectionUsername()
     {
-      var builder = new SqlConnectionStringBuilder(_originalConnectionString);
-      return builder.IntegratedSecurity ? AspNetProcessUsername : builder.UserID;
+      var builder = new SqlConnectionStringBuilder(_originalConnectionString ?? ConnectionString);
+      return builder.IntegratedSecurity ? (AspNetProcessUsername ?? WindowsIdentity.GetCurrent().Name) : builder.UserID;
     }
 
     private void SetSecurity()
