@@ -23,7 +23,7 @@ namespace CymeVik.Common.Core.Db
       var versionNumber = match.Groups[1].Value;
       var patchName = match.Groups[2].Value;
 
-      if (String.Compare(versionNumber, _databaseVersion, StringComparison.InvariantCulture) <= 0)
+      if (CompareVersionNumbers(versionNumber, _databaseVersion) <= 0)
       {
         OnItemProcessed(new SqlScriptProcessorEventArgs(new SqlScriptProcessorAction(SqlAction.Skip, SqlObjectType.Patch, versionNumber, patchName)));
         return;
@@ -31,6 +31,21 @@ namespace CymeVik.Common.Core.Db
 
       OnItemProcessed(new SqlScriptProcessorEventArgs(new SqlScriptProcessorAction(SqlAction.Execute, SqlObjectType.Patch, versionNumber,
         patchName)));
+    }
+
+    private static int CompareVersionNumbers(string left, string right)
+    {
+      var leftParts = (left ?? String.Empty).Split('.');
+      var rightParts = (right ?? String.Empty).Split('.');
+      for (var i = 0; i < Math.Max(leftParts.Length, rightParts.Length); i++)
+      {
+        int l, r;
+        int.TryParse(i < leftParts.Length ? leftParts[i] : "0", out l);
+        int.TryParse(i < rightParts.Length ? rightParts[i] : "0", out r);
+        if (l != r)
+          return l.CompareTo(r);
+      }
+      return 0;
     }
   }
 }
