@@ -9,7 +9,7 @@ namespace CymeVik.Common.Core.Encryption
   {
     private const int SaltByteSize = 24;
     private const int HashByteSize = 24;
-    private const int Pbkdf2Iterations = 10;
+    private const int Pbkdf2Iterations = 10000;
 
     // only used for support of passwords created before this update
     private const string LegacyHashAlgorithm = "sha1";
