@@ -86,7 +86,7 @@ namespace CymeVik.Common.Core.Encryption
     #region Validation
     protected virtual bool IsValid()
     {
-      return Data.ContainsKey(UserIdKey) && (_expectedTypes == null || _expectedTypes.Any(t => t == Type));
+      return Data.ContainsKey(UserIdKey) && (_expectedTypes == null || _expectedTypes.Length == 0 || _expectedTypes.Any(t => t == Type));
     }
     #endregion
 
