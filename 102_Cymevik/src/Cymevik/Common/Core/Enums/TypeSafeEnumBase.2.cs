@@ -15,6 +15,7 @@ namespace CymeVik.Common.Core.Enums
 			// we could run a Reflection.GetFields() here but its faster to simply pull back the
 			// matching value based on the class it loads as
 
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(T).TypeHandle);
 			return (TypeSafeEnumBase<T>) TypeSafeEnumFactory.Find(typeof(T), id);
 		}
 
