@@ -298,10 +298,9 @@ namespace CymeVik.Common.Core.Enums
 
                 if (this == Checkbox)
                 {
-                    // The cast truncates toward zero, so inputs such as 0.7 or 1.9 are accepted as
-                    // 0 or 1 here. The stored result is then truncated again to 3 decimals, e.g.
-                    // 1.9 stays 1.9.
-                    if (!((int) result == 0 || (int) result == 1))
+                    // Only exactly 0 or 1 is accepted; fractional inputs such as 0.7 or 1.9 are
+                    // rejected here.
+                    if (!(result == 0 || result == 1))
                     {
                         throw new Exception("Could not convert " + value + " to a valid checkbox value (0, 1)");
                     }
