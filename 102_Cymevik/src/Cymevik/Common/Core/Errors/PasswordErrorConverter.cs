@@ -67,7 +67,7 @@ namespace CymeVik.Common.Core.Errors
             if (validationMessage.ErrorMessageId == ErrorCode.PasswordRequiresSymbol)
                 return ErrorDefinition.Legacy.PasswordRequiresSymbol.ToError("Password");
             if (validationMessage.ErrorMessageId == ErrorCode.PasswordCannotReuse)
-                return new CymeVikError(ErrorDefinition.Legacy.PasswordCannotReuse, validationMessage.Parameters[1]);
+                return new CymeVikError(ErrorDefinition.Legacy.PasswordCannotReuse, validationMessage.Parameters[0]);
 
             throw new Exception("Unexpected ValidationMessage: " + validationMessage.ErrorMessageId);
         }
