@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 
 namespace CymeVik.Common.Core.Text
@@ -34,11 +35,12 @@ namespace CymeVik.Common.Core.Text
             }
             else
             {
-                // Terms are applied in turn to the already-wrapped text, so a later term can match
-                // characters of the markup added by an earlier one.
-                foreach (string pattern in searchTerms)
+                // All terms are matched in a single pass over the name, so markup added for one term
+                // is never searched by another.
+                if (searchTerms.Length > 0)
                 {
-                    highlightedMatch = SurroundMatchWith(highlightedMatch, pattern);
+                    string combinedPattern = string.Join("|", Array.ConvertAll(searchTerms, Regex.Escape));
+                    highlightedMatch = Regex.Replace(name, combinedPattern, SurroundMatchWithMatchHandler, RegexOptions.IgnoreCase);
                 }
             }
 
