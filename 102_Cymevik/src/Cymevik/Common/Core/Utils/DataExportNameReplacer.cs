@@ -27,9 +27,9 @@ namespace CymeVik.Common.Core.Utils
             StringBuilder regex = new StringBuilder();
             foreach (string key in denMapping.Keys)
             {
-                // Keys go into the pattern as they are, so characters with regex meaning change
-                // the match; \b keeps "#ab" from matching inside "#abc".
-                regex.Append(@"#(").Append(key).Append(@")\b|");
+                // Keys are escaped, so characters with regex meaning match literally; \b keeps
+                // "#ab" from matching inside "#abc".
+                regex.Append(@"#(").Append(Regex.Escape(key)).Append(@")\b|");
             }
             _regexString = regex.ToString(0, regex.Length - 1);
         }
