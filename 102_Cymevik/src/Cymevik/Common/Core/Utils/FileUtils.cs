@@ -374,15 +374,19 @@ namespace CymeVik.Common.Core.Utils
                 var currentIdentityGroups = currentIdentity.Groups;
 
                 // Only Allow and Deny rules that match the user or one of their groups are
-                // checked, and the first one containing every requested bit wins, so a Deny rule
-                // that matches also returns true.
+                // checked; a matching Deny rule covering any requested bit returns false, and the
+                // first matching Allow rule containing every requested bit returns true.
                 foreach (FileSystemAccessRule rule in Directory.GetAccessControl(directoryPath)
                     .GetAccessRules(true, true, typeof (SecurityIdentifier)))
                 {
                     var isCurrentUser = currentIdentity.User.Equals(rule.IdentityReference);
                     var isUserInGroup =
                         currentIdentityGroups.Any(v => v.Equals(rule.IdentityReference));
-                    if ((isCurrentUser || isUserInGroup) && (rule.FileSystemRights & right) == right)
+                    if ((isCurrentUser || isUserInGroup) && rule.AccessControlType == AccessControlType.Deny
+                        && (rule.FileSystemRights & right) != 0)
+                        return false;
+                    if ((isCurrentUser || isUserInGroup) && rule.AccessControlType == AccessControlType.Allow
+                        && (rule.FileSystemRights & right) == right)
                         return true;
                 }
                 return false;
@@ -455,7 +459,7 @@ namespace CymeVik.Common.Core.Utils
             // Forward slashes are turned into backslashes first, so site-style paths and the
             // rooted-path test below both work on Windows-style separators.
             path = path.Replace("/", "\\");
-            if (Regex.IsMatch(path, @"([a-zA-Z]:\\\\|\\\\\\\\()[a-zA-Z]\w*\\)"))
+            if (Regex.IsMatch(path, @"([a-zA-Z]:\\|\\\\()[a-zA-Z]\w*\\)"))
                 return path;
             // Back to this platform's separator (a no-op on Windows), so Mono finds the file.
             path = path.Replace('\\', Path.DirectorySeparatorChar);
@@ -465,7 +469,7 @@ namespace CymeVik.Common.Core.Utils
             return HttpContext.Current == null 
                 ? (path.StartsWith("~") 
                 ? ApplicationPhysicalPath + path.Substring(1) 
-                : Path.Combine(ApplicationPhysicalPath, path)) 
+                : Path.Combine(ApplicationPhysicalPath, path.TrimStart('\\'))) 
                 : HttpContext.Current.Server.MapPath(path);
         }
 
