@@ -21,21 +21,17 @@ namespace CymeVik.Common.Core.Utils
                 if (searchMembers)
                 {
                     return from a in AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes(), (a, t) => new { a, t })
-                           from p in a.t.GetProperties()
-                           from m in a.t.GetMembers()
-                           where a.t.IsDefined(typeof(TAttribute), inherit) || p.IsDefined(typeof(TAttribute), inherit) || m.IsDefined(typeof(TAttribute), inherit)
+                           where a.t.IsDefined(typeof(TAttribute), inherit) || a.t.GetProperties().Any(p => p.IsDefined(typeof(TAttribute), inherit)) || a.t.GetMembers().Any(m => m.IsDefined(typeof(TAttribute), inherit))
                            select a.t;
                 }
                 return from a in AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes(), (a, t) => new { a, t })
-                       from p in a.t.GetProperties()
-                       where a.t.IsDefined(typeof(TAttribute), inherit) || p.IsDefined(typeof(TAttribute), inherit)
+                       where a.t.IsDefined(typeof(TAttribute), inherit) || a.t.GetProperties().Any(p => p.IsDefined(typeof(TAttribute), inherit))
                        select a.t;
             }
             if (searchMembers)
             {
                 return from a in AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes(), (a, t) => new { a, t })
-                       from m in a.t.GetMembers()
-                       where a.t.IsDefined(typeof(TAttribute), inherit) || m.IsDefined(typeof(TAttribute), inherit)
+                       where a.t.IsDefined(typeof(TAttribute), inherit) || a.t.GetMembers().Any(m => m.IsDefined(typeof(TAttribute), inherit))
                        select a.t;
             }
             return from a in AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes(), (a, t) => new { a, t })
