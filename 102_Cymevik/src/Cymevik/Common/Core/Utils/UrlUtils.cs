@@ -75,7 +75,7 @@ namespace CymeVik.Common.Core.Utils
             {
                 return url;
             }
-            return Combine(HostingEnvironment.ApplicationVirtualPath, "~", url);
+            return ToAbsolute(HostingEnvironment.ApplicationVirtualPath, url);
         }
 
         public static string ToAbsolute(string applicationPath, string relativeUrl)
