@@ -24,7 +24,7 @@ namespace CymeVik.Common.Http
 		private static readonly Regex MetaElementContentRegex = new Regex( "content=\"(?<content>[^\"]+)\"",
 			RegexOptions.IgnoreCase | RegexOptions.Multiline );
 
-		private static readonly Regex TitleElementRegex = new Regex( "<title .*>(?<title>.*)</title>",
+		private static readonly Regex TitleElementRegex = new Regex( "<title[^>]*>(?<title>.*)</title>",
 			RegexOptions.IgnoreCase | RegexOptions.Multiline );
 
 		public class UrlMetadata
