@@ -137,7 +137,10 @@ namespace CymeVik.Core.Caches
 
                 ProjectValue value;
                 if (Cache.TryGetValue(id, out value))
-                    values.Add(value);
+                {
+                    if (value != null)
+                        values.Add(value);
+                }
                 else
                     projectsNotInCache.Add(id);
             }
