@@ -100,12 +100,15 @@ namespace CymeVik.Core
 
         public static object Convert(object value, Type type)
         {
-            string function = "To" + type.Name;
+            Type underlying = Nullable.GetUnderlyingType(type);
+            string function = underlying == null
+                ? "To" + type.Name
+                : "To" + (underlying == typeof(int) ? "Int" : underlying.Name) + "Nullable";
             if (function == "ToString")
             {
                 return value.ToString();
             }
-            MethodInfo method = typeof (DataTypeConvert).GetMethod(function, BindingFlags.Public | BindingFlags.Static);
+            MethodInfo method = typeof (DataTypeConvert).GetMethod(function, BindingFlags.Public | BindingFlags.Static, null, new[] {typeof (string)}, null);
             return method.Invoke(null, new object[] {value == null ? null : value.ToString()});
         }
     }
