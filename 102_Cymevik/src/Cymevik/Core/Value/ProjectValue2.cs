@@ -176,7 +176,7 @@ namespace CymeVik.Core.Value
         /// </summary>
         public bool Equals(ProjectValue2 other)
         {
-            return other.ProjectId == ProjectId;
+            return !ReferenceEquals(other, null) && other.ProjectId == ProjectId;
         }
 
         /// <summary>
