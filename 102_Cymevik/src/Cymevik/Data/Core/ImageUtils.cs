@@ -202,7 +202,11 @@ namespace CymeVik.Data.Core
 				command.ExecuteNonQuery();
 				// The insert procedure must return the pointer in an output parameter named
 				// "@Pointer".
-				pointer = (SqlBinary) (byte[]) command.Parameters["@Pointer"].Value;
+				object pointerValue = command.Parameters["@Pointer"].Value;
+				if (!(pointerValue is DBNull))
+				{
+					pointer = (SqlBinary) (byte[]) pointerValue;
+				}
 			}
 			catch (SqlException sqlException)
 			{
