@@ -997,8 +997,8 @@ namespace CymeVik.Data.Core
         }
 
         /// <summary>
-        /// A failed commit is logged as Fatal and is not rethrown. The caller carries on as if the
-        /// commit had run, so any follow-up work has to tolerate a transaction that did not commit.
+        /// A failed commit is logged as Fatal and rethrown, so the caller does not carry on as if
+        /// the commit had run.
         /// </summary>
         public static void CommitTransaction(SqlTransaction transaction)
         {
@@ -1012,6 +1012,7 @@ namespace CymeVik.Data.Core
             catch (Exception exception)
             {
                 Logger.Fatal(exception, "Error during transaction commit");
+                throw;
             }
         }
 
