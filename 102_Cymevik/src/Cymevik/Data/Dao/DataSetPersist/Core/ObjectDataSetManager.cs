@@ -52,12 +52,14 @@ namespace CymeVik.Data.Dao.DataSetPersist.Core
         public void DeleteByPrimaryKey<T>(int primaryKey) where T : EntityBase
         {
             object entity = this.SelectSingle<T>(primaryKey);
+            if (entity == null) return;
             Delete(entity);
         }
 
         public void DeleteByPrimaryKey<T>(ICollection<NameValue> primaryKey)
         {
             object entity = this.SelectSingle<T>(primaryKey);
+            if (entity == null) return;
             Delete(entity);
         }
 
@@ -108,7 +110,9 @@ namespace CymeVik.Data.Dao.DataSetPersist.Core
 
         public T SelectSingle<T>(ICollection<NameValue> filterFields)
         {
-            return Select<T>(filterFields)[0];
+            T[] result = Select<T>(filterFields);
+            if (result == null || result.Length == 0) return default(T);
+            return result[0];
         }
 
         public T[] Select<T>()
