@@ -69,7 +69,7 @@ namespace CymeVik.Data.Dao.DataSetPersist.Core
         }
 
         /// <summary>
-        /// Relies on exactly one row being in the Added state; that holds only because
+        /// Relies on no more than one row being in the Added state; that holds only because
         /// AcceptChanges runs at the end of every call.
         /// </summary>
         [Obsolete("Use PersistenceDataSetManager instead")]
@@ -86,9 +86,9 @@ namespace CymeVik.Data.Dao.DataSetPersist.Core
                 }
             }
             bool fAcceptChanges = false;
-            // The row is left as Added so the Select below can find it and read the key the table
-            // generated.
-            table.LoadDataRow(values, fAcceptChanges);
+            // A new row is left as Added; the key the table generated is read from the returned
+            // row.
+            DataRow loadedRow = table.LoadDataRow(values, fAcceptChanges);
             if (table.PrimaryKey.Length > 0)
             {
                 DataColumn autoIncrementPrimaryKey = GetAutoIncrementPrimaryKeyColumn(table);
@@ -99,12 +99,12 @@ namespace CymeVik.Data.Dao.DataSetPersist.Core
                                      DataViewRowState.Added);
                     // Any earlier unaccepted insert in the same table makes the count exceed one
                     // and aborts the write-back.
-                    if (dataRows.Length != 1)
+                    if (dataRows.Length > 1)
                     {
                         throw new Exception("Found more than 1 added row - could not update primary key value");
                     }
 
-                    object primaryKeyValue =dataRows[0][autoIncrementPrimaryKey];
+                    object primaryKeyValue =loadedRow[autoIncrementPrimaryKey];
 
                     // Update the value of the persister.  This only applies to new entities
                     SetPropertyValue(autoIncrementPrimaryKey.ColumnName, source, primaryKeyValue);
