@@ -261,6 +261,9 @@ namespace CymeVik.Data.Dao
 					// the flag.
 					row.RejectChanges();
 					row.IgnoreAffectOnDataCompletionStatus = true;
+					// AcceptChanges makes the flag part of the original values, which the delete
+					// procedure reads.
+					row.AcceptChanges();
 					// Delete puts the row back in Deleted state, so adapter.Update still sends it
 					// to the delete procedure. The row stays in the table, so the foreach
 					// enumeration is not disturbed.
