@@ -151,6 +151,7 @@ namespace CymeVik.Data.Dao
 			// Only rows from non-ignored variable groups are written. The empty list means no
 			// extra groups are excluded here.
 			IList<VariableDataEntryDataSet.VariableValueRow> rowList = VariableDataEntryDataSetUtils.GetRowsForNonIgnoredVariableGroups(updateDataSet, new List<int>());
+			List<Action> acceptActions = new List<Action>();
 			try
 			{
 				foreach (VariableDataEntryDataSet.VariableValueRow row in rowList)
@@ -161,6 +162,7 @@ namespace CymeVik.Data.Dao
 					if (rowState == DataRowState.Added || rowState == DataRowState.Modified || rowState == DataRowState.Deleted)
 					{
 						SetParameterValuesForUpdate(userId, projectId, row, rowState, insert, update, delete);
+						VariableDataEntryDataSet.VariableValueRow writtenRow = row;
 
 						if (rowState == DataRowState.Added)
 						{
@@ -168,22 +170,29 @@ namespace CymeVik.Data.Dao
 							// The insert procedure returns the stored timestamp as an output
 							// parameter. It is copied back into the row so that a later update
 							// sends the current value.
-							row.LastUpdateDate = SqlUtil.GetDateTimeFromOutputParameter(insert, "LastUpdateDate");
+							var insertedDate = SqlUtil.GetDateTimeFromOutputParameter(insert, "LastUpdateDate");
+							acceptActions.Add(() => writtenRow.LastUpdateDate = insertedDate);
 						}
 						else if (rowState == DataRowState.Modified)
 						{
 							update.ExecuteNonQuery();
-							row.LastUpdateDate = SqlUtil.GetDateTimeFromOutputParameter(update, "LastUpdateDate");
+							var updatedDate = SqlUtil.GetDateTimeFromOutputParameter(update, "LastUpdateDate");
+							acceptActions.Add(() => writtenRow.LastUpdateDate = updatedDate);
 						}
 						else if (rowState == DataRowState.Deleted)
 						{
 							delete.ExecuteNonQuery();
 						}
-						// Each row is accepted as soon as it is written. If a later row fails, the
-						// rows already written stay marked as unchanged, while the transaction
-						// decides whether their database changes are kept.
-						row.AcceptChanges();
+						// Rows are accepted only after every row has been written. If a later row
+						// fails, the rows already written keep their pending changes, so they can
+						// be sent again if the transaction is rolled back.
+						acceptActions.Add(() => writtenRow.AcceptChanges());
 					}
+				}
+
+				foreach (Action acceptAction in acceptActions)
+				{
+					acceptAction();
 				}
 			}
 			catch (SqlException sqlEx)
