@@ -103,11 +103,11 @@ namespace CymeVik.Data.Dao
 
     static QueryHistory ReadQueryHistory(SqlDataReader reader)
     {
-      // EventDate is read from the LastUpdateDate column, so after a reload it equals
-      // LastUpdateDate and not the EventDate that was inserted.
+      // EventDate is read from the EventDate column, so after a reload it keeps
+      // the EventDate that was inserted.
       var item = new QueryHistory()
       {
-        EventDate = SqlUtil.ReadDateTimeValue(reader, "LastUpdateDate"),
+        EventDate = SqlUtil.ReadDateTimeValue(reader, "EventDate"),
         LastUpdateDate = SqlUtil.ReadNullableDateTimeValue(reader, "LastUpdateDate"),
         OtherReason = SqlUtil.ReadStringValue(reader, "OtherReason", false),
         QueryId = SqlUtil.ReadIntValue(reader, "QueryId"),
