@@ -157,6 +157,7 @@ namespace CymeVik.Data.Dao {
             command.Parameters.Add(SqlUtil.CreateVarcharParam("MiddleInitial", 1));
             command.Parameters.Add(SqlUtil.CreateIntParam("LastUpdateUserId"));
             command.Parameters.Add(SqlUtil.CreateDateTimeParam("LastUpdateDate", isOutput: true));
+            command.Parameters.Add(SqlUtil.CreateBitParam("HasNameInformation"));
 
             context.InitializeCommand(command);
             return command;
