@@ -122,6 +122,7 @@ namespace CymeVik.Data.Dao {
             // Rows in ignored variable groups are never written, and they keep their pending row
             // state after this method returns.
             IEnumerable<VariableDataEntryDataSet.VariableValueRow> variableValueRowsForNonIgnoredVariableGroups = VariableDataEntryDataSetUtils.GetRowsForNonIgnoredVariableGroups(updateDataSet, variableGroupsToIgnore);
+            List<Action> acceptActions = new List<Action>();
 
             foreach (VariableDataEntryDataSet.VariableValueRow valueRow in variableValueRowsForNonIgnoredVariableGroups) {
                 // The state is captured once, before AcceptChanges changes it. That keeps the
@@ -138,25 +139,27 @@ namespace CymeVik.Data.Dao {
                         // The returned date is written back onto the row before AcceptChanges. A
                         // later modify of this same row then sends this date to the update
                         // command.
-                        valueRow.LastUpdateDate = SqlUtil.GetDateTimeFromOutputParameter(insertCmd, "LastUpdateDate");
+                        DateTime insertedDate = SqlUtil.GetDateTimeFromOutputParameter(insertCmd, "LastUpdateDate");
+                        acceptActions.Add(() => valueRow.LastUpdateDate = insertedDate);
                     }
                     else if (rowState == DataRowState.Modified) {
                         // set the last update date
                         updateCmd.ExecuteNonQuery();
                         // The date is refreshed after each update, so the next change to this row
                         // in the same session sends the latest date.
-                        valueRow.LastUpdateDate = SqlUtil.GetDateTimeFromOutputParameter(updateCmd, "LastUpdateDate");
+                        DateTime updatedDate = SqlUtil.GetDateTimeFromOutputParameter(updateCmd, "LastUpdateDate");
+                        acceptActions.Add(() => valueRow.LastUpdateDate = updatedDate);
                     }
                     else if (rowState == DataRowState.Deleted) {
                         // no output param to retrieve
                         deleteCmd.ExecuteNonQuery();
                     }
 
-                    // AcceptChanges runs only after the matching command has succeeded, so a row
-                    // whose command throws keeps its Added, Modified or Deleted state and is sent
-                    // again on the next save. For a Deleted row, AcceptChanges detaches it from
-                    // its table.
-                    valueRow.AcceptChanges();
+                    // AcceptChanges runs only after every command of this call, including the
+                    // enrollment reset, has succeeded, so when any of them throws every row keeps
+                    // its Added, Modified or Deleted state and is sent again on the next save. For
+                    // a Deleted row, AcceptChanges detaches it from its table.
+                    acceptActions.Add(valueRow.AcceptChanges);
                 }
             }
 
@@ -175,6 +178,10 @@ namespace CymeVik.Data.Dao {
                     SqlCommand cmdRSE = CreateCommandToResetEnrollmentStatus(context, userId, projectId, subjectId, modifiedProjectSubjectVariables);
                     cmdRSE.ExecuteNonQuery();
                 }
+            }
+
+            foreach (Action acceptAction in acceptActions) {
+                acceptAction();
             }
         }
 
