@@ -79,7 +79,7 @@ namespace CymeVik.Data.Dao
         {
             SqlCommand command = SqlUtil.CreateSqlCommand("dbo.UsersDoesUsernameExist");
 
-            command.Parameters.Add(SqlUtil.CreateVarcharParam("Username", 30, userName, false));
+            command.Parameters.Add(SqlUtil.CreateVarcharParam("Username", 80, userName, false));
             // userIdToIgnore lets a user keep their own name when saving their record; null means
             // every existing user counts.
             command.Parameters.Add(SqlUtil.CreateNullableIntParam("UserIdToIgnore", userIdToIgnore, false));
@@ -163,8 +163,7 @@ namespace CymeVik.Data.Dao
         public static void SelectDataByUsername(SqlConnection connection, UserSetupDataSet dataSet, string username)
         {
             SqlCommand command = SqlUtil.CreateSqlCommand("dbo.UserByUsernameSelect");
-            // Username here allows 80 characters, while DoesUsernameExist passes it with length
-            // 30.
+            // Username here allows 80 characters, as DoesUsernameExist does.
             command.Parameters.Add(SqlUtil.CreateVarcharParam("Username", 80, username, false));
 
             var adapter = new SqlDataAdapter();
