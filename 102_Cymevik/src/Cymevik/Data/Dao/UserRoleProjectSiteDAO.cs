@@ -61,6 +61,13 @@ namespace CymeVik.Data.Dao
         DeleteUserRoles(connection, transaction, deletedRows);
         // Inserts use the customer id from the first Users row, while deletes take no customer id.
         AddUserRoles(connection, transaction, customerId, addedRows);
+
+        // Rows are accepted only once every delete and insert has succeeded, so a failure leaves
+        // all of them pending for a retry.
+        foreach (var deletedRow in deletedRows)
+          deletedRow.AcceptChanges();
+        foreach (var addedRow in addedRows)
+          addedRow.AcceptChanges();
       }
       catch (SqlException ex)
       {
@@ -98,9 +105,7 @@ namespace CymeVik.Data.Dao
         // update row version after executing our command
         addedRow.LastUpdateDate = (DateTime) cmd.Parameters["@LastUpdateDate"].Value;
 
-        // Accepting each row as it goes means a later failure leaves earlier rows accepted even if
-        // the transaction is rolled back.
-        addedRow.AcceptChanges();
+        // The row is accepted by UpdateData once all writes have succeeded.
       }
     }
 
@@ -133,9 +138,8 @@ namespace CymeVik.Data.Dao
         // error) when delete not successful passed to exception handler
         cmd.ExecuteNonQuery();
 
-        // AcceptChanges on a deleted row removes it from the table, which is why the array was
-        // taken first.
-        userRole.AcceptChanges();
+        // The row is accepted by UpdateData once all writes have succeeded; AcceptChanges on a
+        // deleted row removes it from the table, which is why the array was taken first.
       }
     }
 
