@@ -65,7 +65,7 @@ namespace CymeVik.Data
             try
             {
                 string query = String.Format("EXEC SP_REVOKEDBACCESS '{0}'", EscapeSqlString(databaseCredentials.Username));
-                DatabaseUtils.ExecuteNonQuery(query, "master");
+                DatabaseUtils.ExecuteNonQuery(query, DatabaseName);
             }
             catch { }
 
@@ -78,7 +78,7 @@ namespace CymeVik.Data
                 string query = String.Format("EXEC SP_DROPROLEMEMBER '{0}', '{1}'",
                                         EscapeSqlString(roleName), EscapeSqlString(databaseCredentials.Username));
 
-                DatabaseUtils.ExecuteNonQuery(query, "master");
+                DatabaseUtils.ExecuteNonQuery(query, DatabaseName);
             }
             catch { }
         }
