@@ -260,7 +260,7 @@ namespace CymeVik.Web.UI.App_Code
 
 				if (projectValue.AreSubjectsScreened)
 				{
-					AddSubjectSystemVariable(SystemVariableEnum.ScreeningDate, "ScreeningDate", projectSubject.OriginalScreeningDate.Value.ToShortDateString(), projectSubject.ScreeningDate.Value.ToShortDateString());
+					AddSubjectSystemVariable(SystemVariableEnum.ScreeningDate, "ScreeningDate", !projectSubject.OriginalScreeningDate.HasValue ? "" : projectSubject.OriginalScreeningDate.Value.ToShortDateString(), !projectSubject.ScreeningDate.HasValue ? "" : projectSubject.ScreeningDate.Value.ToShortDateString());
 				}
 
 				string enrollmentDate = !projectSubject.EnrollmentDate.HasValue ? "" : projectSubject.EnrollmentDate.Value.ToShortDateString();
