@@ -1,3 +1,4 @@
+using System.Text;
 using System.Web.UI;
 using CymeVik.Common.Core.Utils;
 
@@ -68,7 +69,41 @@ namespace CymeVik.Web.UI.App_Code {
             string newStrippedString = GetShortString(strippedString, maxLength);
 
             // Replace the non-tag string with the newly shortened string, thereby leaving the tags intact.
-            return value.Replace(strippedString, newStrippedString);
+            if (value.Contains(strippedString)) {
+                return value.Replace(strippedString, newStrippedString);
+            }
+            return ShortenAroundTags(value, strippedString, newStrippedString);
+        }
+
+        private static string ShortenAroundTags(string value, string strippedString, string newStrippedString) {
+            int keep = 0;
+            while (keep < strippedString.Length && keep < newStrippedString.Length && strippedString[keep] == newStrippedString[keep]) {
+                keep++;
+            }
+            StringBuilder result = new StringBuilder();
+            int count = 0;
+            bool inTag = false;
+            foreach (char c in value) {
+                if (c == '<') {
+                    inTag = true;
+                }
+                if (inTag) {
+                    result.Append(c);
+                    if (c == '>') {
+                        inTag = false;
+                    }
+                } else if (count < keep) {
+                    result.Append(c);
+                    count++;
+                } else if (count == keep) {
+                    result.Append(newStrippedString.Substring(keep));
+                    count++;
+                }
+            }
+            if (count == keep) {
+                result.Append(newStrippedString.Substring(keep));
+            }
+            return result.ToString();
         }
     }
 }
