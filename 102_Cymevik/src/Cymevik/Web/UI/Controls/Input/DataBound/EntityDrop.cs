@@ -35,7 +35,7 @@ namespace CymeVik.Web.UI.Controls.Input.DataBound {
 
             if (Entities != null) {
                 foreach (IEntity e in Entities) {
-                    Items.Add(new ListItem(AntiXssEncoder.HtmlEncode(e.Name, false), AntiXssEncoder.HtmlEncode(e.EntityId.ToString(), false)));
+                    Items.Add(new ListItem(e.Name, e.EntityId.ToString()));
                 }
             }
 
