@@ -48,9 +48,9 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
                     "chrome" +
                     "', '" + CodeLanguage +
                         "'); });";
-                // The script key includes the ID so several editors on one page each register
+                // The script key includes the client ID so several editors on one page each register
                 // their own script.
-                ScriptManager.RegisterStartupScript (this, GetType(), "CodeTextArea" + ID, call, true);
+                ScriptManager.RegisterStartupScript (this, GetType(), "CodeTextArea" + ClientID, call, true);
             }
             else
             {
