@@ -55,6 +55,11 @@ namespace Telerik.Web.UI
             base.AddAttributesToRender(writer);
         }
 
+        /// <summary>An input has no content, so child controls are not rendered inside it.</summary>
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+        }
+
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
             string text = (postCollection[postDataKey] ?? "").Trim();

@@ -85,7 +85,15 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
                 _validator.SetFocusOnError = true;
                 _validator.Text = ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage, "Entity.Required.Short");
                 _validator.ErrorMessage = ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage, "Entity.Required", localizedEntityName);
+                Controls.Add(_validator);
             }
+        }
+
+        protected override void OnLoad(System.EventArgs e)
+        {
+            base.OnLoad(e);
+            // The validator must exist before a postback is validated.
+            EnsureChildControls();
         }
 
         protected override void Render(HtmlTextWriter writer)
@@ -99,7 +107,7 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
             base.Render(writer);
             
 
-            // The validator is not added to Controls, so it is rendered by hand after the picker.
+            // The picker does not render the validator itself, so it is rendered by hand after the picker.
             if (_validator != null)
             {
                 _validator.RenderControl(writer);
