@@ -62,7 +62,15 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 				_validator.SetFocusOnError = true;
 				_validator.Text = ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage, "Entity.Required.Short");
 				_validator.ErrorMessage = ResourceContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage, "Entity.Required", entityName);
+				Controls.Add(_validator);
 			}
+		}
+
+		protected override void OnLoad(System.EventArgs e)
+		{
+			base.OnLoad(e);
+			// The validator must exist before a postback is validated.
+			EnsureChildControls();
 		}
 		#endregion
 
@@ -81,7 +89,7 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 
 			base.Render(writer);
 
-			// The validator is rendered manually since it is never added to the control tree.
+			// The picker does not render the validator itself, so it is rendered by hand after the picker.
 			if(_validator != null)
 			{
 				_validator.RenderControl(writer);
