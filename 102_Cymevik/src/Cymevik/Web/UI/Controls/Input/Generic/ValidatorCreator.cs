@@ -321,7 +321,12 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 				return int.MinValue.ToString();
 			}
 
-			// Types other than date, double and Int32 get an empty bound, including Int16.
+			if(Type == typeof(Int16))
+			{
+				return short.MinValue.ToString();
+			}
+
+			// Types other than date, double, Int32 and Int16 get an empty bound.
 			return "";
 		}
 
@@ -351,6 +356,11 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 			if(Type == typeof(Int32))
 			{
 				return int.MaxValue.ToString();
+			}
+
+			if(Type == typeof(Int16))
+			{
+				return short.MaxValue.ToString();
 			}
 
 			return "";
