@@ -21,6 +21,8 @@ namespace CymeVik.Web.UI.Controls.Standard
 			// The URL is resolved in PreRender, so a ResourceKey set any time before then takes
 			// effect.
 			NavigateUrl = ResourceContext.ResourceProvider.GetUrl(ResourceType.Help, ResourceKey);
+			// The target is set here so it is rendered on the anchor begin tag.
+			Attributes["target"] = "stxHelp";
 			base.OnPreRender(e);
 		}
 
@@ -32,9 +34,6 @@ namespace CymeVik.Web.UI.Controls.Standard
 			image.Attributes["border"] = "0";
 			image.RenderControl(writer);
 
-			// This attribute is added after the image has rendered, so it is not attached to the
-			// image.
-			writer.AddAttribute(HtmlTextWriterAttribute.Target, "stxHelp");
 			base.RenderContents(writer);
 		}
 	}
