@@ -71,7 +71,7 @@ namespace CymeVik.Web.UI.Controls.Validators {
         {
             get
             {
-                return (bool) ViewState["IsDependency"];
+                return (bool?) ViewState["IsDependency"] ?? false;
             }
             set
             {
