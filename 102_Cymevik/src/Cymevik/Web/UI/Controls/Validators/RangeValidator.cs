@@ -127,15 +127,15 @@ function RangeValidator_Validate(control) {
 				{
 					javaArray.Append(",");
 				}
-				// ToString() uses the current culture, so a value like 1.5 can come out as "1,5"
-				// and break the array literal.
+				// The invariant culture keeps a decimal point, so a value like 1.5 stays "1.5"
+				// and the array literal stays valid.
 				string startString = !range.Start.HasValue
 					? "null"
-                    : range.Start.Value.ToString();
+                    : range.Start.Value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
 
 				string endString = !range.End.HasValue
                     ? "null"
-				    : range.End.Value.ToString();
+				    : range.End.Value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
 				
 				javaArray.AppendFormat("{{start:{0},end:{1}}}", startString, endString);
 			}
