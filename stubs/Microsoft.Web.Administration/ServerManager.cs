@@ -33,6 +33,12 @@ namespace Microsoft.Web.Administration
         {
         }
 
+        /// <summary>The pool with the name, or null when there is none.</summary>
+        public ApplicationPool this[string name]
+        {
+            get { return _pools.Find(p => p.Name == name); }
+        }
+
         public ApplicationPool Add(string name)
         {
             var pool = new ApplicationPool(name);

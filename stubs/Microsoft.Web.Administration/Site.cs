@@ -120,6 +120,8 @@ namespace Microsoft.Web.Administration
 
         public string Path { get; private set; }
 
+        public string ApplicationPoolName { get; set; }
+
         public IList<VirtualDirectory> VirtualDirectories { get; private set; }
     }
 

@@ -42,9 +42,17 @@ namespace CymeVik.Web.UI.Core.Iis.Impl
 
         public void CreateApplication(string path, string physicalPath, string applicationPoolName, bool createPool)
         {
-            // The application pool name and the createPool flag are not used; the new application
-            // takes the site's default pool.
-            _site.Applications.Add(path, physicalPath);
+            // The application is assigned to the named pool, which is created first when createPool
+            // is set and the pool does not exist yet; without a pool name it takes the site's default pool.
+            Application application = _site.Applications.Add(path, physicalPath);
+            if (!string.IsNullOrEmpty(applicationPoolName))
+            {
+                if (createPool && _serverManager.ApplicationPools[applicationPoolName] == null)
+                {
+                    _serverManager.ApplicationPools.Add(applicationPoolName);
+                }
+                application.ApplicationPoolName = applicationPoolName;
+            }
         }
 
         /// <summary>
