@@ -94,7 +94,11 @@ namespace CymeVik.Web.UI.Core
 
         private MaintenanceWindow()
         {
-            _fileWatcher.Path = Directory;
+            var directoryValid = IsDirectoryValid(Directory);
+            if (directoryValid)
+            {
+                _fileWatcher.Path = Directory;
+            }
             _fileWatcher.Filter = FileName;
             // Only last-write changes raise reloads; creating, renaming or deleting the file does
             // not by itself trigger a reload.
@@ -102,7 +106,7 @@ namespace CymeVik.Web.UI.Core
             _fileWatcher.Changed += FileWatcherOnChanged;
             // If the directory is missing, events stay off, so the windows loaded now are never
             // refreshed.
-            _fileWatcher.EnableRaisingEvents = IsDirectoryValid(Directory);
+            _fileWatcher.EnableRaisingEvents = directoryValid;
             PopulateMaintenanceWindows();
         }
 
