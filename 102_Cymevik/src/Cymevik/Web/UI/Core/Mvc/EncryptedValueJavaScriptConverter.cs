@@ -82,7 +82,7 @@ namespace CymeVik.Web.UI.Core.Mvc
 				PropertyInfo propertyInfo in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.SetField | BindingFlags.SetProperty))
 			{
 				object objResult;
-				if (dictionary.TryGetValue(propertyInfo.Name, out objResult))
+				if (propertyInfo.CanWrite && dictionary.TryGetValue(propertyInfo.Name, out objResult))
 				{
 					string salt = EncryptedValueWhiteList.GetSalt(propertyInfo.Name);
 					//We don't encrypt a null value
