@@ -195,9 +195,9 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
             var intValue = EnumUtils.ToInt(defaultValue);
             if (orderByValue)
             {
-                // This ordinal string sort of the whole key orders "10" before "9". The sorted key
+                // Keys are sorted by the integer value after the first dot. The sorted key
                 // order is kept because the sort by text below is then skipped.
-                keys = keys.OrderBy(v => v).ToList();
+                keys = keys.OrderBy(v => int.Parse(v.Split('.')[1])).ToList();
             }
             foreach (var key in keys)
             {
