@@ -24,7 +24,7 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
             editorParent.Attributes["id"] = fullHtmlFieldId + "_Editor";
             if (modelMetadata.Model != null)
             {
-                editorParent.InnerHtml = modelMetadata.Model.ToString();
+                editorParent.SetInnerText(modelMetadata.Model.ToString());
             }
 
 
