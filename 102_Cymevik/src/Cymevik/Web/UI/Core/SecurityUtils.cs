@@ -101,7 +101,7 @@ namespace CymeVik.Web.UI.Core
             {
                 FormsAuthentication.SignOut();
                 // Each cookie is expired only if the request actually sent it, keeping the path it
-                // was sent with.
+                // was set with.
                 RemoveCookie("X-Authorization");
                 RemoveCookie(FormsAuthentication.FormsCookieName);
                 RemoveCookie("ASP.NET_SessionId");
@@ -147,7 +147,14 @@ namespace CymeVik.Web.UI.Core
             {
                 throw new WebApiException(impersonateResult);
             }
-            return WebApiUtils.GetWindowsAdminAuthorizationToken(username,password);
+            try
+            {
+                return WebApiUtils.GetWindowsAdminAuthorizationToken(username,password);
+            }
+            finally
+            {
+                impersonationHelper.Unimpersonate();
+            }
         }
 
         private static void AuthorizeWindowsAdmin(String username, String password)
@@ -176,9 +183,9 @@ namespace CymeVik.Web.UI.Core
             {
                 var c = new HttpCookie(cookieName, "");
                 // Expiring the cookie in the past only removes it from the browser when the path
-                // matches the original, so the request cookie's path is copied.
+                // matches the original, so the path the cookie was set with is used.
                 c.Expires = DateTime.Now.AddYears(-1);
-                c.Path = cookie.Path;
+                c.Path = cookieName == "X-Authorization" ? request.ApplicationPath : cookie.Path;
                 response.Cookies.Add(c);
             }
         }
