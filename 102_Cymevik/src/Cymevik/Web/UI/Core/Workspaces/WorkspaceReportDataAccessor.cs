@@ -35,7 +35,7 @@ namespace CymeVik.Web.UI.Core.Workspaces
 
         public DataSetCrossTabData GetData(int dataSetId, UserRole role)
         {
-            var cache = GetCymeVikCacheInstance();
+            var cache = GetCymeVikCacheInstance(role);
             return GetCrossTabData(cache, dataSetId, role);
         }
 
@@ -83,15 +83,16 @@ namespace CymeVik.Web.UI.Core.Workspaces
         /// Creating and fetching the cache happen under one lock, so parallel requests in the
         /// session share a single instance.
         /// </summary>
-        private CymeVikCache GetCymeVikCacheInstance()
+        private CymeVikCache GetCymeVikCacheInstance(UserRole role)
         {
+            var roleCacheKey = CacheKey + "_" + role;
             lock (_session)
             {
-                if (!_dataCache.Contains(CacheKey))
+                if (!_dataCache.Contains(roleCacheKey))
                 {
-                    _dataCache.AddCachedObject(CacheKey, new CymeVikCache(CacheTimeoutSeconds));
+                    _dataCache.AddCachedObject(roleCacheKey, new CymeVikCache(CacheTimeoutSeconds));
                 }
-                return (CymeVikCache) _dataCache.GetCachedObject(CacheKey);
+                return (CymeVikCache) _dataCache.GetCachedObject(roleCacheKey);
             }
         }
 
