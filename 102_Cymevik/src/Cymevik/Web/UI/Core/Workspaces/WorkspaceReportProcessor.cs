@@ -68,9 +68,9 @@ namespace CymeVik.Web.UI.Core.Workspaces
                     var definition = WorkspaceManager.GetDataViewDefinition(tableDefinition.DataViewDefinitionId, false);
 
                     // get data summary
-                    using (var crossTabData = ProjectIdForTest != null 
+                    var crossTabData = ProjectIdForTest != null 
                             ? WorkspaceReportDataAccessor.GetDataForTest(UserId, definition.DataSetId, Role, ProjectIdForTest.Value, new System.Collections.Generic.List<Common.Core.Security.UserRoleAssignment>()) 
-                            : new WorkspaceReportDataAccessor().GetData(definition.DataSetId, Role))
+                            : new WorkspaceReportDataAccessor().GetData(definition.DataSetId, Role);
                     {
                         // now perform the aggregation
                         var aggregator = new Aggregator(definition, crossTabData);
