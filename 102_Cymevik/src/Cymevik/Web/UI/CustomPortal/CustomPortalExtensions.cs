@@ -13,7 +13,7 @@ namespace CymeVik.Web.UI.CustomPortal
     public static class CustomPortalExtensions
     {
         /// <summary>
-        /// Label and validation message go in first, then the input markup, then the raw value, so
+        /// Label and validation message go in first, then the input markup, then the encoded value, so
         /// all four placeholders for the field are filled.
         /// </summary>
         public static void ReplaceTextBox<TModel >(this HtmlHelper<TModel> helper, CustomTemplate template, string fieldName)
@@ -65,7 +65,7 @@ namespace CymeVik.Web.UI.CustomPortal
         private static void ReplaceValue<TModel>(this HtmlHelper<TModel> helper, CustomTemplate template, string fieldName)
         {
             string fieldValue = ReflectionUtils.GetPropertyValue<string>(helper.ViewContext.ViewData.Model, fieldName, "");
-            template.ReplaceVariableCode(fieldName, fieldValue);
+            template.ReplaceVariableCode(fieldName, helper.Encode(fieldValue));
         }
     }
 }
