@@ -39,7 +39,7 @@ namespace CymeVik.Web.UI.CustomPortal
                 // the next request does not fail the same way.
                 try
                 {
-                    this.UserInfo = CustomPortalAuthenticatedUserInfo.Parse(this.Ticket.UserData);
+                    this.UserInfo = this.Ticket == null ? null : CustomPortalAuthenticatedUserInfo.Parse(this.Ticket.UserData);
                 }
                 catch (Exception ex)
                 {
