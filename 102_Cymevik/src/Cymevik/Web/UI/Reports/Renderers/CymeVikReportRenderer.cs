@@ -30,8 +30,8 @@ namespace CymeVik.Web.UI.Reports.Renderers
         #region Public Methods
 
         /// <summary>
-        /// Clears only the HTML string. The cached HTML stream and PDF stream stay, so Word, Excel
-        /// and PDF output keep returning their first result.
+        /// Clears only the HTML string. The cached HTML stream stays, so Word and Excel output keep
+        /// returning their first content.
         /// </summary>
         public void Reset()
         {
@@ -44,18 +44,18 @@ namespace CymeVik.Web.UI.Reports.Renderers
 
         Stream IReportExcelRenderer.Render()
         {
-            // Returns the same MemoryStream on every call, so its position stays wherever the last
-            // reader left it.
-            return HtmlStream;
+            // Returns a fresh MemoryStream over the cached bytes on every call, positioned at the start.
+            return new MemoryStream(HtmlStream.ToArray());
         }
 
         Stream IReportWordRenderer.Render()
         {
-            return HtmlStream;
+            return new MemoryStream(HtmlStream.ToArray());
         }
 
         Stream IReportPdfRenderer.Render()
         {
+            _pdfStream = null;
             RenderPdf();
             return _pdfStream;
         }
