@@ -54,9 +54,8 @@ namespace CymeVik.Web.UI.Reports
 		}
 
 		public override bool Equals(object obj) {
-			// The cast throws InvalidCastException for a non-Report argument instead of returning
-			// false.
-			return Equals((Report)obj);
+			// A non-Report argument returns false.
+			return Equals(obj as Report);
 		}
 
 		public override int GetHashCode() {
