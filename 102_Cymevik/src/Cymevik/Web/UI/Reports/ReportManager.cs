@@ -56,9 +56,9 @@ namespace CymeVik.Web.UI.Reports
 		/// Removes reports the project has disabled and appends the user's custom reports.
 		/// </summary>
 		public List<IDescriptiveEntity> GetReports(ProjectValue projectValue) {
-			var reportList = ReportList;
+			var reportList = new List<Report>(ReportList);
 
-			// RemoveAll acts on the shared _reportList itself, so removals persist for later calls
+			// RemoveAll acts on a copy, so _reportList stays whole for later calls
 			// on this instance.
 			if (!projectValue.AllowDoubleDataEntry) {
 				reportList.RemoveAll(r => r.Id == ReportManager.DoubleDataEntryDeltaReportId);
