@@ -130,9 +130,8 @@ namespace CymeVik.Web.UI.Security
 			string result = newUrl;
 			try
 			{
-				// The prefix test is case-sensitive; a differently cased path keeps no "~" and may
-				// then fall outside the secure paths.
-				if (result.StartsWith(applicationPath))
+				// The prefix test ignores case, so a differently cased path still gets the "~".
+				if (result.StartsWith(applicationPath, StringComparison.OrdinalIgnoreCase))
 				{
 					result = result.Substring(applicationPath.Length);
 					// Inserts the "/" when the remainder lacks it, so "/st" and "/st/" both become
