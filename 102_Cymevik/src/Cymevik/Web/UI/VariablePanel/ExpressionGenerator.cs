@@ -124,7 +124,7 @@ initializeCalculations();
 		private string AddCalculation(VariableAssignmentExpression expression, IEnumerable<int> variableIds)
 		{
 			var vid = !expression.VariableId.HasValue ? "null" : expression.VariableId.ToString();
-			var uniqueId = expression.UniqueId;
+			var uniqueId = JavaScriptUtils.EscapeQuotes(expression.UniqueId);
 			var jsExpression = JavaScriptUtils.EscapeQuotes(expression.Expression.ExecutableExpression);
 			var ids = StringUtils.GetDelimitedString(variableIds, ",");
 			var includeMissing = expression.IncludeMissingValues.ToString(CultureInfo.InvariantCulture).ToLower();
