@@ -66,7 +66,7 @@ namespace CymeVik.Web.UI.VariablePanel
 
 				if(group.ConsolidatedVariableGroupExpression != null || numericCalcs.Count > 0)
 				{
-					sb.AppendFormat(VariableGroupHeader, group.VariableGroupName);
+					sb.AppendFormat(VariableGroupHeader, FixQuotes(group.VariableGroupName));
 					sb.AppendLine();
 				}
 
