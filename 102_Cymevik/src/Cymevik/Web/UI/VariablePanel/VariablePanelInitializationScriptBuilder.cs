@@ -273,7 +273,7 @@ initializeCalculations();
                 }
                 StringBuilder dependentIds = GetDependentVariableIds(expression);
                 string includeMissingValuesText = dependentVariable.IncludeMissingValuesForExpression.ToString().ToLower(CultureInfo.InvariantCulture);
-                result.AppendFormat(AddCalculationJavaScript, dependentVariable.VariableId, dependentVariable.Code,
+                result.AppendFormat(AddCalculationJavaScript, dependentVariable.VariableId, JavaScriptUtils.EscapeQuotes(dependentVariable.Code),
                     expression.ExecutableExpression.Replace("'", @"\'"), dependentIds, includeMissingValuesText);
                 result.AppendLine();
             }
