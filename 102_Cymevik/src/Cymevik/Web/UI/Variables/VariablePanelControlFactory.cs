@@ -189,14 +189,17 @@ namespace CymeVik.Web.UI.Variables
                     string variableLinkUrl = Download.UrlCreator(
                             value.DocumentId.Value, true)
                         .Create();
-                    variableValueAsString = $"<a href='{variableLinkUrl}'>{value.Value}</a>";
+                    variableValueAsString = $"<a href='{variableLinkUrl}'>{HttpUtility.HtmlEncode(value.Value)}</a>";
                 }
             }
 
             result.CssClass = "VariablePanelValue";
             result.Attributes["variableValue"] = AntiXssEncoder.XmlAttributeEncode(value.Value);
             result.Attributes["isReadOnly"] = "true";
-            result.Controls.Add(new LiteralControl(variableValueAsString));
+            result.Controls.Add(new LiteralControl(
+                variable.VariableType.IsDocumentOrSignature() && value.DocumentId != null
+                    ? variableValueAsString
+                    : HttpUtility.HtmlEncode(variableValueAsString)));
 		    return result;
 		}
 
