@@ -142,9 +142,9 @@ namespace DataDictionaryToProject
                     break;
             }
 
-            // ConditionValue must be numeric in the current culture, or this throws; the value is
+            // ConditionValue must be numeric in the invariant culture, or this throws; the value is
             // written back through ToString, so "1.50" becomes "1.5".
-            line += double.Parse(ConditionValue).ToString() + ");";
+            line += double.Parse(ConditionValue, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture) + ");";
             return line;
         }
     }
