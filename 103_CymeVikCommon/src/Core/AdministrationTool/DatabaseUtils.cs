@@ -199,7 +199,7 @@ namespace CymeVik.Common.Core.AdministrationTool
 
 		public static string RemoveSqlComments(StringBuilder sql)
 		{
-			int index = sql.ToString().IndexOf("--");
+			int index = IndexOfLineComment(sql.ToString());
 			while (index != -1)
 			{
 				// A line comment runs to CRLF or to the end of the text. The CRLF itself is kept
@@ -210,7 +210,7 @@ namespace CymeVik.Common.Core.AdministrationTool
 					endOfLine = sql.Length;
 				}
 				sql.Remove(index, endOfLine - index);
-				index = sql.ToString().IndexOf("--");
+				index = IndexOfLineComment(sql.ToString());
 			}
 		
 			return sql.ToString();
@@ -278,6 +278,23 @@ namespace CymeVik.Common.Core.AdministrationTool
 		private static string QuoteIdentifier(string name)
 		{
 			return "[" + (name ?? string.Empty).Replace("]", "]]") + "]";
+		}
+
+		private static int IndexOfLineComment(string text)
+		{
+			bool inLiteral = false;
+			for (int i = 0; i < text.Length - 1; i++)
+			{
+				if (text[i] == '\'')
+				{
+					inLiteral = !inLiteral;
+				}
+				else if (!inLiteral && text[i] == '-' && text[i + 1] == '-')
+				{
+					return i;
+				}
+			}
+			return -1;
 		}
 	}
 }
