@@ -58,9 +58,10 @@ namespace CymeVik.Common.Core.AdministrationTool
             // Standard output is read to its end before waiting, so Output holds everything the
             // process wrote once Run returns.
             _process.Start();
+            var errorTask = _process.StandardError.ReadToEndAsync();
             _output = _process.StandardOutput.ReadToEnd();
             _process.WaitForExit();
-            _error = _process.StandardError.ReadToEnd();
+            _error = errorTask.Result;
         }
     }
 }
