@@ -28,8 +28,8 @@ namespace CymeVik.Common.Core.Configuration
 		}
 
 		/// <summary>
-		/// Not cached. Every get and set re-reads DbConnectionString from the file, so the cached
-		/// _dbConnectionString can go stale after a set here.
+		/// Not cached. Every get and set re-reads DbConnectionString from the file; a set here also
+		/// updates the cached _dbConnectionString.
 		/// </summary>
 		public string DatabaseName
 		{
@@ -44,6 +44,7 @@ namespace CymeVik.Common.Core.Configuration
 				string connectionString = GetApplicationSettingString("DbConnectionString");
 				SqlServerConnectionStringManager manager = new SqlServerConnectionStringManager(connectionString);
 				manager.InitialCatalog = value;
+				_dbConnectionString = manager.ConnectionString;
 				SetApplicationSetting("DbConnectionString", manager.ConnectionString);
 			}
 		}
