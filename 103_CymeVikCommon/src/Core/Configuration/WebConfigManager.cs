@@ -118,12 +118,17 @@ namespace CymeVik.Common.Core.Configuration
         /// </summary>
         public bool PageCompilation
         {
-            // Needs an existing compilation element with a debug attribute; the value is written
-            // as "true" or "false".
+            // Needs an existing compilation element; a missing debug attribute is added and the
+            // value is written as "true" or "false".
             set
             {
                 XmlNode node = GetSingleNode(COMPILATION);
                 XmlAttribute attribute = node.Attributes["debug"];
+                if (attribute == null)
+                {
+                    attribute = _document.CreateAttribute("debug");
+                    node.Attributes.Append(attribute);
+                }
 
                 attribute.Value = value.ToString().ToLower();
                 Save();
@@ -148,12 +153,19 @@ namespace CymeVik.Common.Core.Configuration
         	        return SqlInt32.Null;
 	            }
             }
-            // Needs an existing timeout attribute; a null SqlInt32 is written as its ToString
-            // text.
+            // Needs an existing timeout attribute to set a value; a null SqlInt32 removes the
+            // attribute.
             set
             {
                 XmlNode node = GetSingleNode(FORMS_AUTHENTICATION);
                 XmlAttribute attribute = node.Attributes["timeout"];
+
+                if (value.IsNull)
+                {
+                    node.Attributes.RemoveNamedItem("timeout");
+                    Save();
+                    return;
+                }
 
                 attribute.Value = value.ToString();
                 Save();
@@ -180,6 +192,13 @@ namespace CymeVik.Common.Core.Configuration
             {
                 XmlNode node = GetSingleNode(SESSION_STATE);
                 XmlAttribute attribute = node.Attributes["timeout"];
+
+                if (value.IsNull)
+                {
+                    node.Attributes.RemoveNamedItem("timeout");
+                    Save();
+                    return;
+                }
 
                 attribute.Value = value.ToString();
                 Save();
