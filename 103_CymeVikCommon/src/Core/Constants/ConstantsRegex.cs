@@ -19,7 +19,7 @@ namespace CymeVik.Common.Core.Constants
 		/// group 1 = abc.
 		/// </summary>
 		public const string MatchDataExportNameAndValueProperty =
-			DontMatchVariableIdReference + MatchDataExportName + @"(?:\.(?:get)?[vV]alue(?:\(\))?)?";
+			MatchDataExportName + DontMatchVariableIdReference + @"(?:\.(?:get)?[vV]alue(?:\(\))?)?";
 
 		//e.g. #abcd.ID, but not 1:#abcd.ID or "#abcd.ID"
 		public const string MatchDataExportNameAsVariableIdReference =
