@@ -299,6 +299,9 @@ namespace CymeVik.Common.Core.DataTypes
 		/// </returns>
 		public override bool Equals(object obj)
 		{
+			if(!(obj is Identity)) {
+				return false;
+			}
 			var id = (Identity)obj;
 			return this == id;
 		}
