@@ -51,20 +51,22 @@ namespace CymeVik.Common.Core.Db
             try
             {
                 SetSecurity();
-                // Built after SetSecurity, so the executor uses the swapped credentials rather
-                // than the caller's connection string.
-                Executor = new SqlExecutor(ConnectionString);
 
                 try
                 {
+                    // Built after SetSecurity, so the executor uses the swapped credentials rather
+                    // than the caller's connection string.
+                    Executor = new SqlExecutor(ConnectionString);
                     Process();
                 }
                 catch (Exception exc)
                 {
                     OnError(this, new SqlScriptProcessorEventArgs(exc));
                 }
-
-                UnsetSecurity();
+                finally
+                {
+                    UnsetSecurity();
+                }
             }
             catch (Exception exc)
             {
@@ -115,7 +117,7 @@ namespace CymeVik.Common.Core.Db
         }
 
         /// <summary>
-        /// Reads _originalConnectionString, which is set only when a login context was given.
+        /// Reads _originalConnectionString, which SetSecurity sets on every run.
         /// Integrated security maps to the process identity recorded before impersonation.
         /// Otherwise it maps to the User ID in that string.
         /// </summary>
@@ -138,17 +140,16 @@ namespace CymeVik.Common.Core.Db
         /// </summary>
         private void SetSecurity()
         {
-            if (LoginContext == null)
-                return;
-
             _originalConnectionString = ConnectionString;
-
-            SqlConnectionStringBuilder connectionString = new SqlConnectionStringBuilder(ConnectionString);
-
 
             // Captured before impersonation starts; after ImpersonateLocalAdministrator the
             // current identity would be the impersonated account.
             AspNetProcessUsername = WindowsIdentity.GetCurrent().Name;
+
+            if (LoginContext == null)
+                return;
+
+            SqlConnectionStringBuilder connectionString = new SqlConnectionStringBuilder(ConnectionString);
 
             if (LoginContext.IsWindowsCredentials)
             {
