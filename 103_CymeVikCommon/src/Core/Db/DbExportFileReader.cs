@@ -92,9 +92,9 @@ namespace CymeVik.Common.Core.Db
                     int nextCommaIndex = _fileText.IndexOf("~", currentIndex);
                     if (nextCommaIndex < 0)
                     {
-                        // With no "~" left, the field runs to the end of the text except the final
-                        // character; for text of length 10 this sets the end index to 9.
-                        nextCommaIndex = _fileText.Length - "~".Length;
+                        // With no "~" left, the field runs to the end of the text; for text of
+                        // length 10 this sets the end index to 10.
+                        nextCommaIndex = _fileText.Length;
                     }
 
                     //
@@ -105,7 +105,7 @@ namespace CymeVik.Common.Core.Db
                         // For the last column the slice runs up to and including the position of
                         // the next "~", so a "\r\n" lying just before that "~" on the following
                         // line can be found.
-                        string str = _fileText.Substring(currentIndex, (nextCommaIndex - currentIndex + 1));
+                        string str = _fileText.Substring(currentIndex, (Math.Min(nextCommaIndex + 1, _fileText.Length) - currentIndex));
                         // LastIndexOf takes the final "\r\n" in the slice, so any line breaks
                         // earlier in the slice stay inside the last field's value.
                         int lastIndex = str.LastIndexOf("\r\n");
