@@ -195,7 +195,10 @@ namespace CymeVik.Common.Core.Db.MetaData
 			foreach (DataRow row in data.Tables[0].Rows)
 			{
 				string tableName = (string)row["TABLE_NAME"];
-				_tables.Add(tableName, new Table(_executor, tableName));
+				if (!_tables.Contains(tableName))
+				{
+					_tables.Add(tableName, new Table(_executor, tableName));
+				}
 			}
 		}
 
