@@ -377,7 +377,8 @@ ELSE SELECT 0
         {
             try
             {
-                string username = GetDatabaseConnectionUsername();
+                var appConnectionString = new SqlConnectionStringBuilder(_oldConnectionString);
+                string username = appConnectionString.IntegratedSecurity ? _aspNetProcessUsername : appConnectionString.UserID;
                 CreateDatabaseUser(username);
                 GrantRole(username, role);
             }
