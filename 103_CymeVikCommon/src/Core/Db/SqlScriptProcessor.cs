@@ -55,7 +55,7 @@ namespace CymeVik.Common.Core.Db
                         string patchFileVersion = GetPatchFileVersion(statement);
                         // A null version compares lower than any string, so the code patch runs
                         // when no version row can be read.
-                        if (string.Compare(databaseVersion, patchFileVersion, StringComparison.InvariantCulture) < 0)
+                        if (CompareVersions(databaseVersion, patchFileVersion) < 0)
                         {
                             string className = match.Groups["className"].Value;
                             // The class name must be a full type name in the executing assembly
@@ -126,6 +126,29 @@ namespace CymeVik.Common.Core.Db
 
                 OnItemProcessed(new SqlScriptProcessorEventArgs(new SqlScriptProcessorAction(SqlAction.Create, objectType, name)));
             }
+        }
+
+        private static int CompareVersions(string left, string right)
+        {
+            if (left == null || right == null)
+            {
+                return string.CompareOrdinal(left, right);
+            }
+
+            string[] leftParts = left.Split('.');
+            string[] rightParts = right.Split('.');
+            for (int i = 0; i < Math.Max(leftParts.Length, rightParts.Length); i++)
+            {
+                string l = i < leftParts.Length ? leftParts[i].Trim().TrimStart('0') : string.Empty;
+                string r = i < rightParts.Length ? rightParts[i].Trim().TrimStart('0') : string.Empty;
+                int result = l.Length != r.Length ? l.Length.CompareTo(r.Length) : string.CompareOrdinal(l, r);
+                if (result != 0)
+                {
+                    return result;
+                }
+            }
+
+            return 0;
         }
 
         private static string GetPatchFileVersion(string script)
