@@ -126,7 +126,7 @@ namespace CymeVik.Common.Core.Encryption
 		/// </remarks>
 		protected virtual bool IsValid()
 		{
-			return Data.ContainsKey(UserIdKey) && (_expectedTypes == null || _expectedTypes.Any(t => t == Type));
+			return Data.ContainsKey(UserIdKey) && (_expectedTypes == null || _expectedTypes.Length == 0 || _expectedTypes.Any(t => t == Type));
 		}
 
 		private void ParseStringIntoData(string decryptedString)
