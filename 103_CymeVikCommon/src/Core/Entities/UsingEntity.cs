@@ -80,9 +80,9 @@ namespace CymeVik.Common.Core.Entities
 
         public override bool Equals(object obj)
         {
-            // Any argument that is not this type makes the cast throw. A null argument makes the
-            // call to Equals throw.
-            return Equals((UsingEntityWithParent)obj);
+            // Any argument that is not this type, including null, compares as not equal.
+            var other = obj as UsingEntityWithParent;
+            return other != null && Equals(other);
         }
 
         public override string ToString()
