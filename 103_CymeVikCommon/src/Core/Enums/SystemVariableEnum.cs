@@ -157,6 +157,15 @@ namespace CymeVik.Common.Core.Enums
                 case -20000000:
                     return ScreeningStatus;
 
+                case -93000:
+                    return EncounterSequence;
+
+                case -91800:
+                    return MedicationClassName;
+
+                case -91700:
+                    return MedicationIndication;
+
                 case -1300:
                     return EncounterVariablesCompletionStatusName;
 
