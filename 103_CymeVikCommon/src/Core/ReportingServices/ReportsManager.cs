@@ -136,13 +136,13 @@ namespace CymeVik.Common.Core.ReportingServices
 				FileStream reportInputStream = File.OpenRead(pathToReport);
 				definition = new byte[reportInputStream.Length];
 				// A single Read call is trusted to fill the whole buffer; if the file can't be
-				// read the method returns without deploying.
+				// read the error is passed on to the caller.
 				reportInputStream.Read(definition, 0, (int) reportInputStream.Length);
 				reportInputStream.Close();
 			}
 			catch
 			{
-				return;
+				throw;
 			}
 
 			reportService.CreateReport(reportName, reportsFolder, true, definition, null);
