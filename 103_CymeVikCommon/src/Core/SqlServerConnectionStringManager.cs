@@ -95,8 +95,8 @@ namespace CymeVik.Common.Core
             get { 
               var integratedSecurity = this.GetConnectionStringAttribute("Integrated Security");
 
-                // "sspi" is accepted in any letter case and means true.
-                if (StringUtils.IsEqualIgnoreCase(integratedSecurity, "sspi"))
+                // "sspi" and "yes" are accepted in any letter case and mean true.
+                if (StringUtils.IsEqualIgnoreCase(integratedSecurity, "sspi") || StringUtils.IsEqualIgnoreCase(integratedSecurity, "yes"))
                 {
                     return true;
                 }
@@ -216,14 +216,14 @@ namespace CymeVik.Common.Core
         /// </returns>
         private static System.Collections.IDictionary GetAttributeDictionary(string connectionString)
         {
-            // Splitting is plain, on ';' and '=', with no handling of quoted values, so a value
-            // that holds ';' or '=' is cut short at that character.
+            // Splitting is plain, on ';' and the first '=', with no handling of quoted values, so a
+            // value that holds ';' is cut short at that character.
             var attributeArray = connectionString.Split(";".ToCharArray());
             System.Collections.IDictionary attributes = CreateCaseInsensitiveListDictionary();
 
             for (int i = 0; i < attributeArray.Length; i++)
             {
-                var keyValuePairArray = attributeArray[i].Split("=".ToCharArray());
+                var keyValuePairArray = attributeArray[i].Split("=".ToCharArray(), 2);
                 var key = keyValuePairArray[0];
 
                 // Segments with no key or no '=' are skipped, so a trailing ';' or blank segment
