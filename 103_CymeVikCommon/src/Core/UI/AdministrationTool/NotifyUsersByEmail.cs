@@ -76,6 +76,7 @@ namespace CymeVik.Common.Core.UI.AdministrationTool
                     _emailMessage = new EmailMessage();
                     _emailMessage.From = FromText.Text;
                     _emailMessage.To = to;
+                    _emailMessage.CC = CcText.Text;
                     _emailMessage.Subject = SubjectText.Text;
                     _emailMessage.TextBody = BodyText.Text;
                 }
