@@ -222,7 +222,7 @@ namespace CymeVik.Common.Core.Utils
 
             // If nothing matches, all three groups are empty, and the DateTime.Parse of the empty
             // base below throws FormatException.
-            var matchGroups = Regex.Match(format, @"^(?<1>[0-9]+/[0-9]+/[0-9]+|today|now)\s?(?<2>-|minus|[+]|plus)\s?(?<3>.+)").Groups;
+            var matchGroups = Regex.Match(format, @"^(?<1>[0-9]+/[0-9]+/[0-9]+|today|now)(?:\s?(?<2>-|minus|[+]|plus)\s?(?<3>.+))?$").Groups;
             var parsedFormat_Base = matchGroups[1].Value.ToLower();
             var parsedFormat_Operator = matchGroups[2].Value.ToLower();
             var parsedFormat_Interval = matchGroups[3].Value.ToLower();
@@ -340,7 +340,7 @@ namespace CymeVik.Common.Core.Utils
         public static string GetNeutralDate(DateTime dateTime)
         {
             // Use the neutral date format - yyyyMMdd
-            return dateTime.ToString(NeutralDateFormat);
+            return dateTime.ToString(NeutralDateFormat, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -454,8 +454,7 @@ namespace CymeVik.Common.Core.Utils
         /// <returns>DateTime by parsing the date to CDISC format</returns>
         public static DateTime ParseCdiscDateFormat(string date)
         {
-            // A null provider means the thread culture's formatting data is used for separators.
-            return DateTime.ParseExact(date, CdiscDateFormat, null);
+            return DateTime.ParseExact(date, CdiscDateFormat, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -471,11 +470,11 @@ namespace CymeVik.Common.Core.Utils
             int offsetStart = IndexOfCdiscUniversalTimeOffsetStart(date);
             if (offsetStart == -1)
             {
-                return DateTime.ParseExact(date, CdiscDatetimeFormat, null);
+                return DateTime.ParseExact(date, CdiscDatetimeFormat, CultureInfo.InvariantCulture);
             }
             var datePortion = date.Substring(0, offsetStart);
             var timeZonePortion = date.Substring(offsetStart);
-            var dateValue = DateTime.ParseExact(datePortion, CdiscDatetimeFormat, null);
+            var dateValue = DateTime.ParseExact(datePortion, CdiscDatetimeFormat, CultureInfo.InvariantCulture);
             // TimeSpan.Parse takes a leading '-' but not '+', so only '+' is removed.
             var timeZone = TimeSpan.Parse(timeZonePortion.TrimStart('+'));
             var timeZoneOffset = TimeZone.CurrentTimeZone.GetUtcOffset(dateValue);
@@ -508,7 +507,7 @@ namespace CymeVik.Common.Core.Utils
         public static DateTime ParseNeutralDate(string date)
         {
             // Use the neutral date format - YYYYMMDD
-            return DateTime.ParseExact(date, NeutralDateFormat, null);
+            return DateTime.ParseExact(date, NeutralDateFormat, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -628,7 +627,7 @@ namespace CymeVik.Common.Core.Utils
         /// <returns></returns>
         public static string ToCdiscDateFormat(DateTime date)
         {
-            return date.ToString(CdiscDateFormat);
+            return date.ToString(CdiscDateFormat, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -640,7 +639,7 @@ namespace CymeVik.Common.Core.Utils
         {
             // The appended offset is the host's zone offset at this date, so it only describes the
             // value correctly when the value is local time.
-            return date.ToString(CdiscDatetimeFormat) + GetOffsetToUniversalTime(date);
+            return date.ToString(CdiscDatetimeFormat, CultureInfo.InvariantCulture) + GetOffsetToUniversalTime(date);
         }
 
         /// <summary>
