@@ -71,7 +71,7 @@ namespace CymeVik.Common.Core.Utils
             var stackTrace = string.Empty;
             while (exception != null)
             {
-                stackTrace = stackTrace + "<br/>[" + exception.Message + "]<br/>";
+                stackTrace = stackTrace + "<br/>[" + System.Net.WebUtility.HtmlEncode(exception.Message) + "]<br/>";
                 stackTrace = stackTrace + exception.StackTrace + "<br/>";
                 exception = exception.InnerException;
             }
