@@ -9,9 +9,9 @@ namespace CymeVik.Common.Core.Utils
         private static readonly object LockObject = new object();
 
         /// <summary>
-        /// This is only the time of day of that date, which is midnight, so the value is 0.
+        /// The number of milliseconds from the start of the calendar to the start of 2000.
         /// </summary>
-        private static readonly long EarliestTime = new DateTime(2000, 1, 1).TotalMilliseconds();
+        private static readonly long EarliestTime = new DateTime(2000, 1, 1).Ticks / TimeSpan.TicksPerMillisecond;
 
         private static long _lastTime;
 
@@ -24,15 +24,15 @@ namespace CymeVik.Common.Core.Utils
         {
             lock (LockObject)
             {
-                // The count restarts every midnight, so values repeat from one day to the next.
-                var currentTime = DateTime.Now.TotalMilliseconds() - EarliestTime;
-                if (_lastTime == currentTime)
+                // The count runs on from the start of 2000, so values do not repeat from one day to the next.
+                var currentTime = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - EarliestTime;
+                if (currentTime <= _lastTime)
                 {
                     // We have 2 requests in less than a millisecond.  Holy!  Let's ensure the 2 requests don't get the same guid.
                     System.Threading.Thread.Sleep(1);
-                    // Sleeping then adding one only separates two calls that land in the same
-                    // millisecond. It gives no uniqueness across processes or across days.
-                    currentTime++;
+                    // Moving past the last value only separates calls within this process.
+                    // It gives no uniqueness across processes.
+                    currentTime = _lastTime + 1;
                 }
                 _lastTime = currentTime;
                 return currentTime;
