@@ -104,10 +104,13 @@ namespace CymeVik.Common.Core.Utils
 
     public static List<T> SortCollection<T>(this IEnumerable<T> collection, string sortExpression)
     {
+      if(String.IsNullOrEmpty(sortExpression) || sortExpression.Trim().Length == 0)
+        return collection.ToList();
+
       IList<NameValue> expressions = ParseExpressions(sortExpression);
 
       // The first key starts the ordering and later keys only break ties; an empty sort expression
-      // leaves this null.
+      // returns the items in their original order above.
       IOrderedEnumerable<T> enumerable = null;
       foreach(NameValue exp in expressions)
       {
@@ -162,6 +165,9 @@ namespace CymeVik.Common.Core.Utils
 
     public static List<T> SortCollectionOfDataRows<T>(IEnumerable<DataRow> collection, string sortExpression)
     {
+      if(String.IsNullOrEmpty(sortExpression) || sortExpression.Trim().Length == 0)
+        return collection.Cast<T>().ToList();
+
       IList<NameValue> expressions = ParseExpressions(sortExpression);
 
       IOrderedEnumerable<DataRow> enumerable = null;
