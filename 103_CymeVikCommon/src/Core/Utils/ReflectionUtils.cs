@@ -141,7 +141,7 @@ namespace CymeVik.Common.Core.Utils
       PropertyInfo[] properties = objectToTrace.GetType().GetProperties(bindingFlags);
       foreach (PropertyInfo info in properties)
       {
-        if (info.GetGetMethod(copyNonPublic) != null)
+        if (info.GetGetMethod(copyNonPublic) != null && info.GetIndexParameters().Length == 0)
         {
           object value = info.GetValue(objectToTrace, null);
           builder.AppendFormat(propertyFormat, info.Name, value);
