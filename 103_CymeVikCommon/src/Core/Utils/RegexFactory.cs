@@ -13,16 +13,18 @@ namespace CymeVik.Common.Core.Utils
 
         public static Regex GetRegex(string regex)
         {
-            // The Hashtable is shared and static with no locking around the lookup and store
-            // below.
-            var retval = (Regex)_regexes[regex];
-
-            if (retval == null)
+            // The Hashtable is shared and static, so the lookup and store below are done under a lock.
+            lock (_regexes.SyncRoot)
             {
-                retval = new Regex(regex, RegexOptions.IgnoreCase);
-                _regexes[regex] = retval;
+                var retval = (Regex)_regexes[regex];
+
+                if (retval == null)
+                {
+                    retval = new Regex(regex, RegexOptions.IgnoreCase);
+                    _regexes[regex] = retval;
+                }
+                return retval;
             }
-            return retval;
         }
     }
 }
