@@ -256,9 +256,9 @@ namespace CymeVik.Common.Core.Utils
         /// <param name="obj">The item to compare.</param>
         public override bool Equals(object obj)
         {
-            // Passes the comparison to StringBuilder, so this object never equals another wrapper,
-            // only, possibly, a StringBuilder.
-            return _builder.Equals(obj);
+            // A wrapper is compared by its inner builder; any other object is passed to StringBuilder.
+            var other = obj as StringBuilderExt;
+            return other != null ? _builder.Equals((object)other._builder) : _builder.Equals(obj);
         }
 
         /// <summary>
