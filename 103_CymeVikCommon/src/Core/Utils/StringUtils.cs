@@ -1132,7 +1132,7 @@ namespace CymeVik.Common.Core.Utils
             value.Remove(start, end - start);
             value.Insert(start, lookAt);
             
-            return lookAt.Length - end - start;
+            return lookAt.Length - (end - start);
 
         }
 
@@ -1169,7 +1169,7 @@ namespace CymeVik.Common.Core.Utils
 
             int start2 = (previousIndex == -1) ? 0 : (previousIndex + 1);
             int length2 = delimitedString.Length - start2;
-            string item = delimitedString.Substring(previousIndex + 1, length2);
+            string item = delimitedString.Substring(start2, length2).Replace(EscapeChar + delimiter.ToString(), delimiter.ToString());
             list.Add(item);
             return list.ToArray();
         }
