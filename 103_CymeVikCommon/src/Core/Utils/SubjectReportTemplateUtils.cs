@@ -38,7 +38,7 @@ namespace CymeVik.Common.Core.Utils
             string output = template;
             
             // if there is no opening and closing script tag, then just make a string of the whole thing
-            if (template.IndexOf("<%") == -1 && template.IndexOf(">%") == -1)
+            if (template.IndexOf("<%") == -1 && template.IndexOf("%>") == -1)
             {
                 // need to remove the single quotes
                 output = output.Replace("'", "\\'");
