@@ -21,17 +21,17 @@ namespace CymeVik.Common.Core.Utils
                 // themselves.
                 return from a in AppDomain.CurrentDomain.GetAssemblies()
                        from t in a.GetTypes()
-                       from p in t.GetProperties()
-                       from m in t.GetMembers()
-                       where t.IsDefined(typeof(TAttribute), inherit) || p.IsDefined(typeof(TAttribute), inherit) || m.IsDefined(typeof(TAttribute), inherit)
+                       from p in t.GetProperties().DefaultIfEmpty()
+                       from m in t.GetMembers().DefaultIfEmpty()
+                       where t.IsDefined(typeof(TAttribute), inherit) || (p != null && p.IsDefined(typeof(TAttribute), inherit)) || (m != null && m.IsDefined(typeof(TAttribute), inherit))
                        select t;
             }
             else if (searchProperties)
             {
                 return from a in AppDomain.CurrentDomain.GetAssemblies()
                        from t in a.GetTypes()
-                       from p in t.GetProperties()
-                       where t.IsDefined(typeof(TAttribute), inherit) || p.IsDefined(typeof(TAttribute), inherit)
+                       from p in t.GetProperties().DefaultIfEmpty()
+                       where t.IsDefined(typeof(TAttribute), inherit) || (p != null && p.IsDefined(typeof(TAttribute), inherit))
                        select t;
 
             }
