@@ -28,7 +28,7 @@ namespace CymeVik.Common.Core.Utils
                 // A null or empty salt means the name is not on the white list, so its value goes
                 // out as given even when encryption is requested.
                 string salt = EncryptedValueWhiteList.GetSalt(parameter.Name);
-                string paramValue = "";
+                string paramValue = Convert.ToString(parameter.Value);
 
                 if (!string.IsNullOrEmpty(salt) && encryptParameters)
                 {
@@ -87,7 +87,7 @@ namespace CymeVik.Common.Core.Utils
             if (url.StartsWith("/"))
                 return url;
 
-            return Combine(System.Web.Hosting.HostingEnvironment.ApplicationVirtualPath, "~", url);
+            return ToAbsolute(System.Web.Hosting.HostingEnvironment.ApplicationVirtualPath, url);
         }
 
         /// <summary>
@@ -180,9 +180,8 @@ namespace CymeVik.Common.Core.Utils
             }
             var relativeUrl = UrlUtils.ToAbsolute(applicationPath, url);
             var rawUrl = Combine(applicationPath, url);
-            // Uri.Authority already carries the port when it is not the scheme default, so the
-            // port is not added a second time.
-            return String.Format("{0}://{1}{2}{3}", referenceUri.Scheme, referenceUri.Authority, port, relativeUrl);
+            // Uri.Host carries no port, so the port is added only once, here.
+            return String.Format("{0}://{1}{2}{3}", referenceUri.Scheme, referenceUri.Host, port, relativeUrl);
         }
 
         public static string CreateExternalUrl(string relativeUrl)
