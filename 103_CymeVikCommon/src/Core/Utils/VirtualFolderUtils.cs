@@ -138,6 +138,11 @@ namespace CymeVik.Common.Core.Utils
         {
             string rootDir = GetIisRootDirectory();
 
+            if (rootDir == null)
+            {
+                return;
+            }
+
             foreach (string path in Directory.GetDirectories(rootDir))
             {
                 DirectoryInfo dir = new DirectoryInfo(path);
@@ -156,6 +161,10 @@ namespace CymeVik.Common.Core.Utils
         private static string GetIisRootDirectory()
         {
             RegistryKey k = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\InetStp");
+            if (k == null)
+            {
+                return null;
+            }
             string dirInfo = (string)k.GetValue("PathWWWRoot");
 
             return dirInfo;
