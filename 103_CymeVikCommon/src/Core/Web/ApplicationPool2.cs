@@ -628,8 +628,8 @@ namespace CymeVik.Common.Core.Web
                 return false;
             }
 
-            // Windows and Mixed both write 1; only SQLServer writes 2.
-            if (MSDELoginMode == MSDELoginModes.SQLServer)
+            // Only Windows writes 1; SQLServer and Mixed both write 2.
+            if (MSDELoginMode == MSDELoginModes.SQLServer || MSDELoginMode == MSDELoginModes.Mixed)
                 loKey.SetValue("LoginMode", 2);
             else
                 loKey.SetValue("LoginMode", 1);
