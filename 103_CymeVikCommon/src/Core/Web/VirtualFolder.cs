@@ -19,6 +19,8 @@ namespace CymeVik.Common.Core.Web
             set
             {
                 _applicationPool = value;
+                if (_virtualFolderEntry == null)
+                    return;
                 _virtualFolderEntry.InvokeSet("AppPoolId", _applicationPool.Name);
                 _virtualFolderEntry.CommitChanges();
             }
