@@ -104,7 +104,7 @@ namespace CymeVik.Common.Core.Xml
             NodeSelector.RawXmlNode startingNode = nodeSelector.GetNextNode(startIndex, elementName);
             while (startingNode != null)
             {
-                bool attributesMatch = true;
+                bool attributesMatch = !startingNode.IsEndNode;
                 if (!string.IsNullOrEmpty(attributeName) && !startingNode.Attributes.ContainsKey(attributeName))
                 {
                     attributesMatch = false;
