@@ -91,12 +91,23 @@ namespace CymeVik.Common.Core.Xml
             }
 
             string attributeString = "";
+            char quote = '\0';
             while (_currentIndex < _xml.Length)
             {
                 c = _xml[_currentIndex];
-                if (c == '>' || (c == '/' && PeekNextChar() == '>'))
+                if (quote == '\0' && (c == '>' || (c == '/' && PeekNextChar() == '>')))
                 {
                     break;
+                }
+
+                // A '>' inside a quoted attribute value does not end the tag.
+                if (quote == '\0' && (c == '"' || c == '\'') && attributeString.TrimEnd().EndsWith("="))
+                {
+                    quote = c;
+                }
+                else if (quote != '\0' && c == quote)
+                {
+                    quote = '\0';
                 }
 
                 attributeString += c;
