@@ -243,6 +243,9 @@ namespace CymeVik.Common.Core
             // Clearing the cache makes LoadSettings reread the file from disk.
             _reloadTimer = null;
 
+            var previousDocument = _xmlDocument;
+            var previousAppSettingsNode = _appSettingsNode;
+
             _xmlDocument = null;
             _appSettingsNode = null;
 
@@ -254,12 +257,14 @@ namespace CymeVik.Common.Core
             {
                 // Since there is a problem with the settings, do not override what was loaded currently if something else
                 // caused the file to change.
+                _xmlDocument = previousDocument;
+                _appSettingsNode = previousAppSettingsNode;
             }
         }
 
         private void FileWatcherChanged(object sender, FileSystemEventArgs e)
         {
-            if (e.FullPath == _settingsFile)
+            if (e.FullPath == Path.GetFullPath(_settingsFile))
             {
                 // The delay of one second with a zero period fires once; each further write
                 // replaces the timer, so a burst of writes reloads once about a second after the
