@@ -20,11 +20,14 @@ namespace CymeVik.Business.SubjectsNS
     {
       _userId = userId;
       _dataTable = adverseEventDataTable;
-      // A table with zero or several rows leaves no current row, and every property accessor then
-      // fails.
+      // With zero or several rows no row can be picked, so the table is refused.
       if (adverseEventDataTable.Count == 1)
       {
         _thisRow = adverseEventDataTable[0];
+      }
+      else
+      {
+        throw new ArgumentException("The table must hold exactly one adverse event row.", "adverseEventDataTable");
       }
     }
 
