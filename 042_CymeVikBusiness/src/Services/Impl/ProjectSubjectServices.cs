@@ -472,9 +472,9 @@ namespace CymeVik.Business.Services.Impl
         }
 
         /// <summary>
-        /// Reverses a randomization in a screened, randomized project. Unlike Unenroll, there is no
-        /// expression check here. Instead, the randomization layer must approve the change before
-        /// the row is altered.
+        /// Reverses a randomization in a screened, randomized project. As in Unenroll, an
+        /// expression-derived Enrolled status is refused, and the randomization layer must approve
+        /// the change before the row is altered.
         /// </summary>
         private void Unrandomize(int updatingUserId, ProjectValue project, int subjectId, string changeReason)
         {
@@ -502,6 +502,10 @@ namespace CymeVik.Business.Services.Impl
                     }
 
                     EnrollmentStatus effectiveScreeningStatus = EncounterDAO.GetEffectiveScreeningEnrollmentStatus(project.ProjectId, subjectId, context);
+                    if (effectiveScreeningStatus == EnrollmentStatus.Enrolled)
+                    {
+                        throw new WebApiException(ErrorDefinition.Subject.SubjectEnrolledByExpression.ToError());
+                    }
 
                     if (!IsInProject(effectiveScreeningStatus))
                     {
