@@ -312,12 +312,12 @@ namespace CymeVik.Web.UI.Variables {
             IDictionary<int, string> result = new Dictionary<int, string>();
             if(_externalVariableValues != null) {
                 foreach (KeyValuePair<int, string> pair in _externalVariableValues) {
-                    // Add throws if an id shows up both externally and in the data set.
                     result.Add(pair);
                 }
             }
             foreach (VariableDataEntryDataSet.VariableValueRow value in _dataSet.VariableValue) {
-                if(value != null && value.RowState != DataRowState.Detached && value.RowState != DataRowState.Deleted) {
+                // An id held externally keeps its external value, as in GetVariableValue.
+                if(value != null && value.RowState != DataRowState.Detached && value.RowState != DataRowState.Deleted && !result.ContainsKey(value.VariableId)) {
                     if(!value.IsMemoNull()) {
                         result.Add(value.VariableId, value.Memo);
                     } else {
