@@ -56,7 +56,7 @@ namespace CymeVik.Business.Services.Impl
 				return null;
 			}
 
-			return Get(portalId.Value);
+			return Get(portalId.Value, false, context);
 		}
 
 		public Stream Export(int portalId)
