@@ -85,5 +85,11 @@ namespace CymeVik.Tests.Business
 
             Assert.Equal("7", Evaluate("recode()", script, new Dictionary<string, string> { { "V1", "7" } }, new Dictionary<string, VariableType> { { "V1", VariableType.Numeric } }));
         }
+
+        [Fact]
+        public void AnAssignmentWithoutAClosingSemicolonIsStillClosed()
+        {
+            Assert.Equal("gvc('x').setValue(1+3)", CymeVik.Business.Variables.ParsedVariableExpression.GetParsedExpression("#x = 1+3"));
+        }
     }
 }
