@@ -60,5 +60,11 @@ namespace CymeVik.Tests.Business
             Assert.Equal(SubjectIntervalStatus.EncounterMissed, Status(Interval(-40), EnrollmentStatus.NotSet, screeningSetAt: screeningVisit.SecondsFromBaseline,
                 screening: EnrollmentStatus.FailedScreening, baseline: baseline));
         }
+
+        [Fact]
+        public void ASubjectIdTemplateWithAPlainSequenceTagGivesTheSequenceNumber()
+        {
+            Assert.Equal("RI-7", CymeVik.Business.SubjectsNS.IdGenerationUtils.CreateSubjectId("RI-{seq}", 7, null));
+        }
     }
 }
