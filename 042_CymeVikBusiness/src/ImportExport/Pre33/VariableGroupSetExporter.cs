@@ -1,3 +1,4 @@
+using System.Data;
 using System.Xml;
 using CymeVik.Business.ImportExport.Common;
 using CymeVik.Business.Variables;
@@ -40,6 +41,8 @@ namespace CymeVik.Business.ImportExport.Pre33
         {
             foreach (VariableGroupLinkDataSet.VariableGroupRow row in _variableGroups)
             {
+                if (row.RowState == DataRowState.Deleted)
+                    continue;
                 VariableGroup variableGroup =
                     CymeVik.Business.Variables.VariableGroupManager.SelectWithChildData(-1,
                                                                                                 (Identity) row.VariableGroupIdentity);
