@@ -70,7 +70,7 @@ namespace CymeVik.Business.Workspaces
         /// <summary>
         /// A match needs the same number of values and, for each stored value, the same text as the
         /// grouping's value for that output variable. A stored variable missing from the grouping's
-        /// dictionary throws a KeyNotFoundException instead of returning false.
+        /// dictionary means no match.
         /// </summary>
         public bool Equals(GroupByGrouping grouping)
         {
@@ -84,6 +84,10 @@ namespace CymeVik.Business.Workspaces
 
             foreach (var outputVarValue in ChartItemGroupValueList)
             {
+                if (!grouping.ValueDictionary.ContainsKey(outputVarValue.DataSetOutputVariableId))
+                {
+                    return false;
+                }
                 var def = grouping.ValueDictionary[outputVarValue.DataSetOutputVariableId];
                 // Values are compared as strings, so the grouping value's ToString form has to
                 // match the stored text exactly, including formatting and case.
