@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using System.Reflection;
 using System.Web.UI;
 using CymeVik.Business.IntervalsNS;
@@ -100,6 +102,29 @@ namespace CymeVik.Tests.Site
             edited.CopyTo(variable);
 
             Assert.Equal("20201231", variable.DefaultValue);
+        }
+
+        [Fact]
+        public void DeletingARevisedVariableDropsItsOwnFormulaReferencesOnly()
+        {
+            var group = new VariableGroup(1, 1, 5, false, false, VariableGroupCategory.Interval);
+            Variable other = group.CreateNewVariable();
+            Variable revised = group.CreateNewVariable();
+            // A later revision keeps the id of the first revision, here the other variable's identity.
+            revised.VariableId = (int)other.VariableIdentity;
+            DataTable aliases = group.VariableDataSet.Tables["VariableExpressionAlias"];
+            foreach (Variable owner in new[] { other, revised })
+            {
+                DataRow row = aliases.NewRow();
+                row["VariableIdentity"] = (int)owner.VariableIdentity;
+                row["VariableAlias"] = "WEIGHT";
+                aliases.Rows.Add(row);
+            }
+            aliases.AcceptChanges();
+
+            group.DeleteVariable(revised.VariableIdentity);
+
+            Assert.Equal(new[] { (int)other.VariableIdentity }, aliases.Select("", "", DataViewRowState.CurrentRows).Select(r => (int)r["VariableIdentity"]));
         }
     }
 }
