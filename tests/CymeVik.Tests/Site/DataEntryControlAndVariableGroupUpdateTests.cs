@@ -126,5 +126,15 @@ namespace CymeVik.Tests.Site
 
             Assert.Equal(new[] { (int)other.VariableIdentity }, aliases.Select("", "", DataViewRowState.CurrentRows).Select(r => (int)r["VariableIdentity"]));
         }
+
+        [Fact]
+        public void ARequiredVariableAddedInTheSameSaveKeepsTheFlagsOfTheOtherVariables()
+        {
+            var earlier = VariableGroupRequirednessChanges.RequiredToNotRequired | VariableGroupRequirednessChanges.DeleteRequired;
+
+            var result = VariableGroup.CalculateRequirednessChange(earlier, DataRecordChange.Insert, "WEIGHT", true, true, false, false, VariableGroupCategory.Interval);
+
+            Assert.Equal(earlier | VariableGroupRequirednessChanges.InsertRequired, result);
+        }
     }
 }
