@@ -73,7 +73,14 @@ namespace CymeVik.Common.Core.Applications
                 return;
             }
 
-            _helpUrlMap = CreateDictionary();
+            try
+            {
+                _helpUrlMap = CreateDictionary();
+            }
+            catch (Exception)
+            {
+                _helpUrlMap = new Dictionary<string, HelpFileMapEntry>(StringComparer.OrdinalIgnoreCase);
+            }
 
             IsReady = true;
         }
