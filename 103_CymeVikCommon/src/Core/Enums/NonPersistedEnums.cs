@@ -48,7 +48,11 @@ namespace CymeVik.Common.Core.Enums
         /// Looks up by typeof(T), so T must be the concrete registered subclass; an unknown id
         /// yields null and the cast passes null through.
         /// </summary>
-        public static explicit operator TypeSafeEnumBase<T>(int id) => (TypeSafeEnumBase<T>)TypeSafeEnumFactory.Find(typeof(T), id);
+        public static explicit operator TypeSafeEnumBase<T>(int id)
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(T).TypeHandle);
+            return (TypeSafeEnumBase<T>)TypeSafeEnumFactory.Find(typeof(T), id);
+        }
 
         protected TypeSafeEnumBase(int id, string name) : base(id, name) { }
     }
