@@ -38,14 +38,11 @@ namespace CymeVik.Common.Core.Utils
         public string HighlightMatches(string name, string[] searchTerms )
         {
             string retVal = name;
-            if ( searchTerms != null && !string.IsNullOrEmpty( name ))
+            if ( searchTerms != null && searchTerms.Length > 0 && !string.IsNullOrEmpty( name ))
             {
-                foreach ( string pattern in searchTerms )
-                {
-                    // Terms are applied in turn to the output so far, so a later term can match
-                    // inside markup added for an earlier one.
-                    retVal = SurroundMatchWith( retVal, pattern );
-                }
+                // All terms are matched in a single pass, so markup added for one term is never
+                // searched by another.
+                retVal = SurroundMatchWith( retVal, string.Join( "|", searchTerms ) );
             }
             else
             {
