@@ -25,10 +25,10 @@ namespace CymeVik.Common.Core.Utils
             var stringBuilder = new StringBuilder();
             foreach (var denName in denMapping.Keys)
             {
-                // Names go into the pattern unescaped, so a name must contain no regex
-                // metacharacters. The \b stops "#AGE" from matching the start of "#AGED".
+                // Names are escaped, so characters with regex meaning match literally. The \b
+                // stops "#AGE" from matching the start of "#AGED".
                 stringBuilder.Append("#(")
-                             .Append(denName)
+                             .Append(Regex.Escape(denName))
                              .Append(")\\b|");
             }
 
