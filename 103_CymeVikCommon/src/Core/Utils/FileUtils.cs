@@ -314,9 +314,11 @@ namespace CymeVik.Common.Core.Utils
           bool flag1 = currentUser.User.Equals(rule.IdentityReference);
           bool flag2 = groups.Any(v => v.Equals(rule.IdentityReference));
 
-          // All requested right bits must be present in a single rule; a right spread across two
-          // rules is not found, and deny rules are not considered.
-          if((flag1 || flag2) && (rule.FileSystemRights & right) == right)
+          // A deny rule covering any requested bit returns false; otherwise all requested right
+          // bits must be present in a single allow rule.
+          if((flag1 || flag2) && rule.AccessControlType == AccessControlType.Deny && (rule.FileSystemRights & right) != 0)
+            return false;
+          if((flag1 || flag2) && rule.AccessControlType == AccessControlType.Allow && (rule.FileSystemRights & right) == right)
             return true;
         }
         return false;
@@ -364,7 +366,7 @@ namespace CymeVik.Common.Core.Utils
 
       if(path.StartsWith("~")) return ApplicationPhysicalPath + path.Substring(1);
 
-      return Path.Combine(ApplicationPhysicalPath, path);
+      return Path.Combine(ApplicationPhysicalPath, path.TrimStart('\\'));
     }
 
     public static string RemoveExtension(string filePath)
