@@ -611,7 +611,7 @@ namespace CymeVik.Core.ImportExportVersioning
         static string AddInlineBlockToSpans_StyleMatch(Match match)
         {
             string value = match.Value;
-            int startOfWidth = value.IndexOf("width:");
+            int startOfWidth = value.IndexOf("width:", StringComparison.OrdinalIgnoreCase);
             // Inserting "display: inline-block; " in front of "width:" makes the width apply to an
             // inline span.
             value = value.Insert(startOfWidth, "display: inline-block; ");
