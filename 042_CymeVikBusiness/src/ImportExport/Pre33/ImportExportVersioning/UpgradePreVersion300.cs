@@ -669,7 +669,7 @@ namespace CymeVik.Business.ImportExport.Pre33.ImportExportVersioning
         private static string AddInlineBlockToSpans_StyleMatch(Match match)
         {
             var span = match.Value;
-            var widthIndex = span.IndexOf("width:");
+            var widthIndex = span.IndexOf("width:", StringComparison.OrdinalIgnoreCase);
             span = span.Insert(widthIndex, "display: inline-block; ");
             return span;
         }
