@@ -65,6 +65,15 @@ namespace CymeVik.Tests.Business
         }
 
         [Fact]
+        public void ACheckboxTakesNoFractionalValue()
+        {
+            var consent = Field(1, "CONSENT", VariableType.Checkbox);
+
+            var error = Assert.Throws<Exception>(() => Value(consent, "0.5"));
+            Assert.Contains("valid checkbox value", error.Message);
+        }
+
+        [Fact]
         public void AnErrorInAGroupNotBeingEditedStopsTheSave()
         {
             var weight = Field(1, "WEIGHT", VariableType.Numeric, max: "200");
