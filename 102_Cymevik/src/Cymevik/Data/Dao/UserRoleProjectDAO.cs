@@ -61,6 +61,13 @@ namespace CymeVik.Data.Dao
         // Deletes run first, so re-adding a role for the same project in one save does not hit an
         // existing row.
         AddUserRoles(connection, transaction, customerId, addedRows);
+
+        // Rows are accepted only once every delete and insert has succeeded, so a failure leaves
+        // all of them pending for a retry.
+        foreach (var deletedRow in deletedRows)
+          deletedRow.AcceptChanges();
+        foreach (var addedRow in addedRows)
+          addedRow.AcceptChanges();
       }
       catch (SqlException ex)
       {
@@ -101,9 +108,7 @@ namespace CymeVik.Data.Dao
         // update row version after executing our command
         addedRow.LastUpdateDate = (DateTime) cmd.Parameters["@LastUpdateDate"].Value;
 
-        // Each row is accepted right after its own insert, so an error partway leaves the earlier
-        // rows accepted.
-        addedRow.AcceptChanges();
+        // The row is accepted by UpdateData once all writes have succeeded.
       }
     }
 
@@ -137,8 +142,8 @@ namespace CymeVik.Data.Dao
         // error) when delete not successful passed to exception handler
         cmd.ExecuteNonQuery();
 
-        // Accepting a deleted row takes it out of the table.
-        userRole.AcceptChanges();
+        // The row is accepted by UpdateData once all writes have succeeded; accepting a deleted
+        // row takes it out of the table.
       }
     }
 
