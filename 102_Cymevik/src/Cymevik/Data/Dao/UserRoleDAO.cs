@@ -76,6 +76,13 @@ namespace CymeVik.Data.Dao
         // here.
         DeleteUserRoles(connection, transaction, customerId, deletedRows);
         AddUserRoles(connection, transaction, customerId, addedRows);
+
+        // Rows are accepted only once every delete and insert has succeeded, so a failure leaves
+        // all of them pending for a retry.
+        foreach (var deletedRow in deletedRows)
+          deletedRow.AcceptChanges();
+        foreach (var addedRow in addedRows)
+          addedRow.AcceptChanges();
       }
       catch (SqlException ex)
       {
@@ -113,9 +120,7 @@ namespace CymeVik.Data.Dao
         // update row version after executing our command
         userRole.LastUpdateDate = (DateTime) cmd.Parameters["@LastUpdateDate"].Value;
 
-        // Each row is accepted only after its own insert succeeds, so if a later row fails the
-        // earlier ones stay accepted.
-        userRole.AcceptChanges();
+        // The row is accepted by UpdateData once all writes have succeeded.
       }
     }
 
@@ -150,9 +155,8 @@ namespace CymeVik.Data.Dao
         // error) when delete not successful passed to exception handler
         cmd.ExecuteNonQuery();
 
-        // AcceptChanges on a deleted row removes it from the table, which is why the array was
-        // taken first.
-        userRole.AcceptChanges();
+        // The row is accepted by UpdateData once all writes have succeeded; AcceptChanges on a
+        // deleted row removes it from the table, which is why the array was taken first.
       }
     }
 
