@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml;
 using Xunit;
 
@@ -109,6 +111,23 @@ namespace CymeVik.Tests.DataDictionaryToProject
 
             Assert.Contains("ERROR: Unable to process variable: Age.", printed);
             Assert.False(File.Exists(output));
+        }
+
+        [Fact]
+        public void ATriggersDecimalConditionValueIsWrittenWithADotUnderACommaDecimalCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var trigger = new global::DataDictionaryToProject.Trigger("Vitals", "Show", "NOTES", "WEIGHT", "is greater than", "1.5");
+
+                Assert.Equal("showVar(#NOTES.getControl(), #WEIGHT > 1.5);", trigger.GetExpressionCode());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
