@@ -50,7 +50,7 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 					}});
 		        ", ClientID, uiLang, CodeLanguage, ToolbarOptions, AllowToggle.ToString().ToLower());
             
-            ScriptManager.RegisterStartupScript(this, GetType(), "CodeTextArea" + ID, script, true);
+            ScriptManager.RegisterStartupScript(this, GetType(), "CodeTextArea" + ClientID, script, true);
         }
     }
 }
