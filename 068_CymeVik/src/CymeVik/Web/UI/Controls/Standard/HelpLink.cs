@@ -18,6 +18,7 @@ namespace CymeVik.Web.UI.Controls.Standard
 		protected override void OnPreRender(EventArgs e)
 		{
 			NavigateUrl = ApplicationContext.ResourceProvider.GetUrl(ResourceType.Help, ResourceKey);
+			Attributes["target"] = "stxHelp";
 			base.OnPreRender(e);
 		}
 
@@ -28,7 +29,6 @@ namespace CymeVik.Web.UI.Controls.Standard
 			img.ToolTip = ApplicationContext.ResourceProvider.GetToolTip(ResourceType.Help, ResourceKey, ImageResolution);
 			img.Attributes["border"] = "0";
 			img.RenderControl(writer);
-			writer.AddAttribute(HtmlTextWriterAttribute.Target, "stxHelp");
 			base.RenderContents(writer);
 		}
 	}
