@@ -50,9 +50,7 @@ namespace CymeVik.Web.UI.Controls.Validators
 
         public bool IsDependency
         {
-            // The cast throws if IsDependency was never set; it must be assigned before
-            // validation.
-            get { return (bool) ViewState["IsDependency"]; }
+            get { return (bool?) ViewState["IsDependency"] ?? false; }
             set { ViewState["IsDependency"] = value; }
         }
 
