@@ -124,8 +124,8 @@ function RangeValidator_Validate(control) {
                 {
                     listString.Append(",");
                 }
-                string start = range.Start == null ? "null" : range.Start.Value.ToString();
-                string end = range.End == null ? "null" : range.End.Value.ToString();
+                string start = range.Start == null ? "null" : range.Start.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                string end = range.End == null ? "null" : range.End.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
                 listString.AppendFormat("{{start:{0},end:{1}}}", start, end);
             }
