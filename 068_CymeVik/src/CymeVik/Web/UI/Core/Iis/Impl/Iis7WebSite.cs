@@ -34,12 +34,20 @@ namespace CymeVik.Web.UI.Core.Iis.Impl
         }
 
         /// <summary>
-        /// Only the path and physical path are used; the pool arguments do not affect what is
-        /// added.
+        /// The application is assigned to the named pool, which is created first when createPool
+        /// is set and the pool does not exist yet.
         /// </summary>
         public void CreateApplication(string path, string physicalPath, string applicationPoolName, bool createPool)
         {
-            _site.Applications.Add(path, physicalPath);
+            var application = _site.Applications.Add(path, physicalPath);
+            if (!string.IsNullOrEmpty(applicationPoolName))
+            {
+                if (createPool && _serverManager.ApplicationPools[applicationPoolName] == null)
+                {
+                    _serverManager.ApplicationPools.Add(applicationPoolName);
+                }
+                application.ApplicationPoolName = applicationPoolName;
+            }
         }
 
         public bool HasPort(int port)
