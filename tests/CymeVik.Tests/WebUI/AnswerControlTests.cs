@@ -87,5 +87,39 @@ namespace CymeVik.Tests.WebUI
             Assert.DoesNotContain("stored text", formHtml);
             Assert.Equal(5, Regex.Matches(formHtml, "<div><img src='/_content/images/blackDot.gif'/></div>").Count);
         }
+
+        private class DatePage : System.Web.UI.Page
+        {
+            public bool? ValidOnSave;
+
+            protected override void FrameworkInitialize()
+            {
+                base.FrameworkInitialize();
+                EnableEventValidation = false;
+                var form = new System.Web.UI.HtmlControls.HtmlForm { ID = "f" };
+                var save = new System.Web.UI.WebControls.Button { ID = "save" };
+                save.Click += (s, e) => ValidOnSave = IsValid;
+                form.Controls.Add(new CymeVik.Web.UI.Controls.Input.Generic.DatePicker { ID = "visit", Required = true });
+                form.Controls.Add(save);
+                Controls.Add(form);
+            }
+        }
+
+        private static DatePage PostDate(string date)
+        {
+            var page = new DatePage();
+            var context = new System.Web.HttpContext(new System.Web.HttpRequest("", "http://127.0.0.1/p.aspx", "__EVENTTARGET=&visit=" + date + "&save=Save"),
+                new System.Web.HttpResponse(new System.IO.StringWriter()));
+            System.Web.HttpContext.Current = context;
+            page.ProcessRequest(context);
+            return page;
+        }
+
+        [Fact]
+        public void ARequiredDateLeftEmptyIsRefusedOnSaveAndAFilledOneIsTaken()
+        {
+            Assert.False(PostDate("").ValidOnSave);
+            Assert.True(PostDate("2024-01-31").ValidOnSave);
+        }
     }
 }
