@@ -109,13 +109,46 @@ namespace CymeVik.Web.UI.App_Code
         /// <param name="maxLength">The abbreviated string not counting the html tags.</param>
         /// <returns>The abbreviated string.</returns> 
         public static string GetShortStringWithTags(this string value, int maxLength) {
-            // Only the tag-free text is shortened, then put back in place of that text; if the
-            // stripped text is not a contiguous substring of value, the input comes back
-            // unchanged. Null value throws.
+            // Only the tag-free text is shortened; where tags split that text, the text is cut
+            // around them so the tags stay in place. Null value throws.
             string s = RemoveTags(value);
             string s2 = GetShortString(s, maxLength);
 
-            return s.Length == 0 ? value : value.Replace(s, s2);
+            if (s.Length == 0 || value.Contains(s)) {
+                return s.Length == 0 ? value : value.Replace(s, s2);
+            }
+            return ShortenAroundTags(value, s, s2);
+        }
+
+        private static string ShortenAroundTags(string value, string strippedString, string newStrippedString) {
+            int keep = 0;
+            while (keep < strippedString.Length && keep < newStrippedString.Length && strippedString[keep] == newStrippedString[keep]) {
+                keep++;
+            }
+            var result = new System.Text.StringBuilder();
+            int count = 0;
+            bool inTag = false;
+            foreach (char c in value) {
+                if (c == '<') {
+                    inTag = true;
+                }
+                if (inTag) {
+                    result.Append(c);
+                    if (c == '>') {
+                        inTag = false;
+                    }
+                } else if (count < keep) {
+                    result.Append(c);
+                    count++;
+                } else if (count == keep) {
+                    result.Append(newStrippedString.Substring(keep));
+                    count++;
+                }
+            }
+            if (count == keep) {
+                result.Append(newStrippedString.Substring(keep));
+            }
+            return result.ToString();
         }
         #endregion
         #endregion
