@@ -44,6 +44,42 @@ public static class Extensions
   {
     var emptyString = value.RemoveTags();
     var shortString = emptyString.GetShortString( maxLength );
-    return emptyString.Length == 0 ? value : value.Replace( emptyString, shortString );
+    if ( emptyString.Length == 0 || value.Contains( emptyString ) )
+      return emptyString.Length == 0 ? value : value.Replace( emptyString, shortString );
+    return ShortenAroundTags( value, emptyString, shortString );
+  }
+
+  private static string ShortenAroundTags( string value, string strippedString, string newStrippedString )
+  {
+    int keep = 0;
+    while ( keep < strippedString.Length && keep < newStrippedString.Length && strippedString[keep] == newStrippedString[keep] )
+      keep++;
+    var result = new System.Text.StringBuilder();
+    int count = 0;
+    bool inTag = false;
+    foreach ( char c in value )
+    {
+      if ( c == '<' )
+        inTag = true;
+      if ( inTag )
+      {
+        result.Append( c );
+        if ( c == '>' )
+          inTag = false;
+      }
+      else if ( count < keep )
+      {
+        result.Append( c );
+        count++;
+      }
+      else if ( count == keep )
+      {
+        result.Append( newStrippedString.Substring( keep ) );
+        count++;
+      }
+    }
+    if ( count == keep )
+      result.Append( newStrippedString.Substring( keep ) );
+    return result.ToString();
   }
 }
