@@ -70,7 +70,15 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
                 _validator.SetFocusOnError = true;
                 _validator.Text = ApplicationContext.ResourceProvider.GetErrorMessage(ResourceType.Validator, "Entity.Required.Short");
                 _validator.ErrorMessage = ApplicationContext.ResourceProvider.GetErrorMessage(ResourceType.Validator, "Entity.Required", entityName);
+                Controls.Add(_validator);
             }
+        }
+
+        protected override void OnLoad(System.EventArgs e)
+        {
+            base.OnLoad(e);
+            // The validator must exist before a postback is validated.
+            EnsureChildControls();
         }
         protected override void Render(HtmlTextWriter writer)
         {
@@ -82,7 +90,7 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
                 CssClass += " RequiredTextBox";
 
             base.Render(writer);
-            // The validator is never added to Controls; it is only rendered inline after the
+            // The picker does not render the validator itself, so it is rendered inline after the
             // picker.
             if (_validator != null)
                 _validator.RenderControl(writer);
