@@ -37,7 +37,15 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 				_validator.SetFocusOnError = true;
 				_validator.Text = ApplicationContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage, "Entity.Required.Short");
 				_validator.ErrorMessage = ApplicationContext.ResourceProvider.GetErrorMessage(ResourceType.ErrorMessage, "Entity.Required", entityName);
+				Controls.Add(_validator);
 			}
+		}
+
+		protected override void OnLoad(System.EventArgs e)
+		{
+			base.OnLoad(e);
+			// The validator must exist before a postback is validated.
+			EnsureChildControls();
 		}
 
 		protected override void Render(HtmlTextWriter writer)
@@ -58,8 +66,8 @@ namespace CymeVik.Web.UI.Controls.Input.Generic
 
 			if (_validator != null)
 			{
-				// The validator is rendered by hand straight after the picker rather than added to
-				// the child controls.
+				// The picker does not render the validator itself, so it is rendered by hand
+				// straight after the picker.
 				_validator.RenderControl(writer);
 			}
 
