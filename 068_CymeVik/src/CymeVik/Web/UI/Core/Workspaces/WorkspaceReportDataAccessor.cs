@@ -48,7 +48,7 @@ namespace CymeVik.Web.UI.Core.Workspaces
 
         public DataSetCrossTabData GetData(int dataSetId, UserRoleEnum role)
         {
-            var cache = GetCymeVikCacheInstance();
+            var cache = GetCymeVikCacheInstance(role);
 
             var data = GetCrossTabData(cache, dataSetId, role);
             return data;
@@ -85,17 +85,18 @@ namespace CymeVik.Web.UI.Core.Workspaces
         /// Creates the per-session CymeVikCache on first use; the lock makes the check-then-add
         /// atomic so one session never ends up with two cache instances.
         /// </summary>
-        private CymeVikCache GetCymeVikCacheInstance()
+        private CymeVikCache GetCymeVikCacheInstance(UserRoleEnum role)
         {
             CymeVikCache cache;
+            var roleCacheKey = CacheKey + "_" + role;
             lock (_session)
             {
-                if (!_dataCache.Contains(CacheKey))
+                if (!_dataCache.Contains(roleCacheKey))
                 {
-                    _dataCache.AddCachedObject(CacheKey, new CymeVikCache(CacheTimeoutSeconds));
+                    _dataCache.AddCachedObject(roleCacheKey, new CymeVikCache(CacheTimeoutSeconds));
                 }
 
-                cache = (CymeVikCache)_dataCache.GetCachedObject(CacheKey);
+                cache = (CymeVikCache)_dataCache.GetCachedObject(roleCacheKey);
             }
 
             return cache;
