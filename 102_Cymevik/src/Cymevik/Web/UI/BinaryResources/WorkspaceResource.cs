@@ -68,7 +68,7 @@ namespace CymeVik.Web.UI.BinaryResources
 		static RadTimeSeriesChart CreateRadTimeSeriesChart(DataViewDefinition dataViewDefinition, ChartDefinition chartDefinition, UserRole role)
 		{
 			var radTimeSeriesChart = new RadTimeSeriesChart();
-			using (var data = new WorkspaceReportDataAccessor().GetData(dataViewDefinition.DataSetId, role))
+			var data = new WorkspaceReportDataAccessor().GetData(dataViewDefinition.DataSetId, role);
 			{
 				radTimeSeriesChart.AggregationCollection = new Aggregator(dataViewDefinition, data).Aggregate();
 			}
