@@ -199,6 +199,7 @@ namespace CymeVik.Web.UI.Reports
 				}
 				if (encounterIdPrevious != encounterId) {
 					encounterIdPrevious = encounterId;
+					variableGroupPrevious = "";
 					var encounterName = encounterDate.ToShortDateString() + " - " + intervalName;
 					AddEncounterRow(builder, encounterName);
 				}
