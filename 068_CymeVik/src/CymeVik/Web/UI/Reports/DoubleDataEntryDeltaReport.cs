@@ -238,6 +238,7 @@ namespace CymeVik.Web.UI.Reports
 				if ( prevDate != encounterDate )
 				{
 					prevDate = encounterDate;
+					prevGroup = "";
 					string s = prevDate.ToShortDateString() + " - " + intervalName;
 					AddEncounterRow(builder, s);
 				}
