@@ -10,6 +10,11 @@ namespace CymeVik.Web.UI.Core.Mvc.ActionFilters
             HttpContextBase httpContextBase = filterContext.HttpContext;
             if (httpContextBase != null)
             {
+                var request = httpContextBase.Request;
+                if (request.Url == null || request.UrlReferrer == null || !string.Equals(request.UrlReferrer.Host, request.Url.Host, System.StringComparison.OrdinalIgnoreCase))
+                {
+                    filterContext.Result = new HttpUnauthorizedResult();
+                }
             }
         }
     }
