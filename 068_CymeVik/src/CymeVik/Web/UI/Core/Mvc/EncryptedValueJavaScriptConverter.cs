@@ -94,7 +94,7 @@ namespace CymeVik.Web.UI.Core.Mvc
             {
                 object valueFromDict;
 
-                if (dictionary.TryGetValue(propertyInfo.Name, out valueFromDict))
+                if (propertyInfo.CanWrite && dictionary.TryGetValue(propertyInfo.Name, out valueFromDict))
                 {
                     string salt = EncryptedValueWhiteList.GetSalt(propertyInfo.Name);
 
