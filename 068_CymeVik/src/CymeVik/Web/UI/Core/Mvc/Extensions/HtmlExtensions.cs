@@ -210,7 +210,7 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
 
             if (orderByValue)
             {
-                keyNames = keyNames.OrderBy(v => v).ToList();
+                keyNames = keyNames.OrderBy(v => Int32.Parse(v.Split('.')[1])).ToList();
             }
 
             foreach (var resourceValue in keyNames)
@@ -243,8 +243,8 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
                 selectItems.Add(selectItem);
             }
 
-            // Without orderByValue the items are sorted by translated text; with it by resource
-            // name, which as a string sorts "10" before "2".
+            // Without orderByValue the items are sorted by translated text; with it by the number
+            // after the dot in the resource name.
             if (!orderByValue)
             {
                 selectItems = selectItems.OrderBy(v => v.Text).ToList();
