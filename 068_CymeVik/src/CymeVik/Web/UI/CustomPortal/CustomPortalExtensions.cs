@@ -51,7 +51,7 @@ namespace CymeVik.Web.UI.CustomPortal
 			var model = helper.ViewContext.ViewData.Model;
 			// Property is read from the view model by name, with "" as the fallback value.
 			var value = ReflectionUtils.GetPropertyValue(model, fieldName, "");
-			template.ReplaceVariableCode(fieldName, value);
+			template.ReplaceVariableCode(fieldName, helper.Encode(value));
 		}
 	}
 }
