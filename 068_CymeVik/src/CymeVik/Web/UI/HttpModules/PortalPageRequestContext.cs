@@ -173,7 +173,7 @@ namespace CymeVik.Web.UI.HttpModules
                     configurationStatus.UpdateLastHostNameUrlAccessTime();
                 }
 
-                if (hostName.EndsWith(settings.PortalHostName, StringComparison.OrdinalIgnoreCase))
+                if (settings.PortalHostName != null && hostName.EndsWith(settings.PortalHostName, StringComparison.OrdinalIgnoreCase))
                 {
                     configurationStatus.UpdateLastPortalSubdomainAccessTime();
                 }
