@@ -102,19 +102,20 @@ namespace CymeVik.Web.UI.Reports.Renderers
 
 		Stream IReportExcelRenderer.Render()
 		{
-			return HtmlStream;
+			return new MemoryStream(HtmlStream.ToArray());
 		}
 
 		Stream IReportWordRenderer.Render()
 		{
-			return HtmlStream;
+			return new MemoryStream(HtmlStream.ToArray());
 		}
 
 		/// <summary>
-		/// The PDF is created once per renderer and the same stream is returned afterwards.
+		/// The PDF is created again on each call, so every caller gets a stream of its own.
 		/// </summary>
 		Stream IReportPdfRenderer.Render()
 		{
+			_pdfStream = null;
 			RenderPdf();
 			return _pdfStream;
 		}
