@@ -127,7 +127,7 @@ initializeCalculations();
             string commaSeparatedVariables = StringUtils.GetDelimitedString(variableIds);
             var includeMissingValues = expression.IncludeMissingValues.ToString(CultureInfo.InvariantCulture).ToLower();
 
-            return string.Format(AddCalculationJavaScript, id, expression.UniqueId, escapedCode, commaSeparatedVariables, includeMissingValues);
+            return string.Format(AddCalculationJavaScript, id, JavaScriptUtils.EscapeQuotes(expression.UniqueId), escapedCode, commaSeparatedVariables, includeMissingValues);
         }
     }
 }
