@@ -150,7 +150,7 @@ initializeCalculations();
 				{
 					StringBuilder variableIds = GetDependentVariableIds(expression);
 					string calculationType = variable.IncludeMissingValuesForExpression.ToString().ToLower(CultureInfo.InvariantCulture);
-					calculationBuilder.AppendFormat(AddCalculationJavaScript, variable.VariableId, variable.DataExportName, expression.ExecutableExpression.Replace("'", "\\'"), variableIds, calculationType);
+					calculationBuilder.AppendFormat(AddCalculationJavaScript, variable.VariableId, variable.DataExportName.Replace("'", "\\'"), expression.ExecutableExpression.Replace("'", "\\'"), variableIds, calculationType);
 					calculationBuilder.AppendLine();
 				}
 			}
