@@ -51,6 +51,16 @@ namespace CymeVik.Tests.WebUI
         }
 
         [Fact]
+        public void AReadOnlyTextAnswerShowsTheStoredValueEncoded()
+        {
+            var text = Question(VariableType.Text);
+
+            string html = WebHost.Render(VariablePanelControlFactory.CreateReadOnlyControl(text, new VariableValue("a<b", null)));
+
+            Assert.Matches(">\\s*a&lt;b\\s*</div>$", html);
+        }
+
+        [Fact]
         public void APickListSelectsTheStoredAnswerAndKeepsAnUnknownOneAsInvalid()
         {
             var sex = Question(VariableType.DropDownList, "Male", "Female");
