@@ -325,10 +325,10 @@ namespace CymeVik.Common.Core.AdministrationTool
 				
 		private static string RemoveSqlComments(StringBuilder sql)
 		{
-			for(int commentLocation = sql.ToString().IndexOf("--"); commentLocation != -1; commentLocation = sql.ToString().IndexOf("--"))
+			for(int commentLocation = DatabaseUtils.IndexOfLineComment(sql.ToString()); commentLocation != -1; commentLocation = DatabaseUtils.IndexOfLineComment(sql.ToString()))
 			{
 				// A line comment runs to the next CRLF or to the end; "--" inside a string literal
-				// is removed as well.
+				// is kept.
 				int endCommentMarkerLocation = sql.ToString().IndexOf("\r\n", commentLocation);
 				if (endCommentMarkerLocation == -1)
 				{

@@ -280,7 +280,7 @@ namespace CymeVik.Common.Core.AdministrationTool
 			return "[" + (name ?? string.Empty).Replace("]", "]]") + "]";
 		}
 
-		private static int IndexOfLineComment(string text)
+		internal static int IndexOfLineComment(string text)
 		{
 			bool inLiteral = false;
 			for (int i = 0; i < text.Length - 1; i++)
