@@ -30,11 +30,10 @@ namespace CymeVik.Common.Core.Db
             string version = matches.Groups[1].Value;
             string patchFileName = matches.Groups[2].Value;
 
-            // This is an ordinal-style string comparison, not a numeric one, so versions only
-            // order correctly when each part has a fixed width. For example, "3.9" sorts after
-            // "3.10". A statement with no match yields an empty version, which compares at or
-            // below any stored version and is reported as Skip.
-            if (string.Compare(version, _databaseVersion, StringComparison.InvariantCulture) <= 0)
+            // Versions are compared part by part as numbers, so "3.9" sorts before "3.10". A
+            // statement with no match yields an empty version, which compares at or below any
+            // stored version and is reported as Skip.
+            if (CompareVersions(version, _databaseVersion) <= 0)
             {
                 // Skip already implemented patches
                 OnItemProcessed(new SqlScriptProcessorEventArgs(new SqlScriptProcessorAction(SqlAction.Skip, SqlObjectType.Patch, version, patchFileName)));

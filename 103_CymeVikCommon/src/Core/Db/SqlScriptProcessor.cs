@@ -128,7 +128,7 @@ namespace CymeVik.Common.Core.Db
             }
         }
 
-        private static int CompareVersions(string left, string right)
+        protected static int CompareVersions(string left, string right)
         {
             if (left == null || right == null)
             {
