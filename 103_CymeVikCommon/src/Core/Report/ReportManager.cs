@@ -149,8 +149,7 @@ namespace CymeVik.Common.Core.Report
             // Read the contents of the file that you want to upload to the reporting service.		
             byte[] definition;
 
-            // If the file cannot be read, the method returns without deploying anything and
-            // without an error.
+            // If the file cannot be read, the error is passed on to the caller.
             try
             {
                 FileStream fileStream = File.OpenRead(pathToReport);
@@ -160,7 +159,7 @@ namespace CymeVik.Common.Core.Report
             }
             catch
             {
-                return;
+                throw;
             }
             
                 reportingService.CreateReport(reportName, webConfigManager.ReportsRootPath, true, definition, null);
