@@ -1,4 +1,6 @@
 using System.IO;
+using System.Text;
+using CymeVik.Common.Core.AdministrationTool;
 using CymeVik.Common.Core.Csv;
 using Xunit;
 
@@ -41,6 +43,14 @@ namespace CymeVik.Tests.Common
             Assert.True(copy.NextLine());
             Assert.Equal("Q1", copy["Code"]);
             Assert.Equal("He said \"no\", then left", copy["Label"]);
+        }
+
+        [Fact]
+        public void SqlCommentRemovalKeepsDashesInsideAStringLiteral()
+        {
+            var sql = new StringBuilder("INSERT INTO Note VALUES ('a--b') -- new note\r\nGO");
+
+            Assert.Equal("INSERT INTO Note VALUES ('a--b') \r\nGO", DatabaseUtils.RemoveComments(sql));
         }
     }
 }
