@@ -40,5 +40,14 @@ namespace CymeVik.Tests.Common
             Assert.False(arguments.GetBool("b"));
             Assert.False(arguments.GetBool("c"));
         }
+
+        [Fact]
+        public void ConnectionStringKeepsAnEqualsSignInAValueAndReadsYesAsIntegratedSecurity()
+        {
+            var manager = new SqlServerConnectionStringManager("Data Source=db;User ID=app;Password=pa=ss;Integrated Security=yes");
+
+            Assert.Equal("pa=ss", manager.Password);
+            Assert.True(manager.IntegratedSecurity);
+        }
     }
 }
