@@ -91,6 +91,7 @@ namespace CymeVik.Common.Core.Xml
 
             // start index points to a valid attribute character
             string attributeString = "";
+            char quote = '\0';
 
             while (_currentIndex < _xml.Length)
             {
@@ -98,9 +99,19 @@ namespace CymeVik.Common.Core.Xml
 
                 // A '/' only ends the attribute text when '>' follows it, so a slash inside a
                 // value such as href='a/b' is kept.
-                if (c == '>' || (c == '/' && PeekNextChar() == '>'))
+                if (quote == '\0' && (c == '>' || (c == '/' && PeekNextChar() == '>')))
                 {
                     break;
+                }
+
+                // A '>' inside a quoted attribute value does not end the tag.
+                if (quote == '\0' && (c == '"' || c == '\'') && attributeString.TrimEnd().EndsWith("="))
+                {
+                    quote = c;
+                }
+                else if (quote != '\0' && c == quote)
+                {
+                    quote = '\0';
                 }
 
                 attributeString += c;
