@@ -249,23 +249,26 @@ namespace CymeVik.Web.UI.Core
     private void ReloadTimerCallback(Object state)
     {
       _reloadTimer = null;
+      var previousDocument = _xmlDocument;
+      var previousAppSettingsNode = _appSettingsNode;
       // Clearing both caches makes the next read load the file afresh.
       _xmlDocument = null;
       _appSettingsNode = null;
       try
       {
-        // A failed reload leaves the caches empty, so the next access reloads again.
         LoadSettings();
       }
       catch(Exception)
       {
         // Ignore any failures to reload
+        _xmlDocument = previousDocument;
+        _appSettingsNode = previousAppSettingsNode;
       }
     }
 
     private void FileWatcherChanged(Object sender, FileSystemEventArgs e)
     {
-      if(e.FullPath == _settingsFile)
+      if(e.FullPath == Path.GetFullPath(_settingsFile))
       {
         // A period of zero fires the callback once; each new change event replaces the timer, so a
         // burst of writes is followed by a reload about one second later.
