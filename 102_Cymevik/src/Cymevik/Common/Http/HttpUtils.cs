@@ -207,7 +207,10 @@ namespace CymeVik.Common.Http
 				return false;
 			}
 
-			return Regex.IsMatch( url, WebAddressValidationRegex );
+			Uri uri;
+			return Regex.IsMatch( url, WebAddressValidationRegex )
+				&& Uri.TryCreate( url, UriKind.Absolute, out uri )
+				&& ( uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps );
 		}
 
 		/// <summary>
