@@ -312,7 +312,10 @@ namespace CymeVik.Common.Http
 			{
 				return false;
 			}
-			return Regex.IsMatch(url, WebAddressValidationRegex);
+			Uri uri;
+			return Regex.IsMatch(url, WebAddressValidationRegex)
+				&& Uri.TryCreate(url, UriKind.Absolute, out uri)
+				&& (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
 		}
 
 		public static string SetContentType(string fileName, HttpResponse response)
