@@ -16,6 +16,10 @@ namespace CymeVik.Web.UI.Utils {
 		/// Determines whether a URL exists by issuing a "HEAD" command on it and confirming it answers with OK
 		/// </summary>
 		public static bool IsValidUrl(string url) {
+			Uri uri;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps)) {
+				return false;
+			}
 			var req = (HttpWebRequest) WebRequest.Create(url);
 			req.Timeout = 2000;
 			req.KeepAlive = false;
