@@ -115,9 +115,10 @@ namespace CymeVik.Business.Batch.Jobs
                 return false;
             }
 
-            // The pattern is not anchored, so any string that contains an http address passes this
-            // check.
-            return Regex.IsMatch(url, WebAddressValidationRegex);
+            Uri uri;
+            return Regex.IsMatch(url, WebAddressValidationRegex)
+                && Uri.TryCreate(url, UriKind.Absolute, out uri)
+                && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
         }
 
         #endregion Methods
