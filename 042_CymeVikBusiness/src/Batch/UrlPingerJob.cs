@@ -83,7 +83,10 @@ namespace CymeVik.Business.Batch
         private static bool IsValidUrlSyntax(string url)
         {
             if (String.IsNullOrEmpty(url)) return false;
-            return Regex.IsMatch(url, WebAddressValidationRegex);
+            Uri uri;
+            return Regex.IsMatch(url, WebAddressValidationRegex)
+                && Uri.TryCreate(url, UriKind.Absolute, out uri)
+                && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
         }
 
         #endregion
