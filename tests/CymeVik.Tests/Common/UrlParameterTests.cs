@@ -31,5 +31,11 @@ namespace CymeVik.Tests.Common
             Assert.Equal(new[] { "x", " 2.5" }, ArrayUtils.GetInvalidValues<int>("1,x, 2.5", ','));
             Assert.Throws<System.FormatException>(() => ArrayUtils.Split<int>("1,x", ','));
         }
+
+        [Fact]
+        public void AnExternalUrlOnANonDefaultPortNamesThePortOnce()
+        {
+            Assert.Equal("http://localhost:8080/a/b", UrlUtils.CreateExternalUrl(new System.Uri("http://localhost:8080/x"), "a/b"));
+        }
     }
 }
