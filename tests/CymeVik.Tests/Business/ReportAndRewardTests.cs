@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using CymeVik.Business.ProjectsNS.ReportTemplates;
+using CymeVik.Business.Reports.Plugins;
 using CymeVik.Business.Rewards;
 using Xunit;
 
@@ -21,6 +22,17 @@ namespace CymeVik.Tests.Business
             var medications = new MedicationCollection(new ArrayList { new Medication("A", "a", "", "", start, null, 1, "mg", 1, null, "") });
 
             Assert.Equal(1, medications.MedicationsAsOf(new DateTime(2020, 3, 5, 15, 0, 0)).Count);
+        }
+
+        [Fact]
+        public void AConditionWithAGreaterThanSignKeepsTheWholeElement()
+        {
+            var template = "<span data-conditions='[{\"condition\":\"2 > 1\",\"color\":\"red\",\"visible\":true}]'>x</span>";
+
+            var script = new ConditionalReportTemplatePluginExpander().Expand(template);
+
+            Assert.Contains("if (2 > 1) { style += ';color: red;'; }", script);
+            Assert.Contains("%>x<%", script);
         }
     }
 }
