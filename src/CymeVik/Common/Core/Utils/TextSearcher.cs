@@ -51,14 +51,14 @@ namespace CymeVik.Common.Core.Utils
             MatchCollection collection = Regex.Matches(filter, PhraseMatchRegex);
 
             // Replace double quote bits with a marker
-            string foo = Regex.Replace( filter, PhraseMatchRegex, " "+PhraseMatchPlaceHolder+" ");
+            string markedFilter = Regex.Replace( filter, PhraseMatchRegex, " "+PhraseMatchPlaceHolder+" ");
 
             // Take out any leftover double spaces
-            foo = StringUtils.ReplaceRecursive( foo, "  ", " " , true );
+            markedFilter = StringUtils.ReplaceRecursive( markedFilter, "  ", " " , true );
 
             // Determine how many search terms there were. we will expect to see this many [[PhraseMatchPlaceHolder]] bits.
-            foo = foo.Trim();
-            string[] searchTerms = foo.Split( " ".ToCharArray() );
+            markedFilter = markedFilter.Trim();
+            string[] searchTerms = markedFilter.Split( " ".ToCharArray() );
 
             // Now replace the expected number of [[PhraseMatchPlaceHolder]]'s.
             if ( collection.Count > 0 )
