@@ -32,9 +32,9 @@ namespace CymeVik.Common.Core.Utils
             {
                 source = ((IDictionary)items).Values;
             }
-            foreach (object obj2 in source)
+            foreach (object item in source)
             {
-                result.Add(obj2, obj2);
+                result.Add(item, item);
             }
             return result;
         }
@@ -45,9 +45,9 @@ namespace CymeVik.Common.Core.Utils
         public static Dictionary<T, T> ConvertToGenericDictionary<T>(IList<T> list)
         {
             var result = new Dictionary<T, T>();
-            foreach (var obj2 in list)
+            foreach (var item in list)
             {
-                result.Add(obj2, obj2);
+                result.Add(item, item);
             }
             return result;
         }
@@ -104,12 +104,12 @@ namespace CymeVik.Common.Core.Utils
         {
             IDictionary dictionary = new Hashtable(collection.Count);
             IList list = new ArrayList(collection.Count);
-            foreach (object obj2 in collection)
+            foreach (object item in collection)
             {
-                if ((obj2 != null) && !dictionary.Contains(obj2))
+                if ((item != null) && !dictionary.Contains(item))
                 {
-                    dictionary.Add(obj2, null);
-                    list.Add(obj2);
+                    dictionary.Add(item, null);
+                    list.Add(item);
                 }
             }
             return list;
@@ -208,9 +208,9 @@ namespace CymeVik.Common.Core.Utils
 
         public static object GetFirstValueFromDictionary(IDictionary dictionary)
         {
-            foreach (object obj2 in dictionary.Values)
+            foreach (object item in dictionary.Values)
             {
-                return obj2;
+                return item;
             }
             return null;
         }
@@ -227,9 +227,9 @@ namespace CymeVik.Common.Core.Utils
         public static int GetIndex(ICollection collection, object value)
         {
             var index = 0;
-            foreach (var obj2 in collection)
+            foreach (var item in collection)
             {
-                if (object.Equals(obj2, value))
+                if (object.Equals(item, value))
                 {
                     return index;
                 }
@@ -279,8 +279,8 @@ namespace CymeVik.Common.Core.Utils
             {
                 foreach (PropertyDescriptor descriptor in TypeDescriptor.GetProperties(value))
                 {
-                    object obj2 = descriptor.GetValue(value);
-                    dictionary.Add(descriptor.Name, obj2);
+                    object propertyValue = descriptor.GetValue(value);
+                    dictionary.Add(descriptor.Name, propertyValue);
                 }
             }
             return dictionary;
