@@ -71,26 +71,26 @@ namespace CymeVik.Common.Core.Utils
             var startIndex = 0;
             while (true)
             {
-                var num1 = input.IndexOfAny(StartingDangerousChars, startIndex);
-                if (num1 < 0)
+                var index = input.IndexOfAny(StartingDangerousChars, startIndex);
+                if (index < 0)
                     return false;
-                if (num1 == input.Length - 1)
+                if (index == input.Length - 1)
                     return false;
-                var c = input[num1];
+                var c = input[index];
                 switch (c)
                 {
                     case '&':
-                        if (input[num1 + 1] == '#')
+                        if (input[index + 1] == '#')
                             return true;
                         break;
 
                     case '<':
-                        if (IsAtoZ(input[num1 + 1]) || input[num1 + 1] == '!' || input[num1 + 1] == '/' || input[num1 + 1] == '?')
+                        if (IsAtoZ(input[index + 1]) || input[index + 1] == '!' || input[index + 1] == '/' || input[index + 1] == '?')
                             return true;
                         break;
                 }
 
-                startIndex = num1 + 1;
+                startIndex = index + 1;
             }
         }
 
