@@ -714,12 +714,12 @@ namespace CymeVik.Common.Core.Utils
         /// <summary>
         /// Lines the count.
         /// </summary>
-        /// <param name="stubs">The stubs.</param>
+        /// <param name="text">The text.</param>
         /// <param name="lineFeed">The line feed.</param>
         /// <returns></returns>
-        public static int LineCount(string stubs, string lineFeed)
+        public static int LineCount(string text, string lineFeed)
         {
-            int index = stubs.IndexOf(lineFeed);
+            int index = text.IndexOf(lineFeed);
 
             int lines = 0;
 
@@ -728,7 +728,7 @@ namespace CymeVik.Common.Core.Utils
                 lines++;
                 // Each search restarts after the whole lineFeed, so matches never overlap. A
                 // string without a trailing lineFeed counts one line fewer than it shows.
-                index = stubs.IndexOf(lineFeed, index + lineFeed.Length);
+                index = text.IndexOf(lineFeed, index + lineFeed.Length);
             }
 
             return lines;
