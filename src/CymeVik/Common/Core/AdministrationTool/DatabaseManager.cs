@@ -565,7 +565,7 @@ namespace CymeVik.Common.Core.AdministrationTool
                     // several rows the last one wins.
                     while (reader.Read())
                     {
-                        cv.CustomerId = (int)reader.GetInt32(reader.GetOrdinal("CustomerId"));
+                        cv.CustomerId = reader.GetInt32(reader.GetOrdinal("CustomerId"));
                         cv.CustomerName = reader.GetString(reader.GetOrdinal("CustomerName"));
                         // Only a stored value of exactly 1 counts as true.
                         cv.HideInaccessibleUniversalVariables = (reader.GetByte(reader.GetOrdinal("HideInaccessibleUniversalVariables")) == 1);
