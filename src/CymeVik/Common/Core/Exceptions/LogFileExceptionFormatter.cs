@@ -62,8 +62,7 @@ namespace CymeVik.Common.Core.Exceptions
 						break;
 					currentException = currentException.InnerException;
 				}
-				var s = currentException as CymeVikException;
-				return s;
+				return currentException as CymeVikException;
 			}
 		}
 
