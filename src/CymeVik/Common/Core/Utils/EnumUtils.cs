@@ -194,8 +194,7 @@ namespace CymeVik.Common.Core.Utils
         public static int ToInt(this System.Enum value)
         {
             // Throws OverflowException for values outside the int range, e.g. in long-based enums.
-            var numeric = System.Convert.ToInt32(value);
-            return numeric;
+            return System.Convert.ToInt32(value);
         }
 
         #endregion Static Methods
