@@ -495,8 +495,7 @@ namespace CymeVik.Common.Core.Utils
         public static DateTime ParseForUI(string date)
         {
             // Uses the thread culture directly, not ParseCulture.
-            var converted = DateTime.Parse(date);
-            return converted;
+            return DateTime.Parse(date);
         }
 
         /// <summary>
