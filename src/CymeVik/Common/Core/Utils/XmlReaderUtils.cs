@@ -18,8 +18,7 @@ namespace CymeVik.Common.Core.Utils
             settings.XmlResolver = resolver;
             settings.ValidationType = ValidationType.Schema;
             settings.ValidationEventHandler += new System.Xml.Schema.ValidationEventHandler(validationHandler);
-            XmlReader reader = XmlReader.Create(xmlDataFileStream, settings);
-            return reader;
+            return XmlReader.Create(xmlDataFileStream, settings);
         }
 
     }
