@@ -246,8 +246,7 @@ namespace CymeVik.Common.Core.Configuration
 	
         private XmlNode GetSingleNode(string settingName)
         {
-            XmlNode node = _document.SelectSingleNode(settingName);
-            return node;
+            return _document.SelectSingleNode(settingName);
         }
 
         private XmlElement CreateNewElement(string parentName, string elementName)
