@@ -68,8 +68,8 @@ namespace CymeVik.Common.Core.Entities
             if (Type == typeof(double))
             {
                 // The double range stays within ±99,999,999.999.
-                MinValue = -99999999.999;
-                MaxValue = 99999999.999;
+                MinValue = ConstantsDatabaseDataType.DoubleMin;
+                MaxValue = ConstantsDatabaseDataType.DoubleMax;
             }
             if (Type == typeof(DateTime))
             {
