@@ -89,9 +89,9 @@ namespace CymeVik.Common.Core.Utils
         public static IList<T> CreateGenericList<T>(ICollection collection)
         {
             IList<T> list = new List<T>(collection.Count);
-            foreach (T local in collection)
+            foreach (T item in collection)
             {
-                list.Add(local);
+                list.Add(item);
             }
             return list;
         }
