@@ -31,10 +31,10 @@ namespace CymeVik.Common.Http
 		/// </summary>
 		/// <param name="ipAddressToCheck"> The IP address to check </param>
 		public bool IsIpAddressInRange( IPAddress ipAddressToCheck ) {
-			int netmask = BitConverter.ToInt32( _ipAddress.GetAddressBytes(), 0 );
+			int rangeAddress = BitConverter.ToInt32( _ipAddress.GetAddressBytes(), 0 );
 			int ipaddress = BitConverter.ToInt32( ipAddressToCheck.GetAddressBytes(), 0 );
 			int cidrnetmask = IPAddress.HostToNetworkOrder( -1 << ( IpAddressBitCount - ( _cidr ?? IpAddressBitCount ) ) );
-			return ( netmask & cidrnetmask ) == ( ipaddress & cidrnetmask );
+			return ( rangeAddress & cidrnetmask ) == ( ipaddress & cidrnetmask );
 		}
 
 		internal static bool TryParseIPv4Address( string ipAddressString, out IPAddress ipAddress, out int? cidr ) {
