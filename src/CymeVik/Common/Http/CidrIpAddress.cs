@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Net;
+using CymeVik.Common.Core.Utils;
 
 namespace CymeVik.Common.Http
 {
@@ -33,7 +34,7 @@ namespace CymeVik.Common.Http
 		public bool IsIpAddressInRange( IPAddress ipAddressToCheck ) {
 			int rangeAddress = BitConverter.ToInt32( _ipAddress.GetAddressBytes(), 0 );
 			int ipaddress = BitConverter.ToInt32( ipAddressToCheck.GetAddressBytes(), 0 );
-			int cidrnetmask = IPAddress.HostToNetworkOrder( -1 << ( IpAddressBitCount - ( _cidr ?? IpAddressBitCount ) ) );
+			int cidrnetmask = IPAddress.HostToNetworkOrder( BitUtils.IntWithAllBitsSetToOne << ( IpAddressBitCount - ( _cidr ?? IpAddressBitCount ) ) );
 			return ( rangeAddress & cidrnetmask ) == ( ipaddress & cidrnetmask );
 		}
 
