@@ -122,8 +122,8 @@ namespace CymeVik.Business.Portals
             var function = new PortalPageFunction(page, PortalPageFunctionName.Body) {Definition = null};
             try
             {
-                var en = (PortalPageFunctionName) Enum.Parse(typeof (PortalPageFunctionName), name, true);
-                function.Definition = PortalPageFunctionDefinition.Get(en);
+                var functionName = (PortalPageFunctionName) Enum.Parse(typeof (PortalPageFunctionName), name, true);
+                function.Definition = PortalPageFunctionDefinition.Get(functionName);
             }
                 // ReSharper disable once EmptyGeneralCatchClause
             catch
