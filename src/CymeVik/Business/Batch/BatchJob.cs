@@ -45,11 +45,11 @@ namespace CymeVik.Business.Batch
                     if (OnError(e))
                         BatchServices.LogJobRun(JobType, null, new ProcessingError(e));
                 }
-                catch (Exception exception1)
+                catch (Exception errorHandlingException)
                 {
                     // Only a failure in OnError or the logging call itself reaches here; the
                     // original exception is not rethrown.
-                    Logger.Error(exception1, "Error executing Job: " + GetType().Name);
+                    Logger.Error(errorHandlingException, "Error executing Job: " + GetType().Name);
                 }
             }
         }
