@@ -81,13 +81,13 @@ namespace CymeVik.Business.Services.Impl
             Portal portal,
             NotificationRequest notification)
         {
-            var iServices = ServiceLocator<IEmailServices>.Instance;
+            var emailServices = ServiceLocator<IEmailServices>.Instance;
 
             using (var context = new SqlContext(true))
             {
                 try
                 {
-                    var email = iServices.SendEncounterDueEmail(project, portal, notification, context);
+                    var email = emailServices.SendEncounterDueEmail(project, portal, notification, context);
                     // Uses context.Transaction so the log row commits together with the email
                     // created above.
                     NotificationLogDAO.LogNotification(notification, email.EmailId, context.Transaction);
