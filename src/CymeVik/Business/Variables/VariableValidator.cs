@@ -207,8 +207,8 @@ namespace CymeVik.Business.Variables
             }
             catch
             {
-                var ple = ResourceContext.ResourceProvider.GetText(ResourceType.Label, "Numeric");
-                errors.Add(ErrorDefinition.Variable.DefaultValueInvalidDataType.ToError(ple, variableCode, defaultValue));
+                var numericLabel = ResourceContext.ResourceProvider.GetText(ResourceType.Label, "Numeric");
+                errors.Add(ErrorDefinition.Variable.DefaultValueInvalidDataType.ToError(numericLabel, variableCode, defaultValue));
             }
 
             return errors;
