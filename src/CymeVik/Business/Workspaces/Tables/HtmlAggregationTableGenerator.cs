@@ -125,17 +125,17 @@ namespace CymeVik.Business.Workspaces.Tables {
         }
 
         private void BuildRow(StringBuilder builder, string rowClass, string rowName, IEnumerable values) {
-            StringBuilder builder2 = new StringBuilder();
-            builder2.AppendFormat(RowHeaderTemplate, WebUtility.HtmlEncode(rowName));
+            StringBuilder rowBuilder = new StringBuilder();
+            rowBuilder.AppendFormat(RowHeaderTemplate, WebUtility.HtmlEncode(rowName));
             if (values != null) {
-                AddValueCells(builder2, values);
+                AddValueCells(rowBuilder, values);
             } else {
                 // A row with no aggregation still gets _valueCount blank cells, so the columns
                 // stay aligned with the value rows.
-                AddEmptyCells(builder2, _valueCount);
+                AddEmptyCells(rowBuilder, _valueCount);
             }
 
-            builder.AppendFormat(RowTemplate, rowClass, builder2);
+            builder.AppendFormat(RowTemplate, rowClass, rowBuilder);
         }
 
         private void BuildColumnGroupByRows(StringBuilder builder) {
@@ -159,8 +159,8 @@ namespace CymeVik.Business.Workspaces.Tables {
                 // Counts extra matching neighbours, so a run of 3 equal values gives colspan 2 + 1
                 // = 3.
                 int currentColspan = 0;
-                StringBuilder builder2 = new StringBuilder();
-                builder2.AppendFormat(RowHeaderTemplate, String.Empty);
+                StringBuilder rowBuilder = new StringBuilder();
+                rowBuilder.AppendFormat(RowHeaderTemplate, String.Empty);
                 for (int j = 0; j < colGroupBys.Count; j++) {
                     GroupByGrouping grouping = colGroupBys[j];
                     if (prevValue == null) {
@@ -170,7 +170,7 @@ namespace CymeVik.Business.Workspaces.Tables {
                     } else if (!ReferenceEquals(prevValue, grouping.Values[i])) {
                         // This cell uses DisplayValue, while the last cell of the row below uses
                         // ToString.
-                        builder2.AppendFormat(ColumnHeaderCellTemplate2, currentColspan + 1, WebUtility.HtmlEncode(Convert.ToString(prevValue.DisplayValue)));
+                        rowBuilder.AppendFormat(ColumnHeaderCellTemplate2, currentColspan + 1, WebUtility.HtmlEncode(Convert.ToString(prevValue.DisplayValue)));
                         prevValue = grouping.Values[i];
                         currentColspan = 0;
                     } else {
@@ -179,10 +179,10 @@ namespace CymeVik.Business.Workspaces.Tables {
                 }
 
                 if (prevValue != null) {
-                    builder2.AppendFormat(ColumnHeaderCellTemplate2, currentColspan + 1, WebUtility.HtmlEncode(prevValue.ToString()));
+                    rowBuilder.AppendFormat(ColumnHeaderCellTemplate2, currentColspan + 1, WebUtility.HtmlEncode(prevValue.ToString()));
                 }
 
-                builder.AppendFormat(RowTemplateNoClass, builder2);
+                builder.AppendFormat(RowTemplateNoClass, rowBuilder);
             }
         }
 
