@@ -124,17 +124,17 @@ namespace CymeVik.Business.Workspaces.Filtering
             IList<FilterVariable> filterVariables = new List<FilterVariable>(ParsedSubjectFilter.Aliases.Count);
             // An alias missing from the metadata throws, listing the bad name for validation,
             // rather than being skipped.
-            foreach (string dataExportNameRaiseDevelopmentName in ParsedSubjectFilter.Aliases.Keys)
+            foreach (string dataExportName in ParsedSubjectFilter.Aliases.Keys)
             {
-                var columnDefinition = metaData.GetColumnDefinitionByDataExportName(dataExportNameRaiseDevelopmentName);
+                var columnDefinition = metaData.GetColumnDefinitionByDataExportName(dataExportName);
                 if (columnDefinition == null)
                 {
-                    var progMessage = "Could not find data export name '" + dataExportNameRaiseDevelopmentName +
+                    var progMessage = "Could not find data export name '" + dataExportName +
                                       "' in the dataset";
                     var error = ErrorDefinition.Expression.InvalidCodeOrInactiveVariable.ToError(
-                        dataExportNameRaiseDevelopmentName);
+                        dataExportName);
                     var validationMessage =
-                        new ValidationMessage("InvalidAlias", dataExportNameRaiseDevelopmentName);
+                        new ValidationMessage("InvalidAlias", dataExportName);
                     throw new CymeVikException(progMessage, error, validationMessage);
                 }
 
