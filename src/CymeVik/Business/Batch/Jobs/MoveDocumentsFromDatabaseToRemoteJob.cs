@@ -40,9 +40,9 @@ namespace CymeVik.Business.Batch.Jobs
                 directConnection.Open();
                 // One direct connection is shared by the lookups and every transfer, so each
                 // transfer's transaction runs on it in turn.
-                var customerIdsWithAllocationAb = ServiceLocator<ICustomerServices>.Instance.HasAbVersion("RemoteDocTransfer", directConnection);
+                var customerIdsWithRemoteDocTransfer = ServiceLocator<ICustomerServices>.Instance.HasAbVersion("RemoteDocTransfer", directConnection);
                 var customerIdsWithOverride = ServiceLocator<ICustomerServices>.Instance.HasAbVersion("RemoteDocuments", directConnection);
-                foreach (var customerId in customerIdsWithAllocationAb)
+                foreach (var customerId in customerIdsWithRemoteDocTransfer)
                 {
                     // A customer needs both AB versions; being listed under only one of them is
                     // skipped.
