@@ -63,10 +63,10 @@ namespace CymeVik.Business.Variables
             CymeVik.Data.Xsd.VariableGroupLinkDataSet.VariableGroupRow row2)
         {
             //  compare the new order
-            var temp = GetDisplayOrderNew(row1).CompareTo(GetDisplayOrderNew(row2));
-            if (temp != 0)
+            var comparison = GetDisplayOrderNew(row1).CompareTo(GetDisplayOrderNew(row2));
+            if (comparison != 0)
             {
-                return temp;
+                return comparison;
             }
 
             // if the new order is the same, try to be stable and keep the original order.
