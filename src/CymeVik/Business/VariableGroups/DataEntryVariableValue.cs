@@ -98,17 +98,16 @@ namespace CymeVik.Business.VariableGroups
 				DisabledOrHidden = true;
 			}
 
-			// Despite the name, this does not check hasPriorRevision; that is tested separately
-			// below.
-			bool levelRevisonsAndNoPriorRevision = trackHistory && creatingNewCustomEntityRevision;
+			// hasPriorRevision is tested separately below.
+			bool isNewTrackedRevision = trackHistory && creatingNewCustomEntityRevision;
 
-			if(levelRevisonsAndNoPriorRevision
+			if(isNewTrackedRevision
 				|| !VariableType.AreValuesEqual(Value, queriedVariableValue?.Value))
 			{
 				ValueModified = true;
 
 				// Clearing LastUpdateDate turns the save into an Insert for the new revision.
-				if(levelRevisonsAndNoPriorRevision && !hasPriorRevision)
+				if(isNewTrackedRevision && !hasPriorRevision)
 				{
 					//this is a new revision so even if the value didn't change, mark it as modidifed so it is copied to the new revision
 					LastUpdateDate = default;
