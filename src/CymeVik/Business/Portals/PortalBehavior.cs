@@ -23,11 +23,10 @@ namespace CymeVik.Business.Portals
             // throws before splitting. Only the first two segments are read, so in "A:B:C" the
             // ":C" part is dropped and ToString will not give back the input.
             var split = value.Split(':');
-            var tmp = new PortalBehavior(
+            return new PortalBehavior(
                 split[0].ChangeType<PortalRedirectCondition>(PortalRedirectCondition.None), 
                 split[1]
                 );
-            return tmp;
         }
 
         /// <summary>
