@@ -195,9 +195,7 @@ namespace CymeVik.Business.VariableGroups
 			VariableValuesRules rules = VariableValuesRules.Create(variable);
 
 			// Create may return null, in which case no rule check runs and the value is valid.
-			var error = rules?.Validate(Value);
-
-			return error;
+			return rules?.Validate(Value);
 		}
 
 		/// <summary>
