@@ -163,8 +163,7 @@ namespace CymeVik.Business.Workspaces.Aggregations
                 return null;
             }
             var filter = new SubjectFilter(itemDefinition.Filter);
-            IList<int> subjects = filter.FilterSubjects(_crossTab);
-            return subjects;
+            return filter.FilterSubjects(_crossTab);
         }
 
         private IList<string> GetValuesWhereEncounterExist(IList<int> subjects, int intervalId, IList<string> subjectValues)
