@@ -47,9 +47,7 @@ namespace CymeVik.Business.Variables
 
                 // Keeps the matched text's prefix and casing: with newName "Var5", "hr3" becomes
                 // "hr5"; a name with no trailing digits just gains the suffix.
-                string textReplacement = ReplaceNumericSuffix(varNameToMatchSuffix, newNumericSuffix);
-
-                return textReplacement;
+                return ReplaceNumericSuffix(varNameToMatchSuffix, newNumericSuffix);
             });
 
             return text;
@@ -123,8 +121,7 @@ namespace CymeVik.Business.Variables
                 }
             }
 
-            var numericSuffix = text.Substring(characterIndex + 1, text.Length - characterIndex - 1);
-            return numericSuffix;
+            return text.Substring(characterIndex + 1, text.Length - characterIndex - 1);
         }
 
         /// <summary>
