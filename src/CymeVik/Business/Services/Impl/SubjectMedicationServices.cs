@@ -33,8 +33,7 @@ namespace CymeVik.Business.Services.Impl
       ValidateProjectUsesMedications(projectId);
 
       SubjectMedicationDataSet ds = SubjectMedicationDAO.SelectData(subjectMedicationId);
-      var subjectMedication = new SubjectMedication(-1, ds);
-      return subjectMedication;
+      return new SubjectMedication(-1, ds);
     }
 
     public List<Subjects.SubjectMedicationRevision> GetRevisions(int projectId, int subjectMedicationId)
