@@ -135,7 +135,7 @@ namespace CymeVik.Business.Services.Impl
 
 			// All writes below, including the welcome message step, share one transaction; any
 			// exception goes to the context's handler.
-			using (SqlContext context = new SqlContext(true)) //FB33996: all SQL in a transaction w/ rollback
+			using (SqlContext context = new SqlContext(true)) // all SQL in a transaction w/ rollback
 			{
 				try
 				{
