@@ -1535,7 +1535,7 @@ namespace CymeVik.Business.Variables
         {
             // Exactly two RequiredTypeId values count as required. Every other value counts as not
             // required.
-            return requiredTypeId == 2 || requiredTypeId == 3;
+            return requiredTypeId == (int)RequiredType.YesValueCanBeNull || requiredTypeId == (int)RequiredType.YesValueCanNotBeNull;
         }
 
         private static DataRecordChange GetDataRecordChange(VariableDataSet.VariableRow variableRow)
