@@ -97,7 +97,7 @@ namespace CymeVik.Business.Variables
             // Double data entry and versioning are enabled only for ProjectSubject and Interval
             // groups, and only when the caller's flags allow them.
             newRow.AllowDoubleDataEntry = allowDoubleDataEntry && ((category == VariableGroupCategory.ProjectSubject) || (category == VariableGroupCategory.Interval));
-            newRow.LayoutTemplateTypeId = 3;
+            newRow.LayoutTemplateTypeId = (int)LayoutTemplateType.Vertical;
             if (projectId.HasValue)
             {
                 newRow.ProjectId = projectId.Value;
