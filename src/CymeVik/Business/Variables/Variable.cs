@@ -966,7 +966,7 @@ namespace CymeVik.Business.Variables
             // The defaults are a numeric, active, exportable variable. Double data entry follows
             // the parent group, or is off when there is no parent.
             row.VariableTypeId                         = VariableType.Numeric.Id;
-            row.RequiredTypeId                         = 1;
+            row.RequiredTypeId                         = (int)RequiredType.No;
             row.AllowDoubleDataEntry                   = parentVariableGroup == null ? false : parentVariableGroup.AllowDoubleDataEntry;
             row.IsActive                               = true;
             row.IsExportable                           = true;
