@@ -448,7 +448,7 @@ namespace CymeVik.Business.Portals
         /// </summary>
         private void OnCreated()
         {
-            _preferredUrlTypeId = 1;
+            _preferredUrlTypeId = (int)PortalUrlType.FilePath;
         }
 
         private void OnReset()
