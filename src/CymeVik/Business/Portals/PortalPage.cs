@@ -725,7 +725,7 @@ namespace CymeVik.Business.Portals
 		/// </summary>
 		private void OnCreated()
 		{
-			this._pageTypeId = 1;
+			this._pageTypeId = (int)PortalPageType.Normal;
 		}
 		#endregion
 	}
