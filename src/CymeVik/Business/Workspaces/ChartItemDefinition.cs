@@ -158,7 +158,7 @@ namespace CymeVik.Business.Workspaces
 		{
 			// Series type id 1 is the default when no value is given. The typed constructor
 			// overwrites it.
-			_chartSeriesTypeId = 1;
+			_chartSeriesTypeId = (int)ChartSeriesType.Bar;
 		}
 
 		public class ClassMetadata
