@@ -22,7 +22,7 @@ namespace CymeVik.Business.Workspaces.Aggregations {
             // Only intervals of type 1 are used, ordered by time from baseline; every per-interval
             // loop below walks this list, so an interval outside it never gets a group or a cached
             // value.
-            _fixedIntervals = exportMetaData.IntervalsToExecuteFor.Where(i => i.IntervalTypeId == 1).OrderBy(i => i.SecondsFromBaseline).ToList(); // Intervals to execute for
+            _fixedIntervals = exportMetaData.IntervalsToExecuteFor.Where(i => i.IntervalTypeId == (int)IntervalType.Fixed).OrderBy(i => i.SecondsFromBaseline).ToList(); // Intervals to execute for
         }
 
         /// <summary> Takes the GroupBy MetaData, specifically the group bys, and segments them into a series of groupings of variable values.
