@@ -27,12 +27,12 @@ namespace CymeVik.Business.Batch
         /// </summary>
         public bool WasFirstNotification
         {
-            get { return _notificationTypeId == 1; }
+            get { return _notificationTypeId == (int)Common.Core.Enums.NotificationType.PortalLogin; }
         }
 
         public bool WasSecondNotification
         {
-            get { return _notificationTypeId == 2; }
+            get { return _notificationTypeId == (int)Common.Core.Enums.NotificationType.PortalLoginReminder; }
         }
 
         public NotificationLogResult(string username, string emailAddress, string referenceId, string firstName,
