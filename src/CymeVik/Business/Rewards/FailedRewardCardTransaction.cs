@@ -1,6 +1,6 @@
 using CymeVik.Common.Core.Entities;
 using System;
-using Lynx = System.Data.Linq.Mapping;
+using System.Data.Linq.Mapping;
 
 namespace CymeVik.Business.Rewards
 {
@@ -8,7 +8,7 @@ namespace CymeVik.Business.Rewards
 	/// LINQ to SQL entity mapped to dbo.FailedRewardCardTransaction; RewardTransactionId is the
 	/// key.
 	/// </summary>
-	[Lynx.Table(Name = "dbo.FailedRewardCardTransaction")]
+	[Table(Name = "dbo.FailedRewardCardTransaction")]
 	public class FailedRewardCardTransaction : Core.PersistenceBase
 	{
 		// Private Fields
@@ -28,17 +28,17 @@ namespace CymeVik.Business.Rewards
 		/// </summary>
 		public FailedRewardCardTransaction Clone() { return (FailedRewardCardTransaction)MemberwiseClone(); }
 
-		[Lynx.Column(Name = "RewardTransactionId", Storage = "_rewardTransactionId", DbType = "int NOT NULL", IsPrimaryKey = true, CanBeNull = false)]
+		[Column(Name = "RewardTransactionId", Storage = "_rewardTransactionId", DbType = "int NOT NULL", IsPrimaryKey = true, CanBeNull = false)]
 		public int RewardTransactionId { get { return _rewardTransactionId; } set { if (_rewardTransactionId != value) { OnPropertyChanging("RewardTransactionId"); _rewardTransactionId = value; OnPropertyChanged("RewardTransactionId"); } } }
-		[Lynx.Column(Name = "CardId", Storage = "_cardId", DbType = "varchar(80) NOT NULL", CanBeNull = false)]
+		[Column(Name = "CardId", Storage = "_cardId", DbType = "varchar(80) NOT NULL", CanBeNull = false)]
 		public string CardId { get { return _cardId; } set { value = Common.Core.Utils.StringUtils.TrimAndNullOutEmptyString(value); if (_cardId != value) { OnPropertyChanging("CardId"); _cardId = value; OnPropertyChanged("CardId"); } } }
-		[Lynx.Column(Name = "CardValue", Storage = "_cardValue", DbType = "decimal NOT NULL", CanBeNull = false)]
+		[Column(Name = "CardValue", Storage = "_cardValue", DbType = "decimal NOT NULL", CanBeNull = false)]
 		public double CardValue { get { return _cardValue; } set { if (_cardValue != value) { OnPropertyChanging("CardValue"); _cardValue = value; OnPropertyChanged("CardValue"); } } }
-		[Lynx.Column(Name = "ExternalReferenceId", Storage = "_externalReferenceId", DbType = "uniqueidentifier NOT NULL", CanBeNull = false)]
+		[Column(Name = "ExternalReferenceId", Storage = "_externalReferenceId", DbType = "uniqueidentifier NOT NULL", CanBeNull = false)]
 		public Guid ExternalReferenceId { get { return _externalReferenceId; } set { if (_externalReferenceId != value) { OnPropertyChanging("ExternalReferenceId"); _externalReferenceId = value; OnPropertyChanged("ExternalReferenceId"); } } }
-		[Lynx.Column(Name = "InProduction", Storage = "_inProduction", DbType = "bit NOT NULL", CanBeNull = false)]
+		[Column(Name = "InProduction", Storage = "_inProduction", DbType = "bit NOT NULL", CanBeNull = false)]
 		public bool InProduction { get { return _inProduction; } set { if (_inProduction != value) { OnPropertyChanging("InProduction"); _inProduction = value; OnPropertyChanged("InProduction"); } } }
-		[Lynx.Column(Name = "ErrorMessage", Storage = "_errorMessage", DbType = "varchar(256) NOT NULL", CanBeNull = false)]
+		[Column(Name = "ErrorMessage", Storage = "_errorMessage", DbType = "varchar(256) NOT NULL", CanBeNull = false)]
 		public string ErrorMessage { get { return _errorMessage; } set { value = Common.Core.Utils.StringUtils.TrimAndNullOutEmptyString(value); if (_errorMessage != value) { OnPropertyChanging("ErrorMessage"); _errorMessage = value; OnPropertyChanged("ErrorMessage"); } } }
 
 		/// <summary>
