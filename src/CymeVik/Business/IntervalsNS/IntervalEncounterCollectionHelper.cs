@@ -62,7 +62,7 @@ namespace CymeVik.Business.IntervalsNS
                 && (subjectsEnrollmentStatus != EnrollmentStatus.PassedScreening))
                 return false;
 
-            // Allow screening intervals to be created even when the subject is an enrolled state - Task 16840
+            // Allow screening intervals to be created even when the subject is an enrolled state
             if (subjectsEnrollmentStatus == EnrollmentStatus.Enrolled)
             {
                 // Enrolled subjects may still get a screening encounter when the encounter records
