@@ -176,7 +176,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
             {
                 var variable = encounter.GetVariable(variableId);
                 var vv = variable == null ? default(VariableValue) : variable.Value;
-                // Issue 17935 - Easier to deal with compareValue if number before doing date comparison.
+                // Easier to deal with compareValue if number before doing date comparison.
                 var isValue1Null = vv == null || vv.IsNull;
                 var isValue2Null = string.IsNullOrEmpty(compareValue);
                 // When either side is null the result comes from CompareForNull: a value against
@@ -214,7 +214,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
                         if (isValue1Null) encounters.Add(encounter);
                         break;
                     case "=":
-                        // Issue 17935, 19390 - Null is not equal to anything
+                        // Null is not equal to anything
                         if (!isValue1Null && compareResult == 0) encounters.Add(encounter);
                         break;
                     case "<>":
