@@ -26,7 +26,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
             var variableId = int.Parse(variableIdString);
             if (this._reportVariables.TryGetValue(variableId, out var rv)) return rv;
             var msg = "Unknown VariableId: " + variableIdString;
-            // Issue 17935 - Can happen briefly if renaming the variable, so don't log error.
+            // Can happen briefly if renaming the variable, so don't log error.
             return ReportVariable.CreateNullReportVariable(msg, msg);
         }
 
@@ -51,11 +51,11 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
                 {
                     return vv.DateValue;
                 }
-                // Issue 17935 - Let Date Difference with null handle properly.
+                // Let Date Difference with null handle properly.
                 return double.NaN;
             }
 
-            // Issue 17935 - Review Checkbox missing value reports show blank
+            // Review Checkbox missing value reports show blank
             if (vv.VariableType == VariableType.Checkbox)
             {
                 if (!vv.IsNull) return vv.nanValue;
