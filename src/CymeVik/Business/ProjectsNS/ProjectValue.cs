@@ -90,8 +90,7 @@ namespace CymeVik.Business.ProjectsNS
 					// When we return sites for a user we are only really concerned with their lowest
 					// level role - the top level role.   HOWEVER!
 					// Because the multiple site user is a special case - we have a choice of two.
-					// So - we are checking the user against the role001 AND 002 - see user story #149 for an admittedly
-					// deceptive description of this.
+					// So - we are checking the user against the role001 AND 002.
 					if (role.Code.StartsWith(UserRoleEnum.SUBJECT_MANAGEMENT.Code))
 					{
 						selected = row.RoleId == UserRoleEnum.SUBJECT_MANAGEMENT.IntValue ||
