@@ -154,7 +154,7 @@ namespace CymeVik.Business.Randomizers
          }
          set
          {
-            DataSetUtils.SetIntValue(_thisRow, _dataSet.Randomization.ProjectIdColumn, (int)value,
+            DataSetUtils.SetIntValue(_thisRow, _dataSet.Randomization.ProjectIdColumn, value,
                _dataSet.Randomization.LastUpdateUserIdColumn, _userId);
          }
       }
