@@ -230,8 +230,7 @@ namespace CymeVik.Business.Intervals
 
         private DateTime ConvertSecondsFromBaselineToEncounterDate(int secondsFromBaseline)
         {
-            DateTime encounterDate = ReferenceBaselineDate.Value + new TimeSpan(0, 0, secondsFromBaseline);
-            return encounterDate;
+            return ReferenceBaselineDate.Value + new TimeSpan(0, 0, secondsFromBaseline);
         }
 
         #endregion
