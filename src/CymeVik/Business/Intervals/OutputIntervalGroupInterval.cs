@@ -95,9 +95,7 @@ namespace CymeVik.Business.Intervals
         public OutputIntervalGroupInterval Clone()
         {
             // A shallow copy is enough because every field is a value or an immutable Binary.
-            OutputIntervalGroupInterval clone = (OutputIntervalGroupInterval)this.MemberwiseClone();
-            
-            return clone;
+            return (OutputIntervalGroupInterval)this.MemberwiseClone();
         }
 
 		#endregion
