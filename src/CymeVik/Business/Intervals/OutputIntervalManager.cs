@@ -22,9 +22,7 @@ namespace CymeVik.Business.Intervals
 		public static OutputIntervalDataSet.OutputIntervalGroupDataTable SelectListData(int projectId)
 		{
             // Returns every output interval group of the project as a data table for lists.
-            OutputIntervalDataSet.OutputIntervalGroupDataTable dataSet = OutputIntervalGroupDAO.SelectListData(projectId);
-            
-            return dataSet;
+            return OutputIntervalGroupDAO.SelectListData(projectId);
 		}
 
 
@@ -32,9 +30,7 @@ namespace CymeVik.Business.Intervals
 		public static IntervalsNS.OutputIntervalGroup SelectData(int userId, int outputIntervalGroupId)
 		{
             // The user id goes with the group so later edits are recorded against that user.
-            IntervalsNS.OutputIntervalGroup outputIntervalGroup = OutputIntervalFacade.SelectData(userId, outputIntervalGroupId);
-            
-            return outputIntervalGroup;
+            return OutputIntervalFacade.SelectData(userId, outputIntervalGroupId);
 		}
 
 
