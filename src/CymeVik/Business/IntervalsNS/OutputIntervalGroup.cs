@@ -79,8 +79,7 @@ namespace CymeVik.Business.IntervalsNS
 			OutputIntervalDataSet copiedDataSet = (OutputIntervalDataSet) _dataSet.Copy();
 			// Goes through the loading constructor so the new dictionary points at rows of the
 			// copied data set, not the original.
-			OutputIntervalGroup manager = new OutputIntervalGroup(_userId, copiedDataSet);
-			return manager;
+			return new OutputIntervalGroup(_userId, copiedDataSet);
 		}
 
 		/// <summary>
