@@ -29,8 +29,7 @@ namespace CymeVik.Business.IntervalsNS
 
         public static OutputIntervalGroup SelectData(int userId, int outputIntervalGroupId)
         {
-            OutputIntervalGroup outputIntervalGroup = OutputIntervalFacade.SelectData(userId, outputIntervalGroupId);
-            return outputIntervalGroup;
+            return OutputIntervalFacade.SelectData(userId, outputIntervalGroupId);
         }
 
         public static OutputIntervalDataSet.OutputIntervalGroupDataTable SelectGroupListData(int projectId)
