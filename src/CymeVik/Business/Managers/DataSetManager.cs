@@ -75,8 +75,7 @@ namespace CymeVik.Business.Managers
         public static DataSetExportMetaData GetDataSetExportMetaData(int userId, int dataSetId, DataSetExportOptions dataSetExportOptions, UserRole role)
         {
             ExportMetaDataInitializationData exportMetaDataInitializationData = DataSetExportDAO.GetInitializationData(userId, dataSetId, dataSetExportOptions.CollapseIntervals, role);
-            DataSetExportMetaData result = DataSetExportMetaData.CreateInstance(dataSetId, dataSetExportOptions, exportMetaDataInitializationData);
-            return result;
+            return DataSetExportMetaData.CreateInstance(dataSetId, dataSetExportOptions, exportMetaDataInitializationData);
         }
 
         public static List<UsingEntityWithParent> GetDataSetOutputVariableWhereUsed(int dataSetOutputVariableId)
