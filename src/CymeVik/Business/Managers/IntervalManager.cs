@@ -27,8 +27,7 @@ namespace CymeVik.Business.Managers
                 var intervals = IntervalDAO.GetIntervalList(projectId, false, null);
                 // Unfiltered list returned as is, not a copy.
                 if (fixedIntervalsOnly == false) return intervals;
-                var result = intervals.Where(i => i.IntervalType == IntervalType.Fixed).ToList();
-                return result;
+                return intervals.Where(i => i.IntervalType == IntervalType.Fixed).ToList();
             }
 
             return IntervalDAO.GetOutputIntervalListAsInterval(outputIntervalGroupId.Value);
