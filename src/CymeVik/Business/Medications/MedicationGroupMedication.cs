@@ -30,8 +30,7 @@ namespace CymeVik.Business.Medications
 			if (medRow == null)
 				throw new Exception("Could not find medication in group with id: " + medicationId);
 
-			var mgMedication = new MedicationGroupMedication(userId, medRow, dataSet);
-			return mgMedication;
+			return new MedicationGroupMedication(userId, medRow, dataSet);
 		}
 
 		public static MedicationGroupMedication CreateInApp(int userId, int medicationGroupId, int medicationId, MedicationGroupDataSet dataSet)
@@ -45,8 +44,7 @@ namespace CymeVik.Business.Medications
 			medRow.Multiplier = 1;
 			dataSet.MedicationGroupMedication.AddMedicationGroupMedicationRow(medRow);
 
-			var mgMedication = new MedicationGroupMedication(userId, medRow, dataSet);
-			return mgMedication;
+			return new MedicationGroupMedication(userId, medRow, dataSet);
 		}
 
 		/// <summary>
@@ -96,8 +94,7 @@ namespace CymeVik.Business.Medications
 		/// </summary>
 		private static MedicationGroupDataSet.MedicationGroupMedicationRow FindRow(int medicationGroupId, int medicationId, MedicationGroupDataSet dataSet)
 		{
-			MedicationGroupDataSet.MedicationGroupMedicationRow medicationRow = dataSet.MedicationGroupMedication.FindByMedicationGroupIdMedicationId(medicationGroupId, medicationId);
-			return medicationRow;
+			return dataSet.MedicationGroupMedication.FindByMedicationGroupIdMedicationId(medicationGroupId, medicationId);
 		}
 
 		public int MedicationGroupId
