@@ -75,8 +75,7 @@ namespace CymeVik.Business.Projects.ReportTemplates
             try
             {
                 int variableId = int.Parse(variableIdString);
-                object vv = VariableValues[variableId];
-                return vv;
+                return VariableValues[variableId];
             }
             catch (Exception)
             {
