@@ -242,8 +242,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
                 }
             }
 
-            var result = new EncounterCollection(encounters);
-            return result;
+            return new EncounterCollection(encounters);
         }
 
         /// <summary>
@@ -780,8 +779,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
             var encounters = new ArrayList(this._encounters);
             var comparer = new EncounterCollectionComparer(variableId, isAscending);
             encounters.Sort(comparer);
-            var result = new EncounterCollection(encounters);
-            return result;
+            return new EncounterCollection(encounters);
         }
 
         /// <summary>
