@@ -153,8 +153,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
                 }
             }
 
-            var medicationCollection = new MedicationCollection(medications);
-            return medicationCollection;
+            return new MedicationCollection(medications);
         }
 
         /// <summary>
@@ -165,8 +164,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
             var comparer = new MedicationCollectionComparer(field, isAscending);
             var medications = new ArrayList(this._medications);
             medications.Sort(comparer);
-            var result = new MedicationCollection(medications);
-            return result;
+            return new MedicationCollection(medications);
         }
     }
 }
