@@ -602,9 +602,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 				scriptArguments.Add("variablePanel", variableProvider);
 				scriptArguments.Add("ENCOUNTERS", new EncounterCollection());
 				scriptArguments.Add("MEDICATIONS", new MedicationCollection());
-				List<ValidationMessage> validationMessages = expression.ValidateSubjectReport(scriptArguments).ConvertAll(e => e.ToValidationMessage());
-
-				return validationMessages;
+				return expression.ValidateSubjectReport(scriptArguments).ConvertAll(e => e.ToValidationMessage());
 			}
 
 			#endregion //Public Methods
@@ -715,8 +713,7 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 			{
 				if(_intervalsByVariableGroupId.Count > 0)
 				{
-					IList<int> someIntervalList = CollectionUtils.GetFirstValueFromGenericDictionay(_intervalsByVariableGroupId);
-					return someIntervalList;
+					return CollectionUtils.GetFirstValueFromGenericDictionay(_intervalsByVariableGroupId);
 				}
 				else
 					return new List<int>();
