@@ -141,8 +141,7 @@ namespace CymeVik.Business.Randomizers
          get
          {
             // Sorted by VariableName; rows marked deleted are excluded by CurrentRows.
-            DataRow[] rows = _dataSet.StratificationFactor.Select("", "VariableName", DataViewRowState.CurrentRows);
-            return rows;
+            return _dataSet.StratificationFactor.Select("", "VariableName", DataViewRowState.CurrentRows);
          }
       }
 
