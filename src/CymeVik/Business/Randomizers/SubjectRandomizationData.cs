@@ -399,9 +399,7 @@ namespace CymeVik.Business.Randomizers
 
             // Integer division happens first, so block 5 with weights 1 and 1 gives 2 each, and a
             // remainder is dropped. A zero weight sum throws DivideByZeroException.
-            int targetSize = (blockSize / treatmentWeightSum) * treatmentWeight;
-
-            return targetSize;
+            return (blockSize / treatmentWeightSum) * treatmentWeight;
         }
     }
 }
