@@ -28,8 +28,7 @@ namespace CymeVik.Business.Subjects
                 return null;
             }
             // The user id is passed into the business object together with the loaded rows.
-            SubjectsNS.AdverseEvent adverseEvent = new SubjectsNS.AdverseEvent(userId, adverseEventTable);
-            return adverseEvent;
+            return new SubjectsNS.AdverseEvent(userId, adverseEventTable);
         }
 
         public static void Delete(SqlInt32 adverseEventId)
