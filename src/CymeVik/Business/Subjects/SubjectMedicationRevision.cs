@@ -383,8 +383,7 @@ namespace CymeVik.Business.Subjects
         {
             // A shallow copy: fields are copied as they are, and the clone shares any
             // reference-type members with this entity.
-            var newEntity = (SubjectMedicationRevision) MemberwiseClone();
-            return newEntity;
+            return (SubjectMedicationRevision) MemberwiseClone();
         }
     }
 }
