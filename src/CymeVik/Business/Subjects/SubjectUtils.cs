@@ -35,8 +35,7 @@ namespace CymeVik.Business.Subjects
 				}
 			}
 			
-			string commaSeperatedVariableIds = StringUtils.GetDelimitedString(ids, ",");
-			return commaSeperatedVariableIds;
+			return StringUtils.GetDelimitedString(ids, ",");
 		}
 
 		//Utility classes should not have a public or default constructor.
