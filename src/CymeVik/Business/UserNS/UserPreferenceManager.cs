@@ -16,9 +16,7 @@ namespace CymeVik.Business.UserNS
     {
       var preferenceTable = UserPreferenceDAO.GetDictionary(customerId, userId, null);
 
-      var userPreferences = new UserPreferences(customerId, userId, preferenceTable);
-
-      return userPreferences;
+      return new UserPreferences(customerId, userId, preferenceTable);
     }
 
     public static void UpdateData(ICollection<UserPreferenceValue> userPreferences)
