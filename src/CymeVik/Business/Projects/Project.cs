@@ -857,11 +857,10 @@ namespace CymeVik.Business.Projects
 			set
 			{
 				DateTime? nullable = this._startDate;
-				System.DateTime? utcDt = value;
 
                 // Raises change events when exactly one side is null, or when both have values
                 // that differ. Two nulls count as unchanged.
-                if ((nullable.HasValue == utcDt.HasValue ? nullable.HasValue ? (nullable.GetValueOrDefault() != utcDt.GetValueOrDefault()) : false : true))
+                if ((nullable.HasValue == value.HasValue ? nullable.HasValue ? (nullable.GetValueOrDefault() != value.GetValueOrDefault()) : false : true))
                 {
 					this.OnPropertyChanging("StartDate");
 					this._startDate = value;
@@ -881,9 +880,8 @@ namespace CymeVik.Business.Projects
 			set
 			{
 				DateTime? nullable = this._endDate;
-				System.DateTime? utcDt = value;
 
-                if ((nullable.HasValue == utcDt.HasValue ? nullable.HasValue ? (nullable.GetValueOrDefault() != utcDt.GetValueOrDefault()) : false : true))
+                if ((nullable.HasValue == value.HasValue ? nullable.HasValue ? (nullable.GetValueOrDefault() != value.GetValueOrDefault()) : false : true))
                 {
 					this.OnPropertyChanging("EndDate");
 					this._endDate = value;
