@@ -856,11 +856,11 @@ namespace CymeVik.Business.Projects
 			}
 			set
 			{
-				DateTime? nullable = this._startDate;
+				DateTime? oldValue = this._startDate;
 
                 // Raises change events when exactly one side is null, or when both have values
                 // that differ. Two nulls count as unchanged.
-                if ((nullable.HasValue == value.HasValue ? nullable.HasValue ? (nullable.GetValueOrDefault() != value.GetValueOrDefault()) : false : true))
+                if ((oldValue.HasValue == value.HasValue ? oldValue.HasValue ? (oldValue.GetValueOrDefault() != value.GetValueOrDefault()) : false : true))
                 {
 					this.OnPropertyChanging("StartDate");
 					this._startDate = value;
@@ -879,9 +879,9 @@ namespace CymeVik.Business.Projects
 			}
 			set
 			{
-				DateTime? nullable = this._endDate;
+				DateTime? oldValue = this._endDate;
 
-                if ((nullable.HasValue == value.HasValue ? nullable.HasValue ? (nullable.GetValueOrDefault() != value.GetValueOrDefault()) : false : true))
+                if ((oldValue.HasValue == value.HasValue ? oldValue.HasValue ? (oldValue.GetValueOrDefault() != value.GetValueOrDefault()) : false : true))
                 {
 					this.OnPropertyChanging("EndDate");
 					this._endDate = value;
