@@ -24,9 +24,9 @@ namespace CymeVik.Business.ProjectsNS.ReportTemplates
 
             if (!this._isAscending)
             {
-                var q = m1;
+                var temp = m1;
                 m1 = m2;
-                m2 = q;
+                m2 = temp;
             }
 
             switch (this._compareField)
