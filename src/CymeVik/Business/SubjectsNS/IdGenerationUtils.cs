@@ -43,16 +43,16 @@ namespace CymeVik.Business.SubjectsNS
     /// </summary>
     public static string CreateSubjectId(string template, int subjectsSequenceNumber, string templatePrefixList, string siteCode = null)
     {
-      var records = StringUtils.ReplaceCaseInsensitive(template, "{Prefix}", GetPrefix(templatePrefixList, subjectsSequenceNumber) ?? "");
-      records = StringUtils.ReplaceCaseInsensitive(records, "{SiteCode}", siteCode ?? "");
+      var subjectId = StringUtils.ReplaceCaseInsensitive(template, "{Prefix}", GetPrefix(templatePrefixList, subjectsSequenceNumber) ?? "");
+      subjectId = StringUtils.ReplaceCaseInsensitive(subjectId, "{SiteCode}", siteCode ?? "");
       // Any "{name:fmt}" tag becomes "{0:fmt}" so string.Format puts the sequence number there,
       // whatever the name.
-      records = SubjectIdRegex.Replace(records, "{0:$2}");
+      subjectId = SubjectIdRegex.Replace(subjectId, "{0:$2}");
       // Tags without a ":" format become "{0}", so string.Format puts the plain sequence number there.
-      records = Regex.Replace(records, "{[^{}:;]*}", "{0}");
-      records = string.Format(records, subjectsSequenceNumber);
+      subjectId = Regex.Replace(subjectId, "{[^{}:;]*}", "{0}");
+      subjectId = string.Format(subjectId, subjectsSequenceNumber);
 
-      return records;
+      return subjectId;
     }
 
     public static List<ValidationMessage> GetTemplatePrefixErrors(string templatePrefixList)
