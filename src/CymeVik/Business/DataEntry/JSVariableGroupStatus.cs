@@ -21,7 +21,7 @@ namespace CymeVik.Business.DataEntry
         /// Reads true for any status other than NotCollected. Writing true stores the raw value 99
         /// and false stores NotCollected.
         /// </summary>
-        public bool collected { get { return this.Entity.DataCompletionStatus != DataCompletionStatus.NotCollected; } set { this.Entity.DataCompletionStatus = value ? (DataCompletionStatus)99 : DataCompletionStatus.NotCollected; } }
+        public bool collected { get { return this.Entity.DataCompletionStatus != DataCompletionStatus.NotCollected; } set { this.Entity.DataCompletionStatus = value ? DataCompletionStatus.NotSet : DataCompletionStatus.NotCollected; } }
 
 		public JSVariableGroupStatus()
 		{
