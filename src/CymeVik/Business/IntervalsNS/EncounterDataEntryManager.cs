@@ -136,11 +136,11 @@ namespace CymeVik.Business.IntervalsNS
                 return;
             }
 
-            VariableExpression groupSetlVariableExpression;
+            VariableExpression groupSetVariableExpression;
             VariableExpression screeningVariableExpression;
             // Both expression kinds are rebuilt together, even when only one of them is flagged.
-            IntervalManager.RecreateIntervalExpression(customerId, intervalId, out groupSetlVariableExpression, out screeningVariableExpression);
-            DataEntryEntity.PopulateVariableGroupSetExpressionFromVariableExpression(groupSetlVariableExpression, dataEntryDataSet);
+            IntervalManager.RecreateIntervalExpression(customerId, intervalId, out groupSetVariableExpression, out screeningVariableExpression);
+            DataEntryEntity.PopulateVariableGroupSetExpressionFromVariableExpression(groupSetVariableExpression, dataEntryDataSet);
             DataEntryEntity.PopulateScreeningExpressionFromVariableExpression(screeningVariableExpression, dataEntryDataSet);
         }
 
