@@ -18,9 +18,9 @@ namespace CymeVik.Web.UI.Core.Mvc.ActionFilters
 
         public void OnActionExecuted(ActionExecutedContext filterContext)
         {
-            var doNotUpdateLogoutTimeortributes = filterContext.ActionDescriptor.GetCustomAttributes(typeof(DoNotUpdateLogoutTime), true);
+            var doNotUpdateLogoutTimeAttributes = filterContext.ActionDescriptor.GetCustomAttributes(typeof(DoNotUpdateLogoutTime), true);
 
-            if (doNotUpdateLogoutTimeortributes.Length != 0) return;
+            if (doNotUpdateLogoutTimeAttributes.Length != 0) return;
 
             //action does not have this attribute then check the controller
             var attributes = (filterContext.Controller).GetType().GetCustomAttributes(typeof(DoNotUpdateLogoutTime), true);
