@@ -15,11 +15,11 @@ namespace CymeVik.Web.UI.HttpModules
 
         private void HttpContext_PreRequestHandlerExecute(object sender, EventArgs e)
         {
-            var m_context = HttpContext.Current;
+            var httpContext = HttpContext.Current;
 
             if (SecurityUtils.IsAuthenticated())
             {
-                var basePage = m_context.Handler as BasePage;
+                var basePage = httpContext.Handler as BasePage;
 
                 if (basePage != null)
                 {
@@ -30,10 +30,10 @@ namespace CymeVik.Web.UI.HttpModules
 
         private void BasePage_PreInit(object sender, EventArgs e)
         {
-            var m_context = HttpContext.Current;
-            var basePage = m_context.Handler as BasePage;
-            bool isPostBack = ((Page) m_context.Handler).IsPostBack;
-            if (basePage != null && basePage.ResetCache && ! isPostBack && m_context.Request["SaveCache"] != "true")
+            var httpContext = HttpContext.Current;
+            var basePage = httpContext.Handler as BasePage;
+            bool isPostBack = ((Page) httpContext.Handler).IsPostBack;
+            if (basePage != null && basePage.ResetCache && ! isPostBack && httpContext.Request["SaveCache"] != "true")
             {
                 ContextManager.Current.SessionManager.DataCache.Clear();
             }
