@@ -10,10 +10,10 @@ namespace CymeVik.Web.UI.HttpModules
     {
         public void Init(HttpApplication context)
         {
-            context.PostAcquireRequestState += HttpContext_PreRequestHandlerExecute;
+            context.PostAcquireRequestState += HttpContext_PostAcquireRequestState;
         }
 
-        private void HttpContext_PreRequestHandlerExecute(object sender, EventArgs e)
+        private void HttpContext_PostAcquireRequestState(object sender, EventArgs e)
         {
             var httpContext = HttpContext.Current;
 
