@@ -20,7 +20,7 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
         {
             // Passing null action and controller makes the form post back to the URL of the
             // current request.
-            MvcForm de = helper.BeginForm(null, null, null, method);
+            MvcForm form = helper.BeginForm(null, null, null, method);
 
             FormModelBase model = helper.ViewData.Model as FormModelBase;
 
@@ -42,7 +42,7 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
                 helper.ViewContext.Writer.Write(helper.Hidden("UrlReferrer", urlReferrer.ToString()));
             }
 
-            return de;
+            return form;
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
             CymeVikRouteValueDictionary htmlAttributeDictionary = new CymeVikRouteValueDictionary(htmlAttributes);
             // A "class" in htmlAttributes is kept and the class added here is appended to it.
             htmlAttributeDictionary["class"] = htmlAttributeDictionary.ContainsKey("class") ? htmlAttributeDictionary["class"] + " consumeParentHeight" : "consumeParentHeight";
-            MvcForm de = helper.BeginForm(actionName, controllerName, method, htmlAttributeDictionary);
+            MvcForm form = helper.BeginForm(actionName, controllerName, method, htmlAttributeDictionary);
             FormModelBase model = helper.ViewData.Model as FormModelBase;
             if (model != null)
             {
@@ -68,7 +68,7 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
                 // referrer.
                 helper.ViewContext.Writer.Write(helper.Hidden("UrlReferrer", model.UrlReferrer));
             }
-            return de;
+            return form;
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
         {
             // Null action and controller post back to the current URL. Here the
             // consumeParentHeight class is the only attribute the form gets.
-            MvcForm de = helper.BeginForm(null, null, null, method, new { @class = "consumeParentHeight" });
+            MvcForm form = helper.BeginForm(null, null, null, method, new { @class = "consumeParentHeight" });
             FormModelBase model = helper.ViewData.Model as FormModelBase;
             if (model != null)
             {
@@ -89,7 +89,7 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
                 // gets the hidden field, whatever its value.
                 helper.ViewContext.Writer.Write(helper.Hidden("UrlReferrer", model.UrlReferrer));
             }
-            return de;
+            return form;
         }
 
         /// <summary>
