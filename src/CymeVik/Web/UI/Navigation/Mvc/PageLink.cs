@@ -221,37 +221,37 @@ namespace CymeVik.Web.UI.Navigation.Mvc
 
         public string GetAdHocUrl(int? projectId, SubjectQuickSearchType quickSearchType, string searchValue)
         {
-            IList<object> stuff = new List<object>();
-            stuff.Add("Parameters.ProjectId");
-            stuff.Add(projectId);
+            IList<object> parameters = new List<object>();
+            parameters.Add("Parameters.ProjectId");
+            parameters.Add(projectId);
 
-            stuff.Add("AdhocSearch");
-            stuff.Add(true);
+            parameters.Add("AdhocSearch");
+            parameters.Add(true);
 
             switch (quickSearchType)
             {
                 case SubjectQuickSearchType.ReferenceId:
-                    stuff.Add("Parameters.ReferenceId");
-                    stuff.Add(searchValue);
+                    parameters.Add("Parameters.ReferenceId");
+                    parameters.Add(searchValue);
                     break;
                 case SubjectQuickSearchType.ProjectSpecificId:
-                    stuff.Add("Parameters.ProjectSpecificId");
-                    stuff.Add(searchValue);
+                    parameters.Add("Parameters.ProjectSpecificId");
+                    parameters.Add(searchValue);
                     break;
                 case SubjectQuickSearchType.LastNameFirstName:
                     string[] names = searchValue.Split(',');
-                    stuff.Add("Parameters.LastName");
-                    stuff.Add(names[0]);
+                    parameters.Add("Parameters.LastName");
+                    parameters.Add(names[0]);
 
                     if (names.Length > 1)
                     {
-                        stuff.Add("Parameters.FirstName");
-                        stuff.Add(names[1]);
+                        parameters.Add("Parameters.FirstName");
+                        parameters.Add(names[1]);
                     }
                     break;
             }
 
-            return GetUrl(stuff.ToArray());
+            return GetUrl(parameters.ToArray());
         }
     }
 
