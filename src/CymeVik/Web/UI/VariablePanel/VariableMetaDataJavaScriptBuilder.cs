@@ -144,8 +144,8 @@ namespace CymeVik.Web.UI.VariablePanel
 				sb.AppendFormat(PickListElement, FixQuotes(ple.DisplayName), ple.PickListElementValue, ple.IsMissingValue.ToString().ToLower());
 			}
 
-			var mvs = StringUtils.Indent(1, sb.ToString());
-			return string.Format(PickLists, mvs);
+			var elements = StringUtils.Indent(1, sb.ToString());
+			return string.Format(PickLists, elements);
 		}
 
 		private static string FixQuotes(string value)
