@@ -121,12 +121,12 @@ namespace CymeVik.Web.UI.VariablePanel
 		{
 			context.Expressions.Add(expression);
 
-			foreach(var esv in expression.Expression.DependentVariables.Values)
+			foreach(var dependentVariable in expression.Expression.DependentVariables.Values)
 			{
-				var vgid = esv.VariableGroupId;
-				if (!displayVariables.Contains(esv))
+				var vgid = dependentVariable.VariableGroupId;
+				if (!displayVariables.Contains(dependentVariable))
 				{
-					context.ExternalVariablesHashSet.Add(esv);
+					context.ExternalVariablesHashSet.Add(dependentVariable);
 					// If it's not on the same page, add its variable group to the
 					// list of variable groups to be processed.
 					IVariableGroupExt group;
