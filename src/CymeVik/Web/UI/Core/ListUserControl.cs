@@ -70,8 +70,7 @@ namespace CymeVik.Web.UI.Core
 		{
 			// Reads the first data key of the row, so the list's DataKeyNames must put the integer
 			// entity id first.
-			var id = GetListView().GetDataKey<int>(e.Item, 0);
-			return id;
+			return GetListView().GetDataKey<int>(e.Item, 0);
 		}
 
 		public abstract ListViewDecorator GetListView();
