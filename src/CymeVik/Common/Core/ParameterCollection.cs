@@ -140,8 +140,7 @@ namespace CymeVik.Common.Core
 
         public string ToParameter()
         {
-            string parameter = string.Format("{0}={1}", "p", HttpUtility.UrlEncode(ToEncryptedString()));
-            return parameter;
+            return string.Format("{0}={1}", "p", HttpUtility.UrlEncode(ToEncryptedString()));
         }
 
         public string ToEncryptedString()
