@@ -11,8 +11,7 @@ namespace CymeVik.Web.UI.Controls.ListViews
         /// </summary>
         protected override ListViewDataItem CreateDataItem(int dataItemIndex, int displayIndex)
         {
-            ListViewDataItem<T> dataItem = new ListViewDataItem<T>(dataItemIndex, displayIndex);
-            return dataItem;
+            return new ListViewDataItem<T>(dataItemIndex, displayIndex);
         }
 
 
