@@ -62,8 +62,7 @@ namespace CymeVik.Web.UI.Core.Mvc.Extensions
             htmlDict.Add("id", id);
 
             // Route values are null, so only action and controller shape the URL.
-            var result = System.Web.Mvc.Ajax.AjaxExtensions.BeginForm(helper, actionName, controllerName, (RouteValueDictionary)null, mvcAjaxOptions, htmlDict);
-            return result;
+            return System.Web.Mvc.Ajax.AjaxExtensions.BeginForm(helper, actionName, controllerName, (RouteValueDictionary)null, mvcAjaxOptions, htmlDict);
         }
     }
 }
