@@ -77,8 +77,7 @@ namespace CymeVik.Web.UI.Core.Workspaces
                         var aggregation = aggregator.Aggregate();
 
                         // now create the table
-                        var result = tableLayoutProcessor.Process(aggregation, tableDefinition);
-                        return result;
+                        return tableLayoutProcessor.Process(aggregation, tableDefinition);
                     }
                 }
                 default:
