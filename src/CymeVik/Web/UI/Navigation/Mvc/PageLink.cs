@@ -109,8 +109,7 @@ namespace CymeVik.Web.UI.Navigation.Mvc
         private string GetRelativeBaseUrl()
         {
             // This removing the leading ~ from the Url
-            var baseUrl = BaseUrl.Substring(2);
-            return baseUrl;
+            return BaseUrl.Substring(2);
         }
     }
 
