@@ -35,7 +35,7 @@ namespace CymeVik.Web.UI.Reports
 		private const string VariableValueClass = "VariableValue";
 
 		private static string ReportName {
-			get { return ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "StandardReportName", (int)ReportManager.DoubleDataEntryDeltaReportId); }
+			get { return ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "StandardReportName", ReportManager.DoubleDataEntryDeltaReportId); }
 		}
 
 		/// <summary>
@@ -139,7 +139,7 @@ namespace CymeVik.Web.UI.Reports
 		{1}
 	</table>
 </div>",
-				ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "StandardReportName", (int)ReportManager.DoubleDataEntryDeltaReportId),
+				ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "StandardReportName", ReportManager.DoubleDataEntryDeltaReportId),
 				summaryBuilder);
 		}
 
