@@ -175,7 +175,7 @@ namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
                 // to the indent decorator, 20px per level to match GetDecoratorWidth.
                 if (ReferenceEquals(prompt, firstTemp) && indentLevel != null)
                 {
-                    prompt.WidthAdjustment = indentLevel.Value * 20;
+                    prompt.WidthAdjustment = indentLevel.Value * DataEntryPanelConstants.IndentPixels;
                 }
 
                 // Width adjustment and styles must be set before DataBind so the child controls
@@ -278,9 +278,9 @@ namespace CymeVik.Web.UI.App_Code.Controls.DataEntryPanelCore
         /// </summary>
         public static int GetDecoratorWidth(int? indentLevel, bool displayNumber)
         {
-            var numberPanelWidth = displayNumber ? 30 : 0;
+            var numberPanelWidth = displayNumber ? DataEntryPanelConstants.NumberPanelWidth : 0;
             indentLevel = indentLevel ?? 0; //if the indent level is not set, set it to 0
-            return indentLevel.Value*20 + 15 + numberPanelWidth;
+            return indentLevel.Value*DataEntryPanelConstants.IndentPixels + DataEntryPanelConstants.RequiredIndicatorWidth + numberPanelWidth;
         }
 
         private Control CreateUserDefinedVariablePanelLayout(IVariableExt variable)
