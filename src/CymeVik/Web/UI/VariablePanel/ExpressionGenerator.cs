@@ -63,9 +63,9 @@ initializeCalculations();
 
 		public void AddVariableGroupIdentities(IEnumerable<IVariableGroupExt> variableGroups)
 		{
-			foreach(var v in variableGroups)
+			foreach(var variableGroup in variableGroups)
 			{
-				VariableGroups.Add(v.VariableGroupId, v);
+				VariableGroups.Add(variableGroup.VariableGroupId, variableGroup);
 			}
 		}
 
