@@ -22,12 +22,12 @@ namespace CymeVik.Web.Services.Areas.app.Controllers {
 			Image     bmp       = new Bitmap(1, 1);
 			Graphics  g         = Graphics.FromImage(bmp);
 			Font      font      = new Font("Verdana", size, FontStyle.Regular, GraphicsUnit.Pixel);
-			SizeF     size2     = g.MeasureString(text, font);
+			SizeF     textSize  = g.MeasureString(text, font);
 
 			bmp.Dispose();
 			g.Dispose();
 
-			bmp = new Bitmap((int) size2.Width, (int) size2.Height);
+			bmp = new Bitmap((int) textSize.Width, (int) textSize.Height);
 			g = Graphics.FromImage(bmp);
 			g.Clear(Color.Transparent);
 			g.TextRenderingHint = TextRenderingHint.AntiAlias;
