@@ -51,9 +51,9 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
             VerifyCompositeKey(customerIdRaw, projectIdRaw);
 
             // These are needed due to there being two change trackers of different types
-            DateTime varLastChanged1 = SubjectAndProjectVariableChangeTracker.Instance.GetValue(customerIdRaw);
-            DateTime varLastChanged2 = ProjectSubjectAndEncounterVariableChangeTracker.Instance.GetValue(projectIdRaw);
-            DateTime lastChanged = varLastChanged1 > varLastChanged2 ? varLastChanged1 : varLastChanged2;
+            DateTime subjectAndProjectVariablesLastChanged = SubjectAndProjectVariableChangeTracker.Instance.GetValue(customerIdRaw);
+            DateTime projectSubjectAndEncounterVariablesLastChanged = ProjectSubjectAndEncounterVariableChangeTracker.Instance.GetValue(projectIdRaw);
+            DateTime lastChanged = subjectAndProjectVariablesLastChanged > projectSubjectAndEncounterVariablesLastChanged ? subjectAndProjectVariablesLastChanged : projectSubjectAndEncounterVariablesLastChanged;
             string eTag = ResponseUtils.GetETag("SCH", lastChanged);
 
             if (ResponseUtils.SetCacheParameters(eTag, lastChanged))
