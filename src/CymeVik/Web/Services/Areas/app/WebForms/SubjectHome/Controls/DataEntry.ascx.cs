@@ -534,9 +534,9 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.SubjectHome.Controls
             DataEntryPanel.DataBind();
         }
         
-        private void AddHiddenField(string authorization, string data)
+        private void AddHiddenField(string id, string data)
         {
-            Form.Controls.Add(new HiddenField{ ID = authorization, Value = data});
+            Form.Controls.Add(new HiddenField{ ID = id, Value = data});
         }
         #endregion Form Stuff
         
