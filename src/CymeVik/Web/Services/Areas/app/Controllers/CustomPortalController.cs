@@ -188,7 +188,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 			var userId = requestModel.UserId;
 			Identity? variableGroupId = (Identity)requestModel.VariableGroupId;
 			
-			var executer = CustomPortalUtils.GetExecuter(
+			return CustomPortalUtils.GetExecuter(
 				Request.ApplicationPath,
 				portal, 
 				page, 
@@ -199,8 +199,6 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 				variableGroupId,
 				requestModel.ReportId
 			);
-
-			return executer;
 		}
 		private PageModel CreatePageModel(CustomPortalRequestModel requestModel, Portal portal, PortalPage page)
 		{
