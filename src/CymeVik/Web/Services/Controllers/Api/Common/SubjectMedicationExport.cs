@@ -28,19 +28,19 @@ namespace CymeVik.Web.Services.Controllers.Api.Common
 
             // These are the medication and subject ids that occur in at least one record. They
             // decide which medications and subjects reach the export.
-            HashSet<int> medications = new HashSet<int>();
+            HashSet<int> medicationsUsed = new HashSet<int>();
             HashSet<int> subjects = new HashSet<int>();
 
             SubjectMedicationExporter.SubjectExportData data = SubjectMedicationExporter.GetExportData(userId, customerId, projectId);
 
             // This must run before the subject and medication steps, because it fills the two sets
             // they filter by. Moving it later would export no subjects and no medications.
-            AddSubjectMedicationData(model, medications, subjects, data);
+            AddSubjectMedicationData(model, medicationsUsed, subjects, data);
 
             AddAdministrationRoutes(model);
             AddMedicationClasses(model, data);
             AddSubjectModels(model, data, subjects, showReferenceId);
-            AddMedicationModels(model, data, medications);
+            AddMedicationModels(model, data, medicationsUsed);
 
             return model;
         }
