@@ -29,17 +29,17 @@ namespace CymeVik.Web.Services.Controllers.Api.Common
             // These are the medication and subject ids that occur in at least one record. They
             // decide which medications and subjects reach the export.
             HashSet<int> medicationsUsed = new HashSet<int>();
-            HashSet<int> subjects = new HashSet<int>();
+            HashSet<int> subjectsWithMedications = new HashSet<int>();
 
             SubjectMedicationExporter.SubjectExportData data = SubjectMedicationExporter.GetExportData(userId, customerId, projectId);
 
             // This must run before the subject and medication steps, because it fills the two sets
             // they filter by. Moving it later would export no subjects and no medications.
-            AddSubjectMedicationData(model, medicationsUsed, subjects, data);
+            AddSubjectMedicationData(model, medicationsUsed, subjectsWithMedications, data);
 
             AddAdministrationRoutes(model);
             AddMedicationClasses(model, data);
-            AddSubjectModels(model, data, subjects, showReferenceId);
+            AddSubjectModels(model, data, subjectsWithMedications, showReferenceId);
             AddMedicationModels(model, data, medicationsUsed);
 
             return model;
