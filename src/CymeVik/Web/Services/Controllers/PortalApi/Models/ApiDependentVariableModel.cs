@@ -26,14 +26,14 @@ namespace CymeVik.Web.Services.Controllers.PortalApi.Models
         public static IList<ApiDependentVariableModel> FromDictionary(ExpressionGenerator generator)
         {
             List<ApiDependentVariableModel> list = new List<ApiDependentVariableModel>();
-            foreach (IVariable dependentVariable in (IEnumerable<IVariable>) generator.DependentVariables.Values)
+            foreach (IVariable dependentVariable in generator.DependentVariables.Values)
             {
                 string variableValue = generator.GetVariableValue(dependentVariable.VariableId);
                 if (!string.IsNullOrEmpty(variableValue) && dependentVariable.VariableType == VariableType.Date)
-                    variableValue = JsonConvert.SerializeObject((object) DateUtils.ParseNeutralDate(variableValue)).Replace("\"", "");
+                    variableValue = JsonConvert.SerializeObject(DateUtils.ParseNeutralDate(variableValue)).Replace("\"", "");
                 list.Add(new ApiDependentVariableModel(dependentVariable, variableValue));
             }
-            return (IList<ApiDependentVariableModel>) list;
+            return list;
         }
 
     }
