@@ -80,7 +80,7 @@ namespace CymeVik.Web.Services.Core
 
         private static void VerifyCompositeKeys(HttpActionContext actionContext, bool validateLowestAssociation)
         {
-            var values = ((IDictionary<string, object>)actionContext.Request.GetRouteData().Values);
+            var values = actionContext.Request.GetRouteData().Values;
             foreach (var queryStringPair in actionContext.Request.GetQueryNameValuePairs())
             {
                 if (!values.ContainsKey(queryStringPair.Key)) values.Add(queryStringPair.Key, queryStringPair.Value);
