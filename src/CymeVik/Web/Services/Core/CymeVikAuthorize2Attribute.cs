@@ -210,9 +210,9 @@ namespace CymeVik.Web.Services.Core
         {
             var entities = new Dictionary<string, int?>(StringComparer.OrdinalIgnoreCase);
 
-            foreach (var c in values)
+            foreach (var pair in values)
             {
-                var name = c.Key;
+                var name = pair.Key;
 
                 if (name.EndsWith("id", StringComparison.OrdinalIgnoreCase))
                 {
@@ -223,11 +223,11 @@ namespace CymeVik.Web.Services.Core
                     }
                     // defaults in the constructor have fileId and documentId to null, so they always exist
                     // don't add them to the dictionary if null, since they should be ignored
-                    if ((name == "fileId" || name == "documentId") && c.Value == null)
+                    if ((name == "fileId" || name == "documentId") && pair.Value == null)
                     {
                         continue;
                     }
-                    entities.Add(name, ActionContextUtils.ConvertToNullableInt(c.Value));
+                    entities.Add(name, ActionContextUtils.ConvertToNullableInt(pair.Value));
                 }
             }
             return entities;
@@ -237,13 +237,13 @@ namespace CymeVik.Web.Services.Core
         private static string ConvertDictionaryToString(IDictionary<string, object> values)
         {
             var result = "";
-            foreach (var c in values)
+            foreach (var pair in values)
             {
-                var name = c.Key;
+                var name = pair.Key;
 
                 if (name.EndsWith("id", StringComparison.OrdinalIgnoreCase))
                 {
-                    result += String.Format("{0}: {1},", name, c.Value);
+                    result += String.Format("{0}: {1},", name, pair.Value);
                 }
             }
             return result;
