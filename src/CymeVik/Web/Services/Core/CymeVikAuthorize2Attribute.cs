@@ -138,7 +138,7 @@ namespace CymeVik.Web.Services.Core
         {
             var isPostWithModel = HttpMethodWithModel(actionContext.Request.Method);
             var arguments = actionContext.ActionArguments;
-            var keyValuesFromUrl = new SignificantEntityKey();
+            var significantEntityKey = new SignificantEntityKey();
             var dictionary = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 
             foreach (var pair in arguments)
@@ -149,17 +149,17 @@ namespace CymeVik.Web.Services.Core
                 }
                 else if (isPostWithModel && pair.Value?.GetType().IsClass == true)
                 {
-                    keyValuesFromUrl.CustomerId = (int?)GetPropertyValue(pair.Value, "CustomerId")
-                                                  ?? (int?)GetPropertyValue(pair.Value, "PrimaryCustomerId")
-                                                  ?? keyValuesFromUrl.CustomerId;
-                    keyValuesFromUrl.ProjectId = (int?)GetPropertyValue(pair.Value, "ProjectId") ?? keyValuesFromUrl.ProjectId;
-                    keyValuesFromUrl.SiteId = (int?)GetPropertyValue(pair.Value, "SiteId") ?? keyValuesFromUrl.SiteId;
-                    keyValuesFromUrl.SubjectId = (int?)GetPropertyValue(pair.Value, "SubjectId") ?? keyValuesFromUrl.SubjectId;
-                    keyValuesFromUrl.UserId = (int?)GetPropertyValue(pair.Value, "UserId") ?? keyValuesFromUrl.UserId;
+                    significantEntityKey.CustomerId = (int?)GetPropertyValue(pair.Value, "CustomerId")
+                                                      ?? (int?)GetPropertyValue(pair.Value, "PrimaryCustomerId")
+                                                      ?? significantEntityKey.CustomerId;
+                    significantEntityKey.ProjectId = (int?)GetPropertyValue(pair.Value, "ProjectId") ?? significantEntityKey.ProjectId;
+                    significantEntityKey.SiteId = (int?)GetPropertyValue(pair.Value, "SiteId") ?? significantEntityKey.SiteId;
+                    significantEntityKey.SubjectId = (int?)GetPropertyValue(pair.Value, "SubjectId") ?? significantEntityKey.SubjectId;
+                    significantEntityKey.UserId = (int?)GetPropertyValue(pair.Value, "UserId") ?? significantEntityKey.UserId;
                 }
             }
-            AddModelValuesToSignificantEntityKey(keyValuesFromUrl, dictionary);
-            return keyValuesFromUrl;
+            AddModelValuesToSignificantEntityKey(significantEntityKey, dictionary);
+            return significantEntityKey;
         }
 
         private static void AddModelValuesToSignificantEntityKey(SignificantEntityKey significantEntityKey,
