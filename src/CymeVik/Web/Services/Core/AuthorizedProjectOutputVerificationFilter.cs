@@ -69,9 +69,9 @@ namespace CymeVik.Web.Services.Core
 
         private static void ThrowIfProjectIdValueUnauthorized(int projectId, PropertyInfo property, Type type, object content)
         {
-            object val = content == null ? null : property.GetValue(content);
+            object value = content == null ? null : property.GetValue(content);
             // Only int values are compared; a null int?, or any other type, is skipped.
-            if (val is int someId)
+            if (value is int someId)
             {
                 if (someId != projectId)
                 {
