@@ -71,13 +71,13 @@ namespace CymeVik.Web.Services.Core
         {
             object value = content == null ? null : property.GetValue(content);
             // Only int values are compared; a null int?, or any other type, is skipped.
-            if (value is int someId)
+            if (value is int contentProjectId)
             {
-                if (someId != projectId)
+                if (contentProjectId != projectId)
                 {
                     // Throws a general Exception, which fails the response rather than sending
                     // another project's data.
-                    throw new Exception($"Object {type.Name} has a value for {property.Name} ({someId}) that is different than the authorized Project Id {projectId}.");
+                    throw new Exception($"Object {type.Name} has a value for {property.Name} ({contentProjectId}) that is different than the authorized Project Id {projectId}.");
                 }
             }
         }
