@@ -16,9 +16,6 @@ using CymeVik.Web.UI.Utils;
 
 namespace CymeVik.Web.Services.Core
 {
-    /// <summary>
-    /// See URI360-14485 for more details about why session is currently on.
-    /// </summary>
     public sealed class CymeVikSessionStateModule : IHttpModule
     {
         private static readonly object ThisClassesLock = new object();
