@@ -102,8 +102,8 @@ namespace CymeVik.Web.Services.Core
             if (portal?.AllowAnonymousDataEntry != true) return null;
             
             var project = ServiceLocator<ICacheServices>.Instance.GetProjectValue(portal.ProjectId);
-            var customerV = ServiceLocator<ICacheServices>.Instance.GetCustomerValue(project.CustomerId);
-            var session = ServiceLocator<ISessionServices>.Instance.Create(customerV.CustomerId, 1, null, DateTime.Now, null, portal.ProjectId, portal.PortalId, new[] {customerV}, null);
+            var customer = ServiceLocator<ICacheServices>.Instance.GetCustomerValue(project.CustomerId);
+            var session = ServiceLocator<ISessionServices>.Instance.Create(customer.CustomerId, 1, null, DateTime.Now, null, portal.ProjectId, portal.PortalId, new[] {customer}, null);
 
             SecurityUtils.SetAuthCookieOnAspxPageThatWillBeDeleted(session.SessionId);
 
