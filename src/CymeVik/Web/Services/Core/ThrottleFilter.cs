@@ -52,9 +52,9 @@ namespace CymeVik.Web.Services.Core
 
         private static string GetSessionId(HttpRequestMessage request)
         {
-            var authChannel = WebApiUtils.GetAuthenticationTokenFromHeaders(request);
-            if (string.IsNullOrEmpty(authChannel)) return null;
-            var sessionId = WebApiUtils.GetSessionIdFromAuthorizationToken(authChannel);
+            var authenticationToken = WebApiUtils.GetAuthenticationTokenFromHeaders(request);
+            if (string.IsNullOrEmpty(authenticationToken)) return null;
+            var sessionId = WebApiUtils.GetSessionIdFromAuthorizationToken(authenticationToken);
             return sessionId?.ToString();
         }
 
