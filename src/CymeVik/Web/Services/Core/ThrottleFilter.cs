@@ -38,7 +38,7 @@ namespace CymeVik.Web.Services.Core
 
                 if (!isWithinAllowableRequests)
                 {
-                    actionContext.Response = actionContext.Request.CreateResponse((HttpStatusCode) 429, "Too many requests");
+                    actionContext.Response = actionContext.Request.CreateResponse(UnhandledExceptionFilter.TooManyRequestsStatusCode, "Too many requests");
                     AddThrottleHeaders(controllerName, methodName, callerId, actionContext.Response);
                 }
             }
