@@ -12,7 +12,7 @@ namespace CymeVik.Web.Services.Core
     /// </summary>
     public class ExpensiveResourceThrottleFilter : ActionFilterAttribute
     {
-        private const HttpStatusCode TooManyRequests = (HttpStatusCode)429;
+        private const HttpStatusCode TooManyRequests = UnhandledExceptionFilter.TooManyRequestsStatusCode;
 
         private readonly int _concurrentCallsAllowed;
 
