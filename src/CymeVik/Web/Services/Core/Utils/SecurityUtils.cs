@@ -56,8 +56,7 @@ namespace CymeVik.Web.Services.Core.Utils
                 ConvertObjectsInErrorsToModels(exceptionErrors);
                 // The device cookies ride on the exception so that the error response still sets
                 // them.
-                var exception = new WebApiException(exceptionErrors) { CookiesToIncludeInResponse = deviceCookieValues };
-                throw exception;
+                throw new WebApiException(exceptionErrors) { CookiesToIncludeInResponse = deviceCookieValues };
             }
 
             // A subject login result takes precedence over the general login result when both
@@ -84,8 +83,7 @@ namespace CymeVik.Web.Services.Core.Utils
             {
                 var exceptionErrors = loginAttempt.Errors.ToList();
                 ConvertObjectsInErrorsToModels(exceptionErrors);
-                var exception = new WebApiException(exceptionErrors);
-                throw exception;
+                throw new WebApiException(exceptionErrors);
             }
 
             return loginAttempt;
