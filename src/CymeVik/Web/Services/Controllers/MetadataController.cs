@@ -52,8 +52,7 @@ namespace CymeVik.Web.Services.Controllers
         private static SortedDictionary<string, PropertyMetadataModel> GetInstance(string entityType)
         {
             object instance = GetBusinessObject(entityType);
-            var model = MetadataUtils.CreateModel(instance);
-            return model;
+            return MetadataUtils.CreateModel(instance);
         }
 
         private static object GetBusinessObject(string entityType)
