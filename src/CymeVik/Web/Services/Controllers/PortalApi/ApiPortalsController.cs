@@ -16,20 +16,20 @@ namespace CymeVik.Web.Services.Controllers.PortalApi
         [Route("portals/{code}")]
         public ApiLegacyPortalModel Get(string code, bool includeProject = false)
         {
-            var v = ServiceLocator<IPortalServices>.Instance.GetByCode(code);
-            if (v == null)
+            var portal = ServiceLocator<IPortalServices>.Instance.GetByCode(code);
+            if (portal == null)
             {
                 throw new WebApiException(ErrorDefinition.Legacy.ResourceNotFound.ToError());
             }
-            var availableNewIntervalValues = ServiceLocator<ICustomPortalServices>.Instance.GetCreatableNonFixedIntervals(v.ProjectId);
-            var project = ServiceLocator<ICacheServices>.Instance.GetProjectValue(v.ProjectId);
+            var availableNewIntervalValues = ServiceLocator<ICustomPortalServices>.Instance.GetCreatableNonFixedIntervals(portal.ProjectId);
+            var project = ServiceLocator<ICacheServices>.Instance.GetProjectValue(portal.ProjectId);
             var timeoutSeconds = ((ServiceLocator<ICacheServices>.Instance.GetCustomerValue(project.CustomerId)?.SessionTimeoutMinutes) ?? 30) * 60;
 
             if (includeProject)
             {
-                return new ApiPortalWithProjectModel(v, timeoutSeconds, availableNewIntervalValues, project);
+                return new ApiPortalWithProjectModel(portal, timeoutSeconds, availableNewIntervalValues, project);
             }
-            return new ApiPortalDataEntryModel(v, timeoutSeconds, availableNewIntervalValues);
+            return new ApiPortalDataEntryModel(portal, timeoutSeconds, availableNewIntervalValues);
         }
 
     }
