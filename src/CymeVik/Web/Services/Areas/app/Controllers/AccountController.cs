@@ -42,9 +42,9 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 
                 if (validationMessages.Count > 0)
                 {
-                    foreach (var mess in validationMessages)
+                    foreach (var message in validationMessages)
                     {
-                        ModelState.AddValidationMessage(mess);
+                        ModelState.AddValidationMessage(message);
                     }
                 }
                 else
@@ -355,9 +355,9 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
                 }
                 else
                 {
-                    foreach (var mess in iMsgs)
+                    foreach (var message in iMsgs)
                     {
-                        ModelState.AddValidationMessage(mess);
+                        ModelState.AddValidationMessage(message);
                     }
                 }
             }
