@@ -332,9 +332,9 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
             if (this.ModelState.IsValid)
             {
                 // Change password
-                var iMsgs = ServiceLocator<IUserServices>.Instance.ChangePasswordLegacy(model.UserId, model.Password);
+                var validationMessages = ServiceLocator<IUserServices>.Instance.ChangePasswordLegacy(model.UserId, model.Password);
 
-                if (iMsgs.Count == 0)
+                if (validationMessages.Count == 0)
                 {
                     var userRecord = ServiceLocator<IUserServices>.Instance.Get(model.UserId, false);
 
@@ -355,7 +355,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
                 }
                 else
                 {
-                    foreach (var message in iMsgs)
+                    foreach (var message in validationMessages)
                     {
                         ModelState.AddValidationMessage(message);
                     }
