@@ -134,11 +134,11 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
 
         public ActionResult Login()
         {
-            var cookieValidationPage = Request.Cookies["CookiesEnabled"];
-            if (cookieValidationPage == null)
+            var cookiesEnabledCookie = Request.Cookies["CookiesEnabled"];
+            if (cookiesEnabledCookie == null)
             {
-                cookieValidationPage = new HttpCookie("CookiesEnabled", "true");
-                Response.Cookies.Add(cookieValidationPage);
+                cookiesEnabledCookie = new HttpCookie("CookiesEnabled", "true");
+                Response.Cookies.Add(cookiesEnabledCookie);
                 return RedirectToAction("CookieSupportNotEnabled");
             }
 
