@@ -320,11 +320,11 @@ AND SubjectId = (SELECT SubjectId FROM dbo.Subject WHERE ReferenceId = '{2}')
 
         private static void SetInitialCatalog(string databaseName)
         {
-            var scsb = new SqlServerConnectionStringManager(ApplicationContext.CymeVikSettings.DbConnectionString);
+            var connectionStringManager = new SqlServerConnectionStringManager(ApplicationContext.CymeVikSettings.DbConnectionString);
 
-            scsb.InitialCatalog = databaseName;
+            connectionStringManager.InitialCatalog = databaseName;
 
-            ApplicationContext.CymeVikSettings.DbConnectionString = scsb.ConnectionString;
+            ApplicationContext.CymeVikSettings.DbConnectionString = connectionStringManager.ConnectionString;
             ApplicationContext.CymeVikSettings.Save();
         }
     }
