@@ -74,10 +74,10 @@ namespace CymeVik.Web.Services.Areas.app.Controllers {
 
         public JsonResult GetReferenceIds( int? projectId, string term ) {
             var principal = CymeVikPrincipal.Current;
-            int userId = principal.Session.CustomerId;
-            int customerId = principal.UserId;
+            int customerId = principal.Session.CustomerId;
+            int userId = principal.UserId;
 
-            List<string> referenceIds = ServiceLocator<ISubjectServices>.Instance.GetReferenceIdAutocomplete( customerId, userId, projectId, term );
+            List<string> referenceIds = ServiceLocator<ISubjectServices>.Instance.GetReferenceIdAutocomplete( userId, customerId, projectId, term );
             return this.Json( referenceIds, JsonRequestBehavior.AllowGet );
         }
 
