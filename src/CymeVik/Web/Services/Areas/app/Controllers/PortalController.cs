@@ -98,7 +98,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
         {
             var model = new OverviewModel();
             Portal portal = _portalServices.Get(portalId, true);
-            List<PortalPageHierarchicalEntity> list = _portalPageServices.GetList(portalId, true);
+            List<PortalPageHierarchicalEntity> pages = _portalPageServices.GetList(portalId, true);
             IList<EmailTemplate> templates = ServiceLocator<IEmailTemplateServices>.Instance.GetPortalTemplates(portalId);
 
             model.AllowAnonymousDataEntry= portal.AllowAnonymousDataEntry;
@@ -113,7 +113,7 @@ namespace CymeVik.Web.Services.Areas.app.Controllers
             model.PreferredUrlType= portal.PreferredUrlType;
             model.ProjectId = portal.ProjectId;
             model.EmailTemplates= templates.SortCollection("Name");
-            model.Pages= list.SortCollection("Name");
+            model.Pages= pages.SortCollection("Name");
             model.SendEncounterDueNotifications= portal.SendEncounterDueNotifications;
             model.Site= ServiceLocator<ISiteServices>.Instance.Get(portal.SiteId);
             model.UserType= portal.UserType;
