@@ -362,16 +362,16 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.VariableGroups
 
         protected void VariableList_CopyItem(int entityId, object sender, EventArgs e)
         {
-            var itemGuid = (Identity)entityId;
-            Entity.CopyVariableFromThisVariableGroup(itemGuid);
+            var variableIdentity = (Identity)entityId;
+            Entity.CopyVariableFromThisVariableGroup(variableIdentity);
             ForceDirty();
             VariableList.ReDataBind();
         }
 
         protected void VariableList_DeleteItem(int entityId, object sender, EventArgs e)
         {
-            var itemGuid = (Identity)entityId;
-            Entity.DeleteVariable(itemGuid);
+            var variableIdentity = (Identity)entityId;
+            Entity.DeleteVariable(variableIdentity);
             VariableList.ReDataBind();
         }
 
