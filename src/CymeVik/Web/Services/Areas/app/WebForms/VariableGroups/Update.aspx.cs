@@ -405,7 +405,7 @@ namespace CymeVik.Web.Services.Areas.app.WebForms.VariableGroups
             newVariable.RequiredType = RequiredType.No;
             // The new variable starts as optional with layout template type 0 until the user edits
             // it in the dialog.
-            newVariable.LayoutTemplateTypeId = 0;
+            newVariable.LayoutTemplateTypeId = (int)Business.Variables.LayoutTemplateType.UseVariableGroup;
 
             // The value is cast to int? to match the type VariableUpdate_GetData reads back from
             // the cache.
