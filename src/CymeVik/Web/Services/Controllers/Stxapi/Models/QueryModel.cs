@@ -114,7 +114,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
         #region Public Methods
         public Query ToBusinessObject(int projectId, int subjectId, int? encounterId = null)
         {
-            var query = new Query
+            return new Query
             {
                 QueryId = Id,
                 ProjectId = projectId,
@@ -128,7 +128,6 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
                 VariableId = VariableId,
                 LastUpdateDate = LastUpdateDate
             };
-            return query;
         }
         #endregion Public Methods
 
