@@ -18,7 +18,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
 
         public Query ToBusinessObject(int projectId, int subjectId)
         {
-            var query = new Query
+            return new Query
             {
                 ProjectId = projectId,
                 SubjectId = subjectId,
@@ -29,7 +29,6 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
                 Revision = Revision,
                 VariableId = VariableId
             };
-            return query;
         }
     }
 }
