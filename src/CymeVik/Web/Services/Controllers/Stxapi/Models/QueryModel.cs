@@ -87,19 +87,19 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
             DateTime? lastVariableUpdate = null;
             var i = 0;
             object prevValue = null;
-            foreach (var r in valueRevisions.OrderBy(v => v.ActionDate))
+            foreach (var revision in valueRevisions.OrderBy(v => v.ActionDate))
             {
-                if (!AreEqual(r.VariableValue, prevValue))
+                if (!AreEqual(revision.VariableValue, prevValue))
                 {
                     i++;
-                    prevValue = r.VariableValue;
+                    prevValue = revision.VariableValue;
                 }
 
-                variableRevisions.Add(new QueryVariableValueRevisionModel(r, i));
+                variableRevisions.Add(new QueryVariableValueRevisionModel(revision, i));
 
-                if (r.ActionDate != null)
+                if (revision.ActionDate != null)
                 {
-                    lastVariableUpdate = r.ActionDate;
+                    lastVariableUpdate = revision.ActionDate;
                 }
             }
 
