@@ -85,17 +85,17 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
             //-- build out audit trail
             var variableRevisions = new List<QueryVariableValueRevisionModel>();
             DateTime? lastVariableUpdate = null;
-            var i = 0;
+            var valueIndex = 0;
             object prevValue = null;
             foreach (var revision in valueRevisions.OrderBy(v => v.ActionDate))
             {
                 if (!AreEqual(revision.VariableValue, prevValue))
                 {
-                    i++;
+                    valueIndex++;
                     prevValue = revision.VariableValue;
                 }
 
-                variableRevisions.Add(new QueryVariableValueRevisionModel(revision, i));
+                variableRevisions.Add(new QueryVariableValueRevisionModel(revision, valueIndex));
 
                 if (revision.ActionDate != null)
                 {
