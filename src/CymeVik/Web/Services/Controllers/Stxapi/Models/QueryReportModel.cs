@@ -29,10 +29,10 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
 
 			Details = new List<Detail>();
 
-			foreach (var d in details)
+			foreach (var detail in details)
 			{
-				Details.Add(new Detail(d));
-				AddToSummary(summaryDictionary, d);
+				Details.Add(new Detail(detail));
+				AddToSummary(summaryDictionary, detail);
 			}
 
 			// Summaries exposes the dictionary's value collection directly instead of copying it.
