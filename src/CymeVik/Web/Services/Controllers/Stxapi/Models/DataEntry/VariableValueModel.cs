@@ -51,41 +51,41 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models.DataEntry
         public DataEntryVariableValue ToBusinessObject(Func<int, DataEntryVariableDefinition> getVariableCallback)
         {
             DataEntryVariableDefinition variable = getVariableCallback(Id);
-            DataEntryVariableValue bObj = new DataEntryVariableValue(Id, variable.VariableGroupId, variable.VariableType, variable.RequiredType);
+            DataEntryVariableValue businessObject = new DataEntryVariableValue(Id, variable.VariableGroupId, variable.VariableType, variable.RequiredType);
 
             // NULL representing no value is special
             if (Value == null)
             {
-                bObj.Value = null;
+                businessObject.Value = null;
             }
             else
             {
                 //Model.Value stored as object, in memory is Int64, JSON serialized is Int32 which messes with business rules
-                if (bObj.VariableType.HasNumericValue() && Value is long)
+                if (businessObject.VariableType.HasNumericValue() && Value is long)
                 {
                     // Integral JSON numbers arrive as long; business rules expect int, so they are
                     // narrowed here.
-                    bObj.Value = (int)Value;
+                    businessObject.Value = (int)Value;
                 }
-                else if (bObj.VariableType == VariableType.Date)
+                else if (businessObject.VariableType == VariableType.Date)
                 {
                     // serialized date values are passed as JObject for some reason
-                    bObj.Value = ((DateTime)CymeVikDate.FromJObject(Value)).Date;
+                    businessObject.Value = ((DateTime)CymeVikDate.FromJObject(Value)).Date;
                 }
-                else bObj.Value = Value;
+                else businessObject.Value = Value;
             }
 
-            bObj.ChangeReason = ChangeReason;
-            bObj.Enabled = Enabled;
-            bObj.Hidden = Hidden;
-            bObj.LastUpdateDate = LastUpdateDate;
+            businessObject.ChangeReason = ChangeReason;
+            businessObject.Enabled = Enabled;
+            businessObject.Hidden = Hidden;
+            businessObject.LastUpdateDate = LastUpdateDate;
 
             // A document is attached only for document or signature fields that carry both a
             // document id and a value.
             if (variable.VariableType.IsDocumentOrSignature() && DocumentId != null && Value != null)
-                bObj.Document = new DataEntryDocument(DocumentId.Value);
+                businessObject.Document = new DataEntryDocument(DocumentId.Value);
 
-            return bObj;
+            return businessObject;
         }
 
         public override string ToString()
