@@ -48,8 +48,7 @@ namespace CymeVik.Web.Services.Controllers.PortalApi.Models
             this.CreationDate = user.CreationDate;
             this.LastLogin = user.LastLoginDate;
             this.LastUpdateDate = user.LastUpdateDate;
-            DateTime lastPasswordChangeDate = user.LastPasswordChangeDate;
-            this.LastPasswordChange = new DateTime?(lastPasswordChangeDate);
+            this.LastPasswordChange = new DateTime?(user.LastPasswordChangeDate);
             this.AbVersion = user.AbVersion;
             this.Roles = new List<ApiUserRoleAssignmentModel>();
             foreach (UserRoleAssignment roleAssignment in user.RoleAssignments)
