@@ -27,8 +27,8 @@ namespace CymeVik.Web.Services.Core.Utils
                 return response;
             }
 
-            IEnumerable<TB> models = getData();
-            var list = convertToModel(models);
+            IEnumerable<TB> data = getData();
+            var list = convertToModel(data);
             response.SetData(list);
             return response;
         }
