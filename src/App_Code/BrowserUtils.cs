@@ -35,11 +35,11 @@ namespace App_Code
 
         public static bool IsChrome()
         {
-            HttpRequest r = HttpContext.Current.Request;
-            if (string.IsNullOrEmpty(r.UserAgent)) return false;
+            HttpRequest request = HttpContext.Current.Request;
+            if (string.IsNullOrEmpty(request.UserAgent)) return false;
             // The request reports Chrome under the Safari browser name, so the user agent text is
             // what tells the two apart; IsSafari uses the opposite test.
-            return r.Browser.Browser == "AppleMAC-Safari" && r.UserAgent.ToLower().Contains("chrome")
+            return request.Browser.Browser == "AppleMAC-Safari" && request.UserAgent.ToLower().Contains("chrome")
                    || GetEmulatedBrowser() == "chrome";
         }
 
@@ -59,44 +59,44 @@ namespace App_Code
 
         public static bool IsFirefox()
         {
-            HttpRequest r = HttpContext.Current.Request;
-            if (string.IsNullOrEmpty(r.UserAgent)) return false;
+            HttpRequest request = HttpContext.Current.Request;
+            if (string.IsNullOrEmpty(request.UserAgent)) return false;
             // The Yahoo-branded Firefox user agent counts as Firefox whatever browser name the
             // capabilities report.
-            if (r.UserAgent.Contains(YahooFirefoxUserAgentPart)) return true;
-            return r.Browser.Browser == "Firefox" || GetEmulatedBrowser() == "ff";
+            if (request.UserAgent.Contains(YahooFirefoxUserAgentPart)) return true;
+            return request.Browser.Browser == "Firefox" || GetEmulatedBrowser() == "ff";
         }
 
         public static bool IsIE()
         {
-            HttpRequest r = HttpContext.Current.Request;
-            return r.Browser.Browser == "IE" || GetEmulatedBrowser() == "ie6" || GetEmulatedBrowser() == "ie7" ||
+            HttpRequest request = HttpContext.Current.Request;
+            return request.Browser.Browser == "IE" || GetEmulatedBrowser() == "ie6" || GetEmulatedBrowser() == "ie7" ||
                    GetEmulatedBrowser() == "ie8";
         }
 
         public static bool IsIE6()
         {
-            HttpRequest r = HttpContext.Current.Request;
-            return r.Browser.Browser == "IE" && r.Browser.MajorVersion == 6 || GetEmulatedBrowser() == "ie6";
+            HttpRequest request = HttpContext.Current.Request;
+            return request.Browser.Browser == "IE" && request.Browser.MajorVersion == 6 || GetEmulatedBrowser() == "ie6";
         }
 
         public static bool IsIE7()
         {
-            HttpRequest r = HttpContext.Current.Request;
-            return r.Browser.Browser == "IE" && r.Browser.MajorVersion == 7 || GetEmulatedBrowser() == "ie7";
+            HttpRequest request = HttpContext.Current.Request;
+            return request.Browser.Browser == "IE" && request.Browser.MajorVersion == 7 || GetEmulatedBrowser() == "ie7";
         }
 
         public static bool IsIE8()
         {
-            HttpRequest r = HttpContext.Current.Request;
-            return r.Browser.Browser == "IE" && r.Browser.MajorVersion == 8 || GetEmulatedBrowser() == "ie8";
+            HttpRequest request = HttpContext.Current.Request;
+            return request.Browser.Browser == "IE" && request.Browser.MajorVersion == 8 || GetEmulatedBrowser() == "ie8";
         }
 
         public static bool IsSafari()
         {
-            HttpRequest r = HttpContext.Current.Request;
-            if (string.IsNullOrEmpty(r.UserAgent)) return false;
-            return r.Browser.Browser == "AppleMAC-Safari" && !r.UserAgent.ToLower().Contains("chrome")
+            HttpRequest request = HttpContext.Current.Request;
+            if (string.IsNullOrEmpty(request.UserAgent)) return false;
+            return request.Browser.Browser == "AppleMAC-Safari" && !request.UserAgent.ToLower().Contains("chrome")
                    || GetEmulatedBrowser() == "safari";
         }
 
@@ -143,13 +143,13 @@ namespace App_Code
         /// </summary>
         public static bool IsIPhoneOrIPad()
         {
-            HttpRequest r = HttpContext.Current.Request;
+            HttpRequest request = HttpContext.Current.Request;
             string emu = GetEmulatedBrowser();
             if (emu == "iphone" || emu == "ipad")
                 return true;
-            if (string.IsNullOrEmpty(r.UserAgent))
+            if (string.IsNullOrEmpty(request.UserAgent))
                 return false;
-            string ua = r.UserAgent.ToLower();
+            string ua = request.UserAgent.ToLower();
             if (ua.Contains("iphone") || ua.Contains("ipad"))
                 return true;
             return false;
