@@ -144,8 +144,8 @@ namespace App_Code
         public static bool IsIPhoneOrIPad()
         {
             HttpRequest request = HttpContext.Current.Request;
-            string emu = GetEmulatedBrowser();
-            if (emu == "iphone" || emu == "ipad")
+            string emulatedBrowser = GetEmulatedBrowser();
+            if (emulatedBrowser == "iphone" || emulatedBrowser == "ipad")
                 return true;
             if (string.IsNullOrEmpty(request.UserAgent))
                 return false;
