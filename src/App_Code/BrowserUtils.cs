@@ -149,8 +149,8 @@ namespace App_Code
                 return true;
             if (string.IsNullOrEmpty(request.UserAgent))
                 return false;
-            string ua = request.UserAgent.ToLower();
-            if (ua.Contains("iphone") || ua.Contains("ipad"))
+            string userAgent = request.UserAgent.ToLower();
+            if (userAgent.Contains("iphone") || userAgent.Contains("ipad"))
                 return true;
             return false;
         }
