@@ -86,10 +86,10 @@ namespace CymeVik.Web.App.VariableGroups
             {
                 // A separate DataCache built on the global parameters plus the group identity
                 // keeps this lookup apart from the session cache.
-                var globalThings = context.GetGlobalParameters();
+                var globalParameters = context.GetGlobalParameters();
                 // A missing "EntityId" adds a null identity rather than skipping the entry.
-                globalThings.Add("VariableGroupIdentity", requestParameters.Get<int?>("EntityId"));
-                var cacheProvider = new DataCache { Parameters = globalThings };
+                globalParameters.Add("VariableGroupIdentity", requestParameters.Get<int?>("EntityId"));
+                var cacheProvider = new DataCache { Parameters = globalParameters };
                 _variableGroup = cacheProvider.GetCachedObject<int, Identity, VariableGroup>(
                     VariableGroupsDataLoaders.GetVariableGroup, true);
                 Provider =
