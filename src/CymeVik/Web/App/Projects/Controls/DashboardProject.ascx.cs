@@ -40,9 +40,9 @@ namespace CymeVik.Web.App.Projects.Controls
                 int? maxEnrollment = Dashboard.GetMaxEnrollment(Project);
 
                 // Shows "-" when no limit applies.
-                string maxMax = !maxEnrollment.HasValue ? "-" : maxEnrollment.ToString();
+                string maxEnrollmentText = !maxEnrollment.HasValue ? "-" : maxEnrollment.ToString();
 
-                string summary = TotalRow.Enrolled + " / " + maxMax;
+                string summary = TotalRow.Enrolled + " / " + maxEnrollmentText;
 
                 // Nullable arithmetic gives null when maxEnrollment is null, so the percentage is
                 // left out. For example, 45 enrolled of 120 gives 37.5, which Math.Round makes 38:
