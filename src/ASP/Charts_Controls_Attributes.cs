@@ -114,18 +114,18 @@ namespace ASP
 
     public override void Save()
     {
-      var def = Entity;
+      var chartDefinition = Entity;
 
-      def.ChartDefinitionName = Name.Text; 
-      def.Description = Description.Text;
-      def.Code = Code.Text;
+      chartDefinition.ChartDefinitionName = Name.Text; 
+      chartDefinition.Description = Description.Text;
+      chartDefinition.Code = Code.Text;
 
-      if (def.DataViewDefinitionId != TypeConvert.ChangeType<int>(DataViewDrop.SelectedValue))
+      if (chartDefinition.DataViewDefinitionId != TypeConvert.ChangeType<int>(DataViewDrop.SelectedValue))
       {
         //the data view changed, throw away the data item definitions
-        def.ChartItemDefinitionList.Clear();
+        chartDefinition.ChartItemDefinitionList.Clear();
         DataCache.Remove(WorkspaceDataLoaders.DataView);
-        def.DataViewDefinitionId = TypeConvert.ChangeType<int>(DataViewDrop.SelectedValue);
+        chartDefinition.DataViewDefinitionId = TypeConvert.ChangeType<int>(DataViewDrop.SelectedValue);
       }
     }
 	}
