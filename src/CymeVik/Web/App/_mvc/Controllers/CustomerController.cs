@@ -23,15 +23,15 @@ namespace CymeVik.Web.App._mvc.Controllers
         {
             var customers = ServiceLocator<ICustomerServices>.Instance.GetCustomers();
 
-            var cp = 0;
+            var pageIndex = 0;
             if (page.HasValue && page.Value > 0)
             {
-                cp = page.Value - 1;
+                pageIndex = page.Value - 1;
             }
 
             var numberOfItemsPerPage = ContextManager.Current.SessionManager.UserPreference.NumberOfItemsPerPage;
 
-            customers = customers.Skip(cp * numberOfItemsPerPage).Take(numberOfItemsPerPage).ToList();
+            customers = customers.Skip(pageIndex * numberOfItemsPerPage).Take(numberOfItemsPerPage).ToList();
 
             return PartialView("List", customers);
         }
