@@ -77,10 +77,10 @@ public partial class DataViews_Controls_ComponentSelector : EntityUserControl<Da
     private void RebindAggregationMethodList()
     {
         IDictionary<string, string> dictionary = null;
-        int? num = TypeConvert.ChangeType<int?>(RowsDrop.SelectedValue);
-        if (num.HasValue)
+        int? outputVariableId = TypeConvert.ChangeType<int?>(RowsDrop.SelectedValue);
+        if (outputVariableId.HasValue)
         {
-            dictionary = FilterAggregationMethods(num.Value, MetaData, _allAggregationMethods, OutputVariableIdsUsedAsDataViewLevelGroupBys);
+            dictionary = FilterAggregationMethods(outputVariableId.Value, MetaData, _allAggregationMethods, OutputVariableIdsUsedAsDataViewLevelGroupBys);
         }
         AggregationMethodDrop.Items.Clear();
         ResourceListUtils.PopulateList(AggregationMethodDrop, dictionary, ListItemSort.Value);
