@@ -300,13 +300,13 @@ public partial class DataViews_Controls_ComponentSelector : EntityUserControl<Da
         {
             if (_outputVariableIdsUsedAsItemLevelGroupBys == null)
             {
-                List<int> arr = new List<int>();
+                List<int> itemLevelGroupByIds = new List<int>();
                 foreach (var item in Entity.Items)
                 {
                     var gbs = item.GroupByOutputVariableList.Select(gb => gb.DataSetOutputVariableId);
-                    arr.AddRange(gbs);
+                    itemLevelGroupByIds.AddRange(gbs);
                 }
-                _outputVariableIdsUsedAsItemLevelGroupBys = arr;
+                _outputVariableIdsUsedAsItemLevelGroupBys = itemLevelGroupByIds;
             }
             return _outputVariableIdsUsedAsItemLevelGroupBys;
         }
