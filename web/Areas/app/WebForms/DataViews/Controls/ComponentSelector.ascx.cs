@@ -303,8 +303,8 @@ public partial class DataViews_Controls_ComponentSelector : EntityUserControl<Da
                 List<int> itemLevelGroupByIds = new List<int>();
                 foreach (var item in Entity.Items)
                 {
-                    var gbs = item.GroupByOutputVariableList.Select(gb => gb.DataSetOutputVariableId);
-                    itemLevelGroupByIds.AddRange(gbs);
+                    var itemGroupByIds = item.GroupByOutputVariableList.Select(gb => gb.DataSetOutputVariableId);
+                    itemLevelGroupByIds.AddRange(itemGroupByIds);
                 }
                 _outputVariableIdsUsedAsItemLevelGroupBys = itemLevelGroupByIds;
             }
