@@ -42,12 +42,12 @@ namespace CymeVik.Web.App._mvc.Models.SubjectSearch
             // null.
             get
             {
-                var ser = new JsonSerializer();
-                ser.Converters.Add(new EncryptedValueJsonConverter());
+                var serializer = new JsonSerializer();
+                serializer.Converters.Add(new EncryptedValueJsonConverter());
                 var sb = new StringBuilder();
                 var sw = new StringWriter(sb);
 
-                ser.Serialize(sw, Variables);
+                serializer.Serialize(sw, Variables);
 
                 return sb.ToString();
             }
