@@ -60,9 +60,9 @@ public class Errors_Controls_DefaultHandler : BaseErrorHandler
 
         if (toDisplay is CymeVikException)
         {
-            CymeVikException ste = (CymeVikException)toDisplay;
+            CymeVikException cymeVikException = (CymeVikException)toDisplay;
             
-            ValidationMessage message = ste.ValidationMessage;
+            ValidationMessage message = cymeVikException.ValidationMessage;
             _errorMessage = message.GetErrorMessage();
         }
         else
