@@ -52,8 +52,8 @@ namespace CymeVik.Web.App.Variables.Controls
             if (!DataCache.Contains(SearcherDataLoaders.CopyVariable))
             {
                 bool showTemplate = ProjectId.HasValue && ProjectId.Value == projectId;
-                ISearcher vfs = ProjectSearcherManager.CopyVariableSearcher(CustomerId, projectId, showTemplate);
-                DataCache.AddCachedObject(SearcherDataLoaders.CopyVariable, vfs);
+                ISearcher searcher = ProjectSearcherManager.CopyVariableSearcher(CustomerId, projectId, showTemplate);
+                DataCache.AddCachedObject(SearcherDataLoaders.CopyVariable, searcher);
             }
         }
 
