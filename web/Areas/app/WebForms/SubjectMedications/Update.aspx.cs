@@ -78,17 +78,17 @@ public class SubjectMedications_Update : UpdateEntityBasePage<SubjectMedication>
 
     protected override SubjectMedication GetEntity()
     {
-        Function<int, int, SubjectMedication> ma = SubjectMedicationDataLoaders.SubjectMedication;
+        Function<int, int, SubjectMedication> loader = SubjectMedicationDataLoaders.SubjectMedication;
         // For a new record a blank medication for the subject given in the page parameters is put
         // in the cache, so the same cached object is edited across postbacks.
-        if(IsNewEntity(ma))
+        if(IsNewEntity(loader))
         {
             var subjectId = PageParameters.Get<int>("SubjectId");
             var subjectMedication=new SubjectMedication(UserId, subjectId);
-            DataCache.AddCachedObject(ma, subjectMedication);
+            DataCache.AddCachedObject(loader, subjectMedication);
         }
 
-        return DataCache.GetCachedObject(ma, true);
+        return DataCache.GetCachedObject(loader, true);
     }
 
     #endregion
