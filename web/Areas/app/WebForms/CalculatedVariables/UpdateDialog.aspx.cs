@@ -78,8 +78,7 @@ public partial class CalculatedVariables_UpdateDialog : PopupUpdateEntityBasePag
 
 	protected override IDictionary GetDataCacheParameters()
 	{
-		IDictionary rc = ContextManager.Current.GetGlobalParameters();
-		return rc;
+		return ContextManager.Current.GetGlobalParameters();
 	}
 
 	protected override DataSetOutputVariableCalculated GetEntity()
