@@ -54,8 +54,8 @@ public class Reports_Default : BasePage, IProjectSelector
         // rebinds read the cached list.
         if (!this.DataCache.Contains("Reports"))
         {
-            ReportManager rm = new ReportManager();
-            this.DataCache.AddCachedObject("Reports", rm.GetReports(this.ProjectValue));
+            ReportManager reportManager = new ReportManager();
+            this.DataCache.AddCachedObject("Reports", reportManager.GetReports(this.ProjectValue));
         }
 
         return this.DataCache.GetCachedObject<List<IDescriptiveEntity>>("Reports");
