@@ -57,22 +57,22 @@ public class Tasks_Controls_Attributes : UpdateEntityUserControl<Task>
     {
         get
         {
-            UserSecurityContext ac = CymeVikPrincipal.Current.SecurityContext;
+            UserSecurityContext securityContext = CymeVikPrincipal.Current.SecurityContext;
             // Any other task type falls back to every project the user holds a role in.
-            IList<int> roles = ac.GetProjectIds(CustomerId);
+            IList<int> roles = securityContext.GetProjectIds(CustomerId);
 
             if (TaskType == TaskType.Subject)
             {
                 // A project with both subject roles is listed once.
-                roles = ac.GetProjectIds(CustomerId, UserPermission.SubjectManagement, UserPermission.SubjectManagementSecondary);
+                roles = securityContext.GetProjectIds(CustomerId, UserPermission.SubjectManagement, UserPermission.SubjectManagementSecondary);
             }
             else if (TaskType == TaskType.Project)
             {
-                roles = ac.GetProjectIds(CustomerId, UserPermission.DataSetManagement);
+                roles = securityContext.GetProjectIds(CustomerId, UserPermission.DataSetManagement);
             }
             else if (TaskType == TaskType.Workspace)
             {
-                roles = ac.GetProjectIds(CustomerId);
+                roles = securityContext.GetProjectIds(CustomerId);
             }
             return ProjectValueCache.GetValueList(roles);
         }
