@@ -59,22 +59,22 @@ public class Tasks_Controls_Attributes : UpdateEntityUserControl<Task>
         {
             UserSecurityContext securityContext = CymeVikPrincipal.Current.SecurityContext;
             // Any other task type falls back to every project the user holds a role in.
-            IList<int> roles = securityContext.GetProjectIds(CustomerId);
+            IList<int> projectIds = securityContext.GetProjectIds(CustomerId);
 
             if (TaskType == TaskType.Subject)
             {
                 // A project with both subject roles is listed once.
-                roles = securityContext.GetProjectIds(CustomerId, UserPermission.SubjectManagement, UserPermission.SubjectManagementSecondary);
+                projectIds = securityContext.GetProjectIds(CustomerId, UserPermission.SubjectManagement, UserPermission.SubjectManagementSecondary);
             }
             else if (TaskType == TaskType.Project)
             {
-                roles = securityContext.GetProjectIds(CustomerId, UserPermission.DataSetManagement);
+                projectIds = securityContext.GetProjectIds(CustomerId, UserPermission.DataSetManagement);
             }
             else if (TaskType == TaskType.Workspace)
             {
-                roles = securityContext.GetProjectIds(CustomerId);
+                projectIds = securityContext.GetProjectIds(CustomerId);
             }
-            return ProjectValueCache.GetValueList(roles);
+            return ProjectValueCache.GetValueList(projectIds);
         }
     }
     #endregion
