@@ -161,8 +161,8 @@ public class Projects_Controls_ProjectSiteRoleTree : EntityUserControl<User> {
         // A level 1 node is a site under a role node: the parent's value is the role id and this
         // node's value is the site id.
         if ( e.Node.Level == 1 ) {
-            var role = (RadTreeNode)e.Node.Parent;
-            int roleId = role.Value.ChangeType<int>();
+            var roleNode = (RadTreeNode)e.Node.Parent;
+            int roleId = roleNode.Value.ChangeType<int>();
             int siteId = e.Node.Value.ChangeType<int>();
 
             var userRole = UserRole.GetSystemRole(roleId);
@@ -170,7 +170,7 @@ public class Projects_Controls_ProjectSiteRoleTree : EntityUserControl<User> {
 
             // Re-derives the parent role's check state from its site children after one site
             // changes.
-            ControlUtils.CorrectNodeForChildren(role);
+            ControlUtils.CorrectNodeForChildren(roleNode);
             return;
         }
 
