@@ -174,23 +174,23 @@ public class Projects_Controls_ProjectSiteRoleTree : EntityUserControl<User> {
             return;
         }
 
-        UserRole role1 = UserRole.GetSystemRole( e.Node.Value.ChangeType<int>() );
+        UserRole role = UserRole.GetSystemRole( e.Node.Value.ChangeType<int>() );
 
-        if ( role1.RoleType == RoleType.Project ) {
-            user.SetProjectRole(role1, base.ProjectId.Value, e.Node.Checked);
+        if ( role.RoleType == RoleType.Project ) {
+            user.SetProjectRole(role, base.ProjectId.Value, e.Node.Checked);
             return;
-        } else if ( role1.RoleType == RoleType.ProjectSite ) {
+        } else if ( role.RoleType == RoleType.ProjectSite ) {
             // Checking a project-site role node grants or revokes it for every site of the
             // project, then sets the child boxes to match.
             foreach ( var site in this.Sites ) {
-                user.SetProjectSiteRole( role1, base.ProjectId.Value, site.SiteId, e.Node.Checked );
+                user.SetProjectSiteRole( role, base.ProjectId.Value, site.SiteId, e.Node.Checked );
             }
 
             ControlUtils.CorrectChildrenForNode(e.Node);
             return;
         }
 
-        throw new Exception( "Should never get here for role: " + role1 );
+        throw new Exception( "Should never get here for role: " + role );
 
     }
 }
