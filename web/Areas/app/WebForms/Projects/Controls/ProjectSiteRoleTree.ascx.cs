@@ -107,13 +107,13 @@ public class Projects_Controls_ProjectSiteRoleTree : EntityUserControl<User> {
         string image = ResourceContext.ResourceProvider.GetImage(ResourceType.Images, "Site", ImageResolution.R16);
 
         foreach (var site in this.Sites) {
-            var n = new RadTreeNode(site.SiteName, site.SiteId.ToString(CultureInfo.InvariantCulture)) {
+            var siteNode = new RadTreeNode(site.SiteName, site.SiteId.ToString(CultureInfo.InvariantCulture)) {
                 Checked = user.HasRole(role, base.ProjectId, site.SiteId),
                 Value = site.SiteId.ToString(CultureInfo.InvariantCulture),
                 ImageUrl = image
             };
 
-            node.Nodes.Add(n);
+            node.Nodes.Add(siteNode);
         }
     }
 
