@@ -85,10 +85,10 @@ namespace CymeVik.Web.App.OutputIntervalGroups.Controls {
                     return;
                 }
 
-                OutputIntervalGroupInterval interval2 = new OutputIntervalGroupInterval {
+                OutputIntervalGroupInterval intervalLink = new OutputIntervalGroupInterval {
                                                                                             IntervalId = intervalId
                                                                                         };
-                outputIntervalGroup.OutputIntervalGroupIntervalList.Add(interval2);
+                outputIntervalGroup.OutputIntervalGroupIntervalList.Add(intervalLink);
             }
             MarkOneIntervalAsIncluded(IntervalsInProject, intervalId, true);
         }
