@@ -73,10 +73,10 @@ public class OutputIntervals_Controls_Attributes : UpdateEntityUserControl<Outpu
             this.TimeUnitsFromBaselineGreaterThanZero.Enabled = !this.IsBaseline.Checked;
 
         // This turns off HideableRequiredInput non-rfv attributes
-        var x = this.FindAllChildren<RequiredFieldValidator>().ToArray();
+        var requiredFieldValidators = this.FindAllChildren<RequiredFieldValidator>().ToArray();
         // These validators stay disabled only until OnPreRender turns them back on. The two loops
         // must stay paired, or the required checks stay off on the rendered page.
-        foreach (RequiredFieldValidator requiredFieldValidator in x)
+        foreach (RequiredFieldValidator requiredFieldValidator in requiredFieldValidators)
         {
             requiredFieldValidator.Enabled = false;
         }
@@ -144,8 +144,8 @@ public class OutputIntervals_Controls_Attributes : UpdateEntityUserControl<Outpu
     protected override void OnPreRender(EventArgs e)
     {
         // This turns back on HideableRequiredInput non-rfv attributes
-        var x = this.FindAllChildren<RequiredFieldValidator>().ToArray();
-        foreach (RequiredFieldValidator requiredFieldValidator in x)
+        var requiredFieldValidators = this.FindAllChildren<RequiredFieldValidator>().ToArray();
+        foreach (RequiredFieldValidator requiredFieldValidator in requiredFieldValidators)
         {
             requiredFieldValidator.Enabled = true;
         }
