@@ -47,13 +47,13 @@ public partial class Randomizations_Controls_Attributes : UpdateEntityUserContro
         // An empty seed box converts to null rather than zero.
         int? randomizationSeed = TypeConvert.ChangeType<int?>(RandomNumberSeed.Text);
 
-        RandomizationConfiguration d = Entity;
-        d.BlindingMethod = TypeConvert.ChangeType<BlindingMethod>(BlindingMethod.SelectedValue);
-        d.RandomizationIdTemplate = RandomizationIdFormat.Text;
-        d.RandomizationSeed = randomizationSeed;
-        d.RandomizationMethod = TypeConvert.ChangeType<RandomizationMethod>(RandomizationMethod.SelectedValue);
-        d.BlockSizeList = BlockSize.Text;
-        d.IsSiteSpecific = IsSiteSpecific.Checked;
+        RandomizationConfiguration configuration = Entity;
+        configuration.BlindingMethod = TypeConvert.ChangeType<BlindingMethod>(BlindingMethod.SelectedValue);
+        configuration.RandomizationIdTemplate = RandomizationIdFormat.Text;
+        configuration.RandomizationSeed = randomizationSeed;
+        configuration.RandomizationMethod = TypeConvert.ChangeType<RandomizationMethod>(RandomizationMethod.SelectedValue);
+        configuration.BlockSizeList = BlockSize.Text;
+        configuration.IsSiteSpecific = IsSiteSpecific.Checked;
         
     }
     /// <summary>
