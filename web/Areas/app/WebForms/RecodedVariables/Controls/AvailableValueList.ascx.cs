@@ -31,9 +31,9 @@ public class RecodedVariables_Controls_AvailableValueList : ListUserControl<Vari
 
     public void AddElements(RecodedVariableValue recodedVariable)
     {
-        foreach (ListViewDataItem ivi in ListView.Items)
+        foreach (ListViewDataItem item in ListView.Items)
         {
-            CheckBox cb = (CheckBox)ivi.FindControl("Included");
+            CheckBox cb = (CheckBox)item.FindControl("Included");
 
             // Only ticked rows become elements; if none are ticked, nothing is added, which is why
             // callers can check IsAtLeastOnePickListElementChecked first.
@@ -55,9 +55,9 @@ public class RecodedVariables_Controls_AvailableValueList : ListUserControl<Vari
     {
         get
         {
-            foreach (ListViewDataItem ivi in ListView.Items)
+            foreach (ListViewDataItem item in ListView.Items)
             {
-                CheckBox cb = (CheckBox)ivi.FindControl("Included");
+                CheckBox cb = (CheckBox)item.FindControl("Included");
 
                 if (cb.Checked)
                 {
