@@ -65,8 +65,7 @@ namespace App_Code.Controls
                     // neighbouring bins that round alike get identical labels.
                     var rounded = Math.Round(bin.Start, 1);
                     histogramSeries.AddItem(new ChartSeriesItem(bin.Value));
-                    var strVal = rounded.ToString();
-                    PlotArea.XAxis.AddItem(strVal);
+                    PlotArea.XAxis.AddItem(rounded.ToString());
                 }
             }
         }
