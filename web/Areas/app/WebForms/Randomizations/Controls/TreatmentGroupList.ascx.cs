@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using CymeVik.Business.Randomizers;
+using CymeVik.Common.Core.Constants;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Web.UI.App_Code;
 using CymeVik.Web.UI.Controls.Buttons;
@@ -62,7 +63,7 @@ public class Randomizations_Controls_TreatmentGroupList : UpdateEntityUserContro
         {
             // Only the first message's id is checked. When it matches either id, the page still
             // lets the user switch tabs.
-            if (((int)errorMessages[0].ErrorMessageId == 401026) || ((int)errorMessages[0].ErrorMessageId == 401025))
+            if ((errorMessages[0].ErrorMessageId == ErrorCode.BlockSizeWrongMultiple) || (errorMessages[0].ErrorMessageId == ErrorCode.BlockSizeTooSmall))
                 ((UpdateEntityBasePage)Page).AllowTabChangeWithErrors = true;
             Page.Validators.Add(new FailedValidation(errorMessages));
             return false;
