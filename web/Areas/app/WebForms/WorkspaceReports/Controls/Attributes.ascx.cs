@@ -58,8 +58,7 @@ public partial class WorkspaceReports_Controls_Attributes : UpdateEntityUserCont
                 return string.Empty;
             }
             var projectId = report.ProjectId.Value;
-            var result = ServiceLocator<ICacheServices>.Instance.GetProjectValue(projectId).Name;
-            return result;
+            return ServiceLocator<ICacheServices>.Instance.GetProjectValue(projectId).Name;
         }
     }
 
