@@ -41,8 +41,7 @@ public partial class Workbench_Default : BasePage, IProjectSelector
 
     protected override IDictionary GetDataCacheParameters()
     {
-        var globalParameters = ContextManager.Current.GetGlobalParameters();
-        return globalParameters;
+        return ContextManager.Current.GetGlobalParameters();
     }
 
     protected List<DisplayWorkspace> GetData_Workspaces()
