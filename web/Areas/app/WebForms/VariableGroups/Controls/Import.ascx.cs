@@ -25,8 +25,7 @@ public partial class VariableGroups_Controls_Import : BaseUserControl
     {
         get
         {
-            var projects = DataCache.GetCachedObject<int, int, ProjectDataSet.ProjectDataTable>(ProjectDataLoaders.AllProjectsForCopy);
-            return projects;
+            return DataCache.GetCachedObject<int, int, ProjectDataSet.ProjectDataTable>(ProjectDataLoaders.AllProjectsForCopy);
         }
     }
 
