@@ -182,8 +182,7 @@ public partial class Variables_SelectUniversals : UpdateEntityBasePage<CymeVik.B
 
 	protected override IDictionary GetDataCacheParameters()
 	{
-		var globalParameters = ContextManager.Current.GetGlobalParameters();
-		return globalParameters;
+		return ContextManager.Current.GetGlobalParameters();
 	}
 
 	protected override CymeVik.Business.ProjectsNS.Project GetEntity()
@@ -238,8 +237,7 @@ public partial class Variables_SelectUniversals : UpdateEntityBasePage<CymeVik.B
 
     protected ISearcher VariableFinder_GetData()
     {
-        var result = DataCache.GetCachedObject<int, int, ISearcher>(SearcherDataLoaders.UniversalSubjectVariable);
-        return result;
+        return DataCache.GetCachedObject<int, int, ISearcher>(SearcherDataLoaders.UniversalSubjectVariable);
     }
 
     protected bool VariableFinder_IsUnSelectable(int entityId, VariableFinderSearchType searchtype, MedicationEntityGroup entitygroup, int? intervalId)
