@@ -112,8 +112,7 @@ public partial class WorkspaceReports_Update : UpdateEntityBasePage<ReportDefini
 
     protected ReportDefinition Attributes_GetData()
     {
-        var entity = Entity;
-        return entity;
+        return Entity;
 	}
 
 	#endregion
@@ -220,8 +219,7 @@ public partial class WorkspaceReports_Update : UpdateEntityBasePage<ReportDefini
 
     protected IPdfOptions Options_GetData()
     {
-        var entity = Entity;
-        return entity;
+        return Entity;
     }
 
     #endregion
@@ -230,8 +228,7 @@ public partial class WorkspaceReports_Update : UpdateEntityBasePage<ReportDefini
 
     protected IPdfHeader Header_GetData()
     {
-        var entity = Entity;
-        return entity;
+        return Entity;
     }
 
     #endregion
@@ -240,8 +237,7 @@ public partial class WorkspaceReports_Update : UpdateEntityBasePage<ReportDefini
 
     protected IPdfFooter Footer_GetData()
     {
-        var entity = Entity;
-        return entity;
+        return Entity;
     }
 
     #endregion
