@@ -107,8 +107,7 @@ namespace ASP
       {
         DataCache.Parameters["workspaceId"] = Entity.WorkspaceId;
 
-        var entities = DataCache.GetCachedObject<int, List<DataViewDefinitionForDisplay>>(WorkspaceDataLoaders.DataViewList).Cast<IEntity>().ToList();
-        return entities;
+        return DataCache.GetCachedObject<int, List<DataViewDefinitionForDisplay>>(WorkspaceDataLoaders.DataViewList).Cast<IEntity>().ToList();
       }
     }
 
