@@ -16,8 +16,7 @@ public partial class Charts_Controls_Attributes : UpdateEntityUserControl<ChartD
         {
             // The list loader is keyed on this parameter, so it must be set before the fetch.
             base.SessionManager.DataCache.Parameters["workspaceId"] = base.Entity.WorkspaceId;
-            var dataViews = base.DataCache.GetCachedObject<int, List<DataViewDefinitionForDisplay>>(WorkspaceDataLoaders.DataViewList).Cast<IEntity>().ToList();
-            return dataViews;
+            return base.DataCache.GetCachedObject<int, List<DataViewDefinitionForDisplay>>(WorkspaceDataLoaders.DataViewList).Cast<IEntity>().ToList();
         }
     }
     #endregion
