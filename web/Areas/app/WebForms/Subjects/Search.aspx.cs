@@ -154,7 +154,6 @@ public partial class Subjects_Search : Core.Pages.BasePage, IProjectSelector
 
     protected override IDictionary GetDataCacheParameters()
     {
-        var parameters = Core.ContextManager.Current.GetGlobalParameters();
-        return parameters;
+        return Core.ContextManager.Current.GetGlobalParameters();
     }
 }
