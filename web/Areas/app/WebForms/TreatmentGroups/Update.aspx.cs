@@ -69,8 +69,7 @@ public partial class TreatmentGroups_Update : UpdateEntityBasePage<TreatmentGrou
     protected RandomizationConfiguration GetParent()
     {
         Function<int, int, RandomizationConfiguration> loader = RandomizationDataLoaders.RandomizationConfiguration;
-        var parent = DataCache.GetCachedObject(loader, true);
-        return parent;
+        return DataCache.GetCachedObject(loader, true);
     }
 
 
