@@ -80,7 +80,7 @@ public class RecodedVariables_UpdateDialog : PopupUpdateEntityBasePage<DataSetOu
                 DataSetOutputVariableRecoded recodedVariable = DataSet.CreateRecodedVariable(variableId);
                 // For example, a source code of AGE gives the export name AGE_recoded.
                 recodedVariable.OutputVariable.DataExportName = variable.Code + "_recoded";
-                recodedVariableId = (int?)recodedVariable.OutputVariable.DataSetOutputVariableId;
+                recodedVariableId = recodedVariable.OutputVariable.DataSetOutputVariableId;
             }
 
             DataCache.AddCachedObject(CacheKey, DataSet.GetRecodedVariable((int)recodedVariableId));
