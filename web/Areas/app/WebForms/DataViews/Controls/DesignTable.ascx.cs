@@ -14,7 +14,7 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.Core.UserControls;
 using CymeVik.Web.UI.DataLoaders;
-using CUT = CymeVik.Web.UI.Utils.ControlUtils;
+using ControlUtils = CymeVik.Web.UI.Utils.ControlUtils;
 
 public partial class DataViews_Controls_DesignTable : UpdateEntityUserControl<DataViewDefinition>
 {
@@ -196,7 +196,7 @@ public partial class DataViews_Controls_DesignTable : UpdateEntityUserControl<Da
         // change the display order of the rows
         foreach (ListViewDataItem row in RowListView.Items)
         {
-            int definitionId = CUT.GetDataKey<int>(RowListView, row, 0);
+            int definitionId = ControlUtils.GetDataKey<int>(RowListView, row, 0);
             var displayOrder = (TextBox)row.FindControl("DisplayOrder");
             var itemDefinition = Entity.DataViewItemDefinitionList.Single(v => v.DataViewItemDefinitionId == definitionId);
             itemDefinition.DisplayOrderNew = TypeConvert.ChangeType<double>(displayOrder.Text);
