@@ -32,7 +32,7 @@ namespace CymeVik.Web.App._mvc.Models.Account
         {
             var results = new List<ValidationResult>();
 
-            ReflectionHelper<ChangePasswordModel> rh = new ReflectionHelper<ChangePasswordModel>();
+            ReflectionHelper<ChangePasswordModel> helper = new ReflectionHelper<ChangePasswordModel>();
 
             // The user must exist and have a PrimaryCustomerId; .Value throws when it is null.
             var user = ServiceLocator<Business.Services.IUserServices>.Instance.Get(UserId, false);
@@ -41,7 +41,7 @@ namespace CymeVik.Web.App._mvc.Models.Account
             // accepted.
             if (this.NewPassword.Length < customer.PasswordRules.MinimumLength)
             {
-                results.AddErrorMessage(rh.PN(v => v.NewPassword),
+                results.AddErrorMessage(helper.PN(v => v.NewPassword),
                     ErrorCode.PasswordMinLength, customer.PasswordRules.MinimumLength);
             }
 
