@@ -39,7 +39,7 @@ namespace CymeVik.Web.App._mvc.Models.Subject
 
         protected override IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
-            var rh = new ReflectionHelper<UpdateIdentityModel>();
+            var helper = new ReflectionHelper<UpdateIdentityModel>();
             var errors = new List<ValidationResult>();
 
             var customer = CymeVikPrincipal.Current.Session.Customer;
@@ -48,7 +48,7 @@ namespace CymeVik.Web.App._mvc.Models.Subject
             // set. Existing subjects are checked only when it is not set.
             if (GenerateReferenceId == false || SubjectId == null)
             {
-                var referenceId = rh.PN(v => v.ReferenceId);
+                var referenceId = helper.PN(v => v.ReferenceId);
 
                 if (String.IsNullOrEmpty(ReferenceId))
                 {
