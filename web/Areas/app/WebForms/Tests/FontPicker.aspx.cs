@@ -23,8 +23,8 @@ public partial class Tests_FontPicker : System.Web.UI.Page
     protected void OnChanged(object sender, EventArgs e)
     {
         // The cast assumes this handler is only attached to a FontInfoSelector.
-        FontInfoSelector fSel = (FontInfoSelector)sender;
-        FontInfo font = fSel.FontInfo;
+        FontInfoSelector fontInfoSelector = (FontInfoSelector)sender;
+        FontInfo font = fontInfoSelector.FontInfo;
 
         Results.Controls.Add(new LiteralControl("Font Name: " + font.FontName + "<br>"));
         Results.Controls.Add(new LiteralControl("Font Size: " + font.Size + "<br>"));
