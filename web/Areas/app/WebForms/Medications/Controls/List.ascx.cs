@@ -39,8 +39,8 @@ public partial class Medications_Controls_List : ListUserControl<MedicationDataS
 	/// Kept in ViewState so the setting lasts across postbacks. Unset reads as false.
 	/// </summary>
 	public bool AllowImport { get {
-        object obj = this.ViewState["AllowImport"];
-        return (obj == null ? false : (bool)obj);
+        object storedValue = this.ViewState["AllowImport"];
+        return (storedValue == null ? false : (bool)storedValue);
     } set { this.ViewState["AllowImport"] = value; } }
 
 	public override ListViewDecorator GetListView() {
