@@ -73,10 +73,10 @@ public class SubjectMedications_History : EntityBasePage<AuditLogDataSet.Subject
         var oldFieldName = "Old" + fieldName;
         var newFieldName = "New" + fieldName;
         
-        object value1 = null;
+        object oldValue = null;
         if (!row.IsNull(oldFieldName))
         {
-            value1 = row[oldFieldName];
+            oldValue = row[oldFieldName];
         }
 
         object value2 = null;
@@ -87,25 +87,25 @@ public class SubjectMedications_History : EntityBasePage<AuditLogDataSet.Subject
 
         // An "Added" row has no old value, so a newly set field is not highlighted; without this
         // check every field of an added record would show as changed.
-        if (row.ActionTaken == "Added" && value1 == null && value2 != null)
+        if (row.ActionTaken == "Added" && oldValue == null && value2 != null)
         {
             return "";
         }
 
-        if (value1 == null && value2 == null)
+        if (oldValue == null && value2 == null)
         {
             return "";
         }
 
         // Exactly one side null means the value was set or cleared, which counts as a change.
-        if (value1 == null || value2 == null)
+        if (oldValue == null || value2 == null)
         {
             return "Highlight";
         }
 
         // Values are compared with Equals on the boxed column values, so the same number or text
         // in both columns is not highlighted.
-        if (!value1.Equals(value2))
+        if (!oldValue.Equals(value2))
         {
             return "Highlight";
         }
