@@ -79,33 +79,33 @@ public class SubjectMedications_History : EntityBasePage<AuditLogDataSet.Subject
             oldValue = row[oldFieldName];
         }
 
-        object value2 = null;
+        object newValue = null;
         if (!row.IsNull(newFieldName))
         {
-            value2 = row[newFieldName];
+            newValue = row[newFieldName];
         }
 
         // An "Added" row has no old value, so a newly set field is not highlighted; without this
         // check every field of an added record would show as changed.
-        if (row.ActionTaken == "Added" && oldValue == null && value2 != null)
+        if (row.ActionTaken == "Added" && oldValue == null && newValue != null)
         {
             return "";
         }
 
-        if (oldValue == null && value2 == null)
+        if (oldValue == null && newValue == null)
         {
             return "";
         }
 
         // Exactly one side null means the value was set or cleared, which counts as a change.
-        if (oldValue == null || value2 == null)
+        if (oldValue == null || newValue == null)
         {
             return "Highlight";
         }
 
         // Values are compared with Equals on the boxed column values, so the same number or text
         // in both columns is not highlighted.
-        if (!oldValue.Equals(value2))
+        if (!oldValue.Equals(newValue))
         {
             return "Highlight";
         }
