@@ -130,9 +130,9 @@ public class SubjectMedications_History : EntityBasePage<AuditLogDataSet.Subject
         {
             if (!row.IsNewAdministrationRouteIdNull())
             {
-                var oldKey = row.NewAdministrationRouteId.ToString();
+                var routeKey = row.NewAdministrationRouteId.ToString();
                 string oldVal;
-                if (_administrationRoutes.TryGetValue(oldKey, out oldVal))
+                if (_administrationRoutes.TryGetValue(routeKey, out oldVal))
                 {
                     row.NewAdministrationRouteName = oldVal;
                 }
