@@ -131,10 +131,10 @@ public class SubjectMedications_History : EntityBasePage<AuditLogDataSet.Subject
             if (!row.IsNewAdministrationRouteIdNull())
             {
                 var routeKey = row.NewAdministrationRouteId.ToString();
-                string oldVal;
-                if (_administrationRoutes.TryGetValue(routeKey, out oldVal))
+                string routeName;
+                if (_administrationRoutes.TryGetValue(routeKey, out routeName))
                 {
-                    row.NewAdministrationRouteName = oldVal;
+                    row.NewAdministrationRouteName = routeName;
                 }
             }
         } 
