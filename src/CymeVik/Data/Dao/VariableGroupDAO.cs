@@ -459,10 +459,10 @@ namespace CymeVik.Data.Dao
 						// 0, 2 or any other number reads as false.
 						var hasData = SqlUtil.ReadIntValue(reader, "HasData") == 1;
 
-						IVariableGroup temp;
+						IVariableGroup variableGroup;
 						if (forProjectSetup)
 						{
-							temp = new ReferenceableVariableGroup(variableGroupId,
+							variableGroup = new ReferenceableVariableGroup(variableGroupId,
 							                                      variableGroupIdentity,
 							                                      variableGroupName,
 							                                      description,
@@ -476,7 +476,7 @@ namespace CymeVik.Data.Dao
 						}
 						else
 						{
-							temp = new VariableGroupImpl(variableGroupId,
+							variableGroup = new VariableGroupImpl(variableGroupId,
 							                             variableGroupIdentity,
 							                             variableGroupName,
 							                             description,
@@ -486,7 +486,7 @@ namespace CymeVik.Data.Dao
 							                             allowOtherProjectsToCopy);
 						}
 
-						variableGroups.Add(temp);
+						variableGroups.Add(variableGroup);
 					}
 				}
 
@@ -1029,8 +1029,8 @@ namespace CymeVik.Data.Dao
 				var missingValueEnd = SqlUtil.ReadDoubleValue(reader, "MissingValueEnd");
 
 				// The variable identity is stored in the missing value as a plain int.
-				var temp = new MissingValueImpl((int) variableIdentity, displayName, missingValueBegin, missingValueEnd);
-				missingValues.Add(temp);
+				var missingValue = new MissingValueImpl((int) variableIdentity, displayName, missingValueBegin, missingValueEnd);
+				missingValues.Add(missingValue);
 			}
 		}
 
@@ -1054,8 +1054,8 @@ namespace CymeVik.Data.Dao
 				var answerOverride = SqlUtil.ReadStringValue(reader, "DataEntryOverride", false);
 				var isMissingValue = SqlUtil.ReadBit(reader, "IsMissingValue");
 
-				var temp = new PickListElementImpl(variableId, displayOrder, pickListValue, pickListDisplayValue, answerOverride, isMissingValue);
-				pickLists.Add(temp);
+				var pickListElement = new PickListElementImpl(variableId, displayOrder, pickListValue, pickListDisplayValue, answerOverride, isMissingValue);
+				pickLists.Add(pickListElement);
 			}
 		}
 
@@ -1148,7 +1148,7 @@ namespace CymeVik.Data.Dao
 
 				var executableUdf = SqlUtil.ReadStringValue(reader, "ExecutableUserDefinedFunctions");
 
-				var temp = new VariableExtImpl(variableIdentity,
+				var variable = new VariableExtImpl(variableIdentity,
 				                               variableId,
 				                               variableGroupId,
 				                               categoryId,
@@ -1188,11 +1188,11 @@ namespace CymeVik.Data.Dao
 				if (varType == VariableType.NumericCalculation)
 				{
 					var temporary = VariableExpression.CreateFromExecutableExpression(placeholder, executableExpression, executableUdf, false);
-					temp.VariableExpression = temporary;
+					variable.VariableExpression = temporary;
 				}
 
 				// Variables are keyed by VariableId. A duplicate id throws an ArgumentException.
-				variables.Add(temp.VariableId, temp);
+				variables.Add(variable.VariableId, variable);
 			}
 		}
 		#endregion
