@@ -1187,8 +1187,7 @@ namespace CymeVik.Data.Dao
 				// types the expression columns are read and then dropped.
 				if (varType == VariableType.NumericCalculation)
 				{
-					var temporary = VariableExpression.CreateFromExecutableExpression(placeholder, executableExpression, executableUdf, false);
-					variable.VariableExpression = temporary;
+					variable.VariableExpression = VariableExpression.CreateFromExecutableExpression(placeholder, executableExpression, executableUdf, false);
 				}
 
 				// Variables are keyed by VariableId. A duplicate id throws an ArgumentException.
@@ -1233,8 +1232,7 @@ namespace CymeVik.Data.Dao
 
 				if (executableExpression != null)
 				{
-					var temporary = VariableExpression.CreateFromExecutableExpression(placeholder, executableExpression, executableUdf, false);
-					vg.ConsolidatedVariableGroupExpression = temporary;
+					vg.ConsolidatedVariableGroupExpression = VariableExpression.CreateFromExecutableExpression(placeholder, executableExpression, executableUdf, false);
 				}
 
 				variableGroups.Add(vg.VariableGroupId, vg);
