@@ -107,7 +107,7 @@ namespace CymeVik.Business.Intervals
                 return;
             
             foreach (DataEntryVariableGroupStatus vgs in VariableGroupStatuses)
-                vgs.EncounterId = (int?)this._encounterId;
+                vgs.EncounterId = this._encounterId;
         }
     }
 }
