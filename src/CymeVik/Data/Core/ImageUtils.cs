@@ -42,7 +42,7 @@ namespace CymeVik.Data.Core
 			long retVal;
 			long startIndex = 0;
 
-			BinaryWriter outWriter = new BinaryWriter((Stream) documentFileStream);
+			BinaryWriter outWriter = new BinaryWriter(documentFileStream);
 
 			// SequentialAccess streams the Document column, so columns must be read in order:
 			// VariableValue before Document.
