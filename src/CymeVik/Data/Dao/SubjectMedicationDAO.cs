@@ -132,7 +132,7 @@ namespace CymeVik.Data.Dao
 
 		private static SqlCommand CreateInsertCommand(SqlConnection connection)
 		{
-			var insertCmd = SqlUtil.CreateSqlCommand("dbo.SubjectMedicationInsert", (SqlConnection) null, (SqlTransaction) null);
+			var insertCmd = SqlUtil.CreateSqlCommand("dbo.SubjectMedicationInsert", null, null);
 			// The id is created with the flag set to true, as is LastUpdateDate, so both appear to
 			// be written back into the row after the insert.
 			insertCmd.Parameters.Add(SqlUtil.CreateIntParam("SubjectMedicationId", true));
