@@ -82,7 +82,7 @@ namespace DataDictionaryToProject
                 // add the variable to the variable group
                 if (variable == null)
                 {
-                    variable = (Variable)variableGroup.CreateNewVariable();
+                    variable = variableGroup.CreateNewVariable();
                     // The export keys variables by id across all groups, and writes their display
                     // order: variables keep their row order within the group (0, 1, ...).
                     variable.VariableId = NextId++;
@@ -347,7 +347,7 @@ namespace DataDictionaryToProject
                 return CymeVik.Common.Core.TypeConvert.ChangeType<T>(obj);
 
             if (typeof(T) == typeof(bool))
-                return (T)((object)ImportExportUtils.GetBooleanFromText((string)(object)obj, false));
+                return (T)((object)ImportExportUtils.GetBooleanFromText((string)obj, false));
 
             var objStr = obj.ToString();
             // Spaces and commas are removed so that "Yes, can be null" matches "yescanbenull".
