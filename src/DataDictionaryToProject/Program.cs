@@ -83,9 +83,9 @@ namespace DataDictionaryToProject
             Console.WriteLine();
             Console.WriteLine("  Data Dictionary 2 STX Export v1.0");
 
-            // ValidArguments returns true when the program should stop, including when only help
+            // ShouldExit returns true when the program should stop, including when only help
             // was requested.
-            if (ValidArguments(commandLine))
+            if (ShouldExit(commandLine))
                 return;
 
             Console.WriteLine("-------------------------------------------------------------------------------");
@@ -137,10 +137,9 @@ namespace DataDictionaryToProject
 
 
         /// <summary>
-        /// Returns true when the caller should exit, after printing help or an error. The name
-        /// reads the opposite way to the result.
+        /// Returns true when the caller should exit, after printing help or an error.
         /// </summary>
-        private static bool ValidArguments(CommandLineArguments arguments)
+        private static bool ShouldExit(CommandLineArguments arguments)
         {
             if (arguments.ShouldPrintCommandLineArguments)
             {
