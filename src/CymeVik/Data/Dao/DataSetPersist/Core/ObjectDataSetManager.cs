@@ -274,10 +274,10 @@ namespace CymeVik.Data.Dao.DataSetPersist.Core
             {
                 if (PersistenceUtils.IsPrimaryKeyProperty(propertyInfo))
                 {
-                    object o1 = propertyInfo.GetValue(source, null);
+                    object keyValue = propertyInfo.GetValue(source, null);
                     // Any null key property makes the whole key null rather than partial.
-                    if (o1 == null) return null;
-                    result.Add(new NameValue(propertyInfo.Name, o1));
+                    if (keyValue == null) return null;
+                    result.Add(new NameValue(propertyInfo.Name, keyValue));
                 }
             }
             return result;
