@@ -260,8 +260,8 @@ namespace CymeVik.Data.Dao.DataSetPersist.Core
 
             if (CollectionUtils.IsEnumerable(propertyValue.Property.PropertyType))
             {
-                Type t1 = propertyValue.Value.GetType();
-                return t1.GetGenericArguments()[0];
+                Type collectionType = propertyValue.Value.GetType();
+                return collectionType.GetGenericArguments()[0];
             }
             return propertyValue.Property.PropertyType;
         }
