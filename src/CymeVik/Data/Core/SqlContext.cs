@@ -196,12 +196,12 @@ namespace CymeVik.Data.Core {
 
 			// A WebApiException is rethrown wrapped, so HTTP errors such as 404 or 409 from this
 			// layer keep their status.
-			var exception1 = exception as WebApiException;
-			if (exception1 != null) {
+			var webApiException = exception as WebApiException;
+			if (webApiException != null) {
 				// Rethrowing non-500 exceptions for WebApi
 				// This prevents an exception thrown in the DAO layer from appearing as a 500
 				// Exceptions like 404, 409, 400 can now be thrown from DAO layer for WebApi
-				throw new WebApiException(exception1);
+				throw new WebApiException(webApiException);
 			}
 
 			var conflictException = exception as ChangeConflictException;
