@@ -41,26 +41,26 @@ namespace CymeVik.Data.Facade
 
 			// The inner context wraps the caller's one and is disposed in the finally block,
 			// before the Subject object is built.
-			SqlContext context2 = new SqlContext(context, false);
+			SqlContext innerContext = new SqlContext(context, false);
 			try {
-				subjectDataset = SubjectDAO.SelectData(context2, subjectId, includeDeletedSubjects);
+				subjectDataset = SubjectDAO.SelectData(innerContext, subjectId, includeDeletedSubjects);
 				SubjectDataSet.SubjectDataTable subject = subjectDataset.Subject;
 				if (subject.Count == 0) {
 					return null;
 				}
 
 				if (includeUserInfo && !subject[0].IsUserIdNull()) {
-					UserDAO.SelectData(context2, userDataSet, subject[0].UserId);
+					UserDAO.SelectData(innerContext, userDataSet, subject[0].UserId);
 				}
 
 				// Only the first role's project is used; with no roles the project subject data
 				// stays null.
 				if (usersProjectRoles != null && usersProjectRoles.Count > 0) {
 					//Proj roles to see if they have the ability to see the subject, otherwise, the data will just be null...
-					projectSubjectDataSet = ProjectSubjectDAO.SelectData(context2, usersProjectRoles[0].ProjectId.Value, subjectId, true);
+					projectSubjectDataSet = ProjectSubjectDAO.SelectData(innerContext, usersProjectRoles[0].ProjectId.Value, subjectId, true);
 				}
 			} finally {
-				context2.Dispose();
+				innerContext.Dispose();
 			}
 
 			//DO NOT SQL HERE!!!
