@@ -111,8 +111,8 @@ namespace CymeVik.Data.Facade
 							// Site-specific projects get per-site sub-groups, so block balance is
 							// kept within each site rather than across the project.
 							permutedBlockData = SelectDataForPermutedBlock(context, projectId, subjectId, siteId, randomizationData.IsSiteSpecific);
-							List<ITreatmentGroup> treatmentGroups2 = permutedBlockData.TreatmentGroupSummaries.Cast<ITreatmentGroup>().ToList();
-							randomizer = new PermutedBlockRandomizer(randomizationData, treatmentGroups2, permutedBlockData);
+							List<ITreatmentGroup> permutedBlockTreatmentGroups = permutedBlockData.TreatmentGroupSummaries.Cast<ITreatmentGroup>().ToList();
+							randomizer = new PermutedBlockRandomizer(randomizationData, permutedBlockTreatmentGroups, permutedBlockData);
 							break;
 						default:
 							throw new ApplicationException("Unknown randomization type: " + randomizationData.RandomizationMethod);
