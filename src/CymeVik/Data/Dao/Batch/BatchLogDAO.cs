@@ -39,14 +39,14 @@ namespace CymeVik.Data.Dao.Batch
                 {
                     while (dataReader.Read())
                     {
-                        BatchLog c = new BatchLog(
+                        BatchLog batchLog = new BatchLog(
                             SqlUtil.ReadIntValue(dataReader, "BatchLogId"),
                             SqlUtil.ReadIntValue(dataReader, "BatchLogTypeId"),
                             SqlUtil.ReadDateTimeValue(dataReader, "StartTime"),
                             SqlUtil.ReadDateTimeValue(dataReader, "EndTime"),
                             SqlUtil.ReadIntValue(dataReader, "RecordsProcessed"),
                             SqlUtil.ReadIntValue(dataReader, "Failures"));
-                        batchLogs.Add(c);
+                        batchLogs.Add(batchLog);
                     }
                     // Returning from inside the using still runs the reader dispose and then the
                     // finally, so the connection is closed after the rows are read.
