@@ -316,10 +316,10 @@ public static class VariableDataEntryDataSetUtils
         {
             var row = rows[i];
             Identity tagId = (Identity)row.VariableId;
-            double d = row.VariablePickListElementValue;
+            double elementValue = row.VariablePickListElementValue;
             // A categorical missing value is one point, so its begin and end are the same element
             // value.
-            var missingValue = new MissingValueImpl((int)tagId, row.DisplayName, d, d);
+            var missingValue = new MissingValueImpl((int)tagId, row.DisplayName, elementValue, elementValue);
             missingValueList.Add(missingValue);
         }
 
@@ -335,10 +335,10 @@ public static class VariableDataEntryDataSetUtils
         foreach (var row in rows)
         {
             Identity tagId = (Identity)row.VariableId;
-            double d = row.MissingValueBegin;
-            double d2 = row.MissingValueEnd;
+            double missingValueBegin = row.MissingValueBegin;
+            double missingValueEnd = row.MissingValueEnd;
             // A numeric missing value covers the range from MissingValueBegin to MissingValueEnd.
-            var missingValue = new MissingValueImpl((int)tagId, row.DisplayName, d, d2);
+            var missingValue = new MissingValueImpl((int)tagId, row.DisplayName, missingValueBegin, missingValueEnd);
             missingValueList.Add(missingValue);
         }
 
