@@ -22,9 +22,9 @@ namespace CymeVik.Data.Dao.DataSetPersist.Core
             Load();
         }
 
-        public PersistentObjectDataSetManager(string smlFileName)
+        public PersistentObjectDataSetManager(string xmlFileName)
         {
-            _xmlFileName = smlFileName;
+            _xmlFileName = xmlFileName;
             Load();
         }
 
