@@ -42,12 +42,12 @@ namespace CymeVik.Data.Dao
             var id = rdr.GetInt32(rdr.GetOrdinal("UserPreferenceId"));
             var value = rdr.GetString(rdr.GetOrdinal("Value"));
 
-            var up = new UserPreferenceValue(id, customerId, userId, component, name, value);
+            var preference = new UserPreferenceValue(id, customerId, userId, component, name, value);
             // The instance is freshly built from stored values, so clearing the dirty flag keeps a
             // later Update from writing it straight back.
-            up.ResetIsDirtyFlag();
+            preference.ResetIsDirtyFlag();
 
-            return up;
+            return preference;
           }
         }
       }
@@ -92,12 +92,12 @@ namespace CymeVik.Data.Dao
 
             if (comp == null)
             {
-              var up = new UserPreferenceValue(id, customerId, userId, comp, n, v);
-              up.ResetIsDirtyFlag();
+              var preference = new UserPreferenceValue(id, customerId, userId, comp, n, v);
+              preference.ResetIsDirtyFlag();
 
               // The indexer assigns rather than adds, so a duplicate name keeps the last row read
               // instead of throwing.
-              dict[n] = up;
+              dict[n] = preference;
             }
           }
         }
@@ -139,10 +139,10 @@ namespace CymeVik.Data.Dao
             var comp = rdr.IsDBNull(componentIndex) ? null : rdr.GetString(componentIndex);
             var v = rdr.GetString(valueIndex);
   
-            var up = new UserPreferenceValue(id, customerId, userId, comp, n, v);
-            up.ResetIsDirtyFlag();
+            var preference = new UserPreferenceValue(id, customerId, userId, comp, n, v);
+            preference.ResetIsDirtyFlag();
 
-            list.Add(up);
+            list.Add(preference);
           }
         }
       }
