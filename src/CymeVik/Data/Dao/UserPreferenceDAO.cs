@@ -84,7 +84,7 @@ namespace CymeVik.Data.Dao
           while (rdr.Read())
           {
             var id = rdr.GetInt32(idIndex);
-            var n = rdr.GetString(nameIndex);
+            var preferenceName = rdr.GetString(nameIndex);
             // A database NULL component is read as null, which is the only case kept by the check
             // that follows.
             var comp = rdr.IsDBNull(componentIndex) ? null : rdr.GetString(componentIndex);
@@ -92,12 +92,12 @@ namespace CymeVik.Data.Dao
 
             if (comp == null)
             {
-              var preference = new UserPreferenceValue(id, customerId, userId, comp, n, v);
+              var preference = new UserPreferenceValue(id, customerId, userId, comp, preferenceName, v);
               preference.ResetIsDirtyFlag();
 
               // The indexer assigns rather than adds, so a duplicate name keeps the last row read
               // instead of throwing.
-              dict[n] = preference;
+              dict[preferenceName] = preference;
             }
           }
         }
@@ -133,13 +133,13 @@ namespace CymeVik.Data.Dao
           while (rdr.Read())
           {
             var id = rdr.GetInt32(idIndex);
-            var n = rdr.GetString(nameIndex);
+            var preferenceName = rdr.GetString(nameIndex);
             // Unlike GetDictionary, rows with any component are kept, so the result may hold
             // several entries with the same name.
             var comp = rdr.IsDBNull(componentIndex) ? null : rdr.GetString(componentIndex);
             var v = rdr.GetString(valueIndex);
   
-            var preference = new UserPreferenceValue(id, customerId, userId, comp, n, v);
+            var preference = new UserPreferenceValue(id, customerId, userId, comp, preferenceName, v);
             preference.ResetIsDirtyFlag();
 
             list.Add(preference);
