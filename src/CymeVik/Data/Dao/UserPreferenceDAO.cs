@@ -88,11 +88,11 @@ namespace CymeVik.Data.Dao
             // A database NULL component is read as null, which is the only case kept by the check
             // that follows.
             var comp = rdr.IsDBNull(componentIndex) ? null : rdr.GetString(componentIndex);
-            var v = rdr.GetString(valueIndex);
+            var preferenceValue = rdr.GetString(valueIndex);
 
             if (comp == null)
             {
-              var preference = new UserPreferenceValue(id, customerId, userId, comp, preferenceName, v);
+              var preference = new UserPreferenceValue(id, customerId, userId, comp, preferenceName, preferenceValue);
               preference.ResetIsDirtyFlag();
 
               // The indexer assigns rather than adds, so a duplicate name keeps the last row read
@@ -137,9 +137,9 @@ namespace CymeVik.Data.Dao
             // Unlike GetDictionary, rows with any component are kept, so the result may hold
             // several entries with the same name.
             var comp = rdr.IsDBNull(componentIndex) ? null : rdr.GetString(componentIndex);
-            var v = rdr.GetString(valueIndex);
+            var preferenceValue = rdr.GetString(valueIndex);
   
-            var preference = new UserPreferenceValue(id, customerId, userId, comp, preferenceName, v);
+            var preference = new UserPreferenceValue(id, customerId, userId, comp, preferenceName, preferenceValue);
             preference.ResetIsDirtyFlag();
 
             list.Add(preference);
