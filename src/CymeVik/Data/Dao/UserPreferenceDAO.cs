@@ -87,12 +87,12 @@ namespace CymeVik.Data.Dao
             var preferenceName = rdr.GetString(nameIndex);
             // A database NULL component is read as null, which is the only case kept by the check
             // that follows.
-            var comp = rdr.IsDBNull(componentIndex) ? null : rdr.GetString(componentIndex);
+            var preferenceComponent = rdr.IsDBNull(componentIndex) ? null : rdr.GetString(componentIndex);
             var preferenceValue = rdr.GetString(valueIndex);
 
-            if (comp == null)
+            if (preferenceComponent == null)
             {
-              var preference = new UserPreferenceValue(id, customerId, userId, comp, preferenceName, preferenceValue);
+              var preference = new UserPreferenceValue(id, customerId, userId, preferenceComponent, preferenceName, preferenceValue);
               preference.ResetIsDirtyFlag();
 
               // The indexer assigns rather than adds, so a duplicate name keeps the last row read
@@ -136,10 +136,10 @@ namespace CymeVik.Data.Dao
             var preferenceName = rdr.GetString(nameIndex);
             // Unlike GetDictionary, rows with any component are kept, so the result may hold
             // several entries with the same name.
-            var comp = rdr.IsDBNull(componentIndex) ? null : rdr.GetString(componentIndex);
+            var preferenceComponent = rdr.IsDBNull(componentIndex) ? null : rdr.GetString(componentIndex);
             var preferenceValue = rdr.GetString(valueIndex);
   
-            var preference = new UserPreferenceValue(id, customerId, userId, comp, preferenceName, preferenceValue);
+            var preference = new UserPreferenceValue(id, customerId, userId, preferenceComponent, preferenceName, preferenceValue);
             preference.ResetIsDirtyFlag();
 
             list.Add(preference);
