@@ -59,12 +59,12 @@ namespace CymeVik.Core
             {
                 return null;
             }
-            var x = ToInt(value);
-            if (x == int.MinValue)
+            var number = ToInt(value);
+            if (number == int.MinValue)
             {
                 return null;
             }
-            return x;
+            return number;
         }
 
         public static int? ToIntNullable32(string value)
