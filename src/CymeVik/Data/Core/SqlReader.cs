@@ -26,10 +26,10 @@ namespace CymeVik.Data.Core
 				column.PropertyType = _reader.GetFieldType(i);
 
 				var fieldName = _reader.GetName(i);
-				string temp;
+				string propertyName;
 				// Overrides map a database column name to a different property name; columns not
 				// listed keep their own name.
-				fieldName = databaseToObjectOverrides != null && databaseToObjectOverrides.TryGetValue(fieldName, out temp) ? temp : fieldName;
+				fieldName = databaseToObjectOverrides != null && databaseToObjectOverrides.TryGetValue(fieldName, out propertyName) ? propertyName : fieldName;
 
 				column.ObjectPropertyInfo = objectType.GetProperty(fieldName, BindingFlags.Instance | BindingFlags.Public);
 				if (column.ObjectPropertyInfo == null)
