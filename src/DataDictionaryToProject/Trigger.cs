@@ -68,7 +68,7 @@ namespace DataDictionaryToProject
             get; set;
         }
 
-        static int ids;
+        static int nextId;
 
         /// <summary>
         /// Stores the arguments as given; none are checked until GetExpressionCode runs.
@@ -82,12 +82,12 @@ namespace DataDictionaryToProject
             this.ConditionOperator = conditionOperator;
             this.ConditionValue = conditionValue;
 
-            this.Id = ids++;
+            this.Id = nextId++;
         }
 
         public Trigger()
         {
-            this.Id = ids++;
+            this.Id = nextId++;
         }
         /// <summary>
         /// Builds one script line such as showVar(#AGE.getControl(), #SEX == 1); with the alias of
