@@ -109,9 +109,9 @@ namespace CymeVik.Business.Intervals
         /// </summary>
         public IntervalVariableGroup Clone()
         {
-           IntervalVariableGroup c  = (IntervalVariableGroup)this.MemberwiseClone();
+           IntervalVariableGroup clone  = (IntervalVariableGroup)this.MemberwiseClone();
 
-            return c;
+            return clone;
         }
 
         /// <summary>
