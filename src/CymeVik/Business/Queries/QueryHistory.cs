@@ -100,8 +100,8 @@ namespace CymeVik.Business.Queries
 
 		public QueryHistory Clone()
 		{
-			QueryHistory c = (QueryHistory)	this.MemberwiseClone();
-			return c;
+			QueryHistory clone = (QueryHistory)	this.MemberwiseClone();
+			return clone;
 		}
 
 		/// <summary>
