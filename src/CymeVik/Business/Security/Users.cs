@@ -470,8 +470,8 @@ namespace CymeVik.Business.Security
         {
             // MemberwiseClone makes a shallow copy. String and value fields are shared or copied,
             // and the clone also carries the same modified state as the source.
-            Users c = (Users)this.MemberwiseClone();
-            return c;
+            Users clone = (Users)this.MemberwiseClone();
+            return clone;
         }
 
         // UpdateChildrensPrimaryKey - BEGIN
