@@ -140,9 +140,9 @@ namespace CymeVik.Business.SubjectReports
 		{
 			// Shallow copy: every field, including the primary key and base-class fields, is
 			// copied as is.
-			SubjectReportTemplateAliasDefinition c = (SubjectReportTemplateAliasDefinition)this.MemberwiseClone();
+			SubjectReportTemplateAliasDefinition clone = (SubjectReportTemplateAliasDefinition)this.MemberwiseClone();
 			
-			return c;
+			return clone;
 		}
 	}
 }
