@@ -83,8 +83,8 @@ namespace CymeVik.Business.Workspaces {
 		/// insert state.
 		/// </summary>
 		public ReportDefinitionUsers Clone() {
-			ReportDefinitionUsers _entity = (ReportDefinitionUsers)this.MemberwiseClone();
-			return _entity;
+			ReportDefinitionUsers clone = (ReportDefinitionUsers)this.MemberwiseClone();
+			return clone;
 		}
 		
 		#endregion
