@@ -45,7 +45,7 @@ namespace CymeVik.Business.SubjectsNS
 		}
 
 		/// <summary>
-		/// FB30255: Check if you can affirmatively include another subject,
+		/// Check if you can affirmatively include another subject,
 		/// such as in manual subject entry/setup.
 		/// (Limits set by a site user are not included.)
 		/// </summary>
