@@ -188,7 +188,7 @@ namespace CymeVik.Business.ImportExport.Raw.Upgrades
 			}
 			if (version == RawExportVersion.V365.VersionAsString)
 			{
-                // V366=3.6.6 is  to fix JIRA bug SO-1513, no changes to raw export here
+                // V366=3.6.6 has no changes to raw export
                 version = RawExportVersion.V366.VersionAsString;
 			}
 			if (version == RawExportVersion.V366.VersionAsString)
