@@ -99,7 +99,7 @@ namespace CymeVik.Business.DataSets.Export
             else
             {
                 List<int> subjectsWithEncounters = GetSubjectsWithEncounters(subjectIdList, MetaData.IntervalsToExecuteFor, subjectIntervalData);
-                this.SubjectIdList = (IList<int>)subjectsWithEncounters;
+                this.SubjectIdList = subjectsWithEncounters;
             }
             this.SubjectData = subjectData;
             this.SubjectInformationDictionary = subjectInformationDictionary;
@@ -318,34 +318,34 @@ namespace CymeVik.Business.DataSets.Export
                 // Reward points and other numeric system values use the invariant culture so the
                 // export does not vary with the user's locale.
                 string rewardPointsText = encounterRewardPoints.HasValue
-                                 ? encounterRewardPoints.GetValueOrDefault().ToString((IFormatProvider)CultureInfo.InvariantCulture)
+                                 ? encounterRewardPoints.GetValueOrDefault().ToString(CultureInfo.InvariantCulture)
                                  : null;
                 return rewardPointsText != null ? rewardPointsText : "";
             }
             // Only interval-bound columns carry an interval id. Project-level columns (-1) export
             // empty.
             if (systemVariable == SystemVariableEnum.Interval)
-                return intervalId != -1 ? intervalId.ToString((IFormatProvider)CultureInfo.InvariantCulture) : string.Empty;
+                return intervalId != -1 ? intervalId.ToString(CultureInfo.InvariantCulture) : string.Empty;
             if (systemVariable == SystemVariableEnum.EncounterSequence)
                 return GetEncounterSequence(subjectId, intervalId);
             if (systemVariable == SystemVariableEnum.IntervalName)
                 return MetaData.GetIntervalName(intervalId);
             if (systemVariable == SystemVariableEnum.IntervalStatusId)
-                return GetStatusAsNumber(subjectId, intervalId).ToString((IFormatProvider)CultureInfo.InvariantCulture);
+                return GetStatusAsNumber(subjectId, intervalId).ToString(CultureInfo.InvariantCulture);
             if (systemVariable == SystemVariableEnum.IntervalStatusName)
                 return GetStatusAsText(subjectId, intervalId);
             if (systemVariable == SystemVariableEnum.EncounterVariablesCompletionStatusId)
             {
                 int? completionStatusId = GetDataCompletionStatusId(subjectId, intervalId);
                 string completionStatusText = completionStatusId.HasValue
-                                 ? completionStatusId.GetValueOrDefault().ToString((IFormatProvider)CultureInfo.InvariantCulture)
+                                 ? completionStatusId.GetValueOrDefault().ToString(CultureInfo.InvariantCulture)
                                  : null;
                 return completionStatusText != null ? completionStatusText : "";
             }
             if (systemVariable == SystemVariableEnum.EncounterVariablesCompletionStatusName)
                 return GetDataCompletionStatusAsText(subjectId, intervalId);
             if (systemVariable == SystemVariableEnum.RewardPoints)
-                return GetSubjectInformationValue(subjectId).RewardPoints.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+                return GetSubjectInformationValue(subjectId).RewardPoints.ToString(CultureInfo.InvariantCulture);
             if (systemVariable == SystemVariableEnum.Site)
             {
                 SubjectInformationValue subjectInformationValue = GetSubjectInformationValue(subjectId);
@@ -368,7 +368,7 @@ namespace CymeVik.Business.DataSets.Export
             if (systemVariable == SystemVariableEnum.LastName)
                 return ProjectValue.IsSubjectNameExportAllowed ? this.GetSubjectInformationValue(subjectId).LastName : string.Empty;
             if (systemVariable == SystemVariableEnum.EnrollmentStatusId)
-                return GetSubjectInformationValue(subjectId).EnrollmentStatusId.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+                return GetSubjectInformationValue(subjectId).EnrollmentStatusId.ToString(CultureInfo.InvariantCulture);
             if (systemVariable == SystemVariableEnum.MiddleInitial)
                 return ProjectValue.IsSubjectNameExportAllowed ? this.GetSubjectInformationValue(subjectId).MiddleInitial : string.Empty;
             if (systemVariable == SystemVariableEnum.FirstName)
@@ -384,7 +384,7 @@ namespace CymeVik.Business.DataSets.Export
             if (systemVariable == SystemVariableEnum.ProjectVariablesCompletionStatusName)
             {
                 SubjectInformationValue informationValue = this.GetSubjectInformationValue(subjectId);
-                return informationValue != null ? ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "DataCompletionStatus", informationValue.DataCompletionStatusId) : (string)null;
+                return informationValue != null ? ResourceContext.ResourceProvider.GetListItemText(ResourceType.EntityList, "DataCompletionStatus", informationValue.DataCompletionStatusId) : null;
             }
             if (systemVariable == SystemVariableEnum.ProjectSpecificId)
                 return ProjectValue.IsProjectSpecificIdExportAllowed ? this.GetSubjectInformationValue(subjectId).ProjectSpecificId : string.Empty;
@@ -445,13 +445,13 @@ namespace CymeVik.Business.DataSets.Export
                 return flag;
             // Only a ViewSubjectsTreatment role bound to this exact site grants access. A role
             // with no site never matches.
-            flag = this._projectRoles.Any<UserRoleAssignment>((Func<UserRoleAssignment, bool>)(r =>
+            flag = this._projectRoles.Any<UserRoleAssignment>(r =>
             {
                 if (r.Role != UserRole.ViewSubjectsTreatment)
                     return false;
                 int? roleSiteId = r.SiteId;
                 return roleSiteId.GetValueOrDefault() == siteId && roleSiteId.HasValue;
-            }));
+            });
             this._randomizationSiteAccess.Add(siteId, flag);
             return flag;
         }
@@ -524,7 +524,7 @@ namespace CymeVik.Business.DataSets.Export
             // The delta is whole days from the expected date, with its time removed, to the
             // occurred date. For example, occurred on the 10th and expected on the 7th gives "3".
             // It is empty if either date is unknown.
-            return !encounterOccurredDate.HasValue || !encounterExpectedDate.HasValue ? string.Empty : (encounterOccurredDate.Value - DateUtils.RemoveTimePortion(encounterExpectedDate.Value)).Days.ToString((IFormatProvider)CultureInfo.InvariantCulture);
+            return !encounterOccurredDate.HasValue || !encounterExpectedDate.HasValue ? string.Empty : (encounterOccurredDate.Value - DateUtils.RemoveTimePortion(encounterExpectedDate.Value)).Days.ToString(CultureInfo.InvariantCulture);
         }
         public SubjectIntervalDataValue GetSubjectIntervalDataValue(int subjectId, int intervalId)
         {
