@@ -440,20 +440,20 @@ namespace CymeVik.Business.DataSets.Export
         /// </summary>
         private bool HasViewTreatmentCode(int siteId)
         {
-            bool flag;
-            if (this._randomizationSiteAccess.TryGetValue(siteId, out flag))
-                return flag;
+            bool hasAccess;
+            if (this._randomizationSiteAccess.TryGetValue(siteId, out hasAccess))
+                return hasAccess;
             // Only a ViewSubjectsTreatment role bound to this exact site grants access. A role
             // with no site never matches.
-            flag = this._projectRoles.Any<UserRoleAssignment>(r =>
+            hasAccess = this._projectRoles.Any<UserRoleAssignment>(r =>
             {
                 if (r.Role != UserRole.ViewSubjectsTreatment)
                     return false;
                 int? roleSiteId = r.SiteId;
                 return roleSiteId.GetValueOrDefault() == siteId && roleSiteId.HasValue;
             });
-            this._randomizationSiteAccess.Add(siteId, flag);
-            return flag;
+            this._randomizationSiteAccess.Add(siteId, hasAccess);
+            return hasAccess;
         }
 
         protected DateTime? GetEncounterOccurredDate(int subjectId, int intervalId)
