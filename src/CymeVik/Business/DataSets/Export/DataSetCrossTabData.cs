@@ -416,8 +416,8 @@ namespace CymeVik.Business.DataSets.Export
 
         private string GetPickListNameFromValue(int variableId, string value)
         {
-            string text = this.MetaData.GetPicklistNameForVariableAndValue(variableId, double.Parse(value, NumberStyles.Float));
-            return string.IsNullOrEmpty(text) ? value : text;
+            string pickListName = this.MetaData.GetPicklistNameForVariableAndValue(variableId, double.Parse(value, NumberStyles.Float));
+            return string.IsNullOrEmpty(pickListName) ? value : pickListName;
         }
 
         private string GetRecodedOrCalculatedPickListNameFromValue(
