@@ -285,8 +285,8 @@ namespace CymeVik.Business.Data.Dao.Intervals
         {
             using (var db = GetDataContextForSelect(context))
             {
-                var x = CompiledQueryExecutor.Execute(db, LinqQuery.GetHistoryTrackingTypeQuery, projectId, intervalId);
-                return x == null ? (HistoryTrackingType?)null : (HistoryTrackingType)x.Value;
+                var historyTrackingTypeId = CompiledQueryExecutor.Execute(db, LinqQuery.GetHistoryTrackingTypeQuery, projectId, intervalId);
+                return historyTrackingTypeId == null ? (HistoryTrackingType?)null : (HistoryTrackingType)historyTrackingTypeId.Value;
             }
         }
 
