@@ -162,8 +162,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
             using( var context = GetDataContextForSelect() )
             {
                 context.LoadOptions = GetLoadOptions( "GetByKey", childDepth );
-                CymeVik.Business.Intervals.Interval children = CompiledQueryExecutor.Execute( context, LinqQuery.GetByKey, intervalId );
-                return children;
+                return CompiledQueryExecutor.Execute( context, LinqQuery.GetByKey, intervalId );
             }
         }
         
@@ -391,8 +390,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
         {
             using( var context = GetDataContextForSelect() )
             {
-                IList<int> projectIds = CompiledQueryExecutor.Execute( context, LinqQuery.GetSubjectEnteredVariableGroupIdsQuery, intervalId ).ToList();
-                return projectIds;
+                return CompiledQueryExecutor.Execute( context, LinqQuery.GetSubjectEnteredVariableGroupIdsQuery, intervalId ).ToList();
             }
         }
 
