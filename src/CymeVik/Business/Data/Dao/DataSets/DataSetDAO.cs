@@ -468,7 +468,7 @@ namespace CymeVik.Business.Data.Dao.DataSets
             // The context runs on the caller's connection and enlists in its transaction, so its
             // work commits or rolls back together with the caller's work.
             DataSetDataContext dataContext = new DataSetDataContext(sqlContext.Connection);
-            dataContext.Transaction = (DbTransaction)sqlContext.Transaction;
+            dataContext.Transaction = sqlContext.Transaction;
             dataContext.DeferredLoadingEnabled = false;
             return dataContext;
         }
@@ -487,7 +487,7 @@ namespace CymeVik.Business.Data.Dao.DataSets
             if (sqlContext == null) return GetDataContextForSelect();
 
             DataSetDataContext dataContext = new DataSetDataContext(sqlContext.Connection);
-            dataContext.Transaction = (DbTransaction)sqlContext.Transaction;
+            dataContext.Transaction = sqlContext.Transaction;
 
             dataContext.ObjectTrackingEnabled = false;
             return dataContext;
