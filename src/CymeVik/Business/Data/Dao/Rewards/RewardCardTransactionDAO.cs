@@ -91,7 +91,7 @@ namespace CymeVik.Business.Data.Dao.Rewards
                 return GetDataContextForUpdate();
 
             var context = new SubjectDataContext(sqlContext.Connection);
-            context.Transaction = (DbTransaction)sqlContext.Transaction;
+            context.Transaction = sqlContext.Transaction;
             context.DeferredLoadingEnabled = false;
 
             return context;
@@ -114,7 +114,7 @@ namespace CymeVik.Business.Data.Dao.Rewards
                 return GetDataContextForSelect();
 
             var context = new SubjectDataContext(sqlContext.Connection);
-            context.Transaction = (DbTransaction)sqlContext.Transaction;
+            context.Transaction = sqlContext.Transaction;
             // Tracking is off because results are read-only; such contexts cannot submit changes.
             context.ObjectTrackingEnabled = false;
 
