@@ -49,7 +49,7 @@ namespace CymeVik.Business.Data.Dao.Security
 
             return new SecurityDataContext(sqlContext.Connection)
             {
-                Transaction = (SqlTransaction) sqlContext.Transaction,
+                Transaction = sqlContext.Transaction,
                 DeferredLoadingEnabled = false
             };
         }
@@ -73,7 +73,7 @@ namespace CymeVik.Business.Data.Dao.Security
 
             return new SecurityDataContext(sqlContext.Connection)
             {
-                Transaction = (SqlTransaction) sqlContext.Transaction,
+                Transaction = sqlContext.Transaction,
                 ObjectTrackingEnabled = false
             };
         }
