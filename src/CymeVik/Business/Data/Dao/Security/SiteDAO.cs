@@ -59,7 +59,7 @@ namespace CymeVik.Business.Data.Dao.Security
             }
             return new SecurityDataContext(sqlContext.Connection)
                    {
-                       Transaction = (DbTransaction) sqlContext.Transaction,
+                       Transaction = sqlContext.Transaction,
                        DeferredLoadingEnabled = false
                    };
         }
@@ -81,7 +81,7 @@ namespace CymeVik.Business.Data.Dao.Security
             }
             return new SecurityDataContext(sqlContext.Connection)
                    {
-                       Transaction = (DbTransaction) sqlContext.Transaction,
+                       Transaction = sqlContext.Transaction,
                        ObjectTrackingEnabled = false
                    };
         }
