@@ -279,7 +279,7 @@ namespace CymeVik.Business.Data.Dao.Workspaces
 			// context in the caller's transaction.
 			return new WorkspaceDataContext(sqlContext.Connection)
 			{
-				Transaction = (DbTransaction)sqlContext.Transaction,
+				Transaction = sqlContext.Transaction,
 				DeferredLoadingEnabled = false
 			};
 		}
@@ -299,7 +299,7 @@ namespace CymeVik.Business.Data.Dao.Workspaces
 			}
 			return new WorkspaceDataContext(sqlContext.Connection)
 			{
-				Transaction = (DbTransaction)sqlContext.Transaction,
+				Transaction = sqlContext.Transaction,
 				ObjectTrackingEnabled = false
 			};
 		}
