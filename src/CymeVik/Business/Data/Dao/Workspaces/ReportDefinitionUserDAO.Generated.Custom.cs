@@ -250,7 +250,7 @@ namespace CymeVik.Business.Data.Dao.Workspaces {
             }
             // Reuses the caller's open connection and transaction so the work commits or rolls
             // back with it.
-            return new WorkspaceDataContext(sqlContext.Connection) {Transaction = (DbTransaction) sqlContext.Transaction, DeferredLoadingEnabled = false };
+            return new WorkspaceDataContext(sqlContext.Connection) {Transaction = sqlContext.Transaction, DeferredLoadingEnabled = false };
         }
 
         private static WorkspaceDataContext GetDataContextForSelect()
@@ -266,7 +266,7 @@ namespace CymeVik.Business.Data.Dao.Workspaces {
             }
             // Tracking is off for reads only; entities from here must be attached to an update
             // context before saving.
-            return new WorkspaceDataContext(sqlContext.Connection) { Transaction = (DbTransaction) sqlContext.Transaction, ObjectTrackingEnabled = false };
+            return new WorkspaceDataContext(sqlContext.Connection) { Transaction = sqlContext.Transaction, ObjectTrackingEnabled = false };
         }
 		#endregion
 		#region GetDefaultLoadOptions's
