@@ -340,7 +340,7 @@ namespace CymeVik.Business.Data.Dao.Workspaces {
             }
             // Shares the caller's connection and transaction so this context's work commits or
             // rolls back with theirs.
-            return new WorkspaceDataContext(sqlContext.Connection) {Transaction = (DbTransaction) sqlContext.Transaction, DeferredLoadingEnabled = false };
+            return new WorkspaceDataContext(sqlContext.Connection) {Transaction = sqlContext.Transaction, DeferredLoadingEnabled = false };
         }
 
         private static WorkspaceDataContext GetDataContextForSelect()
@@ -354,7 +354,7 @@ namespace CymeVik.Business.Data.Dao.Workspaces {
             {
                 return GetDataContextForSelect();
             }
-            return new WorkspaceDataContext(sqlContext.Connection) { Transaction = (DbTransaction) sqlContext.Transaction, ObjectTrackingEnabled = false };
+            return new WorkspaceDataContext(sqlContext.Connection) { Transaction = sqlContext.Transaction, ObjectTrackingEnabled = false };
         }
 		#endregion
 		#region Compiled Queries
