@@ -594,7 +594,7 @@ namespace CymeVik.Business.Data.Dao.Workspaces
 			WorkspaceDataContext db = new WorkspaceDataContext(sqlContext.Connection);
 			// The context shares the SqlContext's connection and transaction, so its reads and
 			// writes commit or roll back together with the caller's other work.
-			db.Transaction = (DbTransaction)sqlContext.Transaction;
+			db.Transaction = sqlContext.Transaction;
 			db.DeferredLoadingEnabled = false;
 			return db;
 		}
@@ -622,7 +622,7 @@ namespace CymeVik.Business.Data.Dao.Workspaces
 				return GetDataContextForSelect();
 			}
 			WorkspaceDataContext db = new WorkspaceDataContext(sqlContext.Connection);
-			db.Transaction = (DbTransaction)sqlContext.Transaction;
+			db.Transaction = sqlContext.Transaction;
 			db.ObjectTrackingEnabled = false;
 			return db;
 		}
