@@ -115,13 +115,13 @@ namespace CymeVik.Business.Pdf
         private static string InputMatchProcessor(Match match)
         {
             string value = match.Value;
-            string value2 = GetTagInAttributeMatch(value, "value");
-            value2 = GetValueInAttribute(value2);
+            string inputValue = GetTagInAttributeMatch(value, "value");
+            inputValue = GetValueInAttribute(inputValue);
             string id = GetTagInAttributeMatch(value, "id");
             string style = GetAndTransformStyleAttribute(value);
             string variableId = GetTagInAttributeMatch(value, "variableId");
 
-            return "<div " + id + " " + variableId + " " + style + ">" + value2 + "</div>";
+            return "<div " + id + " " + variableId + " " + style + ">" + inputValue + "</div>";
         }
 
         private static string GetValueInAttribute(string attribute)
