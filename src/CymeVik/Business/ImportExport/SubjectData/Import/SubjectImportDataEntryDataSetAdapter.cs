@@ -183,14 +183,14 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
                         var variableValueAsDouble = double.Parse(variableValue, NumberStyles.Float);
                         // The new labels are set only when the stored value changed, so an equal
                         // number such as "2.0" over "2" records no label change.
-                        if (DataSetUtils.SetDoubleOnStringValue((VariableDataEntryDataSet.VariableValueRow)variableValueRow, variableValueColumn, variableValueAsDouble))
+                        if (DataSetUtils.SetDoubleOnStringValue(variableValueRow, variableValueColumn, variableValueAsDouble))
                         {
                             result.ValueUpdated = true;
 
                             if (variable.VariableType.IsCategorical())
                             {
-                                SetOldPickListTextOnVariableValueRow((VariableDataEntryDataSet.VariableValueRow)variableValueRow, variableDataSet, variableId);
-                                SetNewPickListTextOnVariableValueRow((VariableDataEntryDataSet.VariableValueRow)variableValueRow, variableDataSet, variableId);
+                                SetOldPickListTextOnVariableValueRow(variableValueRow, variableDataSet, variableId);
+                                SetNewPickListTextOnVariableValueRow(variableValueRow, variableDataSet, variableId);
                             }
                         }
 
@@ -208,7 +208,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
                         {
                             variableValueColumn = VariableManager.GetVariableValueMemoColumn(variableDataSet);
                         }
-                        if (DataSetUtils.SetStringValue((DataRow)variableValueRow, variableValueColumn, variableValue))
+                        if (DataSetUtils.SetStringValue(variableValueRow, variableValueColumn, variableValue))
                         {
                             result.ValueUpdated = true;
                         }
@@ -235,7 +235,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
                         .ToString(System.Globalization.CultureInfo.InvariantCulture);
                     if (variable.VariableType.IsCategorical())
                     {
-                        SetNewPickListTextOnVariableValueRow((VariableDataEntryDataSet.VariableValueRow)variableValueRow, variableDataSet, variableId);
+                        SetNewPickListTextOnVariableValueRow(variableValueRow, variableDataSet, variableId);
                     }
                 }
                 else if (variable.VariableType == VariableType.Date)
@@ -252,7 +252,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
                     variableValueRow.VariableValue = variableValue;
                 }
 
-                variableDataSet.VariableValue.AddVariableValueRow((VariableDataEntryDataSet.VariableValueRow)variableValueRow);
+                variableDataSet.VariableValue.AddVariableValueRow(variableValueRow);
             }
 
             return result;
@@ -403,7 +403,7 @@ namespace CymeVik.Business.ImportExport.SubjectData.Import
                 {                    
                     // An empty form is NoDataAndIncomplete when a visible required field is missing,
                     // otherwise NoDataAndComplete.
-                    newDataCompletionStatus = (DataCompletionStatus)
+                    newDataCompletionStatus =
                         (anyMissingRequiredDataExists ? DataCompletionStatus.NoDataAndIncomplete : DataCompletionStatus.NoDataAndComplete);
                 }
                 else if (anyMissingRequiredDataExists)
