@@ -210,8 +210,8 @@ namespace CymeVik.Business.Data.Dao.Portals
 			cmd.Parameters.Add(SqlUtil.CreateVarcharParam("Description", 500, entity.Description, false));
 			cmd.Parameters.Add(SqlUtil.CreateVarcharParam("Fqdn", 255, entity.Fqdn, false));
 			cmd.Parameters.Add(SqlUtil.CreateVarcharParam("Code", 255, entity.Code, false));
-			cmd.Parameters.Add(SqlUtil.CreateIntParam("PreferredUrlTypeId", (int)entity.PreferredUrlTypeId, false));
-			cmd.Parameters.Add(SqlUtil.CreateIntParam("UserTypeId", (int)entity.UserTypeId, false));
+			cmd.Parameters.Add(SqlUtil.CreateIntParam("PreferredUrlTypeId", entity.PreferredUrlTypeId, false));
+			cmd.Parameters.Add(SqlUtil.CreateIntParam("UserTypeId", entity.UserTypeId, false));
 			cmd.Parameters.Add(SqlUtil.CreateBitParam("AllowAnonymousDataEntry", entity.AllowAnonymousDataEntry, false));
 			cmd.Parameters.Add(SqlUtil.CreateBitParam("AllowRegistration", entity.AllowRegistration, false));
 			cmd.Parameters.Add(SqlUtil.CreateBitParam("SendEncounterDueNotifications", entity.SendEncounterDueNotifications, false));
@@ -243,8 +243,8 @@ namespace CymeVik.Business.Data.Dao.Portals
 			cmd.Parameters.Add(SqlUtil.CreateVarcharParam("Description", 500, entity.Description, false));
 			cmd.Parameters.Add(SqlUtil.CreateVarcharParam("Fqdn", 255, entity.Fqdn, false));
 			cmd.Parameters.Add(SqlUtil.CreateVarcharParam("Code", 255, entity.Code, false));
-			cmd.Parameters.Add(SqlUtil.CreateIntParam("PreferredUrlTypeId", (int)entity.PreferredUrlTypeId, false));
-			cmd.Parameters.Add(SqlUtil.CreateIntParam("UserTypeId", (int)entity.UserTypeId, false));
+			cmd.Parameters.Add(SqlUtil.CreateIntParam("PreferredUrlTypeId", entity.PreferredUrlTypeId, false));
+			cmd.Parameters.Add(SqlUtil.CreateIntParam("UserTypeId", entity.UserTypeId, false));
 			cmd.Parameters.Add(SqlUtil.CreateBitParam("AllowAnonymousDataEntry", entity.AllowAnonymousDataEntry, false));
 			cmd.Parameters.Add(SqlUtil.CreateBitParam("AllowRegistration", entity.AllowRegistration, false));
 			cmd.Parameters.Add(SqlUtil.CreateBitParam("SendEncounterDueNotifications", entity.SendEncounterDueNotifications, false));
