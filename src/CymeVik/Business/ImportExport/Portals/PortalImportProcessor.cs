@@ -547,7 +547,7 @@ namespace CymeVik.Business.ImportExport.Portals
         /// </summary>
         private void ProcessEmailTemplates(XmlNode portalNode, SqlContext sqlContext)
         {
-            var templatesNode = (XmlElement)portalNode["emailTemplates"];
+            var templatesNode = portalNode["emailTemplates"];
             if (templatesNode == null)
             {
                 return;
@@ -1034,7 +1034,7 @@ namespace CymeVik.Business.ImportExport.Portals
 
             // A file with no emailTemplates element has no templates, so every required type is
             // reported missing.
-            var templatesNode = (XmlElement)portalNode["emailTemplates"];
+            var templatesNode = portalNode["emailTemplates"];
             XmlNodeList templateNodes = templatesNode != null ? templatesNode.SelectNodes("emailTemplate") : null;
 
             // Only templates that would be added count. For example, a Welcome template marked
