@@ -191,8 +191,7 @@ namespace CymeVik.Business.Data.Dao.Security
         /// </summary>
         private static SecurityDataContext GetDataContextForSelect()
         {
-            var db = new SecurityDataContext { ObjectTrackingEnabled = false };
-            return db;
+            return new SecurityDataContext { ObjectTrackingEnabled = false };
         }
 
         private static SecurityDataContext GetDataContextForSelect(SqlContext sqlContext)
@@ -204,8 +203,7 @@ namespace CymeVik.Business.Data.Dao.Security
 
             // Reuses the caller's open connection and transaction so the read sees uncommitted
             // changes made in the same unit of work.
-            var db = new SecurityDataContext(sqlContext.Connection) { Transaction = sqlContext.Transaction, ObjectTrackingEnabled = false };
-            return db;
+            return new SecurityDataContext(sqlContext.Connection) { Transaction = sqlContext.Transaction, ObjectTrackingEnabled = false };
         }
 
         private static SqlCommand CreateUserRoleDeleteCommand(int lastUpdateUserId, int userId, UserRoleAssignment roleAssignment)
