@@ -563,8 +563,7 @@ namespace CymeVik.Business.Data.Dao.Workspaces
 				// GetLoadOptions ignores the method name, so every depth above 2 loads the same
 				// graph as depth 2.
 				context.LoadOptions = GetLoadOptions("GetByKey", childDepth);
-				DataViewDefinition entity = context.Execute(LinqQuery.GetByKey, dataViewDefinitionId);
-				return entity;
+				return context.Execute(LinqQuery.GetByKey, dataViewDefinitionId);
 			}
 		}
 
