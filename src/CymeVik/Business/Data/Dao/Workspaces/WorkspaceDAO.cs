@@ -832,8 +832,7 @@ namespace CymeVik.Business.Data.Dao.Workspaces
 			{
 				using(var db = GetDataContextForSelect(sqlContextLocal))
 				{
-					var returnValue = GetWorkspaceEntityByCode(db, workspaceId, code);
-					return returnValue;
+					return GetWorkspaceEntityByCode(db, workspaceId, code);
 				}
 			}
 		}
