@@ -283,8 +283,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
 			using (var dataContext = GetDataContextForSelect())
 			{
 				dataContext.LoadOptions = GetLoadOptions ("GetByKey", childDepth);
-				var outputIntervalGroup = CompiledQueryExecutor.Execute (dataContext, LinqQuery.GetByKey, outputIntervalGroupId);
-				return outputIntervalGroup;
+				return CompiledQueryExecutor.Execute (dataContext, LinqQuery.GetByKey, outputIntervalGroupId);
 			}
 		}
 
