@@ -764,8 +764,7 @@ namespace CymeVik.Business.Data.Dao.Portals
 			using (PortalDataContext context = GetDataContextForSelect())
 			{
 				 // Only the page row is returned. Its reference lists are not filled here.
-				 PortalPage page = CompiledQueryExecutor.Execute(context, LinqQuery.GetByPageTypeQuery, portalId, (int)pageType);
-	        	 return page;
+				 return CompiledQueryExecutor.Execute(context, LinqQuery.GetByPageTypeQuery, portalId, (int)pageType);
 			}
 		}
 
