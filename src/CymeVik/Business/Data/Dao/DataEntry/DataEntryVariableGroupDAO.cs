@@ -35,8 +35,7 @@ namespace CymeVik.Business.Data.Dao.DataEntry
                 // over no rows. It returns null when there is no result set; the cast below maps
                 // both to a null DateTime?.
                 var result = cmd.ExecuteScalar();
-                DateTime? max = result == DBNull.Value ? null : (DateTime?)result;
-                return max;
+                return result == DBNull.Value ? null : (DateTime?)result;
             }
         }
 
