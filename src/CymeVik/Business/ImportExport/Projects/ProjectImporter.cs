@@ -95,8 +95,7 @@ namespace CymeVik.Business.ImportExport.Projects
         private static bool DoesProjectUseVersioning(XmlElement projectNode)
         {
             var versioning = projectNode.GetAttribute("versioning");
-            var versioningAsBool = ImportExportUtils.GetBooleanFromText(versioning, false);
-            return versioningAsBool;
+            return ImportExportUtils.GetBooleanFromText(versioning, false);
         }
 
         private void Rollback(int? projectId)
