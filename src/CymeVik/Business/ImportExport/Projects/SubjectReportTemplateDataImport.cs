@@ -74,8 +74,7 @@ namespace CymeVik.Business.ImportExport.Projects
             reportTemplate.AvailableToSubjects = ImportExportUtils.GetBooleanFromText(reportNode.GetAttr("availableToSubjects"), false);
 
             reportTemplate.Description = reportNode.GetInnerText("description");
-            var body = reportNode.GetInnerText("template");
-            return body;
+            return reportNode.GetInnerText("template");
         }
 
         private static string SetFooterAttributesReturnFooter(ReportTemplate reportTemplate, XmlElement reportTemplateNode)
@@ -87,8 +86,7 @@ namespace CymeVik.Business.ImportExport.Projects
                 return null;
 
             reportTemplate.Layout.FooterHeight = ReplaceInchesWithDoubleQuotes(footerNode.GetAttr("height"));
-            var footer = footerNode.InnerText;
-            return footer;
+            return footerNode.InnerText;
         }
 
         private static void SetScriptData(ReportTemplate reportTemplate, XmlElement reportTemplateNode)
@@ -106,8 +104,7 @@ namespace CymeVik.Business.ImportExport.Projects
                 return null;
 
             reportTemplate.Layout.HeaderHeight = ReplaceInchesWithDoubleQuotes(headerNode.GetAttr("height"));
-            var header = headerNode.InnerText;
-            return header;
+            return headerNode.InnerText;
         }
 
         private static void SetLayoutData(ReportTemplate reportTemplate, XmlElement reportTemplateNode)
