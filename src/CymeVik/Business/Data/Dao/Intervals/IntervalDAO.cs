@@ -549,7 +549,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
                     (
                         from iv in db.Interval
                         where iv.ProjectId == projectId
-                              && iv.IntervalTypeId != 1
+                              && iv.IntervalTypeId != (int)IntervalType.Fixed
                               && iv.EncounterSubjectCreateRuleId != ( Int32? )0
                         where db.IntervalVariableGroup.Any( ivg => ivg.IntervalId == iv.IntervalId && ivg.AllowSubjectsToEnterData )
                         select iv
