@@ -388,7 +388,7 @@ namespace CymeVik.Business.Data.Dao.Workspaces
 								x => x.ds.WorkspaceId == workspaceId &&
 								!db.DataSetInterval.Any(
 								dsi => dsi.DataSetId == x.ds.DataSetId &&
-								db.Interval.Any(i => i.IntervalId == dsi.IntervalId && i.IntervalTypeId != 1)
+								db.Interval.Any(i => i.IntervalId == dsi.IntervalId && i.IntervalTypeId != (int)IntervalType.Fixed)
 								)
 						)
 					.Select(x => new WorkspaceDataSet(
