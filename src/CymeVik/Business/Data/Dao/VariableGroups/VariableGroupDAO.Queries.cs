@@ -56,7 +56,7 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
                     (db, customerId) =>
                         from vg in db.VariableGroup
                         join cvg in db.CurrentVariableGroup on (int?) vg.VariableGroupIdentity equals cvg.VariableGroupIdentity
-                        where vg.CustomerId == customerId && vg.CategoryId == 1
+                        where vg.CustomerId == customerId && vg.CategoryId == (int)VariableGroupCategory.Subject
                         select (IVariableGroup) new VariableGroupImpl(vg.VariableGroupId,
                             (Common.Core.DataTypes.Identity) vg.VariableGroupIdentity, vg.VariableGroupName,
                             vg.Description, (VariableGroupCategory) vg.CategoryId, cvg.DisplayOrder, vg.IsActive,
@@ -73,7 +73,7 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
                         from vg in db.VariableGroup
                         join cvg in db.CurrentVariableGroup on (int?) vg.VariableGroupIdentity equals cvg.VariableGroupIdentity
                         where vg.ProjectId == projectId ||
-                              (vg.CategoryId == 1 &&
+                              (vg.CategoryId == (int)VariableGroupCategory.Subject &&
                                db.SubjectVariableInProject.Any(svip => svip.ProjectId == projectId &&
                                    db.Variable.Any(v => v.VariableGroupIdentity == vg.VariableGroupIdentity &&
                                                         svip.VariableId == v.VariableId)))
@@ -94,7 +94,7 @@ namespace CymeVik.Business.Data.Dao.VariableGroups
                         from vg in db.VariableGroup
                         join cvg in db.CurrentVariableGroup on (int?) vg.VariableGroupIdentity equals cvg.VariableGroupIdentity
                         where (vg.ProjectId == projectId ||
-                               (vg.CategoryId == 1 &&
+                               (vg.CategoryId == (int)VariableGroupCategory.Subject &&
                                 db.SubjectVariableInProject.Any(svip => svip.ProjectId == projectId &&
                                     db.Variable.Any(v => v.VariableGroupIdentity == vg.VariableGroupIdentity &&
                                                          svip.VariableId == v.VariableId &&
