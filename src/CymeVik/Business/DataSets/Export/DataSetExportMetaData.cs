@@ -649,7 +649,7 @@ namespace CymeVik.Business.DataSets.Export
             // OutputVariableTypeId is set to 0. The views filter on the Variable output type's
             // integer value, so these rows are reachable by VariableId only if that value is 0.
             row.DataSetOutputVariableId = NullIntervalId;
-            row.OutputVariableTypeId = 0;
+            row.OutputVariableTypeId = (int)OutputVariableType.Normal;
             row.VariableId = variableId;
             row.VariablePickListElementValue = value;
             row.DisplayName = displayName;
