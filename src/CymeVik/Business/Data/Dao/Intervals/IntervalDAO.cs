@@ -372,7 +372,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
                 DeterminesScreeningStatus = false,
                 FromBaselineTimeUnit = outputInterval.FromBaselineTimeUnit,
                 IntervalName = outputInterval.IntervalName,
-                IntervalUsageTypeId = 2,
+                IntervalUsageTypeId = (int)IntervalUsageType.FollowUpInterval,
                 IsBaseline = outputInterval.IsBaseline,
                 IsFirstScreeningInterval = false,
                 IntervalType = IntervalType.Fixed,
