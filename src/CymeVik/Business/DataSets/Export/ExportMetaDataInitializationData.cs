@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using CymeVik.Business.Security;
+using CymeVik.Common.Core.Enums;
 
 namespace CymeVik.Business.DataSets.Export
 {
@@ -44,7 +45,7 @@ namespace CymeVik.Business.DataSets.Export
                     interval.IntervalSequenceNumberString = sequenceNumber.ToString();
                     sequenceNumber++;
 
-                    if (interval.IntervalTypeId != 1)
+                    if (interval.IntervalTypeId != (int)IntervalType.Fixed)
                     {
                         HasNonFixedInterval = true;
                     }
