@@ -741,7 +741,7 @@ namespace CymeVik.Business.DataSets.Export
         private DateTime? _referenceBaselineDate;
         /// <summary>
         /// Computed on first read and then cached. Enrollment status 4 is passed to
-        /// CalculateReferenceBaselineDate as the isInScreening flag.
+        /// CalculateReferenceBaselineDate as the isEnrolled flag.
         /// </summary>
         public DateTime GetReferenceBaselineDate
         {
@@ -749,9 +749,9 @@ namespace CymeVik.Business.DataSets.Export
             {
                 if (!_referenceBaselineDate.HasValue)
                 {
-                    bool isInScreening = EnrollmentStatusId == 4;
+                    bool isEnrolled = EnrollmentStatusId == 4;
 
-                    _referenceBaselineDate = EncounterUtils.CalculateReferenceBaselineDate(isInScreening, BaselineDate, FirstScreeningEncounterDate, FirstScreeningSecondsFromBaseline);
+                    _referenceBaselineDate = EncounterUtils.CalculateReferenceBaselineDate(isEnrolled, BaselineDate, FirstScreeningEncounterDate, FirstScreeningSecondsFromBaseline);
                 }
 
                 return _referenceBaselineDate.Value;
