@@ -749,7 +749,7 @@ namespace CymeVik.Business.DataSets.Export
             {
                 if (!_referenceBaselineDate.HasValue)
                 {
-                    bool isEnrolled = EnrollmentStatusId == 4;
+                    bool isEnrolled = EnrollmentStatusId == (int)EnrollmentStatus.Enrolled;
 
                     _referenceBaselineDate = EncounterUtils.CalculateReferenceBaselineDate(isEnrolled, BaselineDate, FirstScreeningEncounterDate, FirstScreeningSecondsFromBaseline);
                 }
