@@ -424,13 +424,13 @@ namespace CymeVik.Business.Data.Core
         /// </summary>
         private static object GetLoadOptionsKey(DataLoadOptions loadOptions)
         {
-            object o = loadOptions;
+            object key = loadOptions;
             // A Hashtable cannot take a null key, so a null load options is mapped to a fixed
             // string so that queries without load options are cached too; real load options are
             // keyed by instance identity.
-            if (loadOptions == null) o = "null";
+            if (loadOptions == null) key = "null";
 
-            return o;
+            return key;
         }
 
         #endregion
