@@ -106,14 +106,14 @@ namespace CymeVik.Business.Data.Core
 
         private static DataLoadOptions GetLoadOptions(string key)
         {
-            DataLoadOptions o;
+            DataLoadOptions loadOptions;
             lock (_loadOptions)
             {
                 // TryGetValue leaves the output null on a miss, which callers rely on to mean not
                 // cached.
-                _loadOptions.TryGetValue(key, out o);
+                _loadOptions.TryGetValue(key, out loadOptions);
             }
-            return o;
+            return loadOptions;
         }
 
         #endregion
