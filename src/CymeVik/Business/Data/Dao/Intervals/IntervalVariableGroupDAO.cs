@@ -4,9 +4,9 @@ using System.Data.Linq;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Linq.Expressions;
-using S = CymeVik.Business;
-using T = CymeVik.Business.Intervals;
-using L = CymeVik.Business.Data.DataContexts;
+using Business = CymeVik.Business;
+using BusinessIntervals = CymeVik.Business.Intervals;
+using DataContexts = CymeVik.Business.Data.DataContexts;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Business.Core;
 using CymeVik.Common.Core;
@@ -29,9 +29,9 @@ namespace CymeVik.Business.Data.Dao.Intervals
             /// SingleOrDefault throws if more than one row has the same interval and group pair, so
             /// that pair is expected to be unique.
             /// </summary>
-            internal static readonly Expression<Func<L.IntervalDataContext, int, int, S.Intervals.IntervalVariableGroup>> GetByKey = (db, intervalId, variableGroupId) =>
+            internal static readonly Expression<Func<DataContexts.IntervalDataContext, int, int, Business.Intervals.IntervalVariableGroup>> GetByKey = (db, intervalId, variableGroupId) =>
                 db.IntervalVariableGroup.SingleOrDefault(alias => alias.IntervalId == intervalId && alias.VariableGroupId == variableGroupId);
-            internal static readonly Expression<Func<L.IntervalDataContext, int, IQueryable<S.Intervals.IntervalVariableGroup>>> GetListQuery = (db, intervalId) =>
+            internal static readonly Expression<Func<DataContexts.IntervalDataContext, int, IQueryable<Business.Intervals.IntervalVariableGroup>>> GetListQuery = (db, intervalId) =>
                 from ivg in db.IntervalVariableGroup
                 where ivg.IntervalId == intervalId
                 select ivg;
@@ -39,7 +39,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
             /// Only links whose interval is active and belongs to the project are returned; links
             /// of inactive intervals are left out.
             /// </summary>
-            internal static readonly Expression<Func<L.IntervalDataContext, int, IQueryable<S.Intervals.IntervalVariableGroup>>> GetProjectListQuery = (db, projectId) =>
+            internal static readonly Expression<Func<DataContexts.IntervalDataContext, int, IQueryable<Business.Intervals.IntervalVariableGroup>>> GetProjectListQuery = (db, projectId) =>
                 from alias in (
                         from i in db.Interval
                         join ivg in db.IntervalVariableGroup on i.IntervalId equals ivg.IntervalId
@@ -50,7 +50,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
             /// Grouping by VariableGroupId yields each group once even when several active
             /// intervals let subjects enter it.
             /// </summary>
-            internal static readonly Expression<Func<L.IntervalDataContext, int, IQueryable<int>>> GetSubjectEnteredListQuery = (db, projectId) =>
+            internal static readonly Expression<Func<DataContexts.IntervalDataContext, int, IQueryable<int>>> GetSubjectEnteredListQuery = (db, projectId) =>
                 from vg in (
                     from i in db.Interval
                     join ivg in db.IntervalVariableGroup on i.IntervalId equals ivg.IntervalId
@@ -71,12 +71,12 @@ namespace CymeVik.Business.Data.Dao.Intervals
             if (DeleteCustom(intervalId, variableGroupId, context)) { return; }
 
             // Get the entity
-            S.Intervals.IntervalVariableGroup entity = GetByKey(intervalId, variableGroupId, int.MaxValue);
+            Business.Intervals.IntervalVariableGroup entity = GetByKey(intervalId, variableGroupId, int.MaxValue);
             // A missing link is a no-op rather than an error.
             if (entity == null) { return; }
 
             // Make a list of deleted entities
-            List<S.Core.PersistenceBase> deletedEntities = new List<S.Core.PersistenceBase>();
+            List<Business.Core.PersistenceBase> deletedEntities = new List<Business.Core.PersistenceBase>();
 
             // Call the child delete function
             DeleteIntervalVariableGroup(entity, deletedEntities);
@@ -87,7 +87,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
                 try
                 {
                     // Execute delete
-                    using (L.IntervalDataContext context2 = GetDataContextForUpdate(sqlContext))
+                    using (DataContexts.IntervalDataContext context2 = GetDataContextForUpdate(sqlContext))
                     {
                         DeleteEntityList(context2, deletedEntities);
                     }
@@ -100,10 +100,10 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// <summary>
         /// Deletes an Data Access Object from the database.
         /// </summary>
-        public static void Delete(T.IntervalVariableGroup entity, SqlContext context = null)
+        public static void Delete(BusinessIntervals.IntervalVariableGroup entity, SqlContext context = null)
         {
             // Make a list of deleted entities
-            List<S.Core.PersistenceBase> deletedEntities = new List<S.Core.PersistenceBase>();
+            List<Business.Core.PersistenceBase> deletedEntities = new List<Business.Core.PersistenceBase>();
 
             // Call the child delete function
             DeleteIntervalVariableGroup(entity, deletedEntities);
@@ -114,7 +114,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
                 try
                 {
                     // Execute delete
-                    using (L.IntervalDataContext context2 = GetDataContextForUpdate(sqlContext))
+                    using (DataContexts.IntervalDataContext context2 = GetDataContextForUpdate(sqlContext))
                     {
                         DeleteEntityList(context2, deletedEntities);
                     }
@@ -127,9 +127,9 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// <summary>
         /// Deletes a list of IntervalVariableGroup objects from the database.
         /// </summary>
-        internal static void DeleteIntervalVariableGroupList(IEnumerable<T.IntervalVariableGroup> list, List<S.Core.PersistenceBase> deletedEntities)
+        internal static void DeleteIntervalVariableGroupList(IEnumerable<BusinessIntervals.IntervalVariableGroup> list, List<Business.Core.PersistenceBase> deletedEntities)
         {
-            foreach (T.IntervalVariableGroup entity in list)
+            foreach (BusinessIntervals.IntervalVariableGroup entity in list)
             {
                 DeleteIntervalVariableGroup(entity, deletedEntities);
             }
@@ -138,7 +138,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// <summary>
         /// Deletes a IntervalVariableGroup object from the database.
         /// </summary>
-        internal static void DeleteIntervalVariableGroup(T.IntervalVariableGroup entity, List<S.Core.PersistenceBase> deletedEntities)
+        internal static void DeleteIntervalVariableGroup(BusinessIntervals.IntervalVariableGroup entity, List<Business.Core.PersistenceBase> deletedEntities)
         {
             deletedEntities.Add(entity);
         }
@@ -146,12 +146,12 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// <summary>
         /// Saves a Data Access Object to the database.
         /// </summary>
-        public static void Save(T.IntervalVariableGroup entity, SqlContext context = null)
+        public static void Save(BusinessIntervals.IntervalVariableGroup entity, SqlContext context = null)
         {
             // Execute custom code
             if (SaveCustom(entity, context)) { return; }
 
-            List<S.Core.PersistenceBase> deletedEntities = new List<S.Core.PersistenceBase>();
+            List<Business.Core.PersistenceBase> deletedEntities = new List<Business.Core.PersistenceBase>();
 
             // Create the SQL context
             using (var sqlContext = new SqlContext(context, true))
@@ -159,7 +159,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
                 try
                 {
                     // Execute save
-                    using (L.IntervalDataContext context2 = GetDataContextForUpdate(sqlContext))
+                    using (DataContexts.IntervalDataContext context2 = GetDataContextForUpdate(sqlContext))
                     {
                         SaveIntervalVariableGroup(context2, entity, deletedEntities);
                         // Inserts and updates are submitted before any deletes; deletedEntities
@@ -179,9 +179,9 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// <summary>
         /// Saves a list of IntervalVariableGroup objects to the database.
         /// </summary>
-        public static void SaveIntervalVariableGroupList(L.IntervalDataContext context, EntitySet<T.IntervalVariableGroup> list, List<S.Core.PersistenceBase> deletedEntities)
+        public static void SaveIntervalVariableGroupList(DataContexts.IntervalDataContext context, EntitySet<BusinessIntervals.IntervalVariableGroup> list, List<Business.Core.PersistenceBase> deletedEntities)
         {
-            foreach (T.IntervalVariableGroup entity in list)
+            foreach (BusinessIntervals.IntervalVariableGroup entity in list)
             {
                 SaveIntervalVariableGroup(context, entity, deletedEntities);
             }
@@ -190,7 +190,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// <summary>
         /// Saves a IntervalVariableGroup object to the database.
         /// </summary>
-        internal static void SaveIntervalVariableGroup(L.IntervalDataContext context, T.IntervalVariableGroup entity, List<S.Core.PersistenceBase> deletedEntities)
+        internal static void SaveIntervalVariableGroup(DataContexts.IntervalDataContext context, BusinessIntervals.IntervalVariableGroup entity, List<Business.Core.PersistenceBase> deletedEntities)
         {
             // IsInsert decides between insert and attach; an entity wrongly marked new would be
             // inserted again under the same interval and group key.
@@ -209,9 +209,9 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// <summary>
         /// Deletes a list of entities from the database.
         /// </summary>
-        internal static void DeleteEntityList(L.IntervalDataContext context, List<S.Core.PersistenceBase> deletedEntities)
+        internal static void DeleteEntityList(DataContexts.IntervalDataContext context, List<Business.Core.PersistenceBase> deletedEntities)
         {
-            foreach (S.Core.PersistenceBase entity in deletedEntities)
+            foreach (Business.Core.PersistenceBase entity in deletedEntities)
             {
                 // LINQ to SQL can only delete a tracked entity, so each detached entity is first
                 // attached as unmodified to the table for its own runtime type.
@@ -230,9 +230,9 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// <summary>
         /// Gets a Data Access Object by key from the database.
         /// </summary>
-        public static T.IntervalVariableGroup GetByKey(int intervalId, int variableGroupId, int childDepth)
+        public static BusinessIntervals.IntervalVariableGroup GetByKey(int intervalId, int variableGroupId, int childDepth)
         {
-            using (L.IntervalDataContext context = GetDataContextForSelect())
+            using (DataContexts.IntervalDataContext context = GetDataContextForSelect())
             {
                 context.LoadOptions = GetLoadOptions("GetByKey", childDepth);
                 return CompiledQueryExecutor.Execute(context, LinqQuery.GetByKey, intervalId, variableGroupId);
@@ -264,38 +264,38 @@ namespace CymeVik.Business.Data.Dao.Intervals
 
         #region Context Management
 
-        private static L.IntervalDataContext GetDataContextForUpdate()
+        private static DataContexts.IntervalDataContext GetDataContextForUpdate()
         {
             // Deferred loading is off so that attaching and submitting do not trigger lazy loads
             // of related rows.
-            return new L.IntervalDataContext() { DeferredLoadingEnabled = false };
+            return new DataContexts.IntervalDataContext() { DeferredLoadingEnabled = false };
         }
 
-        private static L.IntervalDataContext GetDataContextForUpdate(SqlContext sqlContext)
+        private static DataContexts.IntervalDataContext GetDataContextForUpdate(SqlContext sqlContext)
         {
             if (sqlContext == null) { return GetDataContextForUpdate(); }
 
             // Sharing the caller's connection and transaction lets these writes commit or roll
             // back together with the caller's other work.
-            return new L.IntervalDataContext(sqlContext.Connection)
+            return new DataContexts.IntervalDataContext(sqlContext.Connection)
             {
                 Transaction = sqlContext.Transaction,
                 DeferredLoadingEnabled = false
             };
         }
 
-        private static L.IntervalDataContext GetDataContextForSelect()
+        private static DataContexts.IntervalDataContext GetDataContextForSelect()
         {
             // Object tracking is off for reads, so returned entities are detached and must be
             // attached again before they can be saved.
-            return new L.IntervalDataContext() { ObjectTrackingEnabled = false };
+            return new DataContexts.IntervalDataContext() { ObjectTrackingEnabled = false };
         }
 
-        private static L.IntervalDataContext GetDataContextForSelect(SqlContext sqlContext)
+        private static DataContexts.IntervalDataContext GetDataContextForSelect(SqlContext sqlContext)
         {
             if (sqlContext == null) { return GetDataContextForSelect(); }
 
-            return new L.IntervalDataContext(sqlContext.Connection)
+            return new DataContexts.IntervalDataContext(sqlContext.Connection)
             {
                 Transaction = sqlContext.Transaction,
                 ObjectTrackingEnabled = false
@@ -312,13 +312,13 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// <remarks>
         /// This list has no child items.
         /// </remarks>
-        public static IList<T.IntervalVariableGroup> GetList(int intervalId, SqlContext context)
+        public static IList<BusinessIntervals.IntervalVariableGroup> GetList(int intervalId, SqlContext context)
         {
-            using (L.IntervalDataContext db = GetDataContextForSelect(context))
+            using (DataContexts.IntervalDataContext db = GetDataContextForSelect(context))
             {
                 // ToList runs the query before the context is disposed; returning the query
                 // unmaterialized would fail once the using block ends.
-                IList<T.IntervalVariableGroup> list = CompiledQueryExecutor.Execute(db, LinqQuery.GetListQuery, intervalId).ToList();
+                IList<BusinessIntervals.IntervalVariableGroup> list = CompiledQueryExecutor.Execute(db, LinqQuery.GetListQuery, intervalId).ToList();
                 return (list);
             }
         }
@@ -329,11 +329,11 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// <remarks>
         /// This list has no child items.
         /// </remarks>
-        public static IList<T.IntervalVariableGroup> GetProjectList(int projectId, SqlContext context)
+        public static IList<BusinessIntervals.IntervalVariableGroup> GetProjectList(int projectId, SqlContext context)
         {
-            using (L.IntervalDataContext db = GetDataContextForSelect(context))
+            using (DataContexts.IntervalDataContext db = GetDataContextForSelect(context))
             {
-                IList<T.IntervalVariableGroup> list = CompiledQueryExecutor.Execute(db, LinqQuery.GetProjectListQuery, projectId).ToList();
+                IList<BusinessIntervals.IntervalVariableGroup> list = CompiledQueryExecutor.Execute(db, LinqQuery.GetProjectListQuery, projectId).ToList();
                 return (list);
             }
         }
@@ -343,7 +343,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// </summary>
         public static IList<int> GetSubjectEnteredList(int projectId, SqlContext context)
         {
-            using (L.IntervalDataContext db = GetDataContextForSelect(context))
+            using (DataContexts.IntervalDataContext db = GetDataContextForSelect(context))
             {
                 IList<int> list = CompiledQueryExecutor.Execute(db, LinqQuery.GetSubjectEnteredListQuery, projectId).ToList();
                 return (list);
@@ -359,7 +359,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// optimizer. By parsing the data into different queries, each query will relatively quickly identify a small
         /// amount of records.
         /// </remarks>
-        public static IList<T.IntervalVariableGroupSummary> SelectVariableGroupStatuses(int projectId, int subjectId, bool isEnrolled, bool subjectDataEnteredOnly, SqlContext context)
+        public static IList<BusinessIntervals.IntervalVariableGroupSummary> SelectVariableGroupStatuses(int projectId, int subjectId, bool isEnrolled, bool subjectDataEnteredOnly, SqlContext context)
         {
             // The procedure's parameters are matched by these names, so renaming one on either
             // side breaks the call.
@@ -369,11 +369,11 @@ namespace CymeVik.Business.Data.Dao.Intervals
             command.Parameters.Add(SqlUtil.CreateBitParam("IsEnrolled", isEnrolled));
             command.Parameters.Add(SqlUtil.CreateBitParam("SubjectDataEnteredOnly", subjectDataEnteredOnly));
 
-            List<T.IntervalVariableGroupSummary> list = new List<T.IntervalVariableGroupSummary>();
+            List<BusinessIntervals.IntervalVariableGroupSummary> list = new List<BusinessIntervals.IntervalVariableGroupSummary>();
             // Rows are grouped by summary key, so equality of IntervalVariableGroupSummary decides
             // what counts as the same group; each distinct key appears once in the result, in
             // first-seen order.
-            Dictionary<T.IntervalVariableGroupSummary, T.IntervalVariableGroupSummary> indexList = new Dictionary<T.IntervalVariableGroupSummary, T.IntervalVariableGroupSummary>();
+            Dictionary<BusinessIntervals.IntervalVariableGroupSummary, BusinessIntervals.IntervalVariableGroupSummary> indexList = new Dictionary<BusinessIntervals.IntervalVariableGroupSummary, BusinessIntervals.IntervalVariableGroupSummary>();
 
             // Initialize the command with the configured values
             context.InitializeCommand(command);
@@ -403,7 +403,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
                     int? variableId = SqlUtil.ReadNullableIntValue(rdr, "VariableId");
 
                     // Create a new IVGpseudo object
-                    T.IntervalVariableGroupSummary ivg = new T.IntervalVariableGroupSummary(intervalId, encounterId, variableGroupId, rev)
+                    BusinessIntervals.IntervalVariableGroupSummary ivg = new BusinessIntervals.IntervalVariableGroupSummary(intervalId, encounterId, variableGroupId, rev)
                         {
                             DisplayOrder = displayOrder,
                             AllowSubjectsToEnterData = allowSubjectsToEnterData,
@@ -413,7 +413,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
                             IsSigned = isSigned
                         };
 
-                    T.IntervalVariableGroupSummary existing;
+                    BusinessIntervals.IntervalVariableGroupSummary existing;
                     // Later rows for a key already seen only add their incomplete variable id;
                     // their other columns are not read into the summary, so only the first row's
                     // status, display order and reward values are kept.
@@ -456,7 +456,7 @@ namespace CymeVik.Business.Data.Dao.Intervals
         /// <summary>
         /// Returning true skips the standard save, including the Reset of the entity.
         /// </summary>
-        static bool SaveCustom(T.IntervalVariableGroup entity, SqlContext context)
+        static bool SaveCustom(BusinessIntervals.IntervalVariableGroup entity, SqlContext context)
         {
             // Execute default save code and return
             return false;
