@@ -1,7 +1,7 @@
 using System;
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
-using B = CymeVik.Business;
+using Business = CymeVik.Business;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Exceptions;
@@ -14,7 +14,7 @@ namespace CymeVik.Business.Workspaces
 	/// AxisDefinitionId.
 	/// </summary>
 	[Table(Name="dbo.AxisDefinition")]
-	public class AxisDefinition : B.Core.PersistenceBase
+	public class AxisDefinition : Business.Core.PersistenceBase
 	{
 		private Int32 _axisDefinitionId;
 
@@ -251,7 +251,7 @@ namespace CymeVik.Business.Workspaces
         }
 
 		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="FK_FontInfo_AxisDefinition", Storage="_fontInfo", ThisKey="AxisDefinitionId", OtherKey="AxisDefinitionId", IsUnique=true)]
-		public B.Workspaces.FontInfo FontInfo
+		public Business.Workspaces.FontInfo FontInfo
 		{
 			get
 			{
@@ -274,7 +274,7 @@ namespace CymeVik.Business.Workspaces
 
 		private void OnCreated()
 		{
-			_fontInfo = new EntityRef<B.Workspaces.FontInfo>(B.Workspaces.FontInfo.Create());
+			_fontInfo = new EntityRef<Business.Workspaces.FontInfo>(Business.Workspaces.FontInfo.Create());
 		}
 		#endregion Methods
 
