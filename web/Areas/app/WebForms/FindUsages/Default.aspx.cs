@@ -5,7 +5,7 @@ using System.Web.Profile;
 using System.Web.SessionState;
 using Sdm = CymeVik.Business;
 using Dal = CymeVik.Business.Data;
-using Wc = CymeVik.Web.UI.Core;
+using Core = CymeVik.Web.UI.Core;
 using Common = CymeVik.Common;
 using Entities = CymeVik.Common.Core.Entities;
 using Enums = CymeVik.Common.Core.Enums;
@@ -19,7 +19,7 @@ using IntervalManager = CymeVik.Business.IntervalsNS.IntervalManager;
 using VariableGroupManagerV2 = CymeVik.Business.Variables.VariableGroupManager;
 using CymeVik.Business.Managers;
 
-public partial class FindUsages_Default : Wc.EntityBasePage<IList<Entities.UsingEntityWithParent>>, IRequiresSessionState, Wc.Pages.IDoNotEnforcePageId
+public partial class FindUsages_Default : Core.EntityBasePage<IList<Entities.UsingEntityWithParent>>, IRequiresSessionState, Core.Pages.IDoNotEnforcePageId
 {
     private const string FindUsagesCacheKey = "FindUsagesCacheKey";
 
@@ -62,7 +62,7 @@ public partial class FindUsages_Default : Wc.EntityBasePage<IList<Entities.Using
     /// </summary>
     protected override System.Collections.IDictionary GetDataCacheParameters()
     {
-        return Wc.ContextManager.Current.GetGlobalParameters();
+        return Core.ContextManager.Current.GetGlobalParameters();
     }
 
     #endregion
