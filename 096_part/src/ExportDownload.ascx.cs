@@ -120,8 +120,8 @@ public partial class DataSets_Controls_ExportDownload : CymeVik.Web.UI.Core.User
     }
     
     /// <summary>
-    /// Builds the download URL for the chosen format from the selected filter, the zip check box
-    /// and the zip password text. The password text is passed whether or not zipping is ticked.
+    /// Builds the download URL for the chosen format from the selected filter and the zip check box;
+    /// the zip password text goes to the session, not the URL, whether or not zipping is ticked.
     /// </summary>
     private UrlCreator GetUrlCreator(OutputFileTypeEnum fileType) {
         // The selected value is converted to a nullable int; the "None" entry yields -1.

@@ -18,7 +18,7 @@ namespace CymeVik.Web.UI.BinaryResources
             var filterId = Parameters.Get<int?>("FilterId");
 
             var doZip = Parameters.Get<bool>("DoZipOutput");
-            var password = Parameters.Get("Password");
+            var password = SessionManager.DataCache.GetCachedObject<string>("DataSetExportPassword");
 
             var sessionManager = ContextManager.Current.SessionManager;
             var projectId = ProjectId.Value;

@@ -12,15 +12,15 @@ namespace CymeVik.Web.UI.BinaryResources
 		public DataSetExportResource(ParameterCollection parameters)
 			: base(parameters)
 		{
-			// The export settings come from request parameters. FilterId may be null, meaning no
-			// filter is passed to the exporter.
+			// The export settings come from request parameters, the zip password from the session.
+			// FilterId may be null, meaning no filter is passed to the exporter.
 			OutputFileTypeEnum outputType = OutputFileTypeEnum.GetById(Parameters.Get<int>("OutputType"));
 
 			int? filterId = Parameters.Get<int?>("FilterId");
 
 			bool doZipOutput = Parameters.Get<bool>("DoZipOutput");
 
-			string password = Parameters.Get<string>("Password");
+			string password = ContextManager.Current.SessionManager.DataCache.GetCachedObject<string>("DataSetExportPassword");
 
 			SessionManager SessionManager = ContextManager.Current.SessionManager;
 

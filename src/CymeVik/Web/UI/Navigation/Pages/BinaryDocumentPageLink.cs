@@ -4,6 +4,7 @@ using CymeVik.Business.Core;
 using CymeVik.Common.Core;
 using CymeVik.Common.Core.Workspaces;
 using CymeVik.Common.Core.Enums;
+using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Exporters;
 using System.Threading;
 
@@ -90,9 +91,9 @@ namespace CymeVik.Web.UI.Navigation.Pages
             // FilterId may be null when the export is unfiltered.
             parameters.Add("FilterId", filterId);
             parameters.Add("DoZipOutput", zipOutput);
-            // The password travels inside the parameter collection, which is encrypted only when
-            // EncryptParameters is on.
-            parameters.Add("Password", password);
+            // The password stays out of the link: it is kept in the user's session, where the
+            // download handler reads it.
+            ContextManager.Current.SessionManager.DataCache.ReplaceCachedObject("DataSetExportPassword", password);
             parameters.Add("ForceDownload", forceDownload);
             parameters.Add("Language", Thread.CurrentThread.CurrentUICulture.Name);
             parameters.Add("DateFormat", Thread.CurrentThread.CurrentUICulture.DateTimeFormat.ShortDatePattern);

@@ -135,8 +135,8 @@ public partial class DataSets_Controls_ExportDownload : BaseUserControl
             filterId = null;
         }
 
-        // Filter, zip flag and zip password are carried by the URL; the browser fetches the file
-        // from it after this postback returns.
+        // Filter and zip flag are carried by the URL, the zip password by the user's session; the
+        // browser fetches the file from the URL after this postback returns.
         var creator = PageLinks.Documents.Download.DataSetExportUrlCreator(
             fileType,
             filterId,

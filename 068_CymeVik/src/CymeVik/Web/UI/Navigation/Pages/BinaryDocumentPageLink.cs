@@ -77,8 +77,9 @@ namespace CymeVik.Web.UI.Navigation.Pages {
 			parameterCollection.Add("OutputType", outputType.Id);
 			parameterCollection.Add("FilterId", filterId);
 			parameterCollection.Add("DoZipOutput", zipOutput);
-			// The password is placed in the query parameters together with the other values.
-			parameterCollection.Add("Password", password);
+			// The password stays out of the query parameters: it is kept in the user's session,
+			// where the download handler reads it.
+			ContextManager.Current.SessionManager.DataCache.ReplaceCachedObject("DataSetExportPassword", password);
 			parameterCollection.Add("ForceDownload", forceDownload);
 			parameterCollection.Add("Language", Thread.CurrentThread.CurrentUICulture.Name);
 			parameterCollection.Add("DateFormat", Thread.CurrentThread.CurrentUICulture.DateTimeFormat.ShortDatePattern);
