@@ -32,8 +32,8 @@ namespace CymeVik.Web.Services.Controllers
         [AllowInvalidConfiguration(true)]
         public AuthorizationModel Post(AuthorizationPostModel model)
         {
-            // Special case. Since Fiddler doesn't support throwing a JSON object in the POST body, we'll also take username, password.
-            model = model ?? GetModelFromQuerystring();
+            // Username and password are taken from the POST body only; a POST without a body signs in no one.
+            model = model ?? new AuthorizationPostModel();
 
             if (model.WindowsAdmin)
             {
