@@ -34,6 +34,8 @@ namespace CymeVik.Web.Services.Controllers
             var userSecurityContext = CymeVikPrincipal.Current.SecurityContext;
             if (!userSecurityContext.HasAnyAccess(true, true, false, customerId, userSecurityContext.UserId, projectId, null, subjectId, UserPermission.SubjectDataEntry))
                 throw new WebApiException(ErrorDefinition.Legacy.Unauthorized.ToError());
+            if (encounterId.HasValue && ServiceLocator<IEncounterServices>.Instance.GetWithNoChildren(projectId, subjectId.Value, encounterId.Value, null)?.SubjectId != subjectId)
+                throw new WebApiException(ErrorDefinition.Legacy.Unauthorized.ToError());
 
             return GetModel(customerId, projectId, subjectId, intervalId, encounterId, includeProjectVariableGroups);
         }

@@ -34,6 +34,8 @@ namespace CymeVik.Web.Services.Controllers.Api
             UserSecurityContext securityContext = CymeVikPrincipal.Current.SecurityContext;
             if (!securityContext.HasAnyAccess(securityContext.CustomerId, securityContext.UserId, projectId, null, subjectId,
                 UserRole.Subject)) { throw new WebApiException(ErrorDefinition.Legacy.Unauthorized.ToError()); }
+            if (encounterId != null && ServiceLocator<IEncounterServices>.Instance.GetWithNoChildren(projectId, subjectId.Value, encounterId.Value, null)?.SubjectId != subjectId)
+            { throw new WebApiException(ErrorDefinition.Legacy.Unauthorized.ToError()); }
 
             return GetModel(customerId, projectId, subjectId, intervalId, encounterId, includeProjectVariableGroups);
         }
