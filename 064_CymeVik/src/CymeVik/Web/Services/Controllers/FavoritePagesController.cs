@@ -1,6 +1,7 @@
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core.Enums;
+using CymeVik.Common.Core.Errors;
 using CymeVik.Web.Services.Core;
 using CymeVik.Web.Services.Models;
 using System.Collections.Generic;
@@ -15,6 +16,7 @@ namespace CymeVik.Web.Services.Controllers
         [Route("customers/{customerId:int}/users/{userId:int}/favorite-pages/{favoritePageId:int}")]
         public void Delete(int customerId, int userId, int favoritePageId)
         {
+            ValidateOwner(customerId, userId, favoritePageId);
             ServiceLocator<IUserServices>.Instance.DeleteFavorite(favoritePageId);
         }
 
@@ -38,9 +40,18 @@ namespace CymeVik.Web.Services.Controllers
         [Route("customers/{customerId:int}/users/{userId:int}/favorite-pages/{favoritePageId:int}")]
         public FavoritePageModel Put(int customerId, int userId, int favoritePageId, FavoritePageModel model)
         {
+            ValidateOwner(customerId, userId, favoritePageId);
             var f = model.ToBusinessObject(userId, customerId, favoritePageId);
             ServiceLocator<IUserServices>.Instance.Save(f);
             return new FavoritePageModel(f);
+        }
+
+        private static void ValidateOwner(int customerId, int userId, int favoritePageId)
+        {
+            if (!ServiceLocator<IUserServices>.Instance.GetFavoritePages(userId).Any(f => f.Id == favoritePageId && f.CustomerId == customerId))
+            {
+                throw new WebApiException(ErrorDefinition.Legacy.Unauthorized.ToError());
+            }
         }
     }
 }
