@@ -36,8 +36,13 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
 
 		[CymeVikAuthorize(UserPermission.Subject_Email_Read, UserPermission.Subject_Event_CreateEdit, UserPermission.Subject_Event_Read)]
 		[Route("customers/{customerId:int}/projects/{projectId:int}/subjects/{subjectId:int}/emails/{emailId:int}")]
-		public EmailModel GetForSubject(int emailId)
+		public EmailModel GetForSubject(int projectId, int subjectId, int emailId)
 		{
+			if (!ServiceLocator<IEmailServices>.Instance.GetEmailsForSubject(projectId, subjectId).Any(e => e.EmailId == emailId))
+			{
+				throw new WebApiException(ErrorDefinition.Legacy.Unauthorized.ToError());
+			}
+
 			var email = ServiceLocator<IEmailServices>.Instance.Get(emailId);
 
 			var result = new EmailModel(email);
