@@ -5,6 +5,7 @@ using CymeVik.Business.Medications;
 using CymeVik.Business.Services;
 using CymeVik.Business.Services.Locator;
 using CymeVik.Common.Core;
+using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Text;
 using CymeVik.Web.Services.Controllers.Stxapi.Models;
 using CymeVik.Web.Services.Core;
@@ -17,16 +18,18 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
     {
         [CymeVikAuthorize(Enums.UserPermission.ManageMedications)]
         [Route("customers/{customerId:int}/medications/{medicationId:int}")]
-        public void Delete(int medicationId)
+        public void Delete(int customerId, int medicationId)
         {
+            ValidateCustomer(customerId, medicationId);
             ServiceLocator<IMedicationServices>.Instance.Delete(medicationId);
         }
 
         [CymeVikAuthorize(new[] {Enums.UserPermission.ManageMedications, Enums.UserPermission.ManageSubjectEntryInfo,
                                    Enums.UserPermission.ManageReadOnlySubjectEntry}, RequireProject = false)]
         [Route("customers/{customerId:int}/medications/{medicationId:int}")]
-        public MedicationModel Get(int medicationId)
+        public MedicationModel Get(int customerId, int medicationId)
         {
+            ValidateCustomer(customerId, medicationId);
             var cvm = new MedicationModel(ServiceLocator<IMedicationServices>.Instance.Get(medicationId));
             return cvm;
         }
@@ -63,8 +66,9 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
 
         [CymeVikAuthorize(Enums.UserPermission.ManageMedications)]
         [Route("customers/{customerId:int}/medications/{medicationId:int}")]
-        public MedicationModel Put(int medicationId, MedicationModel model)
+        public MedicationModel Put(int customerId, int medicationId, MedicationModel model)
         {
+            ValidateCustomer(customerId, medicationId);
             return Save(medicationId, model);
         }
 
@@ -75,6 +79,14 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
             ServiceLocator<IMedicationServices>.Instance.Update(medication);
             var result = new MedicationModel(medication);
             return result;
+        }
+
+        private static void ValidateCustomer(int customerId, int medicationId)
+        {
+            if (ServiceLocator<IMedicationServices>.Instance.Get(medicationId)?.CustomerId != customerId)
+            {
+                throw new WebApiException(ErrorDefinition.Legacy.Unauthorized.ToError());
+            }
         }
     }
 }
