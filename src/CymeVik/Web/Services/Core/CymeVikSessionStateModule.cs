@@ -158,10 +158,12 @@ namespace CymeVik.Web.Services.Core
             {
                 // Allow a query string for STX and Jasper to override the session context
                 // we do this instead of the Cookie on IIS since we will much more info in an existing session v a new one
+                // The override carries the session's authorization token, as the header and the cookie do, not its bare id
                 var sessionIdOverride = application.Request.QueryString["ST_SessionIdOverride"];
                 if (!string.IsNullOrEmpty(sessionIdOverride))
                 {
-                    if (int.TryParse(sessionIdOverride, out var sessionId))
+                    var sessionId = WebApiUtils.GetSessionIdFromAuthorizationToken(sessionIdOverride);
+                    if (sessionId.HasValue)
                     {
                         return sessionId;
                     }
