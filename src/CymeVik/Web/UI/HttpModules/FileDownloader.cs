@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Web;
 using CymeVik.Business.Config;
 using CymeVik.Common.Core;
@@ -17,6 +18,12 @@ namespace CymeVik.Web.UI.HttpModules
             var parameters = new ParameterCollection(request["p"], ApplicationContext.CymeVikSettings.EncryptParameters);
             string filepath = parameters.Get("FilePath");
             string fileToDownload = request.MapPath(filepath);
+            // Only the site's content files are handed out.
+            if (!Path.GetFullPath(fileToDownload).StartsWith(request.MapPath("~/_content").TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+            {
+                response.StatusCode = 404;
+                return;
+            }
             string[] path = filepath.Split('/');
             string filename = path[path.Length-1];
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Web;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.Core;
@@ -19,6 +20,12 @@ namespace CymeVik.Web.UI.HttpModules
             //Get the info for the file
             string filePath = p.Get<string>("FilePath");
             string physicalPath = request.MapPath(filePath);
+            // Only the site's content files are handed out.
+            if (!Path.GetFullPath(physicalPath).StartsWith(request.MapPath("~/_content").TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+            {
+                response.StatusCode = 404;
+                return;
+            }
             string[] splitFileName = filePath.Split('/');
             string fileName = splitFileName[splitFileName.Length - 1];
 
