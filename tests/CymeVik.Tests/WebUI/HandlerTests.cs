@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Web;
 using System.Web.Hosting;
+using System.Web.Mvc;
+using System.Web.SessionState;
+using Cymevik.Web.UI.Captcha;
 using CymeVik.Business.Config;
 using CymeVik.Web.UI.HttpModules;
 using Xunit;
@@ -39,6 +42,23 @@ namespace CymeVik.Tests.WebUI
 
             Assert.Equal(404, Download("~/notes.txt"));
             Assert.NotEqual(404, Download("~/_content/notes.txt"));
+        }
+
+        [Fact]
+        public void TheCaptchaSecretFieldHoldsAValueOfItsOwnSession()
+        {
+            string first = Secret();
+            SessionStateUtility.RemoveHttpSessionStateFromContext(HttpContext.Current);
+            SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new HttpSessionStateContainer("session2", new SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+
+            Assert.NotEqual(first, Secret());
+        }
+
+        private static string Secret()
+        {
+            var viewContext = new ViewContext { HttpContext = new HttpContextWrapper(HttpContext.Current), ViewData = new ViewDataDictionary() };
+            return new HtmlHelper(viewContext, new ViewPage()).CaptchaSecret("Captcha").ToString();
         }
     }
 }

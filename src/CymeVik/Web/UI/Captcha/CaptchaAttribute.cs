@@ -23,7 +23,7 @@ namespace Cymevik.Web.UI.Captcha
             var captchaNoCaptchaSecret = httpContext.Request.Form[name + "Secret"];
             if (!string.IsNullOrEmpty(captchaNoCaptchaSecret))
             {
-                var secret = EncryptionUtils.DecryptValue(name, captchaNoCaptchaSecret);
+                var secret = EncryptionUtils.DecryptValue(name + httpContext.Session.SessionID, captchaNoCaptchaSecret);
                 if (secret == NoCaptchaSecretPhrase) return ValidationResult.Success;
             }
 

@@ -40,7 +40,7 @@ namespace Cymevik.Web.UI.Captcha
 
         public static MvcHtmlString CaptchaSecret(this HtmlHelper helper, string name)
         {
-            var key = EncryptionUtils.EncryptValue(name, CaptchaAttribute.NoCaptchaSecretPhrase);
+            var key = EncryptionUtils.EncryptValue(name + HttpContext.Current.Session.SessionID, CaptchaAttribute.NoCaptchaSecretPhrase);
             var hidden = helper.Hidden(name + "Secret", key);
             return new MvcHtmlString(hidden.ToString());
         }

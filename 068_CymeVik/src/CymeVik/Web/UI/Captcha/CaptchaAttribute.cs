@@ -31,7 +31,7 @@ namespace Cymevik.Web.UI.Captcha
 
             if (!String.IsNullOrEmpty(secretVal))
             {
-                string decryptedVal = EncryptionUtils.DecryptValue(displayName, secretVal);
+                string decryptedVal = EncryptionUtils.DecryptValue(displayName + context.Session.SessionID, secretVal);
                 if (decryptedVal == NoCaptchaSecretPhrase)
                 {
                     return ValidationResult.Success;

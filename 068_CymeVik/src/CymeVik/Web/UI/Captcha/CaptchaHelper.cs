@@ -59,7 +59,7 @@ namespace Cymevik.Web.UI.Captcha
         /// </summary>
         public static MvcHtmlString CaptchaSecret(this HtmlHelper helper, string name)
         {
-            MvcHtmlString hiddenField = InputExtensions.Hidden(helper, name + "Secret", EncryptionUtils.EncryptValue(name, CaptchaAttribute.NoCaptchaSecretPhrase));
+            MvcHtmlString hiddenField = InputExtensions.Hidden(helper, name + "Secret", EncryptionUtils.EncryptValue(name + HttpContext.Current.Session.SessionID, CaptchaAttribute.NoCaptchaSecretPhrase));
             return new MvcHtmlString(hiddenField.ToHtmlString());
         }
 
