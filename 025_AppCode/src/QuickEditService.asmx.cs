@@ -8,6 +8,7 @@ using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.DataTypes;
 using CymeVik.Common.Core.Enums;
+using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Exceptions;
 using CymeVik.Core.Security;
 using CymeVik.Core.Variables;
@@ -16,6 +17,7 @@ using CymeVik.Web.UI;
 using CymeVik.Web.UI.Core;
 using CymeVik.Web.UI.Core.CachedData;
 using CymeVik.Web.UI.DataLoaders;
+using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.Variables;
 using System.Linq.Expressions;
 using System.Collections;
@@ -33,6 +35,11 @@ public class QuickEditService : System.Web.Services.WebService
   [WebMethod(EnableSession = true)]
   public List<SLCVariableGroup> GetVariableGroups(int customerId, int? projectId, VariableGroupCategory category)
   {
+    if (!CymeVikPrincipal.Current.SecurityContext.HasAccessToCustomer(customerId))
+    {
+      throw new NotAuthorizedException("QuickEditService", "GetVariableGroups", "", new UserPermission[0]);
+    }
+
     VariableGroupLinkDataSet.VariableGroupDataTable dt = VariableGroupManager.SelectLatestVariableGroupsByCategory(customerId, projectId, category);
 
     List<SLCVariableGroup> slcVariableGroups = new List<SLCVariableGroup>();

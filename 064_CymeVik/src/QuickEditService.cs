@@ -12,6 +12,7 @@ using System.Data;
 using CymeVik.Web.UI.Security;
 using CymeVik.Web.UI.DataLoaders;
 using CymeVik.Common.Core.Enums;
+using CymeVik.Common.Core.Errors;
 using System.Linq;
 using CymeVik.Business.SubjectsNS;
 using CymeVik.Common.Core.Validation;
@@ -64,6 +65,8 @@ public class QuickEditService : System.Web.Services.WebService {
 
     [WebMethod(EnableSession = true)]
     public List<SLCVariableGroup> GetVariableGroups(int customerId, int? projectId, VariableGroupCategory category) {
+        if (!CymeVikPrincipal.Current.SecurityContext.HasAccessToCustomer(customerId))
+            throw new NotAuthorizedException("QuickEditService", "GetVariableGroups", "", new UserPermission[0]);
         VariableGroupLinkDataSet.VariableGroupDataTable vgs = VariableGroupManager.SelectLatestVariableGroupsByCategory(customerId, projectId, category);
         List<SLCVariableGroup> slcVGs = new List<SLCVariableGroup>();
         foreach (VariableGroupLinkDataSet.VariableGroupRow row in vgs.Rows) {

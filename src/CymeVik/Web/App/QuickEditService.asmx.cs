@@ -11,6 +11,7 @@ using CymeVik.Common.Core.Applications;
 using CymeVik.Common.Core.DataTypes;
 using CymeVik.Common.Core.Entities;
 using CymeVik.Common.Core.Enums;
+using CymeVik.Common.Core.Errors;
 using CymeVik.Common.Core.Validation;
 using CymeVik.Core.Variables;
 using CymeVik.Data.Xsd;
@@ -88,6 +89,11 @@ namespace CymeVik.Web.App
 		[WebMethod(EnableSession = true)]
 		public List<SLCVariableGroup> GetVariableGroups(int customerId, int? projectId, VariableGroupCategory category)
 		{
+			if (!CymeVikPrincipal.Current.SecurityContext.HasAccessToCustomer(customerId))
+			{
+				throw new NotAuthorizedException("QuickEditService", "GetVariableGroups", "", new UserPermission[0]);
+			}
+
 			var data = VariableGroupManager.SelectLatestVariableGroupsByCategory(customerId, projectId, category);
 			var variableGroups = new List<SLCVariableGroup>();
 			foreach (VariableGroupLinkDataSet.VariableGroupRow row in data.Rows)
