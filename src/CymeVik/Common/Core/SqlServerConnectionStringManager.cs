@@ -4,7 +4,9 @@ using CymeVik.Common.Core.Utils;
 namespace CymeVik.Common.Core
 {
     using System;
+    using System.Linq;
     using System.Security.Principal;
+    using System.Text.RegularExpressions;
 
     /// <summary>
     /// This class handles the common details of the SQL Server Connection String that all
@@ -216,9 +218,10 @@ namespace CymeVik.Common.Core
         /// </returns>
         private static System.Collections.IDictionary GetAttributeDictionary(string connectionString)
         {
-            // Splitting is plain, on ';' and the first '=', with no handling of quoted values, so a
-            // value that holds ';' is cut short at that character.
-            var attributeArray = connectionString.Split(";".ToCharArray());
+            // Splitting is on ';' and the first '=', but a value in double or single quotes, as
+            // connection strings quote a value that holds ';', is kept whole.
+            var attributeArray = Regex.Matches(connectionString, "(?:[^;=]*=\\s*(?:\"(?:[^\"]|\"\")*\"|'(?:[^']|'')*'))?[^;]*")
+                .Cast<Match>().Select(match => match.Value).ToArray();
             System.Collections.IDictionary attributes = CreateCaseInsensitiveListDictionary();
 
             for (int i = 0; i < attributeArray.Length; i++)
@@ -233,10 +236,15 @@ namespace CymeVik.Common.Core
                     continue;
                 }
 
-                var value = keyValuePairArray[1];
+                var value = keyValuePairArray[1].Trim();
+                // A quoted value loses its quotes, and a doubled quote inside it stands for one.
+                if (value.Length > 1 && (value[0] == '"' || value[0] == '\'') && value[value.Length - 1] == value[0])
+                {
+                    value = value.Substring(1, value.Length - 2).Replace(new string(value[0], 2), value[0].ToString());
+                }
                 // Add throws if a key appears twice, in any letter case, in the same connection
                 // string.
-                attributes.Add(key.Trim(), value.Trim());
+                attributes.Add(key.Trim(), value);
             }
             return attributes;
         }
@@ -266,7 +274,8 @@ namespace CymeVik.Common.Core
                     sb.Append(";");
                 }
 
-                sb.AppendFormat("{0}={1}", attribute.Key, attribute.Value);
+                // A value that holds ';', '=', a quote or spaces is quoted as connection strings quote it.
+                System.Data.Common.DbConnectionStringBuilder.AppendKeyValuePair(sb, (string)attribute.Key, (string)attribute.Value);
             }
             return sb.ToString();
         }
