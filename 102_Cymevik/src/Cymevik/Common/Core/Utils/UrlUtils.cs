@@ -167,7 +167,7 @@ namespace CymeVik.Common.Core.Utils
             var protocol = request.IsSecureConnection ? "https" : "http";
             var referenceUri = request.Url;
 
-            var host = request.Headers["X-Forwarded-Host"] ?? referenceUri.Host;
+            var host = referenceUri.Host;
             var port = referenceUri.Port == 80 || referenceUri.Port == 443 ? "" : ":" + referenceUri.Port;
 
             return protocol + "://" + host + port;
