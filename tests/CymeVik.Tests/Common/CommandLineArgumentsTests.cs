@@ -49,5 +49,19 @@ namespace CymeVik.Tests.Common
             Assert.Equal("pa=ss", manager.Password);
             Assert.True(manager.IntegratedSecurity);
         }
+
+        [Fact]
+        public void APasswordWithASemicolonStaysOneValueInTheConnectionString()
+        {
+            var manager = new SqlServerConnectionStringManager("Data Source=db;Initial Catalog=app;User ID=app");
+            manager.Password = "pa;ss";
+
+            var read = new SqlServerConnectionStringManager(manager.ConnectionString);
+
+            Assert.Equal("pa;ss", read.Password);
+            Assert.Equal(new[] { "db", "app", "app" }, new[] { read.DataSource, read.InitialCatalog, read.UserId });
+            Assert.Equal("pa;ss", new SqlServerConnectionStringManager(
+                new System.Data.SqlClient.SqlConnectionStringBuilder { DataSource = "db", Password = "pa;ss" }.ConnectionString).Password);
+        }
     }
 }
