@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
@@ -101,12 +104,16 @@ namespace CymeVik.Common.Http
 
 		internal static async Task<UrlMetadata> GetUrlMetadata( string url ) {
 			try {
+				if( !IsPublicHost( new Uri( url ) ) ) {
+					return null;
+				}
+
 				var cancellationSource = new CancellationTokenSource();
 				cancellationSource.CancelAfter( MetadataRequestTimeout );
 				var response = await HttpClient.GetResponse( url, null, System.Net.Http.HttpCompletionOption.ResponseHeadersRead,
 						cancellationSource.Token )
 					.ConfigureAwait( false );
-				if( !response.IsSuccessStatusCode ) {
+				if( !response.IsSuccessStatusCode || !IsPublicHost( response.RequestMessage.RequestUri ) ) {
 					return null;
 				}
 
@@ -131,6 +138,24 @@ namespace CymeVik.Common.Http
 				Loggers.Error.Info( e, "HttpContentUtils.GetUrlMetadata: Exception processing URL: {0}", url );
 				return null;
 			}
+		}
+
+		// Only addresses on the public internet are fetched: loopback, private, link-local and unspecified ones are not
+		private static bool IsPublicHost( Uri uri ) {
+			return Dns.GetHostAddresses( uri.DnsSafeHost ).All( address => {
+				if( address.IsIPv4MappedToIPv6 ) {
+					address = address.MapToIPv4();
+				}
+
+				var bytes = address.GetAddressBytes();
+				if( address.AddressFamily == AddressFamily.InterNetworkV6 ) {
+					return !IPAddress.IsLoopback( address ) && !address.Equals( IPAddress.IPv6Any ) && !address.IsIPv6LinkLocal &&
+					       !address.IsIPv6SiteLocal && ( bytes[0] & 0xFE ) != 0xFC;
+				}
+
+				return bytes[0] != 0 && bytes[0] != 10 && bytes[0] != 127 && !( bytes[0] == 169 && bytes[1] == 254 ) &&
+				       !( bytes[0] == 172 && ( bytes[1] & 0xF0 ) == 16 ) && !( bytes[0] == 192 && bytes[1] == 168 );
+			} );
 		}
 
 		internal static void PopulateMetaDataFromHtml( UrlMetadata urlMetadata, string html ) {
