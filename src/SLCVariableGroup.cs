@@ -79,8 +79,7 @@ public class SLCVariableGroup
     }
 
     /// <summary>
-    /// Writes every setting back to the row; CategoryId is always reset to 0 and
-    /// DisplayRequiredFieldIndicators is not copied.
+    /// Writes every setting back to the row; CategoryId is always reset to 0.
     /// </summary>
     public void CopyTo(CymeVik.Data.Xsd.VariableGroupLinkDataSet.VariableGroupRow variableGroup)
     {
@@ -89,6 +88,7 @@ public class SLCVariableGroup
         variableGroup.VariableGroupIdentity = VariableGroupIdentity;
         variableGroup.VariableGroupName = Name;
         variableGroup.DisplayOrderNew = (double)DisplayOrder;
+        variableGroup.DisplayRequiredFieldIndicators = DisplayRequiredFieldIndicators;
         // Empty strings from the constructor are written back as empty strings, not as database
         // nulls.
         variableGroup.Description = Description;
