@@ -174,7 +174,7 @@ namespace CymeVik.Business.Core.Excel
                      valueType == typeof(CymeVikDate))
             {
                 // Only the whole-day serial is written, so any time of day is dropped.
-                int excelDate = ExcelUtils.ExcelNumericDateFromDate((DateTime)value);
+                int excelDate = ExcelUtils.ExcelNumericDateFromDate(value is CymeVikDate cymeVikDate ? (DateTime)cymeVikDate : (DateTime)value);
 
                 worksheetValues.SetNumber(rowNumber, columnNumber, (double)excelDate);
 
