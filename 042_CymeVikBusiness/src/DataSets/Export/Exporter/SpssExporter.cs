@@ -75,11 +75,11 @@ namespace CymeVik.Business.DataSets.Export.Exporter
 
 					if (variableType.HasNumericValue())
 					{
-						// An empty numeric value is passed to the char setter rather than
-						// converted, because converting an empty string to double would fail.
+						// An empty numeric value is written as the system-missing value (-DBL_MAX) rather
+						// than converted, because converting an empty string to double would fail.
 						if (StringUtils.IsEmpty(value))
 						{
-							SpssDll.spssSetValueChar(fileHandle, varHandle, value);
+							SpssDll.spssSetValueNumeric(fileHandle, varHandle, double.MinValue);
 						}
 						else
 						{

@@ -63,7 +63,7 @@ namespace CymeVik.Business.DataSets.Export.Exporter {
 					// numeric place holder
 					if (variableType.HasNumericValue()) {
 						if (String.IsNullOrEmpty(value)) {
-							SpssDll.spssSetValueChar(fileHandle, varHandle, value); // .NET nulls don't work in an spss numerical field, so instead were setting it to an empty string
+							SpssDll.spssSetValueNumeric(fileHandle, varHandle, double.MinValue); // .NET nulls don't work in an spss numerical field, so instead were setting it to the system-missing value (-DBL_MAX)
 						}
 						else {
 							SpssDll.spssSetValueNumeric(fileHandle, varHandle, DataTypeConvert.ToDouble(value));
