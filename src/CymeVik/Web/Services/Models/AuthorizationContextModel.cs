@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Web;
 using CymeVik.Business.Security;
 using CymeVik.Business.Sessions;
@@ -32,7 +33,7 @@ namespace CymeVik.Web.Services.Models
 
     /// <summary>
     /// Scope ids come from the session and SubjectId comes from the login result. The role
-    /// assignments passed in are not copied into Roles, so Roles stays null.
+    /// assignments passed in are copied into Roles.
     /// </summary>
     public AuthorizationContextModel(LoginResult result, Session session, List<UserRoleAssignment> userRoleAssignments)
     {
@@ -43,6 +44,7 @@ namespace CymeVik.Web.Services.Models
       this.UserId = session.UserId;
 
       this.SubjectId = result.UsersSubjectId;
+      this.Roles = userRoleAssignments.Select(v => new UserRoleAssignmentModel(v)).ToList();
     }
     #endregion
   }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using CymeVik.Business.Portals;
 using CymeVik.Business.Projects;
 using CymeVik.Business.Security;
@@ -62,6 +63,7 @@ namespace CymeVik.Web.Services.Controllers.Api.Models
 			ProjectId = session.AuthorizedProjectId;
 			UserId = session.UserId;
 			SubjectId = result.UsersSubjectId;
+			Roles = userRoleAssignments.Select(v => new UserRoleAssignmentModel(v)).ToList();
 		}
 	}
 }

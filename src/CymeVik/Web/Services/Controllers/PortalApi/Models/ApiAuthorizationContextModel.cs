@@ -5,6 +5,7 @@ using CymeVik.Common.Core.Enums;
 using CymeVik.Common.Core.Security;
 using CymeVik.Web.Services.Models;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web;
 
 namespace CymeVik.Web.Services.Controllers.PortalApi.Models
@@ -28,6 +29,7 @@ namespace CymeVik.Web.Services.Controllers.PortalApi.Models
             this.ProjectId = session.AuthorizedProjectId;
             this.UserId = session.UserId;
             this.SubjectId = result.UsersSubjectId;
+            this.Roles = userRoleAssignments.Select(v => new UserRoleAssignmentModel(v)).ToList();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 
 using BusinessCustomer = CymeVik.Business.Customers.Customer;
@@ -32,8 +33,8 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models.Authorizations
         }
 
         /// <summary>
-        /// Roles is never filled from userRoleAssignments and stays null; every other value comes
-        /// from the session except SubjectId, which comes from the login result.
+        /// Roles is filled from userRoleAssignments; every other value comes from the session
+        /// except SubjectId, which comes from the login result.
         /// </summary>
         public AuthorizationContextModel(LoginResult result, Session session, IEnumerable<UserRoleAssignment> userRoleAssignments)
         {
@@ -44,6 +45,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models.Authorizations
             UserId = session.UserId;
             // Null unless the logged-in user is linked to a study subject.
             SubjectId = result.UsersSubjectId;
+            Roles = userRoleAssignments.Select(v => new UserRoleAssignmentModel(v)).ToList();
         }
     }
 }
