@@ -36,5 +36,13 @@ namespace CymeVik.Tests.WebServices
             }
         }
 
+        [Fact]
+        public void A_user_body_saves_to_the_route_user_or_as_a_new_user_whatever_id_it_carries()
+        {
+            var body = new CymeVik.Web.Services.Controllers.Stxapi.Models.UserModel { Id = 9, Username = "ann" };
+
+            Assert.Equal(4, body.ToBusinessObject(4).UserId);
+            Assert.True(body.ToBusinessObject(null).IsInsert());
+        }
     }
 }

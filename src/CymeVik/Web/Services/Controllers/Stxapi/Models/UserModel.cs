@@ -91,7 +91,6 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Models
                 user.UserId = userId.Value;
             }
 
-            user.UserId = Id;
             user.AbVersion = AbVersion;
             user.IsActive = Active;
             user.EmailAddress = EmailAddress;
