@@ -74,6 +74,7 @@ namespace CymeVik.Web.Services.Controllers.Stxapi
         [Route("customers/{customerId:int}/projects/{projectId:int}/subjects/{subjectId:int}/tasks/{taskId:int}")]
         public TaskModel Put(int customerId, int projectId, int subjectId, int taskId, TaskModel model)
         {
+            model.Id = taskId;
             return Save(customerId, projectId, subjectId, model);
         }
 
