@@ -78,7 +78,7 @@ namespace CymeVik.Web.App._mvc.Core.Services
 
 		private static bool HasProjectRole(UserRole role, ProjectRoles project)
 		{
-			if (!DoesProjectSupportRole(project.ProjectId, role))
+			if (project == null || !DoesProjectSupportRole(project.ProjectId, role))
 			{
 				return false;
 			}
@@ -185,6 +185,10 @@ namespace CymeVik.Web.App._mvc.Core.Services
 			if (roleType == RoleType.Site && projectId != null && siteId != null)
 			{
 				ProjectRoles projectRoles = GetProjectRoles(projectId.Value);
+				if (projectRoles == null)
+				{
+					return false;
+				}
 
 				if (userRole == UserRole.DoubleDataEntry)
 				{
