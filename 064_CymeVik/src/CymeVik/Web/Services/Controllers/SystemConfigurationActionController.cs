@@ -22,6 +22,17 @@ namespace CymeVik.Web.Services.Controllers
         [Route("system/configure/{actionName}")]
         public void Post(string actionName)
         {
+            if (actionName == DeleteDatabase)
+            {
+                ServiceLocator<IDatabaseServices>.Instance.DeleteDatabase(this.SqlLoginContext);
+                SystemUtils.ReloadConfiguration();
+                return;
+            }
+            if (actionName == PatchDatabase)
+            {
+                ServiceLocator<IDatabaseServices>.Instance.PatchDatabase(this.SqlLoginContext, CymeVik.Business.Config.ApplicationContext.CymeVikSettings.DbConnectionString);
+                return;
+            }
 
             // The login is created first because the permission and role grants below act on it.
             ServiceLocator<IDatabaseServices>.Instance.CreateDatabaseLogin(this.SqlLoginContext);
