@@ -16,6 +16,7 @@ namespace CymeVik.Web.UI.Resources
             case ResourceType.EntityLists: return "EntityLists";
             case ResourceType.ErrorMessages: return "ErrorMessages";
             case ResourceType.Images: return "Images";
+            case ResourceType.GifSizedByResolution: return "GifSizedByResolution";
             case ResourceType.Help: return "Help";
             case ResourceType.Label: return "Labels";
             case ResourceType.MasterPage: return "MasterPage";
