@@ -111,9 +111,8 @@ public partial class DataViews_Controls_ComponentSelector : EntityUserControl<Da
         }
         else
         {
-            // No copy is made in this branch, so the removals below act on the passed dictionary
-            // itself.
-            dictionary = allAggregationMethods;
+            // A copy is made so the removals below leave the passed dictionary as it is.
+            dictionary = new Dictionary<string, string>(allAggregationMethods);
         }
         if (!columnDefinitionByOutputVariableId.VariableType.IsCategorical())
         {
