@@ -51,8 +51,8 @@ public partial class Subjects_Controls_Search : BaseUserControl, IListUserContro
         {
             // Parameters must be in the cache before the list binds, or the list would query with
             // stale values.
-            SetFilterParameters();
             Filter.Save();
+            SetFilterParameters();
             Filter.EnableSubjectsDueCheckboxIfNecessary();
             Filter.DataBind();
             List.DataBind();
