@@ -1,38 +1,14 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using CymeVik.Business.DataSets.Export;
-using CymeVik.Business.Services;
-using CymeVik.Business.Services.Locator;
-using CymeVik.Business.Subjects;
-using CymeVik.Business.UserNS;
 using CymeVik.Business.Workspaces.Aggregations.AggregationMethods;
 using CymeVik.Common.Core.Enums;
-using CymeVik.Tests.WebUI;
-using CymeVik.Web.UI.Core;
-using CymeVik.Web.UI.DataLoaders;
 using Xunit;
 
 namespace CymeVik.Tests.Site
 {
-    public class DataViewAndManageDataTests
+    public class DataViewTests
     {
-        // A user with no saved preferences: the list views read their page size from these.
-        private class NoPreferences : IUserPreferenceServices
-        {
-            public UserPreferenceValue Get(int customerId, int userId, string component, string name) => null;
-            public IList<UserPreferenceValue> Get(int customerId, int userId, string[] components) => throw new NotSupportedException();
-            public IDictionary<string, UserPreferenceValue> GetDictionary(int customerId, int userId, string name) => throw new NotSupportedException();
-            public IList<UserPreferenceValue> GetList(int customerId, int userId, string component, string name) => throw new NotSupportedException();
-            public SubjectSearchParameters GetSubjectFilter(int? projectId) => throw new NotSupportedException();
-            public void Save(IEnumerable<UserPreferenceValue> userPreferences) => throw new NotSupportedException();
-            public void SetSubjectFilter(SubjectSearchParameters parameters) => throw new NotSupportedException();
-            public void Update(int customerId, int userId, string component, string name, string value) => throw new NotSupportedException();
-            public void Update(ICollection<UserPreferenceValue> userPreferences) => throw new NotSupportedException();
-        }
-
         [Fact]
         public void ComponentSelectorStillOffersPercentForACategoricalVariableAfterANumericOne()
         {
