@@ -76,8 +76,10 @@ namespace CymeVik.Common.Core.Utils
       foreach(FieldInfo srcFieldInfo in srcFields)
       {
         FieldInfo destFieldInfo = tDest.GetField(srcFieldInfo.Name, bindingFlags);
+        // A destination without a field of the same name is unequal.
+        if(destFieldInfo == null)
+          return false;
         object srcValue = srcFieldInfo.GetValue(src);
-        // Assumes the destination has a field of the same name; otherwise this throws.
         object destValue = destFieldInfo.GetValue(dest);
 
         // Values are compared with Equals, so reference members compare by their own equality.
@@ -97,6 +99,8 @@ namespace CymeVik.Common.Core.Utils
       foreach(PropertyInfo srcPropInfo in srcProps)
       {
         PropertyInfo destPropInfo = tDest.GetProperty(srcPropInfo.Name, bindingFlags);
+        if(destPropInfo == null)
+          return false;
         if(srcPropInfo.GetGetMethod(includeNonPublic) != null)
         {
           object srcValue = srcPropInfo.GetValue(src, null);
