@@ -21,11 +21,15 @@ namespace CymeVik.Business.ImportExport.Pre33.Imports.Cdisc
             var userNode = CreateElement(adminData, "User");
             SetAttribute(userNode, "OID", GetOID(CdiscOIDType.User, user.UserId));
             CreateElement(userNode, "LoginName", user.Username);
+            CreateElement(userNode, "First", user.FirstName);
+            CreateElement(userNode, "Last", user.LastName);
+            CreateElement(userNode, "Email", user.EmailAddress);
             CreateLocationRefs(projectId, user, userNode);
             CreateRoles(projectId, user, userNode);
 
             var userExtNode = CreateElement(adminData, ConstantsCdiscExt.UserExt);
             SetAttribute(userExtNode, "OID", GetOID(CdiscOIDType.User, user.UserId));
+            SetAttribute(userExtNode, "MiddleInitial", user.MiddleInitial);
             // Uses the default ToString of the date, so the text follows the current culture, not
             // the DatetimeFormat constant.
             SetAttribute(userExtNode, "LastPasswordChangeDate", user.LastPasswordChangeDate.ToString());

@@ -25,11 +25,15 @@ namespace CymeVik.Business.Imports.Cdisc
             XmlElement userElm = CreateElement(adminData, "User");
             SetAttribute(userElm, "OID", GetOID(CdiscOIDType.User, user.UserId));
             CreateElement(userElm, "LoginName", user.LoginName);
+            CreateElement(userElm, "First", user.FirstName);
+            CreateElement(userElm, "Last", user.LastName);
+            CreateElement(userElm, "Email", user.Email);
             CreateLocationRefs(projectId, user, userElm);
             CreateRoles(projectId, user, userElm);
 
             XmlElement userExt = CreateElement(adminData, "UserExt");
             SetAttribute(userExt, "OID", GetOID(CdiscOIDType.User, user.UserId));
+            SetAttribute(userExt, "MiddleInitial", user.MiddleInitial);
             SetAttribute(userExt, "LastPasswordChangeDate", user.LastPasswordChangeDate.ToString());
         }
 
