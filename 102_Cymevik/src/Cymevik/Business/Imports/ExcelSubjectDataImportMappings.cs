@@ -386,9 +386,8 @@ namespace CymeVik.Business.Imports
                         isValid = false;
                     }
 
-                    // A missing or duplicated Project Specific Id column only produces a warning.
-                    // It still makes the structure invalid because the helper returns false, so
-                    // validation stops early.
+                    // A missing or duplicated Project Specific Id column only produces a warning
+                    // and leaves the structure valid, so validation goes on.
                     if (_projectValue != null
                         && _projectValue.UseProjectSpecificId
                         && !SetErrorIfSystemNamesUsedMoreThanOnceOnSheet(PROJECT_SPECIFIC_ID, false, columnNames, sheetName, true))
@@ -436,13 +435,10 @@ namespace CymeVik.Business.Imports
             bool isValid = true;
             int systemNameCount = CountSystemVariableInList(column, columnNameList);
 
-            // Any count other than 1 returns false, even for an optional column that is simply
-            // absent. In that case no message is recorded, so the caller sees an invalid result
-            // with no error text.
+            // Only a recorded error returns false: an optional column that is simply absent, or a
+            // message that is only a warning, leaves the sheet valid.
             if (systemNameCount != 1)
             {
-                isValid = false;
-
                 string errorMessage = null;
                 if (systemNameCount == 0)
                 {
@@ -465,6 +461,7 @@ namespace CymeVik.Business.Imports
                     else
                     {
                         _errors.Add(errorMessage);
+                        isValid = false;
                     }
                 }
             }
