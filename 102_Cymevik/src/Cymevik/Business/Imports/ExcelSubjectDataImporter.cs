@@ -2248,14 +2248,14 @@ namespace CymeVik.Business.Imports
 					else 
 					{
 						// Some value is present: with an empty required variable the status is
-						// COMPLETE, otherwise PARTIAL, exactly as the flags are set above.
+						// PARTIAL, otherwise COMPLETE, exactly as the flags are set above.
 						if (hasRequiredValue)
 						{
-							newStatus = DataCompletionStatus.COMPLETE;
+							newStatus = DataCompletionStatus.PARTIAL;
 						}
 						else
 						{
-							newStatus = DataCompletionStatus.PARTIAL;
+							newStatus = DataCompletionStatus.COMPLETE;
 						}
 					}
 
