@@ -1,6 +1,7 @@
 using CymeVik.Common.Core.Utils;
 using CymeVik.Core.ImportExportVersioning;
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace CymeVik.Business.Variables
@@ -169,10 +170,9 @@ namespace CymeVik.Business.Variables
 
         private static void SetAttribute(XmlElement node, string name, double value)
         {
-            // ToString uses the current culture, so a decimal value may be written with a comma;
-            // the importer parses with the current culture too, so the file reads back only under
-            // a matching culture.
-            node.SetAttribute(name, value.ToString());
+            // The invariant culture keeps the decimal point whatever the machine's culture, so
+            // 1.5 is always written "1.5".
+            node.SetAttribute(name, value.ToString(CultureInfo.InvariantCulture));
         }
 
         private static void SetAttribute(XmlElement node, string name, bool value)
@@ -203,9 +203,8 @@ namespace CymeVik.Business.Variables
                 CreateElement(document, node, name, "");
                 return;
             }
-            // Same culture-dependent formatting as the double attribute writer, e.g. 1.5 can
-            // become "1,5".
-            CreateElement(document, node, name, value.ToString());
+            // Same invariant formatting as the double attribute writer.
+            CreateElement(document, node, name, value.Value.ToString(CultureInfo.InvariantCulture));
         }
 
         private static void CreateElement(XmlDocument document, XmlElement node, string name, int? value)
