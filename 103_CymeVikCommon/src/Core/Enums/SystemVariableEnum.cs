@@ -115,46 +115,43 @@ namespace CymeVik.Common.Core.Enums
         {
             switch (systemVariableId)
             {
-                // These cases use values in the -20000000 range, which are not the
-                // SystemVariableId values of the instances they return.
-                // GetByInt(x).SystemVariableId can therefore differ from x.
-                case -20001200:
+                case -91600:
                     return SubjectMedicationNote;
 
-                case -20001100:
+                case -91500:
                     return MedicationAdministrationRoute;
 
-                case -20001000:
+                case -91400:
                     return MedicationTimesPerDay;
 
-                case -20000900:
+                case -91300:
                     return MedicationDose;
 
-                case -20000800:
+                case -91200:
                     return MedicationEndDate;
 
-                case -20000700:
+                case -91100:
                     return MedicationBeginDate;
 
-                case -20000600:
+                case -91000:
                     return MedicationTradeName;
 
-                case -20000500:
+                case -90500:
                     return ReceiveNotifications;
 
-                case -20000400:
+                case -90400:
                     return IsUserActive;
 
-                case -20000300:
+                case -90300:
                     return Password;
 
-                case -20000200:
+                case -90200:
                     return Email;
 
-                case -20000100:
+                case -90100:
                     return Username;
 
-                case -20000000:
+                case -90000:
                     return ScreeningStatus;
 
                 case -93000:
