@@ -6,6 +6,7 @@ using CymeVik.Common.Core.Validation;
 using CymeVik.Core.ImportExportVersioning;
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Xml;
 
 namespace CymeVik.Business.Variables
@@ -283,7 +284,7 @@ namespace CymeVik.Business.Variables
             {
                 return null;
             }
-            return Double.Parse(value);
+            return Double.Parse(value, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -348,7 +349,7 @@ namespace CymeVik.Business.Variables
             {
                 return null;
             }
-            return double.Parse(value);
+            return double.Parse(value, CultureInfo.InvariantCulture);
         }
 
         private static XmlDocument LoadAndVerifyXmlFile(string xml)
