@@ -1,4 +1,5 @@
 using System;
+using CymeVik.Common.Core.Constants;
 
 namespace CymeVik.Common.Core.Applications.Resources
 {
@@ -26,7 +27,11 @@ namespace CymeVik.Common.Core.Applications.Resources
 
         protected string GetResourceString(string resourceName, bool allowEmptyValues, params object[] formatParameters)
         {
-            return ResourceContext.ResourceProvider.GetText(GetResourceType(_classKey), resourceName);
+            var value = ResourceContext.ResourceProvider.GetText(GetResourceType(_classKey), resourceName, formatParameters);
+            // A missing text is shown as the standard marker, unless the caller allows empty values.
+            if (!allowEmptyValues && string.IsNullOrEmpty(value))
+                return ResourceConstants.CreateInvalidResourceMessage(GetResourceType(_classKey), resourceName, "");
+            return value;
         }
 
         /// <summary>

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using CymeVik.Common.Core.Applications;
+using CymeVik.Common.Core.Applications.Resources;
+using Xunit;
+
+namespace CymeVik.Tests.WebUI
+{
+    public class ResourceAndImageTests
+    {
+        // A provider that holds one page text with a placeholder, formatted as the site's provider formats it
+        private sealed class Texts : IResourceProvider
+        {
+            public string GetText(ResourceType type, string resourceName, params object[] p) =>
+                resourceName != "Delete__ToolTip" ? null : p.Length == 0 ? "Delete {0}" : string.Format("Delete {0}", p);
+            public IDictionary<TKey, string> GetList<TKey>(ResourceType type, string listId) => throw new NotSupportedException();
+            public string GetListItemText(ResourceType type, string resourceName, string value) => throw new NotSupportedException();
+            public string GetListItemText(ResourceType type, string resourceName, int value) => throw new NotSupportedException();
+            public string GetConfirmation(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
+            public string GetDescription(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
+            public string GetErrorMessage(ResourceType type, string errorMessageId, params object[] p) => throw new NotSupportedException();
+            public string GetImage(ResourceType type, string resourceName, ImageResolution resolution, params object[] p) => throw new NotSupportedException();
+            public string GetIcon(ResourceType type, string resourceName, ImageResolution resolution, params object[] p) => throw new NotSupportedException();
+            public string GetToolTip(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
+            public string GetUrl(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
+        }
+
+        [Fact]
+        public void APageTextGetsItsParametersAndAMissingOneIsMarkedUnlessEmptyIsAllowed()
+        {
+            var previous = ResourceContext.ResourceProvider;
+            ResourceContext.RegisterResourceProvider(new Texts());
+            try
+            {
+                Assert.Equal("Delete Visit 1", ResourceAccessors.Page.GetToolTip("Delete", false, "Visit 1"));
+                Assert.Equal("RESOURCE NOT DEFINED: Page.Save__Text", ResourceAccessors.Page.GetText("Save"));
+                Assert.Null(ResourceAccessors.Page.GetText("Save", true));
+            }
+            finally
+            {
+                ResourceContext.RegisterResourceProvider(previous);
+            }
+        }
+    }
+}
