@@ -32,14 +32,14 @@ namespace CymeVik.Business.Randomizers
                // With no seed the generator is seeded from the clock, so results cannot be
                // reproduced.
                _random = _randomizationData.RandomizationSeed == null ? new Random() : new Random((int)_randomizationData.RandomizationSeed);
-            }
 
-            // We need to increment the random number generator since we should throw away
-            // the generated blocked sizes that occurred before this subject...
-            int numIncrements = _randomizationData.NextRandomizationSequence - 1;
-            for (int i = 0; i < numIncrements; i++)
-            {
-               _random.Next();
+               // We need to increment the random number generator since we should throw away
+               // the generated blocked sizes that occurred before this subject...
+               int numIncrements = _randomizationData.NextRandomizationSequence - 1;
+               for (int i = 0; i < numIncrements; i++)
+               {
+                  _random.Next();
+               }
             }
             return _random;
          }
