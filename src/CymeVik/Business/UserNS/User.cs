@@ -194,11 +194,12 @@ namespace CymeVik.Business.UserNS
       if (row != null)
       {
         row.LastUpdateUserId = _lastUpdateUserId;
-        // AcceptChanges first makes the row Unchanged, so Delete marks it Deleted instead of
-        // removing it outright, as it would for a row still in the Added state. The row stays in
-        // the table, and ResetPreviouslyDeletedUserRoleRow can find it and restore it if the same
-        // role is granted again before saving.
-        row.AcceptChanges();
+        // For a stored row AcceptChanges first makes the row Unchanged, so Delete marks it Deleted.
+        // The row stays in the table, and ResetPreviouslyDeletedUserRoleRow can find it and
+        // restore it if the same role is granted again before saving. A row still in the Added
+        // state was never stored, so Delete removes it outright.
+        if (row.RowState != DataRowState.Added)
+          row.AcceptChanges();
         row.Delete();
       }
     }
@@ -240,9 +241,10 @@ namespace CymeVik.Business.UserNS
       if (row != null)
       {
         row.LastUpdateUserId = _lastUpdateUserId;
-        // Same order as in DeleteUserRole. Accepting before Delete keeps the row in the table as
-        // Deleted, so ResetPreviouslyDeletedUserRoleProjectRow can bring it back.
-        row.AcceptChanges();
+        // Same order as in DeleteUserRole. Accepting a stored row before Delete keeps it in the
+        // table as Deleted, so ResetPreviouslyDeletedUserRoleProjectRow can bring it back.
+        if (row.RowState != DataRowState.Added)
+          row.AcceptChanges();
         row.Delete();
       }
     }
@@ -253,9 +255,10 @@ namespace CymeVik.Business.UserNS
       if (row != null)
       {
         row.LastUpdateUserId = _lastUpdateUserId;
-        // Same order as in DeleteUserRole. Accepting before Delete keeps the row in the table as
-        // Deleted, so ResetPreviouslyDeletedUserRoleProjectSiteRow can bring it back.
-        row.AcceptChanges();
+        // Same order as in DeleteUserRole. Accepting a stored row before Delete keeps it in the
+        // table as Deleted, so ResetPreviouslyDeletedUserRoleProjectSiteRow can bring it back.
+        if (row.RowState != DataRowState.Added)
+          row.AcceptChanges();
         row.Delete();
       }
     }
