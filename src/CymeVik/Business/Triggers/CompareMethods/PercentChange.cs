@@ -16,7 +16,10 @@ namespace CymeVik.Business.Triggers.CompareMethods
         {
             VariableValue compareValue = GetCompareValue(valueProvider);
 
-            return sourceVariableValue.Equals(compareValue);
+            // Fires when the value moved from the compared one by at least the given percent,
+            // up or down; an empty value gives NaN, which never fires.
+            double change = (sourceVariableValue.NumericValue - compareValue.NumericValue) / compareValue.NumericValue;
+            return System.Math.Abs(change) * 100 >= CompareMethodParameter;
         }
     }
 }
