@@ -45,8 +45,8 @@ namespace CymeVik.Core
         }
 
         /// <summary>
-        /// Returns -1 before the window, 1 after it and 0 inside it. Both ends are cut to midnight,
-        /// so a compareDate with a time on the last day counts as after the window.
+        /// Returns -1 before the window, 1 after it and 0 inside it. Both ends are cut to midnight
+        /// and compareDate is compared by its day, so any time on the last day is inside the window.
         /// </summary>
         public static int CompareDateToRange(DateTime baseline, DateTime compareDate, long secondsFromBaseline, long maxSecondsBeforeInterval, long maxSecondsAfterInterval)
         {
@@ -56,7 +56,7 @@ namespace CymeVik.Core
             {
                 return -1;
             }
-            if (compareDate > endTime)
+            if (compareDate.RemoveTimePortion() > endTime)
             {
                 return 1;
             }
