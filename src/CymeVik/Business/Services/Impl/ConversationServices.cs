@@ -59,12 +59,16 @@ namespace CymeVik.Business.Services.Impl
         }
 
         /// <summary>
-        /// lastUpdateDateLaterThan is accepted but not passed on, so results are not filtered by
-        /// date.
+        /// The list procedure takes no date, so with lastUpdateDateLaterThan the whole list is read,
+        /// filtered by date and then paged with skip and take.
         /// </summary>
         public IList<ConversationMessage> GetMessages(int callingUserId, int conversationId, DateTime? lastUpdateDateLaterThan, bool includeCreatorDeletions, int? skip, int? take, SqlContext context)
         {
-            return ConversationMessageDAO.GetList(callingUserId, conversationId, includeCreatorDeletions, skip, take, context);
+            if (lastUpdateDateLaterThan == null)
+                return ConversationMessageDAO.GetList(callingUserId, conversationId, includeCreatorDeletions, skip, take, context);
+
+            return ConversationMessageDAO.GetList(callingUserId, conversationId, includeCreatorDeletions, null, null, context)
+                .Where(m => m.LastUpdateDate > lastUpdateDateLaterThan.Value).Skip(skip ?? 0).Take(take ?? int.MaxValue).ToList();
         }
 
         public EntityModificationStatistics GetMessageModifiedStatisticsForConversation(int userId, int conversationId, SqlContext context)
