@@ -42,9 +42,9 @@ namespace CymeVik.Business.Services
     IEnumerable<TangoAccountModel> GetGroupAccountsNotAsync(string platform, string apiKey, string groupId, bool inProduction);
     
     /// <summary>
-    /// Looks up an order by the reward transaction id.
+    /// Looks up an order by the external reference Guid it was placed with; the result carries the reward transaction id.
     /// </summary>
-    Task<RewardCardTransaction> GetOrder(string platform, string apiKey, int rewardTransactionId, bool inProduction);
+    Task<RewardCardTransaction> GetOrder(string platform, string apiKey, int rewardTransactionId, System.Guid externalReferenceId, bool inProduction);
     
     /// <summary>
     /// externalReferenceId is a Guid sent with the order. Reusing one Guid for the same transaction

@@ -157,12 +157,11 @@ namespace CymeVik.Business.Services.Impl
         /// Two-step lookup: the order list is filtered by the external reference, then the full
         /// order is fetched by the reference order id found there.
         /// </summary>
-        public async Task<RewardCardTransaction> GetOrder(string platform, string apiKey, int rewardTransactionId, bool inProduction)
+        public async Task<RewardCardTransaction> GetOrder(string platform, string apiKey, int rewardTransactionId, Guid externalReferenceId, bool inProduction)
         {
             var ordersBaseUrl = GetUrl(OrdersUrlSuffix, inProduction);
-            // The query uses the local reward transaction id, while PlaceOrder sends a Guid as
-            // ExternalRefID. A lookup only matches if the two agree.
-            var url = $"{ordersBaseUrl}?externalRefID={rewardTransactionId}";
+            // The query uses the Guid that PlaceOrder sent as ExternalRefID.
+            var url = $"{ordersBaseUrl}?externalRefID={externalReferenceId}";
             var authorizationHeader = HttpSecurityUtils.GetBasicAuthorizationHeader(platform, apiKey);
 
             var orderListContent = await HttpClient.Get<Newtonsoft.Json.Linq.JObject>(url, new[] { authorizationHeader }).ConfigureAwait(false);
