@@ -693,22 +693,16 @@ namespace CymeVik.Business.Filters
                     rowEntityId = DetermineEntityId(filterVariableRow, rowEntityType);
                     rowCategory = (VariableGroupCategory)filterVariableRow.CategoryId;
                     rowIntervalId = SqlInt32.Null;
-                    // Only Dose rows are matched on interval. Every other category is treated as
-                    // having a null interval. A lookup for a non-dose item therefore matches only
-                    // when the caller passes a null interval id.
-                    if (rowCategory == VariableGroupCategory.Dose)
+                    // Rows of every category are matched on interval. The interval is read from
+                    // the same column CreateFilterVariable wrote it to, which depends on whether
+                    // the filter uses data-entry or output intervals.
+                    if (IsForDataEntryIntervals())
                     {
-                        // The interval is read from the same column CreateFilterVariable wrote it
-                        // to, which depends on whether the filter uses data-entry or output
-                        // intervals.
-                        if (IsForDataEntryIntervals())
-                        {
-                            rowIntervalId = filterVariableRow.IsIntervalIdNull() ? SqlInt32.Null : (SqlInt32)filterVariableRow.IntervalId;
-                        }
-                        else
-                        {
-                            rowIntervalId = filterVariableRow.IsOutputIntervalIdNull() ? SqlInt32.Null : (SqlInt32)filterVariableRow.OutputIntervalId;
-                        }                        
+                        rowIntervalId = filterVariableRow.IsIntervalIdNull() ? SqlInt32.Null : (SqlInt32)filterVariableRow.IntervalId;
+                    }
+                    else
+                    {
+                        rowIntervalId = filterVariableRow.IsOutputIntervalIdNull() ? SqlInt32.Null : (SqlInt32)filterVariableRow.OutputIntervalId;
                     }
                     if (entityId == rowEntityId && entityType == rowEntityType && category == rowCategory &&
                         CompareUtils.IsEqual(rowIntervalId, intervalId))

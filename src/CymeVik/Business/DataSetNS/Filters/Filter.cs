@@ -332,23 +332,19 @@ namespace CymeVik.Business.DataSetNS.Filters
 				DataSetExportableEntityType localEntityType = DetermineEntityType(row);
 				Int32 localEntityId = DetermineEntityId(row, localEntityType);
 
-				// When the caller passes no interval, localIntervalId stays null and only rows
-				// whose stored interval is irrelevant match; a null intervalId compares equal only
-				// to null here.
+				// The stored interval is read whatever the caller passes, so a null intervalId
+				// matches only rows stored without an interval.
 				Int32? localIntervalId = null;
-				if (intervalId != null)
+				// The interval column read here must match the one CreateAlias writes, or
+				// existing aliases would not be found.
+				if (IsForDataEntryIntervals)
 				{
-					// The interval column read here must match the one CreateAlias writes, or
-					// existing aliases would not be found.
-					if (IsForDataEntryIntervals)
-					{
-						localIntervalId = (!row.IsIntervalIdNull()) ? (int?) row.IntervalId : null;
-					} // if
-					else
-					{
-						localIntervalId = (!row.IsOutputIntervalIdNull()) ? (int?)row.OutputIntervalId : null;
-					} // else
-				}
+					localIntervalId = (!row.IsIntervalIdNull()) ? (int?) row.IntervalId : null;
+				} // if
+				else
+				{
+					localIntervalId = (!row.IsOutputIntervalIdNull()) ? (int?)row.OutputIntervalId : null;
+				} // else
 
 				if (entityId == localEntityId && entityType == localEntityType && localIntervalId == intervalId)
 				{
