@@ -1253,9 +1253,9 @@ namespace CymeVik.Business.IntervalsNS
 					if( !( isExternal || isIntermediateVariable ) )
 					{
 						Variable usedVariable = VariableAliasProvider.GetVariableFromAlias( alias );
-						// GetVariableFromAlias is not null-checked here. Each alias must still
-						// resolve through the provider.
-						if( usedVariable.RequiredTypeId >= (int)RequiredType.YesValueCanBeNull && usedVariable.IsActive )
+						// An alias that no longer resolves, such as one for a deleted variable, is
+						// skipped.
+						if( usedVariable != null && usedVariable.RequiredTypeId >= (int)RequiredType.YesValueCanBeNull && usedVariable.IsActive )
 						{
 							return true;
 						}
