@@ -86,5 +86,16 @@ namespace CymeVik.Tests.Business
             var unknown = new DataEntryVariableValue(9, GroupId, VariableType.Numeric, RequiredType.No);
             Assert.Throws<Exception>(() => DataEntryServiceUtils.ValidateVariableValues(fields, new[] { unknown }, new[] { GroupId }, new List<CymeVikError>()));
         }
+
+        [Fact]
+        public void ScriptStatusChangesAreAppliedToTheGroupStatuses()
+        {
+            var statuses = new List<DataEntryVariableGroupStatus> { new DataEntryVariableGroupStatus { VariableGroupId = GroupId } };
+            var adapter = new CymeVik.Business.JSAdapters.JSCollectionAdapter<CymeVik.Business.DataEntry.JSVariableGroupStatus, DataEntryVariableGroupStatus>(statuses);
+
+            ((CymeVik.Business.DataEntry.JSVariableGroupStatus)adapter[0]).collected = false;
+            adapter.apply();
+            Assert.Equal(DataCompletionStatus.NotCollected, statuses[0].DataCompletionStatus);
+        }
     }
 }

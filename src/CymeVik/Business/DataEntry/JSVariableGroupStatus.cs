@@ -10,7 +10,7 @@ namespace CymeVik.Business.DataEntry
 	public class JSVariableGroupStatus : IJSEntityAdapter<DataEntryVariableGroupStatus>
 	{
         /// <summary>
-        /// Never assigned in this class, so Apply throws while it is still null.
+        /// Never assigned in this class, so Apply skips it while it is still null.
         /// </summary>
         public JSCollectionAdapter<JSVariableValue, DataEntryVariableValue> variables;
 
@@ -44,7 +44,7 @@ namespace CymeVik.Business.DataEntry
 
 		public void Apply()
 		{
-			this.variables.apply();
+			this.variables?.apply();
 		}
 	}
 }
