@@ -119,7 +119,11 @@ namespace CymeVik.Web.Services.Controllers.PortalApi
                 {
                     // change password (if provided)
                     if (!string.IsNullOrEmpty(account.Password))
-                        service.ChangePassword(userId, userId, account.Password, context);
+                    {
+                        var errors = service.ChangePassword(userId, userId, account.Password, context);
+                        if (errors != null && errors.Count > 0)
+                            throw new WebApiException(errors);
+                    }
                     if (project.IsSubjectNameShown)
                     {
                         // update subject name (subject will not be shown on UI)
