@@ -32,13 +32,17 @@ namespace CymeVik.Web.Services.Controllers.Stxapi.Messaging
 			// extract conversation message users for the conversation 
 
 			IList<ConversationMessageUser> entities;
+			bool userInConversation;
 
 			using (SqlContext context = new SqlContext())
+			{
+				userInConversation = ServiceLocator<IConversationServices>.Instance.IsUserInConversation(currentUserId, conversationId, context);
 				entities = ServiceLocator<IConversationServices>.Instance.GetConversationMessageUsers(conversationId, context);
+			}
 
-			// Membership is inferred from the message-user rows, so a conversation with no rows
-			// rejects every caller, including its members.
-			if (entities.All(u => u.UserId != currentUserId))
+			// Membership is read from the conversation's users, so a member of a conversation with
+			// no messages yet gets an empty list.
+			if (!userInConversation)
 			{
 				string compositeKey = string.Format($"UserId: {currentUserId}, ConversationId: {conversationId}");
 				throw new WebApiException(ErrorDefinition.General.CompositeKeyValidationError.ToError(compositeKey, nameof(ConversationMessageUser)));
