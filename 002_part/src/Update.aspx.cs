@@ -146,14 +146,22 @@ public partial class VariableGroups_Update : UpdateEntityBasePage<VariableGroup>
 
     protected void ConfirmStatusChangeButton_Click(object sender, EventArgs e)
     {
-        // Reached after the status confirmation; save actions finish the save, other actions
-        // continue to versioning with the reason entered.
-        if (PostPersistAction == "SaveAndReturn" || PostPersistAction == "SaveAndContinue")
+        // Reached after the status confirmation or the change reason; save actions, and a Publish
+        // confirmed from the status dialog, finish the save, other actions continue to versioning
+        // with the reason entered.
+        if (PostPersistAction == "SaveAndReturn" || PostPersistAction == "SaveAndContinue"
+            || (PostPersistAction == "Publish" && ConfirmStatusChangePanel.Visible))
         {
             // The radio values convert to bool: true sets collected data to unknown, false applies
             // the computed changes.
             bool setToUnknown = TypeConvert.ChangeType<bool>(SetToUnknownRadioList.SelectedValue);
+            ConfirmStatusChangePanel.Visible = false;
+            ConfirmStatusChangeUpdatePanel.Update();
             SaveToDatabase(setToUnknown);
+            if (PostPersistAction == "Publish")
+            {
+                HandleChangeReasonVersioningAndReload("Publish");
+            }
             if (PostPersistAction == "SaveAndReturn")
             {
                 SessionManager.PageHistory.ToPreviousPage();

@@ -289,10 +289,17 @@ namespace CymeVik.Web.App.VariableGroups
 		/// </summary>
 		protected void ConfirmStatusChangeButton_Click(object sender, EventArgs e)
 		{
-			if (PostPersistAction == "SaveAndReturn" || PostPersistAction == "SaveAndContinue")
+			if (PostPersistAction == "SaveAndReturn" || PostPersistAction == "SaveAndContinue"
+				|| (PostPersistAction == "Publish" && ConfirmStatusChangePanel.Visible))
 			{
 				var setToUnknown = TypeConvert.ChangeType<bool>(SetToUnknownRadioList.SelectedValue);
+				ConfirmStatusChangePanel.Visible = false;
+				ConfirmStatusChangeUpdatePanel.Update();
 				SaveToDatabase(setToUnknown);
+				if (PostPersistAction == "Publish")
+				{
+					HandleChangeReasonVersioningAndReload("Publish");
+				}
 				if (PostPersistAction == "SaveAndReturn")
 				{
 					SessionManager.PageHistory.ToPreviousPage();
