@@ -128,7 +128,7 @@ public partial class Variables_Controls_PickLists : UpdateEntityUserControl<IPic
 
         // Nothing bound the list during this request, so screen edits are copied into the entity
         // and the list is rebound before rendering, keeping it in step with the entity.
-        if (!_hasBeenDataBound) {
+        if (!_hasBeenDataBound && Entity != null) {
 
             // Save runs before DataBind here; rebinding first would replace the text boxes with
             // entity values and drop what the user typed.

@@ -167,7 +167,7 @@ public class Variables_Controls_PickLists : UpdateEntityUserControl<IPickListEle
     protected override void OnPreRender(EventArgs e)
     {
         base.OnPreRender(e);
-        if (!_hasBeenDataBound)
+        if (!_hasBeenDataBound && this.Entity != null)
         {
             this.Save();
             this.DataBind();

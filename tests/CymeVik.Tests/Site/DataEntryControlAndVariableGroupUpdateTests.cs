@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Web.UI;
 using CymeVik.Business.IntervalsNS;
+using CymeVik.Business.Services;
 using CymeVik.Business.UserNS;
 using CymeVik.Business.Variables;
 using CymeVik.Common.Core.Enums;
@@ -135,6 +136,38 @@ namespace CymeVik.Tests.Site
             var result = VariableGroup.CalculateRequirednessChange(earlier, DataRecordChange.Insert, "WEIGHT", true, true, false, false, VariableGroupCategory.Interval);
 
             Assert.Equal(earlier | VariableGroupRequirednessChanges.InsertRequired, result);
+        }
+
+        // A user with no stored preferences; nothing is written.
+        private class NoUserPreferences : IUserPreferenceServices
+        {
+            public UserPreferenceValue Get(int customerId, int userId, string component, string name) => null;
+            public IList<UserPreferenceValue> Get(int customerId, int userId, string[] components) => new List<UserPreferenceValue>();
+            public IDictionary<string, UserPreferenceValue> GetDictionary(int customerId, int userId, string name) => new Dictionary<string, UserPreferenceValue>();
+            public IList<UserPreferenceValue> GetList(int customerId, int userId, string component, string name) => new List<UserPreferenceValue>();
+            public CymeVik.Business.Subjects.SubjectSearchParameters GetSubjectFilter(int? projectId) => null;
+            public void Save(IEnumerable<UserPreferenceValue> userPreferences) => throw new NotSupportedException();
+            public void SetSubjectFilter(CymeVik.Business.Subjects.SubjectSearchParameters parameters) => throw new NotSupportedException();
+            public void Update(int customerId, int userId, string component, string name, string value) => throw new NotSupportedException();
+            public void Update(ICollection<UserPreferenceValue> userPreferences) => throw new NotSupportedException();
+        }
+
+        [Fact]
+        public void PickListsRenderWithoutAnEntity()
+        {
+            WebHost.Request();
+            CymeVik.Business.Services.Locator.ServiceFactory.Instance.AddInstanceForTesting<IUserPreferenceServices>(new NoUserPreferences());
+            ContextManager.Current.SessionManager.UserPreference = new UserPreference(new UserPreferences(1, 1, new Dictionary<string, UserPreferenceValue>()));
+            var variables = new Variables_Controls_PickLists();
+            var calculatedVariables = new CalculatedVariables_Controls_PickLists();
+            variables.GetData += () => null;
+            calculatedVariables.GetData += () => null;
+            foreach (Control control in new Control[] { variables, calculatedVariables })
+            {
+                Set(control, "ListView", new CymeVik.Web.UI.App_Code.IPickListElementListView());
+
+                typeof(Control).GetMethod("OnPreRender", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
+            }
         }
     }
 }

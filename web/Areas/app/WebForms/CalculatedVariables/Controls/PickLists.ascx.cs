@@ -117,12 +117,12 @@ public partial class CalculatedVariables_Controls_PickLists : UpdateEntityUserCo
 
     /// <summary>
     /// If nothing called DataBind during this request, the screen values are pushed into the entity
-    /// and the list is rebound from it.
+    /// and the list is rebound from it; with no entity there is nothing to save or bind.
     /// </summary>
     protected override void OnPreRender(EventArgs e)
     {
         base.OnPreRender(e);
-        if (!_hasBeenDataBound)
+        if (!_hasBeenDataBound && Entity != null)
         {
             Save();
             DataBind();

@@ -205,8 +205,8 @@ public class Variables_Controls_PickLists : UpdateEntityUserControl<IPickListEle
     {
         base.OnPreRender(e);
         // When nothing was bound during this request, the posted edits are saved onto the entity
-        // first, so the rebuilt list keeps them.
-        if (!_hasBeenDataBound)
+        // first, so the rebuilt list keeps them; with no entity there is nothing to save or bind.
+        if (!_hasBeenDataBound && Entity != null)
         {
             Save();
             DataBind();
