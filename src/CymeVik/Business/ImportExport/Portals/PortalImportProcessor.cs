@@ -757,6 +757,23 @@ namespace CymeVik.Business.ImportExport.Portals
                 }
             }
 
+            if (overridePortal.BootstrapThemeUrl != null)
+            {
+                if (IsStringDifferent(result.BootstrapThemeUrl, overridePortal.BootstrapThemeUrl))
+                {
+                    result.BootstrapThemeUrl = overridePortal.BootstrapThemeUrl;
+                    PortalChanges.BootstrapThemeUrl = overridePortal.BootstrapThemeUrl;
+                }
+            }
+            else if (importedPortal.BootstrapThemeUrl != null)
+            {
+                if (IsStringDifferent(result.BootstrapThemeUrl, importedPortal.BootstrapThemeUrl))
+                {
+                    result.BootstrapThemeUrl = importedPortal.BootstrapThemeUrl;
+                    PortalChanges.BootstrapThemeUrl = importedPortal.BootstrapThemeUrl;
+                }
+            }
+
             if (overridePortal.Code != null)
             {
                 if (IsStringDifferent(result.Code, overridePortal.Code))
@@ -805,6 +822,23 @@ namespace CymeVik.Business.ImportExport.Portals
                 {
                     result.Description = importedPortal.Description;
                     PortalChanges.Description = importedPortal.Description;
+                }
+            }
+
+            if (overridePortal.EnableSubjectPortal.HasValue)
+            {
+                if (result.EnableSubjectPortal != overridePortal.EnableSubjectPortal.Value)
+                {
+                    result.EnableSubjectPortal = overridePortal.EnableSubjectPortal.Value;
+                    PortalChanges.EnableSubjectPortal = overridePortal.EnableSubjectPortal.Value;
+                }
+            }
+            else if (importedPortal.EnableSubjectPortal.HasValue)
+            {
+                if (result.EnableSubjectPortal != importedPortal.EnableSubjectPortal.Value)
+                {
+                    result.EnableSubjectPortal = importedPortal.EnableSubjectPortal.Value;
+                    PortalChanges.EnableSubjectPortal = importedPortal.EnableSubjectPortal.Value;
                 }
             }
 
@@ -873,6 +907,23 @@ namespace CymeVik.Business.ImportExport.Portals
                 {
                     result.SendEncounterDueNotifications = importedPortal.SendEncounterDueNotifications.Value;
                     PortalChanges.SendEncounterDueNotifications = importedPortal.SendEncounterDueNotifications.Value;
+                }
+            }
+
+            if (overridePortal.SubjectPortalPath != null)
+            {
+                if (IsStringDifferent(result.SubjectPortalPath, overridePortal.SubjectPortalPath))
+                {
+                    result.SubjectPortalPath = overridePortal.SubjectPortalPath;
+                    PortalChanges.SubjectPortalPath = overridePortal.SubjectPortalPath;
+                }
+            }
+            else if (importedPortal.SubjectPortalPath != null)
+            {
+                if (IsStringDifferent(result.SubjectPortalPath, importedPortal.SubjectPortalPath))
+                {
+                    result.SubjectPortalPath = importedPortal.SubjectPortalPath;
+                    PortalChanges.SubjectPortalPath = importedPortal.SubjectPortalPath;
                 }
             }
 
