@@ -257,6 +257,9 @@ namespace CymeVik.Business.Imports
 		private void ValidateSubjectData()
 		{
             _referenceIdsOnSubjectSheet.Clear();
+			_emailAddresses.Clear();
+			_userNames.Clear();
+			_projectSpecificIds.Clear();
 
 			if (!_excelImportMappings.HaveSubjectSheet)
 			{
