@@ -255,9 +255,11 @@ namespace CymeVik.Business.Imports.ProjectImport
 			var encounterVariableGroupNodes = ProjectNode.SelectNodes("variableGroups/encounter/variableGroup");
 
 			var variableGroupImporter = new VariableGroupImporter(CustomerId, UserId, projectId, projectUsesVersioning);
-			// Subject groups are selected but not built. The list is local and is neither returned
-			// nor saved.
 			IList<VariableGroup> groups = new List<VariableGroup>();
+			foreach (XmlElement variableGroupNode in subjectVariableGroupNodes)
+			{
+				groups.Add(variableGroupImporter.CreateVariableGroup(VariableGroupCategory.SUBJECT, variableGroupNode.ToDataStore()));
+			}
 			foreach (XmlElement variableGroupNode in projectVariableGroupNodes)
 			{
 				groups.Add(variableGroupImporter.CreateVariableGroup(VariableGroupCategory.PROJECT, variableGroupNode.ToDataStore()));
@@ -265,6 +267,10 @@ namespace CymeVik.Business.Imports.ProjectImport
 			foreach (XmlElement variableGroupNode in encounterVariableGroupNodes)
 			{
 				groups.Add(variableGroupImporter.CreateVariableGroup(VariableGroupCategory.ENCOUNTER, variableGroupNode.ToDataStore()));
+			}
+			foreach (VariableGroup variableGroup in groups)
+			{
+				Variables.VariableGroupManager.UpdateData(variableGroup, VariableGroupRequirednessChanges.None);
 			}
 		}
 
