@@ -1,6 +1,8 @@
 using System;
+using CymeVik.Business.IntervalsNS;
 using CymeVik.Common.Core.Enums;
 using CymeVik.Core;
+using CymeVik.Data.Xsd;
 using Xunit;
 
 namespace CymeVik.Tests.Business
@@ -65,6 +67,16 @@ namespace CymeVik.Tests.Business
         public void ASubjectIdTemplateWithAPlainSequenceTagGivesTheSequenceNumber()
         {
             Assert.Equal("RI-7", CymeVik.Business.SubjectsNS.IdGenerationUtils.CreateSubjectId("RI-{seq}", 7, null));
+        }
+
+        [Fact]
+        public void AnIntervalWithNoEncounterRowYetIsNeitherViewableNorEditable()
+        {
+            var holder = new EncounterHolder(7, new EncounterDataSet(), new VariableDataEntryDataSet())
+                { EncounterSubjectEditRule = SubjectEncounterRule.Always, EncounterSubjectViewRule = SubjectEncounterRule.Always };
+
+            Assert.False(holder.IsViewable);
+            Assert.False(holder.IsEditable);
         }
     }
 }

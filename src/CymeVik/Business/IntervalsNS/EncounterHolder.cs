@@ -251,9 +251,9 @@ namespace CymeVik.Business.IntervalsNS
             get
             {
                 var createDate = HasEncounter ? (DateTime?)EncounterDataSet.Encounter[0].CreateDate : null;
-                // Reads row 0 even when HasEncounter is false, so it needs an encounter row to be
-                // present.
-                var allowedEditTime = (!EncounterDataSet.Encounter[0].IsLastAllowableSubjectEditTimeNull()) ? (DateTime?)EncounterDataSet.Encounter[0].LastAllowableSubjectEditTime : null;
+                // Row 0 is read only when the encounter exists, so an interval with no encounter
+                // row yet is simply not editable.
+                var allowedEditTime = (HasEncounter && !EncounterDataSet.Encounter[0].IsLastAllowableSubjectEditTimeNull()) ? (DateTime?)EncounterDataSet.Encounter[0].LastAllowableSubjectEditTime : null;
                 // Editable while the computed last edit time is still at or after the current
                 // time.
                 return EncounterUtils.CalculateLastEditTime(createDate, allowedEditTime, EncounterSubjectEditRule,
@@ -270,7 +270,7 @@ namespace CymeVik.Business.IntervalsNS
             get
             {
                 var createDate = HasEncounter ? (DateTime?)EncounterDataSet.Encounter[0].CreateDate : null;
-                var allowedEditTime = (!EncounterDataSet.Encounter[0].IsLastAllowableSubjectEditTimeNull()) ? (DateTime?)EncounterDataSet.Encounter[0].LastAllowableSubjectEditTime : null;
+                var allowedEditTime = (HasEncounter && !EncounterDataSet.Encounter[0].IsLastAllowableSubjectEditTimeNull()) ? (DateTime?)EncounterDataSet.Encounter[0].LastAllowableSubjectEditTime : null;
 
                 // Viewability takes both the edit rule and the view rule into account.
                 return EncounterUtils.CalculateLastViewableTime(createDate, allowedEditTime, EncounterSubjectEditRule, EncounterSubjectEditHours,
