@@ -16,8 +16,8 @@ namespace CymeVik.Common.Core.Web
             pi.CreateNoWindow = true;
             pi.UseShellExecute = false;
             Process p = System.Diagnostics.Process.Start(pi);
-            p.WaitForExit();
             string output = GetProcessOutput(p);
+            p.WaitForExit();
             p.Close();
             return output;
         }
