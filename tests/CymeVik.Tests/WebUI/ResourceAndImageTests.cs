@@ -25,6 +25,48 @@ namespace CymeVik.Tests.WebUI
             public string GetUrl(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
         }
 
+        // A provider that answers every text with the resource set it was asked from
+        private sealed class SetNames : IResourceProvider
+        {
+            public string GetText(ResourceType type, string resourceName, params object[] p) => type + "." + resourceName;
+            public IDictionary<TKey, string> GetList<TKey>(ResourceType type, string listId) => throw new NotSupportedException();
+            public string GetListItemText(ResourceType type, string resourceName, string value) => throw new NotSupportedException();
+            public string GetListItemText(ResourceType type, string resourceName, int value) => throw new NotSupportedException();
+            public string GetConfirmation(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
+            public string GetDescription(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
+            public string GetErrorMessage(ResourceType type, string errorMessageId, params object[] p) => throw new NotSupportedException();
+            public string GetImage(ResourceType type, string resourceName, ImageResolution resolution, params object[] p) => throw new NotSupportedException();
+            public string GetIcon(ResourceType type, string resourceName, ImageResolution resolution, params object[] p) => throw new NotSupportedException();
+            public string GetToolTip(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
+            public string GetUrl(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
+        }
+
+        private static string TextOf(string classKey)
+        {
+            var previous = ResourceContext.ResourceProvider;
+            ResourceContext.RegisterResourceProvider(new SetNames());
+            try
+            {
+                return new ResourceAccessor(classKey).GetText("Save");
+            }
+            finally
+            {
+                ResourceContext.RegisterResourceProvider(previous);
+            }
+        }
+
+        [Fact]
+        public void TheScriptControlsKeyReadsTheImagesSet()
+        {
+            Assert.Equal("Images.Save__Text", TextOf("ScriptControls"));
+        }
+
+        [Fact]
+        public void TheToolbarButtonsKeyReadsTheToolbarButtonSet()
+        {
+            Assert.Equal("ToolbarButton.Save__Text", TextOf("ToolbarButtons"));
+        }
+
         [Fact]
         public void APageTextGetsItsParametersAndAMissingOneIsMarkedUnlessEmptyIsAllowed()
         {

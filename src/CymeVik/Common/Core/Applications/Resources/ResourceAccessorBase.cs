@@ -79,13 +79,13 @@ namespace CymeVik.Common.Core.Applications.Resources
                     return ResourceType.Page;
 
                 case "SCRIPTCONTROLS":
-                    return ResourceType.MasterPage;
+                    return ResourceType.Images;
 
                 case "TOOLBARBUTTON":
                     return ResourceType.ToolbarButton;
 
                 case "TOOLBARBUTTONS":
-                    return ResourceType.MasterPage;
+                    return ResourceType.ToolbarButton;
             }
 
             // An unknown key throws on lookup and not at construction, so a bad key shows up only
