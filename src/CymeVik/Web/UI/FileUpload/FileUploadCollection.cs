@@ -30,13 +30,13 @@ namespace CymeVik.Web.UI.FileUpload
 
         public string WriteFileAndRemove(string fileId)
         {
-            StreamReader reader = new StreamReader(Get(fileId).FileStream);
+            FileStream stream = Get(fileId).FileStream;
 
             string serverFileName = FileUtils.GetTemporaryFileName(ApplicationContext.CymeVikDbSettings.PhysicalTempDirectory); 
-            FileUtils.WriteNewFile(serverFileName, reader.ReadToEnd());
+            FileUtils.WriteStreamToFile(serverFileName, stream);
 
             Remove(fileId);
-            reader.Close();
+            stream.Close();
             
             return serverFileName;
         }

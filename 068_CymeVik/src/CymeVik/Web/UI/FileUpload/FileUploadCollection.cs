@@ -34,16 +34,16 @@ namespace CymeVik.Web.UI.FileUpload
 
         /// <summary>
         /// Get returns null for an unknown id, so this throws on a missing file. The content is
-        /// read as text and written to a new temporary file before the entry is removed.
+        /// copied byte for byte to a new temporary file before the entry is removed.
         /// </summary>
         public string WriteFileAndRemove(string fileId)
         {
-            var reader = new StreamReader(Get(fileId).FileStream);
+            var stream = Get(fileId).FileStream;
             var fileName = FileUtils.GetTemporaryFileName();
 
-            FileUtils.WriteNewFile(fileName, reader.ReadToEnd());
+            FileUtils.WriteStreamToFile(fileName, stream);
             Remove(fileId);
-            reader.Close();
+            stream.Close();
 
             return fileName;
         }
