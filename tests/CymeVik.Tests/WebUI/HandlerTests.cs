@@ -3,9 +3,13 @@ using System.IO;
 using System.Web;
 using System.Web.Hosting;
 using System.Web.Mvc;
+using System.Web.Security;
 using System.Web.SessionState;
 using Cymevik.Web.UI.Captcha;
 using CymeVik.Business.Config;
+using CymeVik.Business.Portals;
+using CymeVik.Web.UI.CustomPortal;
+using CymeVik.Web.UI.FileUpload;
 using CymeVik.Web.UI.HttpModules;
 using Xunit;
 
@@ -53,6 +57,51 @@ namespace CymeVik.Tests.WebUI
                 new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
 
             Assert.NotEqual(first, Secret());
+        }
+
+        [Fact]
+        public void AnUploadedBinaryFileIsWrittenOutByteForByte()
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            ApplicationContext.RegisterCymeVikDbSettings(new CymeVikDbSettings { PhysicalTempDirectory = folder });
+            var bytes = new byte[] { 0x50, 0x4B, 0x03, 0x04, 0xFF, 0x00, 0x80, 0x0D, 0xC3 };
+            File.WriteAllBytes(Path.Combine(folder, "upload.zip"), bytes);
+            var files = new FileUploadCollection();
+            files.Add("f1", new FileUploadItem("upload.zip", File.OpenRead(Path.Combine(folder, "upload.zip"))));
+
+            Assert.Equal(bytes, File.ReadAllBytes(files.WriteFileAndRemove("f1")));
+        }
+
+        // A request to the portal with the code "demo", as the portal module resolves it
+        private static void PortalRequest()
+        {
+            ApplicationContext.RegisterCymeVikDbSettings(new CymeVikDbSettings { HostName = "127.0.0.1" });
+            var request = PortalPageRequestContext.Create(null, AppDomain.CurrentDomain.BaseDirectory, "/", "/index", "127.0.0.1", "", true);
+            request.Portal = new Portal { Code = "demo" };
+            PortalPageRequestContext.Current = request;
+        }
+
+        [Fact]
+        public void ANewPortalUsernameIsStoredInTheSignInCookie()
+        {
+            PortalRequest();
+            var ticket = new FormsAuthenticationTicket(1, "old", DateTime.Now, DateTime.Now.AddMinutes(30), false, "1;2;3;old;7");
+            HttpContext.Current.Request.Cookies.Add(new HttpCookie("demo", FormsAuthentication.Encrypt(ticket)));
+
+            PortalAuthentication.Instance.SetAuthUsername("new");
+
+            Assert.Equal("new", FormsAuthentication.Decrypt(HttpContext.Current.Response.Cookies["demo"].Value).Name);
+            Assert.Equal("new", PortalAuthenticationCookie.FromCurrentRequest().UserInfo.Username);
+        }
+
+        [Fact]
+        public void SettingAPortalUsernameWithoutASignInChangesNothing()
+        {
+            PortalRequest();
+
+            PortalAuthentication.Instance.SetAuthUsername("new");
+
+            Assert.False(PortalAuthenticationCookie.FromCurrentRequest().Authenticated);
         }
 
         private static string Secret()

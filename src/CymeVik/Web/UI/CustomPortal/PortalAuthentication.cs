@@ -30,11 +30,15 @@ namespace CymeVik.Web.UI.CustomPortal
 
         /// <summary>
         /// Replaces only the username in the existing ticket. The expiry and other user info are
-        /// written back unchanged.
+        /// written back unchanged. Without a sign-in cookie there is no ticket, and nothing changes.
         /// </summary>
         public virtual void SetAuthUsername(string userName)
         {
             PortalAuthenticationCookie cookie = PortalAuthenticationCookie.FromCurrentRequest();
+            if (cookie.UserInfo == null)
+            {
+                return;
+            }
             cookie.UserInfo.Username = userName;
             cookie.Save();
         }

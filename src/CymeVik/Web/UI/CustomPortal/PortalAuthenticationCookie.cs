@@ -110,7 +110,10 @@ namespace CymeVik.Web.UI.CustomPortal
         private void SaveCookie(HttpRequest request, HttpResponse response)
         {
             string cookieName = GetCookieName(this.Portal);
-            var encryptedTicket = FormsAuthentication.Encrypt(this.Ticket);
+            // The ticket is issued again from UserInfo, so a changed username is stored; its
+            // dates stay those of the sign-in.
+            var ticket = new FormsAuthenticationTicket(this.Ticket.Version, this.UserInfo.Username, this.Ticket.IssueDate, this.Ticket.Expiration, this.Ticket.IsPersistent, this.UserInfo.ToString());
+            var encryptedTicket = FormsAuthentication.Encrypt(ticket);
 
             // The cookie is marked Secure when SSL is required in config or the current request is
             // HTTPS. It is always HttpOnly.

@@ -46,9 +46,10 @@ namespace CymeVik.Web.UI.CustomPortal
 		public virtual void SetAuthUsername(string userName)
 		{
 			var cookie = PortalAuthenticationCookie.FromCurrentRequest();
+			if (cookie.UserInfo == null) { return; }
 			cookie.UserInfo.Username = userName;
 			cookie.Save();
-			// Needs an existing sign-in cookie and session context.
+			// Needs the session context made at sign-in.
 			GetAuthorizationContext().Username = userName;
 		}
 

@@ -140,6 +140,9 @@ namespace CymeVik.Web.UI.CustomPortal
         public void SaveCookie(HttpRequest request, HttpResponse response)
         {
             var cookieName = GetCookieName(Portal);
+            // The ticket is issued again from UserInfo, so a changed username is stored; its dates
+            // stay those of the sign-in.
+            Ticket = new FormsAuthenticationTicket(Ticket.Version, UserInfo.Username, Ticket.IssueDate, Ticket.Expiration, Ticket.IsPersistent, UserInfo.ToString());
             var cookieOut = response.Cookies[cookieName];
             // The cookie is marked secure when configuration demands SSL or the current request
             // already arrived over HTTPS.
