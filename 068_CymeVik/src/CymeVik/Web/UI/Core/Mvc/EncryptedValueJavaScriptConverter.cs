@@ -5,6 +5,7 @@ using System.Web.Script.Serialization;
 using CymeVik.Business.Config;
 using CymeVik.Business.Subjects;
 using CymeVik.Business.Variables;
+using CymeVik.Common.Core;
 using CymeVik.Common.Core.Encryption;
 using CymeVik.Common.Core.Utils;
 using CymeVik.Web.UI.CustomPortal.PortalJsonCreator;
@@ -98,14 +99,15 @@ namespace CymeVik.Web.UI.Core.Mvc
                 {
                     string salt = EncryptedValueWhiteList.GetSalt(propertyInfo.Name);
 
-                    // Decryption depends only on the salt and not on the EncryptParameters
-                    // setting; a null value in the dictionary throws at ToString.
-                    if(!string.IsNullOrEmpty(salt))
+                    // As in Serialize, only a non-null value with a salt is decrypted, and only
+                    // when encryption is switched on.
+                    if(ApplicationContext.CymeVikSettings.EncryptParameters && valueFromDict != null && !string.IsNullOrEmpty(salt))
                     {
                         valueFromDict = EncryptionUtils.DecryptModelParameter(salt, valueFromDict.ToString(), Seed);
                     }
 
-                    propertyInfo.SetValue(returnValue, valueFromDict, null);
+                    // Decrypted values come back as strings and are converted to the property type.
+                    propertyInfo.SetValue(returnValue, TypeConvert.ChangeType(valueFromDict, propertyInfo.PropertyType), null);
                 }
             }
 
