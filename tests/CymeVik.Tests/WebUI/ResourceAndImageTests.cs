@@ -8,27 +8,12 @@ namespace CymeVik.Tests.WebUI
 {
     public class ResourceAndImageTests
     {
-        // A provider that holds one page text with a placeholder, formatted as the site's provider formats it
+        // A provider whose texts come from the given function; the site's provider formats them the same way
         private sealed class Texts : IResourceProvider
         {
-            public string GetText(ResourceType type, string resourceName, params object[] p) =>
-                resourceName != "Delete__ToolTip" ? null : p.Length == 0 ? "Delete {0}" : string.Format("Delete {0}", p);
-            public IDictionary<TKey, string> GetList<TKey>(ResourceType type, string listId) => throw new NotSupportedException();
-            public string GetListItemText(ResourceType type, string resourceName, string value) => throw new NotSupportedException();
-            public string GetListItemText(ResourceType type, string resourceName, int value) => throw new NotSupportedException();
-            public string GetConfirmation(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
-            public string GetDescription(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
-            public string GetErrorMessage(ResourceType type, string errorMessageId, params object[] p) => throw new NotSupportedException();
-            public string GetImage(ResourceType type, string resourceName, ImageResolution resolution, params object[] p) => throw new NotSupportedException();
-            public string GetIcon(ResourceType type, string resourceName, ImageResolution resolution, params object[] p) => throw new NotSupportedException();
-            public string GetToolTip(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
-            public string GetUrl(ResourceType type, string resourceName, params object[] p) => throw new NotSupportedException();
-        }
-
-        // A provider that answers every text with the resource set it was asked from
-        private sealed class SetNames : IResourceProvider
-        {
-            public string GetText(ResourceType type, string resourceName, params object[] p) => type + "." + resourceName;
+            private readonly Func<ResourceType, string, object[], string> _text;
+            public Texts(Func<ResourceType, string, object[], string> text) { _text = text; }
+            public string GetText(ResourceType type, string resourceName, params object[] p) => _text(type, resourceName, p);
             public IDictionary<TKey, string> GetList<TKey>(ResourceType type, string listId) => throw new NotSupportedException();
             public string GetListItemText(ResourceType type, string resourceName, string value) => throw new NotSupportedException();
             public string GetListItemText(ResourceType type, string resourceName, int value) => throw new NotSupportedException();
@@ -44,7 +29,7 @@ namespace CymeVik.Tests.WebUI
         private static string TextOf(string classKey)
         {
             var previous = ResourceContext.ResourceProvider;
-            ResourceContext.RegisterResourceProvider(new SetNames());
+            ResourceContext.RegisterResourceProvider(new Texts((type, name, p) => type + "." + name));
             try
             {
                 return new ResourceAccessor(classKey).GetText("Save");
@@ -56,14 +41,9 @@ namespace CymeVik.Tests.WebUI
         }
 
         [Fact]
-        public void TheScriptControlsKeyReadsTheImagesSet()
+        public void TheScriptControlsAndToolbarButtonsKeysReadTheirOwnSets()
         {
             Assert.Equal("Images.Save__Text", TextOf("ScriptControls"));
-        }
-
-        [Fact]
-        public void TheToolbarButtonsKeyReadsTheToolbarButtonSet()
-        {
             Assert.Equal("ToolbarButton.Save__Text", TextOf("ToolbarButtons"));
         }
 
@@ -71,7 +51,8 @@ namespace CymeVik.Tests.WebUI
         public void APageTextGetsItsParametersAndAMissingOneIsMarkedUnlessEmptyIsAllowed()
         {
             var previous = ResourceContext.ResourceProvider;
-            ResourceContext.RegisterResourceProvider(new Texts());
+            ResourceContext.RegisterResourceProvider(new Texts((type, name, p) =>
+                name != "Delete__ToolTip" ? null : p.Length == 0 ? "Delete {0}" : string.Format("Delete {0}", p)));
             try
             {
                 Assert.Equal("Delete Visit 1", ResourceAccessors.Page.GetToolTip("Delete", false, "Visit 1"));
